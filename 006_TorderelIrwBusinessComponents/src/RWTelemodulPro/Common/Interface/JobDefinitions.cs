@@ -1,0 +1,51 @@
+using System;
+namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface
+{
+	/// <summary>
+	/// Members have implicit values 0 to 19 in this order. Inserting or reordering members changes
+	/// any stored or passed values.
+	/// </summary>
+	public enum JobTypes
+	{
+		None,
+		Print,
+		Preview,
+		Export_RTF,
+		Export_DOC,
+		Export_XLS,
+		Export_PDF,
+		Export_TXT,
+		Export_XML,
+		PassTo_Word,
+		PassTo_Excel,
+		PassTo_ExcelVorlage,
+		PassTo_DocOrg,
+		PassTo_Belegverwaltung,
+		PassTo_Writer,
+		PassTo_Calc,
+		PassTo_EMail,
+		Browse,
+		RZ,
+		RZ_Daten
+	}
+	/// <summary>
+	/// Values are powers of two, so they combine freely. Bits 2, 4 and 8 are unused.
+	/// </summary>
+	[Flags]
+	public enum JobSubTypes
+	{
+		None = 0,
+		noOutput = 1,
+		WithCompleteValidation = 16,
+		ExternalJob = 32,
+		WithDatenQualitaetWindow = 64,
+		WithHelpWindow = 128,
+		WithClose = 256,
+		WithProperties = 512,
+		WithAusgabesteuerung = 1024,
+		KeepRunning = 2048,
+		SaveSettings = 4096,
+		HideCloseInToolWindows = 8192,
+		NoWaitDialog = 16384
+	}
+}

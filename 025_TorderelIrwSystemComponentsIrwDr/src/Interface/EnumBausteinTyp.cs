@@ -1,0 +1,18 @@
+using System;
+
+
+namespace Torderel.Irw.SystemComponents.IrwDruck.Interface
+{
+    [Flags]
+    public enum EnumBausteinTyp
+    {
+        Baustein = 1,
+        BausteinKopf = 2,
+        /// <summary>
+        /// 3 has the same bits as Baustein | BausteinKopf, so only equality tells these values
+        /// apart.
+        /// </summary>
+        BausteinFuss = 3,
+        FliestextMahn = 4
+    }
+}

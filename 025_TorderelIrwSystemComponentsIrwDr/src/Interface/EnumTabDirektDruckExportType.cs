@@ -1,0 +1,20 @@
+using System;
+
+
+namespace Torderel.Irw.SystemComponents.IrwDruck.Interface
+{
+    [Flags]
+    public enum EnumTabDirektDruckExportType
+    {
+        ExportRtf = 1,
+        ExportExcel = 2,
+        ExportPdf = 4,
+        ExportDokOrg = 8,
+        ExportAusgabekorb = 16,
+        ExportEmail = 32,
+        /// <summary>
+        /// ExportAll = 63 is the sum of all six flags, 1+2+4+8+16+32.
+        /// </summary>
+        ExportAll = 63
+    }
+}

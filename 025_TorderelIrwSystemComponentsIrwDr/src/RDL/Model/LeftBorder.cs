@@ -1,0 +1,97 @@
+using System;
+using System.Xml.Linq;
+using System.ComponentModel;
+
+namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Model
+{
+    /// <summary>
+    /// Typed view over an RDL LeftBorder element. Its children are merged into a Border by
+    /// Border.Combine.
+    /// </summary>
+    [TypeConverter(typeof(ExpandableObjectConverter))]
+    public class LeftBorder : ReportBase
+    {
+        #region construction
+
+        public LeftBorder(XElement ele)
+            : base(ele)
+        {
+        }
+        #endregion
+
+        #region conversion
+
+        public static implicit operator LeftBorder(XElement x)
+        {
+            return (LeftBorder)ReportFactory.Create(x, typeof(LeftBorder));
+        }
+
+        public static implicit operator XElement(LeftBorder x)
+        {
+            return x.XEle;
+        }
+
+        /// <summary>
+        /// Builds an empty LeftBorder element. Combine gives the unchanged general Border for it.
+        /// </summary>
+        public static XElement Create()
+        {
+            return new XElement(LeftBorder.XmlName);
+        }
+
+        #endregion
+
+        public static readonly XName XmlName = ReportBase.nsRDL + "LeftBorder";
+        #region public RDLColor Color
+        public RDLColor Color
+        {
+            get { return (RDLColor)GetProperty("Color", typeof(RDLColor)); }
+            set { SetProperty("Color", value); }
+        }
+        #endregion
+        #region public StyleEnum Style
+        /// <summary>
+        /// Style
+        /// </summary>
+        public enum StyleEnum
+        {
+            /// <summary>
+            /// Default
+            /// </summary>
+            Default,
+            /// <summary>
+            /// None
+            /// </summary>
+            None,
+            /// <summary>
+            /// Dotted
+            /// </summary>
+            Dotted,
+            /// <summary>
+            /// Dashed
+            /// </summary>
+            Dashed,
+            /// <summary>
+            /// Solid
+            /// </summary>
+            Solid,
+            /// <summary>
+            /// Double
+            /// </summary>
+            Double,
+        }
+        public StyleEnum Style
+        {
+            get { return (StyleEnum)GetProperty("Style", typeof(StyleEnum)); }
+            set { this.SetProperty<StyleEnum>("Style", value); }
+        }
+        #endregion
+        #region public RDLSize Width
+        public RDLSize Width
+        {
+            get { return GetPropertyRDLSize("Width", typeof(RDLSize)); }
+            set { SetProperty("Width", value); }
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,48 @@
+namespace Torderel.Irw.SystemComponents.Reports.Interface
+{
+	#region Using
+	using Torderel.Framework.Data.DataObjects.Interface;
+	using Torderel.Irw.Kernel;
+	#endregion
+	
+	/// <summary>
+	/// <para>IReportObjekteList provides an abstraction of the <see cref="T:Torderel.Irw.SystemComponents.Reports.ReportObjekteList" /> class.</para>
+	/// </summary>
+	[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Cockpit", "")]
+	public partial interface IReportObjekteList
+		: IExtendedMappedDataObjectList<IReportObjekte>
+	{
+		/// <summary>
+		/// <para>Clone this instance of <see cref="T:Torderel.Irw.SystemComponents.Reports.Interface.IReportObjekteList" />.<br />
+		/// All items are cloned and all member properties are copied.<br />
+		/// Best-effort is made to clone all references to other objects.</para>
+		/// </summary>
+		/// <returns><para>IReportObjekteList clone</para></returns>
+		new IReportObjekteList Clone();
+
+		/// <summary>
+		/// <para>Copies the state of this instance of <see cref="T:Torderel.Irw.SystemComponents.Reports.Interface.IReportObjekteList" />.<br />
+		/// All items are copied and all member properties are copied.<br />
+		/// References to other objects are shared, not copied.<br />
+		/// </para>
+		/// </summary>
+		/// <returns><para>IReportObjekteList copy.</para></returns>
+		new IReportObjekteList Copy();
+
+		/// <summary>
+		/// <para>Tests logical equality against the given <paramref name="obj" />.</para>
+		/// </summary>
+		/// <param name="obj"><para>The object to test against.</para></param>
+		/// <returns><para>test results</para></returns>
+		bool Equals(
+			IReportObjekteList obj);
+		#region ReportObjekteList specific
+
+		/// <summary>
+		/// <para>Creates and returns a new element for this list, it also adds the new item to the list.</para>
+		/// </summary>
+		/// <returns><para>the new element.</para></returns>
+		IReportObjekte NewReportObjekte();
+		#endregion
+	}
+}

@@ -1,0 +1,15 @@
+namespace Torderel.Irw.SystemComponents.Reports.InternalShares
+{
+    /// <summary>
+    /// Constants for Reports SmartParts
+    /// </summary>
+    internal class SmartPartConstants
+    {
+        /// <summary>
+        /// Default constructor.
+        /// </summary>
+        public SmartPartConstants()
+        {
+        }
+    }
+}

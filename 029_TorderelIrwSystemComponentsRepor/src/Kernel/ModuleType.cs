@@ -1,0 +1,14 @@
+namespace Torderel.Irw.SystemComponents.Reports.Kernel
+{
+	using Torderel.Framework.Exceptions;
+
+	/// <summary>
+	/// Kind of module: native Win32, COM or .NET.
+	/// </summary>
+	public enum ModuleType
+	{
+		Win32,
+		COM,
+		DotNet
+	}
+}

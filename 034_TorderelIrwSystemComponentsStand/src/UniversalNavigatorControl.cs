@@ -1,0 +1,15 @@
+namespace Torderel.Irw.SystemComponents.StandardUI.InternalShares
+{
+	/// <summary>
+	/// The controls the universal navigator can address. Values follow declaration order from 0, so
+	/// inserting a member shifts the numbers of all members after it.
+	/// </summary>
+	public enum UniversalNavigatorControl
+	{
+		FirstButton,
+		PreviousButton,
+		NextButton,
+		LastButton,
+		XGridComboBox,
+	}
+}

@@ -1,0 +1,16 @@
+using System.CodeDom.Compiler;
+using System.Diagnostics.CodeAnalysis;
+
+namespace Torderel.Irw.GlobalShares.DatenelementConstants
+{
+    [GeneratedCode("DeConstCreator", "")]
+    [SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling", Justification = "The number of DE-Const is not affected by any change in the coding")]
+    [SuppressMessage("Microsoft.Maintainability", "CA1505:AvoidUnmaintainableCodeRule", Justification = "The number of DE-Const is not affected by any change in the coding")]
+    internal class DeConst10009Belegnrext
+    {
+        public const int DeId = 10009;
+        public const int BusinessLength = 12;
+
+        private DeConst10009Belegnrext() { }
+    }
+}

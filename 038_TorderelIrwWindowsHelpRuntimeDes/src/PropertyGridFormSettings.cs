@@ -1,0 +1,159 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Windows.Forms;
+using System.Xml.Serialization;
+using Torderel.Framework.Windows.Controls;
+
+namespace Torderel.Irw.Windows.Help.RuntimeDesigner
+{
+	/// <summary>
+	/// Einstellungen für das PropertyGridForm
+	/// </summary>
+	public sealed class PropertyGridFormSettings
+	{
+		#region Public functions
+
+		/// <summary>
+		/// Konstruktor
+		/// </summary>
+		public PropertyGridFormSettings()
+		{
+			// Defaults are used when no settings file exists or the file cannot be read.
+			PropGridWidth = 120;
+			SplitVerticalDistance = 369;
+			GridProperties = null;
+			Revision = 0;
+			Location = new Point(0, 0);
+			Size = new Size(500, 400);
+			WindowState = FormWindowState.Normal;
+		}
+
+		/// <summary>
+		/// Lädt die Einstellungen
+		/// </summary>
+		public void Load()
+		{
+			FileStream fs = null;
+			try
+			{
+				var sr = new XmlSerializer(typeof (PropertyGridFormSettings));
+
+				var fi = new FileInfo(GetSettingsFile());
+				if (fi.Exists)
+				{
+					fs = fi.OpenRead();
+					try
+					{
+						// Any failure while deserializing deletes the file, so a corrupt file
+						// costs the saved layout once instead of failing on every load.
+						var setting = (PropertyGridFormSettings) sr.Deserialize(fs);
+						Size = setting.Size;
+						Location = setting.Location;
+						Revision = setting.Revision;
+						PropGridWidth = setting.PropGridWidth;
+						GridProperties = setting.GridProperties;
+						SplitVerticalDistance = setting.SplitVerticalDistance;
+						WindowState = setting.WindowState;
+					}
+					catch
+					{
+						//Lösche die komplette Datei und arbeite mit den default Einträgen weiter
+						fs.Close();
+						fs = null;
+						fi.Delete();
+					}
+				}
+			}
+			catch (Exception ex)
+			{
+				// File errors outside deserialization are only shown to the user and never thrown;
+				// the defaults stay in effect.
+				MessageBox.Show(ex.Message);
+			}
+			finally
+			{
+				if (fs != null)
+					fs.Close();
+			}
+		}
+
+		/// <summary>
+		/// Speichert die Einstellungen
+		/// </summary>
+		public void Save()
+		{
+			StreamWriter sw = null;
+			try
+			{
+				var fi = new XmlSerializer(typeof (PropertyGridFormSettings));
+				sw = new StreamWriter(GetSettingsFile(), false);
+				// Revision is raised before serializing, so the file holds the incremented value,
+				// and a failed write still leaves it raised in memory.
+				Revision++;
+				fi.Serialize(sw, this);
+			}
+			catch (Exception ex)
+			{
+				MessageBox.Show(ex.Message);
+			}
+			finally
+			{
+				if (sw != null)
+					sw.Close();
+			}
+		}
+
+		/// <summary>
+		/// Gibt den kompletten Dateinamen der Einstellungsdatei zurück.
+		/// </summary>
+		/// <returns></returns>
+		public static string GetSettingsFile()
+		{
+			// One file per user name in the temp folder, for example
+			// <temp>HRTD_<user>_PropertyGridFormSettings.xml.
+			return Path.GetTempPath() + "HRTD_" + Environment.UserName + "_PropertyGridFormSettings.xml";
+		}
+
+		#endregion
+
+		#region Public properties
+
+		/// <summary>
+		/// Größe des Formulars bei der Initialisierung
+		/// </summary>
+		public Size Size { get; set; }
+
+		/// <summary>
+		/// Position des Formulars bei der Initialisierung
+		/// </summary>
+		public Point Location { get; set; }
+
+		/// <summary>
+		/// Einstellungsrevisionsnummer
+		/// </summary>
+		public int Revision { get; set; }
+
+		/// <summary>
+		/// Grideinstellungen für die Eigenschaften
+		/// </summary>
+		public GridSettings GridProperties { get; set; }
+
+		/// <summary>
+		/// Die Position des Vertikalen Splitters
+		/// </summary>
+		public int SplitVerticalDistance { get; set; }
+
+		/// <summary>
+		/// Breite der Spalte im Propertygrid
+		/// </summary>
+		public int PropGridWidth { get; set; }
+
+		/// <summary>
+		/// Letzter Zustand seit
+		/// </summary>
+		public FormWindowState WindowState { get; set; }
+
+		#endregion
+	}
+}
