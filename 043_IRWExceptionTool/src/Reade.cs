@@ -83,7 +83,7 @@ namespace IRWExceptionTool
                 {
                     try
                     {
-                        if (targetDir.EndsWith(@"TORDEREL\LOG\IRW12100"))
+                        if (targetDir.EndsWith(Path.Combine("TORDEREL", "LOG", "IRW12100")))
                         {
                             ReadExceptionFiles(usersDirectory, exceptionList, targetDir);
                         }
@@ -126,7 +126,7 @@ namespace IRWExceptionTool
                     // segment is taken as the user name, for example "C:\Users" plus
                     // "max\AppData\..." gives "max".
                     string eingekürzterPfad = targetFile.Substring(usersDirectory.Length + 1);
-                    exception.Username = eingekürzterPfad.Substring(0, eingekürzterPfad.IndexOf('\\'));
+                    exception.Username = eingekürzterPfad.Substring(0, eingekürzterPfad.IndexOf(Path.DirectorySeparatorChar));
                     exception.ExceptionLogfile = targetFile;
                     exceptionList.Add(exception);
                 }

@@ -247,7 +247,7 @@ namespace IRWExceptionTool
 
             // The XML settings file is read from the executable's folder.
             string pfad = Assembly.GetEntryAssembly().Location;
-            pfad = pfad.Substring(0, pfad.LastIndexOf('\\'));
+            pfad = Path.GetDirectoryName(pfad);
             XmlTextReader xmlTXTRead = new System.Xml.XmlTextReader(Path.Combine(pfad, "IRWExceptionPfad.xml"));
             xmlTXTRead.XmlResolver = null;
             // Arguments take priority. The XML values are only read when the argument is missing.
