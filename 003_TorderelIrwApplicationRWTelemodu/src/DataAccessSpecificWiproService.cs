@@ -4,7 +4,6 @@ using Torderel.Framework.Interface.Base;
 using Torderel.Framework.PlugInModel;
 using Torderel.Framework.ServiceModel;
 using Torderel.Framework.Validation;
-using Torderel.Framework.Exceptions;
 using Torderel.Framework.Data;
 using Torderel.Irw.SystemComponents.Data.Interface;
 using Torderel.Irw.Kernel;

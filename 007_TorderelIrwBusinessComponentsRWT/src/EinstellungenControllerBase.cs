@@ -2,17 +2,13 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Presentation
 {
     using Torderel.Framework.Diagnostics;
     using Torderel.Framework.EventModel;
-    using Torderel.Framework.MicroKernel;
-    using Torderel.Framework.MicroKernel.ComponentModel;
     using Torderel.Framework.StateModel;
     using Torderel.Framework.WorkItemModel;
     using Torderel.Framework.Windows.Controls.ComplexControls;
     using Torderel.Framework.Windows.Controls.ComplexControls.Aggregates;
     using Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface;
     using Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Presentation.Properties;
-    using Torderel.Irw.CompositionModel.Interface;
     using Torderel.Irw.Kernel;
-    using Torderel.Irw.LogicModel.Interface;
     using Torderel.Irw.Windows.Forms.ViewBinding;
     using Microsoft.Win32;
     using System;

@@ -20,9 +20,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Presentation
     using Torderel.Framework.WorkItemModel;
     using Torderel.Irw.Application.RWTelemodulPro.Launcher;
     using Torderel.Irw.BusinessComponents.Telemodul.Common.Interface;
-    using Torderel.Irw.BusinessComponents.Telemodul.Common.Interface.CustomObjects;
     using Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface;
-    using Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface.Events;
     using Torderel.Irw.Kernel;
     using Torderel.Irw.SystemComponents.AppFrame.Interface;
     using Torderel.Irw.Windows.Forms.ViewBinding;

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using Torderel.Framework;
 using Torderel.Framework.Windows.Controls;
 using Torderel.Framework.ConfigurationModel;
-using Torderel.Framework.DiagnosticsModel;
 using Torderel.Framework.WorkItemModel;
 
 namespace Torderel.Irw.SystemComponents.AppFrame.Diagnostics

@@ -4,11 +4,9 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Globalization;
 using Torderel.Framework;
-using Torderel.Framework.Xml;
 using Torderel.Framework.Windows.Controls;
 using Torderel.Framework.WorkItemModel;
 using Torderel.Framework.ConfigurationModel;
-using Torderel.Framework.DiagnosticsModel;
 
 namespace Torderel.Irw.SystemComponents.AppFrame.Diagnostics
 {

@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 
-using Torderel.IrwBasis.SystemComponents.AppFrame.Interface;
 using Torderel.Irw.Kernel;
 
 using Torderel.Framework;

@@ -10,7 +10,6 @@ using Torderel.Framework.PresentationModel.Workspaces;
 using Torderel.Framework.ServiceModel;
 using Torderel.Framework.WorkItemModel;
 using Torderel.Irw.Kernel;
-using Torderel.Irw.Kernel.Misc;
 using Torderel.Irw.SystemComponents.AppFrame.Interface;
 
 namespace Torderel.Irw.SystemComponents.AppFrame.Diagnostics

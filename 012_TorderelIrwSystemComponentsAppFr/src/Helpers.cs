@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Reflection;
 using System.Windows.Forms;
-using Torderel.Irw.SystemComponents.AppFrame.InternalShares;
 
 namespace Torderel.Irw.SystemComponents.AppFrame.Diagnostics
 {

@@ -8,11 +8,9 @@ using System.Windows.Forms;
 using System.Xml.Serialization;
 
 using Torderel.Framework.ActionModel;
-using Torderel.Framework.Caching;
 using Torderel.Framework.ConfigurationModel;
 using Torderel.Framework.Diagnostics;
 using Torderel.Framework.Diagnostics.RealTimeTracing;
-using Torderel.Framework.Diagnostics.Verification;
 using Torderel.Framework.EventModel;
 using Torderel.Framework.ObjectBuilder;
 using Torderel.Framework.PlugInModel;

@@ -14,7 +14,6 @@ using Torderel.Framework.Diagnostics.RealTimeTracing;
 
 using Torderel.Irw.Kernel;
 using Torderel.Irw.SystemComponents.AppFrame.Interface;
-using Torderel.Irw.Kernel.Refresh;
 
 namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
 {

@@ -10,7 +10,6 @@ using Torderel.Framework.MicroParts.Calculator;
 using Torderel.Framework.ServiceModel;
 using Torderel.Framework.WorkItemModel;
 using Torderel.Framework.Windows.Controls;
-using Torderel.Irw.Help;
 using Torderel.Irw.Kernel;
 using Torderel.Irw.Windows.Forms.ViewBinding;
 

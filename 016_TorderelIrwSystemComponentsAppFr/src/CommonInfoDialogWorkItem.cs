@@ -9,7 +9,6 @@ using Torderel.Framework.Diagnostics;
 using Torderel.Framework.Diagnostics.RealTimeTracing;
 using Torderel.Framework.Licensing;
 using Torderel.Framework.MicroParts.InfoDialog;
-using Torderel.Framework.Microkernel;
 using Torderel.Framework.PlugInModel;
 using Torderel.Framework.ResourceDataModel;
 using Torderel.Framework.ServiceModel;

@@ -13,9 +13,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
 
     using Torderel.Irw.Kernel;
     using Torderel.Irw.SystemComponents.AppFrame.Interface;
-    using Torderel.Irw.SystemComponents.AppFrame.PubEvents;
 
-    using Torderel.Zahlungsverkehr.IbanManager.Interface;
 
     using System.Resources;
 

@@ -7,7 +7,6 @@ using Torderel.Framework.ResourceDataModel;
 using Torderel.Framework.ServiceModel;
 using Torderel.Framework.WorkItemModel;
 using Torderel.Irw.Kernel;
-using Torderel.VGS.DataInterfaces;
 using Torderel.Framework.Diagnostics;
 using Torderel.Framework.Windows.Forms.Actions.Eventing;
 

@@ -11,7 +11,6 @@ using Torderel.Framework.EventModel;
 using Torderel.Framework.PresentationModel.Workspaces;
 using Torderel.Framework.WorkItemModel;
 using Torderel.Irw.Kernel;
-using Torderel.IrwBasis.SystemComponents.AppFrame.Workflow;
 
 namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
 {

@@ -8,7 +8,6 @@ using Torderel.Framework.WorkItemModel;
 using Torderel.Framework.Diagnostics;
 
 using Torderel.Irw.Kernel;
-using Torderel.Irw.Kernel.Extensions.SpecificLocks;
 
 using Torderel.Irw.SystemComponents.AppFrame.Interface;
 

@@ -10,9 +10,7 @@ using Torderel.Framework.Diagnostics;
 using Torderel.Framework.PresentationModel.CommandBars;
 using Torderel.Framework.PresentationModel.ObjectExplorer;
 using Torderel.Irw.Kernel;
-using Torderel.Irw.Properties;
 using Torderel.Irw.SystemComponents.AppFrame.Interface;
-using Torderel.Irw.SystemComponents.AppFrame.PubEvents;
 using Torderel.Irw.Windows;
 
 namespace Torderel.Irw.SystemComponents.AppFrame.Workflow

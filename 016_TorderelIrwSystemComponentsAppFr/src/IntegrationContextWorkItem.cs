@@ -5,7 +5,6 @@ using Torderel.Framework.Collections;
 using Torderel.Framework.Diagnostics;
 using Torderel.Framework.Diagnostics.RealTimeTracing;
 using Torderel.Framework.EventModel;
-using Torderel.Framework.Extensions;
 using Torderel.Framework.PresentationModel;
 using Torderel.Framework.WorkItemModel;
 using Torderel.Irw.Kernel;

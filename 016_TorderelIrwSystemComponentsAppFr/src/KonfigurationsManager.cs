@@ -26,7 +26,6 @@ using Torderel.Framework.ServiceModel;
 using Torderel.Framework.WorkItemModel;
 using Torderel.Irw.Kernel;
 using Torderel.Irw.SystemComponents.AppFrame.Interface;
-using Torderel.Irw.SystemComponents.AppFrame.IntelligentEnvironment;
 using Torderel.Irw.SystemComponents.AppFrame.InternalShares;
 using Torderel.Irw.Windows.Forms.ViewBinding;
 using Infragistics.Win.UltraWinToolbars;

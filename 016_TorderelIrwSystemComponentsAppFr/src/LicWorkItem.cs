@@ -16,7 +16,6 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
     using Torderel.Irw.SystemComponents.AppFrame.Interface;
     using Torderel.Irw.SystemComponents.AppFrame.InternalShares;
 
-    using Torderel.Framework.Interop.KernelServices;
     using Torderel.Framework.Messages;
 
     /// <summary>

@@ -7,15 +7,12 @@ using Torderel.Framework.PresentationModel;
 using Torderel.Framework.ServiceModel;
 using Torderel.Framework.Diagnostics.RealTimeTracing;
 using Torderel.Framework.EventModel;
-using Torderel.Framework.WorkItemModel.Events;
 using Torderel.Framework.Messages;
-using Torderel.IrwBasis.Registration.Interface;
 using Torderel.Irw.Kernel;
 using Infragistics.Win.UltraWinTabbedMdi;
 using Torderel.Framework.Diagnostics;
 using Torderel.Framework.WorkItemModel;
 using Torderel.Irw.SystemComponents.AppFrame.Interface;
-using Torderel.IrwBasis.SystemComponents.StandardUI;
 
 namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
 {

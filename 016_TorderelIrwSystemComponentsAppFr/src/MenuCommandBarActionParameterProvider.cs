@@ -14,8 +14,6 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
     using Torderel.Framework.WorkItemModel;
     using Torderel.Irw.Kernel;
     using Torderel.Irw.SystemComponents.AppFrame.Interface;
-    using Torderel.Irw.SystemComponents.AppFrame.PubEvents;
-    using Torderel.Irw.Windows.CommandRunning;
 
     using Framework.ConfigurationModel.Xml.v42;
     using Framework.Licensing;

@@ -15,7 +15,6 @@ using Torderel.Framework.PlugInModel;
 using Torderel.Framework.Utility;
 using Torderel.Framework.WorkItemModel;
 using Torderel.Irw.Kernel;
-using Torderel.Irw.Kernel.Misc;
 using Torderel.Irw.SystemComponents.AppFrame.Interface;
 
 namespace Torderel.Irw.SystemComponents.AppFrame.Workflow {

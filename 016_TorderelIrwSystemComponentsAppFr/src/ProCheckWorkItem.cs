@@ -11,10 +11,6 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
     using Torderel.Framework.WorkItemModel;
     using Torderel.Irw.Kernel;
     using Torderel.Irw.Kernel.ProgramLink;
-    using Torderel.VGS.ClientPlugIn;
-    using Torderel.VGS.ClientPlugIn.Interface;
-    using Torderel.VGS.Core;
-    using Torderel.VGS.DataInterfaces;
 
     /// <summary>
     /// ProCheck workitem waits for configurable application start idle loops and initializes the workflow control accordingly.

@@ -6,7 +6,6 @@ using Torderel.Framework.Diagnostics.RealTimeTracing;
 using Torderel.Framework.PlugInModel;
 using Torderel.Framework.ServiceModel;
 using Torderel.Framework.WorkItemModel;
-using Torderel.Irw.Help;
 using Torderel.Irw.Kernel;
 using Torderel.Serviceanwendungen.Kontakt;
 

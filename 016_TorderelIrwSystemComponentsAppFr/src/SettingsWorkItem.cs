@@ -12,7 +12,6 @@ using Torderel.Framework.Utility;
 using Torderel.Framework.WorkItemModel;
 using Torderel.Irw.Kernel;
 using Torderel.Irw.SystemComponents.AppFrame.Interface;
-using Torderel.Irw.SystemComponents.AppFrame.Utility;
 
 namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
 {

@@ -16,7 +16,6 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
     using Torderel.Framework.WorkItemModel;
     using Torderel.Framework.Windows.Controls;
     using Torderel.Framework.Windows.Controls.ExtendedControls;
-    using Torderel.Framework.Windows.Controls.ExtendedGrid;
     using Torderel.Framework.Windows.Forms;
     using Torderel.Irw.SystemComponents.AppFrame.Interface;
     using Torderel.Irw.Kernel;

@@ -11,7 +11,6 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
     using Torderel.Framework.WorkItemModel;
     using Torderel.Framework.ObjectBuilder;
     using Torderel.Irw.Kernel;
-    using Torderel.Irw.SystemComponents.AppFrame.InternalShares;
     using Torderel.Irw.SystemComponents.AppFrame.Interface;
 
     /// <summary>

@@ -8,7 +8,6 @@ using Torderel.Framework.WorkItemModel;
 
 using Torderel.Irw.Kernel;
 using Torderel.Irw.SystemComponents.AppFrame.Interface;
-using Torderel.Irw.SystemComponents.AppFrame.Resources;
 
 namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
 {

@@ -17,7 +17,6 @@ using Torderel.Framework.Security;
 using Torderel.Framework.Security.DataObjectLocking;
 using Torderel.Framework.WorkItemModel;
 using Torderel.Irw.Kernel;
-using Torderel.Irw.Kernel.Security;
 using Torderel.Irw.SystemComponents.AppFrame.Interface;
 using Torderel.Irw.SystemComponents.AppFrame.InternalShares;
 using Torderel.Framework;

@@ -3,7 +3,6 @@ using Torderel.Framework.Collections;
 using Torderel.Framework.Diagnostics;
 using Torderel.Framework.Diagnostics.RealTimeTracing;
 using Torderel.Framework.EventModel;
-using Torderel.Framework.Extensions;
 using Torderel.Framework.PlugInModel;
 using Torderel.Framework.WorkItemModel;
 using Torderel.Irw.Kernel;

@@ -4,7 +4,6 @@ using Torderel.Framework;
 using Torderel.Framework.Data.DataObjects;
 using Torderel.Framework.Diagnostics;
 using Torderel.Framework.Interface;
-using Torderel.Framework.MicroKernel;
 using Torderel.Framework.WorkItemModel;
 using Torderel.Framework.ServiceModel;
 using Torderel.Framework.EventModel;

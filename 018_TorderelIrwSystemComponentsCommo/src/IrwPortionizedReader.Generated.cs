@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Data;
 using Torderel.Framework.Data.DataObjects;
 using Torderel.Framework.Diagnostics.RealTimeTracing;
-using Torderel.Framework.MicroKernel;
 
 // HINT:  Additionals Usings  This line can be used for coding further namespaces
 // --- START OF USER CODE IrwBasis.SystemComponents.Common.DataAccessDependent.Interface.Custom.PortionizedReader.UsingAdditionals

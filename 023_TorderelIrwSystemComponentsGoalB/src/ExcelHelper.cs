@@ -1,5 +1,4 @@
 using Torderel.Framework.Windows.Controls;
-using Torderel.Framework.Windows.Controls.ExtendedGrid;
 
 namespace Torderel.Irw.SystemComponents.Goal.Business
 {

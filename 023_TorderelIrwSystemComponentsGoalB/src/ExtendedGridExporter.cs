@@ -6,7 +6,6 @@ using Torderel.Irw.SystemComponents.Goal.Business.GridExport;
 using System.Xml;
 using System.Collections;
 using System.ComponentModel;
-using Torderel.Framework.Windows.Controls.ExtendedGrid;
 using Torderel.Framework.ResourceDataModel;
 using Torderel.Framework.Dataelements;
 using Torderel.Framework.Messages;

@@ -23,6 +23,7 @@ using Torderel.Framework.ResourceDataModel;
 using Torderel.Irw.SystemComponents.IrwDruck.RDL;
 using Torderel.Framework.StateModel;
 using System.Globalization;
+using TraceCategories = Torderel.Framework.Diagnostics.TraceCategories;
 
 
 namespace Torderel.Irw.SystemComponents.IrwDruck.Workflow

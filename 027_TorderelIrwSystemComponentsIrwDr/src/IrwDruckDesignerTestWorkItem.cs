@@ -11,7 +11,6 @@ using Torderel.Framework.Diagnostics;
 using Torderel.Framework.ObjectBuilder;
 using Torderel.Framework.PresentationModel.SmartParts;
 using Torderel.Framework.PresentationModel.Workspaces;
-using Torderel.Framework.Services.Interface.MultipleServices;
 using Torderel.Framework.ServiceModel;
 using Torderel.Framework.WorkItemModel;
 
@@ -22,6 +21,7 @@ using Torderel.Irw.SystemComponents.Reports.Kernel;
 using Torderel.Irw.SystemComponents.Reports.Interface;
 
 using Torderel.Irw.Kernel;
+using TraceCategories = Torderel.Framework.Diagnostics.TraceCategories;
 
 namespace Torderel.Irw.SystemComponents.IrwDruck.Workflow
 {
@@ -188,7 +188,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Workflow
             {
                 // PostMessage only queues WM_CLOSE and does not wait, so the first form in
                 // OpenForms closes after the current call returns.
-                WindowsMgt.Windowing.PostMessage(Application.OpenForms[0].Handle, WindowsMgt.Windowing.Msg.WM_CLOSE, 0, 0);
+                Windowing.PostMessage(Application.OpenForms[0].Handle, Windowing.Msg.WM_CLOSE, 0, 0);
             }
         }
 

@@ -32,6 +32,7 @@ using Torderel.Irw.SystemComponents.IrwDruck.Interface;
 using Torderel.Irw.SystemComponents.Reports.Interface;
 using Torderel.Irw.SystemComponents.Reports.Kernel;
 using Torderel.Irw.SystemComponents.StandardUI.Interface;
+using TraceCategories = Torderel.Framework.Diagnostics.TraceCategories;
 
 namespace Torderel.Irw.SystemComponents.IrwDruck.Workflow
 {

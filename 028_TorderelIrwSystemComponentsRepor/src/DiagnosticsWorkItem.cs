@@ -9,7 +9,6 @@ using System.Xml.Serialization;
 using System.Xml.XPath;
 using System.Text;
 
-using Torderel.Framework.MicroKernel;
 using Torderel.Framework.Diagnostics;
 
 using Torderel.Framework.EventModel;
@@ -34,7 +33,6 @@ using Torderel.Framework.WorkItemModel;
 using Torderel.Framework.JobManager;
 using Torderel.Framework.Windows.Forms.PropertyService.Gui;
 
-using Torderel.Irw.SystemComponents.AppFrame.Interface.DiagnosticsWorkItems;
 using Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter;
 
 namespace Torderel.Irw.SystemComponents.Reports.Diagnostics

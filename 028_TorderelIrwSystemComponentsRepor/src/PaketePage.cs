@@ -14,7 +14,6 @@ using System.Xml.XPath;
 using Torderel.Framework.Messages;
 using Torderel.Framework.WorkItemModel;
 using Torderel.Framework.Windows.Controls;
-using Torderel.IrwBasis.Windows.Forms.ViewBinding;
 using Torderel.Irw.Kernel;
 using Torderel.Irw.SystemComponents.Reports.Interface;
 using Torderel.Irw.SystemComponents.Reports.Kernel;

@@ -1,5 +1,3 @@
-using Torderel.Irw.SystemComponents.StandardUI.Interface.EIA.SimpleSmartParts;
-using Torderel.Irw.SystemComponents.StandardUI.Interface.EIA.UserControlSmartParts;
 using Torderel.Irw.Kernel;
 
 namespace Torderel.Irw.SystemComponents.StandardUI.Interface

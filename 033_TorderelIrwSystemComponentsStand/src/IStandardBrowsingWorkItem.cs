@@ -6,7 +6,6 @@ using Torderel.Framework.FilterModel;
 using Torderel.Framework.Messages;
 using Torderel.Framework.PresentationModel;
 using Torderel.Framework.PresentationModel.SmartParts;
-using Torderel.Irw.Grid;
 using Torderel.Irw.Kernel;
 
 namespace Torderel.Irw.SystemComponents.StandardUI.Interface

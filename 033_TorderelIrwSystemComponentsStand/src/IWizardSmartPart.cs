@@ -1,5 +1,4 @@
 using Torderel.Framework.EventModel;
-using Torderel.Framework.EventModel.Parameters;
 namespace Torderel.Irw.SystemComponents.StandardUI.Interface
 {
     /// <summary>

@@ -1,10 +1,8 @@
 namespace Torderel.Irw.SystemComponents.StandardUI.Interface
 {
-    using Torderel.Framework.EventModel.Parameters;
     using Torderel.Framework.Messages;
     using Torderel.Framework.PresentationModel.Workspaces;
     using Torderel.Framework.PresentationModel.SmartParts;
-    using Torderel.Framework.Windows.Controls.ExtendedGrid;
     using Torderel.Framework.EventModel;
 
 

@@ -1,7 +1,6 @@
 namespace Torderel.Irw.SystemComponents.StandardUI.Interface
 {
     using Torderel.Framework.PresentationModel.Workspaces;
-    using Torderel.Framework.EventModel.Parameters;
     using System;
 
     /// <summary>

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 
 using Torderel.Framework.Diagnostics;
-using Torderel.Irw.Kernel.Misc;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.InteropServices;
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Torderel.Irw.Kernel;
-using Torderel.Irw.Kernel.Presentation;
 using Torderel.Framework.Diagnostics;
 using Torderel.Framework.EventModel;
 using System.Windows.Forms;

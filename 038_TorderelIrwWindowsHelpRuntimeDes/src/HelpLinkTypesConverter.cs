@@ -1,4 +1,3 @@
-using Torderel.Framework.Helpers;
 using Torderel.Framework.PresentationModel.Help;
 
 namespace Torderel.Irw.Windows.Help.RuntimeDesigner

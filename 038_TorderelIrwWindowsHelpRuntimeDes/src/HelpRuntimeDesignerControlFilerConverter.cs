@@ -1,5 +1,4 @@
 using System;
-using Torderel.Framework.Helpers;
 
 namespace Torderel.Irw.Windows.Help.RuntimeDesigner
 {

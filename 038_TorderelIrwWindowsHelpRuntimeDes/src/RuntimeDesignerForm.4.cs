@@ -5,9 +5,7 @@ namespace Torderel.Irw.Windows.Help.RuntimeDesigner
     using System.Threading;
     using System.Windows.Forms;
     using Torderel.Framework.Interface;
-    using Torderel.Framework.MicroKernel;
     using Torderel.Framework.Windows.Controls.Common;
-    using Torderel.Framework.Windows.Controls.ExtendedGrid;
     using Torderel.Framework.Windows.Controls.Interface;
     using Torderel.Framework.Windows.Forms;
 

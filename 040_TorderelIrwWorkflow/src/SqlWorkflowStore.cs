@@ -11,12 +11,10 @@ using System.Runtime.Serialization;
 using System.Text;
 using System.Threading;
 using System.Xml;
-using Torderel.Framework.Configuration;
 using Torderel.Framework.Data;
 using Torderel.Framework.PlugInModel;
 using Torderel.Framework.ServiceModel;
 using Torderel.Framework.WorkItemModel;
-using Torderel.Framework.WorkItemModel.Configuring;
 
 namespace Torderel.Irw.Workflow
 {

@@ -1,7 +1,4 @@
 using System;
-using Torderel.IrwBasis.Kernel;
-using Torderel.IrwBasis.SystemComponents.Data.Interface;
-using Torderel.IrwBasis.SystemComponents.AppFrame.Interface;
 
 namespace Torderel.Irw.Application.RWTelemodulPro.Launcher 
 {

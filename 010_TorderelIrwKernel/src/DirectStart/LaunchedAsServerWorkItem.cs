@@ -4,7 +4,6 @@ using System.Globalization;
 using Torderel.Framework.DirectStart;
 using Torderel.Framework.EventModel;
 using Torderel.Framework.ObjectBuilder;
-using Torderel.Framework.Properties;
 using Torderel.Framework.ServiceModel;
 using Torderel.Framework.WorkItemModel;
 using Torderel.Irw.Kernel.ProgramLink;

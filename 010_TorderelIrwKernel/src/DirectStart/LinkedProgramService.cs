@@ -2,7 +2,6 @@ using System;
 using Torderel.Framework.DirectStart;
 using Torderel.Framework.EventModel;
 using Torderel.Framework.PlugInModel;
-using Torderel.Framework.Properties;
 using Torderel.Framework.ServiceModel;
 using Torderel.Irw.Kernel.ProgramLink;
 

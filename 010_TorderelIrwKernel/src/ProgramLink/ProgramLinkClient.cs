@@ -1,7 +1,6 @@
 using System;
 using DvDiStrtLib;
 using System.Runtime.InteropServices;
-using Torderel.Framework.MicroKernel;
 using System.Globalization;
 using Torderel.Framework.Diagnostics;
 

@@ -12,7 +12,6 @@ using Torderel.Framework.Diagnostics.RealTimeTracing;
 
 using Torderel.Irw;
 using Torderel.Irw.Kernel;
-using Torderel.Irw.Kernel.Kernel.Security;
 using Torderel.Irw.SystemComponents.AppFrame.Interface;
 
 

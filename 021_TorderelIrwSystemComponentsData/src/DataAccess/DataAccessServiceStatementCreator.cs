@@ -168,7 +168,7 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
 
 		public void AddContextInfoToStatement(IExtendedSelectStatement refStatement, Context context, DataAccessVersionInfo versionInfo)
 		{
-			using (TraceScope sc = new TraceScope(DataAccessOPCodes.StatementCreator.AddContextInfo, Traceable.GetObjectId(refStatement)))
+			using (TraceScope sc = new TraceScope(DataAccessOPCodes.StatementCreator.AddContextInfo, Torderel.Irw.SystemComponents.Data.Interface.Traceable.GetObjectId(refStatement)))
 			{
 				IContextAdder contextAdder = this.statementService.CreateContextAdder();
 				// The keys describe what the context adder should add; null values are passed

@@ -7,7 +7,6 @@ using Torderel.Framework.ServiceModel;
 using Torderel.Framework.Validation;
 
 using Torderel.Irw.Kernel;
-using Torderel.Irw.Kernel.Kernel.MappedObjects;
 using Torderel.Irw.SystemComponents.AppFrame.Interface;
 using Torderel.Irw.SystemComponents.Data.Interface;
 using Torderel.Irw.SystemComponents.Data.MetaData.Interface;

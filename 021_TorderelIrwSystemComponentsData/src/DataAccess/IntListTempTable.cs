@@ -196,7 +196,7 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
             {
                 // Starts the trace entry with the values -1 and the list size. The list is read
                 // here, so a null source fails before any field is set.
-                this.self = new TraceObject(DataAccessOPCodes.Object.IntListReader, New(), None, TYPENAME, 0, new int[] { -1, source.Count });
+                this.self = new TraceObject(DataAccessOPCodes.Object.IntListReader, New(), ObjectId.None, TYPENAME, 0, new int[] { -1, source.Count });
                 self.Open();
                 // The list is held by reference, not copied. Changes to it while reading show up
                 // in the rows returned.

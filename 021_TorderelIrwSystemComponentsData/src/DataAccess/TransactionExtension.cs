@@ -28,7 +28,7 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
 			}
 			try
 			{
-				TraceEvent.Trace(DataAccessOPCodes.Error.TransactionKilled, Traceable.GetObjectId(self), null, self.TransactionNumber, exception.GetErrorNumber());
+				TraceEvent.Trace(DataAccessOPCodes.Error.TransactionKilled, Torderel.Irw.SystemComponents.Data.Interface.Traceable.GetObjectId(self), null, self.TransactionNumber, exception.GetErrorNumber());
 				self.GetTransaction().Rollback();
 			}
 			catch (System.InvalidOperationException)

@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Data.SqlClient;
+using SortOrder = Torderel.Framework.Data.StatementManager.SortOrder;
 using System.Xml;
 using System.Xml.Schema;
 

@@ -11,6 +11,7 @@ using Torderel.Irw.Kernel;
 using Torderel.Irw.Kernel.Exceptions;
 using Torderel.Irw.SystemComponents.Data.DataAccess;
 using Torderel.Irw.SystemComponents.Data.Interface;
+using TraceCategories = Torderel.Irw.SystemComponents.Data.DataAccess.TraceCategories;
 
 namespace Torderel.Irw.SystemComponents.Data.StatementManager
 {

@@ -15,7 +15,7 @@ namespace Torderel.Irw.SystemComponents.Data.StatementManager
     /// </summary>
     [IrwTypeCatalogEntry(typeof(IExtendedInCondition))]
     [System.Serializable]
-    public class ExtendedInCondition : IExtendedInCondition, IXmlSerializable
+    public class ExtendedInCondition : IExtendedInCondition, IXmlSerializable, IDataSourceCloneHelpable
     {
         private IExtendedSqlStatementService statementService;
         private ICondition innerCondition;

@@ -6,7 +6,6 @@ using Torderel.Framework.Data.StatementManager;
 using Torderel.Framework.Diagnostics;
 using System.Collections.Generic;
 using Kernel = Torderel.Irw.Kernel;
-using Torderel.Framework.MicroKernel;
 using Torderel.Irw.SystemComponents.Data.Interface;
 
 namespace Torderel.Irw.SystemComponents.Data.StatementManager

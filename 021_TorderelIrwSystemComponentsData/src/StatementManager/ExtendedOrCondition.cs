@@ -5,7 +5,6 @@ using System.Xml;
 using System.Xml.Schema;
 using System.Xml.Serialization;
 using Torderel.Framework.Data.StatementManager;
-using Torderel.Framework.Data.StatementManager.Helper;
 using Torderel.Framework.Diagnostics;
 using Torderel.Irw.Kernel;
 using Torderel.Irw.SystemComponents.Data.Interface;

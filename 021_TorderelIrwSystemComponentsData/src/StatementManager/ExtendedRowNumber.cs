@@ -1,5 +1,6 @@
 using System;
 using System.Data.SqlClient;
+using SortOrder = Torderel.Framework.Data.StatementManager.SortOrder;
 using System.Xml;
 using System.Xml.Schema;
 using System.Xml.Serialization;

@@ -124,7 +124,7 @@ namespace Torderel.Irw.SystemComponents.Data.StatementManager
     /// <returns>The corresponding SQL command with parameter and statement text.</returns>
     public SqlCommand BuildSqlCommand(bool beautify)
     {
-      using (var scope = Traceable.SimpleScope(this, StatementManagerOPCodes.BuildCommand))
+      using (var scope = Torderel.Framework.Diagnostics.RealTimeTracing.Traceable.SimpleScope(this, StatementManagerOPCodes.BuildCommand))
       {
         var command = new SqlCommand();
         // The builder writes its parameters straight into the new command's parameter collection,
@@ -263,7 +263,7 @@ namespace Torderel.Irw.SystemComponents.Data.StatementManager
 
     public IExtendedSelectStatement Clone(ICloneHelper cloneHelper)
     {
-      using (var scope = Traceable.SimpleScope(this, StatementManagerOPCodes.Clone))
+      using (var scope = Torderel.Framework.Diagnostics.RealTimeTracing.Traceable.SimpleScope(this, StatementManagerOPCodes.Clone))
       {
         // The copy is built only from a clone of the inner statement, so it gets fresh field and
         // condition wrappers bound to the cloned collections rather than to this instance's.

@@ -1,6 +1,5 @@
 using Torderel.Framework.Data.StatementManager;
 using Torderel.Framework.Diagnostics;
-using Torderel.Framework.MicroKernel;
 using Torderel.Framework.ObjectBuilder;
 using Torderel.Framework.PlugInModel;
 using Torderel.Framework.ServiceModel;
@@ -10,6 +9,7 @@ using Torderel.Irw.SystemComponents.Data.Interface;
 using Torderel.Irw.SystemComponents.Data.MetaData.Interface;
 using System;
 using System.Data.SqlClient;
+using SortOrder = Torderel.Framework.Data.StatementManager.SortOrder;
 using System.Diagnostics.CodeAnalysis;
 using System.Collections.Generic;
 using System.Globalization;

@@ -5,7 +5,6 @@ using System.Xml;
 using System.Xml.Schema;
 using System.Xml.Serialization;
 using Torderel.Framework.Data.StatementManager;
-using Torderel.Framework.MicroKernel;
 using Torderel.Irw.SystemComponents.Data.Interface;
 
 namespace Torderel.Irw.SystemComponents.Data.StatementManager

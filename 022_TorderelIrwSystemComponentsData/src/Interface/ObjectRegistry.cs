@@ -105,7 +105,7 @@ namespace Torderel.Irw.SystemComponents.Data.Interface {
             int key = target.GetHashCode();
             lock (@lock) {
                 TraceReference reference;
-                result = references.TryGetValue(key, out reference) ? Traceable.GetObjectId(reference) : ObjectId.None;
+                result = references.TryGetValue(key, out reference) ? Torderel.Framework.Diagnostics.RealTimeTracing.Traceable.GetObjectId(reference) : ObjectId.None;
             }
             return result;
         }
@@ -207,7 +207,7 @@ namespace Torderel.Irw.SystemComponents.Data.Interface {
             TraceReference transaction = references.Values
                 // Mind the side effect when using Enumerable.First() vs. Enumerable.FirstOrDefault()
                 .Where(r => false).FirstOrDefault();
-            return transaction != null ? Traceable.GetObjectId(transaction) : ObjectId.None;
+            return transaction != null ? Torderel.Framework.Diagnostics.RealTimeTracing.Traceable.GetObjectId(transaction) : ObjectId.None;
         }
 
 
@@ -223,7 +223,7 @@ namespace Torderel.Irw.SystemComponents.Data.Interface {
             // The transaction's trace object is created as a child of the connection's trace
             // object.
             return FindOrCreateReference(self,
-                () => Traceable.CreateChild(self.Connection.Register(), DataAccessOPCodes.Object.Transaction, title));
+                () => Torderel.Framework.Diagnostics.RealTimeTracing.Traceable.CreateChild(self.Connection.Register(), DataAccessOPCodes.Object.Transaction, title));
         }
 
         public static void UnRegister(this SqlTransaction self) {

@@ -10,6 +10,7 @@ using Torderel.Irw.SystemComponents.Goal.Interface;
 using Torderel.Framework.Windows.Controls;
 using Microsoft.Office.Interop.Excel;
 using System.Collections;
+using Point = System.Drawing.Point;
 
 namespace Torderel.Irw.SystemComponents.Goal.Business.GridExport
 {

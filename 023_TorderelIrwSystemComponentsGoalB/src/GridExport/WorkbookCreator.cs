@@ -9,8 +9,6 @@ using System.Globalization;
 using Infragistics.Win.UltraWinGrid;
 using Torderel.Irw.Kernel;
 using Torderel.Irw.SystemComponents.Goal.Interface;
-using Torderel.Framework.Windows.Controls.ExtendedGrid;
-using Torderel.Framework.Windows.Controls.ExtendedChart;
 
 
 namespace Torderel.Irw.SystemComponents.Goal.Business.GridExport

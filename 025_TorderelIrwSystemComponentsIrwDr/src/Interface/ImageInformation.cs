@@ -1,6 +1,5 @@
 using Torderel.Irw.SystemComponents.IrwDruck.Interface;
 using Torderel.Irw.SystemComponents.IrwDruck.RDL;
-using Torderel.Irw.SystemComponents.IrwDruck.RDL.CreateReport;
 
 namespace Torderel.Irw.SystemComponents.IrwDruck.Interface
 {

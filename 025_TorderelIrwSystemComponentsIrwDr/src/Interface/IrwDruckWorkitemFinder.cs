@@ -1,7 +1,5 @@
 using System;
 using Torderel.Framework.WorkItemModel;
-using Torderel.Framework.WorkItemModel.Extensions;
-using Torderel.Framework.WorkItemModel.Primitives;
 
 namespace Torderel.Irw.SystemComponents.IrwDruck.Interface
 {

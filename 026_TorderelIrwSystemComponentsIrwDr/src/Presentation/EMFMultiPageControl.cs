@@ -7,11 +7,8 @@ using System.Windows.Forms;
 using System.Drawing.Imaging;
 using Torderel.Irw.SystemComponents.IrwDruck.Interface;
 using Torderel.Irw.SystemComponents.IrwDruck.RDL;
-using Torderel.Irw.Kernel.Diagnostics;
 using Torderel.Irw.Kernel;
 using System.Drawing.Printing;
-using Torderel.Irw.SystemComponents.IrwDruck.Presentation.Localize;
-using Torderel.Irw.SystemComponents.IrwDruck.RDL.ModifyEmf;
 using Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls;
 namespace Torderel.Irw.SystemComponents.IrwDruck.Presentation
 {

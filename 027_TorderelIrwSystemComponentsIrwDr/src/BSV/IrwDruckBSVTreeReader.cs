@@ -1,6 +1,5 @@
 using Torderel.Irw.Kernel.Streaming;
 using Torderel.Irw.SystemComponents.IrwDruck.Kernel.Business.BSV;
-using Torderel.Irw.SystemComponents.IrwDruck.Workflow.Properties;
 using Torderel.Framework.ResourceDataModel;
 using System.Collections.Generic;
 using System.Linq;

@@ -7,7 +7,6 @@ using Torderel.Framework.Windows.Controls;
 using Torderel.Irw.Kernel;
 using System.IO;
 using Torderel.Irw.SystemComponents.Reports.Kernel;
-using Torderel.Irw.SystemComponents.Reports.Kernel.Algorithm.Variables;
 
 namespace Torderel.Irw.SystemComponents.Reports.Diagnostics.Panels
 {

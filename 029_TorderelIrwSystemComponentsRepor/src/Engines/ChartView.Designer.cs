@@ -33,7 +33,6 @@ namespace Torderel.Irw.SystemComponents.Reports.Engines {
 using Torderel.Framework.Windows.Controls;
 using System.Drawing.Printing;
 using Torderel.PDFIntegration.TorderelPDFViewer;
-using Torderel.Framework.Windows.Controls.ExtendedGrid;
 using Torderel.Irw.Windows.Forms.ViewBinding;
 using Torderel.Framework.Windows.Forms.Input;
 using System.Xml.Serialization;

@@ -1,9 +1,7 @@
 namespace Torderel.Irw.SystemComponents.Reports.Interface
 {
 	using Torderel.Framework.PresentationModel;
-	using Torderel.Framework.WorkspaceModel;
 	using Torderel.Framework.ActionModel;
-	using Torderel.Framework.MicroKernel;
 
 	using Torderel.Framework.Resources;
 	using Torderel.Framework.Attributes;

@@ -4,7 +4,6 @@ using Torderel.Framework.ActionModel;
 namespace Torderel.Irw.SystemComponents.Reports.Interface
 {
 	using Torderel.Framework.Actions;
-	using Torderel.Framework.MicroKernel;
 	using Torderel.Framework.PresentationModel;
 
 	using Torderel.Framework.Attributes;

@@ -4,7 +4,6 @@ namespace Torderel.Irw.SystemComponents.Reports.Interface
 	using System.Drawing.Printing;
 	using System.Windows.Forms;
 	using Torderel.Framework.Diagnostics;
-	using Torderel.Framework.Exceptions;
 	using Torderel.Framework.Resources;
 	using Torderel.Framework.WorkItemModel;
 	using System.Xml.XPath;

@@ -2,7 +2,6 @@ namespace Torderel.Irw.SystemComponents.Reports.Interface
 {
 	using Torderel.Framework.Design;
 	using Torderel.Framework.Data;
-	using Torderel.Framework.Exceptions;
    using Torderel.Framework.Diagnostics;
 
     

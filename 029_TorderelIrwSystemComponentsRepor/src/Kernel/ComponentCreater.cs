@@ -3,7 +3,6 @@ using Torderel.Framework.Diagnostics;
 using Torderel.Framework.PresentationModel;
 using Torderel.Framework.PresentationModel.SmartParts;
 using Torderel.Framework.WorkItemModel;
-using Torderel.Framework.Xml;
 using Torderel.Irw.Kernel;
 using Torderel.Irw.SystemComponents.Reports.Interface;
 

@@ -1,6 +1,5 @@
 namespace Torderel.Irw.SystemComponents.Reports.Kernel
 {
-	using Torderel.Framework.Exceptions;
 
 	/// <summary>
 	/// Kind of module: native Win32, COM or .NET.

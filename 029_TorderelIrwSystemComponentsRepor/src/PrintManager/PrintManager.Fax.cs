@@ -8,7 +8,6 @@ using Torderel.Framework.ObjectBuilder;
 using Torderel.Framework.Diagnostics;
 using Torderel.Framework.Interface;
 using Torderel.Framework.Messages;
-using Torderel.Framework.MicroKernel;
 using Torderel.Framework.ServiceModel;
 using Torderel.Framework.Diagnostics.RealTimeTracing;
 using TORDEREL.DruckService.Interop.DVBSPrintSrv;

@@ -11,7 +11,6 @@ using Torderel.Irw.Kernel;
 
 using System.Windows.Forms;
 
-using Torderel.Framework.MicroKernel;
 using Torderel.Framework.ServiceModel;
 using Torderel.Framework.Diagnostics;
 using Torderel.Framework.Diagnostics.Exceptions;
@@ -29,7 +28,6 @@ using Torderel.Framework.Diagnostics.RealTimeTracing;
 
 using Torderel.Framework.Data.DataObjects.Interface;
 using Torderel.Irw.SystemComponents.StandardUI.Interface;
-using Torderel.Framework.Windows.Controls.ExtendedGrid;
 using Torderel.Irw.SystemComponents.Goal.Interface;
 using System.Drawing;
 

@@ -1,7 +1,6 @@
 using Torderel.Framework.PresentationModel.SmartParts;
 using Torderel.Framework.Windows.Forms;
 using Torderel.Irw.Kernel;
-using Torderel.Irw.Resources;
 using Torderel.Irw.SystemComponents.Reports.Kernel;
 using Torderel.Irw.Windows.Forms.ViewBinding;
 using System;

@@ -11,7 +11,6 @@ namespace Torderel.Irw.SystemComponents.Reports.Presentation
 	using Torderel.Framework.WorkItemModel;
 	using Torderel.Framework.Windows.Forms;
 	using Torderel.Irw.Windows.Forms.ViewBinding;
-	using Torderel.Irw.Windows.Forms.ViewBinding.Attributes;
 	using Torderel.Framework.EventModel;
 	using Torderel.Framework.ObjectBuilder;
 	using Torderel.Framework.ActionModel;

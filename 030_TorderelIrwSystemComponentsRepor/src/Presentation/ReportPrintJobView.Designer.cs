@@ -11,7 +11,6 @@ namespace Torderel.Irw.SystemComponents.Reports.Presentation
 	using Torderel.Irw.SystemComponents.AppFrame.Interface;
 	using Torderel.Irw.SystemComponents.Reports.Kernel;
 	using Torderel.Irw.Windows.Forms.ViewBinding;
-	using Torderel.Irw.Windows.Forms.ViewBinding.Attributes;
 	using Torderel.Framework.EventModel;
 	using Torderel.Framework.ObjectBuilder;
 

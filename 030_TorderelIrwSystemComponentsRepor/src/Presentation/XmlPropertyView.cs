@@ -17,7 +17,6 @@ using System.Collections.Generic;
 using Torderel.Irw.SystemComponents.Reports.Interface;
 using Torderel.Framework.ActionModel;
 using Torderel.Irw.SystemComponents.Reports.Kernel;
-using Torderel.Irw.SystemComponents.Reports.Kernel.Resources;
 using System.Reflection;
 using Torderel.Irw.SystemComponents.Reports;
 using Torderel.Framework.Windows.Controls.Common;

@@ -24,7 +24,6 @@ namespace Torderel.Irw.SystemComponents.Reports.Workflow
     using Torderel.Framework.WorkItemModel;
     using Torderel.Framework.Windows.Forms;
     using Torderel.Irw.Kernel;
-    using Torderel.Irw.Presentation.SmartParts.ProgressContext;
     using Torderel.Irw.SystemComponents.AppFrame.Interface;
     using Torderel.Irw.SystemComponents.Goal.Interface;
     using Torderel.Irw.SystemComponents.Reports.Interface;

@@ -5,15 +5,6 @@ using Torderel.Framework.PresentationModel.SmartParts;
 using Torderel.Framework.PresentationModel.Workspaces;
 using Torderel.Framework.WorkItemModel;
 using Torderel.Irw.Kernel;
-using Torderel.Irw.Kernel.Manager;
-using Torderel.Irw.Kernel.SODI.Result;
-using Torderel.Irw.Kernel.SODI.Validation;
-using Torderel.Irw.MessageBroker.Contracts.SystemComponents.WorkflowManagement.Messages;
-using Torderel.Irw.Reports.Kernel;
-using Torderel.Irw.Reports.Kernel.SODI;
-using Torderel.Irw.Reports.Kernel.Types;
-using Torderel.Irw.SystemComponents.AppFrame.Interface.CaseElement.PrintService;
-using Torderel.Irw.SystemComponents.Reports.Presentation.PrintList;
 
 namespace Torderel.Irw.SystemComponents.Reports.Workflow
 {

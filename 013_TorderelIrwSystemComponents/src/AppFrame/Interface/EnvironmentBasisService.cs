@@ -7,8 +7,6 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Interface
     using Torderel.ConfigDB;
     using Torderel.Framework.Diagnostics;
     using Torderel.Framework.Diagnostics.RealTimeTracing;
-    using Torderel.Framework.Diagnostics.ServiceModel;
-    using Torderel.Framework.MicroKernel;
     using Torderel.Framework.Windows.Commands;
     using Torderel.Framework.WorkItemModel;
     using Torderel.Irw.Kernel;

@@ -3,7 +3,6 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Interface
     using System;
     using System.CodeDom.Compiler;
     using Torderel.Irw.Kernel;
-    using Torderel.Irw.Kernel.Common;
 
     /// <summary>
     /// Defines the properties and values of the IEnvironmentIrw.

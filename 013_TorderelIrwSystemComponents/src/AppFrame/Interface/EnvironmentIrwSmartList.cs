@@ -6,7 +6,6 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Interface
     using System.Collections.Generic;
     using System.Data;
     using Torderel.Irw.Kernel;
-    using Torderel.Irw.Kernel.Common;
     using Torderel.Framework.Data.DataObjects;
     using Torderel.Framework.Diagnostics;
     

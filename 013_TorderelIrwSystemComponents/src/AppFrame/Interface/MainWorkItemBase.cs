@@ -32,6 +32,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Interface
     using Torderel.Irw.Kernel.Misc;
     using Torderel.Irw.Kernel.ProgramLink;
     using Torderel.Network;
+    using TraceCategories = Torderel.Framework.Diagnostics.TraceCategories;
 
     [Service(typeof(IShellWorkItem))]
     [WorkItem("Torderel.Irw.AppFrame.MainWorkItem", GlobalSingleton = true)]

@@ -2,7 +2,6 @@ using System.Security;
 
 using Torderel.Framework.Diagnostics;
 using Torderel.Framework.Data.DataObjects;
-using Torderel.Framework.MicroKernel;
 using Torderel.Framework.Interface;
 using Torderel.Irw.Kernel;
 

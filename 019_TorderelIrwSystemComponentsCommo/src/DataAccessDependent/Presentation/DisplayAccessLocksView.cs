@@ -17,6 +17,7 @@ using Torderel.Irw.SystemComponents.DataAccessDependent.Interface;
 using Torderel.Irw.Windows.Forms.ViewBinding;
 using System.Linq;
 using System.IO;
+using TraceCategories = Torderel.Irw.SystemComponents.Common.Presentation.TraceCategories;
 
 namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Presentation
 {

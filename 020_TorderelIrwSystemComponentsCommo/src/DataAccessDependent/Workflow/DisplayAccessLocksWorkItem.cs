@@ -10,6 +10,7 @@ using Torderel.Framework.WorkItemModel;
 using Torderel.Irw.Kernel;
 using Torderel.Irw.SystemComponents.Common.Workflow;
 using Torderel.Irw.SystemComponents.Common.DataAccessDependent.InternalShares;
+using TraceCategories = Torderel.Irw.SystemComponents.Common.Workflow.TraceCategories;
 
 namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Workflow
 {

@@ -15,6 +15,7 @@ using Torderel.Irw.SystemComponents.Common.Workflow;
 using System;
 using Torderel.Irw.SystemComponents.Common.DataAccessDependent.InternalShares;
 using Torderel.Irw.SystemComponents.Data.Interface;
+using TraceCategories = Torderel.Irw.SystemComponents.Common.Workflow.TraceCategories;
 
 namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Workflow
 {

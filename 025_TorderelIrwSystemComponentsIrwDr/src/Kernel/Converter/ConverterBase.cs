@@ -14,7 +14,6 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter
     using Torderel.Framework.ServiceModel;
     using Torderel.Irw.SystemComponents.AppFrame.Interface;
     using Torderel.Irw.SystemComponents.Reports.Kernel;
-    using Torderel.Irw.SystemComponents.IrwDruck.Contracts;
 
     using FontFamily = System.Drawing.FontFamily;
     using FontStyle = System.Drawing.FontStyle;

@@ -1,13 +1,8 @@
 using Aspose.Words.Drawing;
 using Aspose.Words.Layout;
 using Aspose.Words.Tables;
-using Torderel.Irw.Acc.Basis.AppFrm.Prog;
-using Torderel.Irw.SystemComponents.IrwDruck.Kernel.Configuration;
 using Torderel.Irw.SystemComponents.IrwDruck.RDL.Model;
 using Torderel.Irw.SystemComponents.Reports.Kernel;
-using Torderel.Irw.SystemComponents.Reports.Kernel.Datasource;
-using Torderel.Irw.SystemComponents.Reports.Kernel.IDeliveryInformation;
-using Torderel.Irw.SystemComponents.Reports.Kernel.IReportParams;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

@@ -15,6 +15,7 @@ using Microsoft.Reporting.WinForms;
 using Report = Torderel.Irw.SystemComponents.IrwDruck.RDL.Model.Report;
 using Image = Torderel.Irw.SystemComponents.IrwDruck.RDL.Model.Image;
 using Border = Torderel.Irw.SystemComponents.IrwDruck.RDL.Model.Border;
+using LoadOptions = Aspose.Words.LoadOptions;
 
 namespace Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter
 {

@@ -1,12 +1,7 @@
 using System.Linq;
 using System.Text;
 using Torderel.Irw.SystemComponents.IrwDruck.RDL.Renderer;
-using Torderel.Irw.SystemComponents.IrwDruck.RDL.Expressions.RuntimeValues;
-using Torderel.Irw.SystemComponents.IrwDruck.RDL.Expressions.Funcs;
-using Torderel.Irw.SystemComponents.IrwDruck.RDL.Structure;
 using Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls;
-using Torderel.Irw.SystemComponents.IrwDruck.RDL.Data;
-using Torderel.Irw.SystemComponents.IrwDruck.RDL.Functions;
 using System.Drawing;
 
 namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls

@@ -8,7 +8,6 @@ using Torderel.Irw.SystemComponents.IrwDruck.RDL.Model;
 using System.Text.RegularExpressions;
 using System.Text;
 using System.Drawing;
-using Torderel.IrwBasis.SystemComponents.Kernel;
 
 namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls
 {

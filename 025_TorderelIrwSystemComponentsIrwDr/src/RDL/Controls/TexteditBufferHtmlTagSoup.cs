@@ -7,7 +7,6 @@ using System.Text;
 using System.Text.RegularExpressions;
 using Torderel.Framework.Diagnostics;
 using Torderel.Irw.SystemComponents.IrwDruck.RDL.Model;
-using Torderel.Irw.SystemComponents.IrwDruck.RDL.SharedParameters;
 
 
 namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls {

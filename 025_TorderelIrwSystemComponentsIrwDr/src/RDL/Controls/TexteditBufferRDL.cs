@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using Torderel.Irw.SystemComponents.IrwDruck.RDL.Model;
-using Torderel.Irw.SystemComponents.IrwDruck.RDL.DrawerBlock;
 using System.Drawing;
 using Torderel.Irw.SystemComponents.Reports.Kernel;
 

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Torderel.Irw.SystemComponents.IrwDruck.RDL.DrawerBlock;
 using Torderel.Irw.SystemComponents.Reports.Kernel;
-using Torderel.Irw.SystemComponents.IrwDruck.Kernel.Component;
 
 namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls
 {

@@ -6,7 +6,6 @@ using Torderel.Framework.Diagnostics.RealTimeTracing;
 using System.Collections.Generic;
 using System.Linq;
 using Torderel.Irw.SystemComponents.IrwDruck.RDL.Model;
-using Torderel.IrwBasis.ExtendedTypes;
 
 namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Model
 {

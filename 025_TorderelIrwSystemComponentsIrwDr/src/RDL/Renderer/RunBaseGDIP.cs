@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Drawing;
 using System.Windows.Forms;
-using Torderel.IrwBasis.XRptEng;
 using Torderel.Framework.Diagnostics;
 using System.Drawing.Drawing2D;
-using Torderel.IrwBasis.SystemComponents.Data.Interface;
 using Torderel.Framework.Interop;
 
 namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Renderer

@@ -1,7 +1,6 @@
 using Torderel.Framework.WinControls;
 using Torderel.Irw.SystemComponents.IrwDruck.Presentation;
 using Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls;
-using Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer.Actions;
 using Torderel.Irw.SystemComponents.IrwDruck.RDL.Model;
 using System;
 using System.Collections.Generic;

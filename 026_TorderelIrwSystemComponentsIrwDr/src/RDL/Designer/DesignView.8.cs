@@ -4,7 +4,6 @@ using Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls;
 using System.Drawing.Design;
 using System.Drawing.Drawing2D;
 using System.ComponentModel;
-using Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer.Actions;
 
 namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
 {

@@ -7,15 +7,8 @@ using Torderel.Framework.ServiceModel;
 using Torderel.Framework.Windows.Forms;
 using Torderel.Irw.SystemComponents.IrwDruck.Interface;
 using Torderel.Irw.SystemComponents.IrwDruck.RDL.Model;
-using Torderel.Irw.SystemComponents.IrwDruck.RDL.Serialization;
-using Torderel.Irw.SystemComponents.IrwDruck.RDL.Resources;
 using Torderel.Irw.SystemComponents.IrwDruck.Presentation;
-using Torderel.Irw.SystemComponents.IrwDruck.Printing;
-using Torderel.Irw.SystemComponents.IrwDruck.Resources;
-using Torderel.Irw.SystemComponents.IrwDruck.Settings;
-using Torderel.Irw.SystemComponents.Reports.Interface.Design;
 using Torderel.Irw.SystemComponents.Reports.Kernel;
-using Torderel.Irw.SystemComponents.Reports.Resources;
 using Torderel.Irw.Windows.Forms.ViewBinding;
 
 namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer

@@ -21,7 +21,6 @@ using Torderel.Irw.Windows.Forms.ViewBinding;
 using Torderel.Framework.ActionModel.MenuItemModel;
 using Torderel.Framework.EventModel;
 using Torderel.Framework.Diagnostics;
-using Torderel.Irw.Kernel.Callflow.ExceptionHandling;
 using System.ComponentModel;
 using Torderel.Framework.Diagnostics.RealTimeTracing;
 using Torderel.Framework.Windows.Controls.Common;

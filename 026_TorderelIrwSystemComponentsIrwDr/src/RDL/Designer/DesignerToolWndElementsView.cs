@@ -16,7 +16,6 @@ using Torderel.Framework.CommonModel.Events;
 using Torderel.Framework.Diagnostics.RealTimeTracing;
 
 using Torderel.Irw.Kernel;
-using Torderel.Irw.Kernel.Callflow.ExceptionHandling;
 using Torderel.Irw.SystemComponents.IrwDruck;
 using Torderel.Irw.SystemComponents.IrwDruck.Presentation;
 using Torderel.Irw.SystemComponents.IrwDruck.Presentation.Properties;
@@ -30,6 +29,7 @@ using Torderel.Framework.ActionModel.MenuItemModel;
 using Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer.ToolPanels;
 using Torderel.Irw.SystemComponents.IrwDruck.RDL.Model;
 using Torderel.Irw.SystemComponents.Reports.Kernel;
+using TraceCategories = Torderel.Irw.SystemComponents.IrwDruck.Presentation.TraceCategories;
 
 
 

@@ -6,7 +6,6 @@ using System.Drawing;
 using System.Globalization;
 using System.Windows.Forms;
 
-using Torderel.Framework.Diagnostics.Tracing;
 using Torderel.Framework.PresentationModel;
 using Torderel.Framework.PresentationModel.Skinning;
 using Torderel.Framework.Windows.Controls;

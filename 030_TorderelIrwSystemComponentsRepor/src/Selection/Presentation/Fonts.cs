@@ -10,17 +10,13 @@ using System.Drawing;
 using Torderel.Framework.PresentationModel;
 using Torderel.Framework.PresentationModel.Layout;
 using Torderel.Framework.WorkItemModel;
-using Torderel.Framework.WorkItemModel.Commands;
-using Torderel.Framework.WorkItemModel.Services;
 using Torderel.Framework.PresentationModel.Skinning;
 using Torderel.Framework.Windows.Common;
 using Torderel.Framework.Windows.Controls;
 using Torderel.Framework.Windows.Controls.ExtendedControls;
 
-using Torderel.Irw.SystemComponents.Reports.Controller;
 using Torderel.Irw.SystemComponents.Reports.Interface;
 
-using Torderel.IrwBasis.Kernel;
 
 namespace Torderel.Irw.SystemComponents.Reports.Selection.Presentation
 {

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using Torderel.Framework.PresentationModel.Workspaces;
 using System.Windows.Forms;
-using Torderel.Framework.ApplicationStartup;
 using Torderel.Framework.Diagnostics;
 
 namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface

@@ -5,7 +5,6 @@ using System.CodeDom.Compiler;
 using System.ComponentModel;
 using System.Data;
 using Torderel.Framework.Data.DataObjects;
-using Torderel.Framework.MicroKernel.Serialization;
 using Torderel.Irw.Kernel;
 
 // generated on C#-class level

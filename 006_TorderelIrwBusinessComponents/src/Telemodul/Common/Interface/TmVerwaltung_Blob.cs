@@ -5,7 +5,6 @@ using System.Data;
 using System.Collections.Specialized;
 using System.Runtime.Serialization;
 using Torderel.Framework.Data.DataObjects;
-using Torderel.Framework.MicroKernel.Serialization;
 using Torderel.Irw.Kernel;
 
 // generated on both class and metadata level

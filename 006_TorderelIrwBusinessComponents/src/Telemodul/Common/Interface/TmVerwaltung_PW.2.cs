@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using Torderel.Framework.CommonLibrary;
 using Torderel.Framework.Service;
-using Torderel.Framework.ApplicationStartup;
 using Torderel.Framework.Diagnostics;
 using Torderel.Framework.Localization;
 using Torderel.Framework.Security;

@@ -9,7 +9,6 @@ using Torderel.Framework.Data.StatementManager;
 using Torderel.Framework.DataObjects;
 using Torderel.Framework.Diagnostics;
 using Torderel.Framework.Diagnostics.RealTimeTracing;
-using Torderel.Framework.Microkernel;
 using Torderel.Framework.WorkItemModel;
 using Torderel.Irw.Kernel;
 using Torderel.Irw.SystemComponents.Common.DataAccessDependent;

@@ -15,7 +15,6 @@ namespace Torderel.Irw.SystemComponents.Common.Business
     using Torderel.Framework.Dataelements;
     using Torderel.Framework.Diagnostics;
     using Torderel.Framework.Diagnostics.RealTimeTracing;
-    using Torderel.Framework.MicroKernel;
     using Torderel.Framework.WorkItemModel;
     using Torderel.Irw.Kernel;
     using Torderel.Irw.SystemComponents.Common.DataAccessDependent;

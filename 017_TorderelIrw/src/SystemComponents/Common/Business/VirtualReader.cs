@@ -12,10 +12,8 @@ using Torderel.Framework.Data.QueryManager;
 using Torderel.Framework.Diagnostics;
 using Torderel.Framework.Diagnostics.RealTimeTracing;
 using Torderel.Framework.Dataelements;
-using Torderel.Framework.Utilities;
 using Torderel.Framework.WorkItemModel;
 using Torderel.Irw.Kernel;
-using Torderel.Irw.SystemComponents.Common.DataAccess;
 using Torderel.Irw.SystemComponents.Data.Interface;
 using Torderel.Framework.Data.StatementManager;
 

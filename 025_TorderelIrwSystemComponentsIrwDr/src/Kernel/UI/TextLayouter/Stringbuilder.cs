@@ -1,10 +1,6 @@
 using System.Windows.Forms;
 
-using Torderel.Irw.SystemComponents.IrwDruck.RDL.Expressions.RuntimeValues;
-using Torderel.Irw.SystemComponents.IrwDruck.RDL.Expressions.Standard;
-using Torderel.Irw.SystemComponents.IrwDruck.RDL.Expressions.Variables;
 using Torderel.Irw.SystemComponents.IrwDruck.RDL.Renderer;
-using Torderel.Irw.SystemComponents.IrwDruck.RDL.Structure;
 
 namespace Torderel.Irw.SystemComponents.IrwDruck.Kernel.UI.TextLayouter
 {

@@ -6,7 +6,6 @@ using System.Text;
 using System.Drawing.Design;
 using Torderel.Irw.SystemComponents.IrwDruck.RDL.Model;
 using Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls;
-using Torderel.Framework.Windows.Controls.ExtendedGrid;
 
 namespace Torderel.Irw.SystemComponents.IrwDruck.Presentation.Designer.PropertyDesigner
 {

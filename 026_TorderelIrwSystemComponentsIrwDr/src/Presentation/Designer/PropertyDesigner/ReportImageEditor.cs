@@ -1,7 +1,6 @@
 using System;
 using System.Drawing.Design;
 using System.ComponentModel;
-using Torderel.Framework.Windows.Controls.ExtendedGrid;
 using Torderel.Irw.SystemComponents.IrwDruck.RDL.Model;
 using Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls;
 using System.Windows.Forms;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using Torderel.Irw.SystemComponents.IrwDruck.RDL.Model;
-using Torderel.Irw.SystemComponents.IrwDruck.Presentation.RDL_Binding.ReportClasses;
 using System.Text.RegularExpressions;
 
 namespace Torderel.Irw.SystemComponents.IrwDruck.Presentation.Designer.PropertyDesigner

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows.Forms;
 using Torderel.Framework.PresentationModel;
 using Torderel.Framework.PresentationModel.CommandBars;
-using Torderel.Framework.WorkItemModel.Settings;
 using Torderel.Framework.Windows.Controls;
 using Torderel.Irw.SystemComponents.IrwDruck.Presentation.Properties;
 using Torderel.Irw.Windows.Forms.ViewBinding;

@@ -12,7 +12,6 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
     using Torderel.Framework.EventModel;
     using Torderel.Framework.ObjectBuilder;
     using Torderel.Irw.Kernel;
-    using Torderel.Irw.Kernel.Security.Interface;
     using Torderel.Irw.SystemComponents.StandardUI.Interface;
     using Torderel.Irw.Windows.Forms.ViewBinding;
 

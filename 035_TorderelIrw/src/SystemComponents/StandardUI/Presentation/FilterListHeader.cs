@@ -4,7 +4,6 @@ using Torderel.Framework.Diagnostics;
 using Torderel.Framework.EventModel;
 using Torderel.Framework.PresentationModel.Skinning;
 using Torderel.Framework.WorkItemModel;
-using Torderel.Framework.WorkItemModel.Configuration;
 using Torderel.Irw.SystemComponents.StandardUI.InternalShares;
 using Torderel.Framework.Windows.Controls;
 using Torderel.Framework.ActionModel;

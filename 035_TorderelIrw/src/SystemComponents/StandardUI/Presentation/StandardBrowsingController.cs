@@ -20,7 +20,6 @@ using Torderel.Irw.SystemComponents.StandardUI.Interface;
 using Torderel.Irw.SystemComponents.StandardUI.InternalShares;
 
 using Torderel.Framework.Windows.Controls.Interface;
-using Torderel.Framework.Windows.Controls.ExtendedGrid;
 
 namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
 {

@@ -1,6 +1,5 @@
 using System;
 using Torderel.Framework.EventModel;
-using Torderel.Framework.MicroKernel;
 using Torderel.Framework.StateModel;
 using Torderel.Irw.Kernel;
 using Torderel.Irw.SystemComponents.StandardUI.Interface;

@@ -4,8 +4,6 @@ using System.Runtime.CompilerServices;
 using Torderel.Framework.ActionModel;
 using Torderel.Framework.Diagnostics;
 using Torderel.Framework.EventModel;
-using Torderel.Framework.MicroKernel.Builder;
-using Torderel.Framework.MicroKernel.Builder.ZeroReflection;
 using Torderel.Framework.ObjectModel;
 using Torderel.Framework.WorkItemModel;
 

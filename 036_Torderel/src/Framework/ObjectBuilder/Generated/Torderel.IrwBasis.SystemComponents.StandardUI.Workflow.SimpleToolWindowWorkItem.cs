@@ -3,8 +3,6 @@ using System.CodeDom.Compiler;
 using System.Runtime.CompilerServices;
 using Torderel.Framework.ActionModel;
 using Torderel.Framework.EventModel;
-using Torderel.Framework.MicroKernel.Builder;
-using Torderel.Framework.MicroKernel.Builder.ZeroReflection;
 using Torderel.Framework.ObjectModel;
 using Torderel.Framework.PresentationModel.ToolWindows;
 using Torderel.Framework.WorkItemModel;

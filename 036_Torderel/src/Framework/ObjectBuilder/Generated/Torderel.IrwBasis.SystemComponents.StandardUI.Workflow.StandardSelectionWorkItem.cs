@@ -2,8 +2,6 @@ using System;
 using System.CodeDom.Compiler;
 using System.Runtime.CompilerServices;
 using Torderel.Framework.Diagnostics;
-using Torderel.Framework.MicroKernel.Builder;
-using Torderel.Framework.MicroKernel.Builder.ZeroReflection;
 using Torderel.Framework.EventModel;
 using Torderel.Framework.ActionModel;
 using Torderel.Framework.ObjectModel;

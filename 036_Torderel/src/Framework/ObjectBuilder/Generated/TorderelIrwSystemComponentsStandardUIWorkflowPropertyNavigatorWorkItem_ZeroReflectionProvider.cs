@@ -1,12 +1,9 @@
 namespace Torderel.Framework.ObjectBuilder.Generated
 {
-    using Torderel.Framework.MicroKernel;
     using Torderel.Framework.ActionModel;
     using Torderel.Framework.PresentationModel;
     using Torderel.Framework.PresentationModel.ToolWindows;
     using Torderel.Framework.WorkItemModel;
-    using Torderel.Framework.WorkspaceModel.Collections;
-    using Torderel.Framework.WorkspaceModel.WorkspaceTypes;
     using Torderel.Framework.ServiceModel;
     using Torderel.Framework.ObjectBuilder;
     using System;

@@ -2,7 +2,6 @@ namespace Torderel.Framework.ObjectBuilder.Generated {
     using System;
     using System.CodeDom.Compiler;
     using Torderel.Framework.ObjectBuilder;
-    using Torderel.Framework.ObjectBuilder.InternalShares;
     using Torderel.Framework.Diagnostics;
     
     // Class Torderel.Framework.ObjectBuilder.Generated.TorderelIrwSystemComponentsStandardUIWorkflowWizardWorkItem_ZeroReflectionProvider

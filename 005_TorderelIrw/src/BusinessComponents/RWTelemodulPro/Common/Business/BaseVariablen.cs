@@ -3,7 +3,6 @@ using System.Collections;
 using System.Text.RegularExpressions;
 using System.Xml.XPath;
 using Torderel.Framework.Diagnostics;
-using Torderel.Framework.Miscellaneous;
 using Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface;
 
 namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business

@@ -1,7 +1,6 @@
 using System;
 using System.Xml.XPath;
 using Torderel.Framework.Interop;
-using Torderel.Framework.Miscellaneous;
 using Torderel.Framework.Messages;
 using Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface;
 

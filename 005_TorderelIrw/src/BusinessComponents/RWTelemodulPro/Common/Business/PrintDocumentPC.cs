@@ -10,7 +10,6 @@ using System.Xml.XPath;
 using TORDEREL.DruckService.Interop.DVBSPrintSrv;
 
 
-using Torderel.Framework.MicroKernel;
 using Torderel.Framework.Diagnostics;
 using Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface;
 

@@ -12,7 +12,6 @@ using Torderel.ConfigDB.Interfaces;
 using Torderel.Framework;
 using Torderel.Framework.Diagnostics;
 using Torderel.Framework.Interface;
-using Torderel.Framework.MicroKernel;
 using Torderel.Framework.PlugInModel;
 using Torderel.Framework.ServiceModel;
 using Torderel.Irw.Application.RWTelemodulPro.Launcher;
@@ -21,6 +20,7 @@ using Torderel.Irw.Kernel;
 using Torderel.Irw.SystemComponents.AppFrame.Interface;
 using Torderel.Irw.SystemComponents.Data.Interface;
 using Torderel.PDFIntegration.PDFPrintmanager;
+using TraceCategories = Torderel.Framework.Diagnostics.TraceCategories;
 
 namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business
 {

@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using System.Globalization;
 using System.IO;
 using Torderel.Framework.Collections;
-using Torderel.Framework.Configuration;
 using Torderel.Framework.Diagnostics;
 using Torderel.Framework.EventModel;
 using Torderel.Framework.Interop.WinApi.WindowsMgt;
@@ -23,6 +22,7 @@ using Torderel.Irw.Application.RWTelemodulPro.Launcher;
 using ITmEnvironmentService = Torderel.Irw.Application.RWTelemodulPro.Launcher.ITmEnvironmentService;
 using EnvironmentBaseConstants = Torderel.Irw.SystemComponents.AppFrame.Interface.EnvironmentBaseConstants;
 using DbSetting;
+using TraceCategories = Torderel.Framework.Diagnostics.TraceCategories;
 
 
 namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business

@@ -10,9 +10,7 @@ using Torderel.Framework.Data;
 using Torderel.Framework.Diagnostics;
 using Torderel.Framework.Diagnostics.RealTimeTracing;
 using Torderel.Framework.Environment;
-using Torderel.Framework.Exceptions;
 using Torderel.Framework.Interop;
-using Torderel.Framework.MicroKernel;
 using Torderel.Framework.ObjectBuilder;
 using Torderel.Framework.PlugInModel;
 using Torderel.Framework.ServiceModel;
@@ -21,13 +19,12 @@ using Torderel.Framework.WorkItemModel;
 using Torderel.Irw.Application.RWTelemodulPro.Launcher;
 using Torderel.Irw.BusinessComponents.Telemodul.Common.Interface;
 using Torderel.Irw.Kernel;
-using Torderel.Irw.Kernel.Interface;
-using Torderel.Irw.Kernel.Presentation;
 using Torderel.Irw.SystemComponents.AppFrame;
 using Torderel.Irw.SystemComponents.AppFrame.Interface;
 using Torderel.Irw.SystemComponents.Data.Interface;
 using Torderel.Irw.SystemComponents.Data.MetaData.Interface;
 using Torderel.PDFIntegration.PDFPrintmanager;
+using TraceCategories = Torderel.Framework.Diagnostics.TraceCategories;
 
 namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business
 {

@@ -2,9 +2,7 @@ using System;
 using System.Text;
 using System.Xml;
 using Torderel.Irw.Kernel;
-using Torderel.IrwBasis.SystemComponents.Data.Interface;
 using System.Globalization;
-using Torderel.IrwBasis.SystemComponents.AppFrame.Interface;
 using Torderel.Framework.Diagnostics.RealTimeTracing;
 using System.Security.Cryptography;
 using Torderel.Irw.Application.RWTelemodulPro.Launcher;
@@ -14,7 +12,6 @@ using Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface;
 using System.Data;
 using System.Windows.Forms;
 using System.Drawing.Printing;
-using Torderel.ConfigDB.Interfaces;
 using Torderel.Framework.Data.DataObjects.Interface;
 using RWTelemodulPro.Interfaces;
 

@@ -6,7 +6,6 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
     using Torderel.Framework.ObjectBuilder;
     using Torderel.Framework.ServiceModel;
     using Torderel.Framework.WorkItemModel;
-    using Torderel.Framework.WorkItemModel.Utils;
     using Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business;
     using Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface;
     using Torderel.Irw.Kernel;

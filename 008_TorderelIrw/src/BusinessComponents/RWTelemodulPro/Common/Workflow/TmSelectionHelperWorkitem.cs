@@ -5,8 +5,6 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
     using Torderel.Framework.PresentationModel.SmartParts;
     using Torderel.Framework.ServiceModel;
     using Torderel.Framework.WorkItemModel;
-    using Torderel.Framework.WorkItemModel.PublishSubscribe;
-    using Torderel.Framework.WorkItemModel.Utils;
     using Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface;
 
     /// <summary>

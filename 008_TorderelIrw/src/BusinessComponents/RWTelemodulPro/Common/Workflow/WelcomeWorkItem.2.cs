@@ -19,17 +19,12 @@ using Torderel.Framework.Serialization;
 using Torderel.Framework.Transport;
 using Torderel.Framework.Transport.Communication.Server;
 using Torderel.Framework.WorkItemModel;
-using Torderel.Framework.Xml;
-using Torderel.Irw.ApplicationComponents.RWTelemodulPro.Auswertungen;
 using Torderel.Irw.Application.RWTelemodulPro.Launcher;
 using Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business;
 using Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.InternalShares;
 using Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface;
-using Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow.Converter;
-using Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow.Converter.Mapping;
 using Torderel.Irw.Kernel;
 using Torderel.Irw.SystemComponents.AppFrame.Interface;
-using Torderel.Irw.SystemComponents.Data.DBAdmin.Interface;
 using Torderel.Irw.SystemComponents.Data.MetaData.Interface;
 using Torderel.Irw.Windows.Forms.ViewBinding;
 

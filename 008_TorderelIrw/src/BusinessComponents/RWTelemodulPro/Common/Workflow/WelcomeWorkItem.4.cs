@@ -7,11 +7,9 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
 	using System.Xml;
 	using Torderel.Framework.ActionModel;
 	using Torderel.Framework.Diagnostics;
-	using Torderel.Framework.Diagnostics.Instrumentation;
 	using Torderel.Framework.EventModel;
 	using Torderel.Framework.WorkItemModel;
 	using Torderel.Irw.Application.RWTelemodulPro.Launcher;
-	using Torderel.Irw.Application.RWTelemodulPro.Launcher.Actions;
 	using Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business;
 	using Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface;
 	using Torderel.Irw.BusinessComponents.Telemodul.Common.Interface;

@@ -21,15 +21,12 @@ using Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business;
 using Torderel.Irw.SystemComponents.AppFrame.Interface;
 
 using Torderel.Irw.Kernel;
-using Torderel.Irw.SystemComponents.AppFrame.Infrastructure.Security;
 
 using Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow;
 using Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface;
 using Torderel.Irw.BusinessComponents.Telemodul.Common.Interface;
-using ERiC.DatenAbruf;
 using System.Xml.XPath;
 using System.Xml;
-using ERiC.ServerAnfragen;
 
 #endregion
 

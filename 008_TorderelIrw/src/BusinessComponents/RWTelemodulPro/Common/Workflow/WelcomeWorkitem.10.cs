@@ -20,13 +20,11 @@ using System.Windows.Forms;
 using System.Xml;
 using Torderel.Irw.Application.RWTelemodulPro.Launcher;
 using Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface;
-using Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.SmartParts;
 using Torderel.Irw.BusinessComponents.Telemodul.Common.Interface;
 using Torderel.Irw.Kernel;
 using Torderel.Irw.SystemComponents;
 using Torderel.Irw.SystemComponents.AppFrame.Interface;
 using Torderel.Irw.SystemComponents.Data.Interface;
-using Torderel.IrwBasis.Windows.Forms.ViewBinding;
 
 namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
 {

@@ -10,6 +10,7 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Business
     using Torderel.Irw.SystemComponents.Data.Interface;
     using Torderel.Irw.SystemComponents.DataAccessDependent.Interface;
     using Torderel.Irw.SystemComponents.ServiceProvider;
+    using TraceCategories = Torderel.Irw.SystemComponents.Common.Business.TraceCategories;
 
     /// <summary>
     /// Com interop for the <see cref="IAccessManager"/>

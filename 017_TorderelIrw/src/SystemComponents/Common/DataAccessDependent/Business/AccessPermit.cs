@@ -7,6 +7,7 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Business
     using Torderel.Irw.Kernel;
     using Torderel.Irw.SystemComponents.Common.Business;
     using Torderel.Irw.SystemComponents.DataAccessDependent.Interface;
+    using TraceCategories = Torderel.Irw.SystemComponents.Common.Business.TraceCategories;
     using ITraceable = Torderel.Framework.Diagnostics.RealTimeTracing.ITraceable;
 
     /// <summary>

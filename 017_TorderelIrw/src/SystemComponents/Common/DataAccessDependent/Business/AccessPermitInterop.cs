@@ -4,6 +4,7 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Business
     using Torderel.Framework.Diagnostics;
     using Torderel.Irw.SystemComponents.Common.Business;
     using Torderel.Irw.SystemComponents.DataAccessDependent.Interface;
+    using TraceCategories = Torderel.Irw.SystemComponents.Common.Business.TraceCategories;
 
     /// <summary>
     /// Com interop for the <see cref="IAccessPermit"/>

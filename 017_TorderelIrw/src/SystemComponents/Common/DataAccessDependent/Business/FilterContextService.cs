@@ -17,7 +17,6 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Business
 	using Torderel.Irw.SystemComponents.AppFrame.Interface;
 	using Torderel.Irw.SystemComponents.Common.Business;
 	using Torderel.Irw.SystemComponents.Common.DataAccessDependent.Interface;
-	using Torderel.Irw.SystemComponents.Common.StandardDataObjects;
 	using Torderel.Irw.SystemComponents.Data.Interface;
 	using Torderel.Irw.SystemComponents.Data.MetaData.Interface;
 

@@ -11,7 +11,6 @@ using Torderel.Framework.WorkItemModel;
 using Torderel.Irw.Kernel;
 using Torderel.Irw.SystemComponents.AppFrame.Interface;
 using Torderel.Irw.SystemComponents.Data.Interface;
-using Torderel.Irw.SystemComponents.Data.Interface.Enumerations;
 using Torderel.Irw.SystemComponents.Data.MetaData.Interface;
 using Torderel.Irw.SystemComponents.Common.DataAccessDependent.Interface;
 

@@ -11,6 +11,7 @@ using Torderel.Irw.Kernel;
 using Torderel.Irw.SystemComponents.Data.Interface;
 using Torderel.Irw.SystemComponents.Common.DataAccessDependent.Interface;
 using Torderel.Irw.SystemComponents.Common.Business;
+using TraceCategories = Torderel.Irw.SystemComponents.Common.Business.TraceCategories;
 
 namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Business
 {

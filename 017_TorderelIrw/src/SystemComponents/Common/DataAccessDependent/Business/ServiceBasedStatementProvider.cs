@@ -1,3 +1,4 @@
+using Torderel.Framework.Data.StatementManager;
 using Torderel.Irw.Kernel;
 using Torderel.Irw.SystemComponents.Common.DataAccessDependent.Interface;
 using Torderel.Irw.SystemComponents.Data.Interface;

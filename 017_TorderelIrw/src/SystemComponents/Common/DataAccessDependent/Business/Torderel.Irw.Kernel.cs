@@ -6,7 +6,6 @@ using System.Security;
 
 using Torderel.Framework.Diagnostics;
 using Torderel.Framework.Data.DataObjects;
-using Torderel.Framework.MicroKernel;
 using Torderel.Framework.Interface;
 using Torderel.Irw.Kernel;
 

@@ -12,6 +12,7 @@ using Torderel.Irw.Kernel;
 using Torderel.Irw.SystemComponents.Common.Business;
 using Torderel.Irw.SystemComponents.Common.DataAccessDependent.Interface;
 using Torderel.Irw.SystemComponents.Data.Interface;
+using TraceCategories = Torderel.Irw.SystemComponents.Common.Business.TraceCategories;
 
 namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Business {
 /// <summary>

@@ -16,7 +16,7 @@ namespace Torderel.Framework.Data.StatementManager
     /// </summary>
     [Serializable]
     class ForSelectTemporary<T>
-        : IForSelect
+        : IForSelect, IForCompare, IDataSourceCloneHelpable
         where T : ISqlStatementBuilder, ICloneable
     {
         #region ForSelectTemporary

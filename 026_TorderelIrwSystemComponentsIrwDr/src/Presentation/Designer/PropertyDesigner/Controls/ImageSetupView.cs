@@ -13,7 +13,6 @@ using Torderel.Framework.PresentationModel.SmartParts;
 using Torderel.Framework.Windows.Controls;
 using Torderel.Framework.Windows.Forms;
 using Torderel.Irw.SystemComponents.Reports.Kernel;
-using Torderel.Irw.SystemComponents.IrwDruck.Presentation.Common;
 using Torderel.Irw.SystemComponents.IrwDruck.Presentation.Properties;
 using Torderel.Irw.SystemComponents.IrwDruck.RDL;
 using Torderel.Irw.SystemComponents.IrwDruck.RDL.Model;

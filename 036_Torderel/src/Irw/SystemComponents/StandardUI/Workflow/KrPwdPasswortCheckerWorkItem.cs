@@ -8,8 +8,6 @@ using Torderel.Framework.WorkItemModel;
 using Torderel.Framework.ServiceModel;
 using Torderel.Framework.PresentationModel.Workspaces;
 
-using Torderel.Irw.BusinessComponents.Common.DataAccessDependent.Interface;
-using Torderel.Irw.BusinessComponents.Common.DataAccessDependent.Interface.SmartParts;
 using Torderel.Irw.Kernel;
 using Torderel.Irw.SystemComponents.AppFrame.Interface;
 using Torderel.Irw.SystemComponents.StandardUI.Interface;

@@ -7,8 +7,6 @@ using Torderel.Framework.ObjectBuilder;
 using Torderel.Framework.PresentationModel.SmartParts;
 using Torderel.Framework.WorkItemModel;
 
-using Torderel.Irw.BusinessComponents.Common.DataAccessDependent.Interface;
-using Torderel.Irw.BusinessComponents.Common.DataAccessDependent.Interface.SmartParts;
 using Torderel.Irw.Kernel;
 using Torderel.Irw.SystemComponents.AppFrame.Interface;
 using Torderel.Irw.SystemComponents.StandardUI.Interface;

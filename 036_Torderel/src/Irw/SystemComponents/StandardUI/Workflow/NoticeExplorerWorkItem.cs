@@ -7,7 +7,6 @@ using Torderel.Framework.WorkItemModel;
 using Torderel.Framework.ObjectBuilder;
 using Torderel.Framework.PresentationModel.ToolWindows;
 using Torderel.Framework.ServiceModel;
-using Torderel.Framework.WorkItemModel.Common;
 using Torderel.Irw.Kernel;
 using Torderel.Irw.SystemComponents.AppFrame.Interface;
 using Torderel.Irw.SystemComponents.StandardUI.Interface;

@@ -14,7 +14,6 @@ using Torderel.Framework.PresentationModel.Workspaces;
 using Torderel.Framework.StateModel;
 using Torderel.Framework.WorkItemModel;
 using Torderel.Irw.Kernel;
-using Torderel.Irw.SharedTypes;
 using Torderel.Irw.SystemComponents.AppFrame.Interface;
 using Torderel.Irw.SystemComponents.StandardUI.Interface;
 using Torderel.Irw.SystemComponents.StandardUI.InternalShares;

@@ -21,6 +21,7 @@ using Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business;
 using Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface;
 using Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow;
 using Torderel.Irw.Kernel;
+using TraceCategories = Torderel.Framework.Diagnostics.TraceCategories;
 
 namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.ProgrammEinstellungen.Workflow
 {

@@ -10,11 +10,9 @@ namespace Torderel.Irw.SystemComponents.Reports.Interface
 	using Torderel.Framework.Data;
 	using Torderel.Framework.Data.DataObjects;
 	using Torderel.Framework.Data.Types;
-	using Torderel.Framework.Utilities;
 	using DataException = Torderel.Framework.Data.Types.DataException;
 	using InfraException = Torderel.Framework.Data.Types.InfraException;
 
-	using Torderel.IrwBasis.SystemComponents.Data.Interface;
 	using Torderel.Irw.Kernel;
 /*
   Class ReportBausteine

@@ -6,7 +6,6 @@ namespace Torderel.Irw.SystemComponents.Reports.Interface
 	using Torderel.Framework.Data;
 	using Torderel.Framework.Data.DataObjects;
 	using Torderel.Framework.Data.Types;
-	using Torderel.IrwBasis.SystemComponents.Data.Interface;
 
 	using NamedObjectBase = Torderel.Irw.Kernel.NamedObjectBase;
 	using DokumentBase = Torderel.Irw.Kernel.DokumentBase;

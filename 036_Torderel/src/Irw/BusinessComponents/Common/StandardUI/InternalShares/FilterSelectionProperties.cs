@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Torderel.Framework.SettingsModel;
-using Torderel.Irw.BusinessComponents.Common.ReportDefinition.Interface.Queries.Helper;
 using System.Xml.Serialization;
 using System.Collections.Generic;
 

@@ -17,7 +17,6 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Interface.MessageProvider
 	using Torderel.Framework.ServiceModel;
 	using Torderel.Framework.Utility;
     using Torderel.Irw.Kernel;
-    using Torderel.Irw.SystemComponents.AppFrame.Workflow.MessageProvider;
 	using p = Torderel.Irw.SystemComponents.AppFrame.Workflow.MessageProvider.DatabaseMessages;
     using System.Data;
     #endregion

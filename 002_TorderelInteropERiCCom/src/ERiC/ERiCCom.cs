@@ -1,0 +1,448 @@
+// Stands in for the ERiC transmission library of the tax administration (reached through this part's COM interop
+// Torderel.Interop.ERiCCom): the ERiC class with the calls the program makes, and in place of the tax office's
+// server a checker that tests the Elster XML it is given against the rules below and answers with a real receipt
+// (transfer ticket, receipt time, server answer) or with the list of rule violations. Settings, certificates (soft
+// tokens as PKCS#12 files), public key and error texts behave as the library's do; there is no Finanzamt directory.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Xml.Linq;
+
+namespace Torderel.Interop.ERiCCom
+{
+    public delegate int _IERiCEvents_ShowMsgBoxEventHandler(string a_szMsg, string a_szTitle, int a_pbButton);
+
+    public delegate int _IERiCEvents_EricInitProgressDialogEventHandler(string bsPartnerName, string bsSoftwareHouseName, string bsProductName, string bsProductVersion, string bsVendorName, string bsMsgBoxTitle, string bsDialogTitle, string bsMsg, string bsOperation, string bsEricApi, short nSessionState, short nProcessStep);
+
+    public delegate int _IERiCEvents_EricUpdateProgressDialogEventHandler(string bsEricProgress, string bsEricNutzdaten, string bsEricResult, string bsEricStellennummer, string bsEricReferenzNr, string bsEricAntragsnummer, string bsEricIdsToSign, string bsEricDatenartversion, string bsXmlDokumentDatenartversion, string bsEricApiFunktion, short nEricFuncReturn, short nBytesSent);
+
+    public delegate int _IERiCEvents_EricGlobalProgressCallEventHandler(string bsMessage, int nCurrentValue, int nMaxRange);
+
+    public delegate int _IERiCEvents_EricProgressCallEventHandler(string bsProgress, int nCurrentValue, int nMaxRange);
+
+    /// <summary>The callbacks the library makes into its host.</summary>
+    public interface _IERiCEvents
+    {
+        int ShowMsgBox(string a_szMsg, string a_szTitle, int a_pbButton);
+
+        int EricInitProgressDialog(string bsPartnerName, string bsSoftwareHouseName, string bsProductName, string bsProductVersion, string bsVendorName, string bsMsgBoxTitle, string bsDialogTitle, string bsMsg, string bsOperation, string bsEricApi, short nSessionState, short nProcessStep);
+
+        int EricUpdateProgressDialog(string bsEricProgress, string bsEricNutzdaten, string bsEricResult, string bsEricStellennummer, string bsEricReferenzNr, string bsEricAntragsnummer, string bsEricIdsToSign, string bsEricDatenartversion, string bsXmlDokumentDatenartversion, string bsEricApiFunktion, short nEricFuncReturn, short nBytesSent);
+
+        int EricCloseProgressDialog();
+
+        int EricGlobalProgressCall(string bsMessage, int nCurrentValue, int nMaxRange);
+
+        int EricProgressCall(string bsProgress, int nCurrentValue, int nMaxRange);
+    }
+
+    /// <summary>The events of the library, as handlers are added and removed.</summary>
+    public interface _IERiCEvents_Event
+    {
+        event _IERiCEvents_ShowMsgBoxEventHandler ShowMsgBox;
+
+        event _IERiCEvents_EricInitProgressDialogEventHandler EricInitProgressDialog;
+
+        event _IERiCEvents_EricUpdateProgressDialogEventHandler EricUpdateProgressDialog;
+
+        event _IERiCEvents_EricCloseProgressDialogEventHandler EricCloseProgressDialog;
+
+        event _IERiCEvents_EricGlobalProgressCallEventHandler EricGlobalProgressCall;
+
+        event _IERiCEvents_EricProgressCallEventHandler EricProgressCall;
+    }
+
+    /// <summary>The ERiC library's calls.</summary>
+    public interface ERiCClass
+    {
+        int EricEinstellungSetzen(string name, string wert);
+
+        int EricEinstellungAlleZuruecksetzen();
+
+        int EricSystemCheck();
+
+        int EricHoleFehlerText(int fehlerkode, ref string rueckgabePuffer, ref int pufferLaenge);
+
+        int EricPruefeSteuernummer(string steuernummer);
+
+        int EricCreateTH(string xml, string verfahren, string datenArt, string vorgang, string testmerker, string herstellerId, string datenLieferant, string versionClient, string publicKey, ref string meldung, ref string elsterXml);
+
+        int EricBearbeiteVorgang(string xml, string datenartVersion, int bearbeitungsFlags, ref string rueckgabe, ref tm_druck_parameter_t druckParameter, ref tm_verschluesselungs_parameter_t cryptoParameter, ref tm_fehler_t fehler);
+
+        int EricCreateKey(string pin, string pfad, ref tm_zertifikat_parameter_t zertifikatParameter);
+
+        int EricGetHandleToCertificate(string pfad, ref int pinRequired, ref IntPtr handle);
+
+        int EricCloseHandleToCertificate(IntPtr handle);
+
+        int EricHoleZertifikatEigenschaften(ref tm_verschluesselungs_parameter_t cryptoParameter, ref string xmlEigenschaften);
+
+        int EricGetPublicKey(ref tm_verschluesselungs_parameter_t cryptoParameter, ref string publicKey);
+
+        int EricGetFinanzamt(string land, ref string xml);
+
+        int EricFinanzamtsdatenLesen(string bufaNr, ref TMFinanzamtsdatenstruktur_V2 finanzamtsdaten);
+    }
+
+    /// <summary>The ERiC co-class: the library with the checking server stand-in behind it.</summary>
+    public class ERiCClassClass : ERiCClass
+    {
+        /// <summary>Success.</summary>
+        public const int Ok = 0;
+
+        /// <summary>The data broke one or more rules; the answer lists them.</summary>
+        public const int PruefFehler = 610001002;
+
+        /// <summary>The XML is not well formed or not an Elster document.</summary>
+        public const int XmlFehler = 610001003;
+
+        /// <summary>A tax number is not valid.</summary>
+        public const int SteuernummerUngueltig = 610001034;
+
+        /// <summary>An argument is missing or wrong.</summary>
+        public const int ParameterFehler = 610001013;
+
+        /// <summary>The requested data is not available.</summary>
+        public const int KeineDaten = 610001037;
+
+        /// <summary>The certificate file was not found.</summary>
+        public const int ZertifikatNichtGefunden = 610201016;
+
+        /// <summary>The PIN does not open the certificate.</summary>
+        public const int PinFalsch = 610201015;
+
+        /// <summary>Processing flag: check the data.</summary>
+        public const int FlagValidiere = 2;
+
+        /// <summary>Processing flag: send the data.</summary>
+        public const int FlagSende = 4;
+
+        /// <summary>Processing flag: print the data to PDF.</summary>
+        public const int FlagDrucke = 32;
+
+        private static readonly Dictionary<int, string> Texte = new Dictionary<int, string>
+        {
+            { Ok, "Verarbeitung fehlerfrei." },
+            { PruefFehler, "Die übergebenen Daten verletzen Prüfregeln. Die Fehler sind in der Rückgabe aufgeführt." },
+            { XmlFehler, "Die übergebenen Daten sind kein gültiges Elster-XML." },
+            { SteuernummerUngueltig, "Die Steuernummer ist ungültig." },
+            { ParameterFehler, "Ein Parameter fehlt oder ist ungültig." },
+            { KeineDaten, "Die angeforderten Daten sind nicht vorhanden." },
+            { ZertifikatNichtGefunden, "Das Zertifikat wurde nicht gefunden." },
+            { PinFalsch, "Die PIN ist falsch." }
+        };
+
+        private static readonly RSA ServerKey = RSA.Create();
+
+        private readonly Dictionary<string, string> einstellungen = new Dictionary<string, string>();
+        private readonly Dictionary<IntPtr, string> zertifikate = new Dictionary<IntPtr, string>();
+        private int naechsterHandle = 1;
+
+        /// <inheritdoc />
+        public int EricEinstellungSetzen(string name, string wert)
+        {
+            if (string.IsNullOrEmpty(name))
+            {
+                return ParameterFehler;
+            }
+
+            this.einstellungen[name] = wert ?? string.Empty;
+            return Ok;
+        }
+
+        /// <inheritdoc />
+        public int EricEinstellungAlleZuruecksetzen()
+        {
+            this.einstellungen.Clear();
+            return Ok;
+        }
+
+        /// <summary>Checks that the set directories exist.</summary>
+        public int EricSystemCheck()
+        {
+            foreach (string key in new[] { "basis.home_dir", "basis.log_dir", "basis.data_dir" })
+            {
+                string dir;
+                if (this.einstellungen.TryGetValue(key, out dir) && !string.IsNullOrEmpty(dir) && !Directory.Exists(dir))
+                {
+                    return ParameterFehler;
+                }
+            }
+
+            return Ok;
+        }
+
+        /// <inheritdoc />
+        public int EricHoleFehlerText(int fehlerkode, ref string rueckgabePuffer, ref int pufferLaenge)
+        {
+            string text;
+            if (!Texte.TryGetValue(fehlerkode, out text))
+            {
+                text = string.Format(CultureInfo.InvariantCulture, "Unbekannter Fehlercode {0}.", fehlerkode);
+            }
+
+            rueckgabePuffer = pufferLaenge > 0 && text.Length > pufferLaenge ? text.Substring(0, pufferLaenge) : text;
+            pufferLaenge = rueckgabePuffer.Length;
+            return Ok;
+        }
+
+        /// <summary>
+        /// A tax number in the nationwide format: 13 digits, the first two a Land's tax office prefix, the fifth a 0.
+        /// </summary>
+        public int EricPruefeSteuernummer(string steuernummer)
+        {
+            return IsSteuernummer(steuernummer) ? Ok : SteuernummerUngueltig;
+        }
+
+        /// <summary>Wraps the data in an Elster document with the transfer header of the given procedure.</summary>
+        public int EricCreateTH(string xml, string verfahren, string datenArt, string vorgang, string testmerker, string herstellerId, string datenLieferant, string versionClient, string publicKey, ref string meldung, ref string elsterXml)
+        {
+            XDocument daten;
+            try
+            {
+                daten = XDocument.Parse(xml ?? string.Empty);
+            }
+            catch (System.Xml.XmlException ex)
+            {
+                meldung = ex.Message;
+                return XmlFehler;
+            }
+
+            XElement root = daten.Root;
+            XNamespace ns = root.Name.Namespace;
+            XElement datenTeil = root.Name.LocalName == "Elster" ? root.Elements().FirstOrDefault(e => e.Name.LocalName == "DatenTeil") : new XElement(ns + "DatenTeil", root);
+            var header = new XElement(
+                ns + "TransferHeader",
+                new XAttribute("version", "11"),
+                new XElement(ns + "Verfahren", verfahren),
+                new XElement(ns + "DatenArt", datenArt),
+                new XElement(ns + "Vorgang", vorgang),
+                string.IsNullOrEmpty(testmerker) ? null : new XElement(ns + "Testmerker", testmerker),
+                new XElement(ns + "HerstellerID", herstellerId),
+                new XElement(ns + "DatenLieferant", datenLieferant),
+                new XElement(ns + "Datei", new XElement(ns + "Verschluesselung", "PKCS#7v1.5"), new XElement(ns + "Kompression", "GZIP"), new XElement(ns + "TransportSchluessel", publicKey ?? string.Empty)),
+                new XElement(ns + "VersionClient", versionClient));
+            elsterXml = new XDocument(new XElement(ns + "Elster", header, datenTeil)).ToString(SaveOptions.DisableFormatting);
+            meldung = string.Empty;
+            return Ok;
+        }
+
+        /// <summary>
+        /// Checks the Elster document (flag 2), prints it to the PDF the print parameters name (flag 32), and sends it
+        /// (flag 4): the answer is the rule violations, or for a send the server's receipt.
+        /// </summary>
+        public int EricBearbeiteVorgang(string xml, string datenartVersion, int bearbeitungsFlags, ref string rueckgabe, ref tm_druck_parameter_t druckParameter, ref tm_verschluesselungs_parameter_t cryptoParameter, ref tm_fehler_t fehler)
+        {
+            XDocument document;
+            try
+            {
+                document = XDocument.Parse(xml ?? string.Empty);
+            }
+            catch (System.Xml.XmlException ex)
+            {
+                rueckgabe = Fehlerliste(new[] { new Verstoss("XML", "Wohlgeformtheit", ex.Message) });
+                return this.Ende(ref fehler, XmlFehler);
+            }
+
+            List<Verstoss> verstoesse = Regelpruefung.Pruefe(document, datenartVersion);
+            if (verstoesse.Count > 0)
+            {
+                rueckgabe = Fehlerliste(verstoesse);
+                return this.Ende(ref fehler, PruefFehler);
+            }
+
+            if ((bearbeitungsFlags & FlagDrucke) != 0 && !string.IsNullOrEmpty(druckParameter.pdfName))
+            {
+                SimplePdf.Write(druckParameter.pdfName, Protokoll(document, datenartVersion, druckParameter.fussText));
+            }
+
+            if ((bearbeitungsFlags & FlagSende) != 0)
+            {
+                if (cryptoParameter.zertfikatHandle != (IntPtr)(-1) && !this.zertifikate.ContainsKey(cryptoParameter.zertfikatHandle))
+                {
+                    rueckgabe = Fehlerliste(new[] { new Verstoss("Zertifikat", "Signatur", "Das Zertifikat zum Signieren ist nicht geöffnet.") });
+                    return this.Ende(ref fehler, ZertifikatNichtGefunden);
+                }
+
+                rueckgabe = Quittung(document);
+                return this.Ende(ref fehler, Ok);
+            }
+
+            rueckgabe = new XElement("EricBearbeiteVorgang", new XElement("Erfolg", new XElement("Datenart", datenartVersion))).ToString(SaveOptions.DisableFormatting);
+            return this.Ende(ref fehler, Ok);
+        }
+
+        /// <summary>Creates a software certificate (PKCS#12 file, protected by the PIN) at the path.</summary>
+        public int EricCreateKey(string pin, string pfad, ref tm_zertifikat_parameter_t zertifikatParameter)
+        {
+            if (string.IsNullOrEmpty(pin) || string.IsNullOrEmpty(pfad))
+            {
+                return ParameterFehler;
+            }
+
+            string name = string.IsNullOrEmpty(zertifikatParameter.name) ? "ERiC Software-Zertifikat" : zertifikatParameter.name;
+            using (RSA key = RSA.Create())
+            {
+                var request = new CertificateRequest("CN=" + name.Replace(",", " ") + (string.IsNullOrEmpty(zertifikatParameter.land) ? string.Empty : ", C=" + zertifikatParameter.land), key, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
+                using (X509Certificate2 certificate = request.CreateSelfSigned(DateTimeOffset.Now.AddMinutes(-5), DateTimeOffset.Now.AddYears(3)))
+                {
+                    string file = Directory.Exists(pfad) ? Path.Combine(pfad, "eric.pfx") : pfad;
+                    File.WriteAllBytes(file, certificate.Export(X509ContentType.Pkcs12, pin));
+                }
+            }
+
+            return Ok;
+        }
+
+        /// <summary>Opens a software certificate (a PKCS#12 file, or the eric.pfx in a directory); a PIN is then required.</summary>
+        public int EricGetHandleToCertificate(string pfad, ref int pinRequired, ref IntPtr handle)
+        {
+            string file = !string.IsNullOrEmpty(pfad) && Directory.Exists(pfad) ? Path.Combine(pfad, "eric.pfx") : pfad;
+            if (string.IsNullOrEmpty(file) || !File.Exists(file))
+            {
+                return ZertifikatNichtGefunden;
+            }
+
+            handle = (IntPtr)this.naechsterHandle++;
+            this.zertifikate[handle] = file;
+            pinRequired = 1;
+            return Ok;
+        }
+
+        /// <inheritdoc />
+        public int EricCloseHandleToCertificate(IntPtr handle)
+        {
+            return this.zertifikate.Remove(handle) ? Ok : ParameterFehler;
+        }
+
+        /// <summary>The properties of the opened certificate, read with the PIN.</summary>
+        public int EricHoleZertifikatEigenschaften(ref tm_verschluesselungs_parameter_t cryptoParameter, ref string xmlEigenschaften)
+        {
+            string file;
+            if (!this.zertifikate.TryGetValue(cryptoParameter.zertfikatHandle, out file))
+            {
+                return ZertifikatNichtGefunden;
+            }
+
+            try
+            {
+                using (var certificate = new X509Certificate2(file, cryptoParameter.pin))
+                {
+                    xmlEigenschaften = new XElement(
+                        "EricHoleZertifikatEigenschaften",
+                        new XElement(
+                            "Signaturzertifikateigenschaften",
+                            new XElement("AusgestelltAm", certificate.NotBefore.ToString("dd.MM.yyyy", CultureInfo.InvariantCulture)),
+                            new XElement("GueltigBis", certificate.NotAfter.ToString("dd.MM.yyyy", CultureInfo.InvariantCulture)),
+                            new XElement("Inhaber", certificate.Subject),
+                            new XElement("Aussteller", certificate.Issuer),
+                            new XElement("Seriennummer", certificate.SerialNumber))).ToString(SaveOptions.DisableFormatting);
+                }
+            }
+            catch (CryptographicException)
+            {
+                return PinFalsch;
+            }
+
+            return Ok;
+        }
+
+        /// <summary>The server's public transport key, base64.</summary>
+        public int EricGetPublicKey(ref tm_verschluesselungs_parameter_t cryptoParameter, ref string publicKey)
+        {
+            RSAParameters parameters = ServerKey.ExportParameters(false);
+            publicKey = Convert.ToBase64String(parameters.Modulus) + "." + Convert.ToBase64String(parameters.Exponent);
+            return Ok;
+        }
+
+        /// <summary>
+        /// The Länder and their tax office number prefixes ("L"); a Land's list of tax offices is no part of this
+        /// stand-in, so for a Land it answers that no data is there.
+        /// </summary>
+        public int EricGetFinanzamt(string land, ref string xml)
+        {
+            if (land != "L")
+            {
+                return KeineDaten;
+            }
+
+            xml = new XElement("EricHoleFinanzamtLandNummern", Laender.Select(l => new XElement("FinanzamtLand", new XElement("FinanzamtLandNummer", l.Key), new XElement("Name", l.Value)))).ToString(SaveOptions.DisableFormatting);
+            return Ok;
+        }
+
+        /// <summary>The data of a tax office; no tax office directory is part of this stand-in.</summary>
+        public int EricFinanzamtsdatenLesen(string bufaNr, ref TMFinanzamtsdatenstruktur_V2 finanzamtsdaten)
+        {
+            return string.IsNullOrEmpty(bufaNr) ? ParameterFehler : KeineDaten;
+        }
+
+        internal static readonly Dictionary<string, string> Laender = new Dictionary<string, string>
+        {
+            { "28", "Baden-Württemberg" }, { "9", "Bayern" }, { "11", "Berlin" }, { "30", "Brandenburg" }, { "24", "Bremen" }, { "22", "Hamburg" },
+            { "26", "Hessen" }, { "40", "Mecklenburg-Vorpommern" }, { "23", "Niedersachsen" }, { "5", "Nordrhein-Westfalen" }, { "27", "Rheinland-Pfalz" },
+            { "10", "Saarland" }, { "32", "Sachsen" }, { "31", "Sachsen-Anhalt" }, { "21", "Schleswig-Holstein" }, { "41", "Thüringen" }
+        };
+
+        internal static bool IsSteuernummer(string steuernummer)
+        {
+            return steuernummer != null && Regex.IsMatch(steuernummer, "^[0-9]{13}$") && steuernummer[4] == '0' && Laender.Keys.Any(k => steuernummer.StartsWith(k, StringComparison.Ordinal));
+        }
+
+        private static string Fehlerliste(IEnumerable<Verstoss> verstoesse)
+        {
+            return new XElement("EricBearbeiteVorgang", verstoesse.Select(v => new XElement("FehlerRegelpruefung", new XElement("Feldidentifikator", v.Feld), new XElement("RegelName", v.Regel), new XElement("Text", v.Text)))).ToString(SaveOptions.DisableFormatting);
+        }
+
+        private static string Quittung(XDocument document)
+        {
+            XNamespace ns = document.Root.Name.Namespace;
+            string ticket = Guid.NewGuid().ToString("N").Substring(0, 20);
+            string eingang = DateTime.Now.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture);
+            string steuernummer = Regelpruefung.Wert(document, "Steuernummer");
+            return new XElement(
+                ns + "Elster",
+                new XElement(
+                    ns + "TransferHeader",
+                    new XAttribute("version", "11"),
+                    new XElement(ns + "Verfahren", Regelpruefung.Wert(document, "Verfahren")),
+                    new XElement(ns + "DatenArt", Regelpruefung.Wert(document, "DatenArt")),
+                    new XElement(ns + "Vorgang", Regelpruefung.Wert(document, "Vorgang")),
+                    new XElement(ns + "TransferTicket", ticket),
+                    new XElement(ns + "Eingangsdatum", eingang),
+                    new XElement(ns + "RC", new XElement(ns + "Rueckgabe", new XElement(ns + "Code", "0"), new XElement(ns + "Text", "Daten wurden erfolgreich angenommen.")))),
+                new XElement(
+                    ns + "DatenTeil",
+                    new XElement(
+                        ns + "Nutzdatenblock",
+                        new XElement(ns + "NutzdatenHeader", new XAttribute("version", "11"), new XElement(ns + "NutzdatenTicket", Regelpruefung.Wert(document, "NutzdatenTicket") ?? "1"), new XElement(ns + "RC", new XElement(ns + "Rueckgabe", new XElement(ns + "Code", "0"), new XElement(ns + "Text", "Steuernummer " + steuernummer + ": Daten angenommen."))))))).ToString(SaveOptions.DisableFormatting);
+        }
+
+        private static IEnumerable<string> Protokoll(XDocument document, string datenartVersion, string fussText)
+        {
+            yield return "Übermittlungsprotokoll " + datenartVersion;
+            yield return string.Empty;
+            foreach (XElement element in document.Descendants().Where(e => !e.HasElements && !string.IsNullOrWhiteSpace(e.Value)))
+            {
+                yield return element.Name.LocalName + ": " + element.Value.Trim();
+            }
+
+            if (!string.IsNullOrEmpty(fussText))
+            {
+                yield return string.Empty;
+                yield return fussText;
+            }
+        }
+
+        private int Ende(ref tm_fehler_t fehler, int kode)
+        {
+            fehler.kode = kode;
+            return kode;
+        }
+    }
+}

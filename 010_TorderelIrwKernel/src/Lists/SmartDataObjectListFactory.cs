@@ -1,0 +1,67 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.CompilerServices;
+
+namespace Torderel.Irw.Kernel
+{
+    /// <summary>
+    /// Creates smart data object lists by their interface (registered by the lists' static
+    /// constructors, which are run on demand) or by their class.
+    /// </summary>
+    public static class SmartDataObjectListFactory
+    {
+        private static readonly Dictionary<Type, Func<IBaseList>> creators = new Dictionary<Type, Func<IBaseList>>();
+
+        private static Func<IBaseList> Lookup(Type type)
+        {
+            Func<IBaseList> creator;
+            lock (creators)
+            {
+                creators.TryGetValue(type, out creator);
+            }
+            return creator;
+        }
+
+        /// <summary>Registers how a list of the interface type is created.</summary>
+        internal static void Register(Type listInterface, Func<IBaseList> creator)
+        {
+            lock (creators)
+            {
+                creators[listInterface] = creator;
+            }
+        }
+
+        /// <summary>
+        /// A new empty list of the type: a class is instantiated, an interface is created by the
+        /// creator registered for it.
+        /// </summary>
+        /// <typeparam name="TList">The list class or interface.</typeparam>
+        public static TList Create<TList>()
+        {
+            Type type = typeof(TList);
+            if (!type.IsInterface && !type.IsAbstract)
+            {
+                return (TList)Activator.CreateInstance(type);
+            }
+            Func<IBaseList> creator = Lookup(type);
+            if (creator == null)
+            {
+                // The list classes register in their static constructors; run those of the
+                // classes that implement the interface, then look again.
+                foreach (Type candidate in AppDomain.CurrentDomain.GetAssemblies()
+                    .SelectMany(a => { try { return a.GetTypes(); } catch (System.Reflection.ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).ToArray(); } })
+                    .Where(t => !t.IsAbstract && !t.IsInterface && type.IsAssignableFrom(t) && typeof(IBaseList).IsAssignableFrom(t)))
+                {
+                    RuntimeHelpers.RunClassConstructor(candidate.TypeHandle);
+                }
+                creator = Lookup(type);
+            }
+            if (creator == null)
+            {
+                throw new InvalidOperationException("No list is registered for " + type.FullName);
+            }
+            return (TList)creator();
+        }
+    }
+}

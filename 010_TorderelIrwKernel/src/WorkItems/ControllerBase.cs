@@ -1,0 +1,44 @@
+using System;
+using Torderel.Framework.ServiceModel;
+using Torderel.Framework.WorkItemModel;
+
+namespace Torderel.Irw.Kernel
+{
+    /// <summary>
+    /// Base of the controllers of the views: it knows the work item it was built in.
+    /// </summary>
+    public class ControllerBase : IDisposable
+    {
+        private bool isDisposed;
+
+        /// <summary>The work item the controller was built in.</summary>
+        [ServiceDependency]
+        public WorkItem WorkItem { get; set; }
+
+        /// <summary>The work item, when it is a <see cref="Kernel.WorkItemBase"/>.</summary>
+        public WorkItemBase WorkItemBase
+        {
+            get { return this.WorkItem as WorkItemBase; }
+        }
+
+        /// <summary>Whether the controller was disposed.</summary>
+        public bool IsDisposed
+        {
+            get { return this.isDisposed; }
+        }
+
+        /// <summary>Disposes the controller.</summary>
+        public void Dispose()
+        {
+            this.Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+
+        /// <summary>Marks the controller as disposed.</summary>
+        /// <param name="disposing">Whether called from <see cref="Dispose()"/>.</param>
+        protected virtual void Dispose(bool disposing)
+        {
+            this.isDisposed = true;
+        }
+    }
+}

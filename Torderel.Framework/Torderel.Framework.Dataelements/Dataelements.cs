@@ -1,0 +1,636 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Globalization;
+using System.Linq;
+
+namespace Torderel.Framework.Dataelements
+{
+    /// <summary>
+    /// The kind of a data element.
+    /// </summary>
+    public enum DataelementTypes
+    {
+        /// <summary>A standard element of the project inventory.</summary>
+        Standard,
+
+        /// <summary>An attribute (a free value of a type, length and format).</summary>
+        Attribute,
+
+        /// <summary>A text element.</summary>
+        Text,
+
+        /// <summary>An element whose values come from a value range.</summary>
+        ValueRange
+    }
+
+    /// <summary>
+    /// The business data type of a data element.
+    /// </summary>
+    public enum BusinessDatatypes
+    {
+        /// <summary>Text.</summary>
+        Text,
+
+        /// <summary>Text field.</summary>
+        TextualField,
+
+        /// <summary>Amount or quantity with decimals.</summary>
+        QuantityField,
+
+        /// <summary>Integer (32 bit).</summary>
+        LargeIntegerField,
+
+        /// <summary>Integer (64 bit).</summary>
+        BigIntegerField,
+
+        /// <summary>Integer with more digits than 64 bit allow.</summary>
+        HugeIntegerField,
+
+        /// <summary>Date.</summary>
+        DateField,
+
+        /// <summary>Time.</summary>
+        TimeField,
+
+        /// <summary>Date and time.</summary>
+        TimestampField
+    }
+
+    /// <summary>
+    /// The business format of a data element (how its values are shown and entered).
+    /// </summary>
+    public enum BusinessFormats
+    {
+        /// <summary>Text as entered.</summary>
+        Text,
+
+        /// <summary>Text in capitals.</summary>
+        Grossbuchstaben,
+
+        /// <summary>A number.</summary>
+        Number,
+
+        /// <summary>Date and time.</summary>
+        DateTime,
+
+        /// <summary>An account number.</summary>
+        AccountNumber,
+
+        /// <summary>A client (Mandant) number.</summary>
+        MandantNumber,
+
+        /// <summary>A client number.</summary>
+        ClientNumber,
+
+        /// <summary>A user number.</summary>
+        UserNumber,
+
+        /// <summary>Data of a following system, shown as delivered.</summary>
+        DatenAusFolgesystem,
+
+        /// <summary>The format of the old system.</summary>
+        LegacyFormat
+    }
+
+    /// <summary>
+    /// The length of a data element: characters before and behind the decimal point.
+    /// </summary>
+    [Serializable]
+    public class BusinessLength
+    {
+        /// <summary>Initializes the length; behind is null for values without decimals.</summary>
+        public BusinessLength(int charactersBeforePeriod, int? charactersBehindPeriod)
+        {
+            CharactersBeforePeriod = charactersBeforePeriod;
+            CharactersBehindPeriod = charactersBehindPeriod;
+        }
+
+        /// <summary>Characters before the decimal point (the whole length of a text).</summary>
+        public int CharactersBeforePeriod { get; private set; }
+
+        /// <summary>Characters behind the decimal point, or null.</summary>
+        public int? CharactersBehindPeriod { get; private set; }
+
+        /// <inheritdoc/>
+        public override string ToString()
+        {
+            return CharactersBehindPeriod.HasValue
+                ? CharactersBeforePeriod.ToString(CultureInfo.InvariantCulture) + "," + CharactersBehindPeriod.Value.ToString(CultureInfo.InvariantCulture)
+                : CharactersBeforePeriod.ToString(CultureInfo.InvariantCulture);
+        }
+    }
+
+    /// <summary>
+    /// A value of a value range: the stored value and the text shown for it.
+    /// </summary>
+    public interface ISingleValue
+    {
+        /// <summary>The stored value as text.</summary>
+        string InternalValue { get; }
+
+        /// <summary>The stored value in the element's type.</summary>
+        object TypedInternalValue { get; }
+
+        /// <summary>The text shown.</summary>
+        string DisplayString { get; }
+    }
+
+    /// <summary>
+    /// The standard value of a value range.
+    /// </summary>
+    [Serializable]
+    public class SingleValue : ISingleValue
+    {
+        /// <summary>Initializes the value.</summary>
+        public SingleValue(object typedInternalValue, string displayString)
+        {
+            TypedInternalValue = typedInternalValue;
+            DisplayString = displayString;
+        }
+
+        /// <inheritdoc/>
+        public string InternalValue
+        {
+            get { return Convert.ToString(TypedInternalValue, CultureInfo.InvariantCulture); }
+        }
+
+        /// <inheritdoc/>
+        public object TypedInternalValue { get; private set; }
+
+        /// <inheritdoc/>
+        public string DisplayString { get; private set; }
+
+        /// <inheritdoc/>
+        public override string ToString()
+        {
+            return DisplayString;
+        }
+    }
+
+    /// <summary>
+    /// Describes a field: id, name, type, length, format, allowed values, and extension nodes
+    /// (path to value, e.g. "defaultformat/ausgabeformat").
+    /// </summary>
+    public interface IDataelement
+    {
+        /// <summary>The id in its project inventory.</summary>
+        int ProjectDeid { get; }
+
+        /// <summary>The method id (0 when the element has no method).</summary>
+        int MethodId { get; }
+
+        /// <summary>The name.</summary>
+        string Name { get; }
+
+        /// <summary>The kind.</summary>
+        DataelementTypes DataelementType { get; }
+
+        /// <summary>The business data type.</summary>
+        BusinessDatatypes BusinessDatatype { get; set; }
+
+        /// <summary>The business format, or null.</summary>
+        BusinessFormats? BusinessFormat { get; set; }
+
+        /// <summary>The length, or null.</summary>
+        BusinessLength BusinessLength { get; set; }
+
+        /// <summary>The .NET type of the values.</summary>
+        Type DotNetFrameworkType { get; }
+
+        /// <summary>Free parameters by name.</summary>
+        IDictionary<string, object> Parameters { get; }
+
+        /// <summary>The allowed values of a value range element.</summary>
+        IList<ISingleValue> ValueRangeElements { get; }
+
+        /// <summary>Adds a value under the path.</summary>
+        void AddNewExtensionNode(string path, string value);
+
+        /// <summary>Whether values are stored under the path.</summary>
+        bool ContainsExtensionNodes(string path);
+
+        /// <summary>The values under the path.</summary>
+        IList<string> GetExtensionNodes(string path);
+
+        /// <summary>Removes the values under the path.</summary>
+        void RemoveExtensionNodes(string path);
+    }
+
+    /// <summary>
+    /// The data elements of one project, by id.
+    /// </summary>
+    public interface IProjectInventory
+    {
+        /// <summary>The name (key) of the inventory.</summary>
+        string Name { get; }
+
+        /// <summary>Creates an element (not yet added).</summary>
+        IDataelement CreateNewDataelement(DataelementTypes dataelementType, int projectDeid, int methodId, string name);
+
+        /// <summary>Adds an element; an element with the same id is replaced.</summary>
+        void AddDataelement(IDataelement dataelement);
+
+        /// <summary>Whether the inventory holds the element.</summary>
+        bool ContainsDataelement(int projectDeid);
+
+        /// <summary>The element with the id.</summary>
+        T GetDataelement<T>(int projectDeid) where T : class, IDataelement;
+    }
+
+    /// <summary>
+    /// Knows the project inventories and finds the data element assigned to a property.
+    /// </summary>
+    public interface IDataelementManager
+    {
+        /// <summary>Creates and registers an empty inventory.</summary>
+        IProjectInventory AddNewProjectInventory(string name);
+
+        /// <summary>Whether an inventory of the name exists.</summary>
+        bool ContainsProjectInventory(string name);
+
+        /// <summary>The inventory of the name.</summary>
+        IProjectInventory GetProjectInventory(string name);
+
+        /// <summary>
+        /// The element named by the property's <see cref="DataelementAttribute"/>, or null when the
+        /// property has none.
+        /// </summary>
+        IDataelement GetAssignedDataelement(object component, PropertyDescriptor propertyDescriptor);
+    }
+
+    /// <summary>
+    /// Assigns a data element (id and project inventory) to a property.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Property | AttributeTargets.Field, AllowMultiple = false)]
+    public class DataelementAttribute : Attribute
+    {
+        /// <summary>The inventory used when none is named.</summary>
+        public const string DefaultProjectInventory = "Torderel.Irw.ProjectInventory";
+
+        /// <summary>Assigns an element of the default inventory.</summary>
+        public DataelementAttribute(int projectDeid)
+            : this(projectDeid, DefaultProjectInventory)
+        {
+        }
+
+        /// <summary>Assigns an element of the inventory.</summary>
+        public DataelementAttribute(int projectDeid, string projectInventory)
+        {
+            ProjectDeid = projectDeid;
+            ProjectInventory = string.IsNullOrEmpty(projectInventory) ? DefaultProjectInventory : projectInventory;
+        }
+
+        /// <summary>The element id.</summary>
+        public int ProjectDeid { get; private set; }
+
+        /// <summary>The inventory name.</summary>
+        public string ProjectInventory { get; private set; }
+
+        /// <summary>Whether an empty value passes validation.</summary>
+        public bool ValidationNullable { get; set; }
+    }
+
+    /// <summary>
+    /// The standard data element.
+    /// </summary>
+    [Serializable]
+    public class Dataelement : IDataelement
+    {
+        private readonly Dictionary<string, List<string>> extensionNodes = new Dictionary<string, List<string>>(StringComparer.OrdinalIgnoreCase);
+
+        /// <summary>Initializes the element.</summary>
+        public Dataelement(DataelementTypes dataelementType, int projectDeid, int methodId, string name)
+        {
+            DataelementType = dataelementType;
+            ProjectDeid = projectDeid;
+            MethodId = methodId;
+            Name = name;
+            Parameters = new Dictionary<string, object>();
+            ValueRangeElements = new List<ISingleValue>();
+        }
+
+        /// <inheritdoc/>
+        public int ProjectDeid { get; private set; }
+
+        /// <inheritdoc/>
+        public int MethodId { get; private set; }
+
+        /// <inheritdoc/>
+        public string Name { get; private set; }
+
+        /// <inheritdoc/>
+        public DataelementTypes DataelementType { get; private set; }
+
+        /// <inheritdoc/>
+        public BusinessDatatypes BusinessDatatype { get; set; }
+
+        /// <inheritdoc/>
+        public BusinessFormats? BusinessFormat { get; set; }
+
+        /// <inheritdoc/>
+        public BusinessLength BusinessLength { get; set; }
+
+        /// <summary>The .NET type that the business data type stands for.</summary>
+        public Type DotNetFrameworkType
+        {
+            get
+            {
+                switch (BusinessDatatype)
+                {
+                    case BusinessDatatypes.QuantityField:
+                        return typeof(decimal);
+                    case BusinessDatatypes.LargeIntegerField:
+                        return typeof(int);
+                    case BusinessDatatypes.BigIntegerField:
+                        return typeof(long);
+                    case BusinessDatatypes.HugeIntegerField:
+                        return typeof(decimal);
+                    case BusinessDatatypes.DateField:
+                    case BusinessDatatypes.TimestampField:
+                        return typeof(DateTime);
+                    case BusinessDatatypes.TimeField:
+                        return typeof(TimeSpan);
+                    default:
+                        return typeof(string);
+                }
+            }
+        }
+
+        /// <inheritdoc/>
+        public IDictionary<string, object> Parameters { get; private set; }
+
+        /// <inheritdoc/>
+        public IList<ISingleValue> ValueRangeElements { get; private set; }
+
+        /// <inheritdoc/>
+        public void AddNewExtensionNode(string path, string value)
+        {
+            List<string> values;
+            if (!extensionNodes.TryGetValue(path, out values))
+            {
+                values = new List<string>();
+                extensionNodes.Add(path, values);
+            }
+
+            values.Add(value);
+        }
+
+        /// <inheritdoc/>
+        public bool ContainsExtensionNodes(string path)
+        {
+            return extensionNodes.ContainsKey(path);
+        }
+
+        /// <inheritdoc/>
+        public IList<string> GetExtensionNodes(string path)
+        {
+            List<string> values;
+            return extensionNodes.TryGetValue(path, out values) ? values.ToList() : new List<string>();
+        }
+
+        /// <inheritdoc/>
+        public void RemoveExtensionNodes(string path)
+        {
+            extensionNodes.Remove(path);
+        }
+
+        /// <inheritdoc/>
+        public override string ToString()
+        {
+            return Name;
+        }
+    }
+
+    /// <summary>
+    /// The standard project inventory.
+    /// </summary>
+    public class ProjectInventory : IProjectInventory
+    {
+        private readonly Dictionary<int, IDataelement> dataelements = new Dictionary<int, IDataelement>();
+
+        /// <summary>Initializes an empty inventory.</summary>
+        public ProjectInventory(string name)
+        {
+            Name = name;
+        }
+
+        /// <inheritdoc/>
+        public string Name { get; private set; }
+
+        /// <inheritdoc/>
+        public IDataelement CreateNewDataelement(DataelementTypes dataelementType, int projectDeid, int methodId, string name)
+        {
+            return new Dataelement(dataelementType, projectDeid, methodId, name);
+        }
+
+        /// <inheritdoc/>
+        public void AddDataelement(IDataelement dataelement)
+        {
+            lock (dataelements)
+            {
+                dataelements[dataelement.ProjectDeid] = dataelement;
+            }
+        }
+
+        /// <inheritdoc/>
+        public bool ContainsDataelement(int projectDeid)
+        {
+            lock (dataelements)
+            {
+                return dataelements.ContainsKey(projectDeid);
+            }
+        }
+
+        /// <inheritdoc/>
+        public T GetDataelement<T>(int projectDeid) where T : class, IDataelement
+        {
+            IDataelement dataelement;
+            lock (dataelements)
+            {
+                if (!dataelements.TryGetValue(projectDeid, out dataelement))
+                {
+                    throw new KeyNotFoundException(string.Format(CultureInfo.InvariantCulture, "The inventory {0} holds no data element {1}.", Name, projectDeid));
+                }
+            }
+
+            return (T)dataelement;
+        }
+    }
+
+    /// <summary>
+    /// The standard data element manager.
+    /// </summary>
+    [Torderel.Framework.PlugInModel.Service(typeof(IDataelementManager))]
+    public class DataelementManager : IDataelementManager
+    {
+        private readonly Dictionary<string, IProjectInventory> inventories = new Dictionary<string, IProjectInventory>(StringComparer.Ordinal);
+
+        /// <inheritdoc/>
+        public IProjectInventory AddNewProjectInventory(string name)
+        {
+            IProjectInventory inventory = new ProjectInventory(name);
+            lock (inventories)
+            {
+                inventories.Add(name, inventory);
+            }
+
+            return inventory;
+        }
+
+        /// <inheritdoc/>
+        public bool ContainsProjectInventory(string name)
+        {
+            lock (inventories)
+            {
+                return name != null && inventories.ContainsKey(name);
+            }
+        }
+
+        /// <inheritdoc/>
+        public IProjectInventory GetProjectInventory(string name)
+        {
+            IProjectInventory inventory;
+            lock (inventories)
+            {
+                if (name == null || !inventories.TryGetValue(name, out inventory))
+                {
+                    throw new KeyNotFoundException("No project inventory " + name + ".");
+                }
+            }
+
+            return inventory;
+        }
+
+        /// <inheritdoc/>
+        public IDataelement GetAssignedDataelement(object component, PropertyDescriptor propertyDescriptor)
+        {
+            DataelementAttribute attribute = propertyDescriptor == null ? null : propertyDescriptor.Attributes[typeof(DataelementAttribute)] as DataelementAttribute;
+            if (attribute == null || !ContainsProjectInventory(attribute.ProjectInventory))
+            {
+                return null;
+            }
+
+            IProjectInventory inventory = GetProjectInventory(attribute.ProjectInventory);
+            return inventory.ContainsDataelement(attribute.ProjectDeid) ? inventory.GetDataelement<IDataelement>(attribute.ProjectDeid) : null;
+        }
+    }
+
+    /// <summary>
+    /// The context of a conversion by data element: the property and the manager that finds its element.
+    /// </summary>
+    public class DataelementValueTypeDescriptorContext : ITypeDescriptorContext
+    {
+        /// <summary>Initializes the context.</summary>
+        public DataelementValueTypeDescriptorContext(IContainer container, object instance, PropertyDescriptor propertyDescriptor, IDataelementManager dataelementManager)
+        {
+            Container = container;
+            Instance = instance;
+            PropertyDescriptor = propertyDescriptor;
+            DataelementManager = dataelementManager;
+        }
+
+        /// <summary>The manager.</summary>
+        public IDataelementManager DataelementManager { get; private set; }
+
+        /// <inheritdoc/>
+        public IContainer Container { get; private set; }
+
+        /// <inheritdoc/>
+        public object Instance { get; private set; }
+
+        /// <inheritdoc/>
+        public PropertyDescriptor PropertyDescriptor { get; private set; }
+
+        /// <summary>The data element of the property, or null.</summary>
+        public IDataelement Dataelement
+        {
+            get { return DataelementManager == null ? null : DataelementManager.GetAssignedDataelement(Instance, PropertyDescriptor); }
+        }
+
+        /// <inheritdoc/>
+        public object GetService(Type serviceType)
+        {
+            return serviceType.IsInstanceOfType(DataelementManager) ? DataelementManager : null;
+        }
+
+        /// <inheritdoc/>
+        public bool OnComponentChanging()
+        {
+            return true;
+        }
+
+        /// <inheritdoc/>
+        public void OnComponentChanged()
+        {
+            PropertyDescriptor descriptor = PropertyDescriptor;
+            if (descriptor != null && Instance != null)
+            {
+                descriptor.OnValueChanged(Instance, EventArgs.Empty);
+            }
+        }
+    }
+
+    /// <summary>
+    /// Converts values to the type of a property's data element: text into the element's .NET
+    /// type, a value range's shown text into its stored value.
+    /// </summary>
+    public class DataelementValueTypeConverter : TypeConverter
+    {
+        /// <summary>The manager used when the context brings none.</summary>
+        public static IDataelementManager DefaultDataelementManager { get; set; }
+
+        /// <inheritdoc/>
+        public override bool CanConvertFrom(ITypeDescriptorContext context, Type sourceType)
+        {
+            return sourceType == typeof(string) || base.CanConvertFrom(context, sourceType);
+        }
+
+        /// <inheritdoc/>
+        public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)
+        {
+            IDataelement dataelement = DataelementOf(context);
+            string text = value as string;
+            if (dataelement == null || text == null)
+            {
+                return value;
+            }
+
+            if (text.Length == 0)
+            {
+                return null;
+            }
+
+            ISingleValue single = dataelement.ValueRangeElements.FirstOrDefault(v => string.Equals(v.DisplayString, text, StringComparison.CurrentCultureIgnoreCase));
+            if (single != null)
+            {
+                return single.TypedInternalValue;
+            }
+
+            Type type = dataelement.DotNetFrameworkType;
+            if (type == typeof(string))
+            {
+                return dataelement.BusinessFormat == BusinessFormats.Grossbuchstaben ? text.ToUpper(culture ?? CultureInfo.CurrentCulture) : text;
+            }
+
+            if (type == typeof(TimeSpan))
+            {
+                return TimeSpan.Parse(text, culture ?? CultureInfo.CurrentCulture);
+            }
+
+            return Convert.ChangeType(text, type, culture ?? CultureInfo.CurrentCulture);
+        }
+
+        private static IDataelement DataelementOf(ITypeDescriptorContext context)
+        {
+            if (context == null || context.PropertyDescriptor == null)
+            {
+                return null;
+            }
+
+            DataelementValueTypeDescriptorContext deContext = context as DataelementValueTypeDescriptorContext;
+            IDataelementManager manager = deContext != null && deContext.DataelementManager != null ? deContext.DataelementManager : DefaultDataelementManager;
+            return manager == null ? null : manager.GetAssignedDataelement(context.Instance, context.PropertyDescriptor);
+        }
+    }
+}

@@ -1,0 +1,66 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using Torderel.Framework.Collections;
+using Torderel.Framework.PlugInModel;
+
+namespace Torderel.Framework.PresentationModel.Workspaces
+{
+    /// <summary>
+    /// Creates workspaces by type name through the work item (so their dependencies are injected) and keeps them
+    /// in <see cref="UIWorkItem.Workspaces"/>.
+    /// </summary>
+    [Service(typeof(IWorkspaceManager))]
+    public class WorkspaceManager : IWorkspaceManager
+    {
+        private readonly List<IWorkspace> workspaces = new List<IWorkspace>();
+
+        /// <inheritdoc />
+        public ReadOnlyCollection<IWorkspace> Workspaces
+        {
+            get { return this.workspaces.AsReadOnly(); }
+        }
+
+        /// <inheritdoc />
+        public IWorkspace AddNewWorkspace(string key, string workspaceTypeName, UIWorkItem workItem)
+        {
+            Type type = Type.GetType(workspaceTypeName) ?? AppDomain.CurrentDomain.GetAssemblies()
+                .Select(a => a.GetType(workspaceTypeName, false)).FirstOrDefault(t => t != null);
+            if (type == null || !typeof(IWorkspace).IsAssignableFrom(type))
+            {
+                throw new ArgumentException("No workspace type " + workspaceTypeName, "workspaceTypeName");
+            }
+
+            var workspace = (IWorkspace)workItem.Items.AddNew(type, key);
+            var keyed = workspace as SdiWorkspace;
+            if (keyed != null)
+            {
+                keyed.Key = key;
+            }
+
+            workItem.Workspaces.Add(workspace, key);
+            this.workspaces.Add(workspace);
+            return workspace;
+        }
+
+        /// <inheritdoc />
+        public IWorkspace GetWorkspace(string key, UIWorkItem workItem)
+        {
+            return workItem.Workspaces.Get(key);
+        }
+
+        /// <inheritdoc />
+        public void RemoveWorkspace(IWorkspace workspace, UIWorkItem workItem)
+        {
+            if (workspace == null)
+            {
+                return;
+            }
+
+            workItem.Workspaces.Remove(workspace);
+            workItem.Items.Remove(workspace);
+            this.workspaces.Remove(workspace);
+        }
+    }
+}

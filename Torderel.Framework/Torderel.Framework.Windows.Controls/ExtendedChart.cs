@@ -1,0 +1,6 @@
+namespace Torderel.Framework.Windows.Controls
+{
+    public class ExtendedChart : System.Windows.Forms.Control
+    {
+    }
+}

@@ -1,0 +1,13 @@
+using Torderel.Framework.PresentationModel.Skinning;
+
+namespace Torderel.Framework.Windows.Controls
+{
+    /// <summary>
+    ///     The caption corners of the collapsible panel, in the skinning's terms.
+    /// </summary>
+    public partial class ExtendedCollapsiblePanel
+    {
+        /// <summary>Gets or sets which corners of the caption are rounded.</summary>
+        public CornerType CaptionCornerType { get; set; }
+    }
+}

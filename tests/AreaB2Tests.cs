@@ -1,0 +1,287 @@
+using System;
+using System.IO;
+using System.Threading;
+using Irw.Tests.AreaB2PlugIn;
+using Torderel.Framework.ApplicationModel;
+using Torderel.Framework.ConfigurationModel;
+using Torderel.Framework.Licensing;
+using Torderel.Framework.ObjectBuilder;
+using Torderel.Framework.PlugInModel;
+using Torderel.Framework.SettingsModel;
+using Torderel.Framework.WorkItemModel;
+using Xunit;
+using NotPresentBehavior = Torderel.Framework.SettingsModel.NotPresentBehavior;
+
+namespace Irw.Tests
+{
+    /// <summary>
+    /// Area B2 (application): plug-in services registered eagerly and on demand, settings written to
+    /// their XML file and read back, and the licence stand-in refusing.
+    /// </summary>
+    public class AreaB2Tests : IDisposable
+    {
+        private readonly string settingsDirectory = Path.Combine(Path.GetTempPath(), "AreaB2Tests-" + Guid.NewGuid().ToString("N"));
+
+        public void Dispose()
+        {
+            if (Directory.Exists(this.settingsDirectory))
+            {
+                Directory.Delete(this.settingsDirectory, true);
+            }
+        }
+
+        [Fact]
+        public void LoadingAPlugInRegistersEagerServicesAtOnceOnDemandOnesAtFirstGetAndConnectsItOnActivation()
+        {
+            var root = new WorkItem();
+            root.InitializeRootWorkItem(new Builder());
+            var plugInManager = new PlugInManager(root, typeof(AreaB2Tests).Assembly);
+            root.Services.Add<IPlugInManager>(plugInManager);
+            SampleCounters.Reset();
+
+            plugInManager.LoadPlugIn("Irw.Tests.AreaB2PlugIn");
+
+            Assert.True(plugInManager.IsPlugInLoaded("Irw.Tests.AreaB2PlugIn"));
+            Assert.Equal(1, SampleCounters.EagerCreated);
+            Assert.Equal(0, SampleCounters.OnDemandCreated);
+            Assert.Equal(0, SampleCounters.Connected);
+
+            var onDemand = root.Services.Get<ISampleOnDemandService>();
+            Assert.IsType<SampleOnDemandService>(onDemand);
+            Assert.Same(onDemand, root.Services.Get<ISampleOnDemandService>());
+            Assert.Equal(1, SampleCounters.OnDemandCreated);
+            Assert.IsType<SampleEagerService>(root.Services.Get<ISampleEagerService>());
+
+            plugInManager.ActivatePlugIns();
+            plugInManager.ActivatePlugIns();
+            Assert.Equal(1, SampleCounters.Connected);
+            Assert.True(plugInManager.IsPlugInActive("Irw.Tests.AreaB2PlugIn"));
+
+            // A name that stands for nothing loads nothing and throws nothing.
+            plugInManager.LoadPlugIn("Irw.Tests.NoSuchPlugIn");
+            Assert.False(plugInManager.IsPlugInLoaded("Irw.Tests.NoSuchPlugIn"));
+        }
+
+        [Fact]
+        public void SettingsAreWrittenToTheContextFileAndReadBackThroughTheFallbackChain()
+        {
+            var writer = new SettingsManager(this.settingsDirectory);
+            writer.WriteSettings("User", new SampleSettings { Text = "Ausgabe an Datei", Count = 7 }, "Telemodul.Optionen");
+
+            Assert.True(File.Exists(Path.Combine(this.settingsDirectory, "User.config")));
+
+            // A new manager has nothing cached: the values come from the file.
+            var reader = new SettingsManager(this.settingsDirectory);
+            var read = reader.ReadSettings<SampleSettings>("User", "Telemodul.Optionen", false, NotPresentBehavior.Exception);
+            Assert.Equal("Ausgabe an Datei", read.Text);
+            Assert.Equal(7, read.Count);
+            Assert.False(read.IsDirty);
+
+            // UserResettable falls back to User; Kanzlei does not see what User holds.
+            Assert.Equal(7, reader.ReadSettings<SampleSettings>("UserResettable", "Telemodul.Optionen", false, NotPresentBehavior.Exception).Count);
+            Assert.Null(reader.ReadSettings<SampleSettings>("Kanzlei", "Telemodul.Optionen", false, NotPresentBehavior.ReturnNull));
+            Assert.Throws<SettingsNotPresentException>(
+                () => reader.ReadSettings<SampleSettings>("Kanzlei", "Telemodul.Optionen", false, NotPresentBehavior.AbortOperation));
+            Assert.Equal(0, reader.ReadSettings<SampleSettings>("Kanzlei", "Telemodul.Optionen", false, NotPresentBehavior.CreateNew).Count);
+
+            // Objects read with auto-save are written when dirty.
+            var autoSaved = reader.ReadSettings<SampleSettings>("User", "Telemodul.Optionen", true, NotPresentBehavior.Exception);
+            autoSaved.Count = 8;
+            autoSaved.IsDirty = true;
+            reader.WriteAllSettings();
+            Assert.Equal(8, new SettingsManager(this.settingsDirectory).ReadSettings<SampleSettings>("User", "Telemodul.Optionen", false, NotPresentBehavior.Exception).Count);
+
+            Assert.True(reader.RemoveSettings("User", "Telemodul.Optionen", typeof(SampleSettings), false));
+            Assert.Null(new SettingsManager(this.settingsDirectory).ReadSettings<SampleSettings>("User", "Telemodul.Optionen", false, NotPresentBehavior.ReturnNull));
+        }
+
+        [Fact]
+        public void ShellApplicationRegistersTheRequiredServicesBeforeTheApplicationsAndTearsDownAfterStart()
+        {
+            var application = new SampleApplication();
+
+            application.Run();
+
+            Assert.Equal("AddRequiredServices AddServices(plug-ins, settings, licences) Start", string.Join(" ", application.Calls));
+            Assert.Equal(WorkItemStatus.Terminated, application.RootWorkItem.Status);
+        }
+
+        [Fact]
+        public void ConfigurationSectionsAreReadFromTheConfigurationFileAndFromTheFileOfTheirStorageProvider()
+        {
+            Directory.CreateDirectory(this.settingsDirectory);
+            string providerFile = Path.Combine(this.settingsDirectory, "Functions.config");
+            string configurationFile = Path.Combine(this.settingsDirectory, "Program.exe.config");
+            File.WriteAllText(configurationFile,
+                "<configuration><torderel.configuration>" +
+                "<storageProvider key='FunctionInfoXmlStorage'><param name='FileName' value='" + providerFile + "'/></storageProvider>" +
+                "<section name='" + typeof(SampleSetup).FullName + "'><SampleSetupXml Limit='512'/></section>" +
+                "<section name='" + typeof(SampleSetup).FullName + "' key='Functions' storageProvider='FunctionInfoXmlStorage'/>" +
+                "</torderel.configuration></configuration>");
+            File.WriteAllText(providerFile,
+                "<torderel.configuration><section name='" + typeof(SampleSetup).FullName + "' key='Functions'><SampleSetupXml Limit='64'/></section></torderel.configuration>");
+            var manager = new ConfigurationManager(configurationFile);
+
+            Assert.Equal(512, manager.Read<SampleSetup>().Limit);
+            SampleSetup functions;
+            Assert.True(manager.TryRead(out functions, "Functions", null));
+            Assert.Equal(64, functions.Limit);
+
+            // The provider's file may be switched at run time, as the configuration manager of the AppFrame does.
+            manager.GetStorageProviders(null)["FunctionInfoXmlStorage"].CustomParameters["FileName"] = Path.Combine(this.settingsDirectory, "None.config");
+            Assert.False(manager.TryRead(out functions, "Functions", null));
+            Assert.Throws<ConfigurationException>(() => new ConfigurationManager(providerFile + ".missing").Read<SampleSetup>());
+        }
+
+        [Fact]
+        public void TheRunLicenceProviderAnswersThatNoLicenceExistsAndAllocatesNone()
+        {
+            ILicenseManager licenseManager = new LicenseManager();
+            IRunLicenseProvider provider = licenseManager.GetRunLicenseProvider();
+            var feature = new FeatureKey("IRW03000");
+
+            CheckExistenceState state = provider.CheckExistence(feature);
+            Assert.False(state.LicenseExists.GetValueOrDefault(true));
+            Assert.False(string.IsNullOrEmpty(state.ErrorInfo.Message));
+
+            IRunLicense licence = provider.Allocate(feature);
+            Assert.False(licence.IsAllocated);
+            Assert.Equal(0, licence.Win32StartupHandle);
+            Assert.False(string.IsNullOrEmpty(licence.ErrorInfo.Message));
+
+            CheckExistenceState asyncState = null;
+            using (var done = new ManualResetEvent(false))
+            {
+                provider.CheckExistenceAsync(feature, s => { asyncState = s; done.Set(); });
+                Assert.True(done.WaitOne(5000));
+            }
+
+            Assert.False(asyncState.LicenseExists.GetValueOrDefault(true));
+            Assert.Equal(0u, licenseManager.GetCaseLicenseProvider().GetCounts(feature, 2026).MaxCount);
+        }
+
+        /// <summary>
+        /// A setup class read from its XML data class, as the parts' setups are.
+        /// </summary>
+        [ConfigurationSerializable(typeof(SampleSetupXml))]
+        public class SampleSetup
+        {
+            public SampleSetup(object data)
+            {
+                this.Limit = ((SampleSetupXml)data).Limit;
+            }
+
+            public int Limit { get; private set; }
+        }
+
+        public class SampleSetupXml
+        {
+            [System.Xml.Serialization.XmlAttribute]
+            public int Limit { get; set; }
+        }
+
+        /// <summary>
+        /// An application that records the order of the hooks; it loads no plug-ins and runs no message loop.
+        /// </summary>
+        private sealed class SampleApplication : ShellApplication<WorkItem>
+        {
+            public readonly System.Collections.Generic.List<string> Calls = new System.Collections.Generic.List<string>();
+
+            protected override void AddRequiredServices()
+            {
+                base.AddRequiredServices();
+                this.Calls.Add("AddRequiredServices");
+            }
+
+            protected override void AddServices()
+            {
+                bool required = this.RootWorkItem.Services.Get<IPlugInManager>() != null &&
+                                this.RootWorkItem.Services.Get<ISettingsManager>() != null &&
+                                this.RootWorkItem.Services.Get<ILicenseManager>() != null;
+                this.Calls.Add(required ? "AddServices(plug-ins, settings, licences)" : "AddServices(missing services)");
+            }
+
+            protected override void Start()
+            {
+                this.Calls.Add("Start");
+            }
+        }
+
+        /// <summary>
+        /// A settings object as the parts write them.
+        /// </summary>
+        public class SampleSettings : ISettings
+        {
+            public string Text { get; set; }
+
+            public int Count { get; set; }
+
+            [System.Xml.Serialization.XmlIgnore]
+            public bool IsDirty { get; set; }
+
+            public void PrepareSaving()
+            {
+            }
+        }
+    }
+}
+
+namespace Irw.Tests.AreaB2PlugIn
+{
+    public interface ISampleEagerService
+    {
+    }
+
+    public interface ISampleOnDemandService
+    {
+    }
+
+    public static class SampleCounters
+    {
+        public static int EagerCreated;
+        public static int OnDemandCreated;
+        public static int Connected;
+
+        public static void Reset()
+        {
+            EagerCreated = 0;
+            OnDemandCreated = 0;
+            Connected = 0;
+        }
+    }
+
+    [Service(typeof(ISampleEagerService))]
+    public class SampleEagerService : ISampleEagerService
+    {
+        public SampleEagerService()
+        {
+            SampleCounters.EagerCreated++;
+        }
+    }
+
+    [Service(typeof(ISampleOnDemandService), AddOnDemand = true)]
+    public class SampleOnDemandService : ISampleOnDemandService
+    {
+        public SampleOnDemandService()
+        {
+            SampleCounters.OnDemandCreated++;
+        }
+    }
+
+    public class SamplePlugIn : IPlugIn
+    {
+        [Torderel.Framework.ServiceModel.ServiceDependency]
+        public IPlugInManager PlugInManager { get; set; }
+
+        public void Connect()
+        {
+            // Connecting activates again, as the application's plug-ins do; that must not connect twice.
+            this.PlugInManager.ActivatePlugIns();
+            SampleCounters.Connected++;
+        }
+
+        public void Disconnect()
+        {
+        }
+    }
+}

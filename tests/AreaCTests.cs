@@ -1,0 +1,267 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Windows.Forms;
+using Torderel.Framework.ActionModel;
+using Torderel.Framework.Messages;
+using Torderel.Framework.PresentationModel.CommandBars;
+using Torderel.Framework.PresentationModel.Workspaces;
+using Torderel.Framework.Windows.Forms;
+using Torderel.Framework.WorkItemModel;
+using Torderel.Irw.SystemComponents.AppFrame.Workflow;
+using Xunit;
+
+namespace Irw.Tests
+{
+    /// <summary>
+    /// Area C: actions, workspaces, command bars and messages.
+    /// </summary>
+    public class AreaCTests
+    {
+        private const string Open = "Torderel.Irw.RWTelemodulPro.User.Open";
+
+        [ActionContext("EntryPoint")]
+        private sealed class EntryPointTargets
+        {
+            public List<string> Calls = new List<string>();
+
+            public bool Allowed;
+
+            [ActionTarget(Open)]
+            public void OnOpen()
+            {
+                this.Calls.Add("entry");
+            }
+
+            [ActionStatus(Open)]
+            [ActionStatus(Open)]
+            public void OnOpenStatus(CommandStatusQueryResult status)
+            {
+                status.Executable = this.Allowed;
+                status.IsChecked = true;
+            }
+        }
+
+        [ActionContext("View")]
+        private sealed class ViewTargets
+        {
+            public int Calls;
+
+            [ActionTarget(Open)]
+            public void OnOpenFirst()
+            {
+                this.Calls++;
+            }
+
+            [ActionTarget(Open)]
+            private void OnOpenSecond()
+            {
+                this.Calls++;
+            }
+        }
+
+        [Fact]
+        public void ActionRoutesToTheMostSpecificActiveContextAndAsksItsStatus()
+        {
+            var manager = new ActionManager();
+            var entry = new EntryPointTargets();
+            var view = new ViewTargets();
+            manager.UpdateActionTargetRoutes(entry);
+            manager.UpdateActionStatusRoutes(entry);
+            manager.UpdateActionTargetRoutes(entry);
+
+            IAction action = manager.GetAction(Open);
+            action.Execute();
+            Assert.Equal(new[] { "entry" }, entry.Calls);
+
+            CommandStatusQueryResult status = action.QueryStatus();
+            Assert.False(status.Executable);
+            Assert.True(status.IsChecked);
+            entry.Allowed = true;
+            manager.QueryStatus(Open);
+            Assert.True(action.Status.Executable);
+
+            // A view context comes before the entry point: every view target for the key runs, the entry's does not.
+            manager.UpdateActionTargetRoutes(view);
+            action.Execute();
+            Assert.Equal(2, view.Calls);
+            Assert.Single(entry.Calls);
+
+            // Deactivated, the view context is passed over.
+            action.Target.ActionContext.Deactivate();
+            action.Execute();
+            Assert.Equal(2, view.Calls);
+            Assert.Equal(2, entry.Calls.Count);
+        }
+
+        private sealed class NotePanel
+        {
+            public int Runs;
+
+            public void Toggle()
+            {
+                this.Runs++;
+            }
+        }
+
+        [Fact]
+        public void ExtendedActionManagerAddsAndRemovesTargetsOfAnInstance()
+        {
+            var manager = new ActionManager();
+            var extended = new ExtendedActionManager(manager);
+            var panel = new NotePanel();
+
+            Assert.Null(extended.AddActionTarget("NoSuchLevel", "View.NotePanel", panel.Toggle));
+            extended.AddActionTarget("WorkItem", "View.NotePanel", panel.Toggle);
+            manager.GetAction("View.NotePanel").Execute();
+            Assert.Equal(1, panel.Runs);
+
+            extended.RemoveActionTarget("WorkItem", "View.NotePanel", new NotePanel());
+            Assert.NotNull(manager.GetAction("View.NotePanel").Target);
+            extended.RemoveActionTarget("WorkItem", "View.NotePanel", panel);
+            Assert.Null(manager.GetAction("View.NotePanel").Target);
+            manager.GetAction("View.NotePanel").Execute();
+            Assert.Equal(1, panel.Runs);
+        }
+
+        [Fact]
+        public void CommandBarItemFiresItsActionAndShowsItsStatus()
+        {
+            var manager = new ActionManager();
+            var entry = new EntryPointTargets();
+            manager.UpdateActionTargetRoutes(entry);
+            manager.UpdateActionStatusRoutes(entry);
+
+            var host = new CommandBarHost("Torderel.Irw.StandardCommandBarHost");
+            using (var form = new Form())
+            {
+                host.Attach(form);
+                ICommandBar menuBar = host.AddNewCommandBar("Torderel.Irw.StandardMenuBar", CommandBarStyle.MenuBar);
+                ICommandBarControlTemplate file = host.AddNewControlTemplate("File", "&Datei", CommandBarControlTemplateStyle.PopupMenu);
+                ICommandBarControlTemplate open = host.AddNewControlTemplate(Open, "Öffnen", CommandBarControlTemplateStyle.PushButton);
+                file.AddControlTemplate(open);
+                menuBar.AddNewControl(file);
+
+                IActionSourceHost sourceHost = manager.AddNewActionSourceHost("shell", form);
+                IActionSource source = sourceHost.AddNewActionSource(Open);
+                source.AddNewActionTargetBinding(new ActionTargetAdapterWithEventMapping(manager, Open, open, null, "Click"));
+                source.AddNewActionStatusBinding(open, "Enabled", "Executable");
+
+                var strip = (MenuStrip)menuBar.PlatformObject;
+                Assert.Same(strip, form.MainMenuStrip);
+                var item = (ToolStripMenuItem)((ToolStripMenuItem)strip.Items[0]).DropDownItems[0];
+                Assert.Equal("Öffnen", item.Text);
+
+                manager.QueryStatus(Open);
+                Assert.False(item.Enabled);
+                item.PerformClick();
+                Assert.Empty(entry.Calls);
+
+                entry.Allowed = true;
+                manager.QueryStatus(Open);
+                Assert.True(item.Enabled);
+                item.PerformClick();
+                Assert.Equal(new[] { "entry" }, entry.Calls);
+            }
+        }
+
+        [Fact]
+        public void TabWorkspaceShowsActivatesAndClosesSmartParts()
+        {
+            using (var workspace = new TabWorkspace { Name = "tabs" })
+            {
+                var events = new List<string>();
+                workspace.SmartPartActivated += (s, e) => events.Add("activated " + ((Control)e.SmartPart).Name);
+                workspace.SmartPartDeactivated += (s, e) => events.Add("deactivated " + ((Control)e.SmartPart).Name);
+                workspace.SmartPartClosed += (s, e) => events.Add("closed " + ((Control)e.SmartPart).Name);
+                bool keep = true;
+                workspace.SmartPartClosing += (s, e) => e.Cancel = keep;
+
+                var first = new UserControl { Name = "first" };
+                var second = new UserControl { Name = "second" };
+                workspace.Show(new Torderel.Framework.PresentationModel.SmartParts.SmartPartAdapter("first", first),
+                    new Torderel.Framework.PresentationModel.SmartParts.SmartPartInfo("Gesendete Fälle", string.Empty));
+                workspace.Show(second);
+
+                Assert.Equal(2, workspace.TabPages.Count);
+                Assert.Equal("Gesendete Fälle", workspace.TabPages[0].Text);
+                Assert.Same(first, workspace.TabPages[0].Controls[0]);
+                Assert.Same(second, workspace.ActiveSmartPart);
+
+                workspace.Close(second);
+                Assert.Equal(2, workspace.SmartParts.Count);
+
+                keep = false;
+                workspace.Close(second);
+                Assert.Equal(new object[] { first }, workspace.SmartParts);
+                Assert.Single(workspace.TabPages);
+                Assert.Null(second.Parent);
+                Assert.Equal(new[] { "activated first", "deactivated first", "activated second", "deactivated second", "closed second" }, events);
+            }
+        }
+
+        private sealed class FixedMessages : IMessageProvider
+        {
+            public string Key
+            {
+                get { return "fixed"; }
+            }
+
+            public IMessageObject GetMessageObject(string messageId)
+            {
+                if (messageId != "Torderel.Irw.RWTelemodulPro.00001")
+                {
+                    return null;
+                }
+
+                var message = new MessageObject(messageId) { Text = "{0} ist nicht implementiert.", Category = "Answering", Severity = "Question" };
+                message.SetAnswers(MessageAnswerSet.YesNo);
+                return message;
+            }
+
+            public void Dispose()
+            {
+            }
+        }
+
+        /// <summary>
+        /// A listener that stands for the user: it answers the last answer each message asks for.
+        /// </summary>
+        public sealed class AnsweringListener : IMessageListener
+        {
+            public static readonly List<string> Shown = new List<string>();
+
+            public AnsweringListener(string key)
+            {
+                this.Key = key;
+            }
+
+            public string Key { get; private set; }
+
+            public ReadOnlyCollection<object> Show(WorkItem workItem, IMessageCollection messages)
+            {
+                Shown.AddRange(messages.Select(m => m.TextWithReplacedParameters));
+                return messages.Select(m => (object)(MessageResult)Enum.Parse(typeof(MessageResult), m.Answers.Last())).ToList().AsReadOnly();
+            }
+        }
+
+        [Fact]
+        public void MessageIsFoundByItsKeyShownByItsCategoryAndAnswered()
+        {
+            var manager = new MessageManager();
+            manager.MessageProviders.Add("fixed", new FixedMessages());
+            manager.AddNewMessageListener("answering", typeof(AnsweringListener).AssemblyQualifiedName, null, null);
+            manager.AddNewMessageCategory("Answering", new List<string> { "answering" });
+
+            IMessageObject message = manager.GetMessageObject("Torderel.Irw.RWTelemodulPro.00001");
+            message.SetTextParams("Anmelden");
+            ReadOnlyCollection<object> answers = manager.Show(message);
+
+            Assert.Equal(new object[] { MessageResult.No }, answers);
+            Assert.Contains("Anmelden ist nicht implementiert.", AnsweringListener.Shown);
+            Assert.Equal(MessageResult.No, manager.Show<MessageResult>(null, manager.GetMessageObject("Torderel.Irw.RWTelemodulPro.00001")));
+            Assert.Throws<ArgumentException>(() => manager.Show((WorkItem)null, "Torderel.Irw.RWTelemodulPro.99999"));
+        }
+    }
+}
