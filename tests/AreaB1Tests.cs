@@ -5,6 +5,8 @@ using Torderel.Framework.ObjectBuilder;
 using Torderel.Framework.ServiceModel;
 using Torderel.Framework.StateModel;
 using Torderel.Framework.WorkItemModel;
+using Torderel.Framework.DirectStart;
+using Torderel.Irw.Kernel.DirectStart;
 using Torderel.Irw.Kernel.ProgramLink;
 using Xunit;
 
@@ -40,6 +42,27 @@ namespace Irw.Tests
             Assert.Same(counter, consumer.Helper.Counter);
             Assert.Equal(1, consumer.InjectionMethodCalls);
             Assert.Same(consumer, middle.WorkItems.AddNew<ConsumerWorkItem>("consumer"));
+        }
+
+        [Fact]
+        public void PartWorkItemIsBuiltWithItsServiceAndWiredToItsTopics()
+        {
+            WorkItem root = NewRoot();
+            Assert.Throws<ServiceMissingException>(() => root.WorkItems.AddNew<LaunchedAsServerWorkItem>());
+            DirectStartServerManager manager = new DirectStartServerManager();
+            root.Services.Add<IDirectStartServerManager>(manager);
+
+            LaunchedAsServerWorkItem workItem = root.WorkItems.AddNew<LaunchedAsServerWorkItem>();
+
+            object injected = typeof(LaunchedAsServerWorkItem)
+                .GetField("directStartServerManager", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .GetValue(workItem);
+            Assert.Same(manager, injected);
+            Assert.True(root.EventTopics["topic://DirectStart/OnDirectStartStatusChanged"].ContainsSubscription(workItem, "OnDirectStartStatusChanged"));
+            Assert.True(root.EventTopics["topic://DirectStart/OnClassifierChanged"].ContainsPublication(workItem, "OnClassifierChanged"));
+
+            workItem.Terminate();
+            Assert.False(root.EventTopics["topic://DirectStart/OnDirectStartStatusChanged"].ContainsSubscription(workItem, "OnDirectStartStatusChanged"));
         }
 
         [Fact]
@@ -314,6 +337,11 @@ namespace Irw.Tests
             {
                 this.Received.Add("global:" + e.Data);
             }
+        }
+
+        public class DirectStartServerManager : IDirectStartServerManager
+        {
+            public System.Collections.Generic.IDictionary<string, IDirectStartHandler> DirectStartHandlers { get; } = new System.Collections.Generic.Dictionary<string, IDirectStartHandler>();
         }
 
         public class TestProgramLinkActionHandler : ProgramLinkActionHandler

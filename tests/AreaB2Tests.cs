@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using Irw.Tests.AreaB2PlugIn;
 using Torderel.Framework.ApplicationModel;
@@ -7,6 +8,8 @@ using Torderel.Framework.ConfigurationModel;
 using Torderel.Framework.Licensing;
 using Torderel.Framework.ObjectBuilder;
 using Torderel.Framework.PlugInModel;
+using Torderel.Framework.ServiceBus;
+using Torderel.Framework.ServiceBus.Crosscut;
 using Torderel.Framework.SettingsModel;
 using Torderel.Framework.WorkItemModel;
 using Xunit;
@@ -15,8 +18,10 @@ using NotPresentBehavior = Torderel.Framework.SettingsModel.NotPresentBehavior;
 namespace Irw.Tests
 {
     /// <summary>
-    /// Area B2 (application): plug-in services registered eagerly and on demand, settings written to
-    /// their XML file and read back, and the licence stand-in refusing.
+    /// Area B2 (application): plug-in services registered eagerly and on demand, the order of the
+    /// shell application's hooks, settings written to their XML file and read back, configuration
+    /// sections and the service bus's processes read from the configuration file, and the licence
+    /// stand-in refusing.
     /// </summary>
     public class AreaB2Tests : IDisposable
     {
@@ -117,6 +122,9 @@ namespace Irw.Tests
                 "<storageProvider key='FunctionInfoXmlStorage'><param name='FileName' value='" + providerFile + "'/></storageProvider>" +
                 "<section name='" + typeof(SampleSetup).FullName + "'><SampleSetupXml Limit='512'/></section>" +
                 "<section name='" + typeof(SampleSetup).FullName + "' key='Functions' storageProvider='FunctionInfoXmlStorage'/>" +
+                "<section name='" + typeof(SettingsManagerSetup).FullName + "'><SettingsManagerSetup>" +
+                "<SettingsContext Key='KanzleiRWT' Fallback='Torderel'><Parameter Name='location' Value='" + Path.Combine(this.settingsDirectory, "DBSetting.config") + "'/></SettingsContext>" +
+                "</SettingsManagerSetup></section>" +
                 "</torderel.configuration></configuration>");
             File.WriteAllText(providerFile,
                 "<torderel.configuration><section name='" + typeof(SampleSetup).FullName + "' key='Functions'><SampleSetupXml Limit='64'/></section></torderel.configuration>");
@@ -131,6 +139,37 @@ namespace Irw.Tests
             manager.GetStorageProviders(null)["FunctionInfoXmlStorage"].CustomParameters["FileName"] = Path.Combine(this.settingsDirectory, "None.config");
             Assert.False(manager.TryRead(out functions, "Functions", null));
             Assert.Throws<ConfigurationException>(() => new ConfigurationManager(providerFile + ".missing").Read<SampleSetup>());
+
+            // The settings contexts an application adds come from its configuration file too.
+            var settingsManager = new SettingsManager(this.settingsDirectory);
+            settingsManager.AddSettingsContexts(manager.Read<SettingsManagerSetup>());
+            Assert.Equal("Torderel", settingsManager.GetSettingsContext("KanzleiRWT").FallbackSettingsContextKey);
+            settingsManager.WriteSettings("KanzleiRWT", new SampleSettings { Count = 3 }, "Eor");
+            Assert.True(File.Exists(Path.Combine(this.settingsDirectory, "DBSetting.config")));
+        }
+
+        [Fact]
+        public void TheServiceBusRunsTheStepsOfTheOperationsProcessUntilOneFailsAndRollsThatOneBack()
+        {
+            Directory.CreateDirectory(this.settingsDirectory);
+            string configurationFile = Path.Combine(this.settingsDirectory, "Bus.exe.config");
+            File.WriteAllText(configurationFile,
+                "<torderel.configuration><section name='" + typeof(ProcessSetup).FullName + "'><ProcessSetup>" +
+                "<Process Operation='" + typeof(SampleOperation).FullName + "'><Step>" + typeof(SampleAnswerStep).FullName + "</Step>" +
+                "<Step>" + typeof(SampleFailingStep).FullName + "</Step><Step>" + typeof(SampleAnswerStep).FullName + "</Step></Process>" +
+                "</ProcessSetup></section></torderel.configuration>");
+            var root = new WorkItem();
+            root.InitializeRootWorkItem(new Builder());
+            root.Services.Add<IConfigurationManager>(new ConfigurationManager(configurationFile));
+            var bus = root.Items.AddNew<LocalCrosscutService>();
+            SampleFailingStep.RolledBack = false;
+
+            OperationResult result = bus.Execute(new SampleOperation { Text = "Hallo" });
+
+            Assert.Equal(new[] { ResultType.Information, ResultType.Exception }, result.Results.Select(r => r.ResultType).ToArray());
+            Assert.Equal("Hallo", result.Results[0].ResultMessage);
+            Assert.True(SampleFailingStep.RolledBack);
+            Assert.Equal(ResultType.Fatal, bus.Execute(new Operation()).Results.Single().ResultType);
         }
 
         [Fact]
@@ -204,6 +243,38 @@ namespace Irw.Tests
             protected override void Start()
             {
                 this.Calls.Add("Start");
+            }
+        }
+
+        public class SampleOperation : Operation
+        {
+            public string Text { get; set; }
+        }
+
+        public class SampleAnswerStep : BaseProcessStep
+        {
+            protected override void ExecuteInternal(Acknowledgement ticket)
+            {
+                this.CurrentRequest.Result.Add(new Result { ResultType = ResultType.Information, ResultMessage = this.Repository.GetSingularContent<SampleOperation>().Text });
+            }
+
+            protected override void RollbackInternal(Acknowledgement ticket)
+            {
+            }
+        }
+
+        public class SampleFailingStep : BaseProcessStep
+        {
+            public static bool RolledBack;
+
+            protected override void ExecuteInternal(Acknowledgement ticket)
+            {
+                throw new InvalidOperationException("kaputt");
+            }
+
+            protected override void RollbackInternal(Acknowledgement ticket)
+            {
+                RolledBack = true;
             }
         }
 

@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using Torderel.Framework.ActionModel;
 using Torderel.Framework.Messages;
 using Torderel.Framework.PresentationModel.CommandBars;
+using Torderel.Framework.PresentationModel.SmartParts;
 using Torderel.Framework.PresentationModel.Workspaces;
 using Torderel.Framework.Windows.Forms;
 using Torderel.Framework.WorkItemModel;
@@ -199,6 +200,34 @@ namespace Irw.Tests
                 Assert.Null(second.Parent);
                 Assert.Equal(new[] { "activated first", "deactivated first", "activated second", "deactivated second", "closed second" }, events);
             }
+        }
+
+        [Fact]
+        public void WindowWorkspaceOpensForItsSmartPartAndClosesWithIt()
+        {
+            var workspace = new SdiWorkspace();
+            var form = (Form)workspace.MainWindow.PlatformObject;
+            var part = new UserControl { Name = "pin" };
+            var events = new List<string>();
+            bool keepOpen = true;
+            workspace.ShellWorkspaceClosing += (s, e) => e.Cancel = keepOpen;
+            workspace.ShellWorkspaceClosed += (s, e) => events.Add("window closed");
+            workspace.SmartPartClosed += (s, e) => events.Add("closed " + ((Control)e.SmartPart).Name);
+
+            workspace.Show(part, new WindowSmartPartInfo { Title = "PIN-Eingabe", Modal = false });
+            Assert.True(form.Visible);
+            Assert.Equal("PIN-Eingabe", form.Text);
+            Assert.True(form.Contains(part));
+
+            form.Close();
+            Assert.True(form.Visible);
+            Assert.Single(workspace.SmartParts);
+
+            keepOpen = false;
+            workspace.Close(part);
+            Assert.False(form.Visible);
+            Assert.Empty(workspace.SmartParts);
+            Assert.Equal(new[] { "closed pin", "window closed" }, events);
         }
 
         private sealed class FixedMessages : IMessageProvider

@@ -1,6 +1,7 @@
 using System.Data;
 using System.Data.SqlClient;
 using System.Linq;
+using Torderel.Framework.Data.DataObjects;
 using Torderel.Framework.Data.StatementManager;
 using Torderel.Framework.FilterModel;
 using Xunit;
@@ -180,6 +181,35 @@ namespace Irw.Tests
             filter.Expression.Root = null;
             Assert.Equal(4, FilterEvaluator.Select(filter, rows).Count);
             Assert.Equal(2, FilterEvaluator.Select(copy, rows).Count);
+        }
+
+        [Fact]
+        public void DataObjectTracksChangesInItsRowAndCopyGetsItsOwnRow()
+        {
+            var table = new DataTable("Vorgang");
+            table.Columns.Add("Status", typeof(int));
+            table.Columns.Add("Bemerkung", typeof(string));
+            table.Rows.Add(3, "alt");
+            table.AcceptChanges();
+
+            var dataObject = new DataObject(table.Rows[0], "Vorgang");
+            string changed = null;
+            dataObject.PropertyChanged += (sender, e) => changed = e.PropertyName;
+
+            dataObject.SetPropertyValue(0, 3);
+            Assert.False(dataObject.IsModified);
+            Assert.Null(changed);
+
+            dataObject["Bemerkung"] = null;
+            Assert.True(dataObject.IsModified);
+            Assert.Equal("Bemerkung", changed);
+            Assert.Equal(System.DBNull.Value, table.Rows[0]["Bemerkung"]);
+
+            IDataObject copy = dataObject.Copy();
+            dataObject.RejectChanges();
+            Assert.False(dataObject.IsModified);
+            Assert.Equal("alt", dataObject["Bemerkung"]);
+            Assert.Null(copy.GetPropertyValue(1));
         }
     }
 }

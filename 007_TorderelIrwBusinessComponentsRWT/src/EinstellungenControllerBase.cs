@@ -4,8 +4,6 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Presentation
     using Torderel.Framework.EventModel;
     using Torderel.Framework.StateModel;
     using Torderel.Framework.WorkItemModel;
-    using Torderel.Framework.Windows.Controls.ComplexControls;
-    using Torderel.Framework.Windows.Controls.ComplexControls.Aggregates;
     using Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface;
     using Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Presentation.Properties;
     using Torderel.Irw.Kernel;

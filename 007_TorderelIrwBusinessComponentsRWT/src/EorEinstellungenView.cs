@@ -11,10 +11,8 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Presentation
 	using Torderel.Framework.ServiceModel;
 	using Torderel.Framework.Windows.Controls;
 	using Torderel.Framework.Windows.Forms;
-	using Torderel.Framework.Windows.Forms.Controls;
 	using Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface;
 	using Torderel.Irw.Windows.Forms.ViewBinding;
-	using RWTelemodulPro.Interfaces;
 
 	/// <summary>
 	/// Smart part for the cross-cutting settings dialog.

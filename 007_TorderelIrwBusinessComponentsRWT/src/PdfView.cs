@@ -56,7 +56,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Presentation
             this.Dock = DockStyle.Fill;
             // The viewer stays hidden until the first idle tick after construction, when the
             // control has its final client size; IdleAfterLoaded then sizes and shows it.
-            Application.Idle += new EventHandler(IdleAfterLoaded);
+            System.Windows.Forms.Application.Idle += new EventHandler(IdleAfterLoaded);
             torderelPDFViewer1.Visible = false;
         }
 
@@ -101,9 +101,9 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Presentation
             Guard.ArgumentNotNullOrEmptyString(fileName, "fileName is empty");
 
             //bei Einzelabarbeitung keine Automatik
-            if (((m_JobDefinition.JobSub & JobSub.Einzeljob) != JobSub.Einzeljob))
+            if (((m_JobDefinition.JobSub & JobSubTypes.Einzeljob) != JobSubTypes.Einzeljob))
             {
-                if (m_JobDefinition.Job == JobTypes.Uebermittlung || m_JobDefinition.Job == JobTypes.UebermittlungXRechnungEinzel)
+                if (m_JobDefinition.Job == JobTypes.Print)
                 {
                     // Ansicht-Tab zum Anzeigen des PDF
                     long pages = OpenPdfFile(fileName);
@@ -122,7 +122,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Presentation
                 {
                     // Unhooks here as well because the view may be disposed before the first idle
                     // event has fired and removed the handler.
-                    Application.Idle -= new EventHandler(IdleAfterLoaded);
+                    System.Windows.Forms.Application.Idle -= new EventHandler(IdleAfterLoaded);
                 }
                 catch (Exception e)
                 {
@@ -181,7 +181,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Presentation
         private void IdleAfterLoaded(object sender, EventArgs e)
         {
             // Unhooks first so the handler runs exactly once.
-            Application.Idle -= new EventHandler(IdleAfterLoaded);
+            System.Windows.Forms.Application.Idle -= new EventHandler(IdleAfterLoaded);
             torderelPDFViewer1.Size = new System.Drawing.Size(this.ClientSize.Width, this.ClientSize.Height);
             // Blocks the UI thread for half a second before showing the viewer.
             Thread.Sleep(500);
@@ -271,7 +271,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Presentation
             //Verhindern, dass ALT+F4 den Viewer schließt, sondern nur die Tab
             if (m.Msg == 0x0112) // WM_SYSCOMMAND)
             {
-                // SC_CLOSE (Alt+F4) never reaches base.WndProc. Only for batch Uebermittlung jobs
+                // SC_CLOSE (Alt+F4) never reaches base.WndProc. Only for batch print (protocol) jobs
                 // does it close the form hosting this view; in every other case it is swallowed.
                 // m_JobDefinition must be set here, since it is dereferenced without a check.
                 if ((int)m.WParam == 0xF060) // close ALT+F4
@@ -283,9 +283,9 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Presentation
                         m_Inside_SCClose = true;
                         if ((!IsDisposed)
                             &&
-                            (m_JobDefinition.Job == JobTypes.Uebermittlung)
+                            (m_JobDefinition.Job == JobTypes.Print)
                             &&
-                            ((m_JobDefinition.JobSub & JobSub.Einzeljob) != JobSub.Einzeljob)
+                            ((m_JobDefinition.JobSub & JobSubTypes.Einzeljob) != JobSubTypes.Einzeljob)
                             )
                         {
                             Form form = FindForm();

@@ -36,13 +36,13 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Presentation
             {
                 // All option pages are written into shared state before the OK event fires, so
                 // subscribers read the values just saved.
-                State[OptionenAllgemeinUserSettings.Prg] = UserSettingsDataAllgemein;
-                State[OptionenVerfahrenUserSettings.Prg] = UserSettingsVerfahren;
-                State[OptionenPfadeUserSettings.Prg] = UserSettingsDataPfade;
-                State[OptionenProxyUserSettings.Prg] = UserSettingsDataProxy;
-                State[OptionenAusgabeUserSettings.Prg] = UserSettingsDataAusgabe;
-                State[OptionenBeraterUserSettings.Prg] = UserSettingsDataBerater;
-                State[OptionenUebermittlerUserSettings.Prg] = UserSettingsDataUebermittler;
+                State["Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface.OptionenAllgemeinUserSettings.Prg"] = UserSettingsDataAllgemein;
+                State["Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface.OptionenVerfahrenUserSettings.Prg"] = UserSettingsVerfahren;
+                State["Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface.OptionenPfadeUserSettings.Prg"] = UserSettingsDataPfade;
+                State["Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface.OptionenProxyUserSettings.Prg"] = UserSettingsDataProxy;
+                State["Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface.OptionenAusgabeUserSettings.Prg"] = UserSettingsDataAusgabe;
+                State["Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface.OptionenBeraterUserSettings.Prg"] = UserSettingsDataBerater;
+                State["Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface.OptionenUebermittlerUserSettings.Prg"] = UserSettingsDataUebermittler;
 
                 // Publication events are invoked without null checks, so each needs a subscriber
                 // or this throws.

@@ -5,7 +5,6 @@ using Torderel.Framework.Diagnostics;
 using Torderel.Framework.EventModel;
 using Torderel.Framework.StateModel;
 using Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface;
-using Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.InternalShares;
 using Torderel.Irw.Kernel;
 
 namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Presentation

@@ -1,6 +1,4 @@
 using Torderel.Framework.Windows.Controls;
-using Torderel.Framework.Windows.Controls.Common;
-using Torderel.Framework.Windows.Controls.DataSource;
 using Infragistics.Win.UltraWinDock;
 
 namespace Torderel.Irw.SystemComponents.AppFrame.Diagnostics

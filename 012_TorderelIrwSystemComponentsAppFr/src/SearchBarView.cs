@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using Torderel.Framework.PresentationModel.SmartParts;
 using Torderel.Framework.Windows.Controls;
-using Torderel.Framework.Windows.Forms.Layout;
 using Torderel.Framework.PresentationModel;
 using Torderel.Irw.Windows.Forms.ViewBinding;
 using Torderel.Framework.WorkItemModel;

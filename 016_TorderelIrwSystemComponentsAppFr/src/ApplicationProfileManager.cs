@@ -775,7 +775,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
             }
 
             // WaitDialog Marquee im Startvorgang anzeigen
-            if (applicationProfile.ProgressStyle == ApplicationProfileProgressStyle.Marquee && !calledFromWaitCallback && !applicationProfile.Silent)
+            if (applicationProfile.ProgressStyle == ApplicationProfileProgressStyle.Dialog && !calledFromWaitCallback && !applicationProfile.Silent)
             {
                 var waitDialogManager = uiWorkItem.Services.Get<IWaitDialogManager>();
                 waitDialog = waitDialogManager.CreateWaitDialogInSameThread(uiWorkItem, ProgressStyle.Marquee, false, false);
@@ -917,7 +917,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
         private void StopStatusBar(IApplicationProfile applicationProfile)
         {
             // Stop ProgressBar
-            if (applicationProfile.ProgressStyle == ApplicationProfileProgressStyle.Progress)
+            if (applicationProfile.ProgressStyle == ApplicationProfileProgressStyle.StatusBar)
             {
                 // Events an die Shell schicken
                 if (StopShellStatusBarProgress != null)
@@ -935,7 +935,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
         private StatusBarProgressUpdateArgs HandleStatusBarWorkItem(IApplicationProfile applicationProfile, int step, WorkItem startupWorkItem)
         {
             StatusBarProgressUpdateArgs result = null;
-            if (applicationProfile.ProgressStyle == ApplicationProfileProgressStyle.Progress)
+            if (applicationProfile.ProgressStyle == ApplicationProfileProgressStyle.StatusBar)
             {
                 if (startupWorkItem is IStatusBarWorkItem)
                 {

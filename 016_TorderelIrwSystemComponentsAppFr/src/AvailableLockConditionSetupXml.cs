@@ -25,12 +25,12 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
             // back as empty.
             Key = String.Empty;
             // A condition without lockStatus in the XML stays inactive.
-            LockStatus = LockStatus.Inactive;
+            LockStatus = LockStatus.Disabled;
             ActionKey = String.Empty;
             ComponentId = String.Empty;
             ComponentVersion = String.Empty;
             // Equal is the comparison used when compareOperator is absent.
-            CompareOperator = CompareOperator.Equal;
+            CompareOperator = CompareOperator.Equals;
             Derivate = String.Empty;
             // This default message id is used when the XML gives no messageId.
             MessageId = "Torderel.Irw.Basis.10027";

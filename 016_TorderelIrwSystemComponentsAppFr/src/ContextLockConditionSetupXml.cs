@@ -15,13 +15,13 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
         {
             // Default message id, used when the XML gives no messageId.
             MessageId = "Torderel.Irw.Basis.10076";
-            CompareOperator = CompareOperator.Equal;
+            CompareOperator = CompareOperator.Equals;
             PropertyValue = string.Empty;
             PropertyName = string.Empty;
             ContextObjectKey = string.Empty;
             ActionKey = string.Empty;
             // Stays inactive unless lockStatus is present in the XML.
-            LockStatus = LockStatus.Inactive;
+            LockStatus = LockStatus.Disabled;
             Key = string.Empty;
             Derivate = string.Empty;
         }

@@ -26,7 +26,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
 			// one.
 			this.MessageId = "Torderel.Irw.Basis.10032";
 			// Without a compareOperator attribute the derivat is compared for equality.
-			this.CompareOperator = CompareOperator.Equal;
+			this.CompareOperator = CompareOperator.Equals;
 			this.Derivat = string.Empty;
 		}
 

@@ -20,7 +20,6 @@ using Torderel.Framework.ObjectBuilder;
 using Torderel.Framework.PlugInModel;
 using Torderel.Framework.PresentationModel;
 using Torderel.Framework.PresentationModel.CommandBars;
-using Torderel.Framework.PresentationModel.Smartparts;
 using Torderel.Framework.ResourceDataModel;
 using Torderel.Framework.ServiceModel;
 using Torderel.Framework.WorkItemModel;
@@ -427,14 +426,14 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
                 }
 
                 // With a predecessor key, the item is inserted relative to it. Only
-                // ItemInsertMode.Before inserts in front; every other mode, including Append,
+                // ItemInsertMode.BeforePredecessor inserts in front; every other mode, including Append,
                 // inserts after. parentMenu and the predecessor are looked up by key and are
                 // expected to exist when pred is given.
                 if (!string.IsNullOrEmpty(pred))
                 {
                     ICommandBarControlTemplate predecessor = cmdBarHost.GetControlTemplate(pred);
 
-                    if (insertMode == ItemInsertMode.Before)
+                    if (insertMode == ItemInsertMode.BeforePredecessor)
                     {
                         parentMenu.AddControlTemplateBefore(item, predecessor);
                     }
@@ -682,7 +681,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
                                             false,
                                             openMode,
                                             functionInfo.ForceImage,
-                                            ItemInsertMode.Append);
+                                            ItemInsertMode.None);
                                     }
                                     else
                                     {
@@ -699,7 +698,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
                                             false,
                                             openMode,
                                             functionInfo.ForceImage,
-                                            ItemInsertMode.Append);
+                                            ItemInsertMode.None);
                                     }
                                     functionInfo.Visible = "true";
                                     functionInfo.MenuItem = controlTemplateResult;
@@ -738,7 +737,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
                                             functionInfo.ToolItem == "true",
                                             openMode,
                                             functionInfo.ForceImage,
-                                            ItemInsertMode.Append);
+                                            ItemInsertMode.None);
 
                                         // Leaf items start disabled and marked invisible in the
                                         // configuration. Their status adapter enables them once

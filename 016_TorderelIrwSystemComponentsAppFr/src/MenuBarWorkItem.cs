@@ -1,14 +1,8 @@
 using Torderel.Framework.Diagnostics;
 using Torderel.Framework.PresentationModel;
-using Torderel.Framework.PresentationModel.Commands;
-using Torderel.Framework.ResourceModel.Menus;
 using Torderel.Framework.WorkItemModel;
 using Torderel.Irw.Kernel;
-using Torderel.Framework.ResourceModel.Dictionaries;
-using Torderel.Framework.ResourceModel;
 using System.Windows.Forms;
-using Torderel.Framework.ResourceModel.Icons;
-using Torderel.Framework.ResourceModel.Strings;
 using Torderel.Framework.ActionModel;
 using Torderel.Framework.EventModel;
 using Torderel.Irw.SystemComponents.AppFrame.Interface;

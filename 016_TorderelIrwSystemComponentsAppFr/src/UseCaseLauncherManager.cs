@@ -739,7 +739,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
          traceScopeInfoList.Add(traceScopeInfo);
          if (traceScopeInfoList.Count == 1)
          {
-            Application.Idle += OnApplicationIdle;
+            System.Windows.Forms.Application.Idle += OnApplicationIdle;
          }
 
          Tracer.Information(TraceCategories.Default,
@@ -873,7 +873,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
          if (traceScopeInfoList.Count == 0)
          {
             // no more "runs" to trace
-            Application.Idle -= OnApplicationIdle;
+            System.Windows.Forms.Application.Idle -= OnApplicationIdle;
          }
       }
 

@@ -192,7 +192,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
                                                                           conditionSetupXml.CompareOperator, 
                                                                           this.keyIdentifierManager)
                 {
-                    LockStatus = (conditionSetupXml.LockStatus != LockStatus.None) ? conditionSetupXml.LockStatus : this.derivatDefaultLockStatus
+                    LockStatus = (conditionSetupXml.LockStatus != LockStatus.Default) ? conditionSetupXml.LockStatus : this.derivatDefaultLockStatus
                 };
                 if (condition.MessageId != UseCaseLockingManager.DefaultMessageIdToken)
                 {
@@ -210,7 +210,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
                                                                           conditionSetupXml.ComponentVersion, 
                                                                           this.keyIdentifierManager)
                 {
-                    LockStatus = conditionSetupXml.LockStatus != LockStatus.None ? conditionSetupXml.LockStatus : this.availableDefaultLockStatus,
+                    LockStatus = conditionSetupXml.LockStatus != LockStatus.Default ? conditionSetupXml.LockStatus : this.availableDefaultLockStatus,
                     Derivate = conditionSetupXml.Derivate
                 };
                 // The token "Default" keeps the condition's own message id, and the exception
@@ -237,7 +237,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
                 {
                     condition.WorkItemActionKeyIdentifier = this.GetActionKeyIdentifier(conditionSetupXml.WorkItemActionKey);
                 }
-                condition.LockStatus = (conditionSetupXml.LockStatus != LockStatus.None) ? conditionSetupXml.LockStatus : this.workItemDefaultLockStatus;
+                condition.LockStatus = (conditionSetupXml.LockStatus != LockStatus.Default) ? conditionSetupXml.LockStatus : this.workItemDefaultLockStatus;
                 if (conditionSetupXml.MessageId != UseCaseLockingManager.DefaultMessageIdToken)
                 {
                     condition.MessageId = conditionSetupXml.MessageId;
@@ -269,7 +269,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
                                                                           conditionSetupXml.CompareOperator,
                                                                           this.keyIdentifierManager)
                 {
-                    LockStatus = ((conditionSetupXml.LockStatus != LockStatus.None) ? conditionSetupXml.LockStatus : this.contextDefaultLockStatus),
+                    LockStatus = ((conditionSetupXml.LockStatus != LockStatus.Default) ? conditionSetupXml.LockStatus : this.contextDefaultLockStatus),
                     Derivate = conditionSetupXml.Derivate
                 };
                 if (conditionSetupXml.MessageId != UseCaseLockingManager.DefaultMessageIdToken)
@@ -295,7 +295,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
 
         private int GetConditionKeyIdentifier(string conditionKey)
         {
-            return this.keyIdentifierManager.GetKeyIdentifier(KeyIdentifierType.Condition, conditionKey);
+            return this.keyIdentifierManager.GetKeyIdentifier(KeyIdentifierType.Unspecific, conditionKey);
         }
 
         private string GetConditionKeyFromIdentifier(int conditionIdentifier)
@@ -312,7 +312,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
             {
                 return "NoLock";
             }
-            return this.keyIdentifierManager.GetKeyFromIdentifier(KeyIdentifierType.Condition, conditionIdentifier);
+            return this.keyIdentifierManager.GetKeyFromIdentifier(KeyIdentifierType.Unspecific, conditionIdentifier);
         }
         #endregion
 
@@ -696,7 +696,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
             // the caller still gets true (locked).
             switch (this.iamDefaultLockStatus)
             {
-                case LockStatus.Active:
+                case LockStatus.Executable:
                     statusResult.AccessDenied = false;
                     statusResult.Executable = true;
                     statusResult.Visible = true;
@@ -708,7 +708,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
                     statusResult.Visible = false;
                     statusResult.Locked = false;
                     break;
-                case LockStatus.Inactive:
+                case LockStatus.Disabled:
                 default:
                     statusResult.AccessDenied = false;
                     statusResult.Executable = false;
@@ -1049,13 +1049,13 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
             // false. An operator not listed in the switch never locks.
             switch (compareOperator)
             {
-                case CompareOperator.Equal:
+                case CompareOperator.Equals:
                     if (compareResult != 0)
                     {
                         return true;
                     }
                     break;
-                case CompareOperator.NotEqual:
+                case CompareOperator.NotEquals:
                     if (compareResult == 0)
                     {
                         return true;
@@ -1067,7 +1067,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
                         return true;
                     }
                     break;
-                case CompareOperator.LessEqual:
+                case CompareOperator.LessEquals:
                     if (compareResult <= 0)
                     {
                         return true;
@@ -1079,7 +1079,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
                         return true;
                     }
                     break;
-                case CompareOperator.GreaterEqual:
+                case CompareOperator.GreaterEquals:
                     if (compareResult >= 0)
                     {
                         return true;
@@ -1105,13 +1105,13 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
                 {
                     switch (activeAvailableLockCondition.LockStatus)
                     {
-                        case LockStatus.Active:
+                        case LockStatus.Executable:
                             ActionStatusDefault.SetActive(statusResult);
                             break;
                         case LockStatus.Invisible:
                             ActionStatusDefault.SetInvisible(statusResult);
                             break;
-                        case LockStatus.Inactive:
+                        case LockStatus.Disabled:
                         default:
                             ActionStatusDefault.SetInactive(statusResult);
                             break;
@@ -1733,13 +1733,13 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
                 {
                     switch (availableLockCondition.LockStatus)
                     {
-                        case LockStatus.Active:
+                        case LockStatus.Executable:
                             ActionStatusDefault.SetActive(statusResult);
                             break;
                         case LockStatus.Invisible:
                             ActionStatusDefault.SetInvisible(statusResult);
                             break;
-                        case LockStatus.Inactive:
+                        case LockStatus.Disabled:
                         default:
                             ActionStatusDefault.SetInactive(statusResult);
                             break;
@@ -2135,13 +2135,13 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
                 {
                     switch (contextLockCondition.LockStatus)
                     {
-                        case LockStatus.Active:
+                        case LockStatus.Executable:
                             ActionStatusDefault.SetActive(statusResult);
                             break;
                         case LockStatus.Invisible:
                             ActionStatusDefault.SetInvisible(statusResult);
                             break;
-                        case LockStatus.Inactive:
+                        case LockStatus.Disabled:
                         default:
                             ActionStatusDefault.SetInactive(statusResult);
                             break;
@@ -2687,13 +2687,13 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
                 {
                     switch (activeDerivatLockCondition.LockStatus)
                     {
-                        case LockStatus.Active:
+                        case LockStatus.Executable:
                             ActionStatusDefault.SetActive(statusResult);
                             break;
                         case LockStatus.Invisible:
                             ActionStatusDefault.SetInvisible(statusResult);
                             break;
-                        case LockStatus.Inactive:
+                        case LockStatus.Disabled:
                         default:
                             ActionStatusDefault.SetInactive(statusResult);
                             break;

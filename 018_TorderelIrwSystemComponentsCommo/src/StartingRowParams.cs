@@ -22,7 +22,7 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Interface
             // Every instance starts as a Smart list with an undefined direction and an empty key
             // collection, so PrimKeyFields is never null after construction.
             this.listParam = new ListParam();
-            this.listParam.ListType = ListType.Smart;
+            this.listParam.ListType = ListType.SmartList;
             this.direction = Direction.Undefined;
             this.primKeyFields = new StringSortInfoCollection();
         }

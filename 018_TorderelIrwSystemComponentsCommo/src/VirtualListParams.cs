@@ -19,9 +19,9 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Interface
         /// </summary>
         public VirtualListParams()
         {
-            // Every instance starts as a Virtual list.
+            // Every instance starts as a data object list; CreateVirtualList accepts only those and smart lists.
             this.listParam = new ListParam();
-            this.listParam.ListType = ListType.Virtual;
+            this.listParam.ListType = ListType.DataObjectList;
         }
 
         private ListParam listParam;

@@ -33,6 +33,21 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Interface
         /// Checkbox zusätzliche Eingabe wird in der Vorwahl nach real zu verwendender Menge angezeigt.
         /// </summary>
         CheckBoxAdditionalInput = 8,
+
+        /// <summary>
+        /// Button 'Speichern' wird angezeigt (saves the filter, as OK does)
+        /// </summary>
+        Save = 16,
+
+        /// <summary>
+        /// Button 'Suchen' wird angezeigt (runs the filter, as 'Filter aktivieren' does)
+        /// </summary>
+        Find = 32,
+
+        /// <summary>
+        /// Button 'Standard' wird angezeigt (clears the conditions back to the defaults)
+        /// </summary>
+        Defaults = 64,
         
         
     }

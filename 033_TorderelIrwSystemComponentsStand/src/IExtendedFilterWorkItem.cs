@@ -1,5 +1,4 @@
 using Torderel.Framework.FilterModel;
-using Torderel.Framework.Windows.Controls.Interface.ExtendedFilter;
 
 namespace Torderel.Irw.SystemComponents.StandardUI.Interface
 {

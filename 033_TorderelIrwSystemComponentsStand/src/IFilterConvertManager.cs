@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Torderel.Framework.Windows.Controls.Interface.ExtendedFilter;
 using Torderel.Irw.Kernel;
 using Torderel.Framework.FilterModel;
 using Torderel.Framework.PresentationModel;

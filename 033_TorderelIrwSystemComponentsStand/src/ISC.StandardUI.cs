@@ -885,27 +885,7 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Interface {
         }
     }
 
-    /// <summary>
-    /// Defines the mode of progress indicator
-    /// </summary>
-    public enum ProgressStyle
-    {
-        /// <summary>
-        /// The progress indicator is deactivated.
-        /// </summary>
-        None,
-        /// <summary>
-        /// The progress indicator is in Marquee mode.
-        /// At the bottom of the control a recurrent blue progress line is shown.
-        /// </summary>
-        Marquee,
-	    
-        /// <summary>
-        /// The progress indicator is in Percentage-Display mode.
-        /// The calculated percentage is shown in a progress bar.
-        /// </summary>
-        PercentageDisplay
-    }
+    // ProgressStyle (the mode of the progress indicator) is declared once, in WaitDialogInterface.cs.
 
     /// <summary>
     /// converts the display value of a ProgressStyle value back into a real ProgressStyle value.

@@ -39,6 +39,43 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Interface
         /// Continuous progress bar
         /// </summary>
         Continuous = 3,
+
+        /// <summary>
+        /// A linear bar that shows the steps and runs as a marquee until the first step
+        /// </summary>
+        LinearProgressWithMarquee = 4,
+
+        /// <summary>
+        /// The progress shown as a count of steps
+        /// </summary>
+        Count = 5,
+
+        // The names the wait form and the wait dialogs use for the styles above.
+
+        /// <summary>
+        /// No progress bar (as None)
+        /// </summary>
+        Hidden = None,
+
+        /// <summary>
+        /// Only the text, no bar (as None)
+        /// </summary>
+        Label = None,
+
+        /// <summary>
+        /// A bar without a known end (as Marquee)
+        /// </summary>
+        Indeterminate = Marquee,
+
+        /// <summary>
+        /// A bar that shows the steps (as Continuous)
+        /// </summary>
+        LinearProgress = Continuous,
+
+        /// <summary>
+        /// The progress drawn in blocks (as Blocks)
+        /// </summary>
+        Graphical = Blocks,
     }
 
     /// <summary>

@@ -10,7 +10,6 @@ using Torderel.Framework.PresentationModel;
 using Torderel.Framework.PresentationModel.CommandBars;
 using Torderel.Framework.PresentationModel.Help;
 using Torderel.Framework.Windows.Controls;
-using Torderel.Framework.Windows.Controls.ExtendedControls;
 using Torderel.Irw.Windows.Help.RuntimeDesigner.Properties;
 
 namespace Torderel.Irw.Windows.Help.RuntimeDesigner

@@ -165,7 +165,7 @@ namespace Torderel.Irw.Workflow.Client
         {
             var operation = new ControlWorkflowOperation
             {
-                Command = Command.ForceRestart,
+                Command = Command.Restart,
                 WorkflowToken = token
             };
 
@@ -254,13 +254,13 @@ namespace Torderel.Irw.Workflow.Client
         public bool HasWorkflowEnded(string workflowToken)
         {
             // The workflow is fetched once, so the completed and cancelled checks both see the
-            // same snapshot. Example: activities in states Completed, Completed, Cancelled are not
+            // same snapshot. Example: activities in states Finished, Finished, Canceled are not
             // completed, but the workflow has ended.
             var root = this.GetWorkflow(workflowToken);
             var status = IsWorkflowCompleted(root);
             if (!status)
             {
-                return root.Flatten().Any(a => a.State == StoryboardState.Cancelled);
+                return root.Flatten().Any(a => a.State == StoryboardState.Canceled);
             }
 
             return true;
@@ -422,7 +422,7 @@ namespace Torderel.Irw.Workflow.Client
         /// </summary>
         private static bool IsWorkflowCompleted(Activity root)
         {
-            return root.Flatten().All(a => a.State == StoryboardState.Completed);
+            return root.Flatten().All(a => a.State == StoryboardState.Finished);
         }
 
         /// <summary>

@@ -30,11 +30,11 @@ namespace Torderel.Irw.Workflow
 
 		public static ITopicMessage BuildWorkflowCreatedMessage(string workflowToken)
 		{
-			// A new workflow always reports Pending as its first state.
+			// A new workflow always reports Created as its first state.
 			return MessagingServiceFactory.CreateStringTopicMessage(
 				MessageType.TopicMessage,
 				string.Format(CultureInfo.InvariantCulture, "WST:/Torderel/Irw/Workflow/{0}", workflowToken),
-				GetMessageContent(StoryboardState.Pending));
+				GetMessageContent(StoryboardState.Created));
 		}
 
 		private static string GetMessageContent(StoryboardState newState)

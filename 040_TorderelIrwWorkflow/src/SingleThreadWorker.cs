@@ -74,20 +74,20 @@ namespace Torderel.Irw.Workflow
                             {
                                 var currentActivity = Storyboard.GetActivity(item.Activity.Workflow, item.Activity.Token);
 
-                                // An activity already marked Finished is skipped, so re-enqueueing
-                                // it has no effect.
-                                if (currentActivity.State == StoryboardState.Finished)
+                                // An activity already marked Finished or Canceled is skipped, so
+                                // re-enqueueing it has no effect (a Canceled one may not change state).
+                                if (currentActivity.State == StoryboardState.Finished || currentActivity.State == StoryboardState.Canceled)
                                 {
                                     continue;
                                 }
 
-                                Storyboard.UpdateStoryboard(item.Activity.Workflow, item.Activity.Token, StoryboardState.Processing);
+                                Storyboard.UpdateStoryboard(item.Activity.Workflow, item.Activity.Token, StoryboardState.Executing);
 
                                 var op = XCut.Execute(item);
 
-                                // Only Error and Fatal results fail the activity; warnings and
-                                // other result types let it pass.
-                                var errors = op.Results.Where(r => r.ResultType == ResultType.Error || r.ResultType == ResultType.Fatal);
+                                // Error, Exception (a step threw) and Fatal results fail the activity;
+                                // warnings and other result types let it pass.
+                                var errors = op.Results.Where(r => r.ResultType == ResultType.Error || r.ResultType == ResultType.Exception || r.ResultType == ResultType.Fatal);
 
                                 if (errors.Any()) // there are errors
                                 {
@@ -105,8 +105,11 @@ namespace Torderel.Irw.Workflow
                             catch (Exception ex)
                             {
                                 tracingScope.Error(ex);
-                                Storyboard.Log(item.Activity.Workflow, item.Activity.Token, Status.Failed, ex.Message);
-                                Storyboard.UpdateStoryboard(item.Activity.Workflow, item.Activity.Token, StoryboardState.Aborted);
+                                Storyboard.Log(item.Activity.Workflow, item.Activity.Token, Torderel.Irw.Workflow.Status.Fail, ex.Message);
+                                if (Storyboard.GetActivity(item.Activity.Workflow, item.Activity.Token).State != StoryboardState.Canceled)
+                                {
+                                    Storyboard.UpdateStoryboard(item.Activity.Workflow, item.Activity.Token, StoryboardState.Faulted);
+                                }
                             }
 
                             // Cancellation is checked only after an item finishes, so a running

@@ -66,7 +66,7 @@ namespace Torderel.Irw.Workflow
 
         public void Fail(string msg)
         {
-            Storyboard.Log(workflow, activityToken, Status.Failed, msg);
+            Storyboard.Log(workflow, activityToken, Status.Fail, msg);
         }
     }
 }

@@ -67,7 +67,7 @@ namespace Torderel.Irw.Workflow
         }
 
         /// <summary>
-        /// Resets the root and every descendant to Scheduled, and clears descendant messages before
+        /// Resets the root and every descendant to Created, and clears descendant messages before
         /// the first save. Any state or findings carried in the activity tree are discarded.
         /// </summary>
         public void CreateStoryboard(string workflowToken, Activity root, string user, string system)
@@ -81,12 +81,12 @@ namespace Torderel.Irw.Workflow
 
                 lock (this)
                 {
-                    //set state for root and all childre to Scheduled!
-                    root.State = StoryboardState.Scheduled;
+                    //set state for root and all childre to Created!
+                    root.State = StoryboardState.Created;
                     // Only descendants get ClearMessages. The root's own messages are kept.
                     root.Decendants.Do(a =>
                         {
-                            a.State = StoryboardState.Scheduled;
+                            a.State = StoryboardState.Created;
                             a.ClearMessages();
                         });
 
@@ -105,21 +105,27 @@ namespace Torderel.Irw.Workflow
 
         /// <summary>
         /// Returns null if no activity has this token. SingleOrDefault throws if two descendants
-        /// share it.
+        /// share it. Reads take the instance lock too, so they never meet a write of the same
+        /// workflow (the XML store opens its files exclusively).
         /// </summary>
         public Activity GetActivity(string workflowToken, string activityToken)
         {
-            var item = WorkflowStore.Get(workflowToken);
+            StoryboardItem item;
+            lock (this)
+            {
+                item = WorkflowStore.Get(workflowToken);
+            }
+
             return FindCurrent(activityToken, item.Root);
         }
 
         /// <summary>
-        /// For unfinished workflows, returns descendants whose stored state is Finished or Running.
+        /// For unfinished workflows, returns descendants whose stored state is Finished or Executing.
         /// The root itself is never included.
         /// </summary>
         public IEnumerable<Activity> GetAllActivitiesToRestart()
         {
-            return WorkflowStore.Get(i => !i.IsFinished).SelectMany(i => i.Root.Decendants.Where(a => i.GetState(a.Token) == StoryboardState.Finished || i.GetState(a.Token) == StoryboardState.Running));
+            return WorkflowStore.Get(i => !i.IsFinished).SelectMany(i => i.Root.Decendants.Where(a => i.GetState(a.Token) == StoryboardState.Finished || i.GetState(a.Token) == StoryboardState.Executing));
         }
 
         /// <summary>
@@ -188,7 +194,12 @@ namespace Torderel.Irw.Workflow
 
         public Activity GetWorkflow(string workflowToken)
         {
-            var item = WorkflowStore.Get(workflowToken);
+            StoryboardItem item;
+            lock (this)
+            {
+                item = WorkflowStore.Get(workflowToken);
+            }
+
             return item != null ? item.Root : null;
         }
 
@@ -234,7 +245,7 @@ namespace Torderel.Irw.Workflow
         }
 
         /// <summary>
-        /// Once an activity is Outdated, only InvalidateElements may change it. Any other state
+        /// Once an activity is Canceled, only Restarting may change it. Any other state
         /// throws OperationCanceledException, and nothing is saved or published.
         /// </summary>
         public void UpdateStoryboard(string workflowToken, string activityToken, StoryboardState state)
@@ -249,7 +260,7 @@ namespace Torderel.Irw.Workflow
                     item = WorkflowStore.Get(workflowToken);
 
                     var oldState = item.GetState(activityToken);
-                    if (oldState == StoryboardState.Outdated && state != StoryboardState.InvalidateElements)
+                    if (oldState == StoryboardState.Canceled && state != StoryboardState.Restarting)
                     {
                         throw new OperationCanceledException("Operation is alread canceled");
                     }

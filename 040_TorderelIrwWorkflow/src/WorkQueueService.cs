@@ -55,11 +55,11 @@ namespace Torderel.Irw.Workflow
             Activity workflow = Storyboard.GetWorkflow(workflowToken);
             
             List<Activity> toCancel = workflow.Flatten()
-                .Where(a => a.State == StoryboardState.Running || a.State == StoryboardState.Waiting || a.State == StoryboardState.Queued)
+                .Where(a => a.State == StoryboardState.Executing || a.State == StoryboardState.Waiting || a.State == StoryboardState.Queued)
                 .ToList();
             toCancel.Do(a =>
             {
-                Storyboard.UpdateStoryboard(workflowToken, a.Token, StoryboardState.Cancelling);
+                Storyboard.UpdateStoryboard(workflowToken, a.Token, StoryboardState.Canceled);
             });
 
             CancellationTokenSource source;
@@ -180,14 +180,14 @@ namespace Torderel.Irw.Workflow
         {
             Activity workflow = Storyboard.GetWorkflow(workflowToken);
             List<Activity> toPause = workflow.Flatten()
-                .Where(a => a.State == StoryboardState.Running || a.State == StoryboardState.Waiting || a.State == StoryboardState.Queued)
+                .Where(a => a.State == StoryboardState.Executing || a.State == StoryboardState.Waiting || a.State == StoryboardState.Queued)
                 .SelectMany(a => a.Decendants)
                 .Distinct()
                 .ToList();
 
             toPause.Do(a =>
             {
-                Storyboard.UpdateStoryboard(a.Workflow, a.Token, StoryboardState.Pausing);
+                Storyboard.UpdateStoryboard(a.Workflow, a.Token, StoryboardState.Paused);
             });
         }
 
@@ -217,7 +217,8 @@ namespace Torderel.Irw.Workflow
         }
         private void RestartPendingWorkflows()
         {
-            var restarted = Storyboard.GetAllWorkflowsToRestart();
+            // A cancelled workflow has ended; its root may not change state again.
+            var restarted = Storyboard.GetAllWorkflowsToRestart().Where(item => item.State != StoryboardState.Canceled);
             restarted.Do(item => EnqueueActivity(new ActivityOperation(item)));
         }
 

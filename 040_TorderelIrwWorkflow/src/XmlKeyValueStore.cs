@@ -36,7 +36,7 @@ namespace Torderel.Irw.Workflow
         /// </summary>
         public bool Contrains(string key)
         {
-            var f = new FileInfo(rootDir.FullName + "\\" + ReplaceIllegalChars(key) + ".xml");
+            var f = new FileInfo(Path.Combine(rootDir.FullName, ReplaceIllegalChars(key) + ".xml"));
             return f.Exists;
         }
 
@@ -44,7 +44,7 @@ namespace Torderel.Irw.Workflow
         {
             using (var tracing = new Torderel.Framework.Diagnostics.RealTimeTracing.TraceScope(IrwWorkflowEngineTracingOpcodes.KvsGet, "Get"))
             {
-                var f = new FileInfo(rootDir.FullName + "\\" + ReplaceIllegalChars(key) + ".xml");
+                var f = new FileInfo(Path.Combine(rootDir.FullName, ReplaceIllegalChars(key) + ".xml"));
 
                 // A missing key throws rather than returning a default, so call Contrains first
                 // when absence is expected.
@@ -78,7 +78,7 @@ namespace Torderel.Irw.Workflow
         {
             using (var tracing = new Torderel.Framework.Diagnostics.RealTimeTracing.TraceScope(IrwWorkflowEngineTracingOpcodes.KvsGet, "Get"))
             {
-                var f = new FileInfo(rootDir.FullName + "\\" + ReplaceIllegalChars(key) + ".xml");
+                var f = new FileInfo(Path.Combine(rootDir.FullName, ReplaceIllegalChars(key) + ".xml"));
 
                 if (f.Exists == false)
                 {
@@ -114,7 +114,7 @@ namespace Torderel.Irw.Workflow
 
                 // The file is created if missing and then opened with Truncate, which needs an
                 // existing file; this fully replaces any older, longer content.
-                var f = new FileInfo(rootDir.FullName + "\\" + ReplaceIllegalChars(key) + ".xml");
+                var f = new FileInfo(Path.Combine(rootDir.FullName, ReplaceIllegalChars(key) + ".xml"));
                 if (f.Exists == false)
                 {
                     f.Create().Close();
@@ -143,7 +143,7 @@ namespace Torderel.Irw.Workflow
         {
             using (var tracing = new Torderel.Framework.Diagnostics.RealTimeTracing.TraceScope(IrwWorkflowEngineTracingOpcodes.KvsRemove, "Remove"))
             {
-                var f = new FileInfo(rootDir.FullName + "\\" + ReplaceIllegalChars(key) + ".xml");
+                var f = new FileInfo(Path.Combine(rootDir.FullName, ReplaceIllegalChars(key) + ".xml"));
                 if (f.Exists)
                 {
                     f.Delete();

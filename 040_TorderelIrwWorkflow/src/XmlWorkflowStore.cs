@@ -42,7 +42,7 @@ namespace Torderel.Irw.Workflow
         {
             using(var tracing = new Torderel.Framework.Diagnostics.RealTimeTracing.TraceScope(IrwWorkflowEngineTracingOpcodes.WfRemove, "Delete"))
             {
-                var f = new FileInfo(rootDir.FullName + "\\" + token + ".xml");
+                var f = new FileInfo(Path.Combine(rootDir.FullName, token + ".xml"));
                 // FileInfo.Delete does not throw if the file is missing, so deleting an unknown
                 // token does nothing.
                 f.Delete();
@@ -53,7 +53,7 @@ namespace Torderel.Irw.Workflow
         {
             using (var tracing = new Torderel.Framework.Diagnostics.RealTimeTracing.TraceScope(IrwWorkflowEngineTracingOpcodes.WfGet, "Get"))
             {
-                var f = new FileInfo(rootDir.FullName + "\\" + token + ".xml");
+                var f = new FileInfo(Path.Combine(rootDir.FullName, token + ".xml"));
 
                 if (f.Exists == false)
                 {
@@ -165,7 +165,7 @@ namespace Torderel.Irw.Workflow
         {
             using (var tracing = new Torderel.Framework.Diagnostics.RealTimeTracing.TraceScope(IrwWorkflowEngineTracingOpcodes.WfPut, "Put"))
             {
-                var f = new FileInfo(rootDir.FullName + "\\" + token + ".xml");
+                var f = new FileInfo(Path.Combine(rootDir.FullName, token + ".xml"));
                 if (f.Exists == false)
                 {
                     f.Create().Close();

@@ -91,7 +91,7 @@ namespace Torderel.Irw.Workflow
         .ForEach(a =>
           {
             var topic = this.Logger.CreateOrGetTopic(a.Key);
-            topic.AddMessage(Status.Error, message);
+            topic.AddMessage(Torderel.Irw.Workflow.Status.Error, message);
             topic.State = StoryboardState.Error;
           });
 

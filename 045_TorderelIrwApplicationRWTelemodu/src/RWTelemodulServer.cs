@@ -1,11 +1,10 @@
 using Torderel.Framework.EventModel;
 using Torderel.Irw.Kernel;
-using MicroKernel.Library.Logging;
+using Torderel.Irw.Kernel.DirectStart;
 using System;
 using System.ComponentModel;
 using System.Runtime.InteropServices;
 using System.Threading;
-using RWTelemodulPro.Interfaces;
 using System.Xml;
 using System.Windows.Forms;
 
@@ -230,8 +229,8 @@ namespace Torderel.Irw.Application.RWTelemodulPro.Launcher
             
             foreach (string path in tps)
             {
-                // Splits on backslash only. For C:\a\b.xml, Fall is b.xml and verzeichnis is C:\a.
-                var fileParts = path.Split(@"\".ToCharArray());
+                // Splits on backslash and slash. For C:\a\b.xml, Fall is b.xml and verzeichnis is C:\a.
+                var fileParts = path.Split(@"\/".ToCharArray());
 
                 TMCase cs = new TMCase();
                 cs.Fall = fileParts[fileParts.GetLength(0) - 1];
@@ -240,7 +239,7 @@ namespace Torderel.Irw.Application.RWTelemodulPro.Launcher
                 
                 if(string.IsNullOrEmpty(verzeichnis))
                 {
-                    // With a path that has no backslash, Fall equals the whole path and the length
+                    // With a path that has no separator, Fall equals the whole path and the length
                     // becomes -1, so Substring throws.
                     verzeichnis = path.Substring(0, cs.FilenameFull.Length - cs.Fall.Length - 1);
                 }
@@ -276,7 +275,7 @@ namespace Torderel.Irw.Application.RWTelemodulPro.Launcher
 
             foreach (string path in tps)
             {
-                var fileParts = path.Split(@"\".ToCharArray());
+                var fileParts = path.Split(@"\/".ToCharArray());
 
                 TMCase cs = new TMCase();
                 cs.Fall = fileParts[fileParts.GetLength(0) - 1];
@@ -357,7 +356,7 @@ namespace Torderel.Irw.Application.RWTelemodulPro.Launcher
 
             foreach (string path in tps)
             {
-                var fileParts = path.Split(@"\".ToCharArray());
+                var fileParts = path.Split(@"\/".ToCharArray());
 
                 TMCase cs = new TMCase();
                 cs.Fall = fileParts[fileParts.GetLength(0) - 1];

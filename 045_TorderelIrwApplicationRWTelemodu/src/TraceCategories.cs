@@ -1,5 +1,3 @@
-using MicroKernel.Library.Logging;
-
 namespace Torderel.Irw.Application.RWTelemodulPro.Launcher
 {
     /// <summary>

@@ -48,5 +48,15 @@ namespace Torderel.Irw.Application.RWTelemodulPro.Launcher
         /// Get Torderel.mg.Lexinform.exe including it's path where we found it.
         /// </summary>
         string GetLexinformExeWithPath();
+
+        /// <summary>
+        /// Liefert die Komponentenversion der Basis (mit der das Update geprueft wird).
+        /// </summary>
+        string GetCompVersionBasis();
+
+        /// <summary>
+        /// Liefert den Konfigurationspfad der Basis.
+        /// </summary>
+        string GetConfigPath();
     }
 }

@@ -10,6 +10,8 @@ using System.Xml.Serialization;
 using Torderel.Framework.Collections;
 using Torderel.Framework.Diagnostics;
 using Torderel.Framework.EventModel;
+using Torderel.Framework.ServiceModel;
+using Torderel.Framework.WorkItemModel;
 
 namespace Torderel.Framework.ConfigurationModel
 {
@@ -19,7 +21,8 @@ namespace Torderel.Framework.ConfigurationModel
     /// <list type="bullet">
     /// <item><c>&lt;storageProvider key="..."&gt;&lt;param name="FileName" value="..."/&gt;&lt;/storageProvider&gt;</c>: a file of sections;</item>
     /// <item><c>&lt;section name="Setup.Class.FullName" [key="..."] [storageProvider="..."]&gt;&lt;DataRoot .../&gt;&lt;/section&gt;</c>:
-    /// the XML data of a setup (from the provider's file when one is named).</item>
+    /// the XML data of a setup; when a provider is named, from the provider's file or, for a provider
+    /// without file, from the class marked <see cref="StorageProviderAttribute"/> with its key.</item>
     /// </list>
     /// The files of storage providers and configuration contexts hold <c>&lt;section&gt;</c> elements the same way.
     /// </summary>
@@ -64,6 +67,13 @@ namespace Torderel.Framework.ConfigurationModel
         /// </summary>
         [EventPublication("topic://IConfigurationContextManager/ConfigurationContextAdded", PublicationScope.Global)]
         public event EventHandler<ConfigurationContextEventArgs> ConfigurationContextAdded;
+
+        /// <summary>
+        /// Gets or sets the work item storage providers are built in (set when the manager is added
+        /// to the services).
+        /// </summary>
+        [ServiceDependency(Required = false)]
+        public WorkItem WorkItem { get; set; }
 
         /// <inheritdoc/>
         public ICollection<IConfigurationContext> ConfigurationContexts
@@ -203,16 +213,63 @@ namespace Torderel.Framework.ConfigurationModel
                 return section;
             }
 
-            // The data lives in the file of the storage provider, which may be changed at run time.
             IStorageProviderSetup provider = this.storageProviders.Contains(providerKey) ? this.storageProviders[providerKey] : null;
-            object fileName = null;
-            if (provider == null || !provider.CustomParameters.TryGetValue("FileName", out fileName))
+            if (provider == null)
             {
                 throw new ConfigurationException("Storage provider " + providerKey + " of section " + sectionName + " is not configured.");
             }
 
-            XElement providerRoot = LoadRoot(fileName as string);
-            return providerRoot == null ? null : this.FindSection(providerRoot, sectionName, configurationKey);
+            // A provider with a file holds its sections like the configuration file; the file may be
+            // changed at run time.
+            object fileName;
+            if (provider.CustomParameters.TryGetValue("FileName", out fileName))
+            {
+                XElement providerRoot = LoadRoot(fileName as string);
+                return providerRoot == null ? null : this.FindSection(providerRoot, sectionName, configurationKey);
+            }
+
+            // Otherwise the class marked [StorageProvider] with the key reads the data (e.g. from the database).
+            Type providerType = FindStorageProviderType(providerKey);
+            if (providerType == null || this.WorkItem == null)
+            {
+                throw new ConfigurationException("Storage provider " + providerKey + " of section " + sectionName + " cannot be found.");
+            }
+
+            var storage = (IStorageProvider)this.WorkItem.Items.AddNew(providerType);
+            try
+            {
+                storage.Init(new SectionSetup(sectionName, providerKey), provider);
+                var protocol = new XmlProtocol();
+                if (!storage.Read(protocol, configurationKey ?? string.Empty) || protocol.XmlData == null)
+                {
+                    return null;
+                }
+
+                return new XElement("section", XElement.Parse(protocol.XmlData.OuterXml));
+            }
+            finally
+            {
+                this.WorkItem.Items.Remove(storage);
+            }
+        }
+
+        private static Type FindStorageProviderType(string providerKey)
+        {
+            return AppDomain.CurrentDomain.GetAssemblies()
+                .Where(a => !a.IsDynamic)
+                .SelectMany(a =>
+                {
+                    try
+                    {
+                        return a.GetTypes();
+                    }
+                    catch (ReflectionTypeLoadException ex)
+                    {
+                        return ex.Types.Where(t => t != null).ToArray();
+                    }
+                })
+                .FirstOrDefault(t => typeof(IStorageProvider).IsAssignableFrom(t) && !t.IsAbstract &&
+                    t.GetCustomAttributes(typeof(StorageProviderAttribute), false).Cast<StorageProviderAttribute>().Any(a => a.Key == providerKey));
         }
 
         private static object CreateSetup(Type setupType, XElement section)
@@ -241,6 +298,22 @@ namespace Torderel.Framework.ConfigurationModel
             {
                 throw new ConfigurationException("Configuration section " + setupType.FullName + " cannot be read.", ex);
             }
+        }
+
+        /// <summary>
+        /// A section as a storage provider is told of it.
+        /// </summary>
+        private sealed class SectionSetup : ISectionSetup
+        {
+            public SectionSetup(string key, string storageProviderKey)
+            {
+                this.Key = key;
+                this.StorageProviderKey = storageProviderKey;
+            }
+
+            public string Key { get; private set; }
+
+            public string StorageProviderKey { get; private set; }
         }
 
         /// <summary>

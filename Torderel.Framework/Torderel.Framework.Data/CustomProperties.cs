@@ -175,9 +175,14 @@ namespace Torderel.Framework.Data
     }
 
     /// <summary>
-    /// A list that reads its items in portions; its count and indexer give the rows read so far.
+    /// A list that reads its items in portions from the database as they are asked for.
     /// </summary>
-    public interface IVirtualList : System.Collections.IList
+    public interface IVirtualList
     {
+        /// <summary>The number of items (possibly estimated until all are read).</summary>
+        int Count { get; }
+
+        /// <summary>The item at the position, read when needed.</summary>
+        object this[int index] { get; }
     }
 }

@@ -560,13 +560,16 @@ namespace Torderel.Framework.Dataelements
             return true;
         }
 
+        /// <summary>Raised after the component changed.</summary>
+        public event EventHandler ComponentChanged;
+
         /// <inheritdoc/>
         public void OnComponentChanged()
         {
-            PropertyDescriptor descriptor = PropertyDescriptor;
-            if (descriptor != null && Instance != null)
+            EventHandler handler = ComponentChanged;
+            if (handler != null)
             {
-                descriptor.OnValueChanged(Instance, EventArgs.Empty);
+                handler(this, EventArgs.Empty);
             }
         }
     }

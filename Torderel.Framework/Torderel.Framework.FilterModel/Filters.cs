@@ -10,6 +10,9 @@ namespace Torderel.Framework.FilterModel
     /// </summary>
     public interface IFilter : ICloneable
     {
+        /// <summary>A copy with a copied expression tree.</summary>
+        new IFilter Clone();
+
         /// <summary>The name.</summary>
         string Name { get; set; }
 
@@ -249,8 +252,13 @@ namespace Torderel.Framework.FilterModel
         /// <inheritdoc/>
         public IExpression Expression { get; private set; }
 
+        object ICloneable.Clone()
+        {
+            return Clone();
+        }
+
         /// <summary>A copy with a copied expression tree.</summary>
-        public object Clone()
+        public IFilter Clone()
         {
             Filter copy = new Filter(context) { Name = Name, Comment = Comment, Editable = Editable };
             copy.Expression.Root = Expression.Root == null ? null : (IExpressionNode)Expression.Root.Clone();

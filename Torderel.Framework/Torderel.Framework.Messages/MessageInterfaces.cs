@@ -178,6 +178,9 @@ namespace Torderel.Framework.Messages
         /// <summary>Gets the message with the id from the providers, or null.</summary>
         IMessageObject GetMessageObject(string messageId);
 
+        /// <summary>Gets the message with the id from the providers; what happens when none knows it is up to <paramref name="notFoundBehaviour"/>.</summary>
+        IMessageObject GetMessageObject(string messageId, global::Torderel.Irw.Kernel.MessageNotFoundBehaviour notFoundBehaviour);
+
         /// <summary>Creates an empty message with the id.</summary>
         IMessageObject CreateMessageObject(string messageId);
 

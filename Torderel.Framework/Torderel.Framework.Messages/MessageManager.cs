@@ -44,6 +44,27 @@ namespace Torderel.Framework.Messages
         }
 
         /// <inheritdoc />
+        public IMessageObject GetMessageObject(string messageId, global::Torderel.Irw.Kernel.MessageNotFoundBehaviour notFoundBehaviour)
+        {
+            IMessageObject message = this.GetMessageObject(messageId);
+            if (message != null || notFoundBehaviour == global::Torderel.Irw.Kernel.MessageNotFoundBehaviour.ReturnNull)
+            {
+                return message;
+            }
+
+            if (notFoundBehaviour == global::Torderel.Irw.Kernel.MessageNotFoundBehaviour.Throw || notFoundBehaviour == global::Torderel.Irw.Kernel.MessageNotFoundBehaviour.NotFoundException)
+            {
+                throw new ArgumentException("No message provider knows the message " + messageId, "messageId");
+            }
+
+            return new MessageObject(messageId)
+            {
+                Text = messageId,
+                Severity = notFoundBehaviour == global::Torderel.Irw.Kernel.MessageNotFoundBehaviour.DefaultErrorMessage ? "Error" : "Information",
+            };
+        }
+
+        /// <inheritdoc />
         public IMessageObject CreateMessageObject(string messageId)
         {
             return new MessageObject(messageId);

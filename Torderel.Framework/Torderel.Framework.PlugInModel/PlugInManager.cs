@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using Torderel.Framework.Collections;
 using Torderel.Framework.ConfigurationModel;
 using Torderel.Framework.Diagnostics;
 using Torderel.Framework.WorkItemModel;
@@ -15,8 +16,12 @@ namespace Torderel.Framework.PlugInModel
     /// there is none, for the classes of the application's assemblies whose namespace is the name or
     /// lies below it (the program is built as one assembly, so its former plug-in assemblies are
     /// namespaces; see <see cref="ComponentNamespace"/>). A class belongs to the first plug-in loaded
-    /// that brings it; a [Service] class whose derived class is the same service is left out. Loading registers the plug-in's [Service] classes: on-demand ones first, then the
-    /// others, which are built at once. Activation builds and connects its <see cref="IPlugIn"/> classes.
+    /// that brings it; a [Service] class whose derived class is the same service is left out.
+    /// Loading registers the plug-in's [Service] classes: on-demand ones first, then the others,
+    /// which are built at once; one that cannot be built in the root work item (a class that is
+    /// built only inside the work item that uses it) is registered on demand instead. Each is
+    /// entered in the type catalog, when there is one, under the full name of its service type,
+    /// unless an entry of that key exists. Activation builds and connects its <see cref="IPlugIn"/> classes.
     /// </summary>
     public class PlugInManager : IPlugInManager
     {
@@ -158,6 +163,7 @@ namespace Torderel.Framework.PlugInModel
 
         private void RegisterServices(PlugInInfo plugIn)
         {
+            ITypeCatalog typeCatalog = this.rootWorkItem.Services.Get<ITypeCatalog>();
             var eager = new List<KeyValuePair<Type, Type>>();
             foreach (Type type in plugIn.Types)
             {
@@ -174,13 +180,21 @@ namespace Torderel.Framework.PlugInModel
                         Tracer.Warning(TraceCategories.Default, "PlugInManager: {0} is registered already; {1} of plug-in '{2}' is left out.",
                             registerAs.FullName, type.FullName, plugIn.Name);
                     }
-                    else if (attribute.AddOnDemand)
-                    {
-                        this.rootWorkItem.Services.AddOnDemand(type, registerAs);
-                    }
                     else
                     {
-                        eager.Add(new KeyValuePair<Type, Type>(type, registerAs));
+                        if (typeCatalog != null && typeCatalog.GetRegisteredType(registerAs) == null)
+                        {
+                            typeCatalog.Register(registerAs.FullName, type);
+                        }
+
+                        if (attribute.AddOnDemand)
+                        {
+                            this.rootWorkItem.Services.AddOnDemand(type, registerAs);
+                        }
+                        else
+                        {
+                            eager.Add(new KeyValuePair<Type, Type>(type, registerAs));
+                        }
                     }
                 }
             }
@@ -188,7 +202,23 @@ namespace Torderel.Framework.PlugInModel
             // Built after every on-demand service of the plug-in is known, so they may depend on those.
             foreach (KeyValuePair<Type, Type> service in eager)
             {
-                this.rootWorkItem.Services.AddNew(service.Key, service.Value);
+                if (this.rootWorkItem.Services.ContainsLocal(service.Value))
+                {
+                    Tracer.Warning(TraceCategories.Default, "PlugInManager: {0} is registered already; {1} of plug-in '{2}' is left out.",
+                        service.Value.FullName, service.Key.FullName, plugIn.Name);
+                    continue;
+                }
+
+                try
+                {
+                    this.rootWorkItem.Services.AddNew(service.Key, service.Value);
+                }
+                catch (Exception ex)
+                {
+                    Tracer.Warning(TraceCategories.Default, "PlugInManager: {0} of plug-in '{1}' cannot be built in the root work item ({2}); it is registered on demand.",
+                        service.Key.FullName, plugIn.Name, ex.Message);
+                    this.rootWorkItem.Services.AddOnDemand(service.Key, service.Value);
+                }
             }
         }
 

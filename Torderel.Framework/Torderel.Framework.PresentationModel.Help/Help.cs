@@ -60,6 +60,9 @@ namespace Torderel.Framework.PresentationModel.Help
         /// <summary>Gets or sets the key of the presentation that names the link.</summary>
         string PresentationRef { get; set; }
 
+        /// <summary>Gets or sets the key of the presentation the link's presentation is based on.</summary>
+        string BasePresentationRef { get; set; }
+
         /// <summary>Gets the type of the link.</summary>
         Type HelpLinkType { get; }
 
@@ -92,6 +95,9 @@ namespace Torderel.Framework.PresentationModel.Help
 
         /// <inheritdoc />
         public string PresentationRef { get; set; }
+
+        /// <inheritdoc />
+        public string BasePresentationRef { get; set; }
 
         /// <inheritdoc />
         public Type HelpLinkType
@@ -191,6 +197,9 @@ namespace Torderel.Framework.PresentationModel.Help
     {
         /// <summary>Gets the help key.</summary>
         string Value { get; }
+
+        /// <summary>Gets the help key (the same as <see cref="Value"/>).</summary>
+        string Key { get; }
 
         /// <summary>Gets the data handler.</summary>
         IHelpDataHandler Parent { get; }
@@ -308,6 +317,9 @@ namespace Torderel.Framework.PresentationModel.Help
 
         /// <summary>Gets the link with the key of any handler, or null.</summary>
         IHelpLink GetHelpLink(string key);
+
+        /// <summary>Gets the info of the help key of any handler, or null.</summary>
+        IHelpInfo GetHelpInfo(string helpKey);
 
         /// <summary>Gets the adapter of the object of any handler, or null.</summary>
         IHelpObjectAdapter GetHelpObjectAdapter(object helpObject);

@@ -109,6 +109,11 @@ namespace Torderel.Framework.PresentationModel.Help
 
         public string Value { get; private set; }
 
+        public string Key
+        {
+            get { return this.Value; }
+        }
+
         public IHelpDataHandler Parent { get; private set; }
 
         public ReadOnlyCollection<IHelpLinkRef> HelpLinkRefs
@@ -332,6 +337,12 @@ namespace Torderel.Framework.PresentationModel.Help
             }
 
             return null;
+        }
+
+        /// <inheritdoc />
+        public IHelpInfo GetHelpInfo(string helpKey)
+        {
+            return this.handlers.Select(h => h.GetHelpInfo(helpKey)).FirstOrDefault(i => i != null);
         }
 
         /// <inheritdoc />

@@ -27,6 +27,9 @@ namespace Torderel.Framework.PresentationModel.Skinning
         /// <summary>Gets the names of the control types the builder skins.</summary>
         IList<string> SupportedTypes { get; }
 
+        /// <summary>Skins the control (and, when recursive, its children).</summary>
+        void ApplySkin(object control, bool recursive);
+
         /// <summary>Gives the control (and, when recursive, its children) back the look it had.</summary>
         void ReleaseSkin(object control, bool recursive);
     }
@@ -165,6 +168,13 @@ namespace Torderel.Framework.PresentationModel.Skinning
             var target = control as Control;
             if (target == null || !this.Enabled)
             {
+                return;
+            }
+
+            ISkinBuilder builder = this.SkinBuilders.FirstOrDefault(b => b.SupportedTypes.Contains(target.GetType().Name));
+            if (builder != null)
+            {
+                builder.ApplySkin(target, true);
                 return;
             }
 

@@ -27,6 +27,9 @@ namespace Torderel.Framework.PresentationModel.SmartParts
     /// </summary>
     public interface IMessageListView
     {
+        /// <summary>Raised when the user followed a link of a message.</summary>
+        event EventHandler<Events.Messages.MessageEventArgs<object>> MessageEvent;
+
         /// <summary>Gets the listener whose messages are shown.</summary>
         IListMessageListener MessageListener { get; }
     }

@@ -17,13 +17,6 @@ namespace Torderel.Framework.PresentationModel.SmartParts
     }
 
     /// <summary>
-    /// A smart part that is a window.
-    /// </summary>
-    public interface IWindow : ISmartPart
-    {
-    }
-
-    /// <summary>
     /// How a workspace shows a smart part.
     /// </summary>
     public interface ISmartPartInfo
@@ -56,7 +49,7 @@ namespace Torderel.Framework.PresentationModel.SmartParts
         System.Collections.Generic.IDictionary<string, Type> SmartParts { get; }
 
         /// <summary>Creates the smart part registered under the type key, adds it to the work item under the key,
-        /// and returns it as an <see cref="IWindow"/>.</summary>
+        /// and returns it as an <see cref="PresentationModel.IWindow"/>.</summary>
         ISmartPart AddNewSmartPart(string key, string smartPartTypeKey, UIWorkItem workItem);
 
         /// <summary>Creates the smart part that implements <typeparamref name="T"/>.</summary>

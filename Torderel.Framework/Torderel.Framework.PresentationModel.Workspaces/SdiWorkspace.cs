@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using Torderel.Framework.ActionModel;
 using Torderel.Framework.Collections;
+using Torderel.Framework.EventModel;
 using Torderel.Framework.PresentationModel.CommandBars;
 using Torderel.Framework.PresentationModel.SmartParts;
 using Torderel.Framework.ServiceModel;
@@ -18,11 +19,15 @@ namespace Torderel.Framework.PresentationModel.Workspaces
     /// </summary>
     public class SdiWorkspace : IShellWorkspace, IKeyedObject
     {
+        /// <summary>The start of the topics the window events are published under.</summary>
+        public const string TopicPrefix = "topic://Torderel.Framework.PresentationModel.Workspaces/ShellWorkspace/";
+
         private readonly WorkspaceComposer composer;
         private readonly Form form;
         private readonly Panel content;
         private IActionSourceHost actionSourceHost;
         private ICommandBarHost commandBarHost;
+        private ICommandBarManager commandBarManager;
         private bool closing;
 
         /// <summary>
@@ -42,18 +47,19 @@ namespace Torderel.Framework.PresentationModel.Workspaces
             this.Key = Guid.NewGuid().ToString();
             this.form = form;
             this.content = new Panel { Dock = DockStyle.Fill };
-            this.form.Controls.Add(this.content);
             this.form.FormClosing += this.OnFormClosing;
             this.form.FormClosed += this.OnFormClosed;
             this.form.Activated += (sender, e) => this.Raise(this.ShellWorkspaceActivated);
             this.form.Deactivate += (sender, e) => this.Raise(this.ShellWorkspaceDeactivated);
+            this.form.Shown += (sender, e) => this.Raise(this.ShellWorkspaceShown);
+            this.form.HandleCreated += (sender, e) => this.Raise(this.ShellWorkspaceCreated);
 
             this.composer = new WorkspaceComposer(this)
             {
-                OnShow = this.ShowControl,
-                OnActivate = control => control.BringToFront(),
-                OnHide = control => control.Visible = false,
-                OnClose = control => this.content.Controls.Remove(control),
+                OnShow = this.OnShowSmartPart,
+                OnActivate = this.OnActivateSmartPart,
+                OnHide = this.OnHideSmartPart,
+                OnClose = this.OnCloseSmartPart,
                 OnApplySmartPartInfo = this.ApplyInfo,
             };
         }
@@ -87,16 +93,28 @@ namespace Torderel.Framework.PresentationModel.Workspaces
         }
 
         /// <inheritdoc />
+        [EventPublication(TopicPrefix + "Activated")]
         public event EventHandler<WorkspaceEventArgs> ShellWorkspaceActivated;
 
         /// <inheritdoc />
+        [EventPublication(TopicPrefix + "Deativated")]
         public event EventHandler<WorkspaceEventArgs> ShellWorkspaceDeactivated;
 
         /// <inheritdoc />
+        [EventPublication(TopicPrefix + "Closing")]
         public event EventHandler<WorkspaceCancelEventArgs> ShellWorkspaceClosing;
 
         /// <inheritdoc />
+        [EventPublication(TopicPrefix + "Closed")]
         public event EventHandler<WorkspaceEventArgs> ShellWorkspaceClosed;
+
+        /// <summary>Raised when the window was shown the first time.</summary>
+        [EventPublication(TopicPrefix + "Shown")]
+        public event EventHandler<WorkspaceEventArgs> ShellWorkspaceShown;
+
+        /// <summary>Raised when the window's handle was created.</summary>
+        [EventPublication(TopicPrefix + "Created")]
+        public event EventHandler<WorkspaceEventArgs> ShellWorkspaceCreated;
 
         /// <summary>Gets or sets the key.</summary>
         public string Key { get; set; }
@@ -108,9 +126,25 @@ namespace Torderel.Framework.PresentationModel.Workspaces
         [ServiceDependency(Required = false)]
         public IActionManager ActionManager { get; set; }
 
-        /// <summary>Gets or sets the command bar manager the command bar host is registered with.</summary>
+        /// <summary>Gets or sets the command bar manager; the window's command bar host is registered with it.</summary>
         [ServiceDependency(Required = false)]
-        public ICommandBarManager CommandBarManager { get; set; }
+        public ICommandBarManager CommandBarManager
+        {
+            get
+            {
+                return this.commandBarManager;
+            }
+
+            set
+            {
+                this.commandBarManager = value;
+                var manager = value as CommandBars.CommandBarManager;
+                if (manager != null)
+                {
+                    manager.Register(this.CommandbarHost);
+                }
+            }
+        }
 
         /// <inheritdoc />
         public IWindow MainWindow
@@ -140,11 +174,6 @@ namespace Torderel.Framework.PresentationModel.Workspaces
                 if (this.commandBarHost == null)
                 {
                     this.commandBarHost = new CommandBarHost(this.CommandBarHostKey ?? this.Key);
-                    var manager = this.CommandBarManager as CommandBars.CommandBarManager;
-                    if (manager != null)
-                    {
-                        manager.Register(this.commandBarHost);
-                    }
                 }
 
                 return this.commandBarHost;
@@ -244,8 +273,40 @@ namespace Torderel.Framework.PresentationModel.Workspaces
             }
         }
 
-        private void ShowControl(Control control, ISmartPartInfo info)
+        /// <summary>Gets the window.</summary>
+        protected Form Window
         {
+            get { return this.form; }
+        }
+
+        /// <summary>Brings a smart part to the front.</summary>
+        protected virtual void OnActivateSmartPart(Control control)
+        {
+            control.Visible = true;
+            control.BringToFront();
+        }
+
+        /// <summary>Hides a smart part.</summary>
+        protected virtual void OnHideSmartPart(Control control)
+        {
+            control.Visible = false;
+        }
+
+        /// <summary>Takes a smart part out of the window.</summary>
+        protected virtual void OnCloseSmartPart(Control control)
+        {
+            this.content.Controls.Remove(control);
+        }
+
+        /// <summary>Puts a smart part into the window.</summary>
+        protected virtual void OnShowSmartPart(Control control, ISmartPartInfo info)
+        {
+            if (this.content.Parent == null)
+            {
+                this.form.Controls.Add(this.content);
+                this.content.BringToFront();
+            }
+
             control.Dock = DockStyle.Fill;
             control.Visible = true;
             this.content.Controls.Add(control);
@@ -316,13 +377,21 @@ namespace Torderel.Framework.PresentationModel.Workspaces
     /// The main window of the program: an <see cref="SdiWorkspace"/> that is not modal, with the standard
     /// command bar host.
     /// </summary>
-    public class ShellWorkspace : SdiWorkspace
+    public class ShellWorkspace : SdiWorkspace, ISdiWorkspace
     {
         /// <summary>The key of the shell workspace.</summary>
         public const string ShellWorkspaceKey = "Torderel.Irw.ShellWorkspace";
 
         /// <summary>The key of the shell's command bar host.</summary>
         public const string StandardCommandBarHostKey = "Torderel.Irw.StandardCommandBarHost";
+
+        /// <summary>
+        /// Initializes a new instance with a new main window.
+        /// </summary>
+        public ShellWorkspace()
+            : this(new Form { StartPosition = FormStartPosition.WindowsDefaultLocation })
+        {
+        }
 
         /// <summary>
         /// Initializes a new instance on the main window.
@@ -340,6 +409,96 @@ namespace Torderel.Framework.PresentationModel.Workspaces
         /// </summary>
         protected override void OpenWindow()
         {
+        }
+    }
+}
+
+namespace Torderel.Framework.PresentationModel.Workspaces
+{
+    /// <summary>
+    /// A shell window that shows one smart part at a time.
+    /// </summary>
+    public interface ISdiWorkspace : IShellWorkspace
+    {
+    }
+
+    /// <summary>
+    /// A shell window that shows each smart part in a child window of its own.
+    /// </summary>
+    public interface IMdiWorkspace : IShellWorkspace
+    {
+    }
+
+    /// <summary>
+    /// The main window as an MDI container: each smart part gets a maximized child window titled by its info;
+    /// the active child is the active smart part, closing a child closes its smart part.
+    /// </summary>
+    public class MdiWorkspace : ShellWorkspace, IMdiWorkspace
+    {
+        /// <summary>
+        /// Initializes a new instance with a new main window.
+        /// </summary>
+        public MdiWorkspace()
+        {
+            this.Window.IsMdiContainer = true;
+            this.Window.MdiChildActivate += (sender, e) =>
+            {
+                Form child = this.Window.ActiveMdiChild;
+                if (child != null && child.Controls.Count > 0)
+                {
+                    this.Activate(child.Controls[0]);
+                }
+            };
+        }
+
+        /// <inheritdoc />
+        protected override void OnShowSmartPart(Control control, ISmartPartInfo info)
+        {
+            var child = new Form { MdiParent = this.Window, Text = info == null ? control.Text : info.Title, ShowIcon = false };
+            control.Dock = DockStyle.Fill;
+            child.Controls.Add(control);
+            child.FormClosing += (sender, e) =>
+            {
+                if (control.Parent == child && this.SmartParts.Contains(control))
+                {
+                    this.Close(control);
+                    e.Cancel = this.SmartParts.Contains(control);
+                }
+            };
+            child.WindowState = FormWindowState.Maximized;
+            child.Show();
+        }
+
+        /// <inheritdoc />
+        protected override void OnActivateSmartPart(Control control)
+        {
+            var child = control.Parent as Form;
+            if (child != null && this.Window.ActiveMdiChild != child)
+            {
+                child.Activate();
+            }
+        }
+
+        /// <inheritdoc />
+        protected override void OnHideSmartPart(Control control)
+        {
+            var child = control.Parent as Form;
+            if (child != null)
+            {
+                child.Hide();
+            }
+        }
+
+        /// <inheritdoc />
+        protected override void OnCloseSmartPart(Control control)
+        {
+            var child = control.Parent as Form;
+            if (child != null)
+            {
+                child.Controls.Remove(control);
+                child.Close();
+                child.Dispose();
+            }
         }
     }
 }

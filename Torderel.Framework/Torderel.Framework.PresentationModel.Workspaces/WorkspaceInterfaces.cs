@@ -93,6 +93,10 @@ namespace Torderel.Framework.PresentationModel.Workspaces
         /// <summary>Creates a workspace of the type (a full type name) and adds it to the work item under the key.</summary>
         IWorkspace AddNewWorkspace(string key, string workspaceTypeName, UIWorkItem workItem);
 
+        /// <summary>Creates a workspace of the type (for <see cref="ISdiWorkspace"/> and <see cref="IMdiWorkspace"/> the shell
+        /// window of that kind) and adds it to the work item under the key.</summary>
+        IWorkspace AddNewWorkspace(string key, Type workspaceType, UIWorkItem workItem);
+
         /// <summary>Gets the workspace with the key in the work item or its parents, or null.</summary>
         IWorkspace GetWorkspace(string key, UIWorkItem workItem);
 

@@ -27,9 +27,22 @@ namespace Torderel.Framework.PresentationModel.Workspaces
         {
             Type type = Type.GetType(workspaceTypeName) ?? AppDomain.CurrentDomain.GetAssemblies()
                 .Select(a => a.GetType(workspaceTypeName, false)).FirstOrDefault(t => t != null);
-            if (type == null || !typeof(IWorkspace).IsAssignableFrom(type))
+            if (type == null)
             {
                 throw new ArgumentException("No workspace type " + workspaceTypeName, "workspaceTypeName");
+            }
+
+            return this.AddNewWorkspace(key, type, workItem);
+        }
+
+        /// <inheritdoc />
+        public IWorkspace AddNewWorkspace(string key, Type workspaceType, UIWorkItem workItem)
+        {
+            Type type = workspaceType == typeof(ISdiWorkspace) ? typeof(ShellWorkspace)
+                : workspaceType == typeof(IMdiWorkspace) ? typeof(MdiWorkspace) : workspaceType;
+            if (type == null || type.IsAbstract || !typeof(IWorkspace).IsAssignableFrom(type))
+            {
+                throw new ArgumentException("No workspace type " + workspaceType, "workspaceType");
             }
 
             var workspace = (IWorkspace)workItem.Items.AddNew(type, key);

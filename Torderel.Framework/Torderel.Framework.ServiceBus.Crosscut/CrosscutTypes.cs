@@ -30,6 +30,13 @@ namespace Torderel.Framework.ServiceBus.Crosscut
         /// <summary>Gets or sets the ticket the service bus gave the operation; null before it ran.</summary>
         [DataMember]
         public string Ticket { get; set; }
+
+        /// <summary>
+        /// Gets or sets the key of the process that executes the operation; null to execute it by
+        /// the process of its type.
+        /// </summary>
+        [DataMember]
+        public string OperationSelector { get; set; }
     }
 
     /// <summary>

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization;
+using Torderel.Framework.Diagnostics;
 using Torderel.Framework.ServiceBus.Crosscut;
 using Torderel.Framework.WorkItemModel;
 
@@ -66,6 +67,26 @@ namespace Torderel.Framework.ServiceBus
             }
 
             throw new InvalidOperationException("The repository holds no " + typeof(T).FullName + ".");
+        }
+
+        /// <summary>
+        /// Returns the business object of the type (the last stored when there are several); throws when there is none.
+        /// </summary>
+        public BusinessObject GetSingularContent(Type contentType)
+        {
+            Guard.ArgumentNotNull(contentType, "contentType");
+            lock (this.contents)
+            {
+                for (int i = this.contents.Count - 1; i >= 0; i--)
+                {
+                    if (contentType.IsInstanceOfType(this.contents[i]) && this.contents[i] is BusinessObject)
+                    {
+                        return (BusinessObject)this.contents[i];
+                    }
+                }
+            }
+
+            throw new InvalidOperationException("The repository holds no " + contentType.FullName + ".");
         }
 
         /// <summary>Returns every object of the type.</summary>

@@ -58,6 +58,26 @@ namespace Torderel.Framework.SettingsModel
         /// <inheritdoc/>
         public string ActiveSettingsContextKey { get; set; }
 
+        /// <summary>
+        /// Adds the contexts of the configuration; a relative location is taken from the program's folder.
+        /// </summary>
+        public void AddSettingsContexts(SettingsManagerSetup setup)
+        {
+            Guard.ArgumentNotNull(setup, "setup");
+            foreach (SettingsContextSetup context in setup.SettingsContexts)
+            {
+                var parameters = context.Parameters.ToDictionary(p => p.Name, p => p.Value);
+                string location;
+                if (parameters.TryGetValue("location", out location) && !string.IsNullOrEmpty(location))
+                {
+                    parameters["location"] = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, location);
+                }
+
+                this.AddNewSettingsContext(context.Key, string.IsNullOrEmpty(context.Name) ? context.Key : context.Name,
+                    context.Description, context.Fallback, parameters);
+            }
+        }
+
         /// <inheritdoc/>
         public ICollection<ISettingsContext> SettingsContexts
         {

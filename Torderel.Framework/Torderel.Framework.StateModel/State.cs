@@ -123,12 +123,18 @@ namespace Torderel.Framework.StateModel
             }
         }
 
-        /// <summary>Calls <paramref name="method"/> of <paramref name="target"/> when the value of the key changes.</summary>
+        /// <summary>
+        /// Calls <paramref name="method"/> of <paramref name="target"/> when the value of the key
+        /// changes (once, however often the object is built up).
+        /// </summary>
         internal void AddHandler(object target, MethodInfo method, string key, ThreadOption threadOption)
         {
             lock (this.handlers)
             {
-                this.handlers.Add(new Handler(target, method, key, threadOption));
+                if (!this.handlers.Exists(h => h.Target == target && h.Method == method && h.Key == key))
+                {
+                    this.handlers.Add(new Handler(target, method, key, threadOption));
+                }
             }
         }
 

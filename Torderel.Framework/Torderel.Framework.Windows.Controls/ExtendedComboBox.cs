@@ -10,7 +10,7 @@ namespace Torderel.Framework.Windows.Controls
     ///     The framework's combo box: a <see cref="ComboBox"/> with caption, null value text and drop-down width
     ///     fitted to its entries.
     /// </summary>
-    public partial class ExtendedComboBox : ExtendedCaptionedControl
+    public partial class ExtendedComboBox : MetaDataControlBase
     {
         private ExtendedComboBoxStyle dropDownStyle = ExtendedComboBoxStyle.DropDown;
         private bool readOnly;

@@ -1,25 +1,13 @@
-using System.ComponentModel;
-using Torderel.Framework.PresentationModel;
-using Torderel.Framework.PresentationModel.CommandBars;
 using Torderel.Framework.PresentationModel.SmartParts;
 
 namespace Torderel.Framework.Windows.Controls
 {
     /// <summary>
-    ///     The grid's ties to the presentation framework: its work item, command bars, fitting, double-click
-    ///     action and formatting conditions.
+    ///     The grid's ties to the smart parts: column fitting, double-click action and formatting conditions.
     /// </summary>
     public partial class ExtendedGrid
     {
         private readonly System.Collections.Generic.List<GridColumnCondition> columnConditions = new System.Collections.Generic.List<GridColumnCondition>();
-
-        /// <summary>Gets or sets the work item that owns the grid (its actions and context menus).</summary>
-        [DefaultValue(null)]
-        public UIWorkItem OwnerWorkItem { get; set; }
-
-        /// <summary>Gets or sets the host of the grid's context menus.</summary>
-        [DefaultValue(null)]
-        public ICommandBarHost CommandBarHost { get; set; }
 
         /// <summary>Gets or sets how the columns fill the grid's width.</summary>
         public AutoFitStyle AutoFitStyle
@@ -50,6 +38,11 @@ namespace Torderel.Framework.Windows.Controls
         {
             this.columnConditions.Add(condition);
             this.grid.Invalidate();
+        }
+
+        partial void OnRebound()
+        {
+            this.ApplyAutoFit();
         }
 
         private void ApplyAutoFit()

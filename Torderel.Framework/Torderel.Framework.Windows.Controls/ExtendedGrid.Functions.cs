@@ -136,6 +136,58 @@ namespace Torderel.Framework.Windows.Controls
 
         #endregion
 
+        #region Goto
+
+        private string gotoText = string.Empty;
+        private DateTime lastGotoKey;
+
+        /// <summary>
+        ///     Activates the first visible row whose cell in the column matches the search text, by the comparer the
+        ///     column's comparer factory hands out (by default: the text starts with the search text).
+        /// </summary>
+        /// <param name="column">The column searched.</param>
+        /// <param name="searchText">The search text.</param>
+        /// <returns>The row found, or null.</returns>
+        private GridRow GotoRow(GridColumn column, string searchText)
+        {
+            if (column == null || string.IsNullOrEmpty(searchText))
+            {
+                return null;
+            }
+
+            IGridCellTextComparer comparer = DefaultGridCellTextComparerFactory.Instance.CreateGridCellTextComparer(column);
+            foreach (GridRow row in this.GetVisibleRows(column.BandIndex))
+            {
+                if (comparer.Compare(row.GridCells[column.Index], searchText).IsMatch)
+                {
+                    this.ClearSelection();
+                    row.Selected = true;
+                    row.Activate();
+                    this.ScrollGridRowIntoView(row);
+                    return row;
+                }
+            }
+
+            return null;
+        }
+
+        private void OnGridKeyPress(object sender, KeyPressEventArgs e)
+        {
+            if (char.IsControl(e.KeyChar) || this.grid.IsCurrentCellInEditMode || this.grid.CurrentCell == null || !this.grid.ReadOnly)
+            {
+                return;
+            }
+
+            // Keys typed in quick succession extend the search text; a pause starts a new one.
+            DateTime now = DateTime.Now;
+            this.gotoText = (now - this.lastGotoKey).TotalMilliseconds > 1000 ? e.KeyChar.ToString() : this.gotoText + e.KeyChar;
+            this.lastGotoKey = now;
+            this.GotoRow(this.GetGridColumn(this.grid.Columns[this.grid.CurrentCell.ColumnIndex]), this.gotoText);
+            e.Handled = true;
+        }
+
+        #endregion
+
         #region Clipboard
 
         /// <summary>Copies rows to the clipboard as tab-separated text.</summary>

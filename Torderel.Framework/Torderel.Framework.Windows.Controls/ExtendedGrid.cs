@@ -53,6 +53,7 @@ namespace Torderel.Framework.Windows.Controls
             this.grid.SelectionChanged += this.OnGridSelectionChanged;
             this.grid.CellDoubleClick += this.OnGridCellDoubleClick;
             this.grid.KeyDown += this.OnGridKeyDown;
+            this.grid.KeyPress += this.OnGridKeyPress;
             this.grid.DataBindingComplete += this.OnGridDataBindingComplete;
             this.grid.CellValueChanged += this.OnGridCellValueChanged;
             this.grid.CurrentCellDirtyStateChanged += this.OnGridCurrentCellDirtyStateChanged;
@@ -960,6 +961,9 @@ namespace Torderel.Framework.Windows.Controls
             return new Infragistics.Win.UltraWinGrid.UltraGrid();
         }
 
+        /// <summary>Lets the framework ties adjust the new columns after binding.</summary>
+        partial void OnRebound();
+
         /// <summary>Gets the framework row of a data grid row.</summary>
         internal GridRow GetGridRow(DataGridViewRow row)
         {
@@ -1078,7 +1082,7 @@ namespace Torderel.Framework.Windows.Controls
                 }
 
                 this.ApplyColors();
-                this.ApplyAutoFit();
+                this.OnRebound();
             }
             finally
             {

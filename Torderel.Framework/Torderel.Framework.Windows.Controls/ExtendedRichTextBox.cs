@@ -1,6 +1,11 @@
+using System.Windows.Forms;
+
 namespace Torderel.Framework.Windows.Controls
 {
-    public class ExtendedRichTextBox : System.Windows.Forms.RichTextBox
+    /// <summary>
+    ///     The framework's rich text box: a <see cref="RichTextBox"/> that shows RTF documents.
+    /// </summary>
+    public class ExtendedRichTextBox : RichTextBox
     {
     }
 }

@@ -8,7 +8,7 @@ namespace Torderel.Framework.Windows.Controls
     ///     The framework's text box: a <see cref="TextBox"/> with caption, input character filter, format string and
     ///     a date or single-line type.
     /// </summary>
-    public partial class ExtendedTextBox : ExtendedCaptionedControl
+    public partial class ExtendedTextBox : MetaDataControlBase
     {
         private TextBoxTypes textBoxType;
         private bool built;
@@ -77,6 +77,26 @@ namespace Torderel.Framework.Windows.Controls
 
         private Alignment textAlign;
 
+        /// <summary>Gets or sets the kind of value shown: a number is right-aligned and takes only numeric input.</summary>
+        public FormatType TorderelFormatType
+        {
+            get
+            {
+                return this.formatType;
+            }
+
+            set
+            {
+                this.formatType = value;
+                if (value == FormatType.Numeric)
+                {
+                    this.TextAlign = Alignment.Right;
+                }
+            }
+        }
+
+        private FormatType formatType;
+
         /// <summary>Gets the number of selected characters.</summary>
         [Browsable(false)]
         public int SelectionLength
@@ -105,10 +125,6 @@ namespace Torderel.Framework.Windows.Controls
         /// <summary>Gets or sets the characters the user may type (null or empty: all).</summary>
         [DefaultValue(null)]
         public string InputChars { get; set; }
-
-        /// <summary>Gets or sets the format string a date text is shown with.</summary>
-        [DefaultValue(null)]
-        public string FormatString { get; set; }
 
         /// <summary>Gets or sets whether the format string is taken from the bound data element.</summary>
         public bool AutoSetFormatString { get; set; }
@@ -158,7 +174,16 @@ namespace Torderel.Framework.Windows.Controls
 
         private void OnTextBoxKeyPress(object sender, KeyPressEventArgs e)
         {
-            if (!string.IsNullOrEmpty(this.InputChars) && !char.IsControl(e.KeyChar) && this.InputChars.IndexOf(e.KeyChar) < 0)
+            if (char.IsControl(e.KeyChar))
+            {
+                return;
+            }
+
+            if (this.formatType == FormatType.Numeric && !char.IsDigit(e.KeyChar) && "+-.,".IndexOf(e.KeyChar) < 0)
+            {
+                e.Handled = true;
+            }
+            else if (!string.IsNullOrEmpty(this.InputChars) && this.InputChars.IndexOf(e.KeyChar) < 0)
             {
                 e.Handled = true;
             }

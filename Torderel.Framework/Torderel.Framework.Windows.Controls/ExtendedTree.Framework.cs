@@ -7,7 +7,7 @@ namespace Torderel.Framework.Windows.Controls
     /// <summary>
     ///     The tree's ties to its work item and command bars.
     /// </summary>
-    public partial class ExtendedTree
+    public partial class ExtendedTree : IExtendedDflContext
     {
         /// <summary>Gets or sets the work item that owns the tree.</summary>
         [DefaultValue(null)]

@@ -132,7 +132,7 @@ namespace Torderel.Framework.Windows.Forms
         }
 
         /// <inheritdoc />
-        public new void Show(object smartPart)
+        public void Show(object smartPart)
         {
             this.composer.Show(smartPart, null);
         }

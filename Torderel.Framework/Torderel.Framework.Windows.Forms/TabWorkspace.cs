@@ -133,7 +133,7 @@ namespace Torderel.Framework.Windows.Forms
         }
 
         /// <inheritdoc />
-        public new void Show(object smartPart)
+        public void Show(object smartPart)
         {
             this.composer.Show(smartPart, null);
         }

@@ -4,6 +4,7 @@ using System.ComponentModel;
 using Torderel.Framework.Collections;
 using Torderel.Framework.EventModel;
 using Torderel.Framework.ObjectBuilder;
+using Torderel.Framework.RemoteServiceModel;
 using Torderel.Framework.StateModel;
 
 namespace Torderel.Framework.WorkItemModel
@@ -29,6 +30,7 @@ namespace Torderel.Framework.WorkItemModel
         private Locator locator;
         private Builder builder;
         private EventTopicCollection eventTopics;
+        private RemoteServiceCollection remoteServices;
         private WorkItemStatus status = WorkItemStatus.Inactive;
         private bool initialized;
         private bool disposed;
@@ -82,6 +84,12 @@ namespace Torderel.Framework.WorkItemModel
             set { this.id = value; }
         }
 
+        /// <summary>Gets the key of the work item: its <see cref="ID"/>.</summary>
+        public string Key
+        {
+            get { return this.id; }
+        }
+
         /// <summary>Gets the parent work item, or null for a root work item.</summary>
         public WorkItem Parent
         {
@@ -125,6 +133,20 @@ namespace Torderel.Framework.WorkItemModel
         public ManagedObjectCollection<WorkItem> WorkItems
         {
             get { return this.workItems; }
+        }
+
+        /// <summary>Gets the remote services of this work item (created at first use).</summary>
+        public RemoteServiceCollection RemoteServices
+        {
+            get
+            {
+                if (this.remoteServices == null)
+                {
+                    this.remoteServices = new RemoteServiceCollection(this);
+                }
+
+                return this.remoteServices;
+            }
         }
 
         /// <summary>Gets the state values of this work item.</summary>

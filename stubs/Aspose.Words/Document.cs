@@ -215,11 +215,6 @@ namespace Aspose.Words
             return points / 72.0;
         }
 
-        /// <summary>Pixels at the resolution to points.</summary>
-        public static double PixelToPoint(double pixels, double resolution)
-        {
-            return pixels * 72.0 / resolution;
-        }
     }
 
     /// <summary>
@@ -409,6 +404,11 @@ namespace Aspose.Words
 
         internal System.Drawing.Font ToGdiFont()
         {
+            return this.ToGdiFont(GraphicsUnit.Point);
+        }
+
+        internal System.Drawing.Font ToGdiFont(GraphicsUnit unit)
+        {
             FontStyle style = FontStyle.Regular;
             if (this.Bold)
             {
@@ -430,7 +430,7 @@ namespace Aspose.Words
                 style |= FontStyle.Strikeout;
             }
 
-            return new System.Drawing.Font(string.IsNullOrEmpty(this.Name) ? FontSettings.DefaultFontName : this.Name, (float)Math.Max(1, this.Size), style, GraphicsUnit.Point);
+            return new System.Drawing.Font(string.IsNullOrEmpty(this.Name) ? FontSettings.DefaultFontName : this.Name, (float)Math.Max(1, this.Size), style, unit);
         }
 
         internal Font Copy()
@@ -1005,11 +1005,6 @@ namespace Aspose.Words
             get { return (Paragraph)this.GetChild(NodeType.Paragraph, -1, false); }
         }
 
-        /// <summary>The section the story belongs to.</summary>
-        public Section ParentSection
-        {
-            get { return this.ParentNode as Section; }
-        }
     }
 
     /// <summary>The main text of a section.</summary>
@@ -1027,14 +1022,6 @@ namespace Aspose.Words
             get { return NodeType.Body; }
         }
 
-        /// <summary>Makes sure the body ends with a paragraph.</summary>
-        public void EnsureMinimum()
-        {
-            if (!(this.LastChild is Paragraph))
-            {
-                this.AppendChild(new Paragraph(this.Document));
-            }
-        }
     }
 
     /// <summary>A header or footer of a section.</summary>
@@ -1117,21 +1104,6 @@ namespace Aspose.Words
         public bool IsInCell
         {
             get { return this.ParentNode is Tables.Cell; }
-        }
-
-        /// <summary>Whether the paragraph ends its section.</summary>
-        public bool IsEndOfSection
-        {
-            get { return this.ParentNode is Body && this.ParentNode.LastChild == this; }
-        }
-
-        /// <summary>Adds a run of text with the paragraph mark's formatting.</summary>
-        public Run AppendRun(string text)
-        {
-            var run = new Run(this.Document, text);
-            run.SetFont(this.paragraphBreakFont.Copy());
-            this.AppendChild(run);
-            return run;
         }
 
         /// <inheritdoc />

@@ -537,18 +537,6 @@ namespace Aspose.Words.Layout
             return true;
         }
 
-        /// <summary>Moves to the last child; false if there is none.</summary>
-        public bool MoveLastChild()
-        {
-            if (this.current.Children.Count == 0)
-            {
-                return false;
-            }
-
-            this.current = this.current.Children[this.current.Children.Count - 1];
-            return true;
-        }
-
         /// <summary>Moves to the next sibling, or from a page to the next page; false at the end.</summary>
         public bool MoveNext()
         {
@@ -587,12 +575,6 @@ namespace Aspose.Words.Layout
 
             this.current = this.current.Parent;
             return true;
-        }
-
-        /// <summary>Goes back to the first page.</summary>
-        public void Reset()
-        {
-            this.current = this.layout.Pages[0];
         }
     }
 }

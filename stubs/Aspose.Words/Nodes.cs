@@ -73,12 +73,6 @@ namespace Aspose.Words
 
         internal DocumentBase ownerDocument;
 
-        /// <summary>Whether the node can have children.</summary>
-        public virtual bool IsComposite
-        {
-            get { return false; }
-        }
-
         /// <summary>The next node with the same parent.</summary>
         public Node NextSibling
         {
@@ -193,12 +187,6 @@ namespace Aspose.Words
         internal void ResetChildren()
         {
             this.children = new List<Node>();
-        }
-
-        /// <inheritdoc />
-        public override bool IsComposite
-        {
-            get { return true; }
         }
 
         /// <summary>The direct children.</summary>
@@ -432,25 +420,6 @@ namespace Aspose.Words
         public void Add(Node node)
         {
             this.container.AppendChild(node);
-        }
-
-        /// <summary>Removes the node at the index from the tree.</summary>
-        public void RemoveAt(int index)
-        {
-            Node node = this[index];
-            if (node != null)
-            {
-                node.Remove();
-            }
-        }
-
-        /// <summary>Removes all these nodes from the tree.</summary>
-        public void Clear()
-        {
-            foreach (Node node in this.Snapshot())
-            {
-                node.Remove();
-            }
         }
 
         /// <summary>The nodes as an array.</summary>

@@ -77,11 +77,6 @@ namespace Aspose.Words.Rendering
         /// <summary>Whether the page is landscape.</summary>
         public bool Landscape { get; private set; }
 
-        /// <summary>The size in pixels at the resolution.</summary>
-        public Size GetSizeInPixels(float scale, float dpi)
-        {
-            return new Size((int)Math.Ceiling(this.WidthInPoints * scale * dpi / 72f), (int)Math.Ceiling(this.HeightInPoints * scale * dpi / 72f));
-        }
     }
 }
 
@@ -127,7 +122,8 @@ namespace Aspose.Words
                 {
                     graphics.Clear(Color.White);
                     graphics.SmoothingMode = SmoothingMode.AntiAlias;
-                    graphics.PageUnit = GraphicsUnit.Point;
+                    graphics.PageUnit = GraphicsUnit.Pixel;
+                    graphics.ScaleTransform(scale, scale);
                     Draw(page, graphics);
                 }
 
@@ -206,7 +202,7 @@ namespace Aspose.Words
 
             if ((span.Kind == "TEXT" || span.Kind == "SPACES") && span.Font != null && !string.IsNullOrEmpty(span.Text))
             {
-                using (System.Drawing.Font font = span.Font.ToGdiFont())
+                using (System.Drawing.Font font = span.Font.ToGdiFont(GraphicsUnit.World))
                 using (var brush = new SolidBrush(span.Font.Color.IsEmpty ? Color.Black : span.Font.Color))
                 {
                     graphics.DrawString(span.Text, font, brush, span.Rectangle.Location, StringFormat.GenericTypographic);

@@ -301,7 +301,7 @@ namespace Microsoft.Office.Interop.Excel
         }
 
         /// <summary>Shows the value or percentage as label.</summary>
-        public object ApplyDataLabels(XlDataLabelsType Type, object LegendKey, object AutoText, object HasLeaderLines)
+        public object ApplyDataLabels(XlDataLabelsType Type, object LegendKey = null, object AutoText = null, object HasLeaderLines = null, object ShowSeriesName = null, object ShowCategoryName = null, object ShowValue = null, object ShowPercentage = null, object ShowBubbleSize = null, object Separator = null)
         {
             this.HasDataLabel = true;
             this.dataLabel.Type = Type;
@@ -404,7 +404,7 @@ namespace Microsoft.Office.Interop.Excel
         public ChartFillFormat Fill { get; } = new ChartFillFormat();
 
         /// <summary>Shows the values or percentages as labels on all points.</summary>
-        public object ApplyDataLabels(XlDataLabelsType Type, object LegendKey = null, object AutoText = null, object HasLeaderLines = null)
+        public object ApplyDataLabels(XlDataLabelsType Type, object LegendKey = null, object AutoText = null, object HasLeaderLines = null, object ShowSeriesName = null, object ShowCategoryName = null, object ShowValue = null, object ShowPercentage = null, object ShowBubbleSize = null, object Separator = null)
         {
             foreach (Point point in this.points)
             {

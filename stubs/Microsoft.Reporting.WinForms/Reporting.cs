@@ -187,12 +187,16 @@ namespace Microsoft.Reporting.WinForms
     /// <summary>Data of the subreport processing event.</summary>
     public class SubreportProcessingEventArgs : EventArgs
     {
-        internal SubreportProcessingEventArgs(string reportPath, ReportParameterInfoCollection parameters)
+        internal SubreportProcessingEventArgs(string reportPath, ReportParameterInfoCollection parameters, IList<string> dataSourceNames)
         {
             this.ReportPath = reportPath;
             this.Parameters = parameters;
+            this.DataSourceNames = dataSourceNames;
             this.DataSources = new ReportDataSourceCollection();
         }
+
+        /// <summary>The names of the data sets the subreport reads.</summary>
+        public IList<string> DataSourceNames { get; private set; }
 
         /// <summary>The subreport.</summary>
         public string ReportPath { get; private set; }
@@ -345,9 +349,10 @@ namespace Microsoft.Reporting.WinForms
                 return;
             }
 
-            foreach (string name in this.subreports.Keys)
+            foreach (KeyValuePair<string, XDocument> subreport in this.subreports)
             {
-                handler(this, new SubreportProcessingEventArgs(name, new ReportParameterInfoCollection(new List<ReportParameterInfo>())));
+                List<string> dataSets = subreport.Value.Descendants().Where(e => e.Name.LocalName == "DataSet").Select(e => (string)e.Attribute("Name")).ToList();
+                handler(this, new SubreportProcessingEventArgs(subreport.Key, new ReportParameterInfoCollection(new List<ReportParameterInfo>()), dataSets));
             }
         }
 

@@ -2,14 +2,14 @@
 // Torderel.Interop.ERiCCom): the ERiC class with the calls the program makes, and in place of the tax office's
 // server a checker that tests the Elster XML it is given against the rules below and answers with a real receipt
 // (transfer ticket, receipt time, server answer) or with the list of rule violations. Settings, certificates (soft
-// tokens as PKCS#12 files), public key and error texts behave as the library's do; there is no Finanzamt directory.
+// tokens: an RSA key pair whose private key the PIN protects), public key and error texts behave as the library's do;
+// there is no Finanzamt directory.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
-using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
@@ -42,20 +42,32 @@ namespace Torderel.Interop.ERiCCom
         int EricProgressCall(string bsProgress, int nCurrentValue, int nMaxRange);
     }
 
-    /// <summary>The events of the library, as handlers are added and removed.</summary>
+    /// <summary>The events of the library, as the event provider adds and removes their handlers.</summary>
     public interface _IERiCEvents_Event
     {
-        event _IERiCEvents_ShowMsgBoxEventHandler ShowMsgBox;
+        void add_ShowMsgBox(_IERiCEvents_ShowMsgBoxEventHandler handler);
 
-        event _IERiCEvents_EricInitProgressDialogEventHandler EricInitProgressDialog;
+        void remove_ShowMsgBox(_IERiCEvents_ShowMsgBoxEventHandler handler);
 
-        event _IERiCEvents_EricUpdateProgressDialogEventHandler EricUpdateProgressDialog;
+        void add_EricInitProgressDialog(_IERiCEvents_EricInitProgressDialogEventHandler handler);
 
-        event _IERiCEvents_EricCloseProgressDialogEventHandler EricCloseProgressDialog;
+        void remove_EricInitProgressDialog(_IERiCEvents_EricInitProgressDialogEventHandler handler);
 
-        event _IERiCEvents_EricGlobalProgressCallEventHandler EricGlobalProgressCall;
+        void add_EricUpdateProgressDialog(_IERiCEvents_EricUpdateProgressDialogEventHandler handler);
 
-        event _IERiCEvents_EricProgressCallEventHandler EricProgressCall;
+        void remove_EricUpdateProgressDialog(_IERiCEvents_EricUpdateProgressDialogEventHandler handler);
+
+        void add_EricCloseProgressDialog(_IERiCEvents_EricCloseProgressDialogEventHandler handler);
+
+        void remove_EricCloseProgressDialog(_IERiCEvents_EricCloseProgressDialogEventHandler handler);
+
+        void add_EricGlobalProgressCall(_IERiCEvents_EricGlobalProgressCallEventHandler handler);
+
+        void remove_EricGlobalProgressCall(_IERiCEvents_EricGlobalProgressCallEventHandler handler);
+
+        void add_EricProgressCall(_IERiCEvents_EricProgressCallEventHandler handler);
+
+        void remove_EricProgressCall(_IERiCEvents_EricProgressCallEventHandler handler);
     }
 
     /// <summary>The ERiC library's calls.</summary>
@@ -278,7 +290,10 @@ namespace Torderel.Interop.ERiCCom
             return this.Ende(ref fehler, Ok);
         }
 
-        /// <summary>Creates a software certificate (PKCS#12 file, protected by the PIN) at the path.</summary>
+        /// <summary>
+        /// Creates a software certificate at the path (or eric.pfx in the directory): an RSA key pair with the holder's
+        /// name and a validity of three years, the private key encrypted with a key derived from the PIN.
+        /// </summary>
         public int EricCreateKey(string pin, string pfad, ref tm_zertifikat_parameter_t zertifikatParameter)
         {
             if (string.IsNullOrEmpty(pin) || string.IsNullOrEmpty(pfad))
@@ -286,21 +301,41 @@ namespace Torderel.Interop.ERiCCom
                 return ParameterFehler;
             }
 
-            string name = string.IsNullOrEmpty(zertifikatParameter.name) ? "ERiC Software-Zertifikat" : zertifikatParameter.name;
-            using (RSA key = RSA.Create())
+            string file = Directory.Exists(pfad) ? Path.Combine(pfad, "eric.pfx") : pfad;
+            byte[] salt = new byte[16];
+            using (var random = RandomNumberGenerator.Create())
             {
-                var request = new CertificateRequest("CN=" + name.Replace(",", " ") + (string.IsNullOrEmpty(zertifikatParameter.land) ? string.Empty : ", C=" + zertifikatParameter.land), key, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
-                using (X509Certificate2 certificate = request.CreateSelfSigned(DateTimeOffset.Now.AddMinutes(-5), DateTimeOffset.Now.AddYears(3)))
+                random.GetBytes(salt);
+            }
+
+            using (var key = new RSACryptoServiceProvider(2048))
+            using (var aes = Aes.Create())
+            using (var derive = new Rfc2898DeriveBytes(pin, salt, 10000))
+            {
+                aes.Key = derive.GetBytes(32);
+                aes.IV = derive.GetBytes(16);
+                byte[] plain = Encoding.UTF8.GetBytes(key.ToXmlString(true));
+                byte[] secret;
+                using (ICryptoTransform encryptor = aes.CreateEncryptor())
                 {
-                    string file = Directory.Exists(pfad) ? Path.Combine(pfad, "eric.pfx") : pfad;
-                    File.WriteAllBytes(file, certificate.Export(X509ContentType.Pkcs12, pin));
+                    secret = encryptor.TransformFinalBlock(plain, 0, plain.Length);
                 }
+
+                new XElement(
+                    "SoftwareZertifikat",
+                    new XElement("Inhaber", "CN=" + (string.IsNullOrEmpty(zertifikatParameter.name) ? "ERiC Software-Zertifikat" : zertifikatParameter.name) + (string.IsNullOrEmpty(zertifikatParameter.land) ? string.Empty : ", C=" + zertifikatParameter.land)),
+                    new XElement("AusgestelltAm", DateTime.Today.ToString("dd.MM.yyyy", CultureInfo.InvariantCulture)),
+                    new XElement("GueltigBis", DateTime.Today.AddYears(3).ToString("dd.MM.yyyy", CultureInfo.InvariantCulture)),
+                    new XElement("Seriennummer", Guid.NewGuid().ToString("N").Substring(0, 16).ToUpperInvariant()),
+                    new XElement("OeffentlicherSchluessel", key.ToXmlString(false)),
+                    new XElement("Salz", Convert.ToBase64String(salt)),
+                    new XElement("PrivaterSchluessel", Convert.ToBase64String(secret))).Save(file);
             }
 
             return Ok;
         }
 
-        /// <summary>Opens a software certificate (a PKCS#12 file, or the eric.pfx in a directory); a PIN is then required.</summary>
+        /// <summary>Opens a software certificate (the file, or the eric.pfx in a directory); a PIN is then required.</summary>
         public int EricGetHandleToCertificate(string pfad, ref int pinRequired, ref IntPtr handle)
         {
             string file = !string.IsNullOrEmpty(pfad) && Directory.Exists(pfad) ? Path.Combine(pfad, "eric.pfx") : pfad;
@@ -332,22 +367,37 @@ namespace Torderel.Interop.ERiCCom
 
             try
             {
-                using (var certificate = new X509Certificate2(file, cryptoParameter.pin))
+                XElement token = XDocument.Load(file).Root;
+                byte[] salt = Convert.FromBase64String((string)token.Element("Salz"));
+                byte[] secret = Convert.FromBase64String((string)token.Element("PrivaterSchluessel"));
+                using (var aes = Aes.Create())
+                using (var derive = new Rfc2898DeriveBytes(cryptoParameter.pin ?? string.Empty, salt, 10000))
+                using (var key = new RSACryptoServiceProvider())
                 {
-                    xmlEigenschaften = new XElement(
-                        "EricHoleZertifikatEigenschaften",
-                        new XElement(
-                            "Signaturzertifikateigenschaften",
-                            new XElement("AusgestelltAm", certificate.NotBefore.ToString("dd.MM.yyyy", CultureInfo.InvariantCulture)),
-                            new XElement("GueltigBis", certificate.NotAfter.ToString("dd.MM.yyyy", CultureInfo.InvariantCulture)),
-                            new XElement("Inhaber", certificate.Subject),
-                            new XElement("Aussteller", certificate.Issuer),
-                            new XElement("Seriennummer", certificate.SerialNumber))).ToString(SaveOptions.DisableFormatting);
+                    aes.Key = derive.GetBytes(32);
+                    aes.IV = derive.GetBytes(16);
+                    using (ICryptoTransform decryptor = aes.CreateDecryptor())
+                    {
+                        key.FromXmlString(Encoding.UTF8.GetString(decryptor.TransformFinalBlock(secret, 0, secret.Length)));
+                    }
                 }
+
+                xmlEigenschaften = new XElement(
+                    "EricHoleZertifikatEigenschaften",
+                    new XElement(
+                        "Signaturzertifikateigenschaften",
+                        new XElement("AusgestelltAm", (string)token.Element("AusgestelltAm")),
+                        new XElement("GueltigBis", (string)token.Element("GueltigBis")),
+                        new XElement("Inhaber", (string)token.Element("Inhaber")),
+                        new XElement("Seriennummer", (string)token.Element("Seriennummer")))).ToString(SaveOptions.DisableFormatting);
             }
             catch (CryptographicException)
             {
                 return PinFalsch;
+            }
+            catch (System.Xml.XmlException)
+            {
+                return ZertifikatNichtGefunden;
             }
 
             return Ok;

@@ -58,6 +58,19 @@ namespace Torderel.Irw.Kernel
         }
 
         /// <summary>
+        /// Collects the garbage first, so the memory counts hold only live objects, then writes
+        /// them into the trace like <see cref="TracePerformanceSnapshot"/>.
+        /// </summary>
+        /// <param name="text">Where the snapshot was taken.</param>
+        public static void TraceExpensivePerformanceSnapshot(string text)
+        {
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            GC.Collect();
+            TracePerformanceSnapshot(text);
+        }
+
+        /// <summary>
         /// Writes the memory and handle counts of the process into the trace, marked with the text.
         /// </summary>
         /// <param name="text">Where the snapshot was taken.</param>

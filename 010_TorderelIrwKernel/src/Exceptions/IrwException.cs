@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.Serialization;
 using Torderel.Framework.Diagnostics;
+using Torderel.Framework.Messages;
 
 namespace Torderel.Irw.Kernel
 {
@@ -11,6 +12,11 @@ namespace Torderel.Irw.Kernel
     [Serializable]
     public class IrwException : FrameworkException
     {
+        /// <summary>An error without a text of its own.</summary>
+        public IrwException()
+        {
+        }
+
         /// <summary>An error with a text.</summary>
         public IrwException(string message)
             : base(message)
@@ -126,6 +132,76 @@ namespace Torderel.Irw.Kernel
 
         /// <summary>Deserializes the error.</summary>
         protected ConnectionIrwException(SerializationInfo info, StreamingContext context)
+            : base(info, context)
+        {
+        }
+    }
+    /// <summary>A permit to work on shared data could not be had (someone else holds it).</summary>
+    [Serializable]
+    public class AccessPermitException : IrwException
+    {
+        /// <summary>The permit was refused with the given text, caused by another error.</summary>
+        public AccessPermitException(string message, Exception innerException)
+            : base(message, innerException)
+        {
+        }
+
+        /// <summary>The message that tells the user who holds the data, or null.</summary>
+        public IMessageObject MessageObject { get; set; }
+
+        /// <summary>Deserializes the error.</summary>
+        protected AccessPermitException(SerializationInfo info, StreamingContext context)
+            : base(info, context)
+        {
+        }
+    }
+    /// <summary>An asynchronous database operation was cancelled.</summary>
+    [Serializable]
+    public class AsyncCancelledException : IrwException
+    {
+        /// <summary>The operation was cancelled, with the given text.</summary>
+        public AsyncCancelledException(string message)
+            : base(message)
+        {
+        }
+
+        /// <summary>Deserializes the error.</summary>
+        protected AsyncCancelledException(SerializationInfo info, StreamingContext context)
+            : base(info, context)
+        {
+        }
+    }
+
+    /// <summary>An asynchronous database operation did not end in time.</summary>
+    [Serializable]
+    public class AsyncTimeoutException : IrwException
+    {
+        /// <summary>The operation timed out.</summary>
+        public AsyncTimeoutException()
+            : base("The asynchronous operation timed out.")
+        {
+        }
+
+        /// <summary>Deserializes the error.</summary>
+        protected AsyncTimeoutException(SerializationInfo info, StreamingContext context)
+            : base(info, context)
+        {
+        }
+    }
+
+    /// <summary>An asynchronous database operation failed.</summary>
+    [Serializable]
+    public class AsyncOperationException : IrwException
+    {
+        /// <summary>The operation failed with the text and error code (kept as HResult), caused by another error.</summary>
+        public AsyncOperationException(string message, int errorCode, Exception innerException)
+            : base(message, innerException)
+        {
+            this.HResult = errorCode;
+        }
+
+        /// <summary>Deserializes the error.</summary>
+        protected AsyncOperationException(SerializationInfo info, StreamingContext context)
             : base(info, context)
         {
         }

@@ -147,6 +147,9 @@ namespace Torderel.Irw.Kernel
         /// <summary>Folder of the client's files of the fiscal year.</summary>
         public string BmjPath { get; set; }
 
+        /// <summary>Whether the client's files are kept per fiscal year (see <see cref="BmjPath"/>).</summary>
+        public bool IsMandantBmj { get; set; }
+
         /// <summary>Whether the work items of the context may not change data.</summary>
         public bool ReadOnly { get; set; }
 
@@ -254,6 +257,7 @@ namespace Torderel.Irw.Kernel
             this.NationalesRecht = copy.NationalesRecht;
             this.BmPath = copy.BmPath;
             this.BmjPath = copy.BmjPath;
+            this.IsMandantBmj = copy.IsMandantBmj;
         }
 
         /// <summary>

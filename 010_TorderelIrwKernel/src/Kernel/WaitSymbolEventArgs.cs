@@ -20,13 +20,13 @@ namespace Torderel.Irw.Kernel
         public WaitSymbolEventArgs(bool show, string text)
         {
             this.Show = show;
-            this.Text = text;
+            this.InfoText = text;
         }
 
         /// <summary>Whether the symbol is shown.</summary>
         public bool Show { get; private set; }
 
         /// <summary>Text beside the symbol.</summary>
-        public string Text { get; private set; }
+        public string InfoText { get; private set; }
     }
 }

@@ -3,16 +3,17 @@ using System.Collections;
 namespace Torderel.Irw.Kernel
 {
     /// <summary>
-    /// A list of data objects (<see cref="IBaseObject"/>) that creates rows of its own type.
+    /// A list of data objects (<see cref="IBaseObject"/>) of one type that creates rows of its own
+    /// type and knows the data version it was read at.
     /// </summary>
-    public interface IBaseList : IEnumerable
+    public interface IBaseList : IList, ITemporalDataVersionized
     {
-        /// <summary>Number of items in the list.</summary>
-        int Count { get; }
+        /// <summary>Name of the item type (its table alias).</summary>
+        string TypeName { get; }
 
         /// <summary>The item at the index.</summary>
         /// <param name="index">Index of the item.</param>
-        IBaseObject this[int index] { get; }
+        new IBaseObject this[int index] { get; }
 
         /// <summary>A new data object of the list's item type; it is not added.</summary>
         IBaseObject NewRow();

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using Torderel.Framework.Data.DataObjects;
 
@@ -8,16 +9,13 @@ namespace Torderel.Irw.Kernel
     /// A list of mapped data objects kept in a data table (<see cref="DataContainer"/>), filled
     /// from the database and written back to it.
     /// </summary>
-    public interface IExtendedMappedDataObjectList : IBaseList, ITemporalDataVersionized
+    public interface IExtendedMappedDataObjectList : IBaseList
     {
         /// <summary>The table that holds the rows of the items.</summary>
         DataTable DataContainer { get; set; }
 
         /// <summary>Type of the items.</summary>
         Type MappedType { get; }
-
-        /// <summary>Name of the item type (its table alias).</summary>
-        string TypeName { get; }
 
         /// <summary>The item at the index.</summary>
         /// <param name="index">Index of the item.</param>
@@ -43,7 +41,7 @@ namespace Torderel.Irw.Kernel
     /// A list of mapped data objects typed by their interface.
     /// </summary>
     /// <typeparam name="T">Interface of the items.</typeparam>
-    public interface IExtendedMappedDataObjectList<T> : IExtendedMappedDataObjectList
+    public interface IExtendedMappedDataObjectList<T> : IExtendedMappedDataObjectList, IList<T>
     {
         /// <summary>The item at the index.</summary>
         /// <param name="index">Index of the item.</param>
@@ -53,12 +51,12 @@ namespace Torderel.Irw.Kernel
         new int Count { get; }
 
         /// <summary>Whether items may not be added or removed.</summary>
-        bool IsReadOnly { get; }
+        new bool IsReadOnly { get; }
 
         /// <summary>Removes the item at the index.</summary>
-        void RemoveAt(int index);
+        new void RemoveAt(int index);
 
         /// <summary>Removes every item.</summary>
-        void Clear();
+        new void Clear();
     }
 }

@@ -65,7 +65,7 @@ namespace Torderel.Irw.Kernel
             {
                 foreach (SortField field in sortFields)
                 {
-                    int result = Comparer.Default.Compare(x[field.Field], y[field.Field]);
+                    int result = Comparer.Default.Compare(x[field.PropertyName], y[field.PropertyName]);
                     if (result != 0)
                     {
                         return field.Direction == ListSortDirection.Descending ? -result : result;

@@ -12,7 +12,7 @@ namespace Torderel.Irw.Kernel
     /// </summary>
     /// <typeparam name="T">Type of the items.</typeparam>
     [Serializable]
-    public abstract partial class SmartDataObjectList<T> : IBaseList, ITemporalDataVersionized, IEnumerable<T>
+    public abstract partial class SmartDataObjectList<T> : IBaseList, IEnumerable<T>
         where T : SmartDataObject, new()
     {
         private readonly List<T> items = new List<T>();
@@ -289,6 +289,50 @@ namespace Torderel.Irw.Kernel
         {
             return this.items.GetEnumerator();
         }
+
+        #region IList
+        bool IList.IsFixedSize
+        {
+            get { return false; }
+        }
+
+        bool ICollection.IsSynchronized
+        {
+            get { return false; }
+        }
+
+        object ICollection.SyncRoot
+        {
+            get { return this.items; }
+        }
+
+        object IList.this[int index]
+        {
+            get { return this.items[index]; }
+            set { this.items[index] = (T)value; }
+        }
+
+        bool IList.Contains(object value)
+        {
+            T typed = value as T;
+            return typed != null && this.items.Contains(typed);
+        }
+
+        int IList.IndexOf(object value)
+        {
+            return this.items.IndexOf(value as T);
+        }
+
+        void IList.Insert(int index, object value)
+        {
+            this.Insert(index, (T)value);
+        }
+
+        void ICollection.CopyTo(Array array, int index)
+        {
+            ((ICollection)this.items).CopyTo(array, index);
+        }
+        #endregion
 
         private static T CopyFrom(IBaseObject source)
         {

@@ -7,26 +7,31 @@ namespace Torderel.Irw.Kernel
     /// </summary>
     public class SortField
     {
+        /// <summary>An empty sort field; set its property name and direction.</summary>
+        public SortField()
+        {
+        }
+
         /// <summary>Sorts ascending by the property.</summary>
-        /// <param name="field">Name of the property.</param>
-        public SortField(string field)
-            : this(field, ListSortDirection.Ascending)
+        /// <param name="propertyName">Name of the property.</param>
+        public SortField(string propertyName)
+            : this(propertyName, ListSortDirection.Ascending)
         {
         }
 
         /// <summary>Sorts by the property in the given direction.</summary>
-        /// <param name="field">Name of the property.</param>
+        /// <param name="propertyName">Name of the property.</param>
         /// <param name="direction">The direction.</param>
-        public SortField(string field, ListSortDirection direction)
+        public SortField(string propertyName, ListSortDirection direction)
         {
-            this.Field = field;
+            this.PropertyName = propertyName;
             this.Direction = direction;
         }
 
         /// <summary>Name of the property.</summary>
-        public string Field { get; private set; }
+        public string PropertyName { get; set; }
 
         /// <summary>The direction.</summary>
-        public ListSortDirection Direction { get; private set; }
+        public ListSortDirection Direction { get; set; }
     }
 }

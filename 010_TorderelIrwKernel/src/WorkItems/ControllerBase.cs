@@ -1,5 +1,6 @@
 using System;
 using Torderel.Framework.ServiceModel;
+using Torderel.Framework.StateModel;
 using Torderel.Framework.WorkItemModel;
 
 namespace Torderel.Irw.Kernel
@@ -19,6 +20,12 @@ namespace Torderel.Irw.Kernel
         public WorkItemBase WorkItemBase
         {
             get { return this.WorkItem as WorkItemBase; }
+        }
+
+        /// <summary>The state of the work item.</summary>
+        public State State
+        {
+            get { return this.WorkItem == null ? null : this.WorkItem.State; }
         }
 
         /// <summary>Whether the controller was disposed.</summary>

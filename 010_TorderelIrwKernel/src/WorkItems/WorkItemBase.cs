@@ -33,9 +33,11 @@ namespace Torderel.Irw.Kernel
         private readonly ObjectId objectId = ObjectId.New();
         private readonly Dictionary<object, string> settingsResponsibleSmartParts = new Dictionary<object, string>();
         private readonly Dictionary<IWorkspace, object> terminatingResponsibleItems = new Dictionary<IWorkspace, object>();
+        private readonly Dictionary<string, object> injectedState = new Dictionary<string, object>();
         private Context context;
         private bool isDisposed;
         private bool firstUseCaseActivationDone;
+        private int suspendUseCaseActionsCount;
         private ISmartPartManager smartPartManager;
         private IWorkspaceManager workspaceManager;
         private IPresentationManager presentationManager;
@@ -126,6 +128,33 @@ namespace Torderel.Irw.Kernel
 
         /// <summary>Whether the use case of this (top-level) work item is the active one.</summary>
         public bool IsUseCaseActive { get; private set; }
+
+        /// <summary>The top-level work item of the active use case, or null.</summary>
+        public static WorkItemBase ActiveTopLevelWorkItem { get; private set; }
+
+        /// <summary>Whether the work item or one of its child work items (at any depth) is active.</summary>
+        public bool IsActiveOrContainsActiveChildWorkItem
+        {
+            get { return IsActiveOrHasActiveChild(this); }
+        }
+
+        /// <summary>How the action opened the work item.</summary>
+        public WorkItemOpenMode OpenMode { get; set; }
+
+        /// <summary>Whether a change of the inventory leaves the data version of the work item's context as it is.</summary>
+        public bool IgnoreTemporalDataVersionRefresh { get; set; }
+
+        /// <summary>State put into the work item's <see cref="WorkItem.State"/> when it starts.</summary>
+        public IDictionary<string, object> InjectedState
+        {
+            get { return this.injectedState; }
+        }
+
+        /// <summary>Whether the locks of the context are ignored.</summary>
+        public bool IgnoreContextLocks { get; set; }
+
+        /// <summary>Whether the locks of other work items are ignored.</summary>
+        public bool IgnoreWorkItemLocks { get; set; }
 
         /// <summary>The work item of the use case that was activated last (set on the top-level work item).</summary>
         public WorkItemBase LastActiveUseCaseWorkItem { get; private set; }
@@ -228,6 +257,75 @@ namespace Torderel.Irw.Kernel
             this.terminatingResponsibleItems[workspace] = smartPart;
         }
 
+        /// <summary>Whether the updates of the use case's action routes are suspended.</summary>
+        public bool IsSuspendUseCaseActionsActive()
+        {
+            return this.suspendUseCaseActionsCount > 0;
+        }
+
+        /// <summary>Suspends the updates of the use case's action routes (calls nest).</summary>
+        public void SuspendUpdateUseCaseActions()
+        {
+            this.suspendUseCaseActionsCount++;
+        }
+
+        /// <summary>
+        /// Ends one <see cref="SuspendUpdateUseCaseActions"/>; when the last one ends and an update
+        /// is asked for, the routes are updated.
+        /// </summary>
+        /// <param name="performUpdate">Whether the routes are updated when the suspension ends.</param>
+        public void ResumeUpdateUseCaseActions(bool performUpdate)
+        {
+            if (this.suspendUseCaseActionsCount > 0)
+            {
+                this.suspendUseCaseActionsCount--;
+            }
+            if (this.suspendUseCaseActionsCount == 0 && performUpdate)
+            {
+                this.UpdateUseCaseActionTargetAndStatusRoutes();
+            }
+        }
+
+        /// <summary>
+        /// Routes the actions to the [ActionTarget] and [ActionStatus] methods of the work item and
+        /// its child work items, and queries their status; nothing happens while suspended.
+        /// </summary>
+        public void UpdateUseCaseActionTargetAndStatusRoutes()
+        {
+            if (this.IsSuspendUseCaseActionsActive() || this.ActionManager == null)
+            {
+                return;
+            }
+            this.ActionManager.UpdateActionTargetRoutes(this);
+            this.ActionManager.UpdateActionStatusRoutes(this);
+            this.ActionManager.QueryStatus(this);
+        }
+
+        /// <summary>
+        /// Takes back a registration of <see cref="RegisterTerminatingResponsibleItems"/>: the item
+        /// may be the workspace or the smart part.
+        /// </summary>
+        /// <param name="item">The workspace or the smart part.</param>
+        public void UnregisterTerminatingResponsibleItems(object item)
+        {
+            foreach (var entry in this.terminatingResponsibleItems.Where(e => Equals(e.Key, item) || Equals(e.Value, item)).ToList())
+            {
+                entry.Key.SmartPartClosing -= this.OnResponsibleWorkspaceSmartPartClosing;
+                this.terminatingResponsibleItems.Remove(entry.Key);
+            }
+        }
+
+        /// <summary>
+        /// The presentation (caption, icon) of the key in the work item, read from the resource
+        /// data handler when the work item has none yet.
+        /// </summary>
+        /// <param name="presentationKey">Key of the presentation.</param>
+        /// <param name="resourceDataHandlerKey">Resource data handler the texts come from.</param>
+        public IPresentation GetPresentation(string presentationKey, string resourceDataHandlerKey)
+        {
+            return this.PresentationManager.GetPresentation(presentationKey, resourceDataHandlerKey, this);
+        }
+
         /// <summary>
         /// A new SDI shell workspace (its own window) of the work item.
         /// </summary>
@@ -306,6 +404,22 @@ namespace Torderel.Irw.Kernel
             return false;
         }
 
+        private static bool IsActiveOrHasActiveChild(WorkItem workItem)
+        {
+            if (workItem.Status == WorkItemStatus.Active)
+            {
+                return true;
+            }
+            foreach (var child in workItem.WorkItems)
+            {
+                if (IsActiveOrHasActiveChild(child.Value))
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
         /// <summary>
         /// Passes a change of the main context on to every child work item that supports it.
         /// </summary>
@@ -347,11 +461,16 @@ namespace Torderel.Irw.Kernel
         }
 
         /// <summary>
-        /// Verifies the access permit, marks the work item as started and publishes <see cref="WorkItemRunStarted"/>.
+        /// Verifies the access permit, puts the injected state into the state, marks the work item
+        /// as started and publishes <see cref="WorkItemRunStarted"/>.
         /// </summary>
         protected override void OnRunStarted()
         {
             this.OnVerifyAccessPermit();
+            foreach (KeyValuePair<string, object> entry in this.injectedState)
+            {
+                this.State[entry.Key] = entry.Value;
+            }
             base.OnRunStarted();
             this.IsRunStarted = true;
             EventHandler handler = this.WorkItemRunStarted;
@@ -380,6 +499,7 @@ namespace Torderel.Irw.Kernel
             if (!top.IsUseCaseActive)
             {
                 top.IsUseCaseActive = true;
+                ActiveTopLevelWorkItem = top;
                 top.OnUseCaseActivated();
             }
         }
@@ -393,6 +513,10 @@ namespace Torderel.Irw.Kernel
             if (this.IsTopLevelWorkItem && this.IsUseCaseActive)
             {
                 this.IsUseCaseActive = false;
+                if (ActiveTopLevelWorkItem == this)
+                {
+                    ActiveTopLevelWorkItem = null;
+                }
                 this.OnUseCaseDeactivated();
             }
         }
@@ -482,6 +606,10 @@ namespace Torderel.Irw.Kernel
             }
             this.terminatingResponsibleItems.Clear();
             System.Windows.Forms.Application.Idle -= this.OnFirstIdleAfterUseCaseActivated;
+            if (ActiveTopLevelWorkItem == this)
+            {
+                ActiveTopLevelWorkItem = null;
+            }
             base.OnTerminated();
         }
 

@@ -222,7 +222,7 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
 
       if (transNoReadRelevant && CommandBuilderHelper.NeedsTransNoRead(tableData))
       {
-        IFieldData inclField = tableData.GetField(DefaultIrwFieldNames.InsVersion);
+        IFieldData inclField = tableData[DefaultIrwFieldNames.InsVersion];
         yield return new ParamInfo(DefaultIrwFieldNames.TransNoRead, inclField, DataRowVersion.Original);
       }
     }
@@ -331,7 +331,7 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
       if (tableData.HasVersion)
       {
         cmd.Parameters.Add(dataAccess.CreateParameter("@_d", PlaceholderTransNo));
-        IFieldData field = tableData.GetField(DefaultIrwFieldNames.InsVersion);
+        IFieldData field = tableData[DefaultIrwFieldNames.InsVersion];
         cmd.Parameters.Add(dataAccess.CreateParameter("@_i", field, ParameterDirection.Input, DataRowVersion.Original));
       }
 

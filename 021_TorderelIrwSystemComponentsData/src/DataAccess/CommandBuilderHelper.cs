@@ -31,7 +31,7 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
 			}
 			if (tableData.HasWJ)
 			{
-				cmd.Parameters[num] = IgnoreContextWj(context) ? dataAccess.CreateParameter("@WJ", tableData.get_Field("WJ")) : dataAccess.CreateParameter("@WJ", context.WjBegin);
+				cmd.Parameters[num] = IgnoreContextWj(context) ? dataAccess.CreateParameter("@WJ", tableData["WJ"]) : dataAccess.CreateParameter("@WJ", context.WjBegin);
 				num++;
 			}
 			if (NeedsTransNo(tableData))
@@ -59,7 +59,7 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
 			{
 				// When no fiscal year is fixed, the delete matches on the row's original WJ, so a
 				// WJ edited in memory still finds the stored row.
-				cmd.Parameters[num] = IgnoreContextWj(context) ? dataAccess.CreateParameter("@_w", tableData.get_Field("WJ"), ParameterDirection.Input, DataRowVersion.Original) : dataAccess.CreateParameter("@_w", context.WjBegin);
+				cmd.Parameters[num] = IgnoreContextWj(context) ? dataAccess.CreateParameter("@_w", tableData["WJ"], ParameterDirection.Input, DataRowVersion.Original) : dataAccess.CreateParameter("@_w", context.WjBegin);
 				num++;
 			}
 			if (NeedsTransNo(tableData))

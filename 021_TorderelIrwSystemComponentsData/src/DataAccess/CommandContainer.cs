@@ -81,7 +81,7 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
 				SqlCommand cmd = commandBuilder.CreateInsertCommand();
 				// -1 when the table has no LastModifiedVersion field, which makes ChangeParam skip
 				// the version slot.
-				num = metaTable.get_Field("LastModifiedVersion")?.Ordinal ?? (-1);
+				num = metaTable["LastModifiedVersion"]?.Ordinal ?? (-1);
 				sqlCommandInfo.OffsetLastModifiedVersion = num;
 				insert = sqlCommandInfo.GetOrAddInsert(cmd);
 			}
@@ -106,7 +106,7 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
 			{
 				CommandBuilder commandBuilder = new CommandBuilder(dataAccess, metaTable);
 				SqlCommand cmd = commandBuilder.CreateUpdateCommand();
-				num2 = metaTable.get_Field("LastModifiedVersion")?.Ordinal ?? (-1);
+				num2 = metaTable["LastModifiedVersion"]?.Ordinal ?? (-1);
 				// The update's key parameters follow the SET parameters, so the key fill starts at
 				// this offset, not at 0.
 				num = commandBuilder.OffsetParamUpd;
@@ -163,7 +163,7 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
 			{
 				CommandBuilder commandBuilder = new CommandBuilder(dataAccess, metaTable);
 				SqlCommand cmd = commandBuilder.CreateBulkUpdateCommand();
-				num = metaTable.get_Field("LastModifiedVersion")?.Ordinal ?? (-1);
+				num = metaTable["LastModifiedVersion"]?.Ordinal ?? (-1);
 				sqlCommandInfo.OffsetLastModifiedVersion = num;
 				bulkUpdate = sqlCommandInfo.GetOrAddBulkUpdate(cmd);
 			}

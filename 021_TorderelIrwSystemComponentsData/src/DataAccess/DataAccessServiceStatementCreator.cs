@@ -66,7 +66,7 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
 							sc.SetIntVal3(extendedSelectStatement2.SelectFields.Count);
 							break;
 						}
-						case ListType.SmartDataObjectList:
+						case ListType.SmartList:
 						{
 							sc.SetStateBitOn(2);
 							IMetaDataSpecificService metaDataSpecificService = this.specificImplementationManager.GetInstance(new SpecificImplementationIdentifier(dbInfo.SpecificServiceComponentName, typeof(IMetaDataSpecificService))) as IMetaDataSpecificService;
@@ -231,7 +231,7 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
 					sc.SetStateBitOn(0);
 					text = BaseListHelper.GetMappedObjectName<T>();
 					break;
-				case ListType.SmartDataObjectList:
+				case ListType.SmartList:
 				{
 					sc.SetStateBitOn(1);
 					T val = SmartDataObjectListFactory.Create<T>();

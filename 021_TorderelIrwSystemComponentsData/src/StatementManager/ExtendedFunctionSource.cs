@@ -109,18 +109,18 @@ namespace Torderel.Irw.SystemComponents.Data.StatementManager
             this.SetMetaInfo(tableData);
 
             // The parameters are added in the order MdtId, optional KostSystemNr, WJ,
-            // TransactionNumber. Each value is the LocalExecution placeholder, filled at execution
+            // TransactionNumber. Each value is the FilledByDataAccess placeholder, filled at execution
             // time.
-            innerFktSrc.FunctionParameters.Add("MdtId", DataAccessConstants.ParameterValue.LocalExecution);
+            innerFktSrc.FunctionParameters.Add("MdtId", DataAccessConstants.ParameterValue.FilledByDataAccess);
             // KostSystemNr is passed only to functions whose project prefix is "kor", and only
             // when HasKostSystem holds. Other functions do not take this parameter.
             if (HasKostSystem && string.Equals(tableData.ProjectPrefix, "kor"))
             {
-                innerFktSrc.FunctionParameters.Add("KostSystemNr", DataAccessConstants.ParameterValue.LocalExecution);
+                innerFktSrc.FunctionParameters.Add("KostSystemNr", DataAccessConstants.ParameterValue.FilledByDataAccess);
             }
 
-            innerFktSrc.FunctionParameters.Add("WJ", DataAccessConstants.ParameterValue.LocalExecution);
-            innerFktSrc.FunctionParameters.Add("TransactionNumber", DataAccessConstants.ParameterValue.LocalExecution);
+            innerFktSrc.FunctionParameters.Add("WJ", DataAccessConstants.ParameterValue.FilledByDataAccess);
+            innerFktSrc.FunctionParameters.Add("TransactionNumber", DataAccessConstants.ParameterValue.FilledByDataAccess);
         }
 
         /// <summary>

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Data.SqlClient;
 using System.Xml;
 using System.Xml.Schema;
@@ -195,8 +196,8 @@ namespace Torderel.Irw.SystemComponents.Data.StatementManager
             // The temp table stays owned by this instance until DisposeTempTables is called. Its
             // first field supplies the IDs for the subselect.
             this.tempTable = dataAccessService.CreateTemporary(context, "tempInCond", source);
-            IExtendedDataSource tempTableAlias = null;
-            IField idField = tempTableAlias.CreateFieldFromProperty(context.DatabaseInfo, this.tempTable.TableData.Fields[0].Ordinal);
+            IExtendedDataSource tempTableAlias = this.statementService.CreateExtendedDataSource(this.tempTable);
+            IField idField = tempTableAlias.CreateFieldFromProperty(context.DatabaseInfo, this.tempTable.TableData.Fields.First().Ordinal);
             IExtendedSelectStatement selectStatement = this.statementService.CreateExtendedSelectStatement();
             selectStatement.SelectFields.Add(idField);
             selectStatement.From = tempTableAlias;

@@ -18,7 +18,7 @@ namespace Torderel.Irw.SystemComponents.Data.StatementManager
 	/// </summary>
 	[Serializable]
 	[IrwTypeCatalogEntry(typeof (IExtendedJoin))]
-	public class ExtendedJoin : IExtendedJoin
+	public class ExtendedJoin : IExtendedJoin, ITraceable
 	{
 		/// <summary>
 		/// Stores an instance of the <see cref="IExtendedSqlStatementService"/> which is used to create statements.

@@ -17,7 +17,7 @@ namespace Torderel.Irw.SystemComponents.Data.StatementManager
   [Serializable]
   [IrwTypeCatalogEntry(typeof(IExtendedSelectStatement))]
   public class ExtendedSelectStatement
-    : IExtendedSelectStatement
+    : IExtendedSelectStatement, ITraceable
   {
     private readonly IExtendedSqlStatementService statementService;
     private readonly IExtendedFieldCollection fieldCollection;

@@ -15,7 +15,7 @@ namespace Torderel.Irw.SystemComponents.Data.StatementManager
 	/// Serves an implementation that is used to 
 	/// liftup the IUnion interface to an extended interface equivalent.
 	/// </summary>
-	public class ExtendedUnion : IExtendedUnion
+	public class ExtendedUnion : IExtendedUnion, ITraceable
 	{
 		/// <summary>
 		/// Holds the real union; every member of this wrapper forwards to it.

@@ -67,7 +67,7 @@ namespace Torderel.Irw.SystemComponents.Data.StatementManager
                         }
                         else
                         {
-                            // A null is written only into parameters still marked NoValue, the
+                            // A null is written only into parameters still marked FilledByDataAccess, the
                             // same rule as for real values.
                             CheckAndSetValueToItem(functionSrc.FunctionParameters, "MdtId", null);
                             CheckAndSetValueToItem(functionSrc.FunctionParameters, "WJ", null);
@@ -99,7 +99,7 @@ namespace Torderel.Irw.SystemComponents.Data.StatementManager
         }
 
         /// <summary>
-        /// Only overwrites a parameter that exists and still holds ParameterValue.NoValue, so
+        /// Only overwrites a parameter that exists and still holds ParameterValue.FilledByDataAccess, so
         /// values set by the caller stay as they are.
         /// </summary>
         private static void CheckAndSetValueToItem(IDictionary<string, Object> dic, string key, object value)
@@ -107,7 +107,7 @@ namespace Torderel.Irw.SystemComponents.Data.StatementManager
             if (dic.ContainsKey(key) && dic[key] != null && dic[key].GetType() == typeof(DataAccessConstants.ParameterValue))
             {
                 DataAccessConstants.ParameterValue paramValue = (DataAccessConstants.ParameterValue)dic[key];
-                if (paramValue == DataAccessConstants.ParameterValue.NoValue)
+                if (paramValue == DataAccessConstants.ParameterValue.FilledByDataAccess)
                     dic[key] = value;
             }
         }

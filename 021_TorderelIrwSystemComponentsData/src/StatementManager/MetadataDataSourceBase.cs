@@ -175,7 +175,7 @@ namespace Torderel.Irw.SystemComponents.Data.StatementManager
 
 			ITableData tableData = TableData(dbInfo.SpecificServiceComponentName);
 
-			IFieldData fieldData = tableData.Field(property);
+			IFieldData fieldData = tableData[property];
 
 			if (fieldData == null)
 			{

@@ -19,7 +19,6 @@ using Torderel.Framework.Windows.Controls;
 using Border = Torderel.Irw.SystemComponents.IrwDruck.RDL.Model.Border;
 using MergedCellStyle = Torderel.Framework.Windows.Controls.MergedCellStyle;
 using Torderel.Framework.Data.DataObjects;
-using IrwDataObject = Torderel.Framework.Data.DataObjects.Interface.IDataObject;
 
 
 namespace Torderel.Irw.SystemComponents.IrwDruck.Interface

@@ -2,9 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-using Torderel.Framework.Data.DataObjects.Interface;
 using Torderel.Framework.Dataelements;
-using Torderel.Framework.DataProtection.DataObjects;
 using Torderel.Framework.Interface;
 using Torderel.Framework.Windows.Controls;
 using Torderel.FrameworkBasis.ErrorHandling.Extensions;
@@ -18,7 +16,6 @@ using Infragistics.Win.UltraWinToolbars;
 using System.ComponentModel;
 using Torderel.Irw.SystemComponents.AppFrame.Interface;
 using Infragistics.Shared;
-using Torderel.Framework.Carrier.DataObjects;
 
 
 namespace Torderel.Irw.SystemComponents.IrwDruck.Interface

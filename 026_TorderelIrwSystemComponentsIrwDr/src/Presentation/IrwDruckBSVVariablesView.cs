@@ -21,7 +21,6 @@ using System.Xml.Serialization;
 using Torderel.Framework.Windows.Controls;
 using System.Xml.Schema;
 using Torderel.Irw.SystemComponents.IrwDruck.Kernel.Business.BSV;
-using Torderel.Framework.DynamicDataMapping;
 using IrwDruck.BusinessFacades.Druckvorlagen;
 using Torderel.Framework.pModel;
 using Torderel.Framework.ActionModel;

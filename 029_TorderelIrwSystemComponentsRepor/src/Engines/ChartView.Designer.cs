@@ -34,7 +34,6 @@ using Torderel.Framework.Windows.Controls;
 using System.Drawing.Printing;
 using Torderel.PDFIntegration.TorderelPDFViewer;
 using Torderel.Irw.Windows.Forms.ViewBinding;
-using Torderel.Framework.Windows.Forms.Input;
 using System.Xml.Serialization;
 
     /// <summary>

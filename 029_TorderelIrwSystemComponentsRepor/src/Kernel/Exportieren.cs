@@ -8,7 +8,6 @@ using Torderel.Irw.SystemComponents.AppFrame.Interface;
 using Torderel.Irw.SystemComponents.Common.DataAccessIndependent.Interface;
 using Torderel.Irw.SystemComponents.Goal.Interface;
 using Torderel.Irw.SystemComponents.Reports.Interface;
-using Torderel.PDFIntegration.Interop.PDFDirectorBase;
 using Torderel.PDFIntegration.PDFPrintmanager;
 
 using System;

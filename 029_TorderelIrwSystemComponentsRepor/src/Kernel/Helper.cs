@@ -1,6 +1,5 @@
 using Torderel.Framework.Diagnostics.RealTimeTracing;
 using Torderel.Framework.PresentationModel.Workspaces;
-using Torderel.PDFIntegration.Interop.PDFDirectorBase;
 
 using System;
 using System.Drawing;

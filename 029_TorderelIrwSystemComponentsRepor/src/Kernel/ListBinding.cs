@@ -10,7 +10,6 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
   using Torderel.Framework;
   using Torderel.Framework.Data;
   using Torderel.Framework.Data.DataObjects;
-  using Torderel.Framework.Dataelements.ItemTemplates;
   using Torderel.Framework.Diagnostics;
   using Torderel.Framework.Windows.Controls;
   using Torderel.Irw.Kernel;

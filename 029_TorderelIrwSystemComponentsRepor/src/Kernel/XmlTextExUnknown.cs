@@ -2,7 +2,6 @@ using System;
 using System.Xml;
 using System.Xml.XPath;
 using Torderel.Framework;
-using Torderel.Framework.Interface.Exceptions;
 using System.Text.RegularExpressions;
 
 namespace Torderel.Irw.SystemComponents.Reports.Kernel

@@ -26,7 +26,6 @@ using TORDEREL.DruckService.Interop.DVBSPrintSrv;
 
 using Torderel.Framework.Diagnostics.RealTimeTracing;
 
-using Torderel.Framework.Data.DataObjects.Interface;
 using Torderel.Irw.SystemComponents.StandardUI.Interface;
 using Torderel.Irw.SystemComponents.Goal.Interface;
 using System.Drawing;

@@ -6,6 +6,7 @@ using System.Drawing;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
+using BorderStyle = System.Windows.Forms.BorderStyle;
 using System.Xml.XPath;
 using System.IO;
 using System.Xml;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Corporate.Services;
 using System.Globalization;
 using System.Linq;
 using Torderel.Framework.Diagnostics.RealTimeTracing;
@@ -65,15 +64,15 @@ namespace Torderel.Irw.Workflow.Steps
 
             try
             {
-                Storyboard.UpdateStoryboard(currentItem.Workflow, currentItem.Token, StoryboardState.Completed);
+                Storyboard.UpdateStoryboard(currentItem.Workflow, currentItem.Token, StoryboardState.Finished);
             }
             catch (OperationCanceledException ex)
             {
-                Storyboard.Log(currentItem.Workflow, currentItem.Token, Status.Warning, String.Format(CultureInfo.InvariantCulture, "Operation allread cancelded message: {0}", ex.Message));
+                Storyboard.Log(currentItem.Workflow, currentItem.Token, Torderel.Irw.Workflow.Status.Warning, String.Format(CultureInfo.InvariantCulture, "Operation allread cancelded message: {0}", ex.Message));
             }
 
-            // Suspended successors are neither completed nor queued.
-            var activeSuccesors = currentItem.Successors.Where(a => a.State != StoryboardState.Suspended).ToList();
+            // Paused successors are neither completed nor queued.
+            var activeSuccesors = currentItem.Successors.Where(a => a.State != StoryboardState.Paused).ToList();
 
             IEnumerable<Activity> realSuccesors = activeSuccesors.Where(a => !a.IsCheckpoint).ToList();
 
@@ -82,8 +81,8 @@ namespace Torderel.Irw.Workflow.Steps
             // queued in their place, one level deep only.
             checkpointSuccesors.Do(a =>
             {
-                a.State = StoryboardState.Completed;
-                Storyboard.UpdateStoryboard(currentItem.Workflow, a.Token, StoryboardState.Completed);
+                a.State = StoryboardState.Finished;
+                Storyboard.UpdateStoryboard(currentItem.Workflow, a.Token, StoryboardState.Finished);
             });
 
             // Successors of a checkpoint are added without filtering, so suspended or checkpoint

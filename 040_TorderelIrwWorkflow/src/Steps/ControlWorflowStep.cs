@@ -1,4 +1,3 @@
-using System.Corporate.Services;
 using Torderel.Framework.ServiceBus;
 using Torderel.Framework.ServiceBus.Attributes;
 using Torderel.Framework.ServiceModel;

@@ -1,4 +1,3 @@
-using System.Corporate.Services;
 using Torderel.Framework.Diagnostics.RealTimeTracing;
 using Torderel.Framework.ServiceBus;
 using Torderel.Framework.ServiceBus.Attributes;

@@ -1,5 +1,4 @@
 using System;
-using System.Corporate.Services;
 using System.Linq;
 using Torderel.Framework.Diagnostics.RealTimeTracing;
 using Torderel.Framework.PlugInModel;

@@ -92,7 +92,7 @@ namespace Torderel.Irw.Workflow.Step
         throw new ArgumentNullException("message");
       }
 
-      topic.AddMessage(Status.Error, message);
+      topic.AddMessage(Torderel.Irw.Workflow.Status.Error, message);
     }
 
     /// <summary>

@@ -22,10 +22,7 @@ using Torderel.Framework.WorkItemModel;
 using Torderel.Framework.ConfigurationModel;
 using System.Collections.Generic;
 using Microsoft.Win32;
-using Torderel.Framework.Windows.Forms.WorkItemExtensions;
-using Torderel.Framework.PresentationModel.WorkItemExtensions;
 using Torderel.Framework.PresentationModel.Workspaces;
-using Torderel.Framework.PresentationModel.Workspaces.Specialized;
 
 #endregion
 
@@ -344,7 +341,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Interface
         /// </summary>
         protected virtual void OnWaitForProgramLinkCreateConnection()
         {
-            if (ProgramLinkClassFactory.TheStartMode == ProgramLinkClassFactory.StartMode.ProgramLink)
+            if (ProgramLinkClassFactory.TheStartMode == ProgramLinkClassFactory.StartMode.RunEmbedded)
             {
                 short i = 0;
                 while (!this.createConnectionFinished && (i < 20))
@@ -760,7 +757,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Interface
         /// </summary>
         private void ShowStartupWaitForm()
         {
-            if (ProgramLinkClassFactory.TheStartMode == ProgramLinkClassFactory.StartMode.ProgramLink)
+            if (ProgramLinkClassFactory.TheStartMode == ProgramLinkClassFactory.StartMode.RunEmbedded)
             {
                 ProgramLinkServer.ConnectionCreated += OnProgramLinkConnectionCreated;
             }

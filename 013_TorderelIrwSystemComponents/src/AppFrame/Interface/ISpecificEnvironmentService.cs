@@ -57,6 +57,9 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Interface
         /// <summary>The current data path.</summary>
         string GetCurrentDataPath();
 
+        /// <summary>The current export folder.</summary>
+        string GetCurrentExportPath();
+
         /// <summary>Whether the folder is a valid data path.</summary>
         bool IsValidDataPath(string dataPath);
 

@@ -9,7 +9,6 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Interface
     using System.Text;
     using System.Windows.Forms;
 
-    using Torderel.ConfigDB.Interfaces;
     using Torderel.Framework;
     using Torderel.Framework.ActionModel;
     using Torderel.Framework.ConfigurationModel;

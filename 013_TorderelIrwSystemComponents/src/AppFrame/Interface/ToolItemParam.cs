@@ -1,9 +1,7 @@
 using System;
 
 using Torderel.Framework.ActionModel;
-using Torderel.Framework.Data.DataObjects.Interface;
 using Torderel.Framework.Diagnostics;
-using Torderel.Framework.MicroParts.Collections;
 using Torderel.Framework.PresentationModel;
 using Torderel.Framework.PresentationModel.CommandBars;
 using Torderel.Irw.Kernel;

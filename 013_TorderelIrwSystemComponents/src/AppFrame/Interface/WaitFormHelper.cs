@@ -27,7 +27,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Interface
         /// Native id of the thread that called Start, needed to attach and later detach input
         /// between that thread and the wait form thread.
         /// </summary>
-        private uint starterUnmanagedThreadId;
+        private int starterUnmanagedThreadId;
 
         /// <summary>
         /// The ctor.
@@ -35,7 +35,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Interface
         public WaitFormHelper() {
 
             // Runs on the constructing thread, before any form is created.
-            Application.EnableVisualStyles();
+            System.Windows.Forms.Application.EnableVisualStyles();
         }
 
         /// <summary>

@@ -48,7 +48,7 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess.Cache
                 SqlInfo = sqlParam,
                 ListInfo = new ListParam
                 {
-                    ListType = ListType.Enumerable
+                    ListType = ListType.SmartList
                 }
             };
         }

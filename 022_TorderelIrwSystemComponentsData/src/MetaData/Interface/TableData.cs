@@ -83,7 +83,7 @@ namespace Torderel.Irw.SystemComponents.Data.MetaData.Interface
             var hasInsVersion = false;
             var hasPrimaryKeyIncosistency = false;
 
-            var unsortedPrimaryKeys = new SortedDictionary<short, IColumnMetadata>();
+            var unsortedPrimaryKeys = new SortedDictionary<int, IColumnMetadata>();
 
             // Each special column is recorded only at its first occurrence, and a column counts
             // for at most one of the branches. Its ordinal is kept so the Has* properties can test
@@ -419,9 +419,9 @@ namespace Torderel.Irw.SystemComponents.Data.MetaData.Interface
         /// <summary>
         /// -1 means the column is absent. Set only by SetDBObjectMetadata.
         /// </summary>
-        short ordinalMdtId = -1;
-        short ordinalWJ = -1;
-        short ordinalWJId = -1;
-        short ordinalKostSystemNr = -1;
+        int ordinalMdtId = -1;
+        int ordinalWJ = -1;
+        int ordinalWJId = -1;
+        int ordinalKostSystemNr = -1;
     }
 }

@@ -16,6 +16,10 @@ namespace Torderel.Irw.SystemComponents.Data.MetaData.Interface
         /// <summary>
         /// Sql view
         /// </summary>
-        View = 1
+        View = 1,
+        /// <summary>
+        /// Parameter table; only these may be read by version ranges (delta reading)
+        /// </summary>
+        PARM = 2
     }
 }

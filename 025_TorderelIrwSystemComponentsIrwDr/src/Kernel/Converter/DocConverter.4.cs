@@ -1,6 +1,5 @@
 using Aspose.Words;
 using Aspose.Words.Drawing;
-using Aspose.Words.Drawing.Ole;
 using Aspose.Words.Fields;
 using Aspose.Words.Layout;
 using Aspose.Words.Markup;

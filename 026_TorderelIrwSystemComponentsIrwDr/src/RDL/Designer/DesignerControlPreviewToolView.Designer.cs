@@ -1,7 +1,6 @@
 using System.Windows.Forms;
 using Torderel.Framework.ActionModel;
 using Torderel.Framework.PresentationModel.SmartParts;
-using Torderel.Framework.Windows.Controls.ComplexControls;
 using Torderel.Irw.SystemComponents.IrwDruck.Presentation;
 using Torderel.Irw.SystemComponents.IrwDruck.RDL.Model;
 using Torderel.Irw.SystemComponents.Reports.Interface;

@@ -23,7 +23,6 @@ using Torderel.Framework.EventModel;
 using Torderel.Framework.Diagnostics;
 using System.ComponentModel;
 using Torderel.Framework.Diagnostics.RealTimeTracing;
-using Torderel.Framework.Windows.Controls.Common;
 using System.Collections;
 using Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer.ToolPanels;
 

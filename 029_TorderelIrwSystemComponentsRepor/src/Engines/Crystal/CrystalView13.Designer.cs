@@ -20,7 +20,6 @@ namespace Torderel.Irw.SystemComponents.Reports.Engines.Crystal {
     using Torderel.Framework.ActionModel;
     using Api = Torderel.IrwBasis.SystemComponents.StandardUI.Interface;
     using global::TORDEREL.PDFIntegration.Interop;
-    using global::TORDEREL.PDFIntegration.InteropCOM;
     using global::Torderel.Irw.Kernel;
     using global::Torderel.Irw.SystemComponents.Reports.Interface;
     using global::Torderel.Irw.SystemComponents.Reports.PDFPrint;

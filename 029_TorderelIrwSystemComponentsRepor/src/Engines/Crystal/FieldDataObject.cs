@@ -1,5 +1,5 @@
 using System;
-using adodb;
+using adodb = interop.adodb.dll;
 using System.ComponentModel;
 using Torderel.Framework.Dataelements;
 

@@ -11,9 +11,7 @@ using Torderel.Framework.PresentationModel;
 using Torderel.Framework.PresentationModel.Layout;
 using Torderel.Framework.WorkItemModel;
 using Torderel.Framework.PresentationModel.Skinning;
-using Torderel.Framework.Windows.Common;
 using Torderel.Framework.Windows.Controls;
-using Torderel.Framework.Windows.Controls.ExtendedControls;
 
 using Torderel.Irw.SystemComponents.Reports.Interface;
 

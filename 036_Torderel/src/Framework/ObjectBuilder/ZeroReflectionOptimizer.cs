@@ -1,4 +1,6 @@
-namespace Torderel.Framework.ObjectBuilder
+// The builder finds optimizers by the simple class name in any namespace; this one stands apart
+// from the presentation part's optimizer so that both are found.
+namespace Torderel.Irw.SystemComponents.StandardUI.Workflow
 {
   using System;
   using System.CodeDom.Compiler;

@@ -2,7 +2,7 @@ using System;
 namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface
 {
 	/// <summary>
-	/// Members have implicit values 0 to 19 in this order. Inserting or reordering members changes
+	/// Members have implicit values 0 to 31 in this order. Inserting or reordering members changes
 	/// any stored or passed values.
 	/// </summary>
 	public enum JobTypes
@@ -26,16 +26,31 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface
 		PassTo_EMail,
 		Browse,
 		RZ,
-		RZ_Daten
+		RZ_Daten,
+		Email,
+		Image,
+		TiffPrint,
+		TelemodulAttachments,
+		Pdf,
+		Binary,
+		Rtf,
+		RtfNative,
+		Archive,
+		Crystal,
+		BinaryAttachments,
+		Olap
 	}
 	/// <summary>
-	/// Values are powers of two, so they combine freely. Bits 2, 4 and 8 are unused.
+	/// Values are powers of two, so they combine freely.
 	/// </summary>
 	[Flags]
 	public enum JobSubTypes
 	{
 		None = 0,
 		noOutput = 1,
+		Einzeljob = 2,
+		SteuerDaten = 4,
+		IsImport = 8,
 		WithCompleteValidation = 16,
 		ExternalJob = 32,
 		WithDatenQualitaetWindow = 64,
@@ -46,6 +61,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface
 		KeepRunning = 2048,
 		SaveSettings = 4096,
 		HideCloseInToolWindows = 8192,
-		NoWaitDialog = 16384
+		NoWaitDialog = 16384,
+		DatenFuerBMD = 32768
 	}
 }

@@ -27,6 +27,15 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface
             this.programmEinstellungenService = programmEinstellungenService;
         }
 
+        /// <summary>
+        /// Values of OptionenVerfahren.RadioUebermittlungsVerfahrenNeu.
+        /// </summary>
+        public enum OptionenVerfahrenRadioUebermittlungsVerfahren
+        {
+            /// <summary>Direct transfer to the tax office with authentication (validate and send).</summary>
+            DirektUebermittlung = 2,
+        }
+
         private ITmProgrammEinstellungenService programmEinstellungenService;
         
         #region Datenmember

@@ -2,7 +2,6 @@ using System;
 using System.Xml.Serialization;
 using Torderel.Framework.SettingsModel;
 using Torderel.Framework.PlugInModel;
-using Torderel.Framework.Data.DataObjects.Interface;
 
 namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface
 {

@@ -1,9 +1,6 @@
 using System;
 using System.Collections;
-using Torderel.Framework.CommonLibrary;
-using Torderel.Framework.Service;
 using Torderel.Framework.Diagnostics;
-using Torderel.Framework.Localization;
 using Torderel.Framework.Security;
 using Torderel.Framework.Data.DataObjects;
 using Torderel.Framework.Data;

@@ -6,7 +6,6 @@ namespace Torderel.Irw.BusinessComponents.Telemodul.Common.Interface
    using Torderel.Framework.Data.DataObjects;
    using Torderel.Irw.Kernel;
 
-   using RWTelemodulPro.Interfaces;
 
    /// <summary>
    /// Authentifizierung Smart List Implementation

@@ -8,7 +8,6 @@ namespace Torderel.Irw.BusinessComponents.Telemodul.Common.Interface
    using Torderel.Irw.Kernel;
    using Torderel.Framework.Data.DataObjects;
 
-   using RWTelemodulPro.Interfaces;
 
    /// <summary>
    /// Authentifizierung Smart DataObject implementation

@@ -7,7 +7,6 @@ namespace Torderel.Irw.BusinessComponents.Telemodul.Common.Interface
    using Torderel.Irw.Kernel;
    using Torderel.Framework.Data.DataObjects;
 
-   using RWTelemodulPro.Interfaces;
    /// <summary>
    /// Authentifizierung Smart List Implementation
    /// </summary>

@@ -93,7 +93,7 @@ namespace Torderel.Irw.SystemComponents.Common.Business {
                         var portionizedReaderPortionList = this.DataAccessService.Read<IPortionizedReaderPortionList>(
                                 this.context,
                                 new ReadParam {
-                                    ListInfo = { ListType = ListType.Normal },
+                                    ListInfo = { ListType = ListType.DataObjectList },
                                     SqlInfo = { Statement = statement, OriginalStatementMustnotbeChanged = false }
                                 }, this.CancelManager);
 

@@ -98,7 +98,7 @@ namespace Torderel.Irw.SystemComponents.Common.Business
                         stmt.SelectFields.AddCountAllAggregat("CountRows");
                         stmt.GroupFields.Add(groupByAggregat);
 
-                        ReadParam rpMaxMinAggregate = new ReadParam { ListInfo = { ListType = ListType.PredefinedList }, SqlInfo = { Statement = stmt, OriginalStatementMustnotbeChanged = false } };
+                        ReadParam rpMaxMinAggregate = new ReadParam { ListInfo = { ListType = ListType.DataObjectList }, SqlInfo = { Statement = stmt, OriginalStatementMustnotbeChanged = false } };
                         var tmpPortionList = DataAccessService.Read<IPortionizedReaderPortionList>(context, rpMaxMinAggregate, CancelManager);
                         // TightenUpList gets the sort order so it can arrange the raw groups to
                         // match the reading direction.

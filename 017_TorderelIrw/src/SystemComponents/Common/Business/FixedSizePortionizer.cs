@@ -6,7 +6,6 @@ using System.ComponentModel;
 using System.Linq;
 using Torderel.Framework.Data;
 using Torderel.Framework.Data.StatementManager;
-using Torderel.Framework.DataObjects;
 using Torderel.Framework.Diagnostics;
 using Torderel.Framework.Diagnostics.RealTimeTracing;
 using Torderel.Framework.WorkItemModel;
@@ -287,7 +286,7 @@ namespace Torderel.Irw.SystemComponents.Common.Business
                                     },
                                 ListInfo =
                                     {
-                                        ListType = ListType.Mapped,
+                                        ListType = listParam.ListType,
                                         AddDeltaInfo = listParam.AddDeltaInfo
                                     }
                             };

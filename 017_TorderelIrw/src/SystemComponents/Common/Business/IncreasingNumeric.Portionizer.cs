@@ -62,7 +62,7 @@ namespace Torderel.Irw.SystemComponents.Common.Business
                         var param = new ReadParam();
                         param.SqlInfo.Statement = statement;
                         param.SqlInfo.OriginalStatementMustnotbeChanged = false;
-                        param.ListInfo.ListType = ListType.OneStatement;
+                        param.ListInfo.ListType = ListType.DataObjectList;
                         var portions = DataAccessService.Read<IPortionizedReaderPortionList>(context, param, CancelManager);
 
                         // TightenUpList receives the sort order so that portions are adjusted in

@@ -79,7 +79,7 @@ namespace Torderel.Irw.SystemComponents.Common.Business
 						var readParam = new ReadParam
 						{
 							SqlInfo = {Statement = statement, OriginalStatementMustnotbeChanged = false},
-							ListInfo = {ListType = ListType.Portionized}
+							ListInfo = {ListType = ListType.DataObjectList}
 						};
 						var prtionizedReaderPortionList =
 							DataAccessService.Read<IPortionizedReaderPortionList>(context, readParam, CancelManager);

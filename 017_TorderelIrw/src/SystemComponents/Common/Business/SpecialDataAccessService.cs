@@ -1,6 +1,5 @@
 using System;
 using Torderel.Framework.ConfigurationModel;
-using Torderel.Framework.Data.DataObjects.Interface;
 using Torderel.Framework.Diagnostics;
 using Torderel.Framework.ObjectBuilder;
 using Torderel.Framework.PlugInModel;

@@ -670,7 +670,7 @@ namespace Torderel.Irw.SystemComponents.Common.Business
                 TList data;
                 switch (this.listParam.ListType)
                 {
-                    case ListType.List:
+                    case ListType.DataObjectList:
                         data = this.services.DataAccessService.ReadStP<TList>(this.Context.DatabaseInfo, "Torderel.p_irw_getPortion_Kontoblatt_Belegdatum", parameters.ToArray());
                         break;
                     case ListType.SmartList:

@@ -82,7 +82,7 @@ namespace Torderel.Irw.SystemComponents.Common.Business
 
 						var readParam = new ReadParam
 						{
-							ListInfo = {ListType = ListType.Portionized},
+							ListInfo = {ListType = ListType.DataObjectList},
 							SqlInfo = {Statement = portionsStatement, OriginalStatementMustnotbeChanged = false}
 						};
 						var prtionizedReaderPortionList =

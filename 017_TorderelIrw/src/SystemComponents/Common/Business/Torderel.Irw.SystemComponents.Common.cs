@@ -7,7 +7,6 @@ using System.Security;
 using Torderel.Framework.Diagnostics;
 using Torderel.Framework.Data;
 using Torderel.Framework.Data.DataObjects;
-using Torderel.Framework.Interface;
 using Torderel.Irw.Kernel;
 
 using Torderel.Irw.SystemComponents.Common;

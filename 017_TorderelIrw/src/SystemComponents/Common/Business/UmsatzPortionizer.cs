@@ -89,7 +89,7 @@ namespace Torderel.Irw.SystemComponents.Common.Business
                         
                         var readP = new ReadParam
                         {
-                            ListInfo = { ListType = ListType.ListTypedDataSet },
+                            ListInfo = { ListType = ListType.DataObjectList },
                             SqlInfo = { Statement = selStatement, OriginalStatementMustnotbeChanged = false }
                         };
                         var res = DataAccessService.Read<IPortionizedReaderPortionList>(context, readP, CancelManager);

@@ -8,7 +8,6 @@ using System.Linq;
 using Torderel.Framework;
 using Torderel.Framework.Data;
 using Torderel.Framework.Data.DataObjects;
-using Torderel.Framework.Data.QueryManager;
 using Torderel.Framework.Diagnostics;
 using Torderel.Framework.Diagnostics.RealTimeTracing;
 using Torderel.Framework.Dataelements;

@@ -8,7 +8,6 @@ using Torderel.Framework.FilterModel;
 using Torderel.Framework.ObjectBuilder;
 using Torderel.Framework.ServiceModel;
 using Torderel.Framework.StateModel;
-using Torderel.Framework.ValueModel;
 using Torderel.Irw.SystemComponents.StandardUI.InternalShares;
 using Torderel.Irw.SystemComponents.StandardUI.Interface;
 using Torderel.Irw.Kernel;

@@ -309,7 +309,7 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
                 btnAdd.Visible = showPlusMinusButton;
                 btnAdd.Enabled = showPlusMinusButton;
                 var ff = editFilterCondition.Field as IExtendedFilterField;
-                IFilterField field = editFilterCondition.Field;
+                IFilterField @field = editFilterCondition.Field;
                 resetOperationCmb(editFilterCondition.Field);
                 cmbOperator.SelectedItem = editFilterCondition.Operator;
                 dynDatasource.CmbOperatorValue = editFilterCondition.Operator;
@@ -375,7 +375,7 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
                 }
                 else if (cmbVon.Visible)
                 {
-                    ResetCmbVon(field);
+                    ResetCmbVon(@field);
                     cmbVon.SelectedItem = editFilterCondition.SearchFrom;
                     // A list field with a business null value stores that value, as a string, in
                     // place of an empty selection. MyValidate's null check on CmbVonValue

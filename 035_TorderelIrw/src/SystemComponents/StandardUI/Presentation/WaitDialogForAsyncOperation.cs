@@ -9,7 +9,6 @@ using Torderel.Irw.SystemComponents.StandardUI.Interface;
 using Torderel.Framework.Diagnostics;
 using Torderel.Framework.PresentationModel;
 using Torderel.Framework.PresentationModel.Workspaces;
-using Torderel.Framework.Windows.Forms.Extensions;
 
 namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
 {

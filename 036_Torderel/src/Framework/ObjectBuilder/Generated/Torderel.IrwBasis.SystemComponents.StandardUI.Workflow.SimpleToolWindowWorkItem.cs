@@ -3,7 +3,6 @@ using System.CodeDom.Compiler;
 using System.Runtime.CompilerServices;
 using Torderel.Framework.ActionModel;
 using Torderel.Framework.EventModel;
-using Torderel.Framework.ObjectModel;
 using Torderel.Framework.PresentationModel.ToolWindows;
 using Torderel.Framework.WorkItemModel;
 using Torderel.Irw.SystemComponents.AppFrame.Interface;

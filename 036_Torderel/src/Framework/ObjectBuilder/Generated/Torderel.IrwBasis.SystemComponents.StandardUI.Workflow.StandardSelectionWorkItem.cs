@@ -4,7 +4,6 @@ using System.Runtime.CompilerServices;
 using Torderel.Framework.Diagnostics;
 using Torderel.Framework.EventModel;
 using Torderel.Framework.ActionModel;
-using Torderel.Framework.ObjectModel;
 using Torderel.Framework.WorkItemModel;
 using Torderel.Irw.SystemComponents.StandardUI.Interface;
 using Torderel.Irw.SystemComponents.StandardUI.Workflow;

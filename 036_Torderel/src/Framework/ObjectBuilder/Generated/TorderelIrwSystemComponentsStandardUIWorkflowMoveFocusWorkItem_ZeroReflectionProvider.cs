@@ -2,7 +2,6 @@ using System;
 using System.CodeDom.Compiler;
 using Torderel.Framework;
 using Torderel.Framework.ActionModel;
-using Torderel.Framework.DataProviderModel;
 using Torderel.Framework.EventModel;
 using Torderel.Framework.ObjectBuilder;
 using Torderel.Framework.PresentationModel.CommandBars;

@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using System.Xml.XPath;
 using TORDEREL.DruckService.Interop.DVBSPrintSrv;
 using TORDEREL.PDFIntegration.Interop.PDFDirectorBase;
-using Torderel.ConfigDB.Interfaces;
 using Torderel.Framework;
 using Torderel.Framework.Diagnostics;
 using Torderel.Framework.Interface;

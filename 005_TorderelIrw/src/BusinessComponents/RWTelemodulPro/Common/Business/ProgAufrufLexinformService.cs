@@ -52,9 +52,9 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business
             Tracer.Information(TraceCategories.Default, "ProgAufrufLexinformService: CallLexinformWithWord");
             bool bRetval = false;
 
-            // LX_PARAM_UNBESTIMMT selects no section, so the method returns false without reading
+            // None selects no section, so the method returns false without reading
             // the registry or starting a process.
-            if (!lexinformParam.Equals(LexinformConstants.LexinformParam.LX_PARAM_UNBESTIMMT))
+            if (!lexinformParam.Equals(LexinformConstants.LexinformParam.None))
             {
                 string strLexconPfad = "";
                 // Lese den Lexcon Pfad
@@ -108,11 +108,11 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business
                 {
                     // The argument strings are passed to Lexcon verbatim, including the leading
                     // space.
-                    case LexinformConstants.LexinformParam.LX_PARAM_STEUERN_RZ: { strLexconParam = " InstDialog, Steuern-Recht RZ | Steuern-Recht DVD | Wirtschaft RZ | Wirtschaft DVD, 44, rewe"; break; }
-                    case LexinformConstants.LexinformParam.LX_PARAM_REWE: { strLexconParam = " InstDialog, El. Wissen Rechnungswesen"; break; }
-                    case LexinformConstants.LexinformParam.LX_PARAM_ANHANGGLIEDERUNG:
+                    case LexinformConstants.LexinformParam.Lexinform: { strLexconParam = " InstDialog, Steuern-Recht RZ | Steuern-Recht DVD | Wirtschaft RZ | Wirtschaft DVD, 44, rewe"; break; }
+                    case LexinformConstants.LexinformParam.ElektronischesWissen: { strLexconParam = " InstDialog, El. Wissen Rechnungswesen"; break; }
+                    case LexinformConstants.LexinformParam.ElektronischesWissenMitSchlagwort:
                         {
-                            // Without a keyword this case opens the same section as LX_PARAM_REWE.
+                            // Without a keyword this case opens the same section as ElektronischesWissen.
                             // CallLexinform always takes this path.
                             if (strSchlagwort == null)
                                 strLexconParam = " InstDialog, El. Wissen Rechnungswesen";
@@ -142,8 +142,8 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business
                             }
                             break;
                         }
-                    case LexinformConstants.LexinformParam.LX_PARAM_BUCHUNGSABC_COMPACT: { strLexconParam = " InstDialog, El. Wissen Buchungs-ABC f. compact"; break; }
-                    case LexinformConstants.LexinformParam.LX_PARAM_BUCHUNGSABC: { strLexconParam = " InstDialog, El. Wissen Buchungs-ABC"; break; }
+                    case LexinformConstants.LexinformParam.ElektronischesWissenAbcCompact: { strLexconParam = " InstDialog, El. Wissen Buchungs-ABC f. compact"; break; }
+                    case LexinformConstants.LexinformParam.ElektronischesWissenAbc: { strLexconParam = " InstDialog, El. Wissen Buchungs-ABC"; break; }
                 }
 
                 Process lexconProcess = null;

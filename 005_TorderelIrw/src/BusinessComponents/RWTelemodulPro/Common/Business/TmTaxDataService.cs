@@ -12,8 +12,6 @@ using Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface;
 using System.Data;
 using System.Windows.Forms;
 using System.Drawing.Printing;
-using Torderel.Framework.Data.DataObjects.Interface;
-using RWTelemodulPro.Interfaces;
 
 namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business
 {
@@ -109,12 +107,12 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business
             // DatenArt element.
             switch (tmXmlTaxData.XmlDocumentTorderelAnmeldungstyp)
             {
-                case TmXmlTaxData.Anmeldungstyp.anmeldungstypUmsatzsteuervoranmeldung:
-                case TmXmlTaxData.Anmeldungstyp.anmeldungstypUmsatzsteuersondervorauszahlung:
-                case TmXmlTaxData.Anmeldungstyp.anmeldungstypDauerfristverlaengerung:
+                case TmXmlTaxData.Anmeldungstyp.TM_USTVA:
+                case TmXmlTaxData.Anmeldungstyp.TM_UST111:
+                case TmXmlTaxData.Anmeldungstyp.TM_DAUERFRISTVERLAENGERUNG:
                     appendSubNode(ref retDocument, ref pNodeTransferHeader, "DatenArt", "UStVA");
                     break;
-                case TmXmlTaxData.Anmeldungstyp.anmeldungstypLohnsteueranmeldung:
+                case TmXmlTaxData.Anmeldungstyp.TM_LOHNSTEUER:
                     appendSubNode(ref retDocument, ref pNodeTransferHeader, "DatenArt", "LStA");
                     break;
             }
@@ -299,7 +297,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business
             newAttr2 = retDocument.CreateAttribute("version");
             switch (tmXmlTaxData.XmlDocumentTorderelAnmeldungstyp)
             {
-                case TmXmlTaxData.Anmeldungstyp.anmeldungstypUmsatzsteuervoranmeldung:
+                case TmXmlTaxData.Anmeldungstyp.TM_USTVA:
                     newAttr.InnerText = "UStVA";
                     // When JAHR is "11", Zeitraum 7 to 12, 43 and 44 select version suffix "02";
                     // every other period and year keeps "01". int.Parse throws here if ZEITRAUM is
@@ -339,13 +337,13 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business
                         }
                     }
                     break;
-                case TmXmlTaxData.Anmeldungstyp.anmeldungstypUmsatzsteuersondervorauszahlung:
+                case TmXmlTaxData.Anmeldungstyp.TM_UST111:
                     newAttr.InnerText = "UStVA";
                     break;
-                case TmXmlTaxData.Anmeldungstyp.anmeldungstypDauerfristverlaengerung:
+                case TmXmlTaxData.Anmeldungstyp.TM_DAUERFRISTVERLAENGERUNG:
                     newAttr.InnerText = "UStVA";
                     break;
-                case TmXmlTaxData.Anmeldungstyp.anmeldungstypLohnsteueranmeldung:
+                case TmXmlTaxData.Anmeldungstyp.TM_LOHNSTEUER:
                     newAttr.InnerText = "LStA";
                     break;
             }
@@ -373,10 +371,10 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business
 
             //TORDEREL XML-Format wird bei allen Anmeldungen aus Relevanzgründen genutzt - im ELSTER-Format werden diese Abschnitte entfernt
             //BEGIN: Felder aus Absender
-            if ((tmXmlTaxData.XmlDocumentTorderelAnmeldungstyp == TmXmlTaxData.Anmeldungstyp.anmeldungstypDauerfristverlaengerung)
-              || (tmXmlTaxData.XmlDocumentTorderelAnmeldungstyp == TmXmlTaxData.Anmeldungstyp.anmeldungstypUmsatzsteuersondervorauszahlung)
-              || (tmXmlTaxData.XmlDocumentTorderelAnmeldungstyp == TmXmlTaxData.Anmeldungstyp.anmeldungstypUmsatzsteuervoranmeldung)
-              || (tmXmlTaxData.XmlDocumentTorderelAnmeldungstyp == TmXmlTaxData.Anmeldungstyp.anmeldungstypLohnsteueranmeldung))
+            if ((tmXmlTaxData.XmlDocumentTorderelAnmeldungstyp == TmXmlTaxData.Anmeldungstyp.TM_DAUERFRISTVERLAENGERUNG)
+              || (tmXmlTaxData.XmlDocumentTorderelAnmeldungstyp == TmXmlTaxData.Anmeldungstyp.TM_UST111)
+              || (tmXmlTaxData.XmlDocumentTorderelAnmeldungstyp == TmXmlTaxData.Anmeldungstyp.TM_USTVA)
+              || (tmXmlTaxData.XmlDocumentTorderelAnmeldungstyp == TmXmlTaxData.Anmeldungstyp.TM_LOHNSTEUER))
             {
                 // local-name() matches ABSENDER in any namespace. The old-format branches below
                 // need a non-null Absender whose NAME, STRASSE, PLZ and ORT children are in no
@@ -710,16 +708,16 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business
             // with just the party data.
             switch (tmXmlTaxData.XmlDocumentTorderelAnmeldungstyp)
             {
-                case TmXmlTaxData.Anmeldungstyp.anmeldungstypDauerfristverlaengerung:
+                case TmXmlTaxData.Anmeldungstyp.TM_DAUERFRISTVERLAENGERUNG:
                     createElsterFormatTorderelSteuerfallDauerfristverlaengerung(ref retDocument, ref pNodestNummer, tmXmlTaxData, optionenAlle);
                     break;
-                case TmXmlTaxData.Anmeldungstyp.anmeldungstypUmsatzsteuersondervorauszahlung:
+                case TmXmlTaxData.Anmeldungstyp.TM_UST111:
                     createElsterFormatTorderelSteuerfallUmsatzsteuersondervorauszahlung(ref retDocument, ref pNodestNummer, tmXmlTaxData, optionenAlle);
                     break;
-                case TmXmlTaxData.Anmeldungstyp.anmeldungstypUmsatzsteuervoranmeldung:
+                case TmXmlTaxData.Anmeldungstyp.TM_USTVA:
                     createElsterFormatTorderelSteuerfallUmsatzsteuervoranmeldung(ref retDocument, ref pNodestNummer, tmXmlTaxData, optionenAlle);
                     break;
-                case TmXmlTaxData.Anmeldungstyp.anmeldungstypLohnsteueranmeldung:
+                case TmXmlTaxData.Anmeldungstyp.TM_LOHNSTEUER:
                     createElsterFormatTorderelSteuerfallLohnsteueranmeldung(ref retDocument, ref pNodestNummer, tmXmlTaxData, optionenAlle);
                     break;
             }
@@ -1525,7 +1523,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business
                     //'' LStA besondere Behandlung der Numerikwerte die einen Value ohne Nachkommer haben
                     switch (tmXmlTaxData.XmlDocumentTorderelAnmeldungstyp)
                     {
-                        case TmXmlTaxData.Anmeldungstyp.anmeldungstypLohnsteueranmeldung:
+                        case TmXmlTaxData.Anmeldungstyp.TM_LOHNSTEUER:
                             // These payroll Kennzahlen get the two-decimal form. A number missing
                             // from this list is written as a bare whole number.
                             switch (iKZ)
@@ -1711,9 +1709,9 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business
                     {
                         // The Kennzahlen listed below get the two-decimal form for all three
                         // VAT-related types. The list differs from the one in the payroll method.
-                        case TmXmlTaxData.Anmeldungstyp.anmeldungstypUmsatzsteuervoranmeldung:
-                        case TmXmlTaxData.Anmeldungstyp.anmeldungstypUmsatzsteuersondervorauszahlung:
-                        case TmXmlTaxData.Anmeldungstyp.anmeldungstypDauerfristverlaengerung:
+                        case TmXmlTaxData.Anmeldungstyp.TM_USTVA:
+                        case TmXmlTaxData.Anmeldungstyp.TM_UST111:
+                        case TmXmlTaxData.Anmeldungstyp.TM_DAUERFRISTVERLAENGERUNG:
                             switch (iKZ)
                             {
                                 case 36:

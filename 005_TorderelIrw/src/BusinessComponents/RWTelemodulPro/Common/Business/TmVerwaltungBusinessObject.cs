@@ -16,15 +16,12 @@ using Torderel.Irw.BusinessComponents.Telemodul.Common.Interface;
 using Torderel.Irw.Kernel;
 using Torderel.Irw.SystemComponents.AppFrame.Interface;
 using Torderel.Irw.SystemComponents.Data.Interface;
-using IService = Torderel.Irw.SystemComponents.Data.Interface.IService;
 using SortOrder = Torderel.Framework.Data.StatementManager.SortOrder;
 using Torderel.Framework.Security;
 using Torderel.Framework.Security.Authorization;
 using Torderel.Framework.Security.DataObjectLocking;
-using Torderel.Irw.BusinessComponents.Common.ProgrammEinstellungen;
 using Torderel.Framework.Diagnostics;
 using Torderel.Framework.Diagnostics.RealTimeTracing;
-using Torderel.ConfigDB.Interfaces;
 
 namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business
 {

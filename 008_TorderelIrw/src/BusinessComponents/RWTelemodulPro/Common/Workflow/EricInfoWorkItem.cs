@@ -84,7 +84,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
 			// here instead of opening an empty shell.
 			if (base.DefaultWorkspaceKey.Length == 0)
 			{
-				throw new DefaultWorkspaceKeyEmptyException(Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Resource.EricInfoWorkItem_RunEricInfo_RunEricInfoWorkItem);
+				throw new DefaultWorkspaceKeyEmptyException(Resource.EricInfoWorkItem_RunEricInfo_RunEricInfoWorkItem);
 			}
 			workspace = workspaceManager.AddNewWorkspace("Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.InternalShares.EricInfoWorkspace", "Torderel.Framework.PresentationModel.Workspaces.SdiWorkspace", this);
 			if (workspace == null)

@@ -54,7 +54,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
             Tracer.Information(TraceCategories.Default, "ProgAufrufLexinformWorkItem: RunProgAufrufLexinform");
             // False is the only failure signal from the service. It is traced below and otherwise
             // not acted on.
-            bool booLexinformBerechtigt = this.lexinformService.CallLexinform(LexinformConstants.LexinformParam.VersionUpdate);
+            bool booLexinformBerechtigt = this.lexinformService.CallLexinform(LexinformConstants.LexinformParam.Lexinform);
 
             // es wird online nachgesehen, was auf der DVD steht, deswegen keine Meldung.
             if (!booLexinformBerechtigt)

@@ -10,18 +10,13 @@ using Torderel.Framework.ActionModel;
 using Torderel.Framework.Diagnostics;
 using Torderel.Framework.EventModel;
 using Torderel.Framework.Messages;
-using Torderel.Framework.ObjectPersistence;
 using Torderel.Framework.PresentationModel;
 using Torderel.Framework.PresentationModel.SmartParts;
 using Torderel.Framework.PresentationModel.Workspaces;
 using Torderel.Framework.Security;
-using Torderel.Framework.Serialization;
-using Torderel.Framework.Transport;
-using Torderel.Framework.Transport.Communication.Server;
 using Torderel.Framework.WorkItemModel;
 using Torderel.Irw.Application.RWTelemodulPro.Launcher;
 using Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business;
-using Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.InternalShares;
 using Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface;
 using Torderel.Irw.Kernel;
 using Torderel.Irw.SystemComponents.AppFrame.Interface;
@@ -362,7 +357,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
             // The delegate is copied to a local before the null check, so an unsubscribe between
             // the check and the call cannot cause a null invocation. The other forwarders below
             // use the same pattern.
-            EventHandler<DataEventArgs<string>> handler = this.FileSaved;
+            EventHandler<DataEventArgs<string>> handler = this.TmCaseVerzeichnisClicked;
             if (handler != null)
             {
                 handler(sender, e);
@@ -371,7 +366,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
 
         private void OnTmRaiseContextSwitch(object sender, DataEventArgs<string> e)
         {
-            EventHandler<DataEventArgs<string>> handler = this.ContextSwitched;
+            EventHandler<DataEventArgs<string>> handler = this.TmRaiseContextSwitch;
             if (handler != null)
             {
                 handler(sender, e);
@@ -381,7 +376,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
 
         private void OnTmCaseListClicked(object sender, DataEventArgs<BindingList<TMCase>> e)
         { 
-            EventHandler<DataEventArgs<BindingList<TMCase>>> handler = this.FileSavedList;
+            EventHandler<DataEventArgs<BindingList<TMCase>>> handler = this.TmCaseListClicked;
             if (handler != null)
             {
                 handler(sender, e);
@@ -393,7 +388,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
             // automated write from a user action. It is not reset if a subscriber throws.
             automation = true;
 
-            EventHandler<DataEventArgs<TmXmlTaxData>> handler = this.FileSaved2;
+            EventHandler<DataEventArgs<TmXmlTaxData>> handler = this.TmWriteDom2File;
             if (handler != null)
             {
                 handler(sender, e);
@@ -402,7 +397,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
         }
         private void OnTmReadDomFromFile(object sender, DataEventArgs<TmXmlTaxData> e)
         {
-            EventHandler<DataEventArgs<TmXmlTaxData>> handler = this.FileLoaded2;
+            EventHandler<DataEventArgs<TmXmlTaxData>> handler = this.TmReadDomFromFile;
             if (handler != null)
             {
                 handler(sender, e);
@@ -413,7 +408,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
         {
             automation = true;
 
-            EventHandler<DataEventArgs<bool>> handler = this.dbmodus;
+            EventHandler<DataEventArgs<bool>> handler = this.TmRaiseIsDatenbankModusAktiv;
             if (handler != null)
             {
                 handler(sender, e);
@@ -423,7 +418,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
 
         private void OnTmRaiseGetMainWindowHandle(object sender, DataEventArgs<bool> e)
         {
-            EventHandler<DataEventArgs<bool>> handler = this.mainwindowhandle;
+            EventHandler<DataEventArgs<bool>> handler = this.TmRaiseGetMainWindowHandle;
             if (handler != null)
             {
                 handler(sender, e);
@@ -479,8 +474,8 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                                     State["Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.InternalShares.State.TmUpdate"] = str;
                                     switch (berg)
                                     {
-                                        case CheckUpdateResult.MorePagesAvailable:
-                                        case CheckUpdateResult.NewVersionAvailable:
+                                        case CheckUpdateResult.TelemodulUpdatePossible:
+                                        case CheckUpdateResult.TelemodulUpdateNecessary:
                                             // When a new version is available and pstnum is set,
                                             // the download page is shown and the transfer is
                                             // abandoned. Without pstnum, sending goes on.
@@ -492,10 +487,10 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                                             }
                                             checkUpdateDone = true;
                                             break;
-                                        case CheckUpdateResult.ConnectionError:
+                                        case CheckUpdateResult.TelemodulUpdateNotFound:
                                             checkUpdateDone = false;
                                             break;
-                                        case CheckUpdateResult.NoUpdateAvailable:
+                                        case CheckUpdateResult.TelemodulUpdateUnnecessary:
 											                      checkUpdateDone = true;
 											                      break;
                                     }

@@ -13,7 +13,6 @@ using Torderel.Framework.ActionModel;
 using Torderel.Framework.Diagnostics;
 using Torderel.Framework.WorkItemModel;
 using Torderel.Irw.Kernel;
-using Torderel.IrwBasis.Kernel;
 using Torderel.Irw.Application.RWTelemodulPro.Launcher;
 using Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business;
 using Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface;
@@ -294,19 +293,19 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
             var strDatenartVersion = string.Empty;
             switch (myTaxData.XmlDocumentTorderelAnmeldungstyp)
             {
-                case TmXmlTaxData.Anmeldungstyp.USTA:
+                case TmXmlTaxData.Anmeldungstyp.TM_USTVA:
                     strDatenartVersion = "UStVA_";
                     break;
 
-                case TmXmlTaxData.Anmeldungstyp.KSTA:
+                case TmXmlTaxData.Anmeldungstyp.TM_UST111:
                     strDatenartVersion = "UStVA_";
                     break;
 
-                case TmXmlTaxData.Anmeldungstyp.GWST:
+                case TmXmlTaxData.Anmeldungstyp.TM_DAUERFRISTVERLAENGERUNG:
                     strDatenartVersion = "UStVA_";
                     break;
 
-                case TmXmlTaxData.Anmeldungstyp.LSTA:
+                case TmXmlTaxData.Anmeldungstyp.TM_LOHNSTEUER:
                     strDatenartVersion = "LStA_";
                     break;
             }

@@ -58,7 +58,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                 newTmVerwaltung.Dateiname = tmCaseOrg.Fall;
 
                 // Import data from xml to database for "Rückgabekanal"
-                this.SetImportData(myTaxData, newTmVerwaltung);
+                SetImportData(myTaxData, newTmVerwaltung);
 
                 newTmVerwaltung.Testmerker = this.myOptionenAlle.OptionenVerfahren.StrTestmerker;
                 newTmVerwaltung.LfdNr = tmCaseOrg.Id;
@@ -243,10 +243,10 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
 
             switch (myTaxData.XmlDocumentTorderelAnmeldungstyp)
             {
-                case TmXmlTaxData.Anmeldungstyp.UStVA:
-                case TmXmlTaxData.Anmeldungstyp.USt56:
-                case TmXmlTaxData.Anmeldungstyp.GewSt:
-                case TmXmlTaxData.Anmeldungstyp.KStAnlage:
+                case TmXmlTaxData.Anmeldungstyp.TM_USTVA:
+                case TmXmlTaxData.Anmeldungstyp.TM_UST111:
+                case TmXmlTaxData.Anmeldungstyp.TM_DAUERFRISTVERLAENGERUNG:
+                case TmXmlTaxData.Anmeldungstyp.TM_LOHNSTEUER:
                 {
                     DateTime nowLocal = DateTime.Now;
 
@@ -528,7 +528,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
             urlToShow = string.Empty;
             string minVersion = string.Empty;
 
-            CheckUpdateResult err = CheckUpdateResult.Error;
+            CheckUpdateResult err = CheckUpdateResult.TelemodulUpdateNotFound;
 
             try
             {
@@ -543,19 +543,19 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
 
             switch (err)
             {
-                case CheckUpdateResult.Error:
+                case CheckUpdateResult.TelemodulUpdateNotFound:
 
                     aktualisierungErforderlich = Resource.WelcomeWorkItem_DoUpdate_Versionsinformation_nicht_verfügbar;
                     doUpdate = false;
                     break;
 
-                case CheckUpdateResult.Okay:
+                case CheckUpdateResult.TelemodulUpdateUnnecessary:
 
                     aktualisierungErforderlich = Resource.WelcomeWorkItem_DoUpdate_Version_aktuell_;
                     doUpdate = false;
                     break;
 
-                case CheckUpdateResult.Recommended:
+                case CheckUpdateResult.TelemodulUpdatePossible:
 
                     aktualisierungErforderlich = Resource.WelcomeWorkItem_DoUpdate_Aktualisieren_empfohlen_auf_Version_ + torderelVersion;
                     const uint mbButtonsIdYesNo = 0x00000004;
@@ -574,7 +574,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
 
                     break;
 
-                case CheckUpdateResult.Important:
+                case CheckUpdateResult.TelemodulUpdateNecessary:
 
                     aktualisierungErforderlich = Resource.WelcomeWorkItem_DoUpdate_Minimumversion_ist_ + minVersion + Resource.WelcomeWorkItem_DoUpdate___Aktualisieren_Sie_bitte_auf_Version_ + torderelVersion;
 
@@ -671,9 +671,9 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                 {
                     this.OnGetSteuernummer();
 
-                    if (this.m != null)
+                    if (this.SteuernummerClicked != null)
                     {
-                        this.m(this, new DataEventArgs<string>(string.Empty));
+                        this.SteuernummerClicked(this, new DataEventArgs<string>(string.Empty));
                     }
                 }
 
@@ -681,9 +681,9 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                 {
                     this.OnGetMandantennummer();
 
-                    if (this.n != null)
+                    if (this.MandantennummerClicked != null)
                     {
-                        this.n(this, new DataEventArgs<string>(string.Empty));
+                        this.MandantennummerClicked(this, new DataEventArgs<string>(string.Empty));
                     }
                 }
             }
@@ -805,7 +805,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                     tm_fehler_t dummyError = new tm_fehler_t();
 
                     // Get the datenart
-                    string szDatenArtVersion = this.GetDatenartVersion(myTaxData);
+                    string szDatenArtVersion = GetDatenartVersion(myTaxData);
 
                     this.myERiCClassClass.EricBearbeiteVorgang(
                         xmlDaten,

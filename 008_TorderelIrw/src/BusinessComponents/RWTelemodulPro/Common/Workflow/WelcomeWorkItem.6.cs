@@ -252,15 +252,15 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                 var xmlDokTorderelAnmeldungstyp = myTaxData.XmlDocumentTorderelAnmeldungstyp;
                 switch (xmlDokTorderelAnmeldungstyp)
                 {
-                    case Torderel.Irw.Application.RWTelemodulPro.Launcher.TmXmlTaxData.Anmeldungstyp.Ustva:
-                    case Torderel.Irw.Application.RWTelemodulPro.Launcher.TmXmlTaxData.Anmeldungstyp.Zmv:
-                    case Torderel.Irw.Application.RWTelemodulPro.Launcher.TmXmlTaxData.Anmeldungstyp.Zmn:
+                    case Torderel.Irw.Application.RWTelemodulPro.Launcher.TmXmlTaxData.Anmeldungstyp.TM_USTVA:
+                    case Torderel.Irw.Application.RWTelemodulPro.Launcher.TmXmlTaxData.Anmeldungstyp.TM_UST111:
+                    case Torderel.Irw.Application.RWTelemodulPro.Launcher.TmXmlTaxData.Anmeldungstyp.TM_DAUERFRISTVERLAENGERUNG:
                         {
                             filename += strKonfigDir;
                             filename += Resource.WelcomeWorkItem_PrintElsterFormat__ustva_rtf_xslt;
                             break;
                         }
-                    case Torderel.Irw.Application.RWTelemodulPro.Launcher.TmXmlTaxData.Anmeldungstyp.Lstl:
+                    case Torderel.Irw.Application.RWTelemodulPro.Launcher.TmXmlTaxData.Anmeldungstyp.TM_LOHNSTEUER:
                         {
                             filename += strKonfigDir;
                             filename += Resource.WelcomeWorkItem_PrintElsterFormat__lsta_rtf_xslt;
@@ -353,8 +353,8 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                 State["Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.InternalShares.State.TmUpdate"] = strUpdateFehlermeldung;
                 switch (updateresult)
                 {
-                    case Torderel.Irw.Application.RWTelemodulPro.Launcher.CheckUpdateResult.kUpdateAvailable:
-                    case Torderel.Irw.Application.RWTelemodulPro.Launcher.CheckUpdateResult.kNoUpdateAvailable:
+                    case Torderel.Irw.Application.RWTelemodulPro.Launcher.CheckUpdateResult.TelemodulUpdatePossible:
+                    case Torderel.Irw.Application.RWTelemodulPro.Launcher.CheckUpdateResult.TelemodulUpdateNecessary:
                         // The browser is opened only when DoUpdate reports an available update
                         // through the flag. This applies to both result codes, so the flag
                         // decides, not the enum value.
@@ -368,10 +368,10 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                             this.checkUpdateDone = true;
                         }
                         break;
-                    case Torderel.Irw.Application.RWTelemodulPro.Launcher.CheckUpdateResult.kUpdateError:
+                    case Torderel.Irw.Application.RWTelemodulPro.Launcher.CheckUpdateResult.TelemodulUpdateNotFound:
                         this.checkUpdateDone = false;
                         break;
-                    case Torderel.Irw.Application.RWTelemodulPro.Launcher.CheckUpdateResult.kUpdateAborted:
+                    case Torderel.Irw.Application.RWTelemodulPro.Launcher.CheckUpdateResult.TelemodulUpdateUnnecessary:
                         this.checkUpdateDone = true;
                         break;
                     // Unknown results leave checkUpdateDone as it was.

@@ -10,7 +10,6 @@ using Torderel.Irw.Kernel;
 using Torderel.Framework.PresentationModel.SmartParts;
 using Torderel.Framework.EventModel;
 using Torderel.Framework.PresentationModel.Workspaces;
-using Torderel.Framework.Interface;
 using System.Data;
 using System.Xml;
 using System.IO;
@@ -18,8 +17,6 @@ using Torderel.Framework.Windows.Controls;
 using Torderel.Irw.Application.RWTelemodulPro.Launcher;
 using System.Xml.Serialization;
 using Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface;
-using RWTelemodulPro.Common.Interfaces;
-using RWTelemodulPro.Interfaces;
 using System.Xml.Xsl;
 using Torderel.Interop.ERiCCom;
 using System.Threading;
@@ -118,7 +115,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                                                     if (ret != 0)
                                                     {
                                                         string meldungen = String.Empty;
-                                                        if (!this.OnCheckData(xmlTaxData, ref meldungen, this.hasSteuernummer))
+                                                        if (!OnCheckData(xmlTaxData, ref meldungen, this.hasSteuernummer))
                                                         {
                                                             this.eric_ShowMsgBoxForced(ret, meldungen, Resource.WelcomeWorkItem_DoUpdate_TM_DÜ_Rechnungswesen, 16);
                                                         }
@@ -150,7 +147,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
 
                                                                     try
                                                                     {
-                                                                        string DatenartVersion = this.GetDatenartVersion(xmlTaxData);
+                                                                        string DatenartVersion = GetDatenartVersion(xmlTaxData);
                                                                         myERiCClassClass.EricBearbeiteVorgang(erh, DatenartVersion, artDerAufbereitung, ref vorgangMeldung, ref druck_parameter, ref krypto_parameter, ref gfehler);
                                                                         if (gfehler.kode != 0)
                                                                         {
@@ -209,7 +206,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                                                                 IPdfView pdfView = ((IWindow)smartPart).PlatformObject as IPdfView;
                                                                 IJobDefinition jobDefinition = new JobDefinition();
                                                                 jobDefinition.Filename = pdfname;
-                                                                jobDefinition.Job = JobTypes.PRINT;
+                                                                jobDefinition.Job = JobTypes.Print;
                                                                 if (pdfView != null)
                                                                 {
                                                                     pdfView.JobDefinition = jobDefinition;
@@ -286,7 +283,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
 
                                                                     IJobDefinition jobDefinition = new JobDefinition();
                                                                     jobDefinition.Filename = filenameOut;
-                                                                    jobDefinition.Job = JobTypes.PRINT;
+                                                                    jobDefinition.Job = JobTypes.Print;
                                                                     jobDefinition.PrintManager = this.printManager; ;
                                                                     jobDefinition.MeldungenAusgeben = this.MeldungenAusgeben(ref myOptionenAlle);
                                                                     jobDefinition.Handle = control.Handle;
@@ -779,14 +776,14 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                     // text.
                     switch (annstyp)
                     {
-                        case TmXmlTaxData.Anmeldungstyp.Umsatzsteuer:
-                        case TmXmlTaxData.Anmeldungstyp.Zusammenfassende_Meldung:
-                        case TmXmlTaxData.Anmeldungstyp.Gewerbesteuer_Anmeldung:
+                        case TmXmlTaxData.Anmeldungstyp.TM_USTVA:
+                        case TmXmlTaxData.Anmeldungstyp.TM_UST111:
+                        case TmXmlTaxData.Anmeldungstyp.TM_DAUERFRISTVERLAENGERUNG:
                             // VAT, summary returns and trade tax returns all build their header
                             // with the same data kind, "UStVA"; only payroll tax uses "LStA".
                             imyret = myERiCClassClass.EricCreateTH(myPUFFER1, "ElsterAnmeldung", "UStVA", szSign, myOptionenAlle.OptionenVerfahren.StrTestmerker, "HERSTELLER_ID_PLACEHOLDER", "Torderel e.G.", this.versionClient, publicKey, ref message, ref ElsterXML);
                             break;
-                        case TmXmlTaxData.Anmeldungstyp.Lohnsteuer_Anmeldung:
+                        case TmXmlTaxData.Anmeldungstyp.TM_LOHNSTEUER:
                             imyret = myERiCClassClass.EricCreateTH(myPUFFER1, "ElsterAnmeldung", "LStA", szSign, myOptionenAlle.OptionenVerfahren.StrTestmerker, "HERSTELLER_ID_PLACEHOLDER", "Torderel e.G.", this.versionClient, publicKey, ref message, ref ElsterXML);
                             break;
                     }
@@ -801,7 +798,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                         string meldungen = String.Empty;
                         if (this.MeldungenAusgeben(ref myOptionenAlle))
                         {
-                            if (!this.OnCheckData(myTaxData, ref meldungen, this.hasSteuernummer))
+                            if (!OnCheckData(myTaxData, ref meldungen, this.hasSteuernummer))
                             {
                                 eric_ShowMsgBox(ret, meldungen, Resource.WelcomeWorkItem_DoUpdate_TM_DÜ_Rechnungswesen, 16);
                             }

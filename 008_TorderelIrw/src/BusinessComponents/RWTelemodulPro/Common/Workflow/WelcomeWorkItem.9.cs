@@ -598,8 +598,8 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                 if (this.Status != WorkItemStatus.Terminated && listFaelle.Count != 0)
                 {
                     this.canceledKundeninfoFiles.Clear();
-                    this.i(this, new DataEventArgs<string>(filePath));
-                    this.h(this, new DataEventArgs<BindingList<TMCase>>(listFaelle));
+                    this.TmCaseVerzeichnisClicked(this, new DataEventArgs<string>(filePath));
+                    this.TmCaseListClicked(this, new DataEventArgs<BindingList<TMCase>>(listFaelle));
                 }
             }
         }
@@ -645,7 +645,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                                     string result1 = folderPath + "\\" + faellen.Fall;
 
                                     // überschreibt in memory die kundeninfo, wenn nicht im xml kodiert
-                                    bool validKundeninfo = !(this.ValidKundeninfo(myTaxData));
+                                    bool validKundeninfo = !(ValidKundeninfo(myTaxData));
                                     // The change is made only to the in-memory document; the
                                     // stored case stays as it is.
                                     if (validKundeninfo && !(faellen.Berater == (-1)) && !(faellen.Mandant == (-1)) && !(faellen.Jahr == (-1)))

@@ -49,7 +49,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                         this.OnGetSteuernummer();
                     }
 
-                    this.hasMandantennummer = this.ValidKundeninfo(myTaxData);
+                    this.hasMandantennummer = ValidKundeninfo(myTaxData);
                     if (!this.hasMandantennummer)
                     {
                         // falls keine gültige kundeninfo in der eric zurückgegeben wird, wird die kundeninfo aus Beraternummer, Mandantennummer und jahr zusammengebaut
@@ -61,7 +61,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                             this.State["Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.InternalShares.StateDataLoaded"] = myTaxData;
                         }
 
-                        this.hasMandantennummer = this.ValidKundeninfo(myTaxData);
+                        this.hasMandantennummer = ValidKundeninfo(myTaxData);
                     }
 
                     if (!this.hasMandantennummer && !this.m_MandantennummerCanceled && !this.canceledKundeninfoFiles.Contains(filename))
@@ -688,21 +688,21 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
             XmlDocument myDocument = null;
             myDocument = new XmlDocument();
 
-            var myCheckUpdateResult = CheckUpdateResult.equalVersions;
+            var myCheckUpdateResult = CheckUpdateResult.TelemodulUpdateUnnecessary;
             try
             {
                 myDocument.LoadXml(myStringBuilder.ToString());
 
                 string compversionbasis = this.tmEnvironmentService.GetCompVersionBasis();
                 TMUpdateInfo updateInfoStruct = new TMUpdateInfo(); //// struct with update inforamtion
-                myCheckUpdateResult = this.tmEnvironmentService.GetMatchingUpdate(compversionbasis, myDocument, ref updateInfoStruct);
+                myCheckUpdateResult = (CheckUpdateResult)this.tmEnvironmentService.GetMatchingUpdate(compversionbasis, myDocument, ref updateInfoStruct);
                 urlToShow = updateInfoStruct.StrUrl;
                 torderelVersion = updateInfoStruct.CurrentVersion;
                 minimumVersion = updateInfoStruct.MinimumVersion;
             }
             catch (Exception)
             {
-                myCheckUpdateResult = CheckUpdateResult.error;
+                myCheckUpdateResult = CheckUpdateResult.TelemodulUpdateNotFound;
                 throw new IOException(Resource.WelcomeWorkItem_CheckMetadata_Metadaten_beschädigt__Fehler_in_Methode_CheckMetaData);
             }
 
@@ -748,7 +748,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
         [EventSubscription("topic://Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface.EventConstants.LexinformLink")]
         public void LexinformLinkClicked(object sender, DataEventArgs<string> e)
         {
-            this.GetDefaultBrowserPath();
+            GetDefaultBrowserPath();
             try
             {
                 try

@@ -163,7 +163,7 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Business
                 // A permit's ConnectionId must equal the object id under which its connection was
                 // registered in the ConnectionInfo constructor; otherwise ReleaseLock reports the
                 // permit as foreign.
-                return inner.FirstOrDefault(item => index.ConnectionId == Traceable.GetObjectId(item).ToInt32());
+                return inner.FirstOrDefault(item => index.ConnectionId == item.GetObjectId().ToInt32());
             }
 
             /// <summary>
@@ -175,8 +175,8 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Business
             public ConnectionInfo Find(ConnectionInfo index)
             {
                 // Matches by traced object id rather than by reference.
-                var id = Traceable.GetObjectId(index);
-                return inner.FirstOrDefault(item => id == Traceable.GetObjectId(item));
+                var id = index.GetObjectId();
+                return inner.FirstOrDefault(item => id == item.GetObjectId());
             }
 
             public ConnectionInfo Find(string database, string component, string identifier)
@@ -202,7 +202,7 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Business
             {
                 // The connection is registered first so its object id can serve as this entry's
                 // trace id; permits later refer to their connection by that id.
-                var objectId = Traceable.GetObjectId(ObjectRegistry.Register(connection));
+                var objectId = ObjectRegistry.Register(connection).GetObjectId();
 
                 self = new TraceObject(
                     AccessManagerOPCodes.Connection,
@@ -1148,6 +1148,8 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Business
                     if (messageTextParams != null && messageTextParams.Length >= 5)
                     {
                         messageObject.AdditionalData.Add("ConnectionId", messageTextParams[4]);
+                        LastOccuredAccessPermitExceptionInfo.ConnectionId = Convert.ToString(messageTextParams[4], CultureInfo.InvariantCulture);
+                        LastOccuredAccessPermitExceptionInfo.Time = DateTime.Now;
                     }
                 }
             }

@@ -71,7 +71,7 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Business
                         readParams = new ReadParam
                                          {
                                              SqlInfo = {Statement = portionSt, OriginalStatementMustnotbeChanged = false},
-                                             ListInfo = {ListType = ListType.IndexedList}
+                                             ListInfo = {ListType = ListType.DataObjectList}
                                          };
 
                         IPortionizedReaderPortionList baseList =

@@ -60,7 +60,7 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Business
                 scope.SetIntVal1(context.WjBegin);
                 scope.SetText(context.TransactionDescription);
                 IBuchenSession session = BuchenSession.GetBuchenSession(context, enterCrashedSession, sqlDataAccessService, extendedSecurityManager);
-                scope.SetIntVal2(Traceable.GetObjectId(session).ToInt32());
+                scope.SetIntVal2(session.GetObjectId().ToInt32());
                 // Done is only reached on success, so a scope left by an exception is not marked
                 // done.
                 scope.Done();

@@ -4,7 +4,6 @@ using Torderel.Framework.Dataelements;
 using Torderel.Irw.SystemComponents.Common.DataAccessDependent.Interface;
 using Torderel.Irw.SystemComponents.Data.Interface;
 using Torderel.Framework.FilterModel;
-using Torderel.Framework.DataObjects;
 using Torderel.Framework.Diagnostics;
 using Torderel.Irw.Kernel;
 using IFilterContext = Torderel.Framework.FilterModel.IFilterContext;

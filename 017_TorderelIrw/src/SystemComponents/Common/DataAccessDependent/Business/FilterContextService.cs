@@ -596,7 +596,7 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Business
 		/// </summary>
 		/// <param name="refFilter">The ref filter.</param>
 		/// <param name="filterContext">The filter context.</param>
-		public void SetFilterContextToFilter(IFilter refFilter, IFilterContext filterContext)
+		public void SetFilterContextToFilter(Torderel.Framework.FilterModel.IFilter refFilter, IFilterContext filterContext)
 		{
 			Guard.ArgumentNotNull(refFilter, "refFilter");
 			refFilter.Context = filterContext;

@@ -5,6 +5,7 @@ using Torderel.Framework.FilterModel;
 using Torderel.Irw.Kernel;
 using Torderel.Irw.SystemComponents.Common.DataAccessDependent.Interface;
 using Torderel.Irw.SystemComponents.Data.Interface;
+using IFilter = Torderel.Irw.SystemComponents.Data.Interface.IFilter;
 
 namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Business
 {
@@ -37,7 +38,7 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Business
         /// eines Feld-Erstellers wird der zu verwendende Filter bereits für einen zu verbindenden Join vorbereitet.</param>
         /// <returns>Returns the converted filter.<br />
         /// Gibt den konvertierten Filter zurück.</returns>
-        public static IFilter Convert(Context context, IExtendedSqlStatementService statementService, IDataelementManager deManager, IFilter filterToConvert, IFieldCreator fieldCreator)
+        public static IFilter Convert(Context context, IExtendedSqlStatementService statementService, IDataelementManager deManager, Torderel.Framework.FilterModel.IFilter filterToConvert, IFieldCreator fieldCreator)
         {
             // A null fieldCreator is allowed; the converters then create fields through the
             // statement service.

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using Torderel.Framework.Data.DataObjects.Interface.Enumerations;
 using Torderel.Framework.Data.StatementManager;
 using Torderel.Framework.Diagnostics;
 using Torderel.Framework.Dataelements;
@@ -13,6 +12,7 @@ using Torderel.Irw.SystemComponents.AppFrame.Interface;
 using Torderel.Irw.SystemComponents.Data.Interface;
 using Torderel.Irw.SystemComponents.Data.MetaData.Interface;
 using Torderel.Irw.SystemComponents.Common.DataAccessDependent.Interface;
+using IFilter = Torderel.Irw.SystemComponents.Data.Interface.IFilter;
 
 namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Business
 {

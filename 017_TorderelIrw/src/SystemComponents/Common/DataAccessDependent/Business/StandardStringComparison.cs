@@ -1,5 +1,4 @@
 using System;
-using Torderel.Framework.DataObjects;
 using Torderel.Framework.Data.StatementManager;
 using Torderel.Framework.FilterModel;
 using Torderel.Irw.SystemComponents.Data.Interface;

@@ -1002,7 +1002,7 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Workflow
                 for (int i = 0; i < all.Count; i++)
                 {
                     completeEditableFilter.Entries.Add(all[i]);
-                    if (all[i].Operator != CompareOperator.Empty && all[i].Operator != CompareOperator.NotEmpty)
+                    if (all[i].Operator != Torderel.Framework.FilterModel.CompareOperator.Empty && all[i].Operator != Torderel.Framework.FilterModel.CompareOperator.NotEmpty)
                     {
                         if (all[i].SearchFrom == null ||
                             string.IsNullOrEmpty(all[i].SearchFrom.ToString()))

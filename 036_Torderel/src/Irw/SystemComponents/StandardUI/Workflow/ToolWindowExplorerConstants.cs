@@ -4,7 +4,6 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Workflow
 
   using Microsoft.Win32;
 
-  using Torderel.Framework.Windows.Controls.Interface;
   using Torderel.Framework.PresentationModel.ToolWindows;
 
   /// <summary>

@@ -1,7 +1,6 @@
 namespace Torderel.Irw.SystemComponents.Reports.Interface
 {
 	#region Using
-	using Torderel.Framework.Data.DataObjects.Interface;
 	using Torderel.Irw.Kernel;
 	#endregion
 	

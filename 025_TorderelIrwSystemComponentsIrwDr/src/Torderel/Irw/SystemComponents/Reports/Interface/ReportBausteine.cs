@@ -9,9 +9,6 @@ namespace Torderel.Irw.SystemComponents.Reports.Interface
 	using Torderel.Framework.Diagnostics;
 	using Torderel.Framework.Data;
 	using Torderel.Framework.Data.DataObjects;
-	using Torderel.Framework.Data.Types;
-	using DataException = Torderel.Framework.Data.Types.DataException;
-	using InfraException = Torderel.Framework.Data.Types.InfraException;
 
 	using Torderel.Irw.Kernel;
 /*

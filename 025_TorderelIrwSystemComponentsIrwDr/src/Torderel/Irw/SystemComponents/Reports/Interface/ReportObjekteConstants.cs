@@ -5,7 +5,6 @@ namespace Torderel.Irw.SystemComponents.Reports.Interface
 	using Torderel.Framework.Diagnostics;
 	using Torderel.Framework.Data;
 	using Torderel.Framework.Data.DataObjects;
-	using Torderel.Framework.Data.Types;
 
 	using NamedObjectBase = Torderel.Irw.Kernel.NamedObjectBase;
 	using DokumentBase = Torderel.Irw.Kernel.DokumentBase;

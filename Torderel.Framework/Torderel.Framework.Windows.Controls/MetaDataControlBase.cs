@@ -6,9 +6,10 @@ using System.Windows.Forms;
 namespace Torderel.Framework.Windows.Controls
 {
     /// <summary>
-    ///     The base of the framework's edit controls: an inner WinForms control with a caption beside or above it.
+    ///     The base of the framework's edit controls: an inner WinForms control with a caption beside or above it,
+    ///     whose Text binding converts between the shown text and the bound value.
     /// </summary>
-    public abstract partial class ExtendedCaptionedControl : UserControl
+    public abstract partial class MetaDataControlBase : UserControl
     {
         private readonly Label captionLabel;
         private readonly Control innerControl;
@@ -20,7 +21,7 @@ namespace Torderel.Framework.Windows.Controls
         /// <summary>
         ///     Creates the control with its caption and inner control.
         /// </summary>
-        protected ExtendedCaptionedControl()
+        protected MetaDataControlBase()
         {
             this.captionLabel = new Label { AutoSize = false, TextAlign = ContentAlignment.MiddleLeft, Visible = false };
             this.innerControl = this.CreateInnerControl();
@@ -31,6 +32,7 @@ namespace Torderel.Framework.Windows.Controls
             this.innerControl.KeyPress += (sender, e) => this.OnKeyPress(e);
             this.Controls.Add(this.innerControl);
             this.Controls.Add(this.captionLabel);
+            this.DataBindings.CollectionChanged += this.OnDataBindingsCollectionChanged;
             this.Height = this.innerControl.PreferredSize.Height;
             this.LayoutCaption();
         }
@@ -139,9 +141,86 @@ namespace Torderel.Framework.Windows.Controls
             return this.captionWidth > 0 ? this.captionWidth : TextRenderer.MeasureText(this.Caption, this.Font).Width;
         }
 
+        /// <summary>
+        ///     Formats a bound value for the Text binding: with <see cref="FormatString"/> when the value can be
+        ///     formatted, else as its text; null and DBNull give an empty text.
+        /// </summary>
+        /// <param name="sender">The binding.</param>
+        /// <param name="e">The value, replaced by its text.</param>
+        public void FormatConversionEventHandler(object sender, ConvertEventArgs e)
+        {
+            if (e.DesiredType != typeof(string))
+            {
+                return;
+            }
+
+            var formattable = e.Value as IFormattable;
+            if (e.Value == null || e.Value == DBNull.Value)
+            {
+                e.Value = string.Empty;
+            }
+            else if (formattable != null && !string.IsNullOrEmpty(this.FormatString))
+            {
+                e.Value = formattable.ToString(this.FormatString, System.Globalization.CultureInfo.CurrentCulture);
+            }
+        }
+
+        /// <summary>
+        ///     Parses the text of the Text binding into the bound property's type; an empty text gives null
+        ///     (DBNull for a data row) and a text that does not parse is left for the binding to reject.
+        /// </summary>
+        /// <param name="sender">The binding.</param>
+        /// <param name="e">The text, replaced by the value.</param>
+        public void ParseConversionEventHandler(object sender, ConvertEventArgs e)
+        {
+            var text = e.Value as string;
+            if (text == null || e.DesiredType == null || e.DesiredType == typeof(string))
+            {
+                return;
+            }
+
+            if (text.Trim().Length == 0)
+            {
+                var binding = sender as Binding;
+                e.Value = binding != null && binding.DataSource is System.Data.DataTable ? (object)DBNull.Value : null;
+                return;
+            }
+
+            Type target = Nullable.GetUnderlyingType(e.DesiredType) ?? e.DesiredType;
+            TypeConverter converter = TypeDescriptor.GetConverter(target);
+            if (converter.CanConvertFrom(typeof(string)))
+            {
+                try
+                {
+                    e.Value = converter.ConvertFromString(null, System.Globalization.CultureInfo.CurrentCulture, text.Trim());
+                }
+                catch (Exception ex) when (ex is FormatException || ex.InnerException is FormatException)
+                {
+                    // Left as text: the binding reports the value it can not take.
+                }
+            }
+        }
+
+        /// <summary>Gets or sets the format string the bound value is shown with.</summary>
+        [DefaultValue(null)]
+        public string FormatString { get; set; }
+
         /// <summary>Creates the inner control.</summary>
         /// <returns>The inner control.</returns>
         protected abstract Control CreateInnerControl();
+
+        private void OnDataBindingsCollectionChanged(object sender, CollectionChangeEventArgs e)
+        {
+            var binding = e.Element as Binding;
+            if (e.Action == CollectionChangeAction.Add && binding != null && binding.PropertyName == "Text")
+            {
+                binding.FormattingEnabled = true;
+                binding.Format -= this.FormatConversionEventHandler;
+                binding.Format += this.FormatConversionEventHandler;
+                binding.Parse -= this.ParseConversionEventHandler;
+                binding.Parse += this.ParseConversionEventHandler;
+            }
+        }
 
         private void LayoutCaption()
         {

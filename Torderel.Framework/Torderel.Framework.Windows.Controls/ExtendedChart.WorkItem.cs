@@ -4,11 +4,11 @@ using Torderel.Framework.PresentationModel;
 namespace Torderel.Framework.Windows.Controls
 {
     /// <summary>
-    ///     The edit control's tie to its work item.
+    ///     The chart's tie to its work item.
     /// </summary>
-    public abstract partial class ExtendedCaptionedControl
+    public partial class ExtendedChart : IExtendedDflContext
     {
-        /// <summary>Gets or sets the work item that owns the control (its actions and context menus).</summary>
+        /// <summary>Gets or sets the work item that owns the chart.</summary>
         [DefaultValue(null)]
         public UIWorkItem OwnerWorkItem { get; set; }
     }

@@ -1,0 +1,153 @@
+using System;
+using System.Windows.Forms;
+using Torderel.Framework.ObjectBuilder;
+using Torderel.Framework.PresentationModel.SmartParts;
+using Torderel.Irw.Windows.Forms.ViewBinding;
+
+namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Presentation
+{
+    /// <summary>
+    /// Base of the option pages that edit one settings group as a whole: the group the settings
+    /// dialog holds (through the controller, or else under its Prg or Eor state key) is shown in
+    /// a property grid, and every edit goes straight into that object, which the dialog saves on OK.
+    /// </summary>
+    [UserControlBase(SetDataElementProperties = false)]
+    public abstract class OptionenSettingsView : UserControlBase, ISmartPartInfoProvider
+    {
+        private readonly SmartPartInfo smartPartInfo1;
+        private readonly SmartPartInfoProvider infoProvider;
+        private readonly PropertyGrid propertyGrid;
+        private readonly string group;
+
+        /// <summary>
+        /// Initializes the page of a settings group.
+        /// </summary>
+        /// <param name="group">The group, e.g. "Verfahren" for OptionenVerfahrenUserSettings.</param>
+        protected OptionenSettingsView(string group)
+        {
+            this.group = group;
+            this.smartPartInfo1 = new SmartPartInfo { Title = group, Description = string.Empty };
+            this.infoProvider = new SmartPartInfoProvider();
+            this.infoProvider.Items.Add(this.smartPartInfo1);
+            this.propertyGrid = new PropertyGrid { Dock = DockStyle.Fill, ToolbarVisible = false, PropertySort = PropertySort.Alphabetical };
+            this.Controls.Add(this.propertyGrid);
+            this.Name = "Optionen" + group + "View";
+        }
+
+        /// <summary>
+        /// Raised when the smart part info changes; the title of a page stays fixed.
+        /// </summary>
+        public event EventHandler RefreshSmartPartInfo;
+
+        /// <summary>
+        /// Gets or sets the controller of the settings dialog.
+        /// </summary>
+        [CreateNew]
+        public EinstellungenControllerBase Controller { get; set; }
+
+        /// <summary>
+        /// Gets the smart part info with a specific type.
+        /// </summary>
+        public ISmartPartInfo GetSmartPartInfo(Type smartPartInfoType)
+        {
+            return this.infoProvider.GetSmartPartInfo(smartPartInfoType);
+        }
+
+        /// <summary>
+        /// Moves the focus into the page.
+        /// </summary>
+        public void SetFocusToFirstControl()
+        {
+            this.propertyGrid.Focus();
+        }
+
+        /// <summary>
+        /// The settings group as the controller holds it.
+        /// </summary>
+        protected abstract object ControllerSettings { get; }
+
+        /// <summary>
+        /// Shows the group each time the page becomes visible, so a page shown again edits the
+        /// group the dialog holds now.
+        /// </summary>
+        protected override void OnVisibleChanged(EventArgs e)
+        {
+            base.OnVisibleChanged(e);
+            if (this.Visible && this.Controller != null)
+            {
+                object settings = this.ControllerSettings;
+                string key = "Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface.Optionen" + this.group + "UserSettings.";
+                if (settings == null && this.Controller.State != null)
+                {
+                    settings = this.Controller.State[key + "Prg"] ?? this.Controller.State[key + "Eor"];
+                }
+                this.propertyGrid.SelectedObject = settings;
+            }
+        }
+    }
+
+    /// <summary>
+    /// Kontrolle -> Optionen -> Verfahren (transfer method and authentication).
+    /// </summary>
+    [SmartPart("Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.InternalShares.OptionenVerfahrenSmartPart")]
+    public class OptionenVerfahrenView : OptionenSettingsView
+    {
+        /// <summary>Initializes a new instance of the <see cref="OptionenVerfahrenView"/> class.</summary>
+        public OptionenVerfahrenView() : base("Verfahren") { }
+
+        /// <inheritdoc/>
+        protected override object ControllerSettings { get { return this.Controller.UserSettingsVerfahren; } }
+    }
+
+    /// <summary>
+    /// Kontrolle -> Optionen -> Ausgabe (protocols and printing).
+    /// </summary>
+    [SmartPart("Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.InternalShares.OptionenAusgabeSmartPart")]
+    public class OptionenAusgabeView : OptionenSettingsView
+    {
+        /// <summary>Initializes a new instance of the <see cref="OptionenAusgabeView"/> class.</summary>
+        public OptionenAusgabeView() : base("Ausgabe") { }
+
+        /// <inheritdoc/>
+        protected override object ControllerSettings { get { return this.Controller.UserSettingsDataAusgabe; } }
+    }
+
+    /// <summary>
+    /// Kontrolle -> Optionen -> Pfade (data paths).
+    /// </summary>
+    [SmartPart("Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.InternalShares.OptionenPfadeSmartPart")]
+    public class OptionenPfadeView : OptionenSettingsView
+    {
+        /// <summary>Initializes a new instance of the <see cref="OptionenPfadeView"/> class.</summary>
+        public OptionenPfadeView() : base("Pfade") { }
+
+        /// <inheritdoc/>
+        protected override object ControllerSettings { get { return this.Controller.UserSettingsDataPfade; } }
+    }
+
+    /// <summary>
+    /// Kontrolle -> Optionen -> Berater (adviser data).
+    /// </summary>
+    [SmartPart("Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.InternalShares.OptionenBeraterSmartPart")]
+    public class OptionenBeraterView : OptionenSettingsView
+    {
+        /// <summary>Initializes a new instance of the <see cref="OptionenBeraterView"/> class.</summary>
+        public OptionenBeraterView() : base("Berater") { }
+
+        /// <inheritdoc/>
+        protected override object ControllerSettings { get { return this.Controller.UserSettingsDataBerater; } }
+    }
+
+    /// <summary>
+    /// Kontrolle -> Optionen -> Übermittler (sender data).
+    /// </summary>
+    [SmartPart("Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.InternalShares.OptionenUebermittlerSmartPart")]
+    public class OptionenUebermittlerView : OptionenSettingsView
+    {
+        /// <summary>Initializes a new instance of the <see cref="OptionenUebermittlerView"/> class.</summary>
+        public OptionenUebermittlerView() : base("Uebermittler") { }
+
+        /// <inheritdoc/>
+        protected override object ControllerSettings { get { return this.Controller.UserSettingsDataUebermittler; } }
+    }
+}

@@ -1,0 +1,142 @@
+using System;
+using System.ComponentModel;
+using System.Windows.Forms;
+using Torderel.Framework.ActionModel;
+using Torderel.Framework.ObjectBuilder;
+using Torderel.Framework.PresentationModel.SmartParts;
+using Torderel.Irw.Windows.Forms.ViewBinding;
+
+namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Presentation
+{
+    /// <summary>
+    /// The welcome screen of the WelcomeWorkItem: the cases handed over (<see cref="WelcomeController.TmCaseList"/>)
+    /// and the file loaded (<see cref="WelcomeController.Filename"/>). Choosing a case tells the work
+    /// item through the controller; sending, checking and the preview are the menu's actions.
+    /// </summary>
+    [SmartPart("Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.InternalShares.WelcomeSmartPart"), ActionContext("View")]
+    [UserControlBase(SetDataElementProperties = false)]
+    public class WelcomeView : UserControlBase, ISmartPartInfoProvider
+    {
+        private SmartPartInfo smartPartInfo1;
+
+        private SmartPartInfoProvider infoProvider;
+
+        private Label labelFilename;
+
+        private DataGridView gridCases;
+
+        private WelcomeController controller;
+
+        public WelcomeView()
+        {
+            this.InitializeComponent();
+        }
+
+        /// <summary>
+        /// Gets or sets the controller; the view shows its case list and file name and follows their changes.
+        /// </summary>
+        [CreateNew]
+        public WelcomeController Controller
+        {
+            get
+            {
+                return this.controller;
+            }
+
+            set
+            {
+                this.controller = value;
+                if (this.controller != null)
+                {
+                    this.controller.PropertyChanged += this.OnControllerPropertyChanged;
+                    this.ShowControllerData();
+                }
+            }
+        }
+
+        public event EventHandler RefreshSmartPartInfo
+        {
+            add { this.infoProvider.RefreshSmartPartInfo += value; }
+            remove { this.infoProvider.RefreshSmartPartInfo -= value; }
+        }
+
+        public ISmartPartInfo GetSmartPartInfo(Type smartPartInfoType)
+        {
+            return this.infoProvider.GetSmartPartInfo(smartPartInfoType);
+        }
+
+        private void OnControllerPropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (this.InvokeRequired)
+            {
+                this.BeginInvoke(new MethodInvoker(this.ShowControllerData));
+            }
+            else
+            {
+                this.ShowControllerData();
+            }
+        }
+
+        private void ShowControllerData()
+        {
+            if (this.IsDisposed)
+            {
+                return;
+            }
+
+            this.labelFilename.Text = this.controller.Filename ?? string.Empty;
+            if (!ReferenceEquals(this.gridCases.DataSource, this.controller.TmCaseList))
+            {
+                this.gridCases.DataSource = this.controller.TmCaseList;
+            }
+        }
+
+        private void OnCaseDoubleClick(object sender, DataGridViewCellEventArgs e)
+        {
+            if (e.RowIndex >= 0 && this.controller != null && e.RowIndex < this.controller.TmCaseList.Count)
+            {
+                this.controller.BroadcastFallLoaded(this.controller.TmCaseList[e.RowIndex]);
+            }
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && this.controller != null)
+            {
+                this.controller.PropertyChanged -= this.OnControllerPropertyChanged;
+            }
+
+            base.Dispose(disposing);
+        }
+
+        private void InitializeComponent()
+        {
+            this.smartPartInfo1 = new SmartPartInfo();
+            this.infoProvider = new SmartPartInfoProvider();
+            this.labelFilename = new Label();
+            this.gridCases = new DataGridView();
+            ((ISupportInitialize)this.gridCases).BeginInit();
+            this.SuspendLayout();
+            this.smartPartInfo1.Description = "Telemodul DÜ Rechnungswesen";
+            this.smartPartInfo1.Title = "Willkommen";
+            this.infoProvider.Items.Add(this.smartPartInfo1);
+            this.labelFilename.Dock = DockStyle.Top;
+            this.labelFilename.Name = "labelFilename";
+            this.labelFilename.Height = 24;
+            this.labelFilename.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
+            this.gridCases.Dock = DockStyle.Fill;
+            this.gridCases.Name = "gridCases";
+            this.gridCases.ReadOnly = true;
+            this.gridCases.AllowUserToAddRows = false;
+            this.gridCases.AllowUserToDeleteRows = false;
+            this.gridCases.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
+            this.gridCases.CellDoubleClick += this.OnCaseDoubleClick;
+            this.Controls.Add(this.gridCases);
+            this.Controls.Add(this.labelFilename);
+            this.Name = "WelcomeView";
+            this.Size = new System.Drawing.Size(640, 480);
+            ((ISupportInitialize)this.gridCases).EndInit();
+            this.ResumeLayout(false);
+        }
+    }
+}

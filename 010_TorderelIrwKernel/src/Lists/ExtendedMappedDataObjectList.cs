@@ -1,0 +1,164 @@
+using System;
+using System.ComponentModel;
+using System.Data;
+using Torderel.Framework.Data.DataObjects;
+
+namespace Torderel.Irw.Kernel
+{
+    /// <summary>
+    /// A list of mapped data objects whose rows live in its data table: adding an item adds its
+    /// row, removing one marks its row deleted (so that writing the list deletes it), and each
+    /// change raises <see cref="DataObjectList.ListChanged"/>.
+    /// </summary>
+    /// <typeparam name="T">Type of the items.</typeparam>
+    [Serializable]
+    public abstract class ExtendedMappedDataObjectList<T> : DataObjectList, IExtendedMappedDataObjectList
+        where T : IDataObject
+    {
+        /// <summary>An empty list; its table comes from the context when asked to create it.</summary>
+        protected ExtendedMappedDataObjectList(string typeName, IDataObjectsContext context, bool createContainer)
+            : base(typeName, context, createContainer)
+        {
+        }
+
+        /// <summary>A list of the rows of the table.</summary>
+        protected ExtendedMappedDataObjectList(string typeName, IDataObjectsContext context, DataTable data)
+            : base(typeName, context, data)
+        {
+        }
+
+        /// <summary>Type of the items.</summary>
+        public Type MappedType
+        {
+            get { return typeof(T); }
+        }
+
+        /// <summary>Always false: items may be added and removed.</summary>
+        public bool IsReadOnly
+        {
+            get { return false; }
+        }
+
+        /// <summary>The data version the items were read at.</summary>
+        public TemporalDataVersion TemporalDataVersion { get; set; }
+
+        /// <summary>The item at the index.</summary>
+        public new T this[int index]
+        {
+            get { return (T)base[index]; }
+            set { base[index] = value; }
+        }
+
+        IDataObject IExtendedMappedDataObjectList.this[int index]
+        {
+            get { return base[index]; }
+        }
+
+        IBaseObject IBaseList.this[int index]
+        {
+            get { return base[index] as IBaseObject; }
+        }
+
+        /// <summary>
+        /// Registers how a list of the interface type is created (see <see cref="SmartDataObjectListFactory"/>).
+        /// </summary>
+        /// <typeparam name="TInterface">The list interface.</typeparam>
+        /// <param name="creator">Creates a new list in the given context (null: the type's own).</param>
+        protected static void AddCreator<TInterface>(Func<IDataObjectsContext, IBaseList> creator)
+        {
+            SmartDataObjectListFactory.Register(typeof(TInterface), () => creator(null));
+        }
+
+        /// <summary>A new item whose row was added to the table; the item is added to the list.</summary>
+        public new T NewObject()
+        {
+            int index = this.Count;
+            T item = (T)base.NewObject();
+            this.OnListChanged(new ListChangedEventArgs(ListChangedType.ItemAdded, index));
+            return item;
+        }
+
+        /// <summary>A new item; it is not added.</summary>
+        public virtual IBaseObject NewRow()
+        {
+            return this.CreateTypedDataObject(this.DataContainer.NewRow(), this.TypeName) as IBaseObject;
+        }
+
+        int IExtendedMappedDataObjectList.Add(IDataObject value)
+        {
+            if (value == null)
+            {
+                throw new ArgumentNullException("value");
+            }
+            DataRow row = value.DataContainer;
+            if (row != null && row.RowState == DataRowState.Detached && row.Table == this.DataContainer)
+            {
+                this.DataContainer.Rows.Add(row);
+            }
+            this.Add(value);
+            int index = this.Count - 1;
+            this.OnListChanged(new ListChangedEventArgs(ListChangedType.ItemAdded, index));
+            return index;
+        }
+
+        void IExtendedMappedDataObjectList.Remove(IDataObject value)
+        {
+            int index = this.IndexOf(value);
+            if (index < 0)
+            {
+                return;
+            }
+            this.RemoveAt(index);
+            DataRow row = value.DataContainer;
+            if (row != null && row.Table == this.DataContainer && row.RowState != DataRowState.Deleted && row.RowState != DataRowState.Detached)
+            {
+                row.Delete();
+            }
+            this.OnListChanged(new ListChangedEventArgs(ListChangedType.ItemDeleted, index));
+        }
+
+        /// <summary>Adds an item for every record of the reader; returns the number added.</summary>
+        public int FillListFromDataReader(IDataReader reader)
+        {
+            if (reader == null)
+            {
+                throw new ArgumentNullException("reader");
+            }
+            int count = 0;
+            while (reader.Read())
+            {
+                DataRow row = this.DataContainer.NewRow();
+                for (int i = 0; i < reader.FieldCount; i++)
+                {
+                    int column = this.DataContainer.Columns.IndexOf(reader.GetName(i));
+                    if (column >= 0)
+                    {
+                        row[column] = reader.GetValue(i);
+                    }
+                }
+                this.DataContainer.Rows.Add(row);
+                row.AcceptChanges();
+                this.Add(this.CreateTypedDataObject(row, this.TypeName));
+                count++;
+            }
+            this.OnListChanged(new ListChangedEventArgs(ListChangedType.Reset, -1));
+            return count;
+        }
+
+        /// <summary>Replaces the items by the rows of the table.</summary>
+        public void FillMappedFromDataTable(DataTable table)
+        {
+            if (table == null)
+            {
+                throw new ArgumentNullException("table");
+            }
+            this.Clear();
+            this.DataContainer = table;
+            foreach (DataRow row in table.Rows)
+            {
+                this.Add(this.CreateTypedDataObject(row, this.TypeName));
+            }
+            this.OnListChanged(new ListChangedEventArgs(ListChangedType.Reset, -1));
+        }
+    }
+}

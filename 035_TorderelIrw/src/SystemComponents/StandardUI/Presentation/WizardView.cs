@@ -1,0 +1,236 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+using Torderel.Framework.ObjectBuilder;
+using Torderel.Framework.PresentationModel;
+using Torderel.Framework.PresentationModel.SmartParts;
+using Torderel.Framework.ServiceModel;
+using Torderel.Framework.Windows.Forms;
+using Torderel.Irw.SystemComponents.AppFrame.Interface;
+using Torderel.Irw.SystemComponents.StandardUI.InternalShares;
+using Torderel.Irw.SystemComponents.StandardUI.Presentation.Properties;
+using Torderel.Irw.Windows.Forms.ViewBinding;
+
+namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
+{
+    /// <summary>
+    /// The wizard: the list of steps on the left (a step container on a picture box), the step
+    /// info and the workspace the wizard work item shows the current step in, and the buttons
+    /// Back, Next, Finish and Cancel. Moving between steps goes through the step container, which
+    /// lets the steps validate first.
+    /// </summary>
+    [TypeOptimizer]
+    [SmartPart("Torderel.Irw.BusinessComponents.Common.Common.InternalShares.WizardSmartPart")]
+    public class WizardView : UserControlBase
+    {
+        /// <summary>
+        /// The key of the workspace the current step is shown in.
+        /// </summary>
+        public const string StepWorkspaceKey = "Torderel.Irw.BusinessComponents.Common.Common.InternalShares.WizardStepWorkspace";
+
+        private const string ChangeStepDictionaryData = "Torderel.Irw.SystemComponentsImportExport.Presentation.ChangeStepDictionaryData";
+
+        private const string WizardSelectStep = "Torderel.Irw.SystemComponentsImportExport.Presentation.WizardSelectStep";
+
+        private readonly IExtendedPresentationManager extendedPresentationManager;
+
+        private readonly PictureBox stepPicture;
+
+        private readonly Label stepInfo;
+
+        private readonly DeckWorkspace stepWorkspace;
+
+        private readonly Button backButton;
+
+        private readonly Button nextButton;
+
+        private readonly Button finishButton;
+
+        private readonly Button cancelButton;
+
+        private readonly RefString currentStep = new RefString();
+
+        private readonly List<string> stepKeys = new List<string>();
+
+        private StepContainer stepContainer;
+
+        private WizardController controller;
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="WizardView"/> class.
+        /// </summary>
+        [InjectionConstructor]
+        public WizardView([ServiceDependency] IExtendedPresentationManager extendedPresentationManager)
+        {
+            this.extendedPresentationManager = extendedPresentationManager;
+            this.stepPicture = new PictureBox { Dock = DockStyle.Left, Width = 180, Name = "stepPicture" };
+            this.stepInfo = new Label { Dock = DockStyle.Top, AutoSize = false, Height = 40, Name = "stepInfo" };
+            this.stepWorkspace = new DeckWorkspace { Dock = DockStyle.Fill, Name = StepWorkspaceKey };
+            this.backButton = new Button { Text = "< Zurück", Name = "backButton" };
+            this.nextButton = new Button { Text = "Weiter >", Name = "nextButton" };
+            this.finishButton = new Button { Text = "Fertig stellen", AutoSize = true, Name = "finishButton" };
+            this.cancelButton = new Button { Text = Resources.Cancel, Name = "cancelButton" };
+            FlowLayoutPanel buttonPanel = new FlowLayoutPanel { Dock = DockStyle.Bottom, FlowDirection = FlowDirection.RightToLeft, AutoSize = true };
+            buttonPanel.Controls.Add(this.cancelButton);
+            buttonPanel.Controls.Add(this.finishButton);
+            buttonPanel.Controls.Add(this.nextButton);
+            buttonPanel.Controls.Add(this.backButton);
+            this.Controls.Add(this.stepWorkspace);
+            this.Controls.Add(this.stepInfo);
+            this.Controls.Add(this.stepPicture);
+            this.Controls.Add(buttonPanel);
+            this.Name = "WizardView";
+
+            this.backButton.Click += (sender, e) => this.stepContainer.SelectPrevStep();
+            this.nextButton.Click += (sender, e) => this.stepContainer.SelectNextStep();
+            this.finishButton.Click += this.FinishButtonClick;
+            this.cancelButton.Click += (sender, e) => this.controller.OnCanceled();
+        }
+
+        /// <summary>
+        /// Tells the view to update its buttons to the current step.
+        /// </summary>
+        public delegate void SetButtonStatusDelegate();
+
+        /// <summary>
+        /// Gets or sets the controller that holds the steps and raises the wizard's events.
+        /// </summary>
+        [CreateNew]
+        public WizardController Controller
+        {
+            get
+            {
+                return this.controller;
+            }
+
+            set
+            {
+                this.controller = value;
+            }
+        }
+
+        /// <summary>
+        /// Gets the key of the step shown.
+        /// </summary>
+        public string CurrentStepKey
+        {
+            get
+            {
+                return this.currentStep.Value;
+            }
+        }
+
+        /// <summary>
+        /// Sets up the step container once the controller and the work item are injected.
+        /// </summary>
+        public void InjectionMethod()
+        {
+            this.stepContainer = new StepContainer(this.stepPicture, this.controller, this.extendedPresentationManager, this.SkinningManager, this.WorkItem as Kernel.WorkItemBase, this.stepInfo, this.currentStep, this.SetButtonStatus, new Point(8, 8));
+            this.stepContainer.Dock = DockStyle.Fill;
+            this.stepContainer.StepValidating += (sender, e) => this.controller.OnStepValidating(e);
+            this.controller.PropertyChanged += this.ControllerPropertyChanged;
+        }
+
+        /// <summary>
+        /// Registers the step workspace with the view's work item and shows the steps.
+        /// </summary>
+        public override void OnBuiltUp(string id)
+        {
+            base.OnBuiltUp(id);
+            if (this.WorkItem != null)
+            {
+                this.stepWorkspace.WorkItem = this.WorkItem;
+            }
+
+            this.ShowSteps();
+        }
+
+        /// <summary>
+        /// Updates the buttons when the wizard work item asks for it.
+        /// </summary>
+        public void RefreshButtonStates(object sender, EventArgs e)
+        {
+            this.SetButtonStatus();
+        }
+
+        /// <summary>
+        /// Moves to the next step (for the keyboard and for tests), as the Next button does.
+        /// </summary>
+        public void Next()
+        {
+            this.nextButton.PerformClick();
+        }
+
+        /// <summary>
+        /// Moves to the previous step, as the Back button does.
+        /// </summary>
+        public void Back()
+        {
+            this.backButton.PerformClick();
+        }
+
+        private void ShowSteps()
+        {
+            this.stepContainer.RemoveAllSteps();
+            this.stepKeys.Clear();
+            if (this.controller.StepDictionary == null)
+            {
+                return;
+            }
+
+            foreach (KeyValuePair<string, IWizardStep> step in this.controller.StepDictionary)
+            {
+                if (!step.Value.Visible)
+                {
+                    continue;
+                }
+
+                IPresentation presentation = this.extendedPresentationManager.GetPresentation(step.Value.PresentationKey, step.Value.ResourceDataHandlerKey, this.WorkItem);
+                string text = presentation == null || string.IsNullOrEmpty(presentation.Text) ? step.Value.PresentationKey : presentation.Text;
+                this.stepContainer.AddStep(text, step.Key, this.stepPicture.Width - 16);
+                this.stepKeys.Add(step.Key);
+            }
+
+            if (this.stepKeys.Count > 0)
+            {
+                this.stepContainer.SelectStep(Math.Min(Math.Max(this.controller.StepToActivate, 0), this.stepKeys.Count - 1));
+            }
+
+            this.SetButtonStatus();
+        }
+
+        private void SetButtonStatus()
+        {
+            int index = this.stepKeys.IndexOf(this.currentStep.Value);
+            this.backButton.Enabled = index > 0;
+            this.nextButton.Enabled = index >= 0 && index < this.stepKeys.Count - 1;
+            this.finishButton.Enabled = this.controller.EnableMainActionButton || index == this.stepKeys.Count - 1;
+        }
+
+        private void FinishButtonClick(object sender, EventArgs e)
+        {
+            if (this.stepContainer.ValidateAllSteps())
+            {
+                this.controller.OnFinished();
+            }
+        }
+
+        private void ControllerPropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == ChangeStepDictionaryData)
+            {
+                this.ShowSteps();
+            }
+            else if (e.PropertyName == WizardSelectStep && this.stepKeys.Contains(this.controller.SelectStep))
+            {
+                this.stepContainer.SelectStep(this.stepKeys.IndexOf(this.controller.SelectStep));
+            }
+            else
+            {
+                this.SetButtonStatus();
+            }
+        }
+    }
+}

@@ -1,0 +1,20 @@
+using System.ComponentModel;
+using Torderel.Framework.PresentationModel;
+using Torderel.Framework.PresentationModel.CommandBars;
+
+namespace Torderel.Framework.Windows.Controls
+{
+    /// <summary>
+    ///     The grid's ties to its work item and command bars.
+    /// </summary>
+    public partial class ExtendedGrid : IExtendedDflContext
+    {
+        /// <summary>Gets or sets the work item that owns the grid (its actions and context menus).</summary>
+        [DefaultValue(null)]
+        public UIWorkItem OwnerWorkItem { get; set; }
+
+        /// <summary>Gets or sets the host of the grid's context menus.</summary>
+        [DefaultValue(null)]
+        public ICommandBarHost CommandBarHost { get; set; }
+    }
+}

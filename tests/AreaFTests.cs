@@ -1,0 +1,341 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Data;
+using Torderel.Framework.ActionModel;
+using Torderel.Framework.Data.DataObjects;
+using Torderel.Framework.ObjectBuilder;
+using Torderel.Framework.WorkItemModel;
+using Torderel.Irw.Kernel;
+using Xunit;
+
+namespace Irw.Tests
+{
+    /// <summary>
+    /// Area F, the kernel: the smart data object lists hold, find, add and remove their items and
+    /// report each change of their count; a context tells what a switch to another context changes
+    /// and takes another context's values in place; activating a use case deactivates the one before.
+    /// </summary>
+    public class AreaFTests
+    {
+        #region Smart data object lists
+
+        [Fact]
+        public void ListAddsFindsAndRemovesItemsAndReportsEachCountChange()
+        {
+            PersonList list = new PersonList();
+            List<VirtualListCountChangedEventArgs> changes = new List<VirtualListCountChangedEventArgs>();
+            list.AddCountChangedEventHandler((sender, e) => changes.Add(e));
+            Person anna = new Person { Name = "Anna", Age = 30 };
+            Person bert = new Person { Name = "Bert", Age = 40 };
+
+            Assert.Equal(0, list.Add(anna));
+            Assert.Equal(1, list.Add(bert));
+            Assert.Same(bert, list.Find(p => p.Age > 35));
+            Assert.Equal(1, list.IndexOf(bert));
+            list.Remove(anna);
+            list.Remove(new Person { Name = "Anna", Age = 30 });
+
+            Assert.Equal(1, list.Count);
+            Assert.Same(bert, list[0]);
+            Assert.Null(list.Find(p => p.Name == "Anna"));
+            Assert.Equal(new[] { VirtualListCountChangedAction.Added, VirtualListCountChangedAction.Added, VirtualListCountChangedAction.Removed },
+                changes.ConvertAll(c => c.Action).ToArray());
+            Assert.Equal(new[] { 0, 1, 0 }, changes.ConvertAll(c => c.StartIndex).ToArray());
+        }
+
+        [Fact]
+        public void ListCopiesAForeignDataObjectByPropertyNameAndTheCopyReportsItsChanges()
+        {
+            PersonList list = new PersonList();
+            Person foreign = new Person { Name = "Carla", Age = 50 };
+
+            list.Add((object)new PersonAsOtherType(foreign));
+            List<string> changed = new List<string>();
+            list[0].PropertyChanged += (sender, e) => changed.Add(e.PropertyName);
+            list[0].Age = 51;
+            list[0].Age = 51;
+
+            Assert.Equal("Carla", list[0].Name);
+            Assert.Equal(50, foreign.Age);
+            Assert.Equal(new[] { "Age" }, changed.ToArray());
+            Assert.Throws<ArgumentException>(() => list.Add((object)"no data object"));
+        }
+
+        [Fact]
+        public void ListRoundTripsThroughItsDataTableAndClearsWithAReset()
+        {
+            PersonList list = new PersonList();
+            list.Add(new Person { Name = "Dora", Age = 20 });
+            DataTable table = list.DataContainer;
+            table.Rows.Add("Emil", DBNull.Value);
+            List<VirtualListCountChangedAction> actions = new List<VirtualListCountChangedAction>();
+            list.AddCountChangedEventHandler((sender, e) => actions.Add(e.Action));
+
+            list.DataContainer = table;
+            list.Sort(new[] { new SortField("Name", ListSortDirection.Descending) });
+
+            Assert.Equal("Emil", list[0].Name);
+            Assert.Equal(0, list[0].Age);
+            Assert.Equal(20, list[1].Age);
+            list.Clear();
+            Assert.Equal(0, list.Count);
+            Assert.Equal(VirtualListCountChangedAction.Reset, actions[actions.Count - 1]);
+        }
+
+        [Fact]
+        public void FactoryCreatesAListByItsInterfaceAndRejectsAnUnknownInterface()
+        {
+            IPersonList list = SmartDataObjectListFactory.Create<IPersonList>();
+
+            Assert.IsType<PersonList>(list);
+            Assert.Throws<InvalidOperationException>(() => SmartDataObjectListFactory.Create<IUnregisteredList>());
+        }
+
+        [Fact]
+        public void MappedListAddsRowsToItsTableAndMarksRemovedRowsDeletedForTheWrite()
+        {
+            DataObjectsContext context = new DataObjectsContext(null);
+            DataTable table = new DataTable("Item");
+            table.Columns.Add("Name", typeof(string));
+            context.RegisterTable(table);
+            ItemList list = new ItemList(context);
+            List<ListChangedType> changes = new List<ListChangedType>();
+            list.ListChanged += (sender, e) => changes.Add(e.ListChangedType);
+            Item stored = list.NewObject();
+            stored.SetPropertyValue(0, "stored");
+            list.DataContainer.AcceptChanges();
+            Item added = list.NewObject();
+            IExtendedMappedDataObjectList mapped = list;
+
+            mapped.Remove(stored);
+            mapped.Remove(added);
+
+            Assert.Equal(0, list.Count);
+            Assert.Equal(-1, mapped.IndexOf(stored));
+            Assert.Equal(DataRowState.Deleted, stored.DataContainer.RowState);
+            Assert.Equal(1, list.DataContainer.Rows.Count);
+            Assert.Equal(new[] { ListChangedType.ItemAdded, ListChangedType.ItemAdded, ListChangedType.ItemDeleted, ListChangedType.ItemDeleted },
+                changes.ToArray());
+        }
+
+        #endregion
+
+        #region Context switch
+
+        [Fact]
+        public void ContextChangeInfoTellsAClientChangeFromAFiscalYearChange()
+        {
+            Context current = NewContext(@"C:\Daten", 7, 20240101);
+
+            ContextChangeInfo otherClient = NewContext(@"C:\Daten", 8, 20240101).GetContextChangeInfo(current);
+            ContextChangeInfo otherYear = NewContext(@"c:\daten", 7, 20250101).GetContextChangeInfo(current);
+            ContextChangeInfo otherPath = NewContext(@"D:\Daten", 7, 20240101).GetContextChangeInfo(current);
+            ContextChangeInfo noCurrent = current.GetContextChangeInfo(null);
+
+            Assert.True(otherClient.OBChanged);
+            Assert.False(otherClient.WjBeginChanged);
+            Assert.False(otherYear.OBChanged);
+            Assert.True(otherYear.WjBeginChanged);
+            Assert.True(otherPath.OBChanged && otherPath.DatapathChanged);
+            Assert.True(noCurrent.OBChanged && noCurrent.WjBeginChanged);
+        }
+
+        [Fact]
+        public void ModifyingAContextInPlaceKeepsTheInstanceAndDropsNoValue()
+        {
+            Context main = NewContext(@"C:\Daten", 7, 20240101);
+            Context holdersView = main;
+            Context next = NewContext(@"C:\Daten", 9, 20240401);
+            next.ClientName = "Neu GmbH";
+            next.TemporalDataVersion = new TemporalDataVersion(12);
+
+            main.Set(next);
+            next.DatabaseInfo.Datapath = @"X:\anders";
+            next.TemporalDataVersion.TransactionNumber = 99;
+
+            Assert.Same(holdersView, main);
+            Assert.Equal(9, holdersView.MdtId);
+            Assert.Equal(20240401, holdersView.WjBegin);
+            Assert.Equal("Neu GmbH", holdersView.ClientName);
+            Assert.Equal(@"C:\Daten", holdersView.Datapath);
+            Assert.Equal(12, holdersView.TemporalDataVersion.TransactionNumber);
+            Assert.True(holdersView.Equals(NewContext(@"c:\DATEN", 9, 20240401)));
+        }
+
+        [Fact]
+        public void ContextTakesOnlyANewerDataVersionFromAnInventoryChange()
+        {
+            Context context = NewContext(@"C:\Daten", 7, 20240101);
+            context.TemporalDataVersion = new TemporalDataVersion(10);
+
+            context.UpdateTemporalDataVersion(new RefreshInfo { TemporalDataVersion = new TemporalDataVersion(8) });
+            Assert.Equal(10, context.TemporalDataVersion.TransactionNumber);
+            context.UpdateTemporalDataVersion(new RefreshInfo { TemporalDataVersion = new TemporalDataVersion(15) });
+            Assert.Equal(15, context.TemporalDataVersion.TransactionNumber);
+        }
+
+        #endregion
+
+        #region Use cases
+
+        [Fact]
+        public void ActivatingAnotherUseCaseDeactivatesTheFirstAndRemembersItsLastWorkItem()
+        {
+            WorkItem root = new WorkItem();
+            root.InitializeRootWorkItem(new Builder());
+            root.Services.AddNew<ActionManager, IActionManager>();
+            WorkItemBase first = root.WorkItems.AddNew<WorkItemBase>("first");
+            WorkItemBase inner = first.WorkItems.AddNew<WorkItemBase>("inner");
+            WorkItemBase second = root.WorkItems.AddNew<WorkItemBase>("second");
+            List<string> events = new List<string>();
+            first.UseCaseActivated += (sender, e) => events.Add("first on");
+            first.UseCaseDeactivated += (sender, e) => events.Add("first off");
+            second.UseCaseActivated += (sender, e) => events.Add("second on");
+
+            first.Activate();
+            inner.Activate();
+            second.Activate();
+
+            Assert.Equal(new[] { "first on", "first off", "second on" }, events.ToArray());
+            Assert.False(first.IsUseCaseActive);
+            Assert.True(second.IsUseCaseActive);
+            Assert.Same(inner, first.LastActiveUseCaseWorkItem);
+            Assert.Same(first, inner.TopLevelWorkItem);
+        }
+
+        #endregion
+
+        #region Helpers
+
+        private static Context NewContext(string datapath, int mdtId, int wjBegin)
+        {
+            return new Context(new DatabaseInfo(datapath, "(Irw)"), mdtId, 1000, mdtId, wjBegin);
+        }
+
+        public interface IPerson : IBaseObject
+        {
+            string Name { get; set; }
+
+            int Age { get; set; }
+        }
+
+        public interface IPersonList : IBaseList
+        {
+        }
+
+        public interface IUnregisteredList : IBaseList
+        {
+        }
+
+        /// <summary>A smart data object the way the generated ones are written.</summary>
+        public sealed class Person : SmartDataObject, IPerson
+        {
+            private string name;
+            private int age;
+
+            public string Name
+            {
+                get { return this.name; }
+                set { if (this.name != value) { this.name = value; this.NotifyPropertyChanged("Name"); } }
+            }
+
+            public int Age
+            {
+                get { return this.age; }
+                set { if (this.age != value) { this.age = value; this.NotifyPropertyChanged("Age"); } }
+            }
+
+            public override object this[int index]
+            {
+                get { return SmartObjectExtensions<Person, IPerson>.GetValue(this, index); }
+                set { SmartObjectExtensions<Person, IPerson>.SetValue(this, index, value); }
+            }
+
+            public override object this[string index]
+            {
+                get { return this[index == "Name" ? 0 : 1]; }
+                set { this[index == "Name" ? 0 : 1] = value; }
+            }
+
+            public override string NameFromIndex(int propertyIndex)
+            {
+                return propertyIndex == 0 ? "Name" : "Age";
+            }
+
+            public override object[] ToArray()
+            {
+                return SmartObjectExtensions<Person, IPerson>.ToArray(this);
+            }
+
+            public override void Init(IDataReader reader)
+            {
+                SmartObjectExtensions<Person, IPerson>.Init(this, reader);
+            }
+
+            public override void Init(IDataReader reader, int[] fieldArray)
+            {
+                SmartObjectExtensions<Person, IPerson>.Init(this, reader, fieldArray);
+            }
+        }
+
+        public sealed class PersonList : SmartDataObjectList<Person>, IPersonList
+        {
+            static PersonList()
+            {
+                AddCreator<IPersonList>(() => new PersonList());
+            }
+
+            public PersonList()
+                : base("Person", 2)
+            {
+            }
+        }
+
+        /// <summary>A mapped data object the way the generated ones are written.</summary>
+        public sealed class Item : MappedDataObjectBase, IBaseObject
+        {
+            public Item(DataRow row, string typeName, IDataObjectsContext context)
+                : base(row, typeName, context)
+            {
+            }
+        }
+
+        public sealed class ItemList : ExtendedMappedDataObjectList<Item>
+        {
+            public ItemList(IDataObjectsContext context)
+                : base("Item", context, true)
+            {
+            }
+
+            protected override IDataObject CreateTypedDataObject(DataRow dataContainer, string typeName)
+            {
+                return new Item(dataContainer, typeName, this.Context);
+            }
+        }
+
+        /// <summary>A data object of another type with the same property names.</summary>
+        private sealed class PersonAsOtherType : IBaseObject
+        {
+            private readonly Person source;
+
+            public PersonAsOtherType(Person source)
+            {
+                this.source = source;
+            }
+
+            public object this[int propertyIndex]
+            {
+                get { return this.source[propertyIndex]; }
+                set { this.source[propertyIndex] = value; }
+            }
+
+            public System.Collections.Specialized.StringCollection GetPropertyNames()
+            {
+                return this.source.GetPropertyNames();
+            }
+        }
+
+        #endregion
+    }
+}
