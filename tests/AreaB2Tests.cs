@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading;
 using Irw.Tests.AreaB2PlugIn;
 using Torderel.Framework.ApplicationModel;
+using Torderel.Framework.Collections;
 using Torderel.Framework.ConfigurationModel;
 using Torderel.Framework.Licensing;
 using Torderel.Framework.ObjectBuilder;
@@ -42,12 +43,20 @@ namespace Irw.Tests
             root.InitializeRootWorkItem(new Builder());
             var plugInManager = new PlugInManager(root, typeof(AreaB2Tests).Assembly);
             root.Services.Add<IPlugInManager>(plugInManager);
+            var typeCatalog = new TypeCatalog();
+            root.Services.Add<ITypeCatalog>(typeCatalog);
             SampleCounters.Reset();
 
             plugInManager.LoadPlugIn("Irw.Tests.AreaB2PlugIn");
 
             Assert.True(plugInManager.IsPlugInLoaded("Irw.Tests.AreaB2PlugIn"));
             Assert.Equal(1, SampleCounters.EagerCreated);
+
+            // A service that can be built only inside a child work item does not fail the loading: its
+            // type is found in the type catalog under its service type and built where it is used.
+            Type stepServiceType = typeCatalog.GetRegisteredType(typeof(ISampleStepService));
+            Assert.Equal(typeof(SampleStepService), stepServiceType);
+            Assert.IsType<SampleStepService>(root.WorkItems.AddNew<WorkItem>().Items.AddNew(stepServiceType));
             Assert.Equal(0, SampleCounters.OnDemandCreated);
             Assert.Equal(0, SampleCounters.Connected);
 
@@ -157,6 +166,7 @@ namespace Irw.Tests
                 "<torderel.configuration><section name='" + typeof(ProcessSetup).FullName + "'><ProcessSetup>" +
                 "<Process Operation='" + typeof(SampleOperation).FullName + "'><Step>" + typeof(SampleAnswerStep).FullName + "</Step>" +
                 "<Step>" + typeof(SampleFailingStep).FullName + "</Step><Step>" + typeof(SampleAnswerStep).FullName + "</Step></Process>" +
+                "<Process Operation='Sample.Antwort'><Step>" + typeof(SampleAnswerStep).FullName + "</Step></Process>" +
                 "</ProcessSetup></section></torderel.configuration>");
             var root = new WorkItem();
             root.InitializeRootWorkItem(new Builder());
@@ -170,6 +180,15 @@ namespace Irw.Tests
             Assert.Equal("Hallo", result.Results[0].ResultMessage);
             Assert.True(SampleFailingStep.RolledBack);
             Assert.Equal(ResultType.Fatal, bus.Execute(new Operation()).Results.Single().ResultType);
+
+            // The operation selector picks its process instead of the one of the operation's type;
+            // a selector no process has falls back to the type.
+            SampleFailingStep.RolledBack = false;
+            result = bus.Execute(new SampleOperation { Text = "Gewählt", OperationSelector = "Sample.Antwort" });
+            Assert.Equal("Gewählt", result.Results.Single().ResultMessage);
+            Assert.False(SampleFailingStep.RolledBack);
+            result = bus.Execute(new SampleOperation { Text = "Typ", OperationSelector = "Sample.Keiner" });
+            Assert.Equal(new[] { ResultType.Information, ResultType.Exception }, result.Results.Select(r => r.ResultType).ToArray());
         }
 
         [Fact]
@@ -327,6 +346,22 @@ namespace Irw.Tests.AreaB2PlugIn
         public SampleEagerService()
         {
             SampleCounters.EagerCreated++;
+        }
+    }
+
+    public interface ISampleStepService
+    {
+    }
+
+    [Service(typeof(ISampleStepService))]
+    public class SampleStepService : ISampleStepService
+    {
+        public SampleStepService([Torderel.Framework.ServiceModel.ServiceDependency] WorkItem workItem)
+        {
+            if (workItem.Parent == null)
+            {
+                throw new ArgumentException("Parent is not a child work item", "workItem");
+            }
         }
     }
 

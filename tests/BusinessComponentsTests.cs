@@ -18,7 +18,8 @@ namespace Irw.Tests
 {
     /// <summary>
     /// Business components of RWTelemodulPro (parts 005-007): a case is stored as an encrypted
-    /// «.eor» file and read back (import/export, encrypt/decrypt); the settings are saved per
+    /// «.eor» file and read back (import/export, encrypt/decrypt); a case becomes the ELSTER
+    /// filing that is sent through ERiC; the settings are saved per
     /// level and merged from the office and the user level, file or database mode included; the
     /// proxy password is kept encrypted; the old INI settings are read for the migration.
     /// </summary>
@@ -72,6 +73,37 @@ namespace Irw.Tests
             File.WriteAllText(plain, Case, Encoding.GetEncoding("iso-8859-1"));
 
             Assert.ThrowsAny<CryptographicException>(() => new TmTaxDataService().GetTmXmlTaxDataTorderel(null, plain));
+        }
+
+        #endregion
+
+        #region Filing for the tax office
+
+        [Theory]
+        [InlineData("Umsatzsteuer-Voranmeldung", "UStVA", "Umsatzsteuervoranmeldung")]
+        [InlineData("Anmeldung der Lohnsteuer", "LStA", "Lohnsteueranmeldung")]
+        public void FilingSentThroughEricNamesTheKindOfReturnAndCarriesItsFigures(string anmeldungstyp, string datenArt, string steuerfall)
+        {
+            XmlDocument document = new XmlDocument();
+            document.LoadXml(
+                "<ERKLAERUNGS_UEBERMITTLUNG><INFO_DATEN><ANMELDUNGSTYP>" + anmeldungstyp + "</ANMELDUNGSTYP></INFO_DATEN>" +
+                "<DATENSATZSTAT><VA_ZEITRAUM><JAHR>23</JAHR><ZEITRAUM>01</ZEITRAUM></VA_ZEITRAUM></DATENSATZSTAT>" +
+                "<DATENSATZVAR><KZ081>1000</KZ081></DATENSATZVAR>" +
+                "<ABSENDER><NAME>Kanzlei</NAME><STRASSE>Weg 1</STRASSE><PLZ>90402</PLZ><ORT>Nürnberg</ORT></ABSENDER></ERKLAERUNGS_UEBERMITTLUNG>");
+            OptionenAlle optionen = new OptionenAlle(new SettingsStore());
+            optionen.OptionenVerfahren.RadioUebermittlungsVerfahrenNeu = (int)OptionenAlle.OptionenVerfahrenRadioUebermittlungsVerfahren.DirektUebermittlung;
+
+            XmlDocument elster = (XmlDocument)new TmTaxDataService().GetTmXmlTaxDataElster(new TmXmlTaxData { XmlDocumentTorderel = document }, optionen);
+
+            XmlNamespaceManager ns = new XmlNamespaceManager(elster.NameTable);
+            ns.AddNamespace("e", "http://www.elster.de/2002/XMLSchema");
+            Assert.Equal(datenArt, elster.SelectSingleNode("/e:Elster/e:TransferHeader/e:DatenArt", ns).InnerText);
+            Assert.Equal("send-Auth", elster.SelectSingleNode("/e:Elster/e:TransferHeader/e:Vorgang", ns).InnerText);
+            XmlNode steuern = elster.SelectSingleNode("//e:Nutzdaten/e:Anmeldungssteuern", ns);
+            Assert.Equal(datenArt, steuern.Attributes["art"].Value);
+            Assert.Equal("202301", steuern.Attributes["version"].Value);
+            Assert.Equal("2023", steuern.SelectSingleNode("e:Steuerfall/e:" + steuerfall + "/e:Jahr", ns).InnerText);
+            Assert.Equal("1000", steuern.SelectSingleNode("e:Steuerfall/e:" + steuerfall + "/e:Kz81", ns).InnerText);
         }
 
         #endregion
@@ -166,6 +198,20 @@ namespace Irw.Tests
             Assert.Equal(new byte[] { 0x12, 0xF0 }, good);
             Assert.False(file.GetStruct("Proxy", "Falsch", bad, 2));
             Assert.Equal(new byte[2], bad);
+        }
+
+        [Fact]
+        public void IniFileThatCannotBeWrittenNamesTheFileInItsMessage()
+        {
+            string ini = Path.Combine(this.directory, "Telemod.ini");
+            File.WriteAllLines(ini, new[] { "[Proxy]", "HttpProxy=1" });
+            IniFile file = new IniFile(ini);
+            File.Delete(ini);
+            Directory.CreateDirectory(ini);
+
+            IOException error = Assert.Throws<IOException>(() => file.Save());
+
+            Assert.Equal("Fehler beim Schreiben der Datei " + ini, error.Message);
         }
 
         #endregion

@@ -33,7 +33,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Presentation
     /// Gets or sets the controller.
     /// </summary>
     /// <value>The controller.</value>
-    [Dependency(NotPresentBehavior = NotPresentBehavior.CreateNew)]
+    [Dependency(NotPresentBehavior = Framework.ConfigurationModel.NotPresentBehavior.CreateNew)]
     public PrgEinstellungenController Controller { get; set; }
 
     #endregion

@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 
-using Torderel.IrwBasis.SystemComponents.AppFrame.Interface;
 using Torderel.Irw.Kernel;
 
 using Torderel.Framework;
@@ -15,13 +14,13 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Diagnostics
     public sealed class ContextLocksWorkItem : ApplicationWorkItemBase
 	{
 		#region Member
-		ContextLocksForm contextLocksForm;
+		ContextLocksObjectsForm contextLocksForm;
 		#endregion
 
 		#region protected members
 
         /// <summary>
-        /// Öffnet die ContextLocksForm, sofern sie noch nicht geöffnet ist.
+        /// Öffnet die ContextLocksObjectsForm, sofern sie noch nicht geöffnet ist.
         /// </summary>
         protected override void OnRunStarted()
         {
@@ -31,7 +30,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Diagnostics
 			// the front instead of opening a second one.
 			if (contextLocksForm == null)
 			{
-				contextLocksForm = new ContextLocksForm(this);
+				contextLocksForm = new ContextLocksObjectsForm(this);
 
 				contextLocksForm.FormClosed += new FormClosedEventHandler(this.OnContextLocksFormClosed);
 

@@ -1050,7 +1050,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Diagnostics
             initModeComboBox = true;
             var active = AcquireActiveForm();
             ComboForm found = null;
-            foreach (Form form in Application.OpenForms)
+            foreach (Form form in System.Windows.Forms.Application.OpenForms)
             {
                 // The explorer itself and its highlight overlays are left out, so they cannot be
                 // inspected or picked as the target form.

@@ -11,6 +11,7 @@ using Torderel.Framework.ServiceModel;
 using Torderel.Framework.WorkItemModel;
 using Torderel.Irw.Kernel;
 using Torderel.Irw.SystemComponents.AppFrame.Interface;
+using Win32;
 
 namespace Torderel.Irw.SystemComponents.AppFrame.Diagnostics
 {

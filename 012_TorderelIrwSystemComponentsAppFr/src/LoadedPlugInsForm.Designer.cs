@@ -8,7 +8,6 @@ using System.IO;
 using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
-using Torderel.Framework.Common;
 using Torderel.Framework.Windows.Controls;
 using Torderel.Irw.Kernel;
 

@@ -7,6 +7,7 @@ using Torderel.Framework.Windows.Controls;
 using Torderel.Framework.WorkItemModel;
 using Torderel.Framework.Data.DataObjects;
 using Torderel.Framework.Data;
+using DataObject = Torderel.Framework.Data.DataObjects.DataObject;
 
 namespace Torderel.Irw.SystemComponents.AppFrame.Diagnostics
 {

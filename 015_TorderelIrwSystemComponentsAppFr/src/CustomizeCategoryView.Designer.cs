@@ -2,7 +2,6 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Presentation
 {
     using Torderel.Framework.ObjectBuilder;
     using Torderel.Framework.PresentationModel.SmartParts;
-    using Torderel.Framework.Resources;
     using Torderel.Framework.Windows.Controls;
     using Torderel.Framework.Windows.Forms;
     using Torderel.Framework.Windows.Forms.Binding;
@@ -12,6 +11,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Presentation
     using System.Drawing;
     using System.Runtime.CompilerServices;
     using System.Windows.Forms;
+    using BorderStyle = System.Windows.Forms.BorderStyle;
 
     public partial class CustomizeCategoryView
     {

@@ -151,7 +151,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
 
         #region Dependency Injection
 
-        [Dependency(Name = "Torderel.Irw.Kernel.DesktopApplicationAreaKey", SearchMode = SearchMode.Any, NotPresentBehavior = FW.ObjectBuilder.NotPresentBehavior.Ignore)]
+        [Dependency(Name = "Torderel.Irw.Kernel.DesktopApplicationAreaKey", SearchMode = SearchMode.Any, NotPresentBehavior = FW.ConfigurationModel.NotPresentBehavior.Ignore)]
         public string DesktopApplicationAreaKey
         {
             get { return this.desktopApplicationAreaKey; }

@@ -59,7 +59,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
         private DateTime unlockFileLastWriteTime = DateTime.MinValue;
 
         [global::Torderel.Framework.ObjectBuilder.InjectionConstructor]
-        public DiagnosticsWorkItem([ServiceDependency] IWorkItemManager workItemManager)
+        public DiagnosticsWorkItem([global::Torderel.Framework.ServiceModel.ServiceDependency] IWorkItemManager workItemManager)
         {
             this.workItemManager = workItemManager;
         }

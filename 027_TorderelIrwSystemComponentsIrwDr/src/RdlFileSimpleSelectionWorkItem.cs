@@ -377,7 +377,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Workflow
       public RdlFileSimpleSelectionWorkItem([ServiceDependency] IActionManager actionManager,
                                   [ServiceDependency] ISmartPartManager smartPartManager,
                                   [ServiceDependency] IWorkspaceManager workspaceManager,
-                                  [Dependency(NotPresentBehavior = NotPresentBehavior.ReturnDefault)] string shellViewTypeKey)
+                                  [Dependency(NotPresentBehavior = Torderel.Framework.ConfigurationModel.NotPresentBehavior.ReturnDefault)] string shellViewTypeKey)
       {
          m_actionManager = actionManager;
          m_smartPartManager = smartPartManager;

@@ -173,7 +173,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Workflow
 		public RdlFileWorkItem([ServiceDependency] IActionManager actionManager, 
 			[ServiceDependency] ISmartPartManager smartPartManager, 
 			[ServiceDependency] IWorkspaceManager workspaceManager,
-            [Dependency(NotPresentBehavior = NotPresentBehavior.ReturnNull)] string shellViewTypeKey)
+            [Dependency(NotPresentBehavior = Torderel.Framework.ConfigurationModel.NotPresentBehavior.ReturnNull)] string shellViewTypeKey)
 		{
 			m_actionManager = actionManager;
 			m_smartPartManager = smartPartManager;

@@ -180,6 +180,11 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Interface {
         /// Gruppe ist geöffnet.
         /// </summary>
         Expanded,
+
+        /// <summary>
+        /// Gruppe ist gültig (the state a new group starts in).
+        /// </summary>
+        Valid = 2,
     }
 
     /// <summary>
@@ -199,7 +204,34 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Interface {
         /// <summary>
         /// Gruppe ist mit '+'-Zeichen versehen und lässt sich zuklappen
         /// </summary>
-        Collapsable
+        Collapsable,
+
+        /// <summary>
+        /// Gruppe hat einen hervorgehobenen Rahmen
+        /// </summary>
+        MarkBorder,
+
+        /// <summary>
+        /// Gruppe wird als Auswahlliste angeboten, nicht als Feld im Explorer
+        /// </summary>
+        DropDown,
+
+        // The names the context link views and work items use for the styles above.
+
+        /// <summary>
+        /// Gruppe hat kein Rahmen (as NoBorder)
+        /// </summary>
+        None = NoBorder,
+
+        /// <summary>
+        /// Gruppe hat Linie als Rahmen (as SingleBorder)
+        /// </summary>
+        Border = SingleBorder,
+
+        /// <summary>
+        /// Gruppe lässt sich zuklappen und ist geöffnet (as Collapsable)
+        /// </summary>
+        Expanded = Collapsable
     }
 
     /// <summary>
@@ -926,7 +958,32 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Interface {
         /// <summary>
         /// Vertical alignment
         /// </summary>
-        Vertical
+        Vertical,
+
+        /// <summary>
+        /// The links above the content (as Horizontal)
+        /// </summary>
+        Top = Horizontal,
+
+        /// <summary>
+        /// The details as tabs across the top (as Horizontal)
+        /// </summary>
+        DisplayTabs = Horizontal,
+
+        /// <summary>
+        /// The details as a list at the side (as Vertical)
+        /// </summary>
+        DisplayList = Vertical,
+
+        /// <summary>
+        /// The properties chosen from a list across (as Horizontal)
+        /// </summary>
+        Selection = Horizontal,
+
+        /// <summary>
+        /// The properties in expanders one below the other (as Vertical)
+        /// </summary>
+        Expander = Vertical
     }
 
     /// <summary>

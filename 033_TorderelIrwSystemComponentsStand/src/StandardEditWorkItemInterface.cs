@@ -81,6 +81,11 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Interface
         /// The message is passed to a callback.
         /// </summary>
         Callback = 1,
+
+        /// <summary>
+        /// The message is passed to a callback with the object it is about (as Callback).
+        /// </summary>
+        WithTarget = Callback,
     }
 
     /// <summary>
@@ -96,6 +101,16 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Interface
         /// Ask the user for deleting the selected objects in the grid.
         /// </summary>
         DeleteSelectedQuestion,
+
+        /// <summary>
+        /// Ask before saving the data (as SaveChangesQuestion).
+        /// </summary>
+        SaveData = SaveChangesQuestion,
+
+        /// <summary>
+        /// Ask before deleting the selected objects (as DeleteSelectedQuestion).
+        /// </summary>
+        Delete = DeleteSelectedQuestion,
     }
 
     /// <summary>

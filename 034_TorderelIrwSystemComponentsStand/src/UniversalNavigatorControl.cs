@@ -11,5 +11,14 @@ namespace Torderel.Irw.SystemComponents.StandardUI.InternalShares
 		NextButton,
 		LastButton,
 		XGridComboBox,
+
+		// The names the navigator view and work item use for the parts above.
+		First = FirstButton,
+		Previous = PreviousButton,
+		BackButton = PreviousButton,
+		Next = NextButton,
+		Last = LastButton,
+		Combo = XGridComboBox,
+		DisplayComboBox = XGridComboBox,
 	}
 }

@@ -48,12 +48,33 @@ namespace Torderel.Irw.Application.RWTelemodulPro.Launcher
         }
 
         /// <summary>
-        /// The program's own services are registered before the application's, so that the
-        /// AppFrame finds the Telemodul's environment service when it builds the shell.
+        /// The framework's plug-ins of the user interface: their [Service] classes (action, smart part,
+        /// workspace, command bar, message, presentation, resource data, skinning, tool window and
+        /// validation managers) are what the shell is built with.
+        /// </summary>
+        private static readonly string[] UserInterfacePlugIns =
+        {
+            "Torderel.Framework.ResourceDataModel",
+            "Torderel.Framework.Messages",
+            "Torderel.Framework.Validation",
+            "Torderel.Framework.ActionModel",
+            "Torderel.Framework.PresentationModel"
+        };
+
+        /// <summary>
+        /// The framework's user interface services and the program's own services are registered
+        /// before the application's, so that the AppFrame finds them and the Telemodul's
+        /// environment service when it builds the shell.
         /// </summary>
         protected override void OnRegisterSpecificServicesOfApplicationInstance()
         {
-            this.RootWorkItem.Services.Get<IPlugInManager>().LoadPlugIn(BusinessComponentsPlugIn);
+            IPlugInManager plugInManager = this.RootWorkItem.Services.Get<IPlugInManager>();
+            foreach (string plugIn in UserInterfacePlugIns)
+            {
+                plugInManager.LoadPlugIn(plugIn);
+            }
+
+            plugInManager.LoadPlugIn(BusinessComponentsPlugIn);
         }
 
         /// <summary>

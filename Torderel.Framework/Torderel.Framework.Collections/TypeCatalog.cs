@@ -82,7 +82,7 @@ namespace Torderel.Framework.Collections
         /// <param name="key">The key.</param>
         public TypeCatalogEntryAttribute(string key)
         {
-            this.Key = key;
+            this.RegistrationKey = key;
         }
 
         /// <summary>
@@ -96,9 +96,36 @@ namespace Torderel.Framework.Collections
         }
 
         /// <summary>
-        /// Gets the key.
+        /// Gets the key the class is registered under.
         /// </summary>
-        public string Key { get; private set; }
+        public string RegistrationKey { get; private set; }
+    }
+
+    /// <summary>
+    /// Registers the class it is put on in the <see cref="ITypeCatalog"/> as the business extender
+    /// of the filter fields of a data element.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = false)]
+    public class FilterFieldBusinessExtenderTypeCatalogEntryAttribute : TypeCatalogEntryAttribute
+    {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="FilterFieldBusinessExtenderTypeCatalogEntryAttribute"/> class.
+        /// </summary>
+        /// <param name="dataelementId">The id of the data element.</param>
+        public FilterFieldBusinessExtenderTypeCatalogEntryAttribute(int dataelementId)
+            : base(BuildRegistrationKey(dataelementId))
+        {
+        }
+
+        /// <summary>
+        /// Gives the key the extender of a data element is registered under.
+        /// </summary>
+        /// <param name="dataelementId">The id of the data element.</param>
+        /// <returns>The key.</returns>
+        public static string BuildRegistrationKey(int dataelementId)
+        {
+            return "FilterFieldBusinessExtender." + dataelementId.ToString(CultureInfo.InvariantCulture);
+        }
     }
 
     /// <summary>
@@ -140,9 +167,9 @@ namespace Torderel.Framework.Collections
             {
                 foreach (TypeCatalogEntryAttribute entry in type.GetCustomAttributes(typeof(TypeCatalogEntryAttribute), false))
                 {
-                    if (!string.IsNullOrEmpty(entry.Key))
+                    if (!string.IsNullOrEmpty(entry.RegistrationKey))
                     {
-                        this.Register(entry.Key, type);
+                        this.Register(entry.RegistrationKey, type);
                     }
                 }
             }

@@ -34,7 +34,8 @@ namespace Torderel.Framework.ConfigurationModel
     }
 
     /// <summary>
-    /// What a <see cref="ConfigurationDependencyAttribute"/> injects when its section is not configured.
+    /// What a <see cref="ConfigurationDependencyAttribute"/> injects when its section is not
+    /// configured, and a <see cref="ObjectBuilder.DependencyAttribute"/> when its object is not registered.
     /// </summary>
     public enum NotPresentBehavior
     {
@@ -48,6 +49,10 @@ namespace Torderel.Framework.ConfigurationModel
         Ignore,
         /// <summary>Null.</summary>
         ToNull,
+        /// <summary>Null.</summary>
+        ReturnNull,
+        /// <summary>Null, or the default of a value type.</summary>
+        ReturnDefault,
         /// <summary>Null, and a warning is traced.</summary>
         Warn,
         /// <summary>A <see cref="ConfigurationException"/> is thrown.</summary>

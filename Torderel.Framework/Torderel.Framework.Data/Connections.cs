@@ -17,6 +17,82 @@ namespace Torderel.Framework.Data
 
         /// <summary>The path of the database file the connection stands for.</summary>
         string DatabasePathName { get; }
+
+        /// <summary>Manages the databases on the server of the connection.</summary>
+        IDatabaseManager DatabaseManager { get; }
+    }
+
+    /// <summary>
+    /// Manages the databases of the server that a connection talks to: whether it can be reached,
+    /// and detaching or deleting the databases whose files lie in a folder.
+    /// </summary>
+    public interface IDatabaseManager
+    {
+        /// <summary>Whether the SQL Server for the databases of the data path can be reached.</summary>
+        bool IsSqlServerInstalled(string datapath);
+
+        /// <summary>
+        /// Detaches the databases whose files lie in the folder (and its subfolders when asked);
+        /// open connections to them are closed first when asked, otherwise a database in use fails.
+        /// </summary>
+        void DetachDatabasesInFolder(string folder, bool closeConnections, bool withSubfolder);
+
+        /// <summary>Detaches the databases of the data path when it lies on a removable drive.</summary>
+        void DetachDatabaseOnRemovableMedia(string datapath);
+
+        /// <summary>Deletes the databases whose files lie in the folder (and its subfolders when asked).</summary>
+        DeleteDatabasesResult DeleteDatabasesInFolder(string folder, bool withSubfolder);
+    }
+
+    /// <summary>
+    /// The outcome of <see cref="IDatabaseManager.DeleteDatabasesInFolder"/>.
+    /// </summary>
+    public class DeleteDatabasesResult
+    {
+        /// <summary>Initializes the result.</summary>
+        public DeleteDatabasesResult(bool hasDeletedAllDatabases)
+        {
+            HasDeletedAllDatabases = hasDeletedAllDatabases;
+        }
+
+        /// <summary>Whether every database found in the folder was deleted.</summary>
+        public bool HasDeletedAllDatabases { get; private set; }
+    }
+
+    /// <summary>
+    /// How the database of a connection is given.
+    /// </summary>
+    public enum DatabaseDefinition
+    {
+        /// <summary>Directly, by the path of the database file.</summary>
+        Direct
+    }
+
+    /// <summary>
+    /// Everything needed to register a connection with <see cref="IConnectionManager.AddAndGetConnection{T}"/>.
+    /// </summary>
+    public class ConnectionConfiguration
+    {
+        /// <summary>The key the connection is registered under.</summary>
+        public string Key { get; set; }
+
+        /// <summary>How the database is given.</summary>
+        public DatabaseDefinition DatabaseIsDefinedBy { get; set; }
+
+        /// <summary>The path of the database file.</summary>
+        public string DatabasePathName { get; set; }
+
+        /// <summary>The database user.</summary>
+        public string DatabaseUserName { get; set; }
+
+        /// <summary>Whether the database version is checked on connecting.</summary>
+        public bool CheckDatabaseForDatabaseCheck { get; set; }
+
+        /// <summary>Whether the database is checked for locks on connecting.</summary>
+        public bool CheckForDatabaseLock { get; set; }
+
+        /// <summary>The connection API version.</summary>
+        public int ConApiVersion { get; set; }
     }
 
     /// <summary>
@@ -43,6 +119,13 @@ namespace Torderel.Framework.Data
 
         /// <summary>Removes the connection registered under the key; false when there is none.</summary>
         bool Remove(string key);
+
+        /// <summary>
+        /// Registers the connection the configuration describes, unless one is registered under its
+        /// key already, and hands it out.
+        /// </summary>
+        /// <exception cref="TorderelSqlConnectionException">The configuration names no key or no database.</exception>
+        T AddAndGetConnection<T>(ConnectionConfiguration config) where T : class, ITorderelSqlConnection;
     }
 
     /// <summary>
@@ -79,6 +162,36 @@ namespace Torderel.Framework.Data
 
         /// <summary>Initializes the exception from serialized data.</summary>
         protected ConnectionManagementException(SerializationInfo info, StreamingContext context)
+            : base(info, context)
+        {
+        }
+    }
+
+    /// <summary>
+    /// A connection to the SQL Server database can't be made as configured.
+    /// </summary>
+    [Serializable]
+    public class TorderelSqlConnectionException : Exception
+    {
+        /// <summary>Initializes the exception.</summary>
+        public TorderelSqlConnectionException()
+        {
+        }
+
+        /// <summary>Initializes the exception.</summary>
+        public TorderelSqlConnectionException(string message)
+            : base(message)
+        {
+        }
+
+        /// <summary>Initializes the exception.</summary>
+        public TorderelSqlConnectionException(string message, Exception innerException)
+            : base(message, innerException)
+        {
+        }
+
+        /// <summary>Initializes the exception from serialized data.</summary>
+        protected TorderelSqlConnectionException(SerializationInfo info, StreamingContext context)
             : base(info, context)
         {
         }
@@ -170,6 +283,26 @@ namespace Torderel.Framework.Data
         }
 
         /// <inheritdoc/>
+        public T AddAndGetConnection<T>(ConnectionConfiguration config) where T : class, ITorderelSqlConnection
+        {
+            if (config == null || string.IsNullOrEmpty(config.Key) || string.IsNullOrEmpty(config.DatabasePathName))
+            {
+                throw new TorderelSqlConnectionException("A connection needs a key and a database.");
+            }
+
+            lock (connections)
+            {
+                if (!connections.ContainsKey(config.Key))
+                {
+                    AddNew(config.Key, config.DatabasePathName, config.DatabaseUserName, string.Empty, "MS8",
+                        config.CheckDatabaseForDatabaseCheck, config.CheckForDatabaseLock, config.ConApiVersion, string.Empty);
+                }
+
+                return Get(config.Key) as T;
+            }
+        }
+
+        /// <inheritdoc/>
         public bool Remove(string key)
         {
             TorderelSqlConnection connection;
@@ -204,6 +337,15 @@ namespace Torderel.Framework.Data
 
             public string DatabasePathName { get; private set; }
 
+            public IDatabaseManager DatabaseManager
+            {
+                get
+                {
+                    SqlConnectionStringBuilder master = new SqlConnectionStringBuilder(connectionString) { InitialCatalog = "master" };
+                    return new SqlDatabaseManager(master.ConnectionString);
+                }
+            }
+
             public SqlConnection Connection
             {
                 get
@@ -236,6 +378,138 @@ namespace Torderel.Framework.Data
                         connection = null;
                     }
                 }
+            }
+        }
+    }
+
+    /// <summary>
+    /// The database manager of a SQL Server, working through its master database. The databases
+    /// of a folder are those with a file (sys.master_files) in it.
+    /// </summary>
+    public class SqlDatabaseManager : IDatabaseManager
+    {
+        private readonly string masterConnectionString;
+
+        /// <summary>Initializes the manager for the server of the connection string (to master).</summary>
+        public SqlDatabaseManager(string masterConnectionString)
+        {
+            this.masterConnectionString = masterConnectionString;
+        }
+
+        /// <inheritdoc/>
+        public bool IsSqlServerInstalled(string datapath)
+        {
+            try
+            {
+                using (SqlConnection connection = new SqlConnection(masterConnectionString))
+                {
+                    connection.Open();
+                    return true;
+                }
+            }
+            catch (SqlException)
+            {
+                return false;
+            }
+        }
+
+        /// <inheritdoc/>
+        public void DetachDatabasesInFolder(string folder, bool closeConnections, bool withSubfolder)
+        {
+            using (SqlConnection connection = new SqlConnection(masterConnectionString))
+            {
+                connection.Open();
+                foreach (string name in DatabasesInFolder(connection, folder, withSubfolder))
+                {
+                    if (closeConnections)
+                    {
+                        SetSingleUser(connection, name);
+                    }
+
+                    using (SqlCommand detach = new SqlCommand("EXEC sp_detach_db @dbname = @name", connection))
+                    {
+                        detach.Parameters.AddWithValue("@name", name);
+                        detach.ExecuteNonQuery();
+                    }
+                }
+            }
+        }
+
+        /// <inheritdoc/>
+        public void DetachDatabaseOnRemovableMedia(string datapath)
+        {
+            string root = string.IsNullOrEmpty(datapath) ? null : Path.GetPathRoot(Path.GetFullPath(datapath));
+            if (!string.IsNullOrEmpty(root) && new DriveInfo(root).DriveType == DriveType.Removable)
+            {
+                DetachDatabasesInFolder(datapath, true, true);
+            }
+        }
+
+        /// <inheritdoc/>
+        public DeleteDatabasesResult DeleteDatabasesInFolder(string folder, bool withSubfolder)
+        {
+            bool all = true;
+            using (SqlConnection connection = new SqlConnection(masterConnectionString))
+            {
+                connection.Open();
+                foreach (string name in DatabasesInFolder(connection, folder, withSubfolder))
+                {
+                    try
+                    {
+                        SetSingleUser(connection, name);
+                        ExecuteForDatabase(connection, "DROP DATABASE ", string.Empty, name);
+                    }
+                    catch (SqlException)
+                    {
+                        all = false;
+                    }
+                }
+            }
+
+            return new DeleteDatabasesResult(all);
+        }
+
+        private static List<string> DatabasesInFolder(SqlConnection connection, string folder, bool withSubfolder)
+        {
+            // The server names its files in its own (Windows) form, so paths are compared with
+            // backslashes.
+            string prefix = folder.Replace('/', '\\').TrimEnd('\\') + "\\";
+            List<string> names = new List<string>();
+            using (SqlCommand query = new SqlCommand(
+                "SELECT DISTINCT DB_NAME(database_id), physical_name FROM sys.master_files WHERE database_id > 4", connection))
+            using (SqlDataReader reader = query.ExecuteReader())
+            {
+                while (reader.Read())
+                {
+                    string name = reader.IsDBNull(0) ? null : reader.GetString(0);
+                    string file = reader.GetString(1).Replace('/', '\\');
+                    bool inFolder = file.StartsWith(prefix, StringComparison.OrdinalIgnoreCase)
+                        && (withSubfolder || file.IndexOf('\\', prefix.Length) < 0);
+                    if (name != null && inFolder && !names.Contains(name))
+                    {
+                        names.Add(name);
+                    }
+                }
+            }
+
+            return names;
+        }
+
+        private static void SetSingleUser(SqlConnection connection, string name)
+        {
+            ExecuteForDatabase(connection, "ALTER DATABASE ", " SET SINGLE_USER WITH ROLLBACK IMMEDIATE", name);
+        }
+
+        private static void ExecuteForDatabase(SqlConnection connection, string before, string after, string name)
+        {
+            // The database name is quoted by the server, so it is passed as a parameter.
+            using (SqlCommand command = new SqlCommand(
+                "DECLARE @sql nvarchar(max) = @before + QUOTENAME(@name) + @after; EXEC (@sql)", connection))
+            {
+                command.Parameters.AddWithValue("@before", before);
+                command.Parameters.AddWithValue("@name", name);
+                command.Parameters.AddWithValue("@after", after);
+                command.ExecuteNonQuery();
             }
         }
     }

@@ -122,6 +122,14 @@ namespace Torderel.Framework.Diagnostics.RealTimeTracing
         }
 
         /// <summary>
+        /// Marks the scope as failed, without an exception.
+        /// </summary>
+        public void Error()
+        {
+            this.Error(null);
+        }
+
+        /// <summary>
         /// Traces an exception inside the scope and marks the scope as failed.
         /// </summary>
         /// <param name="exception">The exception.</param>

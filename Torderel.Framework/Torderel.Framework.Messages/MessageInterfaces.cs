@@ -217,6 +217,12 @@ namespace Torderel.Framework.Messages
         /// <summary>Shows the message for the work item and returns the first answer as <typeparamref name="T"/> (the default when there is none).</summary>
         T Show<T>(WorkItem workItem, IMessageObject message);
 
+        /// <summary>Shows the message and returns the first answer as <typeparamref name="T"/> (the default when there is none).</summary>
+        T Show<T>(IMessageObject message);
+
+        /// <summary>Shows the message with the id and returns the first answer as <typeparamref name="T"/> (the default when there is none).</summary>
+        T Show<T>(string messageId);
+
         /// <summary>Shows the messages.</summary>
         ReadOnlyCollection<object> Show(IMessageCollection messages);
 

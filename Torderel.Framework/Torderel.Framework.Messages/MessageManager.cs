@@ -161,6 +161,19 @@ namespace Torderel.Framework.Messages
         }
 
         /// <inheritdoc />
+        public T Show<T>(IMessageObject message)
+        {
+            return this.Show<T>(null, message);
+        }
+
+        /// <inheritdoc />
+        public T Show<T>(string messageId)
+        {
+            object answer = this.Show(messageId).FirstOrDefault();
+            return answer is T ? (T)answer : default(T);
+        }
+
+        /// <inheritdoc />
         public ReadOnlyCollection<object> Show(IMessageCollection messages)
         {
             return this.Show(null, messages, null);

@@ -34,7 +34,15 @@ namespace Torderel.Framework.PresentationModel.CommandBars
         /// <inheritdoc />
         public string Name
         {
-            get { return this.Key; }
+            get
+            {
+                return this.strip.Name;
+            }
+
+            set
+            {
+                this.strip.Name = value;
+            }
         }
 
         /// <inheritdoc />
@@ -236,9 +244,15 @@ namespace Torderel.Framework.PresentationModel.CommandBars
         /// <inheritdoc />
         public void EndUpdate()
         {
+            this.EndUpdate(true);
+        }
+
+        /// <inheritdoc />
+        public void EndUpdate(bool performLayout)
+        {
             if (this.updateCount > 0 && --this.updateCount == 0 && this.container != null)
             {
-                this.container.ResumeLayout();
+                this.container.ResumeLayout(performLayout);
             }
         }
 
@@ -275,6 +289,12 @@ namespace Torderel.Framework.PresentationModel.CommandBars
 
                 strip.Dispose();
             }
+        }
+
+        /// <inheritdoc />
+        public void RemoveCommandBar(string key)
+        {
+            this.RemoveCommandBar(this.GetCommandBar(key));
         }
 
         /// <inheritdoc />

@@ -230,8 +230,8 @@ namespace Torderel.Framework.PresentationModel.CommandBars
         /// <summary>Gets the key.</summary>
         string Key { get; }
 
-        /// <summary>Gets the name (the key).</summary>
-        string Name { get; }
+        /// <summary>Gets or sets the name (at first the key).</summary>
+        string Name { get; set; }
 
         /// <summary>Gets the style.</summary>
         CommandBarStyle Style { get; }
@@ -311,6 +311,10 @@ namespace Torderel.Framework.PresentationModel.CommandBars
         /// <summary>Resumes the layout of the bars.</summary>
         void EndUpdate();
 
+        /// <summary>Resumes the layout of the bars.</summary>
+        /// <param name="performLayout">Whether the pending layout requests are carried out now.</param>
+        void EndUpdate(bool performLayout);
+
         /// <summary>Adds a command bar.</summary>
         ICommandBar AddNewCommandBar(string key, CommandBarStyle style);
 
@@ -319,6 +323,9 @@ namespace Torderel.Framework.PresentationModel.CommandBars
 
         /// <summary>Removes a command bar.</summary>
         void RemoveCommandBar(ICommandBar commandBar);
+
+        /// <summary>Removes the command bar with the key.</summary>
+        void RemoveCommandBar(string key);
 
         /// <summary>Removes every command bar.</summary>
         void RemoveAllCommandBars();

@@ -964,6 +964,9 @@ namespace Torderel.Framework.Windows.Controls
         /// <summary>Lets the framework ties adjust the new columns after binding.</summary>
         partial void OnRebound();
 
+        /// <summary>Lets the framework ties act on a double-clicked row.</summary>
+        partial void OnRowDoubleClicked();
+
         /// <summary>Gets the framework row of a data grid row.</summary>
         internal GridRow GetGridRow(DataGridViewRow row)
         {
@@ -1247,7 +1250,7 @@ namespace Torderel.Framework.Windows.Controls
             EventHandler<SelectionChangedEventArgs> handler = this.SelectionChanged;
             if (handler != null)
             {
-                handler(this, new SelectionChangedEventArgs(selection, this));
+                handler(this, new SelectionChangedEventArgs(selection, null));
             }
         }
 
@@ -1263,6 +1266,8 @@ namespace Torderel.Framework.Windows.Controls
             {
                 handler(this, new DoubleClickEventArgs(this.GetGridRow(this.grid.Rows[e.RowIndex])));
             }
+
+            this.OnRowDoubleClicked();
         }
 
         private void OnGridKeyDown(object sender, KeyEventArgs e)

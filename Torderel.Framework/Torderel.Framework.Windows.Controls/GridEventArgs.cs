@@ -2,11 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
+using Torderel.Framework.Collections;
 
 namespace Torderel.Framework.Windows.Controls
 {
     /// <summary>
-    ///     The data of <see cref="ExtendedGrid.SelectionChanged"/>: the selected rows and the grid.
+    ///     The data of <see cref="ExtendedGrid.SelectionChanged"/>: the selected rows, or the collection item whose selection changed.
     /// </summary>
     public class SelectionChangedEventArgs : EventArgs
     {
@@ -14,8 +15,8 @@ namespace Torderel.Framework.Windows.Controls
         ///     Creates the event data.
         /// </summary>
         /// <param name="selection">The selected rows.</param>
-        /// <param name="source">The control whose selection changed.</param>
-        public SelectionChangedEventArgs(GridSelection selection, object source)
+        /// <param name="source">The collection item whose selection changed; null for a grid.</param>
+        public SelectionChangedEventArgs(GridSelection selection, HierarchicalCollectionItem source)
         {
             this.Selection = selection;
             this.Source = source;
@@ -24,8 +25,8 @@ namespace Torderel.Framework.Windows.Controls
         /// <summary>Gets the selected rows.</summary>
         public GridSelection Selection { get; private set; }
 
-        /// <summary>Gets the control whose selection changed.</summary>
-        public object Source { get; private set; }
+        /// <summary>Gets the collection item whose selection changed; null for a grid.</summary>
+        public HierarchicalCollectionItem Source { get; private set; }
     }
 
     /// <summary>

@@ -27,11 +27,5 @@ namespace Torderel.Irw.Kernel
             : base(enumValue == null ? null : enumValue.GetType().FullName + "." + enumValue)
         {
         }
-
-        /// <summary>The key the class is registered under.</summary>
-        public string RegistrationKey
-        {
-            get { return this.Key; }
-        }
     }
 }

@@ -26,9 +26,9 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Presentation.StartPage
                 case StartPageLayout.Layout2:
                     return new Layouts.Layout2(panels);
 
-                // None and any unknown value give an empty 0-by-0 LayoutBase, and the panels are
-                // ignored.
-                case StartPageLayout.None:
+                // LayoutEmpty and any unknown value give an empty 0-by-0 LayoutBase, and the panels
+                // are ignored.
+                case StartPageLayout.LayoutEmpty:
                     return new Layouts.LayoutBase(0, 0);
 
                 default:

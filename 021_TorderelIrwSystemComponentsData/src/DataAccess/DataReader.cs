@@ -32,7 +32,7 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
 				ObjectId.New(),
 				Traceable.GetObjectId( connection ),
 				dbCommand.CommandText,
-				0u,
+				0,
 				( int[] )null );
 
 			self.Open();

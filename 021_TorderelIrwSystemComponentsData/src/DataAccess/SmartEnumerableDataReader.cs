@@ -108,7 +108,7 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
 				ObjectId.New(),
 				ObjectId.None,
 				typeof( T ).Name,
-				0u,
+				0,
 				new int[] { txNumber } );
 			self.Open();
 			// The enumerator is taken once here, so the source is read only a single time, lazily,

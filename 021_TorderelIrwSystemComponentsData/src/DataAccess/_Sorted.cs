@@ -184,6 +184,14 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess.Cache.DataSources
         bool IsVersioned { get; }
     }
     /// <summary>
+    /// A cache of the smart data objects a SQL statement read, handed out as
+    /// <typeparamref name="TInterface"/>.
+    /// </summary>
+    internal interface ISqlSmartCache<TInterface> : ISqlSmartCache, ISmartCache<TInterface>
+        where TInterface : IBaseObject
+    {
+    }
+    /// <summary>
     /// Holds an integer range from ValidFrom to ValidTo describing the cache's validity.
     /// </summary>
     internal struct SqlCacheValidity

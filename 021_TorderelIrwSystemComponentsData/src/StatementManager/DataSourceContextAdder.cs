@@ -67,10 +67,14 @@ namespace Torderel.Irw.SystemComponents.Data.StatementManager
             else
             {
                 // Plain sources such as nested groupings are walked recursively with the same
-                // statement and infos.
+                // statement and infos. A table or function names itself as its inner source, so
+                // it is not walked again.
                 foreach (IDataSource innerDataSource in dataSource.InnerSources)
                 {
-                    AddInternInfo(statementService, statement, innerDataSource, infos);
+                    if (!ReferenceEquals(innerDataSource, dataSource))
+                    {
+                        AddInternInfo(statementService, statement, innerDataSource, infos);
+                    }
                 }
             }
 

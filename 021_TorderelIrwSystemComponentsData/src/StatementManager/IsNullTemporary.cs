@@ -54,7 +54,7 @@ namespace Torderel.Irw.SystemComponents.Data.StatementManager
             {
                 lock (lockObject)
                 {
-                    return field;
+                    return this.field;
                 }
             }
 
@@ -62,7 +62,7 @@ namespace Torderel.Irw.SystemComponents.Data.StatementManager
             {
                 lock (lockObject)
                 {
-                    field = value;
+                    this.field = value;
                 }
             }
         }
@@ -78,7 +78,7 @@ namespace Torderel.Irw.SystemComponents.Data.StatementManager
                 {
                     // Direct cast: this throws InvalidCastException when the stored object is an
                     // IForSelect but not an IField. The ForSelect getter has no such limit.
-                    return (IField)field;
+                    return (IField)this.field;
                 }
             }
 
@@ -86,7 +86,7 @@ namespace Torderel.Irw.SystemComponents.Data.StatementManager
             {
                 lock (lockObject)
                 {
-                    field = value;
+                    this.field = value;
                 }
             }
         }
@@ -236,7 +236,7 @@ namespace Torderel.Irw.SystemComponents.Data.StatementManager
             {
                 lock (lockObject)
                 {
-                    var compare = field as IHasInnerTables;
+                    var compare = this.field as IHasInnerTables;
                     // Without an IHasInnerTables column a new empty list comes back on each call,
                     // so changes made to it are not kept.
                     var retValue = compare != null ? compare.InnerTables : new List<ITable>();

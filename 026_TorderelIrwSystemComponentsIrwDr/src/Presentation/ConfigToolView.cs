@@ -52,7 +52,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Presentation
 		/// <summary>
 		/// Ruft den jeweiligen Teilcontroller ab oder legt diesen fest.
 		/// </summary>
-		[Dependency(NotPresentBehavior = NotPresentBehavior.CreateNew)]
+		[Dependency(NotPresentBehavior = Torderel.Framework.ConfigurationModel.NotPresentBehavior.CreateNew)]
 		public ConfigToolController Controller
 		{
 			get { return this.controller; }

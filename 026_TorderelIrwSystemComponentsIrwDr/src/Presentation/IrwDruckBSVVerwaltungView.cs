@@ -3,6 +3,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Presentation
     using System;
     using System.Collections.Generic;
     using System.Windows.Forms;
+    using BorderStyle = System.Windows.Forms.BorderStyle;
     using Torderel.Framework.ActionModel;
     using Torderel.Framework.Diagnostics;
     using Torderel.Framework.EventModel;

@@ -7,7 +7,6 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Interface
     using Torderel.ConfigDB;
     using Torderel.Framework.Diagnostics;
     using Torderel.Framework.Diagnostics.RealTimeTracing;
-    using Torderel.Framework.Windows.Commands;
     using Torderel.Framework.WorkItemModel;
     using Torderel.Irw.Kernel;
     using Torderel.Network;

@@ -28,7 +28,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Interface
         
         protected override void OnLoad(EventArgs e)
         {
-            Application.Idle += OnApplicationIdle;
+            System.Windows.Forms.Application.Idle += OnApplicationIdle;
             
             base.OnLoad(e);
         }
@@ -40,7 +40,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Interface
             if ((this.ParentForm != null))
             {
                 // Program is loaded, remove event handler (stop)
-                Application.Idle -= OnApplicationIdle;
+                System.Windows.Forms.Application.Idle -= OnApplicationIdle;
 
                 // Remove the theme
                 NativeHelpers.RemoveTheme(this.progressBar);

@@ -17,6 +17,7 @@ using Torderel.Framework.ServiceModel;
 using Torderel.Framework.StateModel;
 using Torderel.Framework.Windows.Controls;
 using System.Windows.Forms;
+using BorderStyle = System.Windows.Forms.BorderStyle;
 using Torderel.Framework.Windows.Forms;
 using Torderel.Framework.Diagnostics;
 using System.Net;

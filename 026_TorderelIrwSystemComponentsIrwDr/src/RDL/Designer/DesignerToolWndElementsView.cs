@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Globalization;
 using System.Resources;
 using System.Windows.Forms;
+using BorderStyle = System.Windows.Forms.BorderStyle;
 using System.Linq;
 
 using Torderel.Framework.ActionModel;

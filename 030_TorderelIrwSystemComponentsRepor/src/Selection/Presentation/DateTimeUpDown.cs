@@ -4,6 +4,7 @@ using System.Collections.Generic;
 
 using System;
 using System.Windows.Forms;
+using BorderStyle = System.Windows.Forms.BorderStyle;
 using System.Drawing;
 using System.ComponentModel;
 

@@ -48,12 +48,10 @@ namespace Torderel.Framework.ObjectBuilder.Generated
   using System.CodeDom.Compiler;
   using Torderel.Framework;
   using Torderel.Framework.ActionModel;
-  using Torderel.Framework.CommonInfrastructure;
   using Torderel.Framework.EventModel;
   using Torderel.Framework.ObjectBuilder;
   using Torderel.Framework.PresentationModel.ToolWindows;
   using Torderel.Framework.ServiceModel;
-  using Torderel.Framework.StateManagement;
   using Torderel.Framework.WorkItemModel;
   using Torderel.Irw.Kernel;
   using Torderel.Irw.SystemComponents.AppFrame.Interface;

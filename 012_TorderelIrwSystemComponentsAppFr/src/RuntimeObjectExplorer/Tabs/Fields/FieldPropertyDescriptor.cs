@@ -53,7 +53,7 @@ internal class FieldPropertyDescriptor : AbstractPropertyDescriptor
 		{
 			get
 			{
-				return field.FieldType;
+				return this.field.FieldType;
 			}
 		}
 
@@ -68,7 +68,7 @@ internal class FieldPropertyDescriptor : AbstractPropertyDescriptor
 		{
 			get
 			{
-				return field;
+				return this.field;
 			}
 		}
 

@@ -62,7 +62,7 @@ namespace Torderel.Irw.SystemComponents.Common.Business {
                         extendedSelectStatementWithSortFields.SortFields.Clear();
 
                         var subSelect = extendedSelectStatementWithSortFields.AsTable("T0901291144");
-                        var fieldInSubSelect = subSelect.CreateField(this.SortedField.Field.OutputName);
+                        var fieldInSubSelect = subSelect.CreateField(this.SortedField.Field.OutputName, string.Empty);
                         var minAggregat = this.StatementService.CreateMinAggregat(fieldInSubSelect);
                         var maxAggregat = this.StatementService.CreateMaxAggregat(fieldInSubSelect);
 
@@ -121,9 +121,9 @@ namespace Torderel.Irw.SystemComponents.Common.Business {
         }
 
         public override IPortionsStatementProvider GetStatementOfPortion(IPortionizedReaderPortion portion) {
-            var statementForPortions = GetStatementOfPortion(this.statementProvider.GetStatementForPortions<T>(PortionizerType.PortionList, true), portion);
+            var statementForPortions = GetStatementOfPortion(this.statementProvider.GetStatementForPortions<T>(PortionizerType.Statement, true), portion);
             var statementForSortFields = GetStatementOfPortion(this.statementProvider.GetStatementForSortFields<T>(null, true), portion);
-            var statementForLastSalesAnalysisPortion = GetStatementOfPortion(this.statementProvider.GetStatementForPortions<T>(PortionizerType.LastSalesAnalysisPortion, true), portion);
+            var statementForLastSalesAnalysisPortion = GetStatementOfPortion(this.statementProvider.GetStatementForPortions<T>(PortionizerType.Statement, true), portion);
 
             return new StandardPortionsStatementProvider(statementForPortions, statementForSortFields, statementForLastSalesAnalysisPortion);
         }

@@ -64,6 +64,9 @@ namespace Torderel.Irw.SystemComponents.Common.Business
                 case Actions.WorkItem_set:
                     customDeSupported.WorkItem = (WorkItem)action.Parameters[0];
                     break;
+                case Actions.UseGridConversion:
+                    customDeSupported.SetUseGridConversion((string)action.Parameters[0], (bool)action.Parameters[1]);
+                    break;
                 // An id without a case fails loudly rather than being silently skipped.
                 default:
                     throw new InvalidOperationException("Unkown methodid " + action.MethodId + " of ICustomDataelementSupported");

@@ -163,9 +163,9 @@ namespace Torderel.Irw.SystemComponents.Common.Business
         {
             // All three statements get the same portion's date bounds, so a sub-portionizer reads,
             // sorts and counts only the rows of that portion.
-            IExtendedSelectStatement stmtForPortions = GetStatementOfPortion(statementProvider.GetStatementForPortions<T>(PortionizerType.DateTime, true), portion);
+            IExtendedSelectStatement stmtForPortions = GetStatementOfPortion(statementProvider.GetStatementForPortions<T>(PortionizerType.Statement, true), portion);
             IExtendedSelectStatement stmtForSortFields = GetStatementOfPortion(statementProvider.GetStatementForSortFields<T>(null, true), portion);
-            IExtendedSelectStatement stmtForContinuousSortOrder = GetStatementOfPortion(statementProvider.GetStatementForPortions<T>(PortionizerType.ContinuousSortOrder, true), portion);
+            IExtendedSelectStatement stmtForContinuousSortOrder = GetStatementOfPortion(statementProvider.GetStatementForPortions<T>(PortionizerType.Statement, true), portion);
 
             return new StandardPortionsStatementProvider(stmtForPortions, stmtForSortFields, stmtForContinuousSortOrder);
         }

@@ -208,9 +208,9 @@ namespace Torderel.Irw.SystemComponents.Common.Business
                     // primary keys
                     //---------------------------------
                     useOnlyInPrimKeyFieldsProperty = new StringSortInfoCollection();
-                    foreach (IFieldData field in TableData.PrimaryKeyFields)
+                    foreach (IFieldData @field in TableData.PrimaryKeyFields)
                     {
-                        useOnlyInPrimKeyFieldsProperty.Add(new StringSortInfo(field));
+                        useOnlyInPrimKeyFieldsProperty.Add(new StringSortInfo(@field));
                     }
                 }
                 return useOnlyInPrimKeyFieldsProperty;
@@ -372,7 +372,7 @@ namespace Torderel.Irw.SystemComponents.Common.Business
             //=======================
             // Build select statement to read first row of every portion
             //-----------------------
-            IExtendedSelectStatement selectStatement = statementProvider.GetStatementForPortions<T>(PortionizerType.FirstPortionPassBegin);
+            IExtendedSelectStatement selectStatement = statementProvider.GetStatementForPortions<T>(PortionizerType.FixedSizePortions, true);
             // A portion boundary is only well defined when the statement has a sort order, so a
             // statement without sort fields is rejected.
             Guard.ArgumentMatchesCondition(selectStatement.SortFields.Count > 0, "FixedSizePortionizer - No sortfields specified");
@@ -394,11 +394,11 @@ namespace Torderel.Irw.SystemComponents.Common.Business
             // Copy selectfields to result statement
             foreach (IForSelect forSelect in selectStatement.SelectFields)
             {
-                IForSelect selectField = subSelect.CreateField(forSelect.OutputName);
+                IForSelect selectField = subSelect.CreateField(forSelect.OutputName, string.Empty);
                 result.SelectFields.Add(selectField);
             }
 
-            IField rowNumberField = subSelect.CreateField("RN");
+            IField rowNumberField = subSelect.CreateField("RN", string.Empty);
             ICalculate calculateExpr = services.StatementService.CreateCalculateAggregat(rowNumberField,
                                                                                     CalculateOperator.Module,
                                                                                     portionSetup.PortionSize);
@@ -681,7 +681,7 @@ namespace Torderel.Irw.SystemComponents.Common.Business
         {
             bool result = false;
             int countPortions = portionList.Count;
-            IExtendedSelectStatement selStatement = statementProvider.GetStatementForPortions<T>(PortionizerType.FirstPassEnd);
+            IExtendedSelectStatement selStatement = statementProvider.GetStatementForPortions<T>(PortionizerType.FixedSizePortions, true);
             ISortFieldCollection sortFieldsOfStatement = selStatement.SortFields;
             StringCollection fieldsToCheck = new StringCollection();
             if (sortFieldsOfStatement != null && sortFieldsOfStatement.Count > 0)
@@ -835,7 +835,7 @@ namespace Torderel.Irw.SystemComponents.Common.Business
         public IndexOfResult IndexOf(IBaseObject value)
         {
             IndexOfResult result = new IndexOfResult(IndexOfResult.IndexNotFoundInUnreadPortion);
-            IExtendedSelectStatement statement = statementProvider.GetStatementForPortions<T>(PortionizerType.FirstPassEnd);
+            IExtendedSelectStatement statement = statementProvider.GetStatementForPortions<T>(PortionizerType.FixedSizePortions, true);
             ISortFieldCollection sortFieldsOfStatement = statement.SortFields;
 
             int countPortions = portionList.Count;
@@ -911,7 +911,7 @@ namespace Torderel.Irw.SystemComponents.Common.Business
             {
                 if (useOnlyInStatementProperty == null)
                 {
-                    useOnlyInStatementProperty = statementProvider.GetStatementForPortions<T>(PortionizerType.FirstPassEnd, true);
+                    useOnlyInStatementProperty = statementProvider.GetStatementForPortions<T>(PortionizerType.FixedSizePortions, true);
                 }
                 return useOnlyInStatementProperty;
             }
@@ -954,7 +954,7 @@ namespace Torderel.Irw.SystemComponents.Common.Business
                 StartingRowParams startingRowParams = new StartingRowParams
                         {
                             CountRowsToRead    = portionSetup.PortionSize,
-                            Direction          = Direction.Forward,
+                            Direction          = Direction.Forwards,
                             IncludeStartingRow = true,
                             StartingRow        = portionData.First,
                             Statement          = Statement,
@@ -962,7 +962,7 @@ namespace Torderel.Irw.SystemComponents.Common.Business
                         };
                 // Take over the sortfields of the statement to the columns because the statement can possibly differ from the last statement.
                 Dictionary<string, StringSortInfo> checkDuplicatesDictionary = new Dictionary<string, StringSortInfo>();
-                IExtendedSelectStatement statementWithSortCols = statementProvider.GetStatementForSortFields<T>();
+                IExtendedSelectStatement statementWithSortCols = statementProvider.GetStatementForSortFields<T>(null, true);
                 foreach (ISortField sortField in statementWithSortCols.SortFields)
                 {
                     // Nullability comes from the table metadata; a field that the metadata does
@@ -1013,7 +1013,7 @@ namespace Torderel.Irw.SystemComponents.Common.Business
             StartingRowParams startingRowParams = new StartingRowParams
                 {
                     CountRowsToRead    = portionSetup.PortionSize,
-                    Direction          = Direction.Forward,
+                    Direction          = Direction.Forwards,
                     IncludeStartingRow = true,
                     StartingRow        = ((PortionData)currentPortion.Data).First,
                     Statement          = Statement

@@ -69,7 +69,7 @@ namespace Torderel.Irw.SystemComponents.Common.Business
             if (this.useOnlyInInnerListProperty == null)
             {
                 ReadParam readParam = new ReadParam();
-                readParam.SqlInfo.Statement = this.statementProvider.GetStatementForPortions<T>(PortionizerType.MayBeFromCache, true);
+                readParam.SqlInfo.Statement = this.statementProvider.GetStatementForPortions<T>(PortionizerType.Statement, true);
                 readParam.SqlInfo.OriginalStatementMustnotbeChanged = false;
                 readParam.ListInfo = this.listParam;
 
@@ -165,7 +165,7 @@ namespace Torderel.Irw.SystemComponents.Common.Business
             {
                 if (this.useOnlyInStatementProperty == null)
                 {
-                    this.useOnlyInStatementProperty = statementProvider.GetStatementForPortions<T>(PortionizerType.MayBeFromCache, true);
+                    this.useOnlyInStatementProperty = statementProvider.GetStatementForPortions<T>(PortionizerType.Statement, true);
                 }
                 return this.useOnlyInStatementProperty;
             }

@@ -139,7 +139,7 @@ namespace Torderel.Irw.SystemComponents.Common.Business
             var logfunctionA = StatementService.CreateCustomFunctionSingleField("LOG", calc); //LOG(field-1) 
             var calcB = StatementService.CreateCalculateAggregat(logfunctionA, CalculateOperator.Divide, 10); //(LOG(field-1)) / 10
 
-            var round = StatementService.CreateRoundAggregat(calcB.ForSelect(String.Empty), 0); //Round(LOG(field-1) / 10, 0)
+            var round = StatementService.CreateRoundAggregat(calcB.ForSelect(String.Empty), 0, null); //Round(LOG(field-1) / 10, 0)
 
             statementIdsSubtable.GroupFields.Add(round);
 
@@ -169,11 +169,11 @@ namespace Torderel.Irw.SystemComponents.Common.Business
         /// <returns>the SelectStatement</returns>
         public override IPortionsStatementProvider GetStatementOfPortion(IPortionizedReaderPortion portion)
         {
-            var statement = GetStatementOfPortion(statementProvider.GetStatementForPortions<TList>(PortionizerType.MayBeFromCache, true), portion);
+            var statement = GetStatementOfPortion(statementProvider.GetStatementForPortions<TList>(PortionizerType.Statement, true), portion);
 
             var statementForSortFields = GetStatementOfPortion(statementProvider.GetStatementForSortFields<TList>(null, true), portion);
 
-            var statementOfOpposite = GetStatementOfPortion(statementProvider.GetStatementForPortions<TList>(PortionizerType.MustNotbeFromCache, true), portion);
+            var statementOfOpposite = GetStatementOfPortion(statementProvider.GetStatementForPortions<TList>(PortionizerType.Statement, true), portion);
 
             return new StandardPortionsStatementProvider(statement, statementForSortFields, statementOfOpposite);
         }

@@ -123,7 +123,7 @@ namespace Torderel.Irw.SystemComponents.Common.Business
 			allStatement.SortFields.Clear();
 
 			var allRecordsTable = allStatement.AsTable("T0902031310");
-			var idField = allRecordsTable.CreateField(SortedField.Field.OutputName);
+			var idField = allRecordsTable.CreateField(SortedField.Field.OutputName, string.Empty);
 			// Grouping expression key / rangeSize, e.g. with 1000 the keys 0–999 fall into one
 			// group and 1000–1999 into the next.
 			var calcExpr = StatementService.CreateCalculateAggregat(idField, CalculateOperator.Divide, rangeSize);
@@ -150,7 +150,7 @@ namespace Torderel.Irw.SystemComponents.Common.Business
 
 			// Groups are ordered by their smallest key in the list's sort direction, giving
 			// portions in reading order.
-			var valueField = StatementService.CreateValueField(minOfRange.BuildSqlStatement());
+			var valueField = StatementService.CreateValueField(minOfRange.BuildSqlStatement(), string.Empty);
 			portionsStatement.SortFields.Add(valueField.AsSortField(SortedField.SortOrder));
 
 			portionsStatement.GroupFields.Add(calcExpr);
@@ -172,9 +172,9 @@ namespace Torderel.Irw.SystemComponents.Common.Business
 		public override IPortionsStatementProvider GetStatementOfPortion(IPortionizedReaderPortion portion)
 		{
 			var statementPortion =
-				GetStatementOfPortion(statementProvider.GetStatementForPortions<TList>(PortionizerType.NumericRow), portion);
-			var statementSort = GetStatementOfPortion(statementProvider.GetStatementForSortFields<TList>(), portion);
-			var statementIds = GetStatementOfPortion(statementProvider.GetStatementForPortions<TList>(), portion);
+				GetStatementOfPortion(statementProvider.GetStatementForPortions<TList>(PortionizerType.Statement, true), portion);
+			var statementSort = GetStatementOfPortion(statementProvider.GetStatementForSortFields<TList>(null, true), portion);
+			var statementIds = GetStatementOfPortion(statementProvider.GetStatementForPortions<TList>(PortionizerType.Statement, true), portion);
 			return new StandardPortionsStatementProvider(statementPortion, statementSort, statementIds);
 		}
 

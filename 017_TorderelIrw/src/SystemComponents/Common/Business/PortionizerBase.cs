@@ -70,7 +70,7 @@ namespace Torderel.Irw.SystemComponents.Common.Business
                 if (useOnlyInStatementProperty == null)
                 {
                     useOnlyInStatementProperty =
-                        statementProvider.GetStatementForPortions<T>(PortionizerType.Default, true);
+                        statementProvider.GetStatementForPortions<T>(PortionizerType.Statement, true);
                 }
                 return useOnlyInStatementProperty;
             }

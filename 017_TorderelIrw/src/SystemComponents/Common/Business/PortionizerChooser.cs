@@ -133,7 +133,7 @@ namespace Torderel.Irw.SystemComponents.Common.Business {
                 scope.TraceValue("sortFieldIndex", sortFieldIndex);
 
                 // den Statementprovider fragen, vielleicht ist schon portionierungspezifisch was m√∂glich.
-                var statement = statementProvider.GetStatementForPortions<TList>(PortionizerType.PortionList, false);
+                var statement = statementProvider.GetStatementForPortions<TList>(PortionizerType.Statement, false);
 
                 IPortionizer portionizer = null;
 
@@ -145,7 +145,7 @@ namespace Torderel.Irw.SystemComponents.Common.Business {
                     if (tableData != null) {
                         var sortField = statement.SortFields[sortFieldIndex];
                         scope.ExtraTrace("Try to find portionizer for " + sortField.Field.OutputName);
-                        var fldData = tableData.Field(sortField.Field.OutputName);
+                        var fldData = tableData[sortField.Field.OutputName];
 
                         if (fldData != null) {
                             portionizer = this.GetPortionizerByDeId<TList>(context, statementProvider, listParam, cancelManager, sortFieldIndex, fldData);
@@ -159,7 +159,7 @@ namespace Torderel.Irw.SystemComponents.Common.Business {
                         if (portionizer == null && fldData != null) {
                             scope.ExtraTrace("Found no portionizer by de-id. Try by SystemType " + fldData.SystemType);
                             if (fldData.SystemType == typeof(DateTime)) {
-                                portionizer = new DateTimePortionizer<TList>(context, this.services, this.virtualReaderSetup, statementProvider, listParam, cancelManager, sortFieldIndex);
+                                portionizer = new DateTimePortionizer<TList>(context, this.services, this.virtualReaderSetup, statementProvider, listParam, cancelManager, sortFieldIndex, DateTimePortionizerPortionType.Month);
                             }
                             else if (fldData.SystemType == typeof(string)) {
                                 portionizer = new StringPortionizer<TList>(context, this.services, this.virtualReaderSetup, statementProvider, listParam, cancelManager, sortFieldIndex);
@@ -287,7 +287,7 @@ namespace Torderel.Irw.SystemComponents.Common.Business {
         private static void CheckStatementProvider<TList>(IPortionsStatementProvider statementProvider)
             where TList : IBaseList {
             Guard.ArgumentNotNull(statementProvider, "statementProvider");
-            Guard.ArgumentNotNull(statementProvider.GetStatementForPortions<TList>(PortionizerType.PortionList, false), "statementProvider.Statement");
+            Guard.ArgumentNotNull(statementProvider.GetStatementForPortions<TList>(PortionizerType.Statement, false), "statementProvider.Statement");
         }
 
         /// <summary>
@@ -304,13 +304,13 @@ namespace Torderel.Irw.SystemComponents.Common.Business {
                 var retval = false;
 
                 if (this.virtualReaderSetup.ToppedListReader.Top > 0) {
-                    retval = statementProvider.CanBuildStatementForPortions(PortionizerType.TopReader);
+                    retval = statementProvider.CanBuildStatementForPortions(PortionizerType.Topped);
                     if (!retval) {
                         var keyFieldNames = MappedObjectListHelper.GetKeyFields<TList>(this.services.MetadataSpecificService(dbInfo));
                         // A list without key fields cannot prove a unique ordering and so gets no
                         // topped readers.
                         if (keyFieldNames.Count > 0) {
-                            var stmt = statementProvider.GetStatementForPortions<TList>(PortionizerType.PortionList, false);
+                            var stmt = statementProvider.GetStatementForPortions<TList>(PortionizerType.Statement, false);
                             retval = keyFieldNames.Cast<string>().Where(keyField => !DataAccessConstants.IsTechnicalDatabaseField(keyField)).All(keyField => stmt.SortFields.Contains(keyField));
                         }
                     }

@@ -783,7 +783,7 @@ namespace Torderel.Irw.SystemComponents.Common.Business
             {
                 if (this.useOnlyInStatementProperty == null)
                 {
-                    this.useOnlyInStatementProperty = this.statementProvider.GetStatementForPortions<T>(PortionizerType.All, true);
+                    this.useOnlyInStatementProperty = this.statementProvider.GetStatementForPortions<T>(PortionizerType.Statement, true);
                 }
                 return this.useOnlyInStatementProperty;
             }

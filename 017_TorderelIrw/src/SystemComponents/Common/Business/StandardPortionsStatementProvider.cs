@@ -43,14 +43,14 @@ namespace Torderel.Irw.SystemComponents.Common.Business
 
             switch (portionizerType)
             {
-                case PortionizerType.StandardPortionizerType:
+                case PortionizerType.Statement:
                     if (this.statement != null)
                     {
                         statement = createClone ? this.statement.Clone() : this.statement;
                     }
                     break;
 
-                case PortionizerType.FixedSizeType:
+                case PortionizerType.FixedSizePortions:
                     if (this.fixedSizeStatement != null)
                     {
                         statement = createClone ? this.fixedSizeStatement.Clone() : this.fixedSizeStatement;
@@ -99,11 +99,11 @@ namespace Torderel.Irw.SystemComponents.Common.Business
 
             switch (portionizerType)
             {
-                case PortionizerType.StandardPortionizerType:
+                case PortionizerType.Statement:
                     result = this.statement != null;
                     break;
                 
-                case PortionizerType.FixedSizeType:
+                case PortionizerType.FixedSizePortions:
                     result = this.fixedSizeStatement != null;
                     break;
             }
@@ -307,18 +307,18 @@ namespace Torderel.Irw.SystemComponents.Common.Business
 
             // A provider that can build topped statements gets the direction; otherwise the main
             // statement is limited and, for bottom readers, its sort reversed.
-            if (this.statementProvider.CanBuildStatementForPortions(PortionizerType.ToppedType))
+            if (this.statementProvider.CanBuildStatementForPortions(PortionizerType.Topped))
             {
                 Direction direction = this.readerType == ToppedReaderType.TopReader ?
-                    Direction.Forward :
-                    Direction.Backward;
+                    Direction.Forwards :
+                    Direction.Backwards;
 
                 // One extra row is requested so IsDataComplete can tell whether more rows exist.
                 result = this.statementProvider.BuildToppedStatementForPortions<TList>(this.setup.Top + 1, direction, createClone);
             }
             else
             {
-                result = this.statementProvider.GetStatementForPortions<TList>(PortionizerType.StandardPortionizerType, createClone);
+                result = this.statementProvider.GetStatementForPortions<TList>(PortionizerType.Statement, createClone);
                 result.Top = this.setup.Top + 1;
 
                 if (this.readerType == ToppedReaderType.BottomReader)

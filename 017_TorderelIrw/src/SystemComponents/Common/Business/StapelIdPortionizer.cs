@@ -127,9 +127,9 @@ namespace Torderel.Irw.SystemComponents.Common.Business
 		public override IPortionsStatementProvider GetStatementOfPortion(IPortionizedReaderPortion portion)
 		{
 			var statementPortion =
-				GetStatementOfPortion(statementProvider.GetStatementForPortions<T>(PortionizerType.NumericRow), portion);
-			var statementSort = GetStatementOfPortion(statementProvider.GetStatementForSortFields<T>(), portion);
-			var statementIds = GetStatementOfPortion(statementProvider.GetStatementForPortions<T>(), portion);
+				GetStatementOfPortion(statementProvider.GetStatementForPortions<T>(PortionizerType.Statement, true), portion);
+			var statementSort = GetStatementOfPortion(statementProvider.GetStatementForSortFields<T>(null, true), portion);
+			var statementIds = GetStatementOfPortion(statementProvider.GetStatementForPortions<T>(PortionizerType.Statement, true), portion);
 			return new StandardPortionsStatementProvider(statementPortion, statementSort, statementIds);
 		}
 

@@ -63,9 +63,9 @@ namespace Torderel.Irw.SystemComponents.Common.Business {
         public T ReadWithStartingRow<T>(Context context, StartingRowParams param, ICancelManager cancelManager) where T : IBaseList {
             Guard.ArgumentNotNull(context, "context");
             Guard.ArgumentNotNull(param, "param");
-            // Only forward or interrupt-search directions are mapped to compare types; the
-            // opposite direction is rejected here.
-            Guard.ArgumentMatchesCondition((param.Direction != Direction.InOppositeDirection), "param.Direction");
+            // Only the forward and backward directions are mapped to compare types; an
+            // undefined direction is rejected here.
+            Guard.ArgumentMatchesCondition((param.Direction != Direction.Undefined), "param.Direction");
             Guard.ArgumentMatchesCondition((param.Filter != null || param.Statement != null), "param.Filter or param.Statement must be set!");
             IExtendedSelectStatement baseStatement = param.Statement;
             if (param.Filter != null) {
@@ -236,7 +236,7 @@ namespace Torderel.Irw.SystemComponents.Common.Business {
                 default:
                     throw new InvalidOperationException("Unknown SortOrder " + sortOrder);
             }
-            if (direction == Direction.InterruptSearch) {
+            if (direction == Direction.Backwards) {
                 retval = TurnRoundCompareType(retval);
             }
             return retval;

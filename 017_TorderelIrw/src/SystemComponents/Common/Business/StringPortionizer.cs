@@ -236,9 +236,9 @@ namespace Torderel.Irw.SystemComponents.Common.Business
 		{
 			// The same portion restriction is applied to the full, sort-field and id-only
 			// statements, so that all three return the same rows.
-			IExtendedSelectStatement statementForPortions = GetStatementOfPortion(statementProvider.GetStatementForPortions<T>(PortionizerType.Standard, true), portion);
+			IExtendedSelectStatement statementForPortions = GetStatementOfPortion(statementProvider.GetStatementForPortions<T>(PortionizerType.Statement, true), portion);
 			IExtendedSelectStatement statementForSortFieldData = GetStatementOfPortion(statementProvider.GetStatementForSortFields<T>(null, true), portion);
-			IExtendedSelectStatement statementForIdOnlyData = GetStatementOfPortion(statementProvider.GetStatementForPortions<T>(PortionizerType.IdOnly, true), portion);
+			IExtendedSelectStatement statementForIdOnlyData = GetStatementOfPortion(statementProvider.GetStatementForPortions<T>(PortionizerType.Statement, true), portion);
 
 			return new StandardPortionsStatementProvider(statementForPortions, statementForSortFieldData, statementForIdOnlyData);
 		}

@@ -3,6 +3,7 @@ using Torderel.Framework.Contract;
 using Torderel.Framework.Data.StatementManager;
 using Torderel.Irw.SystemComponents.Data.Interface;
 using Torderel.Irw.Kernel;
+using Torderel.Irw.SystemComponents.Common.DataAccessDependent;
 using Torderel.Irw.SystemComponents.Common.DataAccessDependent.Interface;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
@@ -125,9 +126,9 @@ namespace Torderel.Irw.SystemComponents.Common.Business
         {
             // All three statements get the same range filter, so count and data stay consistent
             // for one portion.
-            IExtendedSelectStatement baseSelectTotalCount = GetStatementOfPortion(statementProvider.GetStatementForPortions<T>(PortionizerType.TotalCount, true), portion);
+            IExtendedSelectStatement baseSelectTotalCount = GetStatementOfPortion(statementProvider.GetStatementForPortions<T>(PortionizerType.Statement, true), portion);
             IExtendedSelectStatement baseSelectCountOfRows = GetStatementOfPortion(statementProvider.GetStatementForSortFields<T>(null, true), portion);
-            IExtendedSelectStatement baseSelectData = GetStatementOfPortion(statementProvider.GetStatementForPortions<T>(PortionizerType.Selects, true), portion);
+            IExtendedSelectStatement baseSelectData = GetStatementOfPortion(statementProvider.GetStatementForPortions<T>(PortionizerType.Statement, true), portion);
 
             return new StandardPortionsStatementProvider(baseSelectTotalCount, baseSelectCountOfRows, baseSelectData);
         }

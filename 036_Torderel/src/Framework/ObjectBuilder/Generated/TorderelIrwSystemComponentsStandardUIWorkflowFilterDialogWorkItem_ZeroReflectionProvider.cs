@@ -7,7 +7,6 @@ using Torderel.Framework.ObjectBuilder;
 using Torderel.Framework.PresentationModel.CommandBars;
 using Torderel.Framework.PresentationModel.Help;
 using Torderel.Framework.PresentationModel.ToolWindows;
-using Torderel.Framework.PresentationModel.Tools;
 using Torderel.Framework.WorkItemModel;
 using Torderel.Irw.Kernel;
 using Torderel.Irw.SystemComponents.Common.DataAccessDependent.Interface;

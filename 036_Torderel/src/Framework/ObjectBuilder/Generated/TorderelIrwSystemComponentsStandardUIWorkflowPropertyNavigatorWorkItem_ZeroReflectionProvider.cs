@@ -7,7 +7,6 @@ namespace Torderel.Framework.ObjectBuilder.Generated
     using Torderel.Framework.ServiceModel;
     using Torderel.Framework.ObjectBuilder;
     using System;
-    using Torderel.Framework.ComponentModel;
     using Torderel.Irw.Kernel;
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("SOLVERIA Zero Reflection Optimizer mgen.exe", "4.0.0.0")]

@@ -9,6 +9,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
 	using Torderel.Framework.Diagnostics;
 	using Torderel.Framework.EventModel;
 	using Torderel.Framework.WorkItemModel;
+	using Torderel.Interop.ERiCCom;
 	using Torderel.Irw.Application.RWTelemodulPro.Launcher;
 	using Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business;
 	using Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface;

@@ -214,8 +214,8 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Business
                         component,
                         identifier,
                         Environment.MachineName,
-                        Environment.UserName)
-                );
+                        Environment.UserName),
+                    0);
 
                 this.Locks = new List<IAccessPermit>();
                 this.manager = manager;

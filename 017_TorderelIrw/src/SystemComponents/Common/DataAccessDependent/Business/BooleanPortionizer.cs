@@ -150,14 +150,14 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Business
             // One filtered statement is built for each kind of statement the provider offers:
             // default, sort fields and limited. All three are then restricted to the same portion.
             IExtendedSelectStatement portionStatement =
-                GetStatementOfPortion(statementProvider.GetStatementForPortions<TList>(PortionizerType.Default, true),
+                GetStatementOfPortion(statementProvider.GetStatementForPortions<TList>(PortionizerType.Statement, true),
                     portion);
 
             IExtendedSelectStatement sortFieldPortionStatement =
                 GetStatementOfPortion(statementProvider.GetStatementForSortFields<TList>(null, true), portion);
 
             IExtendedSelectStatement capabilityPortionStatement =
-               GetStatementOfPortion(statementProvider.GetStatementForPortions<TList>(PortionizerType.Limited, true), portion);
+               GetStatementOfPortion(statementProvider.GetStatementForPortions<TList>(PortionizerType.Statement, true), portion);
 
             return new StandardPortionsStatementProvider(portionStatement, sortFieldPortionStatement, capabilityPortionStatement);
         }

@@ -152,7 +152,7 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Business
         public ListBasedDictionary<string, IOperator> GetSupportedOperators(int deId)
         {
             ListBasedDictionary<string, IOperator> result = new ListBasedDictionary<string, IOperator>();
-            foreach (KeyValuePair<string, IOperator> standardItem in this.StandardOperators)
+            foreach (KeyValuePair<string, IOperator> standardItem in StandardOperators)
             {
                 result.Add(standardItem);
             }

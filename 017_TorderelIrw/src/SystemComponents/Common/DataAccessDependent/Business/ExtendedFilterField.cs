@@ -414,7 +414,7 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Business
             ITableData tableData = metaDataSpecificService.Table(typeName);
             if (tableData != null)
             {
-                retVal = tableData.Field(propertyName);
+                retVal = tableData[propertyName];
             }
             return retVal;
         }

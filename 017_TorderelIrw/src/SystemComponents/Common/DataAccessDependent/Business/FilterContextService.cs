@@ -19,6 +19,7 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Business
 	using Torderel.Irw.SystemComponents.Common.DataAccessDependent.Interface;
 	using Torderel.Irw.SystemComponents.Data.Interface;
 	using Torderel.Irw.SystemComponents.Data.MetaData.Interface;
+	using CompareOperator = Torderel.Framework.FilterModel.CompareOperator;
 
 	/// <summary>
 	/// This service creates at start up for harmonization  <see cref="IFilterField" />.

@@ -12,6 +12,7 @@ using Torderel.Irw.SystemComponents.AppFrame.Interface;
 using Torderel.Irw.SystemComponents.Data.Interface;
 using Torderel.Irw.SystemComponents.Data.MetaData.Interface;
 using Torderel.Irw.SystemComponents.Common.DataAccessDependent.Interface;
+using CompareOperator = Torderel.Framework.FilterModel.CompareOperator;
 using IFilter = Torderel.Irw.SystemComponents.Data.Interface.IFilter;
 
 namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Business

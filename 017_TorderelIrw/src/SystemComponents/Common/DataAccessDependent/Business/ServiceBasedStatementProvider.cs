@@ -46,15 +46,15 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Business
 
             switch (portionizerType)
             {
-                case PortionizerType.StandardPortionizerType:
+                case PortionizerType.Statement:
                     result = true;
                     break;
 
-                case PortionizerType.FixedSizeType:
+                case PortionizerType.FixedSizePortions:
                     result = this.param.FixedSizeStatementParameters != null;
                     break;
 
-                case PortionizerType.ToppedType:
+                case PortionizerType.Topped:
                     result = this.param.ToppedStatementParameters != null;
                     break;
             }

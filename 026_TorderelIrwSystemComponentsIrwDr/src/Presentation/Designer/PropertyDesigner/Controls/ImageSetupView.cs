@@ -143,7 +143,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Presentation.Designer.PropertyD
         }
         IrwDruckDesignerController controller;
 
-		[Dependency(NotPresentBehavior = NotPresentBehavior.CreateNew)]
+		[Dependency(NotPresentBehavior = Torderel.Framework.ConfigurationModel.NotPresentBehavior.CreateNew)]
 		public IrwDruckDesignerController Controller
 		{
 			get { return controller;}

@@ -1,7 +1,6 @@
 namespace Torderel.Framework.ObjectBuilder.Generated
 {
     using Torderel.Framework.ActionModel;
-    using Torderel.Framework.CommandModel;
     using Torderel.Framework.EventModel;
     using Torderel.Framework.ObjectBuilder;
     using Torderel.Framework.PresentationModel;

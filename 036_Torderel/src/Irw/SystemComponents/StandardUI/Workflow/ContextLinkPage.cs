@@ -4,8 +4,6 @@ using Torderel.Framework;
 using Torderel.Framework.Collections;
 using Torderel.Framework.Diagnostics;
 using Torderel.Framework.EventModel;
-using Torderel.Framework.ParameterModel;
-using Torderel.Framework.WorkModel;
 using Torderel.Irw.SystemComponents.StandardUI.Interface;
 
 namespace Torderel.Irw.SystemComponents.StandardUI.Workflow

@@ -1,0 +1,94 @@
+using System;
+using System.Collections.Generic;
+using System.Data.SqlClient;
+using System.Linq;
+using Torderel.Framework.Data.StatementManager;
+using Torderel.Irw.Kernel;
+using Torderel.Irw.SystemComponents.Data.Interface;
+using Torderel.Irw.SystemComponents.Data.StatementManager;
+using Xunit;
+
+namespace Irw.Tests
+{
+    /// <summary>
+    /// Job 18 (data access, parts 021/022): statements built through the extended statement
+    /// service of the data layer, and the rules by which the context adder fills them in.
+    /// </summary>
+    public class DataAccessTests
+    {
+        private static ExtendedSqlStatementService CreateService()
+        {
+            // No database specific implementation is needed for sources without metadata.
+            return new ExtendedSqlStatementService(null, new SqlStatementService());
+        }
+
+        private static Context CreateContext()
+        {
+            return new Context("Sql") { MdtId = 7, WjBegin = 2024 };
+        }
+
+        private static IExtendedFunctionSource CreateKontenFunction(IExtendedSqlStatementService service)
+        {
+            // Parameters marked FilledByDataAccess are filled in from the context when the
+            // statement gets its context; WJ is set by the caller and must stay.
+            IExtendedFunctionSource function = service.CreateExtendedFunctionSource("Torderel", "vft_irw_Konten", "k");
+            function.FunctionParameters.Add("MdtId", DataAccessConstants.ParameterValue.FilledByDataAccess);
+            function.FunctionParameters.Add("WJ", 2023);
+            function.FunctionParameters.Add("TransactionNumber", DataAccessConstants.ParameterValue.FilledByDataAccess);
+            return function;
+        }
+
+        [Fact]
+        public void ContextAdderFillsFunctionParametersAndKeepsCallerValues()
+        {
+            ExtendedSqlStatementService service = CreateService();
+            IExtendedFunctionSource function = CreateKontenFunction(service);
+            IExtendedSelectStatement select = service.CreateExtendedSelectStatement();
+            select.From = function;
+            select.SelectFields.Add(function.CreateField("Konto", string.Empty));
+            select.Where.And.Compare(function.CreateField("Saldo", string.Empty), 0, CompareType.Greater);
+
+            service.CreateContextAdder().AddInternInfoToStatement(
+                select,
+                new Dictionary<ContextAdderInfoType, object>
+                {
+                    { ContextAdderInfoType.Context, CreateContext() },
+                    { ContextAdderInfoType.Ordnungsbegriff, null },
+                    { ContextAdderInfoType.CurrentVersion, null },
+                });
+
+            // The client id and the newest version (no transaction yet: the maximum minus one) are
+            // written in; the caller's year and the compared value go as parameters.
+            var parameters = new SqlCommand().Parameters;
+            Assert.Equal(
+                "SELECT k.Konto FROM Torderel.vft_irw_Konten(7, @p1, 2147483646) k WHERE k.Saldo > @p2",
+                select.BuildSqlCommand(parameters));
+            Assert.Equal(new object[] { 2023, 0 }, parameters.Cast<SqlParameter>().Select(p => p.Value).ToArray());
+        }
+
+        [Fact]
+        public void VersionRangesAreRefusedForFunctionsAndInfosMustFitTheirKind()
+        {
+            ExtendedSqlStatementService service = CreateService();
+            IExtendedSelectStatement select = service.CreateExtendedSelectStatement();
+            select.From = CreateKontenFunction(service);
+            IContextAdder adder = service.CreateContextAdder();
+            var range = new TemporalDataVersionRange(new TemporalDataVersion(5), new TemporalDataVersion(9));
+
+            // A table function cannot be read by version ranges (delta reading).
+            Assert.Throws<StatementNotRefreshableException>(() => adder.AddInternInfoToStatement(
+                select,
+                new Dictionary<ContextAdderInfoType, object>
+                {
+                    { ContextAdderInfoType.Context, CreateContext() },
+                    { ContextAdderInfoType.DeletedVersion, range },
+                }));
+
+            // A period must be given as a version range; anything else is refused before the
+            // statement is touched.
+            Assert.Throws<ArgumentException>(() => adder.AddInternInfoToStatement(
+                select,
+                new Dictionary<ContextAdderInfoType, object> { { ContextAdderInfoType.Period, "5-9" } }));
+        }
+    }
+}
