@@ -11,7 +11,7 @@ namespace Irw.Tests
     /// <summary>
     /// Area D, the framework's controls: the grid bound to a list (rows, selection and row-initialize events,
     /// saved and restored column layout, column value lists) and the grid combo box (its value list of
-    /// entries: value, item and text kept together).
+    /// entries: value, item and text kept together), the column conditions that format the cells, and the item explorer's ordering of its items.
     /// </summary>
     public class AreaDTests
     {
@@ -75,6 +75,55 @@ namespace Irw.Tests
                 rows[2].Activate();
                 Assert.Equal(3, grid.SelectedValue);
             }
+        }
+
+        [Fact]
+        public void ColumnConditionFormatsOnlyTheCellsWhoseRowMeetsItsFormula()
+        {
+            var grid = new ExtendedGrid();
+            using (Host(grid))
+            {
+                grid.DataSource = Entries();
+                GridColumn name = grid.GetColumn(0, "Name");
+                grid.AddColumnCondition(new GridColumnCondition(name, new FormulaCondition("[Id] > 1"), new GridFormattingObject { DataAlignment = Alignment.Right }));
+
+                var view = (DataGridView)grid.PlatformObject;
+                var alignments = new Dictionary<int, DataGridViewContentAlignment>();
+                view.CellFormatting += (s, e) => alignments[e.RowIndex] = e.CellStyle.Alignment;
+                foreach (DataGridViewRow row in view.Rows)
+                {
+                    object unused = row.Cells[name.Index].FormattedValue;
+                }
+
+                Assert.NotEqual(DataGridViewContentAlignment.MiddleRight, alignments[0]);
+                Assert.Equal(DataGridViewContentAlignment.MiddleRight, alignments[1]);
+                Assert.Equal(DataGridViewContentAlignment.MiddleRight, alignments[2]);
+                Assert.Throws<ArgumentException>(() => new FormulaCondition("Sum([Id])"));
+            }
+        }
+
+        [Fact]
+        public void ItemExplorerMovesTheSelectedItemOneStepAsTheCustomizingCallsIt()
+        {
+            var explorer = new Torderel.Framework.MicroParts.ItemExplorer.ItemExplorerWorkItem();
+            Torderel.Framework.Collections.HierarchicalCollection items = explorer.DataItem.DataProvider.ExplorerItems;
+            for (int i = 0; i < 3; i++)
+            {
+                items.Add(new Torderel.Framework.Collections.HierarchicalCollectionItem(items) { Data = i });
+            }
+
+            items[0].Selected = true;
+            Assert.False(explorer.ControlData.MoveItemUpPossible);
+            Assert.True(explorer.ControlData.MoveItemDownPossible);
+
+            // The customizing work items find the non-public step by reflection.
+            explorer.GetType().GetMethod("MoveItemsOneStep", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(explorer, new object[] { false });
+            Assert.Equal(new object[] { 1, 0, 2 }, items.Select(i => i.Data));
+            Assert.Same(items[1], explorer.SelectedItems.Single());
+
+            explorer.RemoveItem(items[1]);
+            Assert.Equal(new object[] { 1, 2 }, items.Select(i => i.Data));
         }
 
         [Fact]

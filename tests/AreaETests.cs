@@ -211,5 +211,39 @@ namespace Irw.Tests
             Assert.Equal("alt", dataObject["Bemerkung"]);
             Assert.Null(copy.GetPropertyValue(1));
         }
+
+        [Fact]
+        public void FactoryRegistersAClassOnItsFirstUseAndRefusesAClassWithoutCreator()
+        {
+            var table = new DataTable("Vorgang");
+            table.Columns.Add("Status", typeof(int));
+            DataRow row = table.NewRow();
+
+            IDataObject created = DataObjectFactory.Create(typeof(Vorgang), row, "Vorgang", null);
+
+            Assert.IsType<Vorgang>(created);
+            Assert.Same(row, created.DataContainer);
+            Assert.Throws<System.InvalidOperationException>(() => DataObjectFactory.Create(typeof(DataObject), row, "Vorgang", null));
+        }
+
+        /// <summary>A data object class that registers its creator the way the generated ones do.</summary>
+        public sealed class Vorgang : DataObject
+        {
+            private Vorgang(DataRow dataContainer, string typeName)
+                : base(dataContainer, typeName)
+            {
+            }
+
+            [DataObjectCreator]
+            public static IDataObject Create(DataRow dataContainer, string typeName, IDataObjectsContext context)
+            {
+                return new Vorgang(dataContainer, typeName);
+            }
+
+            public static void RegisterCreators()
+            {
+                DataObjectFactory.RegisterCreator(typeof(Vorgang), Create);
+            }
+        }
     }
 }

@@ -45,6 +45,27 @@ namespace Irw.Tests
         }
 
         [Fact]
+        public void ListFilledWithoutEventsReportsOneResetWhenTheyResume()
+        {
+            PersonList list = new PersonList();
+            List<VirtualListCountChangedEventArgs> changes = new List<VirtualListCountChangedEventArgs>();
+            list.AddCountChangedEventHandler((sender, e) => changes.Add(e));
+
+            list.RaiseListChangedEvents = false;
+            Person added = (Person)list.AddNew();
+            list.AddNew();
+            Assert.Empty(changes);
+            list.RaiseListChangedEvents = true;
+            list.AddNew();
+
+            Assert.Same(added, list[0]);
+            Assert.Equal(3, list.Count);
+            Assert.Equal(new[] { VirtualListCountChangedAction.Reset, VirtualListCountChangedAction.Added },
+                changes.ConvertAll(c => c.Action).ToArray());
+            Assert.Equal(2, changes[0].RowCount);
+        }
+
+        [Fact]
         public void ListCopiesAForeignDataObjectByPropertyNameAndTheCopyReportsItsChanges()
         {
             PersonList list = new PersonList();
@@ -328,6 +349,12 @@ namespace Irw.Tests
             {
                 get { return this.source[propertyIndex]; }
                 set { this.source[propertyIndex] = value; }
+            }
+
+            public object this[string propertyName]
+            {
+                get { return this.source[propertyName]; }
+                set { this.source[propertyName] = value; }
             }
 
             public System.Collections.Specialized.StringCollection GetPropertyNames()

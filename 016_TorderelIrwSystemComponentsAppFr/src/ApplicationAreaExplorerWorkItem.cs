@@ -17,7 +17,6 @@ using Torderel.Framework.ServiceModel;
 using Torderel.Framework.SettingsModel;
 using Torderel.Framework.WorkItemModel;
 using Torderel.Framework.Windows.Controls;
-using Torderel.Framework.Windows.Controls.ExtendedControls;
 using Torderel.Framework.Windows.Forms;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinDock;
@@ -1144,8 +1143,8 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
         {
             // Removing before adding keeps a single Idle subscription however often this is
             // requested.
-            Application.Idle -= this.ApplicationIdleSetFocusToLastSelectedHostPage;
-            Application.Idle += this.ApplicationIdleSetFocusToLastSelectedHostPage;
+            System.Windows.Forms.Application.Idle -= this.ApplicationIdleSetFocusToLastSelectedHostPage;
+            System.Windows.Forms.Application.Idle += this.ApplicationIdleSetFocusToLastSelectedHostPage;
         }
 
         private void ApplicationIdleSetFocusToLastSelectedHostPage(object sender, EventArgs e)
@@ -1179,7 +1178,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
                         // The handler unsubscribes itself only when the page, its tree and an
                         // attached tool-window host are all present. Until then it retries on
                         // every idle cycle.
-                        Application.Idle -= this.ApplicationIdleSetFocusToLastSelectedHostPage;
+                        System.Windows.Forms.Application.Idle -= this.ApplicationIdleSetFocusToLastSelectedHostPage;
                     }
                 }
             }

@@ -25,6 +25,7 @@ using Torderel.Irw.Kernel.Presentation;
 using Torderel.Irw.Kernel.ProgramLink;
 using Torderel.Irw.SystemComponents.AppFrame.Interface;
 using Torderel.Irw.SystemComponents.StandardUI.Interface;
+using TraceCategories = Torderel.Framework.Diagnostics.TraceCategories;
 
 namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
 {

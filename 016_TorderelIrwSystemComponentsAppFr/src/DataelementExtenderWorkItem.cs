@@ -8,7 +8,6 @@ using Torderel.Framework.ServiceModel;
 using Torderel.Framework.WorkItemModel;
 using Torderel.Irw.Kernel;
 using Torderel.Framework.Diagnostics;
-using Torderel.Framework.Windows.Forms.Actions.Eventing;
 
 namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
 {

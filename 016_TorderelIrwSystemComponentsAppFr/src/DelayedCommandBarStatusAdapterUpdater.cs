@@ -95,8 +95,8 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
 			{
 				// Removing before adding keeps exactly one Idle subscription no matter how many
 				// adapters are queued.
-				Application.Idle -= OnApplicationIdle;
-				Application.Idle += OnApplicationIdle;
+				System.Windows.Forms.Application.Idle -= OnApplicationIdle;
+				System.Windows.Forms.Application.Idle += OnApplicationIdle;
 
 				updateDictionary[control.Host].Add(adapter);
 			}
@@ -177,7 +177,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
 			}
 
 			// Detaching here means the next Add is needed to schedule another refresh.
-			Application.Idle -= OnApplicationIdle;
+			System.Windows.Forms.Application.Idle -= OnApplicationIdle;
 
 			idleCount = 0;
 			UpdateDelayed();

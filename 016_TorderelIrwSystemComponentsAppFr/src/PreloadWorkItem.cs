@@ -108,14 +108,14 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow {
         protected override void OnTerminating(CancelEventArgs args) {
             // Unsubscribed first so no idle batch starts loading plug-ins while the client is
             // terminating.
-            Application.Idle -= OnApplicationIdle;
+            System.Windows.Forms.Application.Idle -= OnApplicationIdle;
             if (backgroundPreloader != null && backgroundPreloader.IsBusy) {
                 backgroundPreloader.CancelAsync();
                 // RunWorkerCompleted is posted to the UI thread, so waiting here without pumping
                 // messages would never let the worker finish and IsBusy would stay true. DoEvents
                 // also lets other queued UI messages run during shutdown.
                 while (backgroundPreloader.IsBusy)
-                    Application.DoEvents();
+                    System.Windows.Forms.Application.DoEvents();
             }
             base.OnTerminating(args);
         }
@@ -143,7 +143,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow {
                 backgroundPreloader.RunWorkerAsync();
                 // The idle handler is attached even when nothing is queued. It does nothing while
                 // the idle list is empty.
-                Application.Idle += OnApplicationIdle;
+                System.Windows.Forms.Application.Idle += OnApplicationIdle;
             }
         }
 
@@ -218,7 +218,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow {
                         // Once the list is empty the handler detaches itself, so idle events stop
                         // costing anything.
                         if (preloadPlugInIdleList.Count == 0) {
-                            Application.Idle -= OnApplicationIdle;
+                            System.Windows.Forms.Application.Idle -= OnApplicationIdle;
                         }
                         scope.Done();
                     }

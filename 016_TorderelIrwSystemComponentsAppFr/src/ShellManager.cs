@@ -15,7 +15,6 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
     using Torderel.Framework.ServiceModel;
     using Torderel.Framework.WorkItemModel;
     using Torderel.Framework.Windows.Controls;
-    using Torderel.Framework.Windows.Controls.ExtendedControls;
     using Torderel.Framework.Windows.Forms;
     using Torderel.Irw.SystemComponents.AppFrame.Interface;
     using Torderel.Irw.Kernel;

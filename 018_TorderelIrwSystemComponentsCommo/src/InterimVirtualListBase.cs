@@ -19,7 +19,7 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Interface
 	/// <typeparam name="TList"> Type of the empapculated list. </typeparam>
 	/// <typeparam name="TMo"> Type of an element in the list. </typeparam>
 	public abstract class InterimVirtualListBase<TList, TMo> : 
-		IExtendedVirtualList<TMo>
+		IExtendedVirtualList<TMo>, IBaseList
 		where TList : IBaseList, 
 		ICustomProperties, 
 		ITypedList, 
@@ -508,6 +508,15 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Interface
 		public virtual string TypeName
 		{
 			get { return this.InnerList.TypeName; }
+		}
+
+		/// <summary>
+		///   Gets or sets the data version of the inner list.
+		/// </summary>
+		public virtual TemporalDataVersion TemporalDataVersion
+		{
+			get { return this.InnerList.TemporalDataVersion; }
+			set { this.InnerList.TemporalDataVersion = value; }
 		}
 
 		#endregion

@@ -973,13 +973,13 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Workflow
     {
       switch (sprache)
       {
-        case BSVSprache.Englisch:
+        case BSVSprache.enGB:
           return "en-GB";
-        case BSVSprache.Spanisch:
+        case BSVSprache.esES:
           return "es-ES";
-        case BSVSprache.Französisch:
+        case BSVSprache.frFR:
           return "fr-FR";
-        case BSVSprache.Italienisch:
+        case BSVSprache.itIT:
           return "it-IT";
         default:
           return "de-DE";

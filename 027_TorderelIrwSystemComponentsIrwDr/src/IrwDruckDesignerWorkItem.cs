@@ -24,6 +24,7 @@ using Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter;
 using Torderel.Irw.SystemComponents.IrwDruck.RDL;
 using Torderel.Irw.SystemComponents.Reports.Interface;
 using Torderel.Irw.SystemComponents.Reports.Kernel;
+using Helper = Torderel.Irw.SystemComponents.Reports.Kernel.Helper;
 
 namespace Torderel.Irw.SystemComponents.IrwDruck.Workflow
 {

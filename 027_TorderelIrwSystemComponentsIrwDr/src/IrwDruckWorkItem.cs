@@ -40,6 +40,7 @@ using TraceCategories = Torderel.Framework.Diagnostics.TraceCategories;
 using Report = Torderel.Irw.SystemComponents.IrwDruck.RDL.Report;
 using Image = System.Drawing.Image;
 using RDLBase = Torderel.Irw.SystemComponents.IrwDruck.RDL;
+using Helper = Torderel.Irw.SystemComponents.Reports.Kernel.Helper;
 
 namespace Torderel.Irw.SystemComponents.IrwDruck.Workflow
 {

@@ -18,6 +18,8 @@ using Torderel.Irw.SystemComponents.Reports.PrintManager;
 using Torderel.Irw.SystemComponents.Reports.Kernel;
 using Torderel.Irw.SystemComponents.Reports.Interface;
 using Report = Torderel.Irw.SystemComponents.IrwDruck.RDL.Report;
+using Image = System.Drawing.Image;
+using Rectangle = System.Drawing.Rectangle;
 
 namespace Torderel.Irw.SystemComponents.IrwDruck.Workflow
 {

@@ -316,15 +316,15 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Workflow
                 // State-> View Anzeige
 				switch (ParamAufruf.DialogTyp)
 				{
-					case RdlFileParam.EnumDialogTyp.Oeffnen:
+					case RdlFileParam.EnumDialogTyp.Open:
                         base.State["DialogTitel"] = listTypeName + " öffnen/verwalten";
 						base.State["DialogNamensvergabeMoeglich"] = false;
 						break;
-					case RdlFileParam.EnumDialogTyp.Speichern:
+					case RdlFileParam.EnumDialogTyp.Save:
                         base.State["DialogTitel"] = listTypeName + " speichern unter/verwalten";
 						base.State["DialogNamensvergabeMoeglich"] = true;
 						break;
-					case RdlFileParam.EnumDialogTyp.Verwalten:
+					case RdlFileParam.EnumDialogTyp.Administrate:
                         base.State["DialogTitel"] = listTypeName + " verwalten";
 						base.State["DialogNamensvergabeMoeglich"] = false;
                         base.State["ButtonCloseAktiv"] = true;
@@ -425,7 +425,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Workflow
 				bool bResult = false;
 				switch (ParamAufruf.DialogTyp)
 				{
-					case RdlFileParam.EnumDialogTyp.Oeffnen:
+					case RdlFileParam.EnumDialogTyp.Open:
 						// The cast assumes the smart part always stores a list. An empty list
 						// counts as a cancel, and only the first selected GUID becomes the result
 						// even in multi-select mode.
@@ -458,7 +458,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Workflow
 						}
 						#endregion
 						break;
-					case RdlFileParam.EnumDialogTyp.Speichern:
+					case RdlFileParam.EnumDialogTyp.Save:
 						string strName = State["ResultName"] as string;
 						if (!string.IsNullOrEmpty(strName))
 						{

@@ -28,10 +28,8 @@ using Torderel.Framework.ServiceModel;
 using Torderel.Framework.SettingsModel;
 
 using Torderel.Framework.Windows.Forms;
-using Torderel.Framework.Windows.Forms.Printing;
 using Torderel.Framework.WorkItemModel;
 using Torderel.Framework.JobManager;
-using Torderel.Framework.Windows.Forms.PropertyService.Gui;
 
 using Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter;
 

@@ -12,7 +12,6 @@ using System.Collections.Generic;
 using Torderel.Framework.Collections;
 using System.Data;
 using Torderel.Framework.Windows.Controls;
-using Torderel.Framework.Windows.Controls.Extended;
 using System.Globalization;
 
 #endregion

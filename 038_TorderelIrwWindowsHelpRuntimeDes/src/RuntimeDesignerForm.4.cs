@@ -5,7 +5,6 @@ namespace Torderel.Irw.Windows.Help.RuntimeDesigner
     using System.Threading;
     using System.Windows.Forms;
     using Torderel.Framework.Interface;
-    using Torderel.Framework.Windows.Controls.Common;
     using Torderel.Framework.Windows.Controls.Interface;
     using Torderel.Framework.Windows.Forms;
 

@@ -32,6 +32,20 @@ namespace Torderel.Irw.Application.RWTelemodulPro.Launcher
         /// </summary>
         private const string BusinessComponentsPlugIn = "Torderel.Irw.BusinessComponents";
 
+        /// <summary>
+        /// The framework's plug-ins of the user interface: their [Service] classes (action, smart part,
+        /// workspace, command bar, message, presentation, resource data, skinning, tool window and
+        /// validation managers) are what the shell is built with.
+        /// </summary>
+        private static readonly string[] UserInterfacePlugIns =
+        {
+            "Torderel.Framework.ResourceDataModel",
+            "Torderel.Framework.Messages",
+            "Torderel.Framework.Validation",
+            "Torderel.Framework.ActionModel",
+            "Torderel.Framework.PresentationModel"
+        };
+
         [STAThread]
         private static void Main(string[] args)
         {
@@ -48,25 +62,10 @@ namespace Torderel.Irw.Application.RWTelemodulPro.Launcher
         }
 
         /// <summary>
-        /// The framework's plug-ins of the user interface: their [Service] classes (action, smart part,
-        /// workspace, command bar, message, presentation, resource data, skinning, tool window and
-        /// validation managers) are what the shell is built with.
+        /// The framework's user interface services are registered before the AppFrame's plug-in,
+        /// whose services are built with them.
         /// </summary>
-        private static readonly string[] UserInterfacePlugIns =
-        {
-            "Torderel.Framework.ResourceDataModel",
-            "Torderel.Framework.Messages",
-            "Torderel.Framework.Validation",
-            "Torderel.Framework.ActionModel",
-            "Torderel.Framework.PresentationModel"
-        };
-
-        /// <summary>
-        /// The framework's user interface services and the program's own services are registered
-        /// before the application's, so that the AppFrame finds them and the Telemodul's
-        /// environment service when it builds the shell.
-        /// </summary>
-        protected override void OnRegisterSpecificServicesOfApplicationInstance()
+        protected override void AddRequiredIrwBasisServices()
         {
             IPlugInManager plugInManager = this.RootWorkItem.Services.Get<IPlugInManager>();
             foreach (string plugIn in UserInterfacePlugIns)
@@ -74,7 +73,16 @@ namespace Torderel.Irw.Application.RWTelemodulPro.Launcher
                 plugInManager.LoadPlugIn(plugIn);
             }
 
-            plugInManager.LoadPlugIn(BusinessComponentsPlugIn);
+            base.AddRequiredIrwBasisServices();
+        }
+
+        /// <summary>
+        /// The program's own services are registered before the application's, so that the
+        /// AppFrame finds the Telemodul's environment service when it builds the shell.
+        /// </summary>
+        protected override void OnRegisterSpecificServicesOfApplicationInstance()
+        {
+            this.RootWorkItem.Services.Get<IPlugInManager>().LoadPlugIn(BusinessComponentsPlugIn);
         }
 
         /// <summary>

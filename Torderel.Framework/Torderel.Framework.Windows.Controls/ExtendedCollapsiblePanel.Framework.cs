@@ -1,9 +1,7 @@
-using Torderel.Framework.PresentationModel.Skinning;
-
 namespace Torderel.Framework.Windows.Controls
 {
     /// <summary>
-    ///     The caption corners of the collapsible panel, in the skinning's terms.
+    ///     The caption corners of the collapsible panel.
     /// </summary>
     public partial class ExtendedCollapsiblePanel
     {

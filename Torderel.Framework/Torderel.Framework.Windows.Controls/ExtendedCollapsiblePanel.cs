@@ -34,6 +34,16 @@ namespace Torderel.Framework.Windows.Controls
             this.SetStyle(ControlStyles.ResizeRedraw | ControlStyles.OptimizedDoubleBuffer, true);
         }
 
+        /// <summary>
+        ///     Creates an expanded panel of the given height.
+        /// </summary>
+        /// <param name="expandedHeight">The height of the expanded panel, caption included.</param>
+        public ExtendedCollapsiblePanel(int expandedHeight)
+            : this()
+        {
+            this.PanelHeight = expandedHeight - CaptionHeight;
+        }
+
         /// <summary>Raised after the panel collapsed.</summary>
         public event EventHandler Collapsed;
 

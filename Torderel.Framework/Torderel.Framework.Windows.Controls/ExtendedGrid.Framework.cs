@@ -1,4 +1,5 @@
-using Torderel.Framework.PresentationModel.SmartParts;
+using System.Drawing;
+using System.Windows.Forms;
 
 namespace Torderel.Framework.Windows.Controls
 {
@@ -20,6 +21,16 @@ namespace Torderel.Framework.Windows.Controls
                 // The double-clicked row is the choice: the dialog closes as accepted.
                 form.DialogResult = System.Windows.Forms.DialogResult.OK;
             }
+            else if (this.DoubleClickRowAction == DoubleClickRowAction.ExpandOrCollapseRow && this.ActiveRow != null)
+            {
+                GridRow row = this.ActiveRow;
+                row.Expanded = !row.Expanded;
+                System.EventHandler<RowEventArgs> handler = this.RowExpanded;
+                if (row.Expanded && handler != null)
+                {
+                    handler(this, new RowEventArgs(row));
+                }
+            }
         }
 
         /// <summary>Adds a condition that formats the cells of a column.</summary>
@@ -28,6 +39,29 @@ namespace Torderel.Framework.Windows.Controls
         {
             this.columnConditions.Add(condition);
             this.grid.Invalidate();
+        }
+
+        partial void OnConditionalCellFormatting(GridColumn column, GridRow row, DataGridViewCellFormattingEventArgs e)
+        {
+            foreach (GridColumnCondition condition in this.columnConditions)
+            {
+                if (condition.Column == column && condition.FormattingObject.DataAlignment.HasValue && condition.Condition.IsMetBy(row))
+                {
+                    e.CellStyle.Alignment = GridColumn.ToContentAlignment(condition.FormattingObject.DataAlignment.Value, VerticalAlignment.Middle);
+                }
+            }
+        }
+
+        partial void GetConditionalCellImage(GridColumn column, GridRow row, ref Image image, ref Alignment imageAlignment)
+        {
+            foreach (GridColumnCondition condition in this.columnConditions)
+            {
+                if (condition.Column == column && condition.FormattingObject.Image != null && condition.Condition.IsMetBy(row))
+                {
+                    image = condition.FormattingObject.Image;
+                    imageAlignment = condition.FormattingObject.ImageAlignment;
+                }
+            }
         }
     }
 }

@@ -967,6 +967,12 @@ namespace Torderel.Framework.Windows.Controls
         /// <summary>Lets the framework ties act on a double-clicked row.</summary>
         partial void OnRowDoubleClicked();
 
+        /// <summary>Lets the framework ties format a cell by the column's conditions.</summary>
+        partial void OnConditionalCellFormatting(GridColumn column, GridRow row, DataGridViewCellFormattingEventArgs e);
+
+        /// <summary>Lets the framework ties give a cell the image of a column condition it meets.</summary>
+        partial void GetConditionalCellImage(GridColumn column, GridRow row, ref Image image, ref Alignment imageAlignment);
+
         /// <summary>Gets the framework row of a data grid row.</summary>
         internal GridRow GetGridRow(DataGridViewRow row)
         {
@@ -1374,6 +1380,8 @@ namespace Torderel.Framework.Windows.Controls
                 e.Value = item.DisplayText;
                 e.FormattingApplied = true;
             }
+
+            this.OnConditionalCellFormatting(column, this.GetGridRow(this.grid.Rows[e.RowIndex]), e);
         }
 
         private void OnGridCellPainting(object sender, DataGridViewCellPaintingEventArgs e)
@@ -1386,10 +1394,16 @@ namespace Torderel.Framework.Windows.Controls
             GridColumn column = this.GetGridColumn(this.grid.Columns[e.ColumnIndex]);
             GridRow row = this.GetGridRow(this.grid.Rows[e.RowIndex]);
             Image image = row.GetCellImage(e.ColumnIndex);
+            Alignment imageAlignment = column.ImageAlignment;
             if (image == null)
             {
                 ValueListItem item = column.FindValueListItem(e.Value);
                 image = item == null ? null : item.Image;
+            }
+
+            if (image == null)
+            {
+                this.GetConditionalCellImage(column, row, ref image, ref imageAlignment);
             }
 
             if (image == null)
@@ -1400,7 +1414,7 @@ namespace Torderel.Framework.Windows.Controls
             e.Paint(e.ClipBounds, DataGridViewPaintParts.All);
             Rectangle bounds = e.CellBounds;
             int x;
-            switch (column.ImageAlignment)
+            switch (imageAlignment)
             {
                 case Alignment.Center:
                 case Alignment.MiddleCenter:
@@ -1416,7 +1430,7 @@ namespace Torderel.Framework.Windows.Controls
                     break;
             }
 
-            int y = column.ImageVAlignment == VerticalAlignment.Top || column.ImageAlignment == Alignment.TopRight
+            int y = column.ImageVAlignment == VerticalAlignment.Top || imageAlignment == Alignment.TopRight
                 ? bounds.Top + 1
                 : bounds.Top + ((bounds.Height - image.Height) / 2);
             e.Graphics.DrawImage(image, x, y, Math.Min(image.Width, bounds.Width), Math.Min(image.Height, bounds.Height));

@@ -423,6 +423,12 @@ namespace Torderel.Framework.Windows.Controls
             }
         }
 
+        /// <summary>Gets the property names the text of the chosen row is made of, or null.</summary>
+        protected string[] DisplayMembers
+        {
+            get { return this.displayMembers; }
+        }
+
         /// <summary>Gets the keys of the columns that typing searches; null for all visible columns.</summary>
         /// <returns>The column keys.</returns>
         protected virtual string[] GetSearchColumns()

@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Windows.Forms;
 
 namespace Torderel.Framework.Windows.Controls
@@ -19,6 +20,25 @@ namespace Torderel.Framework.Windows.Controls
 
             /// <summary>The details area.</summary>
             DetailsPanel
+        }
+
+        /// <summary>
+        ///     Creates the panel.
+        /// </summary>
+        public ExtendedPanel()
+        {
+        }
+
+        /// <summary>
+        ///     Creates the panel as a component of the container, which disposes it.
+        /// </summary>
+        /// <param name="container">The container.</param>
+        public ExtendedPanel(IContainer container)
+        {
+            if (container != null)
+            {
+                container.Add(this);
+            }
         }
 
         /// <summary>Gets or sets the area of the view the panel forms.</summary>

@@ -15,6 +15,7 @@ namespace Torderel.Framework.Windows.Controls
         private readonly TreeView treeView;
         private readonly ExtendedTreeNodesCollection nodes;
         private readonly Dictionary<TreeNode, ExtendedTreeNode> wrappers = new Dictionary<TreeNode, ExtendedTreeNode>();
+        private int dataBindingSuspendCount;
 
         /// <summary>
         ///     How the selection behaves.
@@ -139,6 +140,67 @@ namespace Torderel.Framework.Windows.Controls
         }
 
         /// <summary>Gets the framework node of a tree node.</summary>
+        /// <summary>Stops showing changes of the bound data until <see cref="ResumeDataBinding"/>.</summary>
+        public void SuspendDataBinding()
+        {
+            this.dataBindingSuspendCount++;
+            this.treeView.BeginUpdate();
+        }
+
+        /// <summary>Shows the bound data again, with the changes made while suspended.</summary>
+        public void ResumeDataBinding()
+        {
+            if (this.dataBindingSuspendCount == 0)
+            {
+                return;
+            }
+
+            this.treeView.EndUpdate();
+            this.dataBindingSuspendCount--;
+            EventHandler handler = this.DataBindingResumed;
+            if (this.dataBindingSuspendCount == 0 && handler != null)
+            {
+                handler(this, EventArgs.Empty);
+            }
+        }
+
+        /// <summary>Gets whether changes of the bound data are not shown now.</summary>
+        internal bool IsDataBindingSuspended
+        {
+            get { return this.dataBindingSuspendCount > 0; }
+        }
+
+        /// <summary>Raised when the tree shows its bound data again; the binder refills the nodes.</summary>
+        internal event EventHandler DataBindingResumed;
+
+        /// <summary>
+        ///     Adds a node per visible item of a hierarchical collection (its presentation's text, the item as the
+        ///     node's tag), with the item's children below it, expanded and selected as the item is.
+        /// </summary>
+        internal static void AddItemNodes(TreeNodeCollection nodes, Collections.HierarchicalCollection items)
+        {
+            foreach (Collections.HierarchicalCollectionItem item in items)
+            {
+                if (item.Presentation != null && !item.Presentation.Visible)
+                {
+                    continue;
+                }
+
+                TreeNode node = nodes.Add(item.UniqueKey.ToString(), item.Presentation == null ? Convert.ToString(item.Data) : item.Presentation.Text);
+                node.Tag = item;
+                AddItemNodes(node.Nodes, item.Children);
+                if (item.Expanded)
+                {
+                    node.Expand();
+                }
+
+                if (item.Selected && node.TreeView != null)
+                {
+                    node.TreeView.SelectedNode = node;
+                }
+            }
+        }
+
         internal ExtendedTreeNode GetNode(TreeNode node)
         {
             ExtendedTreeNode wrapper;

@@ -15,6 +15,7 @@ namespace Torderel.Framework.Windows.Controls
         private readonly DataGridViewColumn column;
         private Alignment captionAlignment;
         private Alignment dataAlignment;
+        private string formulaAbsoluteName;
         private bool bold;
         private bool italic;
         private bool underline;
@@ -170,8 +171,12 @@ namespace Torderel.Framework.Windows.Controls
             }
         }
 
-        /// <summary>Gets or sets the absolute name of the column in formulas.</summary>
-        public string FormulaAbsoluteName { get; set; }
+        /// <summary>Gets or sets the absolute name of the column in formulas (by default its key).</summary>
+        public string FormulaAbsoluteName
+        {
+            get { return this.formulaAbsoluteName ?? this.Key; }
+            set { this.formulaAbsoluteName = value; }
+        }
 
         /// <summary>Gets or sets the maximum text length of the cells (0 for none).</summary>
         public int MaxLength

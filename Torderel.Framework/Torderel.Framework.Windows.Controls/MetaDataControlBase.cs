@@ -9,7 +9,7 @@ namespace Torderel.Framework.Windows.Controls
     ///     The base of the framework's edit controls: an inner WinForms control with a caption beside or above it,
     ///     whose Text binding converts between the shown text and the bound value.
     /// </summary>
-    public abstract partial class MetaDataControlBase : UserControl
+    public abstract partial class MetaDataControlBase : ExtendedControlBase
     {
         private readonly Label captionLabel;
         private readonly Control innerControl;

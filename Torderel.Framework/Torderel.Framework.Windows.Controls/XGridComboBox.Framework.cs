@@ -1,5 +1,3 @@
-using Torderel.Framework.PresentationModel.SmartParts;
-
 namespace Torderel.Framework.Windows.Controls
 {
     /// <summary>
@@ -7,7 +5,7 @@ namespace Torderel.Framework.Windows.Controls
     /// </summary>
     public partial class XGridComboBox
     {
-        /// <summary>Gets or sets which columns typing searches: the display members, or the bound member only.</summary>
+        /// <summary>Gets or sets which columns typing searches when none are set: the display members, or the bound member only.</summary>
         public SearchColumnsOption SearchColumnsOption { get; set; }
     }
 }

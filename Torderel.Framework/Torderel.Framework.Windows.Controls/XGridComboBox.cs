@@ -19,7 +19,7 @@ namespace Torderel.Framework.Windows.Controls
         /// <summary>Gets or sets whether the add-new entry shows the default image.</summary>
         public bool UseLinkLabelDefaultImageContent { get; set; }
 
-        /// <summary>Sets the columns that typing searches (all visible ones when none are set).</summary>
+        /// <summary>Sets the columns that typing searches (else those of <see cref="SearchColumnsOption"/>).</summary>
         /// <param name="columnKeys">The column keys.</param>
         public void SetSearchColumns(string[] columnKeys)
         {
@@ -29,7 +29,17 @@ namespace Torderel.Framework.Windows.Controls
         /// <inheritdoc />
         protected override string[] GetSearchColumns()
         {
-            return this.searchColumns;
+            if (this.searchColumns != null && this.searchColumns.Length > 0)
+            {
+                return this.searchColumns;
+            }
+
+            if (this.SearchColumnsOption == SearchColumnsOption.BindingMember && !string.IsNullOrEmpty(this.ValueMember))
+            {
+                return new[] { this.ValueMember };
+            }
+
+            return this.DisplayMembers;
         }
     }
 }

@@ -95,8 +95,14 @@ namespace Torderel.Framework.Windows.Forms
         /// <summary>Gets or sets the workspace manager.</summary>
         public IWorkspaceManager WorkspaceManager { get; set; }
 
+        /// <summary>Gets the control of the active smart part, or null.</summary>
+        public Control ActiveSmartPart
+        {
+            get { return (Control)this.composer.ActiveSmartPart; }
+        }
+
         /// <inheritdoc />
-        public object ActiveSmartPart
+        object IWorkspace.ActiveSmartPart
         {
             get { return this.composer.ActiveSmartPart; }
         }

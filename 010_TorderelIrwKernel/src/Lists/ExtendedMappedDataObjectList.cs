@@ -84,6 +84,11 @@ namespace Torderel.Irw.Kernel
             return this.CreateTypedDataObject(this.DataContainer.NewRow(), this.TypeName) as IBaseObject;
         }
 
+        object IExtendedMappedDataObjectList.AddNew()
+        {
+            return this.AddNew();
+        }
+
         int IExtendedMappedDataObjectList.Add(IDataObject value)
         {
             if (value == null)

@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 
 namespace Torderel.Irw.Kernel
@@ -10,6 +11,9 @@ namespace Torderel.Irw.Kernel
     {
         /// <summary>Name of the item type (its table alias).</summary>
         string TypeName { get; }
+
+        /// <summary>Type of the items.</summary>
+        Type MappedType { get; }
 
         /// <summary>The item at the index.</summary>
         /// <param name="index">Index of the item.</param>

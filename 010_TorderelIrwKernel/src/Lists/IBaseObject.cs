@@ -13,5 +13,9 @@ namespace Torderel.Irw.Kernel
         /// <summary>The value of the property at the index.</summary>
         /// <param name="propertyIndex">Index of the property.</param>
         object this[int propertyIndex] { get; set; }
+
+        /// <summary>The value of the named property.</summary>
+        /// <param name="propertyName">Name of the property.</param>
+        object this[string propertyName] { get; set; }
     }
 }

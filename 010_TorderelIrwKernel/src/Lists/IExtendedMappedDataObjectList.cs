@@ -14,15 +14,15 @@ namespace Torderel.Irw.Kernel
         /// <summary>The table that holds the rows of the items.</summary>
         DataTable DataContainer { get; set; }
 
-        /// <summary>Type of the items.</summary>
-        Type MappedType { get; }
-
         /// <summary>The item at the index.</summary>
         /// <param name="index">Index of the item.</param>
         new IDataObject this[int index] { get; }
 
         /// <summary>Adds the item; returns its index.</summary>
         int Add(IDataObject value);
+
+        /// <summary>Adds a new item of the list's type and returns it.</summary>
+        object AddNew();
 
         /// <summary>Removes the item.</summary>
         void Remove(IDataObject value);

@@ -352,7 +352,7 @@ namespace Torderel.Irw.Kernel
         private void OnCountChanged(int startIndex, int rowCount, VirtualListCountChangedAction action)
         {
             EventHandler<VirtualListCountChangedEventArgs> handler = this.countChanged;
-            if (handler != null)
+            if (handler != null && this.RaiseListChangedEvents)
             {
                 handler(this, new VirtualListCountChangedEventArgs(startIndex, rowCount, action));
             }

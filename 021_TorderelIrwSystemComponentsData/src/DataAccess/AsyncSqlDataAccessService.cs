@@ -864,6 +864,6 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
 
         #endregion
 
-        private static readonly DataAccessVersionInfo StandardVersionInfo = new DataAccessVersionInfo(VersionType.FirstLastAndValid);
+        private static readonly DataAccessVersionInfo StandardVersionInfo = new DataAccessVersionInfo(VersionType.Current, null);
     }
 }

@@ -180,7 +180,7 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
 						context
 					},
 					{
-						ContextAdderInfoType.Cultureinfo,
+						ContextAdderInfoType.Ordnungsbegriff,
 						null
 					}
 				};
@@ -188,27 +188,27 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
 				// of producing a statement without a version restriction.
 				switch (versionInfo.VersionType)
 				{
-				case VersionType.None:
+				case VersionType.Current:
 					sc.SetStateBitOn(0);
-					dictionary.Add(ContextAdderInfoType.VersionRead, null);
+					dictionary.Add(ContextAdderInfoType.CurrentVersion, null);
 					break;
-				case VersionType.LocalAccount:
+				case VersionType.Older:
 					sc.SetStateBitOn(1);
-					dictionary.Add(ContextAdderInfoType.VersionReadLocalAccount, versionInfo.VersionValue);
+					dictionary.Add(ContextAdderInfoType.OldVersion, versionInfo.VersionValue);
 					break;
-				case VersionType.Validity:
+				case VersionType.DeltaDeleted:
 					sc.SetStateBitOn(2);
-					dictionary.Add(ContextAdderInfoType.VersionReadValidity, versionInfo.VersionValue);
+					dictionary.Add(ContextAdderInfoType.DeletedVersion, versionInfo.VersionValue);
 					break;
-				case VersionType.Transactional:
+				case VersionType.DeltaInserted:
 					sc.SetStateBitOn(3);
-					dictionary.Add(ContextAdderInfoType.VersionTransactional, null);
+					dictionary.Add(ContextAdderInfoType.JointVersion, versionInfo.VersionValue);
 					break;
 				default:
 					throw new NotImplementedException();
 				}
-				// TransNoTime is always added with a null value, for every version type.
-				dictionary.Add(ContextAdderInfoType.TransNoTime, null);
+				// The cost system of the context is always added, for every version type.
+				dictionary.Add(ContextAdderInfoType.Kost, null);
 				contextAdder.AddInternInfoToStatement(refStatement, dictionary);
 				sc.Done();
 			}

@@ -604,7 +604,7 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
 
             public FieldTypes Type
             {
-                get { return FieldTypes.Primitive_String; }
+                get { return FieldTypes.String; }
             }
         }
         /// <summary>

@@ -28,6 +28,11 @@ namespace Torderel.Irw.SystemComponents.Data.Interface
         /// <summary>
         /// SmartList computing data on demand
         /// </summary>
-        VirtualSmartList
+        VirtualSmartList,
+
+        /// <summary>
+        /// The list type the caller asks for (IBaseList) decides
+        /// </summary>
+        BaseList
     }
 }

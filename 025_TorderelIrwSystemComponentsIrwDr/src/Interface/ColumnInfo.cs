@@ -1,5 +1,5 @@
 using Torderel.Irw.SystemComponents.IrwDruck.RDL.Model;
-using Torderel.Irw.SystemComponents.IrwDruck.RDL.Model.Style;
+using static Torderel.Irw.SystemComponents.IrwDruck.RDL.Model.Style;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

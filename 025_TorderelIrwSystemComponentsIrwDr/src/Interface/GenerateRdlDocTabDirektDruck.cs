@@ -10,6 +10,7 @@ using Torderel.Irw.SystemComponents.IrwDruck.RDL.Model;
 using Torderel.Irw.SystemComponents.Reports.Kernel;
 using Infragistics.Win.UltraWinGrid;
 using Torderel.Irw.SystemComponents.IrwDruck.RDL;
+using Report = Torderel.Irw.SystemComponents.IrwDruck.RDL.Model.Report;
 
 namespace Torderel.Irw.SystemComponents.IrwDruck.Interface
 {

@@ -10,7 +10,7 @@ using System.Xml.XPath;
 using System.Data;
 using Torderel.Framework.Diagnostics.RealTimeTracing;
 using Torderel.Irw.SystemComponents.IrwDruck.RDL.Model;
-using Torderel.Irw.SystemComponents.IrwDruck.RDL.Model.Style;
+using static Torderel.Irw.SystemComponents.IrwDruck.RDL.Model.Style;
 using Torderel.Irw.SystemComponents.Reports.Interface;
 using Torderel.Irw.SystemComponents.Reports.Kernel;
 using Infragistics.Win;

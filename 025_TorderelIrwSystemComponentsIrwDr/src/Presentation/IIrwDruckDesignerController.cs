@@ -2,6 +2,7 @@ using System.Drawing;
 
 using Torderel.Irw.SystemComponents.IrwDruck.RDL;
 using Torderel.Irw.SystemComponents.IrwDruck.RDL.Model;
+using Image = System.Drawing.Image;
 
 namespace Torderel.Irw.SystemComponents.IrwDruck.Presentation
 {

@@ -4,6 +4,7 @@ using System.Xml;
 using System.Xml.XPath;
 
 using Torderel.Irw.SystemComponents.IrwDruck.RDL.Model;
+using Image = System.Drawing.Image;
 
 namespace Torderel.Irw.SystemComponents.IrwDruck.RDL
 {

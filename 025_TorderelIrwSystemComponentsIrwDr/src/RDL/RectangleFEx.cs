@@ -44,7 +44,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL
         /// Setzt den überegebenen Punkt in die Mitte des Rechtecks
         /// (verschiebt das REchteck einfach)
         /// </summary>
-        public static RectangleF CenterOn(RectangleF rectangle, PointF point)
+        public static RectangleF CenterOn(this RectangleF rectangle, PointF point)
         {
             var center = rectangle.Center();
             rectangle.Offset(point.X - center.X, point.Y - center.Y);
@@ -144,7 +144,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL
         /// The location moves by left/top and the size shrinks by both margins of each axis.
         /// 0,0,100,50 with 5,5,5,5 gives 5,5,90,40.
         /// </summary>
-        public static RectangleF AddMargin(RectangleF f, float left, float top, float right, float bottom)=>
+        public static RectangleF AddMargin(this RectangleF f, float left, float top, float right, float bottom)=>
             new RectangleF(f.Left + left, f.Top + top, f.Width - right - left, f.Height - bottom - top);
 
         /// <summary>

@@ -23,7 +23,6 @@ using System.Security;
 using System.Text.RegularExpressions;
 using Torderel.Irw.SystemComponents.IrwDruck.Interface;
 using Microsoft.Reporting.WinForms;
-using Torderel.IrwBasis.SystemComponents.IrwDruck.Kernel.ReportData2Images;
 using Torderel.Irw.SystemComponents.IrwDruck.RDL.Model;
 using System.Text;
 using Torderel.Framework.Interop.WinApi.Graphics;
@@ -31,6 +30,7 @@ using Torderel.Framework.Interop.WinApi;
 using System.Reflection.Emit;
 using Torderel.Irw.Kernel;
 using Image = System.Drawing.Image;
+using ReportParameter = Microsoft.Reporting.WinForms.ReportParameter;
 
 
 
@@ -1336,7 +1336,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL
 				}
 				foreach (string/*!@notnull*/ dsname in this.m_ImageDatasources)
 				{
-					IEnumerable<Torderel.IrwBasis.SystemComponents.IrwDruck.Kernel.ReportData2Images.Image4Loader>	xdata = ReportData2Images.GetDataSource(this.DataSources["PrintData"]/*!*/, this.m_ImageSizes[0]);
+					IEnumerable<Image4Loader>	xdata = ReportData2Images.GetDataSource(this.DataSources["PrintData"]/*!*/, this.m_ImageSizes[0]);
 					col.Add(new ReportDataSource(dsname, xdata));
 				}
 

@@ -5,6 +5,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL
     using Torderel.Irw.SystemComponents.IrwDruck.RDL.Model;
     using System.Drawing;
     using System.Globalization;
+    using Image = System.Drawing.Image;
 
     /// <summary>
     /// Helper-Methoden für die Druckkomponente
@@ -29,7 +30,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL
         /// <summary>
         /// 96 pixels at 96 DPI gives 25.4 mm; a dpi of 0 gives infinity, not an exception.
         /// </summary>
-        public static float ToMillimeters(int pixels, double dpi)
+        public static float ToMillimeters(this int pixels, double dpi)
         {
             return (float)(pixels * (double)Inch2MM / dpi);
         }
@@ -64,7 +65,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL
         /// </example>
         /// <param name="hundrethsOfInch">Hundreths of inch</param>
         /// <returns>A string containing the amount of &lt;defined inch&gt; transferred to inches</returns>
-        public static string ToInches(int hundrethsOfInch)
+        public static string ToInches(this int hundrethsOfInch)
         {
             // Invariant culture keeps the dot as decimal separator; 150 gives "1.5in".
             return ((double)(hundrethsOfInch / 100d)).ToString(CultureInfo.InvariantCulture) + "in";
@@ -88,7 +89,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL
         /// </summary>
         /// <param name="oldImage">the image to process</param>
         /// <returns>the resized image</returns>
-        public static Image CorrectSizeLikeRDLEngine(Image oldImage)
+        public static Image CorrectSizeLikeRDLEngine(this Image oldImage)
         {
             // copy http://rdl.codeplex.com/SourceControl/latest#RdlEngine/Render/ImageConsolidate.cs
             if (oldImage != null)

@@ -10,7 +10,6 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Presentation
     using Torderel.Framework.PresentationModel.SmartParts;
     using Torderel.Framework.ResourceDataModel;
     using Torderel.Framework.ServiceModel;
-    using Torderel.Framework.Windows.Controls.Interface.WizardControl;
     using Torderel.Framework.Windows.Forms;
     using Torderel.Irw.SystemComponents.IrwDruck.Interface;
     using Torderel.Irw.Windows.Forms.ViewBinding;
@@ -124,23 +123,23 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Presentation
             switch (cboSprache.SelectedItem.ToString())
             {
                 case "Deutsch":
-                    sprache = BSVSprache.Deutsch;
+                    sprache = BSVSprache.deDE;
                     break;
 
                 case "Englisch":
-                    sprache = BSVSprache.Englisch;
+                    sprache = BSVSprache.enGB;
                     break;
 
                 case "Spanisch":
-                    sprache = BSVSprache.Spanisch;
+                    sprache = BSVSprache.esES;
                     break;
 
                 case "Französisch":
-                    sprache = BSVSprache.Franzoesisch;
+                    sprache = BSVSprache.frFR;
                     break;
 
                 case "Italienisch":
-                    sprache = BSVSprache.Italienisch;
+                    sprache = BSVSprache.itIT;
                     break;
             }
 
@@ -164,23 +163,23 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Presentation
 
             switch (sprache)
             {
-                case BSVSprache.Deutsch:
+                case BSVSprache.deDE:
                     cboSprache.SelectedItem = "Deutsch";
                     break;
 
-                case BSVSprache.Englisch:
+                case BSVSprache.enGB:
                     cboSprache.SelectedItem = "Englisch";
                     break;
 
-                case BSVSprache.Franzoesisch:
+                case BSVSprache.frFR:
                     cboSprache.SelectedItem = "Französisch";
                     break;
 
-                case BSVSprache.Italienisch:
+                case BSVSprache.itIT:
                     cboSprache.SelectedItem = "Italienisch";
                     break;
 
-                case BSVSprache.Spanisch:
+                case BSVSprache.esES:
                     cboSprache.SelectedItem = "Spanisch";
                     break;
             }

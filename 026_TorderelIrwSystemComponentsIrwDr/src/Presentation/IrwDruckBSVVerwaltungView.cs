@@ -14,7 +14,6 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Presentation
     using Torderel.Framework.ResourceDataModel;
     using Torderel.Framework.ServiceModel;
     using Torderel.Framework.Windows.Controls;
-    using Torderel.Framework.Windows.Controls.Interface.WizardControl;
     using Torderel.Framework.Windows.Forms;
     using Torderel.Irw.SystemComponents.IrwDruck.Kernel.Business.BSV;
     using Torderel.Irw.Windows.Forms.ViewBinding;

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using Torderel.Framework.Windows.Controls;
-using Torderel.Framework.Windows.Forms.ViewBinding;
 using Torderel.Irw.SystemComponents.Reports.Interface;
 using Torderel.Irw.SystemComponents.Reports.Kernel;
 using System.Windows.Forms;

@@ -9,7 +9,6 @@ using Torderel.Framework.ResourceDataModel;
 using Torderel.Framework.ServiceModel;
 using Torderel.Framework.WorkItemModel;
 using Torderel.Framework.Windows.Controls;
-using Torderel.Framework.Windows.Controls.Interface.GridBase.AddIn;
 using Torderel.Framework.PresentationModel.SmartParts;
 using Torderel.Irw.Kernel;
 using Torderel.Irw.Windows.Forms.ViewBinding;

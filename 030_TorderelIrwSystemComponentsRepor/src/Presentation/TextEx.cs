@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.Globalization;
 using Torderel.Framework.Dataelements;
 using Torderel.Framework.Windows.Controls;
-using Torderel.Framework.Windows.Forms.ViewBinding;
 using Torderel.Irw.SystemComponents.Reports.Interface;
 using System.Drawing;
 using Torderel.Irw.Kernel;

@@ -27,7 +27,7 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess.Cache
             return this.parent.StatementCreator.CreateStatement<TList>(
                 context,
                 this.readParam,
-                new DataAccessVersionInfo(VersionType.Grand, null));
+                new DataAccessVersionInfo(VersionType.Current, null));
         }
 
         /// <summary>

@@ -241,7 +241,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter
             }
             catch (Exception exception)
             {
-                Helper.TraceException(ReportsOpcodes.KernelErrors, exception);
+                Torderel.Irw.SystemComponents.Reports.Kernel.Helper.TraceException(ReportsOpcodes.KernelErrors, exception);
             }
         }
 

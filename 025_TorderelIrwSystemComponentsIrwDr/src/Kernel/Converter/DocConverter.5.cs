@@ -17,7 +17,6 @@ using Node = Aspose.Words.Node;
 using Paragraph = Torderel.Irw.SystemComponents.IrwDruck.RDL.Model.Paragraph;
 using Rectangle = System.Drawing.Rectangle;
 using Shape = Aspose.Words.Drawing.Shape;
-using Table = Torderel.Irw.SystemComponents.IrwDruck.RDL.Model.Table;
 using TRow = Aspose.Words.Tables.Row;
 using WordDocument = Aspose.Words.Document;
 namespace Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter
@@ -206,7 +205,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter
             Helper.GetRightBorderFromBorder(rptPar.Style.RightBorder, para.ParagraphFormat.Borders.Right);
             Helper.GetTopBorderFromBorder(rptPar.Style.TopBorder, para.ParagraphFormat.Borders.Top);
             Helper.GetBottomBorderFromBorder(rptPar.Style.BottomBorder, para.ParagraphFormat.Borders.Bottom);
-            if (this.IsImage(para.ParentNode))
+            if (IsImage(para.ParentNode))
             {
                 var objectXuAufrAdresse = para.ParentNode as Shape;
                 if (objectXuAufrAdresse != null)
@@ -229,7 +228,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter
                 }
                 rptPar.RightIndent = new RDLSize((float)Math.Max(para.ParagraphFormat.RightIndent, 0), RDLSize.UnitType.point);
             }
-            float max = Helper.GetMaxFontSize(para);
+            float max = (float)Helper.GetMaxFontSize(para);
             // The first run's entity is preferred, with the first child node as the fallback. With
             // no children the result stays null.
             TorderelEntity first = wordObjectsDLayoutEnum.DictTorderelEntitiesNodes[entity.PageIndex].Where(ent => (para.Runs.Count > 0) && ent.Key.Equals(para.Runs[0])).Select(ent => ent.Value).FirstOrDefault();

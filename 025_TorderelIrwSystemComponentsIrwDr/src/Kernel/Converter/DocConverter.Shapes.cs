@@ -15,8 +15,6 @@ using Torderel.Irw.SystemComponents.IrwDruck.RDL.Model;
 
 using Paragraph = Torderel.Irw.SystemComponents.IrwDruck.RDL.Model.Paragraph;
 using Rectangle = Torderel.Irw.SystemComponents.IrwDruck.RDL.Model.Rectangle;
-using Table = Torderel.Irw.SystemComponents.IrwDruck.RDL.Model.Table;
-using TableCell = Torderel.Irw.SystemComponents.IrwDruck.RDL.Model.TableCell;
 
 namespace Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter
 {
@@ -294,7 +292,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter
             }
 
             ReportItem item;
-            RectangleF bound = this.GetRectangleShape(entity, node);
+            RectangleF bound = GetRectangleShape(entity, node);
 
             // Bounds are clipped to a 595 x 842 point page (portrait A4 in points) with a 2 point
             // margin. Example: a shape at Left 500 and 120 wide is cut to 93 wide.

@@ -69,7 +69,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter
             }
             catch (Exception ex)
             {
-                Helper.TraceException(ReportsOpcodes.KernelErrors, ex);
+                Torderel.Irw.SystemComponents.Reports.Kernel.Helper.TraceException(ReportsOpcodes.KernelErrors, ex);
             }
         }
 

@@ -5,7 +5,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls
     using System.Drawing;
     using System.Linq;
 
-    using Torderel.Irw.SystemComponents.IrwDruck.RDL.Model.Style;
+    using static Torderel.Irw.SystemComponents.IrwDruck.RDL.Model.Style;
 
 	/// <summary>
 	/// The drawer text lines.

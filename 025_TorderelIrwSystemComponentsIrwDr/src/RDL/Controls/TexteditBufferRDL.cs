@@ -56,7 +56,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls
                 {
                     foreach (var para in tb.Paragraphs)
                     {
-                        string liststyle = para.ListStyle;
+                        string liststyle = para.ListStyle.ToString();
                         int listlevel = para.ListLevel;
                         RDLSize leftRDLSize = para.LeftIndent ?? new RDLSize();
                         RDLSize rightRDLSize = para.RightIndent ?? new RDLSize();
@@ -175,7 +175,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls
         /// when the paragraph has a style. Every alignment other than Center and Right maps to
         /// Left.
         /// </summary>
-        private void Parse(Paragraph paragraph, TexteditBuffer.ParserInterface parserinterface)
+        private void Parse(RDL.Model.Paragraph paragraph, TexteditBuffer.ParserInterface parserinterface)
         {
             parserinterface.BlockStart();
 
@@ -237,7 +237,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls
 
 
             int listlevel = paragraph.ListLevel;
-            string liststyle = paragraph.ListStyle;
+            string liststyle = paragraph.ListStyle.ToString();
 
             // List indent in pixels is added on top of LeftIndent: 10.583333 mm × 0.03937008 in/mm
             // × 96 px/in ≈ 40 px per level, so level 2 adds about 80 px.

@@ -301,7 +301,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Converter
 							continue;
 						}
 						// Wenn aktuelles Rect an das erste mit Toleranz angrenzt, dann Rect vergrößern
-						if (s.Bounds.Left.Between(rc.Left, rc.Right, delta:0.99f))
+						if (s.Bounds.Left.Between(rc.Left, rc.Right, dist:0.99f))
 						{
 							if (rc.Right < s.Bounds.Right)
 							{
@@ -346,7 +346,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Converter
 							continue;
 						}
 						// Wenn aktuelles Rect an das erste mit Toleranz angrenzt, dann Rect vergrößern
-						if (s.Bounds.Top.Between(rc.Top, rc.Bottom, delta: 0.99f))
+						if (s.Bounds.Top.Between(rc.Top, rc.Bottom, dist: 0.99f))
 						{
 							if (rc.Bottom < s.Bounds.Bottom)
 							{

@@ -702,10 +702,10 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Model
 			set { SetProperty("ImageData", value); }
 		}
 
-		public Image GetImage()
+		public System.Drawing.Image GetImage()
 		{
 			string s = ImageData;
-			Image ret = null;
+			System.Drawing.Image ret = null;
 
 			// With no image data a 1 by 1 bitmap is returned, so callers always get an Image;
 			// non-Base64 data makes FromBase64String throw.
@@ -714,12 +714,9 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Model
 			else
 			{
 				var bytes = Convert.FromBase64String(s);
-				// The stream is disposed right after FromStream; GDI+ images generally need their
-				// source stream kept open for later use.
-				using (System.IO.Stream memstream = new System.IO.MemoryStream(bytes))
-				{
-					ret = System.Drawing.Image.FromStream(memstream);
-				}
+				// GDI+ reads the image lazily from its source stream, so the stream stays open
+				// with the image.
+				ret = System.Drawing.Image.FromStream(new System.IO.MemoryStream(bytes));
 			}
 
 			return ret;

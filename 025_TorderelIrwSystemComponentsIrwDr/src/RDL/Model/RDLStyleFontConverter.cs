@@ -129,8 +129,8 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Model
             // The size is rounded to whole points, so 10.5 pt becomes 10 pt (banker's rounding),
             // and 11.5 pt becomes 12 pt.
             style.FontSize = new RDLSize((float)Math.Round(font.SizeInPoints), RDLSize.UnitType.point);
-            style.FontStyle = font.Italic ? Style.FontStyleEnum.italic : Style.FontStyleEnum.normal;
-            style.FontWeight = font.Bold ? Style.FontWeightEnum.bold : Style.FontWeightEnum.normal;
+            style.FontStyle = font.Italic ? Style.FontStyleEnum.Italic : Style.FontStyleEnum.Normal;
+            style.FontWeight = font.Bold ? Style.FontWeightEnum.Bold : Style.FontWeightEnum.Normal;
 
             // Only one decoration is kept: strikeout wins over underline.
             if (font.Strikeout)

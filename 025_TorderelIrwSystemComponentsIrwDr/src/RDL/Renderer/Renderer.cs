@@ -6,7 +6,7 @@ using Torderel.Irw.SystemComponents.IrwDruck.RDL;
 using Torderel.Irw.SystemComponents.IrwDruck.RDL.Converter;
 using Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls;
 using Torderel.Irw.SystemComponents.Reports.Kernel;
-using Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls.Layouter;
+using static Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls.Layouter;
 
 namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Renderer
 {

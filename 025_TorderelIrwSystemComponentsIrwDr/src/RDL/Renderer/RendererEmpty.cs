@@ -28,7 +28,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Renderer
             var pos = rc.PositionAt(hittestpoint,0.5f);
             // The action runs only for a valid position and its result decides the hit, the same
             // rule as for lines and breaks.
-            return (pos > RectangleFEx.PositionAtEnum.InvalidPoint && action(this, pos, location));
+            return (pos > RectangleFEx.PositionAtEnum.nix && action(this, (int)pos, location));
         }
 
         public override string ToString()

@@ -14,7 +14,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Renderer
         protected override System.Drawing.SizeF UpdateSize(RendererObject ro, System.Drawing.SizeF currentSize)
         {
             // The combined size comes from SizeFEx.Horz when stacking horizontally.
-            currentSize = Torderel.Irw.SystemComponents.IrwDruck.RDL.Renderer.SizeFEx.Horz(currentSize, ro.Size);
+            currentSize = Torderel.Irw.SystemComponents.IrwDruck.RDL.SizeFEx.Horz(currentSize, ro.Size);
             return currentSize;
         }
     }

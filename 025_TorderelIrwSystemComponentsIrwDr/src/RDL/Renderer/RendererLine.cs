@@ -33,7 +33,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Renderer
             // Hits within half a unit of the rectangle count; the action is only invoked for a
             // valid position, and its result decides the hit.
             var pos = rc.PositionAt(hittestpoint, 0.5f);
-            return ( pos > RectangleFEx.PositionAtEnum.InvalidPoint && action(this, pos, location));
+            return ( pos > RectangleFEx.PositionAtEnum.nix && action(this, (int)pos, location));
         }
     }
 }

@@ -28,7 +28,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Renderer
             // break.
             RectangleF rc = new RectangleF(location.X, location.Y, Size.Width, Size.Height);
             var pos = rc.PositionAt(hittestpoint, 0.5f);
-            return (pos > RectangleFEx.PositionAtEnum.InvalidPoint && action(this, pos, location));
+            return (pos > RectangleFEx.PositionAtEnum.nix && action(this, (int)pos, location));
         }
 
         public override string ToString()

@@ -22,7 +22,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Renderer
             // Classifies the point against the rectangle using a 0.9 tolerance. The position enum
             // is passed to the action as the char position.
             var pos = RectangleFEx.PositionAt(rc, hittestpoint, 0.9f);
-            return pos != RectangleFEx.PositionAtEnum.Outside && action(this, (int)pos, location);
+            return pos != RectangleFEx.PositionAtEnum.nix && action(this, (int)pos, location);
         }
     }
 }

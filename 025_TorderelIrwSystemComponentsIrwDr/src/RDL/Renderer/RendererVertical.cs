@@ -14,7 +14,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Renderer
         protected override System.Drawing.SizeF UpdateSize(RendererObject ro, System.Drawing.SizeF currentSize)
         {
             // The combined size comes from SizeFEx.Vert when stacking vertically.
-            currentSize = Torderel.Irw.SystemComponents.IrwDruck.RDL.Renderer.SizeFEx.Vert(currentSize, ro.Size);
+            currentSize = Torderel.Irw.SystemComponents.IrwDruck.RDL.SizeFEx.Vert(currentSize, ro.Size);
             return currentSize;
         }
     }

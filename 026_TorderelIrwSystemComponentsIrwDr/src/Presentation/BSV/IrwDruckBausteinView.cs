@@ -22,6 +22,7 @@ using Torderel.Framework.Windows.Forms;
 using Torderel.Framework.Diagnostics;
 using System.Net;
 using System.Collections;
+using TextBox = System.Windows.Forms.TextBox;
  
 namespace Torderel.Irw.SystemComponents.IrwDruck.Presentation.BSV
 {

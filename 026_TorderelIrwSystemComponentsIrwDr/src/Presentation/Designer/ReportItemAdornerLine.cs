@@ -89,7 +89,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Presentation.Designer
 		public bool OnMouseHover(PointF loc)
 		{
 			var p = RectangleFEx.PositionAt(GetRect(), loc, 2.5f);
-			return p != RectangleFEx.PositionAtEnum.None;
+			return p != RectangleFEx.PositionAtEnum.nix;
 		}
 
 		public bool OnMouseMove(PointF loc, MouseEventArgs e)
@@ -115,16 +115,16 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Presentation.Designer
 		{
 			if (pos == RectangleFEx.PositionAtEnum.Top)
 				Cursor.Current = Cursors.SizeAll;
-			else if (pos > RectangleFEx.PositionAtEnum.None)
+			else if (pos > RectangleFEx.PositionAtEnum.nix)
 				Cursor.Current = Cursors.SizeNWSE;
 
-			return pos > RectangleFEx.PositionAtEnum.None;
+			return pos > RectangleFEx.PositionAtEnum.nix;
 		}
 
 		public bool OnMouseDown(PointF loc, MouseEventArgs e)
 		{
 			var p = GetPos(loc);
-			if (p > RectangleFEx.PositionAtEnum.None)
+			if (p > RectangleFEx.PositionAtEnum.nix)
 			{
 				m_Parent.StartDraggerei(this, loc, p);
 				return true;
@@ -142,11 +142,11 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Presentation.Designer
 			RectangleF[] rcs = BuildRects();
 			// Handles are tested before the line body, so a click on an end resizes instead of
 			// moving the whole line.
-			if (RectangleFEx.PositionAt(rcs[0], loc, HandleSize / 2) > RectangleFEx.PositionAtEnum.None)
+			if (RectangleFEx.PositionAt(rcs[0], loc, HandleSize / 2) > RectangleFEx.PositionAtEnum.nix)
 			{
 				return RectangleFEx.PositionAtEnum.TopLeft;
 			}
-			if (RectangleFEx.PositionAt(rcs[1], loc, HandleSize / 2) > RectangleFEx.PositionAtEnum.None)
+			if (RectangleFEx.PositionAt(rcs[1], loc, HandleSize / 2) > RectangleFEx.PositionAtEnum.nix)
 			{
 				return RectangleFEx.PositionAtEnum.BottomRight;
 			}
@@ -161,7 +161,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Presentation.Designer
 				}
 			}
 
-			return RectangleFEx.PositionAtEnum.None;
+			return RectangleFEx.PositionAtEnum.nix;
 		}
 
 		/// <summary>

@@ -9,11 +9,13 @@ using Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls;
 using Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer;
 using Torderel.Irw.SystemComponents.IrwDruck.RDL.Model;
 using Torderel.Irw.SystemComponents.Reports.Kernel;
+using Rectangle = System.Drawing.Rectangle;
 
 #pragma warning disable 1591
 
 namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
 {
+    using Report = Torderel.Irw.SystemComponents.IrwDruck.RDL.Model.Report;
 	public partial class DesignView : PaintableControl, IDesignView
 	{
 		/// <summary>

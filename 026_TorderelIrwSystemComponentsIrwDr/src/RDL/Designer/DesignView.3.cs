@@ -9,9 +9,11 @@ using Torderel.Irw.SystemComponents.IrwDruck.RDL.Renderer;
 using System.Collections.Generic;
 using System.Linq;
 using System.ComponentModel;
+using Rectangle = System.Drawing.Rectangle;
 
 namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
 {
+    using Report = Torderel.Irw.SystemComponents.IrwDruck.RDL.Model.Report;
     public partial class DesignView : PaintableControl, IDesignView
     {
         /// <summary>
@@ -357,7 +359,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
                     // gives a 40 pt margin.
                     rand = loc.Y - newsize.Top;
                     if (rand < 0) rand = 0;
-                    m_Drawer.Report.Page.TopMargin = new RDLSize(rand, RDLSize.UnitType.pt);
+                    m_Drawer.Report.Page.TopMargin = new RDLSize(rand, RDLSize.UnitType.point);
                     UpdateToolStrip("Rand (oben): " + Math.Round(newsize.Height, 2), new System.Drawing.Point(Convert.ToInt32(loc.X + 2), Convert.ToInt32(loc.Y + 2)));
                     break;
                 case PositionAtRulerEnum.Bottom:
@@ -369,7 +371,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
                     // 842. With loc.Y at 800, the new margin is 42.
                     rand = newsize.Bottom - loc.Y;
                     if (rand < 0) rand = 0;
-                    m_Drawer.Report.Page.BottomMargin = new RDLSize(rand, RDLSize.UnitType.pt);
+                    m_Drawer.Report.Page.BottomMargin = new RDLSize(rand, RDLSize.UnitType.point);
                     UpdateToolStrip("Rand (unten): " + Math.Round(newsize.Height, 2), new System.Drawing.Point(Convert.ToInt32(loc.X + 2), Convert.ToInt32(loc.Y + 2)));
                     break;
                 case PositionAtRulerEnum.Left:
@@ -381,7 +383,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
                     // The left margin is measured from page X 0, so it equals loc.X.
                     rand = loc.X - newsize.X;
                     if (rand < 0) rand = 0;
-                    m_Drawer.Report.Page.LeftMargin = new RDLSize(rand, RDLSize.UnitType.pt);
+                    m_Drawer.Report.Page.LeftMargin = new RDLSize(rand, RDLSize.UnitType.point);
                     UpdateToolStrip("Rand (links): " + Math.Round(newsize.Width, 2), new System.Drawing.Point(Convert.ToInt32(loc.X + 2), Convert.ToInt32(loc.Y + 2)));
                     break;
                 case PositionAtRulerEnum.Right:
@@ -392,7 +394,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
                     rand = temp.Right - loc.X;
                     Cursor.Current = Cursors.SizeWE;
                     if (rand < 0) rand = 0;
-                    m_Drawer.Report.Page.RightMargin = new RDLSize(rand, RDLSize.UnitType.pt);
+                    m_Drawer.Report.Page.RightMargin = new RDLSize(rand, RDLSize.UnitType.point);
                     UpdateToolStrip("Rand (rechts): " + Math.Round(temp.Width, 2), new System.Drawing.Point(Convert.ToInt32(loc.X + 2), Convert.ToInt32(loc.Y + 2)));
                     break;
                 case PositionAtRulerEnum.Header:
@@ -404,7 +406,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
                     // the height becomes 50.
                     rand = loc.Y - header.Top;
                     if (rand < 0) rand = 0;
-                    this.m_Drawer.Report.Page.GetPageHeader().Height = new RDLSize(rand, RDLSize.UnitType.pt);
+                    this.m_Drawer.Report.Page.GetPageHeader().Height = new RDLSize(rand, RDLSize.UnitType.point);
                     UpdateToolStrip("Kopfhöhe: " + Math.Round(header.Height, 2), new System.Drawing.Point(Convert.ToInt32(loc.X + 2), Convert.ToInt32(loc.Y + 2)));
                     break;
                 case PositionAtRulerEnum.Footer:
@@ -416,7 +418,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
                     // at 740, the height becomes 46.
                     rand = footer.Bottom - loc.Y;
                     if (rand < 0) rand = 0;
-                    this.m_Drawer.Report.Page.GetPageFooter().Height = new RDLSize(rand, RDLSize.UnitType.pt);
+                    this.m_Drawer.Report.Page.GetPageFooter().Height = new RDLSize(rand, RDLSize.UnitType.point);
                     UpdateToolStrip("Fußhöhe: " + Math.Round(footer.Height, 2), new System.Drawing.Point(Convert.ToInt32(loc.X + 2), Convert.ToInt32(loc.Y + 2)));
                     break;
             }

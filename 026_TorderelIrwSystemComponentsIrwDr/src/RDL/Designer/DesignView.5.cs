@@ -18,6 +18,7 @@ using IrwDruck = Torderel.Irw.SystemComponents.IrwDruck;
 
 namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
 {
+    using Report = Torderel.Irw.SystemComponents.IrwDruck.RDL.Model.Report;
     /// <summary>
     /// A control which is used to draw and modify the report definition
     /// </summary>

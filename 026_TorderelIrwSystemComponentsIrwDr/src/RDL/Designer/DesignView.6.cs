@@ -16,6 +16,7 @@ using Image = Torderel.Irw.SystemComponents.IrwDruck.RDL.Model.Image;
 
 namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
 {
+    using Report = Torderel.Irw.SystemComponents.IrwDruck.RDL.Model.Report;
     public partial class DesignView :PaintableControl, 
         IDesignView
     {
@@ -150,8 +151,8 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
             SizeF imgsize = new SizeF(
                 ReportHelper.ToMillimeters((int)img.Width, img.HorizontalResolution),
                 ReportHelper.ToMillimeters((int)img.Height, img.VerticalResolution));
-            repimg.Top =  new RDLSize(loc.Y,RDLSize.UnitType.Millimeter);
-            repimg.Left = new RDLSize(loc.X,RDLSize.UnitType.Millimeter);
+            repimg.Top =  new RDLSize(loc.Y,RDLSize.UnitType.mm);
+            repimg.Left = new RDLSize(loc.X,RDLSize.UnitType.mm);
             
             // If the image would overflow the parent, its width is cut to the space left. Example:
             // parent 100 wide, loc.X 80, image 40 gives width 20.
@@ -183,7 +184,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
                 Tablix t = TablixCreator.CreateTable(4);
                 AddToParent(loc, parent, t,false);
                 tablix = t;
-                tablix.TablixBody.TablixColumns.ForAll(tc => tc.Width = new RDLSize(21.0f, RDLSize.UnitType.Millimeter));
+                tablix.TablixBody.TablixColumns.ForAll(tc => tc.Width = new RDLSize(21.0f, RDLSize.UnitType.mm));
             }
             
             if (tablix != null)
@@ -294,8 +295,8 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
             if (correctpos)
             {
                 pos = pos - new SizeF(parentele.GetAbsoluteRect().TopLeft());
-                reportele.Left = new RDLSize(pos.X > 0 ? pos.X : 0, RDLSize.UnitType.Millimeter);
-                reportele.Top = new RDLSize(pos.Y > 0 ? pos.Y : 0, RDLSize.UnitType.Millimeter);
+                reportele.Left = new RDLSize(pos.X > 0 ? pos.X : 0, RDLSize.UnitType.mm);
+                reportele.Top = new RDLSize(pos.Y > 0 ? pos.Y : 0, RDLSize.UnitType.mm);
 
                 // Control for corrent size [Adjust if zero]
                 if (Math.Abs((float)(reportele.Width ?? 0f)) < 1f)
@@ -318,14 +319,14 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
                 {
                     if (parentele is ReportItem)
                         ((ReportItem)parentele).Width = reportele.Width;
-                    reportele.Left = new RDLSize(0f, RDLSize.UnitType.Millimeter);
+                    reportele.Left = new RDLSize(0f, RDLSize.UnitType.mm);
                 }
                 var parentrect1 = parentele.GetAbsoluteRect();
                 if (parentrect1.Height < (float)reportele.Height)
                 {
                     if (parentele is ReportItem)
                         ((ReportItem)parentele).Height = reportele.Height;
-                    reportele.Top = new RDLSize(0f, RDLSize.UnitType.Millimeter);
+                    reportele.Top = new RDLSize(0f, RDLSize.UnitType.mm);
                 }
             }
 

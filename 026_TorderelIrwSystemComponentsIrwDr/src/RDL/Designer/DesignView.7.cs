@@ -1,4 +1,3 @@
-using Torderel.Framework.WinControls;
 using Torderel.Irw.SystemComponents.IrwDruck.Presentation;
 using Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls;
 using Torderel.Irw.SystemComponents.IrwDruck.RDL.Model;
@@ -12,9 +11,11 @@ using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml.Linq;
+using Image = System.Drawing.Image;
 
 namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
 {
+    using Report = Torderel.Irw.SystemComponents.IrwDruck.RDL.Model.Report;
 	public partial class DesignView : PaintableControl, IDesignView
 	{
 		private void ProcessMoveKeys(KeyEventArgs keydata)

@@ -12,9 +12,12 @@ using Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls;
 using Torderel.Irw.SystemComponents.IrwDruck.RDL.Model;
 using Torderel.Framework.EventModel;
 using Torderel.Irw.SystemComponents.Reports.Kernel;
+using Image = System.Drawing.Image;
+using Rectangle = System.Drawing.Rectangle;
 
 namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
 {
+    using Report = Torderel.Irw.SystemComponents.IrwDruck.RDL.Model.Report;
     public partial class DesignView : PaintableControl, IDesignView
     {
         #region ControlAttributes
@@ -53,12 +56,6 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
         private Rectangle m_DrawReversibleRectPrevRect = new Rectangle();
         private Rectangle m_DrawReversibleRectClipRect = new Rectangle();
 
-        enum PositionAtRulerEnum
-        {
-            NOTHING,
-            LEFT_RULER,
-            TOP_RULER
-        }
         private PositionAtRulerEnum mPositionAtRulerEnum;
 
         ToolStripEx m_ToolStrip;

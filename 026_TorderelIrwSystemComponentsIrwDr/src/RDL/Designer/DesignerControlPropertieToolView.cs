@@ -16,6 +16,7 @@ using Torderel.Irw.Windows.Forms.ViewBinding;
 
 namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
 {
+    using Report = Torderel.Irw.SystemComponents.IrwDruck.RDL.Model.Report;
     [SmartPart("Torderel.Irw.SystemComponents.IrwDruck.InternalShares.DesignerControlPropertieToolVSmartPart")]
     [ActionContext("View")]
     public partial class DesignerControlPropertieToolView : UserControlBase, IDesignerObserver, IDesignerControlProbTool, ISmartPartInfoProvider

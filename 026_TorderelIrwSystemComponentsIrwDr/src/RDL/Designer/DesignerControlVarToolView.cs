@@ -14,6 +14,7 @@ using Torderel.Irw.SystemComponents.IrwDruck.RDL.Model;
 
 namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
 {
+    using Report = Torderel.Irw.SystemComponents.IrwDruck.RDL.Model.Report;
     [SmartPart("Torderel.Irw.SystemComponents.IrwDruck.InternalShares.DesignerControlVarToolSmartPart")]
     [ActionContext("View")]
     public partial class DesignerControlVarToolView : UserControlBase, IDesignerObserver, IDesignerControlVarTool, ISmartPartInfoProvider

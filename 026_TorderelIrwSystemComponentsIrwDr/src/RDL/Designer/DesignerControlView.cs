@@ -37,9 +37,12 @@ using Torderel.Irw.SystemComponents.IrwDruck.Presentation.Properties;
 using Resources = Torderel.Irw.SystemComponents.IrwDruck.Presentation.Properties.Resources;
 using Control = System.Windows.Forms.Control;
 using Report = Torderel.Irw.SystemComponents.IrwDruck.RDL.Model.Report;
+using Image = System.Drawing.Image;
+using Helper = Torderel.Irw.SystemComponents.Reports.Kernel.Helper;
 
 namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
 {
+    using Report = Torderel.Irw.SystemComponents.IrwDruck.RDL.Model.Report;
     [SmartPart("Torderel.Irw.SystemComponents.IrwDruck.InternalShares.DesignerControlSmartPart")]
     [ActionContext("View")]
     public class DesignerControlView : UserControlBase, IDesignerControl, IDesignerObserver, ISmartPartInfoProvider

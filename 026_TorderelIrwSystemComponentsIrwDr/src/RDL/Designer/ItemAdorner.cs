@@ -45,7 +45,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
         /// The frame sits 0.8 pt outside the element on every side, converted to millimetres like
         /// the other layout sizes.
         /// </summary>
-        internal static float Distance = RDLSize.ToMM(RDLSize.UnitType.pt, 0.8f); 
+        internal static float Distance = RDLSize.ToMM(RDLSize.UnitType.point, 0.8f); 
         static float HandleSize = 2.0f;
 
         ReportElement m_Ele;

@@ -50,7 +50,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
             // The 1 is the tolerance passed to the edge and inside test; None means the point is
             // outside the rectangle.
             RectangleFEx.PositionAtEnum pnta = RectangleFEx.PositionAtInside(bnd, pnt, 1);
-            if (pnta != RectangleFEx.PositionAtEnum.None)
+            if (pnta != RectangleFEx.PositionAtEnum.nix)
             {
                 if (m_Children != null)
                 {

@@ -58,7 +58,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
 
     public bool OnMouseHover(PointF loc)
     {
-      return RectangleFEx.PositionAt(GetRect(), loc, 2.5f) != RectangleFEx.PositionAtEnum.NotSet;
+      return RectangleFEx.PositionAt(GetRect(), loc, 2.5f) != RectangleFEx.PositionAtEnum.nix;
 
     }
 
@@ -77,14 +77,14 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
     {
         // The menu opens only if a press was recorded; this class itself never sets m_CurrentPos,
         // so it stays NotSet unless set elsewhere.
-        if (m_CurrentPos == RectangleFEx.PositionAtEnum.NotSet)
+        if (m_CurrentPos == RectangleFEx.PositionAtEnum.nix)
             return false;
 
         // The drop position is copied before the state is reset, because the click handler runs
         // later and must not read the cleared field.
         PointF posreal = m_lastPos;
         m_lastPos = PointF.Empty;
-        m_CurrentPos = RectangleFEx.PositionAtEnum.NotSet;
+        m_CurrentPos = RectangleFEx.PositionAtEnum.nix;
 
         ReportItems ri = m_Ele.GetProperty<ReportItems>("ReportItems");
 

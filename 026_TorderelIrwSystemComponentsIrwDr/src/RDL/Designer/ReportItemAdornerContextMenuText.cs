@@ -49,7 +49,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
 
     public bool OnMouseHover(PointF loc)
     {
-     return RectangleFEx.PositionAt(GetRect(), loc, 2.5f) != RectangleFEx.PositionAtEnum.NotSet;
+     return RectangleFEx.PositionAt(GetRect(), loc, 2.5f) != RectangleFEx.PositionAtEnum.nix;
     }
 
     public bool OnMouseMove(PointF loc, MouseEventArgs e)
@@ -73,7 +73,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
         m_lastPos = PointF.Empty;
         // State is cleared before the edge test so that a miss leaves no stale position for
         // OnMouseUp.
-        m_CurrentPos = RectangleFEx.PositionAtEnum.NotSet;
+        m_CurrentPos = RectangleFEx.PositionAtEnum.nix;
 
             RectangleFEx.PositionAtEnum pos = RectangleFEx.PositionAt(GetRect(), loc, HandleSize);
             // Any value above zero counts as a hit, so NotSet is taken to be zero or below.
@@ -90,12 +90,12 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
 
     public bool OnMouseUp(PointF loc, MouseEventArgs e)
     {
-        if (m_CurrentPos == RectangleFEx.PositionAtEnum.NotSet)
+        if (m_CurrentPos == RectangleFEx.PositionAtEnum.nix)
             return false;
 
         // Resetting before showing the menu means each right click opens at most one menu.
         m_lastPos = PointF.Empty;
-        m_CurrentPos = RectangleFEx.PositionAtEnum.NotSet;
+        m_CurrentPos = RectangleFEx.PositionAtEnum.nix;
         ContextMenuStrip ctx = new ContextMenuStrip();
         ctx.Items.Add("Ausschneiden");
         ctx.Items.Add("Kopieren");

@@ -542,17 +542,17 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer {
             m_DragElements.Clear();
 
             m_StartDragPoint = PointF.Empty;
-            m_DragPosition = RectangleFEx.PositionAtEnum.None;
+            m_DragPosition = RectangleFEx.PositionAtEnum.nix;
             ClearSnapLines();
         }
         private PointF m_StartDragPoint;
-        private RectangleFEx.PositionAtEnum m_DragPosition = RectangleFEx.PositionAtEnum.None;
+        private RectangleFEx.PositionAtEnum m_DragPosition = RectangleFEx.PositionAtEnum.nix;
 
         /// <summary>
         /// Dragging is only active with a real position and at least one handler. EndDraggerei
         /// resets both, so a second call does nothing harmful.
         /// </summary>
-        private bool isDragging { get { return m_DragPosition > RectangleFEx.PositionAtEnum.None && m_DragElements.Any(); } }
+        private bool isDragging { get { return m_DragPosition > RectangleFEx.PositionAtEnum.nix && m_DragElements.Any(); } }
 
         internal void CancelMouseOps()
         {

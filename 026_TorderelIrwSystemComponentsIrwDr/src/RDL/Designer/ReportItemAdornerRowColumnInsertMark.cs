@@ -16,7 +16,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
     /// <summary>
     /// Five points expressed in millimetres, the unit of the layout rects.
     /// </summary>
-    internal static float Distance = RDLSize.ToMM(RDLSize.UnitType.pt, 5);
+    internal static float Distance = RDLSize.ToMM(RDLSize.UnitType.point, 5);
     private PointF mP1;
     private PointF mP2;
     private SizeF mAnchors;

@@ -7,6 +7,7 @@ using System.Linq;
 using Torderel.Irw.SystemComponents.IrwDruck.RDL.Model;
 using Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls;
 using Torderel.Irw.SystemComponents.Reports.Kernel;
+using Rectangle = System.Drawing.Rectangle;
 namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
 {
     class ReportItemAdornerTablix : IReportItemAdorner
@@ -590,7 +591,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
         public bool OnMouseHover(PointF loc)
         {
             var pos = RectangleFEx.PositionAt(GetRect(), loc, 2.5f);
-            return pos != RectangleFEx.PositionAtEnum.None;
+            return pos != RectangleFEx.PositionAtEnum.nix;
         }
 
         public bool OnMouseMove(PointF loc, MouseEventArgs e)

@@ -6,6 +6,7 @@ using Torderel.Irw.SystemComponents.IrwDruck.RDL.Model;
 using System.Windows.Forms;
 using Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls;
 using Torderel.Irw.SystemComponents.IrwDruck.RDL.Renderer;
+using Rectangle = System.Drawing.Rectangle;
 
 namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
 {
@@ -70,7 +71,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
 
         public bool OnMouseHover(PointF loc)
         {
-            return RectangleFEx.PositionAt(GetRect(), loc, 2.5f) != RectangleFEx.PositionAtEnum.NotSet;
+            return RectangleFEx.PositionAt(GetRect(), loc, 2.5f) != RectangleFEx.PositionAtEnum.nix;
         }
 
         public bool OnMouseMove(PointF loc, MouseEventArgs e)

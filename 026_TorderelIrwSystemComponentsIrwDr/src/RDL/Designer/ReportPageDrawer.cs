@@ -10,6 +10,7 @@ using Torderel.Irw.SystemComponents.IrwDruck.RDL.Model;
 
 namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
 {
+    using Report = Torderel.Irw.SystemComponents.IrwDruck.RDL.Model.Report;
   /// <summary>
   /// Class to draw the <see cref="ReportDesignVisualSection"/> of a page
   /// </summary>

@@ -7,6 +7,7 @@ using Torderel.Irw.SystemComponents.IrwDruck.RDL.Model;
 
 namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
 {
+    using Report = Torderel.Irw.SystemComponents.IrwDruck.RDL.Model.Report;
     public class UndoManager
     {
         /// <summary>

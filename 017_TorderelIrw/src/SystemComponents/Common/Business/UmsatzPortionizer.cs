@@ -4,6 +4,7 @@ using Torderel.Framework.Data.StatementManager;
 using Torderel.Irw.SystemComponents.Data.Interface;
 using Torderel.Irw.Kernel;
 using Torderel.Irw.SystemComponents.Common.DataAccessDependent;
+using Torderel.Irw.SystemComponents.Common.DataAccessDependent.Business;
 using Torderel.Irw.SystemComponents.Common.DataAccessDependent.Interface;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;

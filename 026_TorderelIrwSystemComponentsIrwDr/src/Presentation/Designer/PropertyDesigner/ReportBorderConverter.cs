@@ -112,7 +112,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Presentation.Designer.PropertyD
               if (n != null)
               {
                 if (bWidth)
-                  sb.Append( new RDLSize(n.XEle.Value).ToString( RDLSize.UnitType.pt));
+                  sb.Append( new RDLSize(n.XEle.Value).ToString( RDLSize.UnitType.point));
                 else
                   sb.Append((new PGRDLColorConverter()).ConvertToString(n.XEle.Value));
                 

@@ -9,6 +9,7 @@ using Torderel.Irw.SystemComponents.IrwDruck.Presentation.Properties;
 using Torderel.Irw.Windows.Forms.ViewBinding;
 using Torderel.Irw.SystemComponents.IrwDruck.Presentation;
 using Torderel.Irw.SystemComponents.IrwDruck.RDL.Model;
+using Image = System.Drawing.Image;
 
 
 

@@ -9,10 +9,12 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using System.Xml.Linq;
+using Image = System.Drawing.Image;
 
 
 namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer.ToolPanels
 {
+    using Report = Torderel.Irw.SystemComponents.IrwDruck.RDL.Model.Report;
     /// <summary>
     /// Read-only list of the direct children of one report node, shaped for a tree grid. Each row
     /// exposes a hidden "Kinder" column holding the child list of that row, so the tree is built

@@ -11,8 +11,6 @@ using Torderel.Framework.PresentationModel.CommandBars;
 using Torderel.Framework.PresentationModel.SmartParts;
 using Torderel.Framework.ServiceModel;
 using Torderel.Framework.Windows.Controls;
-using Torderel.Framework.Windows.Controls.CommonControls;
-using Torderel.Framework.Windows.Controls.EditControls;
 using Torderel.Irw.SystemComponents.AppFrame.Interface;
 using Torderel.Irw.SystemComponents.StandardUI.InternalShares;
 using Torderel.Irw.Windows.Forms.ViewBinding;

@@ -7,6 +7,7 @@ using System.Globalization;
 using System.IO;
 using System.Collections.ObjectModel;
 using System.Threading;
+using Torderel.ConfigDB.Interfaces;
 using Torderel.Framework.Data;
 using Torderel.Framework.Data.DataObjects;
 using Torderel.Framework.Data.StatementManager;

@@ -11,7 +11,6 @@ using Torderel.Framework.WorkItemModel;
 using Torderel.Framework.Diagnostics;
 using Torderel.Framework.ActionModel;
 using Torderel.Framework.EventModel;
-using Torderel.Framework.ComponentModel;
 using Torderel.Framework.PresentationModel;
 using Torderel.Framework.PresentationModel.SmartParts;
 using Torderel.Framework.ServiceModel;

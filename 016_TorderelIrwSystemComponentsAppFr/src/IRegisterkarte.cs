@@ -1,4 +1,4 @@
-namespace Torderel.Irw.SystemComponents.AppFrame.Interface
+namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
 {
     /// <summary>
     /// A tab (Registerkarte) of the settings dialogs, as the RegisterkartenService setup lists it:
