@@ -38,7 +38,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Diagnostics
                 m_FileSystemWatcher = null;
             }
 
-            Application.Idle -= Application_IdleFileSystemWatcher;
+            System.Windows.Forms.Application.Idle -= Application_IdleFileSystemWatcher;
 
             if (disposing && (components != null))
             {
@@ -191,8 +191,8 @@ namespace Torderel.Irw.SystemComponents.Reports.Diagnostics
 
                 FileInfo fileInfo = new FileInfo(fullPath);
 
-                Application.Idle -= Application_IdleFileSystemWatcher;
-                Application.Idle += Application_IdleFileSystemWatcher;
+                System.Windows.Forms.Application.Idle -= Application_IdleFileSystemWatcher;
+                System.Windows.Forms.Application.Idle += Application_IdleFileSystemWatcher;
                 if (!m_FileSystemEvents.Exists(eventargs => (((eventargs.ChangeType == e.ChangeType) && (eventargs.FullPath == e.FullPath)))))
                 {
                     m_FileSystemEvents.Add(e);
@@ -209,7 +209,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Diagnostics
             string curDir = Environment.CurrentDirectory;
             try
             {
-                Application.Idle -= Application_IdleFileSystemWatcher;
+                System.Windows.Forms.Application.Idle -= Application_IdleFileSystemWatcher;
                 Environment.CurrentDirectory = m_TextBoxDirectory.Text;
 
                 foreach (FileSystemEventArgs fileSystemEventArgs in m_FileSystemEvents)

@@ -519,13 +519,13 @@ namespace Torderel.Irw.SystemComponents.Reports.Diagnostics
 		{
 			// Remove and add again so that many node changes before the next idle raise just one
 			// ListChanged.
-			Application.Idle -= new EventHandler(Application_Idle);
-			Application.Idle +=new EventHandler(Application_Idle);
+			System.Windows.Forms.Application.Idle -= new EventHandler(Application_Idle);
+			System.Windows.Forms.Application.Idle +=new EventHandler(Application_Idle);
 		}
 		private void Application_Idle(object sender, EventArgs e)
 		{
 			// Runs once per batch of changes and then unhooks itself.
-			Application.Idle -= new EventHandler(Application_Idle);
+			System.Windows.Forms.Application.Idle -= new EventHandler(Application_Idle);
 			if (ListChanged != null)
 			{ ListChanged(this, new ListChangedEventArgs(ListChangedType.PropertyDescriptorChanged, 0)); }
 		}
@@ -762,12 +762,12 @@ namespace Torderel.Irw.SystemComponents.Reports.Diagnostics
 		}
 		private void doc_NodeChanged(object sender, XmlNodeChangedEventArgs e)
 		{
-			Application.Idle -= new EventHandler(Application_Idle);
-			Application.Idle +=new EventHandler(Application_Idle);
+			System.Windows.Forms.Application.Idle -= new EventHandler(Application_Idle);
+			System.Windows.Forms.Application.Idle +=new EventHandler(Application_Idle);
 		}
 		private void Application_Idle(object sender, EventArgs e)
 		{
-			Application.Idle -= new EventHandler(Application_Idle);
+			System.Windows.Forms.Application.Idle -= new EventHandler(Application_Idle);
 			if (ListChanged != null)
 			{ ListChanged(this, new ListChangedEventArgs(ListChangedType.PropertyDescriptorChanged, 0)); }
 		}

@@ -1928,7 +1928,7 @@ namespace Torderel.Irw.Windows.Forms.ViewBinding
             try
             {
                 extendedGrid.ShowNoDataPrompt = false;
-                if (gridListBrowserUIMode == GridListBrowserUIMode.Default)
+                if (gridListBrowserUIMode == GridListBrowserUIMode.All)
                 {
                     if (listBrowser != null)
                     {
@@ -2040,7 +2040,7 @@ namespace Torderel.Irw.Windows.Forms.ViewBinding
                     this.searchSmartPart.SimpleSearchTextChanged += OnSimpleSearchTextChanged;
                 }
             }
-            Application.Idle += OnApplicationIdle;
+            System.Windows.Forms.Application.Idle += OnApplicationIdle;
             extendedGrid.InitializeLayout += OnExtendedgridInitializeLayout;
             extendedGrid.DataSourceChanged += OnExtendedGridDataSourceChanged;
             extendedGrid.SelectionChanged += OnExtendedSelectionChanged;
@@ -2063,7 +2063,7 @@ namespace Torderel.Irw.Windows.Forms.ViewBinding
             extendedGrid.DataSourceChanged -= OnExtendedGridDataSourceChanged;
             extendedGrid.SelectionChanged -= OnExtendedSelectionChanged;
             extendedGrid.FilterChanged -= OnExtendedGridFilterChanged;
-            Application.Idle -= OnApplicationIdle;
+            System.Windows.Forms.Application.Idle -= OnApplicationIdle;
         }
 
         private void AttachViewEvents()

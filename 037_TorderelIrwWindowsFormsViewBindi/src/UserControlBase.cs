@@ -257,7 +257,7 @@ namespace Torderel.Irw.Windows.Forms.ViewBinding
                 ControlRemoved -= UserControlBaseControlRemoved;
                 // The Idle handler is static-rooted through Application. It is removed here in
                 // case Loaded never fired because no ParentForm appeared.
-                Application.Idle -= OnApplicationIdle;
+                System.Windows.Forms.Application.Idle -= OnApplicationIdle;
 
             }
             base.Dispose(disposing);
@@ -331,7 +331,7 @@ namespace Torderel.Irw.Windows.Forms.ViewBinding
 
             LoadSettingsControlNew();
            
-            Application.Idle += OnApplicationIdle;
+            System.Windows.Forms.Application.Idle += OnApplicationIdle;
             traceScope.ExtraTrace("OnLoad " + (!string.IsNullOrEmpty(Name) ? Name : string.Empty) + " " + this.GetType());
         }
 
@@ -376,7 +376,7 @@ namespace Torderel.Irw.Windows.Forms.ViewBinding
             {
                 // The handler is detached before raising Loaded, so Loaded fires at most once,
                 // even if a handler throws.
-                Application.Idle -= OnApplicationIdle;
+                System.Windows.Forms.Application.Idle -= OnApplicationIdle;
                 IsLoaded = true;
                 try
                 {
@@ -941,7 +941,7 @@ namespace Torderel.Irw.Windows.Forms.ViewBinding
                 {
                     foreach (var kvp in itemWithRegisteredSettingsResponsibleSmartPart.SettingsResponsibleSmartParts)
                     {
-                        return kvp;
+                        return new KeyValuePair<UserControl, string>((UserControl)kvp.Key, kvp.Value);
                     }
                 }
                 else

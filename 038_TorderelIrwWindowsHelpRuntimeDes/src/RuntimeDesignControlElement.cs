@@ -72,7 +72,7 @@ namespace Torderel.Irw.Windows.Help.RuntimeDesigner
             }
             catch (Exception ex)
             {
-                Trace.Fail(Application.ProductName, ex.ToString());
+                Trace.Fail(System.Windows.Forms.Application.ProductName, ex.ToString());
 
                 FrameworkException wrappedException = new FrameworkException(ex.Message, ex);
                 // The control's name is read before the try block so the wrapped exception can

@@ -24,6 +24,11 @@ namespace Torderel.Irw.Windows.Help.RuntimeDesigner
         public bool IsShown { get; private set; }
 
         /// <summary>
+        ///     The handlers of <see cref="ControlSelected"/>.
+        /// </summary>
+        private EventHandler<ControlSelectedEventArgs> a;
+
+        /// <summary>
         ///     Occurs when a control has been selected.
         /// </summary>
         public event EventHandler<ControlSelectedEventArgs> ControlSelected

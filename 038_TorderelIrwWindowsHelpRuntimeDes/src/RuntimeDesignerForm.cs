@@ -7,7 +7,6 @@ using System.Globalization;
 using System.Reflection;
 using System.Resources;
 using System.Windows.Forms;
-using Torderel.Framework.Commands;
 using Torderel.Framework.PresentationModel;
 using Torderel.Framework.PresentationModel.Help;
 using Torderel.Framework.Windows.Controls;
@@ -378,9 +377,9 @@ namespace Torderel.Irw.Windows.Help.RuntimeDesigner
 			// still run and must accept a null control.
 			var c = e.Node.Tag as Control;
 
-			if (ControlSelected != null)
+			if (a != null)
 			{
-				ControlSelected(this, new ControlSelectedEventArgs(c));
+				a(this, new ControlSelectedEventArgs(c));
 			}
 
 			// set the visible help link refs for the control

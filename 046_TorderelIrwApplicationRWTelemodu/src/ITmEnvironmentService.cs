@@ -58,5 +58,15 @@ namespace Torderel.Irw.Application.RWTelemodulPro.Launcher
         /// Liefert den Konfigurationspfad der Basis.
         /// </summary>
         string GetConfigPath();
+
+        /// <summary>
+        /// Liefert den Datenpfad einer Komponente in einer Datenkategorie (null, wenn es keinen gibt).
+        /// </summary>
+        string GetDataPath(string componentId, string category);
+
+        /// <summary>
+        /// Liefert den Namen einer Datenkategorie (null fuer eine nicht bekannte Kategorie).
+        /// </summary>
+        string GetDataCategory(EnvironmentBaseConstants.DataCategory category);
     }
 }

@@ -287,7 +287,21 @@ namespace Torderel.Framework.Collections
                 this.onDemand.Remove(serviceType);
             }
 
-            service = this.AddNew(onDemandType, serviceType);
+            try
+            {
+                service = this.AddNew(onDemandType, serviceType);
+            }
+            catch
+            {
+                // A build that fails keeps the registration, so a later lookup tries again.
+                lock (this.services)
+                {
+                    this.onDemand[serviceType] = onDemandType;
+                }
+
+                throw;
+            }
+
             return true;
         }
 

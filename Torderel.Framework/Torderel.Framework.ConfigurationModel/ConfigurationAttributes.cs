@@ -20,6 +20,13 @@ namespace Torderel.Framework.ConfigurationModel
 
         /// <summary>Gets the XML data class.</summary>
         public Type DataType { get; private set; }
+
+        /// <summary>
+        /// Gets or sets a value indicating whether the setup class is built by its constructor
+        /// <c>(object data, ITokenReplacer tokenReplacer, object tokenProviderContext)</c>, so the
+        /// values of the section have their tokens replaced by the registered token replacer.
+        /// </summary>
+        public bool UseTokenReplacer { get; set; }
     }
 
     /// <summary>

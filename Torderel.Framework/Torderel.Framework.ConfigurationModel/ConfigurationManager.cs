@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
@@ -11,6 +12,7 @@ using Torderel.Framework.Collections;
 using Torderel.Framework.Diagnostics;
 using Torderel.Framework.EventModel;
 using Torderel.Framework.ServiceModel;
+using Torderel.Framework.Utility;
 using Torderel.Framework.WorkItemModel;
 
 namespace Torderel.Framework.ConfigurationModel
@@ -29,6 +31,7 @@ namespace Torderel.Framework.ConfigurationModel
     public class ConfigurationManager : IConfigurationManager
     {
         private const string RootElement = "torderel.configuration";
+        private static readonly ConcurrentDictionary<Type, XmlSerializer> Serializers = new ConcurrentDictionary<Type, XmlSerializer>();
         private readonly List<IConfigurationContext> contexts = new List<IConfigurationContext>();
         private readonly StorageProviderSetupCollection storageProviders = new StorageProviderSetupCollection();
         private readonly XElement configuration;
@@ -137,7 +140,7 @@ namespace Torderel.Framework.ConfigurationModel
                 XElement section = this.FindSection(root, setupType.FullName, configurationKey);
                 if (section != null)
                 {
-                    return CreateSetup(setupType, section);
+                    return this.CreateSetup(setupType, section);
                 }
             }
 
@@ -272,7 +275,7 @@ namespace Torderel.Framework.ConfigurationModel
                     t.GetCustomAttributes(typeof(StorageProviderAttribute), false).Cast<StorageProviderAttribute>().Any(a => a.Key == providerKey));
         }
 
-        private static object CreateSetup(Type setupType, XElement section)
+        private object CreateSetup(Type setupType, XElement section)
         {
             XElement data = section.Elements().FirstOrDefault();
             var attribute = (ConfigurationSerializableAttribute)Attribute.GetCustomAttribute(setupType, typeof(ConfigurationSerializableAttribute));
@@ -287,12 +290,22 @@ namespace Torderel.Framework.ConfigurationModel
                 object dataObject;
                 using (XmlReader reader = data.CreateReader())
                 {
-                    dataObject = new XmlSerializer(dataType).Deserialize(reader);
+                    // The overrides constructor builds the serializer from the type itself: a data class
+                    // marked [XmlSerializerAssembly] names a pre-generated serializer that is not shipped.
+                    dataObject = Serializers.GetOrAdd(dataType, t => new XmlSerializer(t, new XmlAttributeOverrides())).Deserialize(reader);
                 }
 
-                return dataType == setupType
-                    ? dataObject
-                    : Activator.CreateInstance(setupType, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new[] { dataObject }, null);
+                if (dataType == setupType)
+                {
+                    return dataObject;
+                }
+
+                // With UseTokenReplacer the setup replaces the tokens of its values through the
+                // token replacer service (none when the manager has no work item or none is registered).
+                object[] arguments = attribute.UseTokenReplacer
+                    ? new[] { dataObject, this.WorkItem == null ? null : this.WorkItem.Services.Get<ITokenReplacer>(), null }
+                    : new[] { dataObject };
+                return Activator.CreateInstance(setupType, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, arguments, null);
             }
             catch (InvalidOperationException ex)
             {

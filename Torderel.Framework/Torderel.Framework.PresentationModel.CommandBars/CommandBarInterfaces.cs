@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Drawing;
+using Torderel.Framework.EventModel;
 using Torderel.Framework.PresentationModel.SmartParts;
 
 namespace Torderel.Framework.PresentationModel.CommandBars
@@ -129,22 +130,25 @@ namespace Torderel.Framework.PresentationModel.CommandBars
     /// <summary>
     /// The data of a command bar host event.
     /// </summary>
-    public class CommandBarHostEventArgs : EventArgs
+    public class CommandBarHostEventArgs : DataEventArgs<ICommandBarControlTemplate>
     {
         /// <summary>
         /// Initializes a new instance.
         /// </summary>
         public CommandBarHostEventArgs(CommandBarHostEventType eventType, ICommandBarControlTemplate controlTemplate)
+            : base(controlTemplate)
         {
             this.EventType = eventType;
-            this.ControlTemplate = controlTemplate;
         }
 
         /// <summary>Gets what happened.</summary>
         public CommandBarHostEventType EventType { get; private set; }
 
         /// <summary>Gets the control template.</summary>
-        public ICommandBarControlTemplate ControlTemplate { get; private set; }
+        public ICommandBarControlTemplate ControlTemplate
+        {
+            get { return this.Data; }
+        }
     }
 
     /// <summary>

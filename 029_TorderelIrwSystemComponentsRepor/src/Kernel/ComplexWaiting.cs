@@ -234,9 +234,9 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
 							{
 								if (m_ActivatingWorkspace is ISdiWorkspace && m_WIBase != null)
 								{
-									for (int i = 0; i < Application.OpenForms.Count; i++)
+									for (int i = 0; i < System.Windows.Forms.Application.OpenForms.Count; i++)
 									{
-										var form = Application.OpenForms[i];
+										var form = System.Windows.Forms.Application.OpenForms[i];
 										if (form != null && form.GetType().Name.StartsWith("SdiForm"))
 										{
 											m_ActivatingWorkspace = null;

@@ -9,7 +9,7 @@ using System.Windows.Forms;
 
 namespace Torderel.Irw.SystemComponents.Reports.Kernel
 {
-    public class Helper
+    public static class Helper
     {
         public enum TraceLevelType
         {
@@ -66,9 +66,6 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
         #endregion
 
         #region con'd methods
-        private Helper()
-        {
-        }
         public static FileStream OpenRead( System.IO.FileInfo fi )
         {
           try
@@ -193,7 +190,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
 
         #region auxiliary methods
 
-        public static bool DisposeIDisposable( object o )
+        public static bool DisposeIDisposable( this object o )
         {
           if( o is IDisposable id )
           {

@@ -69,6 +69,17 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
 
     public int RowNumber { get; set; }
 
+    /// <summary>
+    /// The list this binding wraps, as it was resolved from the state.
+    /// </summary>
+    public object Liste
+    {
+      get
+      {
+        return m_Liste;
+      }
+    }
+
     #endregion
 
     #region Methods

@@ -702,7 +702,7 @@ namespace Torderel.Irw.SystemComponents.Reports.PrintManager
                     {
                         // DruckService 5.1 bug workaround
                         oldDoc.SetToolInterfaces(null, null);
-                        Application.DoEvents();
+                        System.Windows.Forms.Application.DoEvents();
                         m_PrintService.RemoveDoc(oldDoc);
                     }
                 }
@@ -1064,7 +1064,7 @@ namespace Torderel.Irw.SystemComponents.Reports.PrintManager
                 if (!blnRet)
                 {
                     System.Threading.Thread.Sleep(100);
-                    Application.DoEvents();
+                    System.Windows.Forms.Application.DoEvents();
                 }
             } while (!blnRet & (Version < 10));
 

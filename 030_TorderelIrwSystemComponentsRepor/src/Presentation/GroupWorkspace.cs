@@ -637,8 +637,8 @@ namespace Torderel.Irw.SystemComponents.Reports.Presentation
             {
                 // Removes CorrectShow twice, so the idle hide and reshow cannot undo the focus
                 // even if the handler was added twice.
-                Application.Idle -= new EventHandler(CorrectShow);
-                Application.Idle -= new EventHandler(CorrectShow);
+                System.Windows.Forms.Application.Idle -= new EventHandler(CorrectShow);
+                System.Windows.Forms.Application.Idle -= new EventHandler(CorrectShow);
                 parent.Focus();
             }
         }
@@ -1434,8 +1434,8 @@ namespace Torderel.Irw.SystemComponents.Reports.Presentation
                     m_SplitContainer.Panel2.ResumeLayout(true);
                 TabStop = false;
 
-                Application.Idle -= new EventHandler(CorrectShow);
-                Application.Idle += new EventHandler(CorrectShow);
+                System.Windows.Forms.Application.Idle -= new EventHandler(CorrectShow);
+                System.Windows.Forms.Application.Idle += new EventHandler(CorrectShow);
                 this.ResumeLayout();
             }
         }
@@ -1446,7 +1446,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Presentation
         /// </summary>
         private void CorrectShow(object sender, EventArgs e)
         {
-            Application.Idle -= new EventHandler(CorrectShow);
+            System.Windows.Forms.Application.Idle -= new EventHandler(CorrectShow);
             Hide();
             base.Show();
         }
@@ -1473,7 +1473,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Presentation
         {
             using (new TimerHelper("Clear Group"))
             {
-                Application.Idle -= new EventHandler(CorrectShow);
+                System.Windows.Forms.Application.Idle -= new EventHandler(CorrectShow);
                 if (m_UIPropertySettings != null && this.m_SettingsManager != null && !string.IsNullOrEmpty(m_SettingsKey))
                 {
                     this.SettingsManager.WriteSettings(m_UIPropertySettings, m_SettingsKey);

@@ -128,7 +128,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Presentation
           this.m_UltraDockManager = null;
         }
 
-        Application.Idle -= new EventHandler( this.Application_IdleQueryStatus );
+        System.Windows.Forms.Application.Idle -= new EventHandler( this.Application_IdleQueryStatus );
       }
 
       if( disposing && ( components != null ) )
@@ -217,11 +217,11 @@ namespace Torderel.Irw.SystemComponents.Reports.Presentation
       if( this.m_PDFManager == null )
       {
         this.m_ActivateCounter = 0;
-        Application.Idle -= new EventHandler( this.Application_IdleQueryStatus );
+        System.Windows.Forms.Application.Idle -= new EventHandler( this.Application_IdleQueryStatus );
         // Removing a handler that is not subscribed does nothing. Removing twice and then adding
         // once leaves exactly one subscription, however many times activation ran before.
-        Application.Idle -= new EventHandler( this.Application_IdleQueryStatus );   //zweimal vorsorglich, vorher immer doppelt
-        Application.Idle += new EventHandler( this.Application_IdleQueryStatus );
+        System.Windows.Forms.Application.Idle -= new EventHandler( this.Application_IdleQueryStatus );   //zweimal vorsorglich, vorher immer doppelt
+        System.Windows.Forms.Application.Idle += new EventHandler( this.Application_IdleQueryStatus );
       }
     }
 
@@ -264,7 +264,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Presentation
     /// </summary>
     void Application_IdleQueryStatus( object sender, EventArgs e ) //IdleHandler - OnActivate hat nicht funktioniert
     {
-      Application.Idle -= new EventHandler( this.Application_IdleQueryStatus );
+      System.Windows.Forms.Application.Idle -= new EventHandler( this.Application_IdleQueryStatus );
       try
       {
         // erst wenn WorkItem und JobDefinition gesetzt sind

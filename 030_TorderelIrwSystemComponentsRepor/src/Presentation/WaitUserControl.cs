@@ -44,7 +44,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Presentation
 		{
 			// Theme removal is repeated once the control sits on a form, so it is hooked to Idle
 			// here and unhooked there.
-			Application.Idle += new EventHandler(OnApplicationIdle);
+			System.Windows.Forms.Application.Idle += new EventHandler(OnApplicationIdle);
 			base.OnLoad(e);
 			NativeHelpers.RemoveTheme(m_ProgressBar);
 		}
@@ -56,7 +56,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Presentation
 			{
 				// A fresh delegate still unsubscribes, since delegates to the same method on the
 				// same instance compare equal.
-				Application.Idle -= new EventHandler(OnApplicationIdle);
+				System.Windows.Forms.Application.Idle -= new EventHandler(OnApplicationIdle);
 				NativeHelpers.RemoveTheme(m_ProgressBar);
 			}
 		}

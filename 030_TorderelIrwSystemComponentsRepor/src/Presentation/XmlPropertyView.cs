@@ -128,7 +128,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Presentation
       try
       {
         this.HandleCreated -= XmlPropertyView_HandleCreated;
-        Application.Idle -= Application_Idle;
+        System.Windows.Forms.Application.Idle -= Application_Idle;
         RemoveBindings(this);
         if (m_ParentWorkItem != null)
         {
@@ -938,8 +938,8 @@ namespace Torderel.Irw.SystemComponents.Reports.Presentation
       {
         if (e.BindingCompleteContext == BindingCompleteContext.DataSourceUpdate)
         {
-          Application.Idle -= Application_Idle;
-          Application.Idle += Application_Idle;
+          System.Windows.Forms.Application.Idle -= Application_Idle;
+          System.Windows.Forms.Application.Idle += Application_Idle;
           m_SaveNavi = e.Binding.DataSource;
         }
       });
@@ -987,7 +987,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Presentation
     {
       try
       {
-        Application.Idle -= Application_Idle;
+        System.Windows.Forms.Application.Idle -= Application_Idle;
         if (m_ParentWorkItem != null && m_ParentWorkItem.Status != WorkItemStatus.Terminated)
         {
           XPathNavigatorEx setting = m_SaveNavi as XPathNavigatorEx;
@@ -1170,8 +1170,8 @@ namespace Torderel.Irw.SystemComponents.Reports.Presentation
                     if (m_Actionmanager != null)
                     {
                       m_Actionmanager.RemoveActionParameter(param);
-                      Application.Idle -= Application_Idle;
-                      Application.Idle += Application_Idle;
+                      System.Windows.Forms.Application.Idle -= Application_Idle;
+                      System.Windows.Forms.Application.Idle += Application_Idle;
                       m_SaveNavi = element;
                     }
                     else
@@ -1200,8 +1200,8 @@ namespace Torderel.Irw.SystemComponents.Reports.Presentation
                   if (m_Actionmanager != null)
                   {
                     m_Actionmanager.RemoveActionParameter(param);
-                    Application.Idle -= Application_Idle;
-                    Application.Idle += Application_Idle;
+                    System.Windows.Forms.Application.Idle -= Application_Idle;
+                    System.Windows.Forms.Application.Idle += Application_Idle;
                     m_SaveNavi = element;
                   }
                   else

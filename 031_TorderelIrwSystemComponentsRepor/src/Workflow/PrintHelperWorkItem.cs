@@ -244,15 +244,15 @@ namespace Torderel.Irw.SystemComponents.Reports.Workflow
         {
             // The PDF profile name is set once the message loop is idle, after the work item has
             // finished starting.
-            Application.Idle += new EventHandler(Idle_SetPDFProfileName);
+            System.Windows.Forms.Application.Idle += new EventHandler(Idle_SetPDFProfileName);
         }
 
         private void Idle_SetPDFProfileName(object sender, EventArgs e)
         {
             // The handler unsubscribes itself before doing any work, so it runs only once per
             // subscription, even if reading the settings throws.
-            Application.Idle -= new EventHandler(Idle_SetPDFProfileName);
-            Application.Idle -= new EventHandler(Idle_SetPDFProfileName);
+            System.Windows.Forms.Application.Idle -= new EventHandler(Idle_SetPDFProfileName);
+            System.Windows.Forms.Application.Idle -= new EventHandler(Idle_SetPDFProfileName);
             try
             {
                 using (TimerHelper th = new TimerHelper("Idle_SetPDFProfileName"))
@@ -1282,7 +1282,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Workflow
                 CloseReportPreviewer();
 
                 // Fokus auf MDI-Formular setzen
-                Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.IsMdiContainer);
+                Form form = System.Windows.Forms.Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.IsMdiContainer);
                 if (form != null)
                     form.Focus();
 

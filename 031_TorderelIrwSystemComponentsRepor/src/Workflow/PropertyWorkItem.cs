@@ -201,8 +201,8 @@ namespace Torderel.Irw.SystemComponents.Reports.Workflow
                 }
                 m_DelayedShow = value;
                 //Delayed show muss über idle angezeigt werden, da vorher zu viel vom Parent aktualisiert wird
-                Application.Idle -= new EventHandler(IdleShowGroup);
-                Application.Idle -= new EventHandler(IdleShowGroup);
+                System.Windows.Forms.Application.Idle -= new EventHandler(IdleShowGroup);
+                System.Windows.Forms.Application.Idle -= new EventHandler(IdleShowGroup);
             }
         }
 
@@ -765,7 +765,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Workflow
         private void IdleShowGroup(object sender, EventArgs e)
         {
             // This handler runs once. It detaches itself before showing the panel.
-            Application.Idle -= new EventHandler(IdleShowGroup);
+            System.Windows.Forms.Application.Idle -= new EventHandler(IdleShowGroup);
             using (new TimerHelper("ShowGroupIdle " + (m_SelectedReports == null ? "Einzel" : "Übergreifend")))
             {
                 ShowGroupInternal();
@@ -797,8 +797,8 @@ namespace Torderel.Irw.SystemComponents.Reports.Workflow
             {
                 // The handler is removed before it is added again, so that repeated ShowGroup
                 // calls queue at most one idle show.
-                Application.Idle -= new EventHandler(IdleShowGroup);
-                Application.Idle += new EventHandler(IdleShowGroup);
+                System.Windows.Forms.Application.Idle -= new EventHandler(IdleShowGroup);
+                System.Windows.Forms.Application.Idle += new EventHandler(IdleShowGroup);
             }
             else
             {
@@ -880,7 +880,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Workflow
             using (var perf = new TraceScope(ReportsOPCodes.UIPropsWorkflow, "OnTerminated"))
             {
                 //IdleShowGroup durch application.idle stoppen
-                Application.Idle -= new EventHandler(IdleShowGroup);
+                System.Windows.Forms.Application.Idle -= new EventHandler(IdleShowGroup);
                 if (m_Group != null)
                 {
                     m_Group.Clear();

@@ -845,7 +845,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Workflow
 							dol = GetDOL(outyDefSpalten.GetAttribute("OutputBinding", ""));
 							if (dol != null)
 							{
-								ICustomProperties ics = dol as ICustomProperties;
+								ICustomProperties ics = dol.Liste as ICustomProperties;
 								if (ics != null)
 								{
 									// Standard list extensions are attached before the descriptors
@@ -876,7 +876,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Workflow
 
 								if (exportBO)
 								{
-									string str = (dol as DataObjectList).SaveToXmlString();
+									string str = (dol.Liste as DataObjectList).SaveToXmlString();
 									w.WriteLine(str);
 								}
 								else

@@ -9,7 +9,8 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Interface {
             Import = 1,
             Export = 2,
             Settings = 3,
-            Druckkomponenten = 4
+            Druckkomponenten = 4,
+            Unknown = -1
         }
     }
 }

@@ -11,6 +11,8 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Interface
         {
             Unknown = -2,
             Package = -1,
+            // A package for every application instance; ReadConfigDb only considers these.
+            Any = -1,
             Basis = 0,
             Derivat = 1,
             Data = 2,
@@ -24,7 +26,9 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Interface
             Basis = 0x01,
             Derivat = 0x02,
             SwsComponent = 0x03,
-            GenLicense = 0x04
+            GenLicense = 0x04,
+            // Licensed by the package's basis component.
+            Licensed = Basis
         }
 
         public int Modul { get; set; }

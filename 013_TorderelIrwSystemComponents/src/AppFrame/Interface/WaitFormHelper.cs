@@ -88,7 +88,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Interface
 
             // Unsubscribed after the first activation, so the context is captured and the form
             // brought to the foreground only once.
-            this.waitForm.Activated -= new EventHandler(this.OnWaitFormActivated);
+            this.waitForm.Shown -= new EventHandler(this.OnWaitFormActivated);
 
             this.syncContext = SynchronizationContext.Current;
 
@@ -117,7 +117,9 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Interface
             NativeHelpers.AttachThreadInput(this.starterUnmanagedThreadId, true);
 
             this.waitForm = new WaitForm();
-            this.waitForm.Activated += new EventHandler(this.OnWaitFormActivated);
+            // Shown, not Activated: without a window manager (Mono under Xvfb) the form is never
+            // activated, and Stop would find no context to close it through.
+            this.waitForm.Shown += new EventHandler(this.OnWaitFormActivated);
 
             // The text is read once when the form is created; changing WaitText later does not
             // update a visible form.

@@ -1061,8 +1061,8 @@ namespace Torderel.Irw.SystemComponents.Reports.Engines.Crystal
 			}
 			catch (Exception ex)
 			{
-				Helper.TraceError(ReportsOPCodes.EnginesCommon, ex);
-				Helper.TraceInfo(ReportsOPCodes.EnginesCommon, string.Format("Error write Formula: Name: {0}  Wert: {1}", formulaName, formulaWert));
+				Kernel.Helper.TraceError(ReportsOPCodes.EnginesCommon, ex);
+				Kernel.Helper.TraceInfo(ReportsOPCodes.EnginesCommon, string.Format("Error write Formula: Name: {0}  Wert: {1}", formulaName, formulaWert));
 			}
 			// wichtig bspw: ClosingReseource: Dann gibt es zwar keine Exception, aber das Check stiebt ehrlich dumm...
 			if (cFormFldDefC != null)

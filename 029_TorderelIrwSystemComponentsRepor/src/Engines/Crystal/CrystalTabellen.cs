@@ -524,57 +524,57 @@ namespace Torderel.Irw.SystemComponents.Reports.Engines.Crystal
 		/// CreateRecordset.
 		/// </summary>
 		[return: MarshalAs(UnmanagedType.IUnknown)]
-			public Recordset Table01([In][MarshalAs(UnmanagedType.BStr)] string parDesignMode, [In][MarshalAs(UnmanagedType.BStr)] string parTableType01, [In][MarshalAs(UnmanagedType.BStr)] string parTableName01)
+			public interop.adodb.dll.Recordset Table01([In][MarshalAs(UnmanagedType.BStr)] string parDesignMode, [In][MarshalAs(UnmanagedType.BStr)] string parTableType01, [In][MarshalAs(UnmanagedType.BStr)] string parTableName01)
 		{
 			return CreateRecordset(parDesignMode, parTableType01, parTableName01, 1);
 		}
 
 		[return: MarshalAs(UnmanagedType.IUnknown)]
-			public Recordset Table02([In][MarshalAs(UnmanagedType.BStr)] string parDesignMode, [In][MarshalAs(UnmanagedType.BStr)] string parTableType02, [In][MarshalAs(UnmanagedType.BStr)] string parTableName02)
+			public interop.adodb.dll.Recordset Table02([In][MarshalAs(UnmanagedType.BStr)] string parDesignMode, [In][MarshalAs(UnmanagedType.BStr)] string parTableType02, [In][MarshalAs(UnmanagedType.BStr)] string parTableName02)
 		{
 			return CreateRecordset(parDesignMode, parTableType02, parTableName02, 2);
 		}
 
 		[return: MarshalAs(UnmanagedType.IUnknown)]
-			public Recordset Table03([In][MarshalAs(UnmanagedType.BStr)] string parDesignMode, [In][MarshalAs(UnmanagedType.BStr)] string parTableType03, [In][MarshalAs(UnmanagedType.BStr)] string parTableName03)
+			public interop.adodb.dll.Recordset Table03([In][MarshalAs(UnmanagedType.BStr)] string parDesignMode, [In][MarshalAs(UnmanagedType.BStr)] string parTableType03, [In][MarshalAs(UnmanagedType.BStr)] string parTableName03)
 		{
 			return CreateRecordset(parDesignMode, parTableType03, parTableName03, 3);
 		}
 
 		[return: MarshalAs(UnmanagedType.IUnknown)]
-			public Recordset Table04([In][MarshalAs(UnmanagedType.BStr)] string parDesignMode, [In][MarshalAs(UnmanagedType.BStr)] string parTableType04, [In][MarshalAs(UnmanagedType.BStr)] string parTableName04)
+			public interop.adodb.dll.Recordset Table04([In][MarshalAs(UnmanagedType.BStr)] string parDesignMode, [In][MarshalAs(UnmanagedType.BStr)] string parTableType04, [In][MarshalAs(UnmanagedType.BStr)] string parTableName04)
 		{
 			return CreateRecordset(parDesignMode, parTableType04, parTableName04, 4);
 		}
 
 		[return: MarshalAs(UnmanagedType.IUnknown)]
-			public Recordset Table05([In][MarshalAs(UnmanagedType.BStr)] string parDesignMode, [In][MarshalAs(UnmanagedType.BStr)] string parTableType05, [In][MarshalAs(UnmanagedType.BStr)] string parTableName05)
+			public interop.adodb.dll.Recordset Table05([In][MarshalAs(UnmanagedType.BStr)] string parDesignMode, [In][MarshalAs(UnmanagedType.BStr)] string parTableType05, [In][MarshalAs(UnmanagedType.BStr)] string parTableName05)
 		{
 			return CreateRecordset(parDesignMode, parTableType05, parTableName05, 5);
 		}
 		[return: MarshalAs(UnmanagedType.IUnknown)]
-			public Recordset Table06([In][MarshalAs(UnmanagedType.BStr)] string parDesignMode, [In][MarshalAs(UnmanagedType.BStr)] string parTableType06, [In][MarshalAs(UnmanagedType.BStr)] string parTableName06)
+			public interop.adodb.dll.Recordset Table06([In][MarshalAs(UnmanagedType.BStr)] string parDesignMode, [In][MarshalAs(UnmanagedType.BStr)] string parTableType06, [In][MarshalAs(UnmanagedType.BStr)] string parTableName06)
 		{
 			return CreateRecordset(parDesignMode, parTableType06, parTableName06, 6);
 		}
 		[return: MarshalAs(UnmanagedType.IUnknown)]
-			public Recordset Table07([In][MarshalAs(UnmanagedType.BStr)] string parDesignMode, [In][MarshalAs(UnmanagedType.BStr)] string parTableType07, [In][MarshalAs(UnmanagedType.BStr)] string parTableName07)
+			public interop.adodb.dll.Recordset Table07([In][MarshalAs(UnmanagedType.BStr)] string parDesignMode, [In][MarshalAs(UnmanagedType.BStr)] string parTableType07, [In][MarshalAs(UnmanagedType.BStr)] string parTableName07)
 		{
 			return CreateRecordset(parDesignMode, parTableType07, parTableName07, 7);
 		}
 		[return: MarshalAs(UnmanagedType.IUnknown)]
-			public Recordset Table08([In][MarshalAs(UnmanagedType.BStr)] string parDesignMode, [In][MarshalAs(UnmanagedType.BStr)] string parTableType08, [In][MarshalAs(UnmanagedType.BStr)] string parTableName08)
+			public interop.adodb.dll.Recordset Table08([In][MarshalAs(UnmanagedType.BStr)] string parDesignMode, [In][MarshalAs(UnmanagedType.BStr)] string parTableType08, [In][MarshalAs(UnmanagedType.BStr)] string parTableName08)
 		{
 			return CreateRecordset(parDesignMode, parTableType08, parTableName08, 8);
 		}
 
 		[return: MarshalAs(UnmanagedType.IUnknown)]
-			public Recordset Table09([In][MarshalAs(UnmanagedType.BStr)] string parDesignMode, [In][MarshalAs(UnmanagedType.BStr)] string parTableType09, [In][MarshalAs(UnmanagedType.BStr)] string parTableName09)
+			public interop.adodb.dll.Recordset Table09([In][MarshalAs(UnmanagedType.BStr)] string parDesignMode, [In][MarshalAs(UnmanagedType.BStr)] string parTableType09, [In][MarshalAs(UnmanagedType.BStr)] string parTableName09)
 		{
 			return CreateRecordset(parDesignMode, parTableType09, parTableName09, 9);
 		}
 		[return: MarshalAs(UnmanagedType.IUnknown)]
-			public Recordset Table10([In][MarshalAs(UnmanagedType.BStr)] string parDesignMode, [In][MarshalAs(UnmanagedType.BStr)] string parTableType10, [In][MarshalAs(UnmanagedType.BStr)] string parTableName10)
+			public interop.adodb.dll.Recordset Table10([In][MarshalAs(UnmanagedType.BStr)] string parDesignMode, [In][MarshalAs(UnmanagedType.BStr)] string parTableType10, [In][MarshalAs(UnmanagedType.BStr)] string parTableName10)
 		{
 			return CreateRecordset(parDesignMode, parTableType10, parTableName10, 10);
 		}
@@ -583,52 +583,52 @@ namespace Torderel.Irw.SystemComponents.Reports.Engines.Crystal
 		//	Crystalumgebung über die Namenskonvention "Description..." von einer anderen Evaluation von der normalen Datenlieferung
 		//	aufgerufen wird. Der Nebeneffekt ist, dass man im Go-Script angeben kann, ob in dieser Tabelle etwas gefunden werden kann
 		[return: MarshalAs(UnmanagedType.IUnknown)]
-			public Recordset Table01Description([In][MarshalAs(UnmanagedType.BStr)] string parTableType01)
+			public interop.adodb.dll.Recordset Table01Description([In][MarshalAs(UnmanagedType.BStr)] string parTableType01)
 		{
 			return CreateRecordset(DesignModeDescriptionTabelle, parTableType01, null, 3001);
 		}
 		[return: MarshalAs(UnmanagedType.IUnknown)]
-			public Recordset Table02Description([In][MarshalAs(UnmanagedType.BStr)] string parTableType02)
+			public interop.adodb.dll.Recordset Table02Description([In][MarshalAs(UnmanagedType.BStr)] string parTableType02)
 		{
 			return CreateRecordset(DesignModeDescriptionTabelle, parTableType02, null, 3002);
 		}
 		[return: MarshalAs(UnmanagedType.IUnknown)]
-			public Recordset Table03Description([In][MarshalAs(UnmanagedType.BStr)] string parTableType03)
+			public interop.adodb.dll.Recordset Table03Description([In][MarshalAs(UnmanagedType.BStr)] string parTableType03)
 		{
 			return CreateRecordset(DesignModeDescriptionTabelle, parTableType03, null, 3003);
 		}
 		[return: MarshalAs(UnmanagedType.IUnknown)]
-			public Recordset Table04Description([In][MarshalAs(UnmanagedType.BStr)] string parTableType04)
+			public interop.adodb.dll.Recordset Table04Description([In][MarshalAs(UnmanagedType.BStr)] string parTableType04)
 		{
 			return CreateRecordset(DesignModeDescriptionTabelle, parTableType04, null, 3004);
 		}
 		[return: MarshalAs(UnmanagedType.IUnknown)]
-			public Recordset Table05Description([In][MarshalAs(UnmanagedType.BStr)] string parTableType05)
+			public interop.adodb.dll.Recordset Table05Description([In][MarshalAs(UnmanagedType.BStr)] string parTableType05)
 		{
 			return CreateRecordset(DesignModeDescriptionTabelle, parTableType05, null, 3005);
 		}
 		[return: MarshalAs(UnmanagedType.IUnknown)]
-			public Recordset Table06Description([In][MarshalAs(UnmanagedType.BStr)] string parTableType06)
+			public interop.adodb.dll.Recordset Table06Description([In][MarshalAs(UnmanagedType.BStr)] string parTableType06)
 		{
 			return CreateRecordset(DesignModeDescriptionTabelle, parTableType06, null, 3006);
 		}
 		[return: MarshalAs(UnmanagedType.IUnknown)]
-			public Recordset Table07Description([In][MarshalAs(UnmanagedType.BStr)] string parTableType07)
+			public interop.adodb.dll.Recordset Table07Description([In][MarshalAs(UnmanagedType.BStr)] string parTableType07)
 		{
 			return CreateRecordset(DesignModeDescriptionTabelle, parTableType07, null, 3007);
 		}
 		[return: MarshalAs(UnmanagedType.IUnknown)]
-			public Recordset Table08Description([In][MarshalAs(UnmanagedType.BStr)] string parTableType08)
+			public interop.adodb.dll.Recordset Table08Description([In][MarshalAs(UnmanagedType.BStr)] string parTableType08)
 		{
 			return CreateRecordset(DesignModeDescriptionTabelle, parTableType08, null, 3008);
 		}
 		[return: MarshalAs(UnmanagedType.IUnknown)]
-			public Recordset Table09Description([In][MarshalAs(UnmanagedType.BStr)] string parTableType09)
+			public interop.adodb.dll.Recordset Table09Description([In][MarshalAs(UnmanagedType.BStr)] string parTableType09)
 		{
 			return CreateRecordset(DesignModeDescriptionTabelle, parTableType09, null, 3009);
 		}
 		[return: MarshalAs(UnmanagedType.IUnknown)]
-			public Recordset Table10Description([In][MarshalAs(UnmanagedType.BStr)] string parTableType10)
+			public interop.adodb.dll.Recordset Table10Description([In][MarshalAs(UnmanagedType.BStr)] string parTableType10)
 		{
 			return CreateRecordset(DesignModeDescriptionTabelle, parTableType10, null, 3010);
 		}

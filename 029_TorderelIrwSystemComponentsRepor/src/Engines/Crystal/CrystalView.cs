@@ -208,9 +208,9 @@ namespace Torderel.Irw.SystemComponents.Reports.Engines.Crystal
 				string titel                 = navReport.GetAttribute("Name", String.Empty);
 
 
+				Report main;
 				using (new TimerHelper("Crystal Init: " + titel + " " + reportFile))
 				{
-					Report main;
 					try
 					{
 						this.myvars = m_JobDefinition.Variablen as BaseVariablen;
@@ -229,7 +229,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Engines.Crystal
 					catch(Exception ex)
 					{
 						myPsDocInfo = null;
-						Helper.TraceError(ReportsOPCodes.Crystal, ex);
+						Kernel.Helper.TraceError(ReportsOPCodes.Crystal, ex);
 						throw;
 					}
 
@@ -253,7 +253,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Engines.Crystal
 						CrystalTabellen.m_Data = new Hashtable();
 					hashtale = CrystalTabellen.m_Data as Hashtable;
 
-					Helper.TraceInfo(ReportsOPCodes.Crystal, "ShowData - MainReport");
+					Kernel.Helper.TraceInfo(ReportsOPCodes.Crystal, "ShowData - MainReport");
 
 					// repNr 0 is always the main report; subreports get 1, 2, ... in section
 					// order, and only repNr 0 receives the SQL WHERE and statement changes.
@@ -274,7 +274,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Engines.Crystal
 									Report mySubReport = subReport.OpenSubreport();
 									if (mySubReport != null)
 									{
-										Helper.TraceInfo(ReportsOPCodes.Crystal, "ShowData - SubReport ");
+										Kernel.Helper.TraceInfo(ReportsOPCodes.Crystal, "ShowData - SubReport ");
 										++repNr;
 										MakeReportandSubreport(repNr, mySubReport, hashtale);
 									}
@@ -537,8 +537,8 @@ namespace Torderel.Irw.SystemComponents.Reports.Engines.Crystal
 								}
 								catch(Exception ex)
 								{
-									Helper.TraceError(ReportsOPCodes.EngineException, ex);
-									Helper.TraceError(ReportsOPCodes.EngineException, "Formelname " + formelname + " not exists - ");
+									Kernel.Helper.TraceError(ReportsOPCodes.EngineException, ex);
+									Kernel.Helper.TraceError(ReportsOPCodes.EngineException, "Formelname " + formelname + " not exists - ");
 								}
 							}
 
@@ -594,8 +594,8 @@ namespace Torderel.Irw.SystemComponents.Reports.Engines.Crystal
 							}
 							catch(Exception ex)
 							{
-								Helper.TraceError(ReportsOPCodes.EngineException, ex);
-								Helper.TraceError(ReportsOPCodes.Crystal, "Formelname " + formelname + " not exists - ");
+								Kernel.Helper.TraceError(ReportsOPCodes.EngineException, ex);
+								Kernel.Helper.TraceError(ReportsOPCodes.Crystal, "Formelname " + formelname + " not exists - ");
 							}
 						}
 
@@ -609,14 +609,14 @@ namespace Torderel.Irw.SystemComponents.Reports.Engines.Crystal
 						}
 						catch(Exception ex)
 						{
-							Helper.TraceError(ReportsOPCodes.EngineException, ex);
-							Helper.TraceError(ReportsOPCodes.Crystal, "Formelname " + formelname + " not exists - ");
+							Kernel.Helper.TraceError(ReportsOPCodes.EngineException, ex);
+							Kernel.Helper.TraceError(ReportsOPCodes.Crystal, "Formelname " + formelname + " not exists - ");
 						}
 					}
 					catch(Exception ex)
 					{
-						Helper.TraceError(ReportsOPCodes.EngineException, ex);
-						Helper.TraceError(ReportsOPCodes.Crystal, "Formelname " + formelname + " not exists - ");
+						Kernel.Helper.TraceError(ReportsOPCodes.EngineException, ex);
+						Kernel.Helper.TraceError(ReportsOPCodes.Crystal, "Formelname " + formelname + " not exists - ");
 					}
 				}
 			}
@@ -755,7 +755,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Engines.Crystal
 
 						if (table.Location == name_tabloc && name_tabloc != new_tabloc)
 						{
-							Helper.TraceInfo(ReportsOPCodes.Crystal, "TableReplacer " + name_tabloc + " " + new_tabloc);
+							Kernel.Helper.TraceInfo(ReportsOPCodes.Crystal, "TableReplacer " + name_tabloc + " " + new_tabloc);
 
 							table.Location = new_tabloc;
 							break;
@@ -805,7 +805,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Engines.Crystal
 					if (!(((string)d_formelName.CurrentValue) == "0" |
 						((string)d_formelName.CurrentValue) == "2200"))
 					{
-						Helper.TraceError(ReportsOPCodes.EngineException, "parDesignMod konnte nicht auf RunModus umgestellt werden - Value: " + ((string)d_formelName.CurrentValue));
+						Kernel.Helper.TraceError(ReportsOPCodes.EngineException, "parDesignMod konnte nicht auf RunModus umgestellt werden - Value: " + ((string)d_formelName.CurrentValue));
 					}
 				}
 
@@ -816,7 +816,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Engines.Crystal
 					if (o == null)
 					{
 						bl = null;
-						Helper.TraceInfo(ReportsOPCodes.Crystal, ((string)d_formelName.CurrentValue) + " in hashtable leer angelegt");
+						Kernel.Helper.TraceInfo(ReportsOPCodes.Crystal, ((string)d_formelName.CurrentValue) + " in hashtable leer angelegt");
 					}
 					else
 						bl = o as IBindingList;
@@ -890,7 +890,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Engines.Crystal
 						if (!b1)
 						{
 							string fehlertext = "Fehler in Formel(VVx): " + c_formelName.FormulaFieldName + " " + s1 + " "  + c_formelName.Text;
-							Helper.TraceError(ReportsOPCodes.EngineException, fehlertext);
+							Kernel.Helper.TraceError(ReportsOPCodes.EngineException, fehlertext);
 						}
 					}
 				}
@@ -917,7 +917,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Engines.Crystal
 
 					if (formelvalue_neu != formelvalue)
 					{
-						Helper.TraceInfo(ReportsOPCodes.Crystal, "Formel get " + c_formelName.FormulaFieldName + c_formelName.Text);
+						Kernel.Helper.TraceInfo(ReportsOPCodes.Crystal, "Formel get " + c_formelName.FormulaFieldName + c_formelName.Text);
 
 						// The last used formula syntax is reapplied before setting the text so the
 						// rewritten formula is parsed in the same syntax it was written in.
@@ -925,13 +925,13 @@ namespace Torderel.Irw.SystemComponents.Reports.Engines.Crystal
 						c_formelName.Parent.FormulaSyntax = syntax;
 						c_formelName.Text = formelvalue_neu;
 
-						Helper.TraceInfo(ReportsOPCodes.Crystal, "Formel set " + c_formelName.FormulaFieldName + formelvalue_neu);
+						Kernel.Helper.TraceInfo(ReportsOPCodes.Crystal, "Formel set " + c_formelName.FormulaFieldName + formelvalue_neu);
 
 						c_formelName.Check(out bool b1, out string s1);
 						if (!b1)
 						{
 							string fehlertext = "Fehler in Formel: " + c_formelName.FormulaFieldName +  " " + s1 + " "  + c_formelName.Text;
-							Helper.TraceError(ReportsOPCodes.EngineException, fehlertext);
+							Kernel.Helper.TraceError(ReportsOPCodes.EngineException, fehlertext);
 						}
 					}
 				}
@@ -946,11 +946,11 @@ namespace Torderel.Irw.SystemComponents.Reports.Engines.Crystal
 				var value_neu = myvars.ReplaceCrystal(syntaxString);
 				if (value_neu != syntaxString)
 				{
-					Helper.TraceInfo(ReportsOPCodes.Crystal, "FormelSelection get " + syntaxString);
+					Kernel.Helper.TraceInfo(ReportsOPCodes.Crystal, "FormelSelection get " + syntaxString);
 
 					oneReport.RecordSelectionFormula = value_neu;
 
-					Helper.TraceInfo(ReportsOPCodes.Crystal, "FormelSelection set " + value_neu);
+					Kernel.Helper.TraceInfo(ReportsOPCodes.Crystal, "FormelSelection set " + value_neu);
 				}
 			}
 
@@ -1050,7 +1050,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Engines.Crystal
 			
 				string sqlQ = oneReport.SQLQueryString;
 				string sqlQ2 = sqlQ.Replace("\r\n", "  ");
-				Helper.TraceInfo(ReportsOPCodes.Crystal, "SQLQueryString: " + sqlQ2);
+				Kernel.Helper.TraceInfo(ReportsOPCodes.Crystal, "SQLQueryString: " + sqlQ2);
 			}
 
 			//Zum xxAddOn im FIBU-Jahresverrechnung
@@ -1146,8 +1146,8 @@ namespace Torderel.Irw.SystemComponents.Reports.Engines.Crystal
 							}
 							catch(Exception ex)
 							{
-								Helper.TraceError(ReportsOPCodes.EngineException, ex);
-								Helper.TraceError(ReportsOPCodes.Crystal, "Formelname " + formelvalue + " not exists");
+								Kernel.Helper.TraceError(ReportsOPCodes.EngineException, ex);
+								Kernel.Helper.TraceError(ReportsOPCodes.Crystal, "Formelname " + formelvalue + " not exists");
 
 								// A missing location formula aborts the image run; the outer catch
 								// still removes the created smart part.
@@ -1180,7 +1180,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Engines.Crystal
 						smartPartManager.RemoveSmartPart (toClose as ISmartPart, WorkItem);
 					}
 				}
-				Helper.TraceError(ReportsOPCodes.Crystal, ex);
+				Kernel.Helper.TraceError(ReportsOPCodes.Crystal, ex);
 				throw;
 			}
 		}
@@ -1196,7 +1196,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Engines.Crystal
 				foreach (XPathNavigator navPrintImages in navEngineCrystal.Select("./Layout/PrintImages"))
 				{
 					IMetaDataSpecificService mds = WorkItem.Services.Get<IMetaDataSpecificService>();
-					PrintImageList printImageList = new PrintImageList(mds.DataObjectsContext);
+					IPrintImageList printImageList = new PrintImageList(mds.DataObjectsContext);
 
 					foreach (XPathNavigator navImageRef in navPrintImages.Select("./Image"))
 					{
@@ -1315,7 +1315,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Engines.Crystal
 						smartPartManager.RemoveSmartPart(toClose as ISmartPart, WorkItem);
 					}
 				}
-				Helper.TraceError(ReportsOPCodes.Crystal, ex);
+				Kernel.Helper.TraceError(ReportsOPCodes.Crystal, ex);
 				throw;
 			}
 		}
@@ -1379,7 +1379,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Engines.Crystal
             }
             catch (Exception ex)
             {
-                Helper.TraceError(ReportsOPCodes.Crystal, ex);
+                Kernel.Helper.TraceError(ReportsOPCodes.Crystal, ex);
                 throw;
             }
         }
@@ -1584,7 +1584,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Engines.Crystal
 			}
 			catch(Exception ex)
 			{
-				Helper.TraceError(ReportsOPCodes.EnginesCommon, ex);
+				Kernel.Helper.TraceError(ReportsOPCodes.EnginesCommon, ex);
 			}
 		}
 
@@ -1622,7 +1622,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Engines.Crystal
 			//
 			// ______ Die Höhe wird explizit nicht angegeben, da sonst das Bild verzerrt wird.
 
-			Image imageSI = Helper.LoadImage(fullFileName, true);
+			Image imageSI = Kernel.Helper.LoadImage(fullFileName, true);
 
 			// Width in centimetres from pixels and DPI, then 5668 units per 10 mm, so 96 px at 96
 			// DPI gives 2.54 cm and about 1439.7 units before the 1.011 factor.

@@ -277,7 +277,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Engines.Crystal {
                 }
                 base.Dispose(disposing);
             } catch (Exception ex) {
-                Helper.TraceError(ReportsOPCodes.EnginesCommon, ex);
+                Kernel.Helper.TraceError(ReportsOPCodes.EnginesCommon, ex);
             }
         }
 
@@ -295,7 +295,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Engines.Crystal {
             string fullFileName,
             out double crystalWidthImage
         ) {
-            Image img = Helper.LoadImage(fullFileName, true);
+            Image img = Kernel.Helper.LoadImage(fullFileName, true);
 
             double sizeCmWidth = img.Width * 25.4 / img.HorizontalResolution / 10;
             crystalWidthImage = sizeCmWidth * 5668 / 10;

@@ -20,7 +20,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Engines.Crystal
     /// Provides a fake ADO recordset to feed data into a Crystal Report.
     /// </summary>
     [ComVisible(true)]
-    public class RecordsetDataObject : Recordset, _Recordset, Recordset21, Recordset20, Recordset15, _ADO, RecordsetEvents_Event, Fields, Fields20, Fields15, _Collection, IEnumerable
+    public class RecordsetDataObject : interop.adodb.dll.Recordset, _Recordset, Recordset21, Recordset20, Recordset15, _ADO, RecordsetEvents_Event, Fields, Fields20, Fields15, _Collection, IEnumerable
     {
         /// <summary>
         /// Hold Information about the Formating, depending on Property.
@@ -236,10 +236,10 @@ namespace Torderel.Irw.SystemComponents.Reports.Engines.Crystal
         /// </summary>
         /// <param name="LockType"></param>
         /// <returns></returns>
-        public Recordset Clone(LockTypeEnum LockType)
+        public interop.adodb.dll.Recordset Clone(LockTypeEnum LockType)
         {
             Helper.ReportError();
-            Recordset rec = new RecordsetClass();
+            interop.adodb.dll.Recordset rec = new RecordsetClass();
             return rec;
         }
 
@@ -503,11 +503,11 @@ namespace Torderel.Irw.SystemComponents.Reports.Engines.Crystal
         /// </summary>
         /// <param name="RecordsAffected"></param>
         /// <returns></returns>
-        public Recordset NextRecordset(out Object RecordsAffected)
+        public interop.adodb.dll.Recordset NextRecordset(out Object RecordsAffected)
         {
             Helper.ReportError();
 
-            Recordset rec = new RecordsetClass();
+            interop.adodb.dll.Recordset rec = new RecordsetClass();
             RecordsAffected = 0;
 
             return rec;
@@ -682,11 +682,11 @@ namespace Torderel.Irw.SystemComponents.Reports.Engines.Crystal
         /// Erstellt den exakten Duplikat des Datensatz
         /// </summary>
         /// <returns></returns>
-        public Recordset _xClone()
+        public interop.adodb.dll.Recordset _xClone()
         {
             Helper.ReportError();
 
-            Recordset rec = new RecordsetClass();
+            interop.adodb.dll.Recordset rec = new RecordsetClass();
             return rec;
         }
 
@@ -836,7 +836,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Engines.Crystal
         /// Interface Fields - Table Methode
         /// Liefert das Feld zum angegebenen Index bzw. Namen.
         /// </summary>
-        public Field this[object Index]
+        public interop.adodb.dll.Field this[object Index]
         {
             get
             {
@@ -918,7 +918,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Engines.Crystal
                 }
                 catch (Exception ex)
                 {
-                    Helper.TraceError(ReportsOPCodes.EnginesCommon, ex);
+                    Kernel.Helper.TraceError(ReportsOPCodes.EnginesCommon, ex);
                 }
 
                 return null; //Wenn es nicht funktioniert, dann null zurückgeben
@@ -1294,10 +1294,10 @@ namespace Torderel.Irw.SystemComponents.Reports.Engines.Crystal
             }
             catch (Exception ex)
             {
-                Helper.TraceError(ReportsOPCodes.EnginesCommon, ex);
+                Kernel.Helper.TraceError(ReportsOPCodes.EnginesCommon, ex);
                 if (dopd != null)
                 {
-                    Helper.TraceInfo(ReportsOPCodes.EnginesCommon, dopd.Name + "  with Exception");
+                    Kernel.Helper.TraceInfo(ReportsOPCodes.EnginesCommon, dopd.Name + "  with Exception");
                 }
             }
             return "";

@@ -102,7 +102,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Engines.Crystal.CrystalInterface
             }
             catch (Exception ex)
             {
-                Helper.TraceError(ReportsOPCodes.EnginesCommon, ex);
+                Kernel.Helper.TraceError(ReportsOPCodes.EnginesCommon, ex);
             }
             return "";
         }
@@ -128,7 +128,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Engines.Crystal.CrystalInterface
                     }
                     else
                     {
-                        Helper.TraceError(ReportsOPCodes.EnginesCommon, "no GUID in Variable - value: " + varstr);
+                        Kernel.Helper.TraceError(ReportsOPCodes.EnginesCommon, "no GUID in Variable - value: " + varstr);
                         return "";
                     }
                 }
@@ -251,12 +251,12 @@ namespace Torderel.Irw.SystemComponents.Reports.Engines.Crystal.CrystalInterface
                 }
                 else
                 {
-                    Helper.TraceInfo(ReportsOPCodes.EnginesCommon, "Fuer folgenden Variableneintrag im Report wurde kein Object gefunden: " + varstr);
+                    Kernel.Helper.TraceInfo(ReportsOPCodes.EnginesCommon, "Fuer folgenden Variableneintrag im Report wurde kein Object gefunden: " + varstr);
                 }
             }
             catch (Exception ex)
             {
-                Helper.TraceError(ReportsOPCodes.EnginesCommon, ex);
+                Kernel.Helper.TraceError(ReportsOPCodes.EnginesCommon, ex);
             }
             return "";
         }
@@ -382,7 +382,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Engines.Crystal.CrystalInterface
                                 o = State1[source];
                                 if (o == null)
                                 {
-                                    Helper.TraceInfo(ReportsOPCodes.EnginesCommon, "State " + source + " ist null oder nicht vorhanden");
+                                    Kernel.Helper.TraceInfo(ReportsOPCodes.EnginesCommon, "State " + source + " ist null oder nicht vorhanden");
                                 }
                             }
                             // Data object lists get the standard list extensions for the job's
@@ -410,7 +410,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Engines.Crystal.CrystalInterface
                         }
                     }
 
-                    Helper.TraceInfo(ReportsOPCodes.EnginesCommon, "Kein Binding in XML-Datei für " + repTableName + " gefunden");
+                    Kernel.Helper.TraceInfo(ReportsOPCodes.EnginesCommon, "Kein Binding in XML-Datei für " + repTableName + " gefunden");
                 }
                 return null;
             }
