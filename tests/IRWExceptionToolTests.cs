@@ -17,15 +17,9 @@ namespace Irw.Tests
         /// </summary>
         private static void RunTool(string result, string start)
         {
+            // The domain is not unloaded: under Mono an unload can wait for ever on the WinForms threads the tool starts.
             AppDomain domain = AppDomain.CreateDomain("IRWExceptionTool");
-            try
-            {
-                domain.ExecuteAssembly(typeof(Reade).Assembly.Location, new[] { result, "false", start });
-            }
-            finally
-            {
-                AppDomain.Unload(domain);
-            }
+            domain.ExecuteAssembly(typeof(Reade).Assembly.Location, new[] { result, "false", start });
         }
 
         private const string Report =
