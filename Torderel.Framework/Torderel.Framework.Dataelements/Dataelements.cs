@@ -235,7 +235,19 @@ namespace Torderel.Framework.Dataelements
         bool ContainsDataelement(int projectDeid);
 
         /// <summary>The element with the id.</summary>
-        T GetDataelement<T>(int projectDeid) where T : class, IDataelement;
+        IDataelement GetDataelement(int projectDeid);
+
+        /// <summary>The element with the id, as <typeparamref name="T"/>.</summary>
+        T GetDataelement<T>(int projectDeid) where T : IDataelement;
+    }
+
+    /// <summary>
+    /// A data element whose values come from a list of single values (a value range).
+    /// </summary>
+    public interface ISingleValueEnumerationDataelement : IDataelement
+    {
+        /// <summary>The allowed values.</summary>
+        IEnumerable<ISingleValue> SingleValues { get; }
     }
 
     /// <summary>
@@ -295,7 +307,7 @@ namespace Torderel.Framework.Dataelements
     /// The standard data element.
     /// </summary>
     [Serializable]
-    public class Dataelement : IDataelement
+    public class Dataelement : ISingleValueEnumerationDataelement
     {
         private readonly Dictionary<string, List<string>> extensionNodes = new Dictionary<string, List<string>>(StringComparer.OrdinalIgnoreCase);
 
@@ -362,6 +374,12 @@ namespace Torderel.Framework.Dataelements
 
         /// <inheritdoc/>
         public IList<ISingleValue> ValueRangeElements { get; private set; }
+
+        /// <summary>The allowed values of a value range element (<see cref="ValueRangeElements"/>).</summary>
+        public IEnumerable<ISingleValue> SingleValues
+        {
+            get { return ValueRangeElements; }
+        }
 
         /// <inheritdoc/>
         public void AddNewExtensionNode(string path, string value)
@@ -443,7 +461,7 @@ namespace Torderel.Framework.Dataelements
         }
 
         /// <inheritdoc/>
-        public T GetDataelement<T>(int projectDeid) where T : class, IDataelement
+        public IDataelement GetDataelement(int projectDeid)
         {
             IDataelement dataelement;
             lock (dataelements)
@@ -454,7 +472,13 @@ namespace Torderel.Framework.Dataelements
                 }
             }
 
-            return (T)dataelement;
+            return dataelement;
+        }
+
+        /// <inheritdoc/>
+        public T GetDataelement<T>(int projectDeid) where T : IDataelement
+        {
+            return (T)GetDataelement(projectDeid);
         }
     }
 

@@ -78,7 +78,7 @@ namespace Torderel.Framework.Diagnostics.RealTimeTracing
         /// <typeparam name="T">The type of the exception.</typeparam>
         /// <param name="exception">The exception.</param>
         /// <returns>The exception, so that it can be thrown.</returns>
-        public static T TraceException<T>(T exception)
+        public static T TraceException<T>(this T exception)
             where T : Exception
         {
             Write("Exception", OPCode.General.Exception, ObjectId.None, ObjectId.None, exception == null ? null : exception.ToString(), null);

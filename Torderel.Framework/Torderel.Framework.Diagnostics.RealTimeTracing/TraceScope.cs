@@ -98,6 +98,16 @@ namespace Torderel.Framework.Diagnostics.RealTimeTracing
         }
 
         /// <summary>
+        /// Marks the operation as finished successfully and traces its result.
+        /// </summary>
+        /// <param name="result">The result of the operation.</param>
+        public void Done(bool result)
+        {
+            this.ExtraTrace("Result: " + result);
+            this.Done();
+        }
+
+        /// <summary>
         /// Traces an additional text inside the scope.
         /// </summary>
         /// <param name="text">The text.</param>

@@ -59,6 +59,47 @@ namespace Torderel.Framework.Diagnostics.RealTimeTracing
         }
 
         /// <summary>
+        /// Records an error for the object and traces the exception, as <c>this.Error(exception)</c>.
+        /// (<see cref="Error{T}(ITraceable, T)"/> stays a plain method, because a <c>using static</c> of this
+        /// class makes no extension method callable as <c>Error(this, exception)</c>.)
+        /// </summary>
+        /// <typeparam name="TSelf">The type of the traceable object.</typeparam>
+        /// <typeparam name="T">The type of the exception.</typeparam>
+        /// <param name="self">The traceable object, or null.</param>
+        /// <param name="exception">The exception.</param>
+        /// <returns>The exception, so that it can be thrown.</returns>
+        public static T Error<TSelf, T>(this TSelf self, T exception)
+            where TSelf : ITraceable
+            where T : Exception
+        {
+            return Error((ITraceable)self, exception);
+        }
+
+        /// <summary>
+        /// Records an error for the object and traces the reason.
+        /// </summary>
+        /// <param name="self">The traceable object, or null.</param>
+        /// <param name="reason">Why the object failed.</param>
+        public static void Error(this ITraceable self, string reason)
+        {
+            TraceObject traceObject = self == null ? null : self.TraceObject;
+            if (traceObject != null)
+            {
+                traceObject.SetError();
+            }
+
+            RealTimeTrace.Write(
+                "Error",
+                RealTimeTrace.CurrentDepth,
+                traceObject == null ? OPCode.General.Error : traceObject.OPCode,
+                GetObjectId(self),
+                ObjectId.None,
+                reason,
+                null,
+                -1);
+        }
+
+        /// <summary>
         /// Traces an event of the object.
         /// </summary>
         /// <param name="self">The traceable object, or null.</param>

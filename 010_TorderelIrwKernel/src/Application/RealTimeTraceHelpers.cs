@@ -17,6 +17,12 @@ namespace Torderel.Irw.Kernel
             DumpException(exception, ObjectId.None, ObjectId.None, null, null, null, true);
         }
 
+        /// <summary>Writes the exception and the object it happened on into the trace.</summary>
+        public static void DumpException(Exception exception, object context)
+        {
+            DumpException(exception, (context as ITraceable).GetObjectId(), ObjectId.None, null, null, context, true);
+        }
+
         /// <summary>Writes the exception with its source into the trace.</summary>
         public static void DumpException(Exception exception, ObjectId objectId, ObjectId parentId, string source)
         {
