@@ -10,6 +10,7 @@ using Torderel.Framework.Diagnostics;
 using Torderel.Framework.Diagnostics.RealTimeTracing;
 using Torderel.Framework.Interop.WinApi.WindowsMgt;
 using Torderel.Framework.Utility;
+using Torderel.Irw.SystemComponents.AppFrame.Diagnostics;
 using Xunit;
 
 namespace Irw.Tests
@@ -129,6 +130,41 @@ namespace Irw.Tests
         }
 
         [Fact]
+        public void TraceManagerAttachesANamedListenerAndSwitchesTheTracerOff()
+        {
+            string m = Guid.NewGuid().ToString("N");
+            var manager = new TraceManager();
+            var items = new List<TraceItem>();
+            var listener = (WorkItemTraceListener)manager.AddNewTraceListener("AreaA." + m, typeof(WorkItemTraceListener), "formatter", new Dictionary<string, object>());
+            listener.WorkItemTesterDefaultTraceListener.Tracing += (s, e) =>
+            {
+                if (e.Message.Contains(m))
+                {
+                    items.Add(e);
+                }
+            };
+            try
+            {
+                Tracer.Warning("Cat." + m, "first " + m);
+                manager.TracingEnabled = false;
+                Tracer.Warning("Cat." + m, "second " + m);
+            }
+            finally
+            {
+                manager.TracingEnabled = true;
+            }
+
+            manager.RemoveTraceListener("AreaA." + m);
+            Tracer.Warning("Cat." + m, "third " + m);
+
+            // only the line written while tracing was on and the listener attached, split into its parts
+            Assert.Single(items);
+            Assert.Equal("Warning", items[0].Level);
+            Assert.Equal("Cat." + m, items[0].Category);
+            Assert.Equal("first " + m, items[0].Message);
+        }
+
+        [Fact]
         public void GuardThrowsTheExceptionItsNameSays()
         {
             Assert.Equal("arg", Assert.Throws<ArgumentNullException>(() => Guard.ArgumentNotNull(null, "arg")).ParamName);
@@ -189,6 +225,29 @@ namespace Irw.Tests
             Assert.True(clone.IsFolder);
             Assert.Empty(clone.Children);
             Assert.Null(clone.Parent);
+        }
+
+        [Fact]
+        public void HierarchicalCollectionHoldsBackListChangesUntilTheLastEndUpdate()
+        {
+            var root = new HierarchicalCollection();
+            var changes = new List<ListChangedType>();
+            root.ListChanged += (s, e) => changes.Add(e.ListChangedType);
+
+            root.BeginUpdate();
+            root.BeginUpdate();
+            root.Add(new HierarchicalCollectionItem(root));
+            root.EndUpdate();
+            root.Add(new HierarchicalCollectionItem(root));
+            Assert.Empty(changes);
+
+            root.EndUpdate(); // the last one: a single reset tells the bound controls
+            Assert.Equal(ListChangedType.Reset, Assert.Single(changes));
+            Assert.Equal(2, root.Count);
+
+            root.EndUpdate(); // unmatched: changes are raised as before
+            root.Add(new HierarchicalCollectionItem(root));
+            Assert.Equal(ListChangedType.ItemAdded, changes.Last());
         }
 
         [TypeCatalogEntry("AreaATests.Entry")]

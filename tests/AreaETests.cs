@@ -1,3 +1,4 @@
+using System;
 using System.Data;
 using System.Data.SqlClient;
 using System.Linq;
@@ -224,6 +225,31 @@ namespace Irw.Tests
             Assert.IsType<Vorgang>(created);
             Assert.Same(row, created.DataContainer);
             Assert.Throws<System.InvalidOperationException>(() => DataObjectFactory.Create(typeof(DataObject), row, "Vorgang", null));
+        }
+
+        [Fact]
+        public void DataObjectsPlugInBringsAContextManagerReadingMetadataThroughTheRegisteredConnection()
+        {
+            // The metadata service loads this plug-in when no context manager is registered and asks
+            // it for the context of its connection key.
+            var root = new Torderel.Framework.WorkItemModel.WorkItem();
+            root.InitializeRootWorkItem(new Torderel.Framework.ObjectBuilder.Builder());
+            var plugInManager = new Torderel.Framework.PlugInModel.PlugInManager(root, typeof(DataObjectsContextManager).Assembly);
+            root.Services.Add<Torderel.Framework.PlugInModel.IPlugInManager>(plugInManager);
+            var connections = new Torderel.Framework.Data.ConnectionManager();
+            root.Services.Add<Torderel.Framework.Data.IConnectionManager>(connections);
+
+            plugInManager.LoadPlugIn("Torderel.Framework.Data.DataObjects");
+            IDataObjectsContextManager manager = root.Services.Get<IDataObjectsContextManager>();
+            Assert.NotNull(manager);
+
+            var creator = new ContextCreator("(RwT)") { ConnectionKey = "Data#sa#/daten/Irw.mdf" };
+            Assert.Throws<InvalidOperationException>(() => manager.GetContext(creator));
+
+            connections.AddNew(creator.ConnectionKey, "/daten/Irw.mdf", "sa");
+            IDataObjectsContext context = manager.GetContext(creator);
+            Assert.IsType<SqlMetadataProvider>(context.MetadataProvider);
+            Assert.Same(context, manager.GetContext(new ContextCreator("(RwT)")));
         }
 
         /// <summary>A data object class that registers its creator the way the generated ones do.</summary>

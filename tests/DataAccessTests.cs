@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
+using System.IO;
 using System.Linq;
 using Torderel.Framework.Data.StatementManager;
 using Torderel.Irw.Kernel;
@@ -64,6 +65,35 @@ namespace Irw.Tests
                 "SELECT k.Konto FROM Torderel.vft_irw_Konten(7, @p1, 2147483646) k WHERE k.Saldo > @p2",
                 select.BuildSqlCommand(parameters));
             Assert.Equal(new object[] { 2023, 0 }, parameters.Cast<SqlParameter>().Select(p => p.Value).ToArray());
+        }
+
+        [Fact]
+        public void TallaRenViewSettingsAreFoundByTheirParentsAndSurviveSavingAndRemoval()
+        {
+            // Job 25: the data browser keeps its row filter views per server, database and table.
+            string folder = Path.Combine(Path.GetTempPath(), "TallaRen-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                var init = new TallaRen.Init(folder);
+                int withSaldo = init.AddDynamicView("srv", "Irw", 7, 2024, "u_irw_Konten", 1, "Saldo > 0", "Mit Saldo", -1);
+                Assert.Equal(withSaldo, init.AddDynamicView("srv", "Irw", 7, 2024, "u_irw_Konten", 1, "Saldo > 0", "anders", -1));
+                init.AddDynamicView("srv", "Irw", 7, 2024, "u_irw_Konten", 1, "Konto < 1000", "Klein", withSaldo);
+                init.Save();
+
+                var reread = new TallaRen.Init(folder);
+                SqlIni.DynamicViewRow[] children = reread.GetDynamicChildView("srv", "Irw", 7, 2024, "u_irw_Konten", 1, withSaldo);
+                Assert.Equal("Klein", Assert.Single(children).ViewName);
+                Assert.Null(reread.GetDynamicChildView("srv", "Irw", 8, 2024, "u_irw_Konten", 1, withSaldo));
+
+                // Removing a view removes its children.
+                reread.RemoveDynamicView(withSaldo);
+                Assert.Empty(reread.GetDynamicChildView("srv", "Irw", 7, 2024, "u_irw_Konten", 1, withSaldo));
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
         }
 
         [Fact]

@@ -1,15 +1,27 @@
+using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Data;
 using System.IO;
 using System.Linq;
 using System.Xml;
+using System.Windows.Forms;
 using System.Xml.Serialization;
+using Torderel.Framework.Dataelements;
+using Torderel.Framework.Extenders;
 using Torderel.Framework.FilterModel;
+using Torderel.Framework.PresentationModel;
+using Torderel.Framework.PresentationModel.SmartParts;
+using Torderel.Framework.PresentationModel.StatusBars;
+using Torderel.Framework.PresentationModel.Workspaces;
+using Torderel.Framework.Validation;
+using Torderel.Framework.WorkItemModel;
 using Torderel.Irw.SystemComponents.StandardUI.Interface;
 using Torderel.Irw.SystemComponents.StandardUI.InternalShares;
 using Torderel.Irw.SystemComponents.StandardUI.Presentation;
 using Torderel.Irw.SystemComponents.StandardUI.Workflow;
 using Xunit;
+using StatusBarPanelStyle = Torderel.Framework.PresentationModel.StatusBars.StatusBarPanelStyle;
 
 namespace Irw.Tests
 {
@@ -163,6 +175,233 @@ namespace Irw.Tests
             controller.ShowFilterName = false;
             controller.BroadcastOk();
             Assert.Equal(new[] { string.Empty, string.Empty, string.Empty }, handedOn);
+        }
+
+        private sealed class FocusView : IExtendedFocus
+        {
+            public int? Focused { get; set; }
+
+            public HashSet<int> Locked { get; } = new HashSet<int>();
+
+            public List<int> Moves { get; } = new List<int>();
+
+            public int GetFocusedControl()
+            {
+                return this.Focused ?? 0;
+            }
+
+            public bool HasFocus(int focusControl)
+            {
+                return this.Focused == focusControl;
+            }
+
+            public bool CanFocusChange(int focusControl)
+            {
+                return !this.Locked.Contains(focusControl);
+            }
+
+            public void ChangeFocusControl(int focusControl, ControlFocusStatus focusStatus)
+            {
+                Assert.Equal(ControlFocusStatus.AutomaticTransferFocus, focusStatus);
+                this.Moves.Add(focusControl);
+                this.Focused = focusControl;
+            }
+        }
+
+        [Fact]
+        public void GoToNextPanelMovesTheFocusRoundTheItemsSkippingLockedOnes()
+        {
+            var view = new FocusView();
+            var workItem = new MoveFocusWorkItem();
+            workItem.MoveFocusItems.AddRange(new[] { 1, 2, 3 }.Select(i => new MoveFocusItem(view, i, ControlFocusStatus.AutomaticTransferFocus)));
+
+            // After the item that has the focus; past the end it starts again at the front,
+            // skipping an item that cannot take the focus now.
+            view.Focused = 2;
+            workItem.OnMoveFocus();
+            view.Locked.Add(1);
+            workItem.OnMoveFocus();
+            Assert.Equal(new[] { 3, 2 }, view.Moves);
+
+            // With the focus elsewhere it goes on after the item it moved to last, and when that
+            // one is no longer listed, to the first item that can take it.
+            view.Focused = null;
+            workItem.OnMoveFocus();
+            Assert.Equal(3, view.Focused);
+            view.Focused = null;
+            workItem.MoveFocusItems.RemoveAt(2);
+            workItem.OnMoveFocus();
+            Assert.Equal(new[] { 3, 2, 3, 2 }, view.Moves);
+
+            // Nothing can take the focus: nothing moves.
+            view.Locked.Add(2);
+            view.Focused = null;
+            workItem.OnMoveFocus();
+            Assert.Equal(4, view.Moves.Count);
+        }
+
+        [Fact]
+        public void StatusBarPanelsAreLabelsOrWorkspacesOfTheHostsWorkItem()
+        {
+            var workItem = new UIWorkItem();
+            var manager = new StatusBarManager();
+            IStatusBarHost host = manager.AddNewHost("Torderel.Irw.StandardStatusBarHost", workItem);
+            IStatusBar bar = host.AddNewStatusBar("Torderel.Irw.StandardStatusBar", "StandardStatusBar");
+            IStatusBarPanel user = bar.AddNewPanel("User", host.AddNewPanelTemplate(StatusBarPanelStyle.Label));
+            bar.AddNewPanel("Wait", host.AddNewPanelTemplate(StatusBarPanelStyle.ProgressBar));
+            IStatusBarPanel path = bar.AddNewPanel("Path", host.AddNewPanelTemplate(StatusBarPanelStyle.Label));
+            path.SizingMode = StatusBarPanelSizingMode.Fill;
+            Assert.Throws<ArgumentException>(() => bar.AddNewPanel("User", host.AddNewPanelTemplate(StatusBarPanelStyle.Label)));
+
+            // Panels stand on the strip in the order they were added; a label shows its text, a
+            // filling label springs.
+            var strip = (StatusStrip)bar.PlatformObject;
+            user.Text = "Benutzer: Meier";
+            Assert.Equal(new[] { "User", "Wait", "Path" }, strip.Items.Cast<ToolStripItem>().Select(i => i.Name).ToArray());
+            Assert.Equal("Benutzer: Meier", strip.Items[0].Text);
+            Assert.True(((ToolStripStatusLabel)path.PlatformObject).Spring);
+
+            // A container panel is a workspace of the work item under the panel's key: what it
+            // shows lies inside the strip.
+            IWorkspace wait = workItem.Workspaces.Get("Wait");
+            var symbol = new ProgressBar();
+            wait.Show(symbol);
+            Assert.Same(((ToolStripControlHost)strip.Items[1]).Control, symbol.Parent);
+
+            // Attached to a window the strip is docked in it; the settings dialog finds the host
+            // by its key and detaches it.
+            using (var form = new Form())
+            {
+                host.Attach(form);
+                Assert.Same(form, strip.Parent);
+                IStatusBarHost found = manager.Hosts.Single(h => h.Key == "Torderel.Irw.StandardStatusBarHost" && h.HostingContainer != null);
+                found.Detach();
+                Assert.Null(strip.Parent);
+                Assert.Null(host.HostingContainer);
+            }
+
+            // Removing the host takes its workspaces from the work item.
+            manager.RemoveHost(host, workItem);
+            Assert.Empty(manager.Hosts);
+            Assert.Null(workItem.Workspaces.Get("Wait"));
+        }
+
+        private sealed class Booking
+        {
+            [Dataelement(1, "StandardUITests")]
+            [DisplayName("Buchungstext")]
+            public string Text { get; set; }
+
+            [Dataelement(2, "StandardUITests", ValidationNullable = true)]
+            public string Amount { get; set; }
+
+            [Dataelement(3, "StandardUITests")]
+            public object Kind { get; set; }
+
+            public string Unchecked { get; set; }
+        }
+
+        private static ValidationManager ValidationManagerWithElements()
+        {
+            var elements = new DataelementManager();
+            IProjectInventory inventory = elements.AddNewProjectInventory("StandardUITests");
+            IDataelement text = inventory.CreateNewDataelement(DataelementTypes.Attribute, 1, 1, "Text");
+            text.BusinessDatatype = BusinessDatatypes.Text;
+            text.BusinessLength = new BusinessLength(10, null);
+            inventory.AddDataelement(text);
+            IDataelement amount = inventory.CreateNewDataelement(DataelementTypes.Standard, 2, 2, "Amount");
+            amount.BusinessDatatype = BusinessDatatypes.QuantityField;
+            amount.BusinessLength = new BusinessLength(3, 2);
+            inventory.AddDataelement(amount);
+            IDataelement kind = inventory.CreateNewDataelement(DataelementTypes.ValueRange, 3, 3, "Kind");
+            kind.ValueRangeElements.Add(new SingleValue(1, "Soll"));
+            kind.ValueRangeElements.Add(new SingleValue(2, "Haben"));
+            inventory.AddDataelement(kind);
+            return new ValidationManager { DataelementManager = elements };
+        }
+
+        private static string[] Findings(IValidationResultCollection results)
+        {
+            return results.Select(r => r.ValidationItemName + ":" + r.MessageId.Split('.').Last()).OrderBy(f => f).ToArray();
+        }
+
+        [Fact]
+        public void MembersAreCheckedAgainstTheirDataelements()
+        {
+            ValidationManager manager = ValidationManagerWithElements();
+            var booking = new Booking { Text = null, Amount = string.Empty, Kind = "Haben", Unchecked = new string('x', 99) };
+
+            // A missing value only counts where the element is not nullable; a value range takes
+            // a shown text or a stored value.
+            IValidationResult missing = Assert.Single(manager.Validate(booking));
+            Assert.Equal("Text", missing.ValidationItemName);
+            Assert.Equal("Buchungstext", missing.ValidationItemDisplayName);
+            Assert.Equal(ValidationManager.ValueRequiredMessageId, missing.MessageId);
+
+            booking.Text = "Miete Dezember";
+            booking.Amount = "12x";
+            booking.Kind = 3;
+            IValidationResultCollection results = manager.Validate(booking);
+            Assert.Equal(new[] { "Amount:InvalidValue", "Kind:ValueNotInRange", "Text:ValueTooLong" }, Findings(results));
+            Assert.Equal("Miete Dezember", results.Single(r => r.ValidationItemName == "Text").ValidationItem);
+
+            // Digits before and behind the point are counted against the element's length.
+            booking.Text = "Miete";
+            booking.Kind = 1;
+            booking.Amount = (123.45m).ToString(System.Globalization.CultureInfo.CurrentCulture);
+            Assert.Empty(manager.Validate(booking));
+            booking.Amount = (1234.5m).ToString(System.Globalization.CultureInfo.CurrentCulture);
+            Assert.Equal(new[] { "Amount:ValueTooLong" }, Findings(manager.ValidateMember(booking, "Amount")));
+            Assert.Empty(manager.ValidateMember(booking, "Text"));
+        }
+
+        private sealed class RuleInformation : IValidationInformation, IValidator
+        {
+            public List<string> Calls { get; } = new List<string>();
+
+            public IValidator CreateValidator(string ruleSet, string member, WorkItem workItem)
+            {
+                return ruleSet == "Strict" && member.StartsWith("Dynamic", StringComparison.Ordinal) ? this : null;
+            }
+
+            public void Validate(object component, object value, PropertyDescriptor propertyDescriptor, IValidationResultCollection results, ICollection<IExtender> extenders, IExtenderContext extenderContext)
+            {
+                this.Calls.Add(propertyDescriptor.Name + "=" + value + "/" + extenders.Count);
+                if (value == null)
+                {
+                    results.Add(new ValidationResult("Missing") { ValidationItemName = propertyDescriptor.Name });
+                }
+            }
+        }
+
+        private sealed class Extender : IExtender
+        {
+            public bool IsActive { get; set; }
+
+            public bool CanExtend(object extendee, IExtenderContext extenderContext)
+            {
+                return true;
+            }
+        }
+
+        [Fact]
+        public void FilterRowIsCheckedByTheRulesOfItsValidationKey()
+        {
+            var manager = new ValidationManager();
+            var row = new DynamicObjectforDatasource { DynamicValue1 = "A" };
+            row.AddExtender(new Extender { IsActive = true });
+            row.AddExtender(new Extender { IsActive = false });
+
+            // No rules under the row's key: nothing to find.
+            Assert.Empty(manager.Validate(row, new ValidationParameters("Strict")));
+
+            // The rules of the rule set get each member's value and the row's active extenders.
+            var rules = new RuleInformation();
+            manager.ValidationInformation["DynamicObjectforDatasource"] = rules;
+            Assert.Equal(new[] { "DynamicValue2" }, manager.Validate(row, new ValidationParameters("Strict")).Select(r => r.ValidationItemName).ToArray());
+            Assert.Equal(new[] { "DynamicValue1=A/1", "DynamicValue2=/1" }, rules.Calls.OrderBy(c => c).ToArray());
+            Assert.Empty(manager.Validate(row));
+            Assert.Throws<ArgumentException>(() => manager.ValidateMember(row, string.Empty));
         }
     }
 }

@@ -10,7 +10,6 @@ using Torderel.Framework.Windows.Forms;
 using Torderel.Framework.WorkItemModel;
 using Torderel.Framework.StateModel;
 using Torderel.Framework.ActionModel;
-using Torderel.Framework.ControlBinderModel;
 using Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface;
 using Torderel.Irw.Windows.Forms.ViewBinding;
 

@@ -532,7 +532,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Presentation
 
             // The key is built from the grid and a fixed context name ending in "nicht", so the
             // two grids save their layouts under different keys.
-            string key = this.CreateIrwControlSettingsKey(this.uiWorkItem, this.listBrowserNichtGesendeteFaelle.PlatformGrid, "Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.InternalShares.TmSelectionSmartPartnicht");
+            string key = this.CreateIrwControlSettingsKey((Torderel.Irw.Kernel.WorkItemBase)this.uiWorkItem, (Control)this.listBrowserNichtGesendeteFaelle.PlatformGrid, "Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.InternalShares.TmSelectionSmartPartnicht");
             // The field is reassigned to the list browser's grid, because the designer-created
             // grid was replaced in CreatelistBrowserNichtGesendeteFaelle.
             this.nichtGesendeteFaelle = (ExtendedGrid)this.listBrowserNichtGesendeteFaelle.PlatformGrid;
@@ -555,7 +555,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Presentation
 
             // The sent grid uses its own key suffix "gesendet" so its column layout stays separate
             // from the unsent grid's.
-            string keyshow = this.CreateIrwControlSettingsKey(this.uiWorkItem, this.listBrowserGesendeteFaelle.PlatformGrid, "Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.InternalShares.TmSelectionSmartPartgesendet");
+            string keyshow = this.CreateIrwControlSettingsKey((Torderel.Irw.Kernel.WorkItemBase)this.uiWorkItem, (Control)this.listBrowserGesendeteFaelle.PlatformGrid, "Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.InternalShares.TmSelectionSmartPartgesendet");
             this.gesendeteFaelle.Key = keyshow;
 
             string keyDefaultshow = keyshow;

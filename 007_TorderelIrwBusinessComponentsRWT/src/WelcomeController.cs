@@ -364,7 +364,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Presentation
 								}
 								if (this.tmVerwaltungService != null)
 								{
-									Torderel.Irw.Kernel.Context context = this.WorkItem.Context;
+									Torderel.Irw.Kernel.Context context = ((WorkItemBase)this.WorkItem).Context;
 									// The items are changed in place before the list is published,
 									// so the view receives them with their ids already resolved.
 									foreach (Torderel.Irw.Application.RWTelemodulPro.Launcher.TMCase item in value)

@@ -454,7 +454,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
 
             if (KonfigurationsManagerSetup.StatusAdapterSetup.UpdateTreeDelayedEnabled)
             {
-                this.DelayedTreeStatusAdapterUpdater.SuspendUpdate();
+                DelayedTreeStatusAdapterUpdater.SuspendUpdate();
             }
         }
 
@@ -465,9 +465,9 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
                 this.CommandBarStatusAdapterUpdater.ResumeUpdate(true);
             }
 
-            if (this.DelayedTreeStatusAdapterUpdater.IsSuspendUpdateActive)
+            if (DelayedTreeStatusAdapterUpdater.IsSuspendUpdateActive)
             {
-                this.DelayedTreeStatusAdapterUpdater.ResumeUpdate(true);
+                DelayedTreeStatusAdapterUpdater.ResumeUpdate(true);
             }
         }
 

@@ -18,6 +18,7 @@ using Torderel.Framework.WorkItemModel;
 using Torderel.Irw.Kernel;
 using Torderel.Irw.SystemComponents.AppFrame.Interface;
 using Torderel.Irw.SystemComponents.AppFrame.InternalShares;
+using Torderel.Irw.SystemComponents.AppFrame.Workflow.Properties;
 using Torderel.Framework.Windows.Controls;
 
 namespace Torderel.Irw.SystemComponents.AppFrame.Workflow

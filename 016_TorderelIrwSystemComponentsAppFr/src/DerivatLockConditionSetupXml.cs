@@ -20,7 +20,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
 			// a complete object.
 			this.Key = string.Empty;
 			// A missing lockStatus attribute means a write lock.
-			this.LockStatus = LockStatus.Write;
+			this.LockStatus = LockStatus.Disabled;
 			this.ActionKey = string.Empty;
 			// Message shown when the condition locks, unless the messageId attribute names another
 			// one.

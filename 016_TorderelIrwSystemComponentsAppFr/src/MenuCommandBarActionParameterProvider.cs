@@ -15,11 +15,9 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
     using Torderel.Irw.Kernel;
     using Torderel.Irw.SystemComponents.AppFrame.Interface;
 
-    using Framework.ConfigurationModel.Xml.v42;
     using Framework.Licensing;
     using Framework.ServiceModel;
 
-    using InternalShares.Services;
     /// <summary>
     /// Hilfsklasse um das CommandActionData-Objekt des Menüitems in einer
     /// Windows.CommandRunning.CommandBarActionDescriptor-Beschreibung

@@ -24,11 +24,11 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
 		{
 			// The parameterless constructor starts every area as Unlocked with empty condition
 			// lists, so callers can read any list or status without a null check.
-			DerivatDefaultLockStatus = LockStatus.Unlocked;
-			ContextDefaultLockStatus = LockStatus.Unlocked;
-			AvailableDefaultLockStatus = LockStatus.Unlocked;
-			WorkItemDefaultLockStatus = LockStatus.Unlocked;
-			IamDefaultLockStatus = LockStatus.Unlocked;
+			DerivatDefaultLockStatus = LockStatus.Executable;
+			ContextDefaultLockStatus = LockStatus.Executable;
+			AvailableDefaultLockStatus = LockStatus.Executable;
+			WorkItemDefaultLockStatus = LockStatus.Executable;
+			IamDefaultLockStatus = LockStatus.Executable;
 			DerivatLockConditionsSetup = new List<DerivatLockConditionSetupXml>();
 			ContextLockConditionsSetup = new List<ContextLockConditionSetupXml>();
 			WorkItemLockConditionsSetup = new List<WorkItemLockConditionSetupXml>();
@@ -44,11 +44,11 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
 			// The defaults are set before the argument is inspected, so data of any type other
 			// than UseCaseLockingManagerSetupXml still leaves a usable object: everything is
 			// Unlocked and every list is empty.
-			DerivatDefaultLockStatus = LockStatus.Unlocked;
-			ContextDefaultLockStatus = LockStatus.Unlocked;
-			AvailableDefaultLockStatus = LockStatus.Unlocked;
-			WorkItemDefaultLockStatus = LockStatus.Unlocked;
-			IamDefaultLockStatus = LockStatus.Unlocked;
+			DerivatDefaultLockStatus = LockStatus.Executable;
+			ContextDefaultLockStatus = LockStatus.Executable;
+			AvailableDefaultLockStatus = LockStatus.Executable;
+			WorkItemDefaultLockStatus = LockStatus.Executable;
+			IamDefaultLockStatus = LockStatus.Executable;
 			DerivatLockConditionsSetup = new List<DerivatLockConditionSetupXml>();
 			ContextLockConditionsSetup = new List<ContextLockConditionSetupXml>();
 			WorkItemLockConditionsSetup = new List<WorkItemLockConditionSetupXml>();

@@ -36,7 +36,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
             ActionKey = string.Empty;
             // A condition that omits lockStatus blocks, unlike the manager-level defaults, which
             // start as Unlocked.
-            LockStatus = LockStatus.Blocked;
+            LockStatus = LockStatus.Disabled;
             Key = string.Empty;
             // ContextObjectEquals is not set here, so it stays null unless the XML supplies the
             // contextObjectEquals attribute.

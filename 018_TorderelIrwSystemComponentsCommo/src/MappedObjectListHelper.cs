@@ -47,7 +47,7 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Interface
         /// or -1. With sortFields the list must be sorted by them, so the search can narrow the
         /// range before the linear scan.
         /// </summary>
-        public static int IndexOf(IBaseList list, IBaseObject objectToFind, StringCollection properties, SortField[] sortFields)
+        public static int IndexOf(this IBaseList list, IBaseObject objectToFind, StringCollection properties, SortField[] sortFields)
         {
             Guard.ArgumentNotNull(list, "list");
             Guard.ArgumentNotNull(objectToFind, "objectToFind");
@@ -113,7 +113,7 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Interface
         /// Returns the first index at or after startIndex where every pair matches, or -1. A null
         /// value in a pair matches only a null field value.
         /// </summary>
-        public static int IndexOf(IBaseList list, IDictionary<string, object> keyValuePairs, int startIndex)
+        public static int IndexOf(this IBaseList list, IDictionary<string, object> keyValuePairs, int startIndex)
         {
             Guard.ArgumentNotNull(list, "list");
             Guard.ArgumentNotNull(keyValuePairs, "keyValuePairs");
@@ -328,7 +328,7 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Interface
                     // Comparer.DefaultInvariant compares strings in the invariant culture and
                     // treats a null value as smaller than any other.
                     result = Comparer.DefaultInvariant.Compare(item1[field.PropertyName], item2[field.PropertyName]);
-                    result = (field.Direction == SortDirection.Ascending) ? result : (result * -1);
+                    result = (field.Direction == System.ComponentModel.ListSortDirection.Ascending) ? result : (result * -1);
                     if (result != 0)
                     {
                         break;

@@ -296,8 +296,12 @@ namespace Torderel.Irw.SystemComponents.Goal.Business
         /// <returns>An object of type assembly</returns>
         private static Assembly LoadFromFile(string path)
         {
-            // GetAssemblyName throws if the file is missing or is not an assembly, so LoadFromFile
-            // never returns null and the null checks above never skip an entry.
+            // A missing file gives null (the interop types are then bound as referenced); GetAssemblyName
+            // still throws for a file that is not an assembly.
+            if (!File.Exists(path))
+            {
+                return null;
+            }
             AssemblyName name = AssemblyName.GetAssemblyName(path);
             // Loading by name goes through normal binding, so an assembly with the same identity
             // that is already loaded or found elsewhere can be used instead of this file.

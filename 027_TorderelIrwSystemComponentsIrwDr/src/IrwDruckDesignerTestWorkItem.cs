@@ -184,11 +184,11 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Workflow
         private void CloseIRW()
         {
             // With no open forms there is nothing to close and the call does nothing.
-            if (Application.OpenForms.Count > 0)
+            if (System.Windows.Forms.Application.OpenForms.Count > 0)
             {
                 // PostMessage only queues WM_CLOSE and does not wait, so the first form in
                 // OpenForms closes after the current call returns.
-                Windowing.PostMessage(Application.OpenForms[0].Handle, Windowing.Msg.WM_CLOSE, 0, 0);
+                Windowing.PostMessage(System.Windows.Forms.Application.OpenForms[0].Handle, Windowing.Msg.WM_CLOSE, 0, 0);
             }
         }
 

@@ -5,12 +5,10 @@ using Torderel.Irw.SystemComponents.Reports.Interface;
 using Torderel.Irw.SystemComponents.Reports.Kernel;
 using Torderel.Irw.SystemComponents.Reports.Workflow;
 using Torderel.Framework.WorkItemModel;
-using Torderel.Framework.Toolbar;
 using Torderel.Framework;
 
 using Torderel.Framework.Data;
 using Torderel.Framework.Windows.Controls;
-using Torderel.Framework.Resources;
 using Torderel.Framework.Messages;
 using Torderel.Framework.Windows.Forms;
 using Torderel.Irw.SystemComponents.AppFrame.Interface;

@@ -19,7 +19,6 @@ using Torderel.Framework.ObjectBuilder;
 using Torderel.Framework.PresentationModel;
 
 using Torderel.Framework.PresentationModel.SmartParts;
-using Torderel.Framework.PresentationModel.Printing;
 using Torderel.Framework.PresentationModel.Workspaces;
 
 
@@ -29,7 +28,6 @@ using Torderel.Framework.SettingsModel;
 
 using Torderel.Framework.Windows.Forms;
 using Torderel.Framework.WorkItemModel;
-using Torderel.Framework.JobManager;
 
 using Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter;
 

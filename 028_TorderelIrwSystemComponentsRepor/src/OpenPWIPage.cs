@@ -8,12 +8,10 @@ using Torderel.Irw.SystemComponents.Reports.Kernel;
 using Torderel.Irw.SystemComponents.Reports.Workflow;
 using System.IO;
 using Torderel.Framework.WorkItemModel;
-using Torderel.Framework.Toolbar;
 using Torderel.Framework;
 
 using Torderel.Framework.Data;
 using Torderel.Framework.Windows.Controls;
-using Torderel.Framework.Resources;
 
 namespace Torderel.Irw.SystemComponents.Reports.Diagnostics
 {

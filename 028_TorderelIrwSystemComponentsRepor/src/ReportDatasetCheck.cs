@@ -2,7 +2,6 @@ using System;
 using Torderel.Irw.SystemComponents.IrwDruck.RDL.Model;
 using System.Linq;
 using System.Collections.Generic;
-using Torderel.IrwBasis.Kernel;
 
 namespace Torderel.Irw.SystemComponents.Reports.Diagnostics
 {

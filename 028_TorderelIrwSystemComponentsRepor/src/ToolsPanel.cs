@@ -6,9 +6,7 @@ using Torderel.Framework.Interop.WinApi.Graphics;
 using Torderel.Irw.Kernel;
 using Torderel.Irw.SystemComponents.Reports.Diagnostics.Panels;
 using Torderel.Irw.SystemComponents.Reports.Kernel;
-using Torderel.Irw.SystemComponents.Reports.Kernel.Algorithm.Variables;
 using Gdi = Torderel.Framework.Interop.WinApi.Graphics.Gdi;
-using Torderel.Irw.SystemComponents.Reports.Workflow.IO;
 
 namespace Torderel.Irw.SystemComponents.Reports.Diagnostics
 {

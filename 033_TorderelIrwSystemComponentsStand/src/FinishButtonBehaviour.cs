@@ -13,5 +13,9 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Interface
         /// Finish only becomes available on the last page.
         /// </summary>
         LastPage = 1,
+        /// <summary>
+        /// The main action finishes at once; only the middle steps can be chosen.
+        /// </summary>
+        Auto = 2,
     }
 }

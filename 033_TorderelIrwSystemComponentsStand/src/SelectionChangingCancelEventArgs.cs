@@ -26,5 +26,13 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Interface
         /// Gets the object to be selected.
         /// </summary>
         public object NewObject { get; private set; }
+
+        /// <summary>
+        /// Gets the object to be selected (or saved); the same as <see cref="NewObject"/>.
+        /// </summary>
+        public object ObjectToSelect
+        {
+            get { return this.NewObject; }
+        }
     }
 }

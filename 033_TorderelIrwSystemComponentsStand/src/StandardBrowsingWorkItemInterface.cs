@@ -83,6 +83,30 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Interface
         /// The data inventory has been changed
         /// </summary>
         BestandChanged = 8,
+        /// <summary>
+        /// The use case was activated (the initial reading, as Init)
+        /// </summary>
+        UseCaseActivated = Init,
+        /// <summary>
+        /// An item has been written (as ModifyFinished)
+        /// </summary>
+        Writed = ModifyFinished,
+        /// <summary>
+        /// A new item has been added (as AddNewFinished)
+        /// </summary>
+        Added = AddNewFinished,
+        /// <summary>
+        /// An item has been deleted (as ObjectDeleted)
+        /// </summary>
+        Deleted = ObjectDeleted,
+        /// <summary>
+        /// The user clicked refresh (as Refresh)
+        /// </summary>
+        RefreshClicked = Refresh,
+        /// <summary>
+        /// A filter was applied (as FilterSelected)
+        /// </summary>
+        ApplyClicked = FilterSelected,
     }
 
     /// <summary>

@@ -58,6 +58,15 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Interface
         /// The steps are selected step by step in their order, shown with labels
         /// </summary>
         StepByStepOrderLabels = 2,
+        /// <summary>
+        /// Only the steps between the first and the last can be selected
+        /// </summary>
+        MiddleStepsOnly = 3,
+
+        /// <summary>
+        /// The usual selection (as StepByStepOrder)
+        /// </summary>
+        Normal = StepByStepOrder,
     }
 
     /// <summary>
@@ -79,6 +88,10 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Interface
         /// Template wizard style
         /// </summary>
         TemplateWizardStyle = 2,
+        /// <summary>
+        /// Navigation style: the steps are a list to move through
+        /// </summary>
+        Navigation = 3,
     }
 
     /// <summary>
@@ -89,6 +102,11 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Interface
     public interface IWizardWorkItem
     {
         #region Freigegebene Members
+
+        /// <summary>
+        /// The context the wizard works on.
+        /// </summary>
+        Torderel.Irw.Kernel.Context Context { get; set; }
 
         /// <summary>
         /// if modal is true, the wizard is shown as dialog (default=true)

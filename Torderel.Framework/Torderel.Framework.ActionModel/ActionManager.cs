@@ -29,6 +29,7 @@ namespace Torderel.Framework.ActionModel
         private readonly Dictionary<string, ManagedAction> actions = new Dictionary<string, ManagedAction>();
         private readonly List<ActionParameter> parameters = new List<ActionParameter>();
         private readonly List<IActionSourceHost> sourceHosts = new List<IActionSourceHost>();
+        private readonly List<object> scannedItems = new List<object>();
 
         /// <summary>
         /// Initializes a new instance with the standard levels.
@@ -95,7 +96,7 @@ namespace Torderel.Framework.ActionModel
         }
 
         /// <inheritdoc />
-        public void QueryStatus(object item)
+        public void QueryStatus(object item = null)
         {
             IAction single = item as IAction ?? (item is string ? this.GetAction((string)item) : null);
             IEnumerable<IAction> toQuery = single != null ? new[] { single } : (IEnumerable<IAction>)this.actions.Values.ToList();
@@ -114,15 +115,15 @@ namespace Torderel.Framework.ActionModel
         }
 
         /// <inheritdoc />
-        public void UpdateActionTargetRoutes(object item)
+        public void UpdateActionTargetRoutes(object item = null)
         {
-            this.Scan(item, true, new HashSet<object>());
+            this.ScanRoutes(item, true);
         }
 
         /// <inheritdoc />
-        public void UpdateActionStatusRoutes(object item)
+        public void UpdateActionStatusRoutes(object item = null)
         {
-            this.Scan(item, false, new HashSet<object>());
+            this.ScanRoutes(item, false);
         }
 
         /// <inheritdoc />
@@ -246,6 +247,33 @@ namespace Torderel.Framework.ActionModel
             }
 
             return new List<IActionStatus>();
+        }
+
+        private void ScanRoutes(object item, bool targets)
+        {
+            var seen = new HashSet<object>();
+            if (item != null)
+            {
+                if (!this.scannedItems.Contains(item))
+                {
+                    this.scannedItems.Add(item);
+                }
+
+                this.Scan(item, targets, seen);
+                return;
+            }
+
+            foreach (object scanned in this.scannedItems.ToList())
+            {
+                var workItem = scanned as WorkItem;
+                if (workItem != null && workItem.Status == WorkItemStatus.Terminated)
+                {
+                    this.scannedItems.Remove(scanned);
+                    continue;
+                }
+
+                this.Scan(scanned, targets, seen);
+            }
         }
 
         private void Scan(object item, bool targets, HashSet<object> seen)

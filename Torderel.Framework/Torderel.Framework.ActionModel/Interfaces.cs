@@ -31,13 +31,15 @@ namespace Torderel.Framework.ActionModel
 
         /// <summary>Queries the status of the actions that concern the given item (an action, an action key,
         /// or an object that registered action statuses; null queries every action) and updates their status bindings.</summary>
-        void QueryStatus(object item);
+        void QueryStatus(object item = null);
 
-        /// <summary>Registers the [ActionTarget] methods of the item (and, for a work item, of its child work items).</summary>
-        void UpdateActionTargetRoutes(object item);
+        /// <summary>Registers the [ActionTarget] methods of the item (and, for a work item, of its child work items);
+        /// without an item, those of every item scanned before, so that work items added since are routed.</summary>
+        void UpdateActionTargetRoutes(object item = null);
 
-        /// <summary>Registers the [ActionStatus] methods of the item (and, for a work item, of its child work items).</summary>
-        void UpdateActionStatusRoutes(object item);
+        /// <summary>Registers the [ActionStatus] methods of the item (and, for a work item, of its child work items);
+        /// without an item, those of every item scanned before.</summary>
+        void UpdateActionStatusRoutes(object item = null);
 
         /// <summary>Stores a parameter for the next execution of an action.</summary>
         ActionParameter AddNewActionParameter(string actionKey, object sender, object target, object data);

@@ -11,6 +11,8 @@ namespace Torderel.Framework.Collections
     /// </summary>
     public class HierarchicalCollection : BindingList<HierarchicalCollectionItem>
     {
+        private int updateCount;
+
         /// <summary>
         /// Initializes a new instance of the <see cref="HierarchicalCollection"/> class, a root collection.
         /// </summary>
@@ -47,6 +49,34 @@ namespace Torderel.Framework.Collections
         /// Gets the item whose children the collection holds; null for a root collection.
         /// </summary>
         public HierarchicalCollectionItem OwnerItem { get; private set; }
+
+        /// <summary>
+        /// Stops the list-changed events until the matching <see cref="EndUpdate"/>; calls may nest.
+        /// </summary>
+        public void BeginUpdate()
+        {
+            this.updateCount++;
+            this.RaiseListChangedEvents = false;
+        }
+
+        /// <summary>
+        /// Ends an update begun by <see cref="BeginUpdate"/>; the last one raises the events again and tells the
+        /// bound controls to read the whole list (a reset).
+        /// </summary>
+        public void EndUpdate()
+        {
+            if (this.updateCount == 0)
+            {
+                return;
+            }
+
+            this.updateCount--;
+            if (this.updateCount == 0)
+            {
+                this.RaiseListChangedEvents = true;
+                this.ResetBindings();
+            }
+        }
 
         /// <summary>
         /// Places an added item in this collection.

@@ -74,6 +74,8 @@ namespace Torderel.Framework.Data.DataObjects
     /// <summary>
     /// The standard context manager: the first request of a key creates a <see cref="DataObjectsContext"/>
     /// whose metadata provider comes from <see cref="MetadataProviderFactory"/>; later requests get that context.
+    /// Without a factory the metadata is read by a <see cref="SqlMetadataProvider"/> through the connection
+    /// that the connection manager holds under the creator's connection key.
     /// </summary>
     [Torderel.Framework.PlugInModel.Service(typeof(IDataObjectsContextManager))]
     public class DataObjectsContextManager : IDataObjectsContextManager
@@ -82,6 +84,10 @@ namespace Torderel.Framework.Data.DataObjects
 
         /// <summary>Creates the metadata provider of a new context from its creator.</summary>
         public Func<ContextCreator, IMetadataProvider> MetadataProviderFactory { get; set; }
+
+        /// <summary>The work item whose services hold the connection manager.</summary>
+        [Torderel.Framework.ServiceModel.ServiceDependency(Required = false)]
+        public Torderel.Framework.WorkItemModel.WorkItem WorkItem { get; set; }
 
         /// <inheritdoc/>
         public IDataObjectsContext GetContext(ContextCreator creator)
@@ -96,18 +102,24 @@ namespace Torderel.Framework.Data.DataObjects
                 IDataObjectsContext context;
                 if (!contexts.TryGetValue(creator.Key, out context))
                 {
-                    Func<ContextCreator, IMetadataProvider> factory = MetadataProviderFactory;
-                    if (factory == null)
-                    {
-                        throw new InvalidOperationException(string.Format(CultureInfo.InvariantCulture, "No metadata provider can be created for the context {0} (connection {1}).", creator.Key, creator.ConnectionKey));
-                    }
-
+                    Func<ContextCreator, IMetadataProvider> factory = MetadataProviderFactory ?? CreateSqlMetadataProvider;
                     context = new DataObjectsContext(factory(creator));
                     contexts.Add(creator.Key, context);
                 }
 
                 return context;
             }
+        }
+
+        private IMetadataProvider CreateSqlMetadataProvider(ContextCreator creator)
+        {
+            IConnectionManager connectionManager = WorkItem == null ? null : WorkItem.Services.Get<IConnectionManager>();
+            if (connectionManager == null || !connectionManager.ContainsKey(creator.ConnectionKey))
+            {
+                throw new InvalidOperationException(string.Format(CultureInfo.InvariantCulture, "No connection is registered under {1} for the context {0}.", creator.Key, creator.ConnectionKey));
+            }
+
+            return new SqlMetadataProvider(connectionManager.Get(creator.ConnectionKey).Connection.ConnectionString, creator.Prefixes);
         }
     }
 }

@@ -11,6 +11,17 @@ namespace Torderel.Framework.Diagnostics
     /// </summary>
     public static class Tracer
     {
+        private static volatile bool enabled = true;
+
+        /// <summary>
+        /// Gets or sets whether trace messages are written (see <see cref="ITraceManager.TracingEnabled"/>).
+        /// </summary>
+        internal static bool Enabled
+        {
+            get { return enabled; }
+            set { enabled = value; }
+        }
+
         /// <summary>
         /// Traces an informational message.
         /// </summary>
@@ -154,6 +165,11 @@ namespace Torderel.Framework.Diagnostics
         /// </summary>
         private static void Write(TraceEventType level, string category, string text)
         {
+            if (!enabled)
+            {
+                return;
+            }
+
             string line = string.Format(
                 CultureInfo.InvariantCulture,
                 "{0:HH:mm:ss.fff} [{1}] ({2}) {3}",

@@ -104,6 +104,12 @@ namespace Torderel.Framework.FilterModel
         /// <inheritdoc/>
         public bool IsCompareOperator { get; private set; }
 
+        /// <summary>The operator seen through its interface.</summary>
+        public IOperator AsOperator
+        {
+            get { return this; }
+        }
+
         /// <inheritdoc/>
         public override string ToString()
         {

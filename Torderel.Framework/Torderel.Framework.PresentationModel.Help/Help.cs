@@ -77,57 +77,6 @@ namespace Torderel.Framework.PresentationModel.Help
     }
 
     /// <summary>
-    /// A link to a topic of a compiled HTML help file, or to an address when there is no help file.
-    /// </summary>
-    public class HelpLinkHtmlHelp : IHelpLink
-    {
-        /// <summary>
-        /// Initializes a new instance.
-        /// </summary>
-        public HelpLinkHtmlHelp(string key)
-        {
-            this.Key = key;
-            this.CustomParameters = new Dictionary<string, object>();
-        }
-
-        /// <inheritdoc />
-        public string Key { get; private set; }
-
-        /// <inheritdoc />
-        public string PresentationRef { get; set; }
-
-        /// <inheritdoc />
-        public string BasePresentationRef { get; set; }
-
-        /// <inheritdoc />
-        public Type HelpLinkType
-        {
-            get { return this.GetType(); }
-        }
-
-        /// <inheritdoc />
-        public IDictionary<string, object> CustomParameters { get; private set; }
-
-        /// <inheritdoc />
-        public string Value { get; set; }
-
-        /// <inheritdoc />
-        public void Execute(HelpObjectInfo helpObjectInfo)
-        {
-            object helpNamespace;
-            var parent = helpObjectInfo == null ? null : helpObjectInfo.HelpObject as Control;
-            if (this.CustomParameters.TryGetValue("helpNamespace", out helpNamespace) && helpNamespace != null)
-            {
-                System.Windows.Forms.Help.ShowHelp(parent, helpNamespace.ToString(), HelpNavigator.Topic, this.Value);
-            }
-            else if (!string.IsNullOrEmpty(this.Value))
-            {
-                System.Windows.Forms.Help.ShowHelp(parent, this.Value);
-            }
-        }
-    }
-
-    /// <summary>
     /// A condition on the help states.
     /// </summary>
     public interface IHelpStateCondition
@@ -184,7 +133,7 @@ namespace Torderel.Framework.PresentationModel.Help
         ReadOnlyCollection<IHelpStateLinkRef> HelpStateLinkRefs { get; }
 
         /// <summary>Adds a state-dependent link.</summary>
-        IHelpStateLinkRef AppendNewHelpStateLinkRef(HelpState helpState, string helpStateKey, string helpStateValue, IHelpLink helpLink);
+        IHelpStateLinkRef AppendNewHelpStateLinkRef(HelpState helpState, string helpStateKey, object helpStateValue, IHelpLink helpLink);
 
         /// <summary>Removes a state-dependent link.</summary>
         void RemoveHelpStateLinkRef(IHelpStateLinkRef helpStateLinkRef);
@@ -215,18 +164,48 @@ namespace Torderel.Framework.PresentationModel.Help
     }
 
     /// <summary>
-    /// Connects an object (a control) to its help key.
+    /// The help key of a child object (a control by name) of an adapted object.
+    /// </summary>
+    public interface ISubObjectHelpInfo
+    {
+        /// <summary>Gets the id of the child object (the control's name).</summary>
+        string ObjectId { get; }
+
+        /// <summary>Gets or sets the child object's help key.</summary>
+        string ObjectHelpId { get; set; }
+    }
+
+    /// <summary>
+    /// Connects an object (a control) and its named children to their help keys.
     /// </summary>
     public interface IHelpObjectAdapter
     {
-        /// <summary>Gets the object.</summary>
-        object AdaptedObject { get; }
+        /// <summary>Gets the key of the adapter in its data handler.</summary>
+        string Key { get; }
 
-        /// <summary>Gets the object's id.</summary>
-        string ObjectId { get; }
+        /// <summary>Gets or sets the object.</summary>
+        object AdaptedObject { get; set; }
+
+        /// <summary>Gets or sets the object's id (a control's name).</summary>
+        string ObjectId { get; set; }
 
         /// <summary>Gets the object's help key.</summary>
         string ObjectHelpId { get; }
+
+        /// <summary>Gets the help keys of the object's children.</summary>
+        IList<ISubObjectHelpInfo> SubObjectHelpInfos { get; }
+
+        /// <summary>Gets or sets whether this adapter is the one that holds the help of its object.</summary>
+        bool IsNormalizedHelpObjectAdapter { get; set; }
+
+        /// <summary>Gets the adapter that holds the help of the object: this one, or the normalized one of the same object.</summary>
+        IHelpObjectAdapter NormalizedHelpObjectAdapter { get; }
+
+        /// <summary>Adds the help key of a child; <paramref name="replaceExisting"/> replaces the entry the child has already.</summary>
+        ISubObjectHelpInfo AddNewSubObjectHelpInfo(string objectId, string objectHelpId, bool replaceExisting);
+
+        /// <summary>Tells the help explorer views inside <paramref name="activatedObject"/> (a form) to show its help.</summary>
+        void SendObjectActivateEvent(object activatedObject);
 
         /// <summary>Shows the help of the object.</summary>
         void AdapterObjectHelpRequest();
@@ -249,11 +228,11 @@ namespace Torderel.Framework.PresentationModel.Help
         /// <summary>Gets the states by key.</summary>
         IDictionary<string, HelpState> HelpStates { get; }
 
-        /// <summary>Gets the object adapters.</summary>
-        IList<IHelpObjectAdapter> HelpObjectAdapters { get; }
+        /// <summary>Gets the object adapters by their key.</summary>
+        IDictionary<string, IHelpObjectAdapter> HelpObjectAdapters { get; }
 
-        /// <summary>Adds a link of the type with the key.</summary>
-        IHelpLink AddNewHelpLink(string key, Type helpLinkType);
+        /// <summary>Adds a link of the type with the key; <paramref name="parameters"/> fill its <see cref="IHelpLink.CustomParameters"/>.</summary>
+        IHelpLink AddNewHelpLink(string key, Type helpLinkType, string presentationRef, IDictionary<string, object> parameters);
 
         /// <summary>Removes a link.</summary>
         void RemoveHelpLink(IHelpLink helpLink);
@@ -270,14 +249,19 @@ namespace Torderel.Framework.PresentationModel.Help
         /// <summary>Adds a state.</summary>
         HelpState AddNewHelpState(string key, string stateKey, object value);
 
-        /// <summary>Adds an adapter that gives the object the help key.</summary>
-        IHelpObjectAdapter AddNewHelpObjectAdapter(string objectId, object adaptedObject, string objectHelpId);
+        /// <summary>Adds an adapter of <paramref name="adapterType"/> for the object; the parameters "objectHelpId"
+        /// (the help key) and "subObjectHelpInfos" (the children's keys) set it up.</summary>
+        IHelpObjectAdapter AddNewHelpObjectAdapter(string objectId, Type adapterType, object adaptedObject, IDictionary<string, object> parameters);
 
         /// <summary>Gets the adapter of the object, or null.</summary>
         IHelpObjectAdapter GetHelpObjectAdapter(object adaptedObject);
 
         /// <summary>Removes an adapter.</summary>
         void RemoveHelpObjectAdapter(IHelpObjectAdapter adapter);
+
+        /// <summary>Puts back the links, infos and adapters as they were last saved (see <c>SaveConfiguration</c>);
+        /// <paramref name="keepStates"/> keeps the help states as they are now.</summary>
+        void ReloadFromSetup(bool keepStates);
     }
 
     /// <summary>

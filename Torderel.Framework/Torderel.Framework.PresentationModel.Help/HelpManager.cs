@@ -3,7 +3,12 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Forms;
+using Torderel.Framework.ActionModel;
+using Torderel.Framework.Collections;
+using Torderel.Framework.Diagnostics;
 using Torderel.Framework.PlugInModel;
+using Torderel.Framework.PresentationModel.SmartParts;
+using Torderel.Framework.ServiceModel;
 
 namespace Torderel.Framework.PresentationModel.Help
 {
@@ -34,7 +39,7 @@ namespace Torderel.Framework.PresentationModel.Help
             {
                 object value;
                 return this.HelpState != null && this.HelpState.State.TryGetValue(this.HelpStateKey, out value)
-                    && string.Equals(Convert.ToString(value), this.HelpStateValue, StringComparison.Ordinal);
+                    && string.Equals(Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture), this.HelpStateValue, StringComparison.Ordinal);
             }
         }
     }
@@ -81,9 +86,9 @@ namespace Torderel.Framework.PresentationModel.Help
             get { return this.stateLinkRefs.AsReadOnly(); }
         }
 
-        public IHelpStateLinkRef AppendNewHelpStateLinkRef(HelpState helpState, string helpStateKey, string helpStateValue, IHelpLink helpLink)
+        public IHelpStateLinkRef AppendNewHelpStateLinkRef(HelpState helpState, string helpStateKey, object helpStateValue, IHelpLink helpLink)
         {
-            var stateLinkRef = new HelpStateLinkRef(helpState, helpStateKey, helpStateValue, helpLink);
+            var stateLinkRef = new HelpStateLinkRef(helpState, helpStateKey, Convert.ToString(helpStateValue, System.Globalization.CultureInfo.InvariantCulture), helpLink);
             this.stateLinkRefs.Add(stateLinkRef);
             return stateLinkRef;
         }
@@ -143,42 +148,156 @@ namespace Torderel.Framework.PresentationModel.Help
     }
 
     /// <summary>
-    /// Gives an object its help key; a help request shows the first link of that key's info.
+    /// The help key of a child control of an adapted control.
     /// </summary>
-    internal sealed class HelpObjectAdapter : IHelpObjectAdapter
+    internal sealed class SubObjectHelpInfo : ISubObjectHelpInfo
     {
-        private readonly IHelpDataHandler handler;
-
-        public HelpObjectAdapter(IHelpDataHandler handler, string objectId, object adaptedObject, string objectHelpId)
+        public SubObjectHelpInfo(string objectId, string objectHelpId)
         {
-            this.handler = handler;
             this.ObjectId = objectId;
-            this.AdaptedObject = adaptedObject;
             this.ObjectHelpId = objectHelpId;
         }
 
-        public object AdaptedObject { get; private set; }
-
         public string ObjectId { get; private set; }
 
-        public string ObjectHelpId { get; private set; }
+        public string ObjectHelpId { get; set; }
+    }
 
+    /// <summary>
+    /// Gives a control and its named children their help keys; a help request shows the first link of the
+    /// control's help info.
+    /// </summary>
+    [TypeCatalogEntry("Torderel.Framework.PresentationModel.Help.WinControlHelpAdapter")]
+    public class WinControlHelpAdapter : IHelpObjectAdapter
+    {
+        private readonly IHelpDataHandler handler;
+        private readonly List<ISubObjectHelpInfo> subObjectHelpInfos;
+
+        // The runtime designer re-keys adapters through these fields.
+        private string key;
+        private string objectHelpId;
+
+        /// <summary>
+        /// Initializes a new instance; <paramref name="parameters"/> may give "objectHelpId" and "subObjectHelpInfos".
+        /// </summary>
+        public WinControlHelpAdapter(IHelpDataHandler handler, string objectId, object adaptedObject, IDictionary<string, object> parameters)
+        {
+            this.handler = handler;
+            this.key = objectId + "@@@" + Guid.NewGuid();
+            this.ObjectId = objectId;
+            this.AdaptedObject = adaptedObject;
+            object value;
+            this.objectHelpId = parameters != null && parameters.TryGetValue("objectHelpId", out value) && value != null ? value.ToString() : objectId;
+            var infos = parameters != null && parameters.TryGetValue("subObjectHelpInfos", out value) ? value as IEnumerable<ISubObjectHelpInfo> : null;
+            this.subObjectHelpInfos = infos == null ? new List<ISubObjectHelpInfo>() : new List<ISubObjectHelpInfo>(infos);
+        }
+
+        /// <inheritdoc />
+        public string Key
+        {
+            get { return this.key; }
+        }
+
+        /// <inheritdoc />
+        public object AdaptedObject { get; set; }
+
+        /// <inheritdoc />
+        public string ObjectId { get; set; }
+
+        /// <inheritdoc />
+        public string ObjectHelpId
+        {
+            get { return this.objectHelpId; }
+        }
+
+        /// <inheritdoc />
+        public IList<ISubObjectHelpInfo> SubObjectHelpInfos
+        {
+            get { return this.subObjectHelpInfos; }
+        }
+
+        /// <inheritdoc />
+        public bool IsNormalizedHelpObjectAdapter { get; set; }
+
+        /// <inheritdoc />
+        public IHelpObjectAdapter NormalizedHelpObjectAdapter
+        {
+            get
+            {
+                return this.IsNormalizedHelpObjectAdapter
+                    ? this
+                    : this.handler.HelpObjectAdapters.Values.FirstOrDefault(a => a.IsNormalizedHelpObjectAdapter && ReferenceEquals(a.AdaptedObject, this.AdaptedObject)) ?? this;
+            }
+        }
+
+        /// <inheritdoc />
+        public ISubObjectHelpInfo AddNewSubObjectHelpInfo(string objectId, string objectHelpId, bool replaceExisting)
+        {
+            if (replaceExisting)
+            {
+                this.subObjectHelpInfos.RemoveAll(i => i.ObjectId == objectId);
+            }
+
+            var info = new SubObjectHelpInfo(objectId, objectHelpId);
+            this.subObjectHelpInfos.Add(info);
+            return info;
+        }
+
+        /// <inheritdoc />
+        public void SendObjectActivateEvent(object activatedObject)
+        {
+            var control = activatedObject as Control;
+            if (control != null)
+            {
+                RefreshExplorerViews(control);
+            }
+        }
+
+        /// <inheritdoc />
         public void AdapterObjectHelpRequest()
         {
-            IHelpInfo info = this.handler.GetHelpInfo(this.ObjectHelpId);
+            this.ShowHelp(this.ObjectHelpId, this.AdaptedObject);
+        }
+
+        /// <summary>
+        /// Shows the first link of the help info of <paramref name="helpKey"/>; false when there is none.
+        /// </summary>
+        internal bool ShowHelp(string helpKey, object helpObject)
+        {
+            IHelpInfo info = this.handler.GetHelpInfo(helpKey);
             IHelpLinkRef linkRef = info == null ? null : info.HelpLinkRefs.FirstOrDefault();
-            if (linkRef != null && linkRef.HelpLink != null)
+            if (linkRef == null || linkRef.HelpLink == null)
             {
-                linkRef.HelpLink.Execute(new HelpObjectInfo(this.AdaptedObject));
+                return false;
+            }
+
+            linkRef.HelpLink.Execute(new HelpObjectInfo(helpObject));
+            return true;
+        }
+
+        private static void RefreshExplorerViews(Control control)
+        {
+            foreach (Control child in control.Controls)
+            {
+                var view = child as IHelpExplorerView;
+                if (view != null)
+                {
+                    view.RefreshHelpPanels();
+                }
+
+                RefreshExplorerViews(child);
             }
         }
     }
 
     /// <summary>
-    /// Help links, infos, states and object adapters held in memory.
+    /// Help links, infos, states and object adapters held in memory. <see cref="SaveConfiguration"/> keeps their
+    /// present state as the setup that <see cref="ReloadFromSetup"/> puts back.
     /// </summary>
     public class HelpDataHandler : IHelpDataHandler
     {
+        private HelpDataHandler setup;
+
         /// <summary>
         /// Initializes a new instance.
         /// </summary>
@@ -188,7 +307,7 @@ namespace Torderel.Framework.PresentationModel.Help
             this.HelpLinks = new Dictionary<string, IHelpLink>();
             this.HelpInfos = new Dictionary<string, IHelpInfo>();
             this.HelpStates = new Dictionary<string, HelpState>();
-            this.HelpObjectAdapters = new List<IHelpObjectAdapter>();
+            this.HelpObjectAdapters = new Dictionary<string, IHelpObjectAdapter>();
         }
 
         /// <inheritdoc />
@@ -204,12 +323,32 @@ namespace Torderel.Framework.PresentationModel.Help
         public IDictionary<string, HelpState> HelpStates { get; private set; }
 
         /// <inheritdoc />
-        public IList<IHelpObjectAdapter> HelpObjectAdapters { get; private set; }
+        public IDictionary<string, IHelpObjectAdapter> HelpObjectAdapters { get; private set; }
+
+        /// <summary>Gets or sets the action manager that action links run their actions with.</summary>
+        public IActionManager ActionManager { get; set; }
 
         /// <inheritdoc />
-        public IHelpLink AddNewHelpLink(string key, Type helpLinkType)
+        public IHelpLink AddNewHelpLink(string key, Type helpLinkType, string presentationRef, IDictionary<string, object> parameters)
         {
-            var link = (IHelpLink)Activator.CreateInstance(helpLinkType ?? typeof(HelpLinkHtmlHelp), key);
+            Guard.ArgumentNotNullOrEmptyString(key, "key");
+            Guard.ArgumentNotNull(helpLinkType, "helpLinkType");
+            var link = (IHelpLink)Activator.CreateInstance(helpLinkType, key);
+            link.PresentationRef = presentationRef;
+            if (parameters != null)
+            {
+                foreach (KeyValuePair<string, object> parameter in parameters)
+                {
+                    link.CustomParameters[parameter.Key] = parameter.Value;
+                }
+            }
+
+            var actionLink = link as HelpLinkAction;
+            if (actionLink != null)
+            {
+                actionLink.ActionManager = this.ActionManager;
+            }
+
             this.HelpLinks[key] = link;
             return link;
         }
@@ -256,23 +395,64 @@ namespace Torderel.Framework.PresentationModel.Help
         }
 
         /// <inheritdoc />
-        public IHelpObjectAdapter AddNewHelpObjectAdapter(string objectId, object adaptedObject, string objectHelpId)
+        public IHelpObjectAdapter AddNewHelpObjectAdapter(string objectId, Type adapterType, object adaptedObject, IDictionary<string, object> parameters)
         {
-            IHelpObjectAdapter adapter = new HelpObjectAdapter(this, objectId, adaptedObject, objectHelpId);
-            this.HelpObjectAdapters.Add(adapter);
+            var adapter = (IHelpObjectAdapter)Activator.CreateInstance(adapterType ?? typeof(WinControlHelpAdapter), this, objectId, adaptedObject, parameters);
+            this.HelpObjectAdapters[adapter.Key] = adapter;
             return adapter;
         }
 
         /// <inheritdoc />
         public IHelpObjectAdapter GetHelpObjectAdapter(object adaptedObject)
         {
-            return this.HelpObjectAdapters.FirstOrDefault(a => ReferenceEquals(a.AdaptedObject, adaptedObject));
+            return this.HelpObjectAdapters.Values.FirstOrDefault(a => ReferenceEquals(a.AdaptedObject, adaptedObject));
         }
 
         /// <inheritdoc />
         public void RemoveHelpObjectAdapter(IHelpObjectAdapter adapter)
         {
-            this.HelpObjectAdapters.Remove(adapter);
+            if (adapter != null)
+            {
+                this.HelpObjectAdapters.Remove(adapter.Key);
+            }
+        }
+
+        /// <summary>
+        /// Keeps the present links, infos, states and adapters as the setup.
+        /// </summary>
+        public void SaveConfiguration()
+        {
+            this.setup = new HelpDataHandler(this.Key);
+            CopyInto(this, this.setup, true);
+        }
+
+        /// <inheritdoc />
+        public void ReloadFromSetup(bool keepStates)
+        {
+            if (this.setup != null)
+            {
+                CopyInto(this.setup, this, !keepStates);
+            }
+        }
+
+        private static void CopyInto(HelpDataHandler from, HelpDataHandler to, bool withStates)
+        {
+            Replace(from.HelpLinks, to.HelpLinks);
+            Replace(from.HelpInfos, to.HelpInfos);
+            Replace(from.HelpObjectAdapters, to.HelpObjectAdapters);
+            if (withStates)
+            {
+                Replace(from.HelpStates, to.HelpStates);
+            }
+        }
+
+        private static void Replace<T>(IDictionary<string, T> from, IDictionary<string, T> to)
+        {
+            to.Clear();
+            foreach (KeyValuePair<string, T> entry in from)
+            {
+                to.Add(entry.Key, entry.Value);
+            }
         }
     }
 
@@ -291,6 +471,21 @@ namespace Torderel.Framework.PresentationModel.Help
         public HelpManager()
         {
             this.handlers.Add(new HelpDataHandler("Default"));
+        }
+
+        /// <summary>
+        /// Sets the action manager that the action links of the data handlers run their actions with.
+        /// </summary>
+        [ServiceDependency(Required = false)]
+        public IActionManager ActionManager
+        {
+            set
+            {
+                foreach (HelpDataHandler handler in this.handlers.OfType<HelpDataHandler>())
+                {
+                    handler.ActionManager = value;
+                }
+            }
         }
 
         /// <inheritdoc />
@@ -365,14 +560,21 @@ namespace Torderel.Framework.PresentationModel.Help
         /// <summary>Gets whether the object or one of its parents has an adapter.</summary>
         public bool IsBound(object helpObject)
         {
-            return this.FindAdapter(helpObject) != null;
+            string helpKey;
+            return this.FindAdapter(helpObject, out helpKey) != null;
         }
 
         /// <summary>Shows the help of the object or its nearest parent that has an adapter.</summary>
         public void ActivateContextHelp(object helpObject)
         {
-            IHelpObjectAdapter adapter = this.FindAdapter(helpObject);
-            if (adapter != null)
+            string helpKey;
+            IHelpObjectAdapter adapter = this.FindAdapter(helpObject, out helpKey);
+            var controlAdapter = adapter as WinControlHelpAdapter;
+            if (controlAdapter != null)
+            {
+                controlAdapter.ShowHelp(helpKey, helpObject);
+            }
+            else if (adapter != null)
             {
                 adapter.AdapterObjectHelpRequest();
             }
@@ -387,17 +589,33 @@ namespace Torderel.Framework.PresentationModel.Help
             }
         }
 
-        private IHelpObjectAdapter FindAdapter(object helpObject)
+        /// <summary>
+        /// Finds the adapter of the object or of its nearest parent, and the help key it gives the object: its
+        /// own help key, or the key of the object's entry among the parent adapter's children.
+        /// </summary>
+        private IHelpObjectAdapter FindAdapter(object helpObject, out string helpKey)
         {
+            Control child = null;
             for (object current = helpObject; current != null; current = current is Control ? ((Control)current).Parent : null)
             {
                 IHelpObjectAdapter adapter = this.GetHelpObjectAdapter(current);
                 if (adapter != null)
                 {
-                    return adapter;
+                    ISubObjectHelpInfo sub = child == null ? null : adapter.SubObjectHelpInfos.FirstOrDefault(i => i.ObjectId == child.Name);
+                    if (child == null || sub != null)
+                    {
+                        helpKey = sub == null ? adapter.ObjectHelpId : sub.ObjectHelpId;
+                        return adapter;
+                    }
+                }
+
+                if (child == null)
+                {
+                    child = current as Control;
                 }
             }
 
+            helpKey = null;
             return null;
         }
 

@@ -100,7 +100,7 @@ namespace Torderel.Framework.PresentationModel.ObjectExplorer
         ReadOnlyCollection<IObjectExplorerHost> Hosts { get; }
 
         /// <summary>Adds a host.</summary>
-        IObjectExplorerHost AddNewHost(string key, ObjectExplorerHostStyle style, UIWorkItem workItem);
+        IObjectExplorerHost AddNewHost(string key, ObjectExplorerHostStyle style, Torderel.Framework.WorkItemModel.WorkItem workItem);
 
         /// <summary>Gets the host with the key, or null.</summary>
         IObjectExplorerHost GetHost(string key, UIWorkItem workItem);
@@ -300,7 +300,7 @@ namespace Torderel.Framework.PresentationModel.ObjectExplorer
         }
 
         /// <inheritdoc />
-        public IObjectExplorerHost AddNewHost(string key, ObjectExplorerHostStyle style, UIWorkItem workItem)
+        public IObjectExplorerHost AddNewHost(string key, ObjectExplorerHostStyle style, Torderel.Framework.WorkItemModel.WorkItem workItem)
         {
             var host = new ObjectExplorerHost(key ?? Guid.NewGuid().ToString());
             this.hosts.Add(host);

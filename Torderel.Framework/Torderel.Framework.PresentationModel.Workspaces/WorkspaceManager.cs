@@ -4,12 +4,14 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using Torderel.Framework.Collections;
 using Torderel.Framework.PlugInModel;
+using Torderel.Framework.ServiceModel;
 
 namespace Torderel.Framework.PresentationModel.Workspaces
 {
     /// <summary>
     /// Creates workspaces by type name through the work item (so their dependencies are injected) and keeps them
-    /// in <see cref="UIWorkItem.Workspaces"/>.
+    /// in <see cref="UIWorkItem.Workspaces"/>. The program's main window ("Torderel.Irw.ShellWorkspace") is
+    /// handed to the <see cref="IShellWorkItem"/> service, when there is one, to run in.
     /// </summary>
     [Service(typeof(IWorkspaceManager))]
     public class WorkspaceManager : IWorkspaceManager
@@ -54,6 +56,19 @@ namespace Torderel.Framework.PresentationModel.Workspaces
 
             workItem.Workspaces.Add(workspace, key);
             this.workspaces.Add(workspace);
+
+            // The main window of the program is run by the shell work item service, which builds
+            // its title, command bars and the start of the profile's work items.
+            var shell = workspace as ShellWorkspace;
+            if (shell != null && shell.Key == ShellWorkspace.ShellWorkspaceKey)
+            {
+                IShellWorkItem shellWorkItem = workItem.Services.Get<IShellWorkItem>();
+                if (shellWorkItem != null)
+                {
+                    shellWorkItem.Run(shell);
+                }
+            }
+
             return workspace;
         }
 

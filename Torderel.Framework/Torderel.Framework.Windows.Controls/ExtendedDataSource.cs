@@ -85,6 +85,12 @@ namespace Torderel.Framework.Windows.Controls
             this.OnListChanged(new ListChangedEventArgs(ListChangedType.Reset, -1));
         }
 
+        /// <summary>Drops every row read and has the grid request all rows again; the row count stays.</summary>
+        public void PerformRequestRows()
+        {
+            this.SetRowCount(this.rowCount);
+        }
+
         /// <summary>Inserts a row at the position; the rows behind it move down.</summary>
         /// <param name="index">The position, at most the row count.</param>
         public void Insert(int index)

@@ -726,6 +726,13 @@ namespace Torderel.Framework.Windows.Controls
             return this.GetColumns(bandIndex).FirstOrDefault(c => string.Equals(c.Key, key, StringComparison.OrdinalIgnoreCase));
         }
 
+        /// <summary>Gets a column of a band by its position among the band's columns, or null.</summary>
+        public GridColumn GetColumn(int bandIndex, int columnIndex)
+        {
+            IList<GridColumn> columns = this.GetColumns(bandIndex);
+            return columnIndex >= 0 && columnIndex < columns.Count ? columns[columnIndex] : null;
+        }
+
         /// <summary>Adds an unbound column to a band and returns it.</summary>
         public GridColumn AddNewGridColumn(int bandIndex, string key)
         {

@@ -8,7 +8,7 @@ namespace Torderel.Framework.Windows.Controls
     ///     The framework's text box: a <see cref="TextBox"/> with caption, input character filter, format string and
     ///     a date or single-line type.
     /// </summary>
-    public partial class ExtendedTextBox : MetaDataControlBase
+    public partial class ExtendedTextBox : MetaDataControlBase, IDynamicControl
     {
         private TextBoxTypes textBoxType;
         private bool built;
@@ -34,6 +34,12 @@ namespace Torderel.Framework.Windows.Controls
             this.AutoSetFormatType = true;
             this.TextBox.KeyPress += this.OnTextBoxKeyPress;
             this.TextBox.Leave += this.OnTextBoxLeave;
+        }
+
+        /// <summary>Gets the selected text of the text box.</summary>
+        public string SelectedText
+        {
+            get { return this.TextBox.SelectedText; }
         }
 
         /// <summary>Gets or sets the kind of text box.</summary>

@@ -239,7 +239,10 @@ namespace Torderel.Framework.Windows.Controls
         /// <summary>Gets the editor control.</summary>
         public Control Editor { get; private set; }
 
-        /// <summary>Gets or sets a control that replaces the editor.</summary>
-        public Control DynamicEditor { get; set; }
+        /// <summary>Gets the editor as a fast entry editor whose selected text can be copied, or null.</summary>
+        public IDynamicControl DynamicEditor
+        {
+            get { return this.Editor as IDynamicControl; }
+        }
     }
 }

@@ -22,6 +22,8 @@ namespace Torderel.Framework.Windows.Controls
         /// <summary>RowsWithBoundedText.</summary>
         RowsWithBoundedText,
         /// <summary>SortOrFilter.</summary>
-        SortOrFilter
+        SortOrFilter,
+        /// <summary>Both: every row, as <see cref="AllRowsInBand"/>.</summary>
+        Both
     }
 }

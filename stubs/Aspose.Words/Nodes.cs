@@ -428,6 +428,27 @@ namespace Aspose.Words
             return this.Snapshot().ToArray();
         }
 
+        /// <summary>Removes the node at the index from its parent; a negative index counts from the end.</summary>
+        public void RemoveAt(int index)
+        {
+            Node node = this[index];
+            if (node == null)
+            {
+                throw new ArgumentOutOfRangeException(nameof(index));
+            }
+
+            node.Remove();
+        }
+
+        /// <summary>Removes all nodes of the list from their parents.</summary>
+        public void Clear()
+        {
+            foreach (Node node in this.Snapshot())
+            {
+                node.Remove();
+            }
+        }
+
         internal List<Node> Snapshot()
         {
             IEnumerable<Node> nodes = this.isDeep ? this.container.Descendants() : this.container.Children;

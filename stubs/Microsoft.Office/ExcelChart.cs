@@ -462,7 +462,8 @@ namespace Microsoft.Office.Interop.Excel
     /// <summary>A title of a chart or axis.</summary>
     public class ChartTitle
     {
-        private readonly Font font = new Font();
+        // Excel gives a title the chart's default font size (10 pt) until one is set.
+        private readonly Font font = new Font { Size = 10.0 };
 
         /// <summary>The text.</summary>
         public string Text { get; set; }

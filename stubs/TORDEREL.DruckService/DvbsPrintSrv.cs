@@ -81,6 +81,25 @@ namespace TORDEREL.DruckService.Interop.DVBSPrintSrv
         PRINT_ACTION_FILE_BASED_OUTPUT_PREVIEW = 2
     }
 
+    /// <summary>Export actions.</summary>
+    public enum ExportActionTypes
+    {
+        EXPORT_ACTION_EXPORT = 1
+    }
+
+    /// <summary>Errors a print document reports with its output information.</summary>
+    public enum PrintDocumentErrors
+    {
+        psPDO_NoOutput = 1
+    }
+
+    /// <summary>Output types a print document reports with its output information.</summary>
+    public enum PrintOutputTypes
+    {
+        psPDO_OUT_TYPE_SIMPLEX_SHEETS = 1,
+        psPDO_OUT_TYPE_DUPLEX_SHEETS = 2
+    }
+
     /// <summary>Options of a print document (flags).</summary>
     [Flags]
     public enum PrintDocumentOptions
@@ -241,6 +260,8 @@ namespace TORDEREL.DruckService.Interop.DVBSPrintSrv
     {
         void Init(object name);
 
+        int Init(int action, bool flag, string name, object reserved1, object reserved2);
+
         void AddFile(object fileName);
 
         void End();
@@ -271,7 +292,7 @@ namespace TORDEREL.DruckService.Interop.DVBSPrintSrv
 
         void SetDuplicateObject(object duplicate);
 
-        bool GetDuplexPrint();
+        int GetDuplexPrint();
 
         int GetExtAttributeVal(string name);
 
@@ -309,7 +330,7 @@ namespace TORDEREL.DruckService.Interop.DVBSPrintSrv
 
         object GetPrintLayout();
 
-        int Execute(int action, object window, object sync);
+        bool Execute(int action, object window, object sync);
 
         void ResizePreviewWindow(int type, int cx, int cy);
 
@@ -356,6 +377,9 @@ namespace TORDEREL.DruckService.Interop.DVBSPrintSrv
         void SetName(string name);
 
         bool IsHidden();
+
+        /// <summary>The document type the document was added with (AddDoc's docType).</summary>
+        new string GetType();
     }
 
     /// <summary>The print service.</summary>
@@ -414,13 +438,16 @@ namespace TORDEREL.DruckService.Interop.DVBSPrintSrv
         int GetOptions();
     }
 
-    /// <summary>The print service, as the type library names it.</summary>
-    public class OlePrintService : OlePrintServiceClass
+    /// <summary>The print service, as the type library names it: the co-class interface, so `new OlePrintService()` creates an OlePrintServiceClass.</summary>
+    [ComImport]
+    [Guid("5E1C3A2D-7B64-4C0E-9A51-2F8D0C6B7E13")]
+    [CoClass(typeof(OlePrintServiceClass))]
+    public interface OlePrintService : IOlePrintService
     {
     }
 
     /// <summary>The print service co-class: on this machine the print service is not installed.</summary>
-    public class OlePrintServiceClass : IOlePrintService
+    public class OlePrintServiceClass : OlePrintService
     {
         public void Create(object componentId, object version, object layoutDatabase, object path)
         {

@@ -8,7 +8,7 @@ using Torderel.Irw.Kernel.ProgramLink;
 namespace Torderel.Irw.Kernel.DirectStart
 {
 	[Service(typeof(ILinkedProgramService), AddOnDemand = true)]
-	internal class LinkedProgramService
+	internal class LinkedProgramService : ILinkedProgramService
 	{
 		private readonly IDirectStartClientManager directStartClientManager;
 

@@ -133,7 +133,7 @@ namespace Torderel.Irw.Kernel
         public int BereichsId { get; set; }
 
         /// <summary>Length of the ledger account numbers.</summary>
-        public int LaengeSachKtoNr { get; set; }
+        public short LaengeSachKtoNr { get; set; }
 
         /// <summary>Chart of accounts (Standardkontenrahmen) of the client.</summary>
         public int Skr { get; set; }

@@ -25,5 +25,12 @@ namespace Torderel.Irw.Kernel
             /// <summary>The basis (view binding, windows forms).</summary>
             TorderelIrwBasis
         }
+
+        /// <summary>The application part of the codes that name no application.</summary>
+        protected enum OPApplication
+        {
+            /// <summary>No application.</summary>
+            None = 0
+        }
     }
 }

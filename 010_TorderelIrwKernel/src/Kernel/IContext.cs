@@ -48,7 +48,7 @@ namespace Torderel.Irw.Kernel
         string NukoUser { get; set; }
 
         /// <summary>Length of the ledger account numbers.</summary>
-        int LaengeSachKtoNr { get; set; }
+        short LaengeSachKtoNr { get; set; }
 
         /// <summary>Data path of the database.</summary>
         string Datapath { get; set; }

@@ -157,7 +157,7 @@ namespace Torderel.Irw.SystemComponents.Goal.Business.ChartExport
             finally
             {
                 // Only the Cells collection is released; the returned cell belongs to the caller.
-                System.Runtime.InteropServices.Marshal.FinalReleaseComObject(range);
+                Marshal.FinalReleaseComObject(range);
             }
         }
     }

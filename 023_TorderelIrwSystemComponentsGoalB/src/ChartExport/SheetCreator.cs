@@ -62,7 +62,7 @@ namespace Torderel.Irw.SystemComponents.Goal.Business.ChartExport
                             Excel.Range tempRange = SharedUtility.GetCell(worksheet, 1, 1);
                             tempRange.Select();
                             // This cell is not in globalReleaser, so it is released right here.
-                            System.Runtime.InteropServices.Marshal.FinalReleaseComObject(tempRange);
+                            Marshal.FinalReleaseComObject(tempRange);
 
                             AutoFitTableHeader(worksheet, dataTableAccess);
 

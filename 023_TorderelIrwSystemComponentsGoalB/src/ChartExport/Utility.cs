@@ -18,7 +18,7 @@ namespace Torderel.Irw.SystemComponents.Goal.Business.ChartExport
 				// Left and Top come back boxed as double and are unboxed first, then narrowed.
 				return new PointF ((float)(double)cell.Left, (float)(double)cell.Top);
 			} finally {
-				System.Runtime.InteropServices.Marshal.FinalReleaseComObject (cell);
+				Marshal.FinalReleaseComObject (cell);
 			}
 		}
 
@@ -83,8 +83,8 @@ namespace Torderel.Irw.SystemComponents.Goal.Business.ChartExport
 							break;
 					}
 
-					System.Runtime.InteropServices.Marshal.FinalReleaseComObject (chartSeries);
-					System.Runtime.InteropServices.Marshal.FinalReleaseComObject (border);
+					Marshal.FinalReleaseComObject (chartSeries);
+					Marshal.FinalReleaseComObject (border);
 				}
 			}
 		}

@@ -15,6 +15,20 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Interface
         /// <summary>
         /// ExportAll = 63 is the sum of all six flags, 1+2+4+8+16+32.
         /// </summary>
-        ExportAll = 63
+        ExportAll = 63,
+        /// <summary>keine Ausgabe</summary>
+        None = 0,
+        /// <summary>Tabelle als Word-Dokument</summary>
+        WordTabelle = ExportRtf,
+        /// <summary>Tabelle als Excel-Mappe</summary>
+        ExcelTabelle = ExportExcel,
+        /// <summary>PDF-Datei</summary>
+        PdfDatei = ExportPdf,
+        /// <summary>PDF per E-Mail</summary>
+        PdfEmail = ExportEmail,
+        /// <summary>Drucken</summary>
+        Drucken = 64,
+        /// <summary>Textdatei</summary>
+        TextDatei = 128
     }
 }

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using Torderel.Framework.Dataelements;
 using Torderel.Framework.Interface;
 using Torderel.Framework.Windows.Controls;
-using Torderel.FrameworkBasis.ErrorHandling.Extensions;
 using Torderel.Irw.SystemComponents.Data.Interface;
 using Torderel.Irw.SystemComponents.IrwDruck.Interface;
 using Torderel.Irw.SystemComponents.IrwDruck.RDL;
@@ -255,7 +254,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Interface
             PropertyDescriptor pd = GetResolvedPropertyDescriptor(ultraGridColumn);
             // The context is built before the null check, so a null descriptor is passed in and
             // then rejected by the condition below.
-            ITypeDescriptorContext context = new DataelementValueTypeDescriptorContext(null, null, pd);
+            ITypeDescriptorContext context = new DataelementValueTypeDescriptorContext(null, null, pd, null);
 
             if((pd != null) && (pd.Converter != null) && pd.Converter.GetStandardValuesSupported(context) && pd.Converter.CanConvertTo(context, typeof(string)))
                result = true;

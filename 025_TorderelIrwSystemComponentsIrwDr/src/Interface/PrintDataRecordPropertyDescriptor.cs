@@ -123,7 +123,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Interface
 				printInfoType = Nullable.GetUnderlyingType(printInfoType);
 			}
 
-			ITypeDescriptorContext context = new Framework.Dataelements.DataelementValueTypeDescriptorContext((IContainer)null, record.ListObject, originalPropertyDescriptor);
+			ITypeDescriptorContext context = new Framework.Dataelements.DataelementValueTypeDescriptorContext((IContainer)null, record.ListObject, originalPropertyDescriptor, null);
 
 			if (printInfoType == typeof(Int32) && printInfoType == typeof(DateTime))
 			{

@@ -103,7 +103,8 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Interface
         {
             Header,
             Detail,
-            Footer
+            Footer,
+            Group
         }
 
         #endregion

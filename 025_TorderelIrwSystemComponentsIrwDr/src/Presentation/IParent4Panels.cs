@@ -39,5 +39,11 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Presentation
         /// Updates the explanation text shown to the user for the current context.
         /// </summary>
         void ChangeExplanationText(string text);
+
+        /// <summary>Switches the loading of the stored settings (e.g. a grid's layout) of a panel control on or off.</summary>
+        void SetSettingsLoadingEnabled(bool loadingEnabled, Torderel.Framework.Windows.Controls.ISettingsAware control);
+
+        /// <summary>Switches the saving of the settings of a panel control on or off.</summary>
+        void SetSettingsSavingEnabled(bool savingEnabled, Torderel.Framework.Windows.Controls.ISettingsAware control);
     }
 }

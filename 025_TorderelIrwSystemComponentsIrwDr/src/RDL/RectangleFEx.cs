@@ -110,6 +110,18 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL
         }
 
         /// <summary>
+        /// As with PaddingF: the padding's values count in the rectangle's own unit.
+        /// </summary>
+        public static RectangleF Padding(this RectangleF rc, System.Windows.Forms.Padding padding)
+        {
+            rc.X += padding.Left;
+            rc.Y += padding.Top;
+            rc.Width -= padding.Horizontal;
+            rc.Height -= padding.Vertical;
+            return rc;
+        }
+
+        /// <summary>
         /// The width changes by Right minus Left, so equal margins keep the size and only move the
         /// location.
         /// </summary>
@@ -189,6 +201,30 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL
             /// innerhalb des Rechtecks 
             /// </summary>
             Inside = 64,
+            /// <summary>
+            /// im gefüllten Innern (abseits der Kanten)
+            /// </summary>
+            InsideFilled = 128,
+            /// <summary>
+            /// nicht in Position (wie nix)
+            /// </summary>
+            Outside = nix,
+            /// <summary>
+            /// auf einer der Kanten
+            /// </summary>
+            Border = Sides,
+            TopLeft = Top | Left,
+            TopRight = Top | Right,
+            BottomLeft = Bottom | Left,
+            BottomRight = Bottom | Right,
+            CenterTop = Top | CenterX,
+            CenterBottom = Bottom | CenterX,
+            CenterLeft = Left | CenterY,
+            CenterRight = Right | CenterY,
+            /// <summary>
+            /// alle Positionen, an denen ein Element gegriffen werden kann
+            /// </summary>
+            CustomMask = Sides | CenterX | CenterY | Inside | InsideFilled,
         }
 
         /// <summary>
@@ -214,6 +250,14 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL
             if (FloatEx.Nearby(center.X, pos.X, dist)) found |= PositionAtEnum.CenterX;
             if (FloatEx.Nearby(center.Y, pos.Y, dist)) found |= PositionAtEnum.CenterY;
             return found;
+        }
+
+        /// <summary>
+        /// wie PositionAtInside ohne Toleranz
+        /// </summary>
+        public static PositionAtEnum PositionAtInside(this RectangleF rc, PointF pos)
+        {
+            return PositionAtInside(rc, pos, 0f);
         }
 
         /// <summary>

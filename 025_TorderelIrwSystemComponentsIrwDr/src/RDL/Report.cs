@@ -778,8 +778,8 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL
 					if (m_thisCacheEntry != null)
 						m_thisCacheEntry.PaperSize = m_PaperSize;
 				}
-				txt += string.Format(CultureInfo.InvariantCulture, "<MarginTop>{0}</MarginTop><MarginLeft>{1}</MarginLeft><MarginRight>{2}</MarginRight><MarginBottom>{3}</MarginBottom><PageHeight>{4}</PageHeight><PageWidth>{5}</PageWidth><PRINTDPIX>{6}</PRINTDPIX><PRINTDPIY>{7}</PRINTDPIY>", pagesettings.Margins.Top.ToInches(), pagesettings.Margins.Left.ToInches(), pagesettings.Margins.Right.ToInches(), pagesettings.Margins.Bottom.ToInches(), ((int)Math.Round(m_PaperSize.Height * 100)).ToInches(), ((int)Math.Round(m_PaperSize.Width * 100)).ToInches(), this.DPIX, this.DPIY);
-				txt = string.Format(CultureInfo.InvariantCulture, "<DeviceInfo><OutputFormat>{3}</OutputFormat><StartPage>{0}</StartPage><EndPage>{1}</EndPage>{2}</DeviceInfo>", startPage, endPage, txt, (typ & ~ImageType.Flags));
+				txt += string.Format(CultureInfo.InvariantCulture, "<MarginTop>{0}</MarginTop><MarginLeft>{1}</MarginLeft><MarginRight>{2}</MarginRight><MarginBottom>{3}</MarginBottom><PageHeight>{4}</PageHeight><PageWidth>{5}</PageWidth><PRINTDPIX>{6}</PRINTDPIX><PRINTDPIY>{7}</PRINTDPIY>", pagesettings.Margins.Top.ToInches(), pagesettings.Margins.Left.ToInches(), pagesettings.Margins.Right.ToInches(), pagesettings.Margins.Bottom.ToInches(), ((int)Math.Round(m_PaperSize.Height * 100)).ToInches(), ((int)Math.Round(m_PaperSize.Width * 100)).ToInches(), (typ & ImageType.Metafile600) == ImageType.Metafile600 ? 600 : (typ & ImageType.Metafile300) == ImageType.Metafile300 ? 300 : this.DPIX, (typ & ImageType.Metafile600) == ImageType.Metafile600 ? 600 : (typ & ImageType.Metafile300) == ImageType.Metafile300 ? 300 : this.DPIY);
+				txt = string.Format(CultureInfo.InvariantCulture, "<DeviceInfo><OutputFormat>{3}</OutputFormat><StartPage>{0}</StartPage><EndPage>{1}</EndPage>{2}</DeviceInfo>", startPage, endPage, txt, (typ & ~ImageType.Flags).ToString().ToUpperInvariant());
 
 				return txt;
 			}
@@ -801,7 +801,21 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL
 			RGDI = 11,
 			RPL = 12,
 			Flags = unchecked((int)0xF000),
-			Memory = unchecked((int)0x8000)
+			Memory = unchecked((int)0x8000),
+			Emf = EMF,
+			Pdf = PDF,
+			WORD = DOC,
+			WORDOPENXML = DOCX,
+			EXCEL = XLS,
+			EXCELOPENXML = XLSX,
+			/// <summary>EMF pages written into memory streams.</summary>
+			EMFSTREAM = EMF | Memory,
+			/// <summary>EMF pages rendered at 300 dpi.</summary>
+			Metafile300 = EMF | 0x1000,
+			/// <summary>EMF pages rendered at 600 dpi.</summary>
+			Metafile600 = EMF | 0x2000,
+			/// <summary>Flag: the pages may come from the cache of the last rendering.</summary>
+			CachedEmf = 0x4000
 		}
 
 		private static string Renderformat(ImageType typ)

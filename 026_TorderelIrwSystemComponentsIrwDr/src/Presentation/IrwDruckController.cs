@@ -17,20 +17,20 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Presentation
 		/// <summary>
 		/// Event, das ausgelöst wird, wenn der Editoraufruf für Headline und Footline aktiv werden soll
 		/// </summary>
-		[EventPublication(InternalShares.EventTopics.DoEdit, PublicationScope.Global)]
+		[EventPublication(InternalShares.EventConstants.DoEdit, PublicationScope.Global)]
 		public event EventHandler OnDoEdit;
 
 		/// <summary>
 		/// Event, das ausgelöst wird, wenn der Preview-Bereich aktualisiert werden soll
 		/// </summary>
-		[EventPublication(InternalShares.EventTopics.PreviewRefresh, PublicationScope.Global)]
+		[EventPublication(InternalShares.EventConstants.PreviewRefresh, PublicationScope.Global)]
 		public event EventHandler RefreshEvent;
 
 		/// <summary>
 		/// Event, das ausgelöst wird, wenn das Formular gewechselt wurde(z.Zt. nur bei Tabellenansicht)
 		///  event wird gebraucht um settings zu speichern
 		/// </summary>
-		[EventPublication(InternalShares.EventTopics.ReportChanged, PublicationScope.Global)]
+		[EventPublication(InternalShares.EventConstants.ReportChanged, PublicationScope.Global)]
 		public event EventHandler OnReportChanged;
 
 		#endregion

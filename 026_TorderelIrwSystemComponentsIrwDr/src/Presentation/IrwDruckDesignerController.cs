@@ -49,7 +49,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Presentation
         /// <summary>
         /// The event that occurs if an edit of element caused an action to Application.
         /// </summary>
-        [EventPublication(InternalShares.EventTopics.ActionEdit, PublicationScope.Global)]
+        [EventPublication(InternalShares.EventConstants.ActionEdit, PublicationScope.Global)]
         public event EventHandler<DataEventArgs<string>> ActionEvent;
         #region Fire-Methoden
 
@@ -67,19 +67,19 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Presentation
         /// Event (masked with "SelectedReportElementsChanged")
         ///  for the selection changed of the report element in the report element grid
         /// </summary>
-        [EventPublication(Presentation.DesignerControl.SelectedReportElementsChanged, PublicationScope.Application)]
+        [EventPublication(InternalShares.EventConstants.SelectedReportElementsChanged, PublicationScope.Application)]
         public event EventHandler<EventArgs> SelectedReportElementsChanged;
         
         /// <summary>
         /// Event only for custom report hovered over element.
         /// </summary>
-        [EventPublication(Presentation.DesignerControl.ReportElementHovered, PublicationScope.Application)]
+        [EventPublication(InternalShares.EventConstants.ReportElementHovered, PublicationScope.Application)]
         public event EventHandler<EventArgs> ReportElementHovered;
 
         /// <summary>
         /// Event occurs if report from external instanced.
         /// </summary>
-        [EventPublication(DesignerControl.ReportModelChanged, PublicationScope.Application)]
+        [EventPublication(InternalShares.EventConstants.ReportModelChanged, PublicationScope.Application)]
         public event EventHandler<EventArgs> ReportModelChanged;
         
         #endregion

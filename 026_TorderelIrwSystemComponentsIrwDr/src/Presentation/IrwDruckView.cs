@@ -319,16 +319,16 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Presentation
         {
             // Removing twice and then adding once leaves exactly one subscription. A burst of
             // state changes therefore causes one re-render at the next idle.
-            Application.Idle -= Application_Idle;
-            Application.Idle -= Application_Idle;
-            Application.Idle += Application_Idle;
+            System.Windows.Forms.Application.Idle -= Application_Idle;
+            System.Windows.Forms.Application.Idle -= Application_Idle;
+            System.Windows.Forms.Application.Idle += Application_Idle;
         }
 
         private void Application_Idle(object sender, EventArgs e)
         {
             // Unsubscribing first makes this run once per burst, even if rendering throws.
-            Application.Idle -= Application_Idle;
-            Application.Idle -= Application_Idle;
+            System.Windows.Forms.Application.Idle -= Application_Idle;
+            System.Windows.Forms.Application.Idle -= Application_Idle;
 
             // Only a control that is both disposed and hidden stops here. The viewer checks below
             // cover the other cases.

@@ -14,7 +14,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Diagnostics.Panels
     /// Lists the entries of the current workflow state in a combo box and shows the chosen value in
     /// a grid or property grid.
     /// </summary>
-    public class StateViewPanel : AuswertungenViewPanel
+    public partial class StateViewPanel : AuswertungenViewPanel
     {
         private Control m_CurrentControl;
 

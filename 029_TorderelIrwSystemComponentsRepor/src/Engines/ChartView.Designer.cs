@@ -13,17 +13,14 @@ namespace Torderel.Irw.SystemComponents.Reports.Engines {
 
     using global::Torderel.Framework.ObjectBuilder;
     using global::Torderel.Framework.WorkItemModel;
-    using global::Torderel.IrwBasis.SystemComponents.StandardUI.Interface;
     using Torderel.Framework.ServiceModel;
     using Torderel.Framework.StateModel;
     using System;
     using Torderel.Framework.ActionModel;
-    using Api = Torderel.IrwBasis.SystemComponents.StandardUI.Interface;
     using global::TORDEREL.PDFIntegration.Interop;
     using global::TORDEREL.Crystal.Interop;
     using global::Torderel.Irw.Kernel;
     using global::Torderel.Irw.SystemComponents.Reports.Interface;
-    using global::Torderel.Irw.SystemComponents.Reports.PDFPrint;
     using Torderel.Irw.SystemComponents.Reports.Kernel;
     using System.Windows.Forms;
     using System.Xml.XPath;

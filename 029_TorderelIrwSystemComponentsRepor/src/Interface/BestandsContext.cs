@@ -78,5 +78,16 @@ namespace Torderel.Irw.SystemComponents.Reports.Interface
 		/// Cost-system invoice package: DLDPaket plus the cost system, without the user scope.
 		/// </summary>
 		KostDLDPaket = KostSystem | Jahr | Mandant | Berater,
+
+		/// <summary>
+		/// The edited settings of a report that the print-now work item merges into the report and
+		/// saves back: stored like a package, per adviser and client.
+		/// </summary>
+		Editiert = Paket,
+
+		/// <summary>
+		/// Every scope at once.
+		/// </summary>
+		All = Berater | Mandant | Jahr | Benutzer | KostSystem,
 	}
 }

@@ -15,6 +15,10 @@ namespace Torderel.Irw.SystemComponents.Reports.Interface
 		Warning = 3,
 		Exclamation = 4,
 		Stop = 5,
-		Hide = 6
+		Hide = 6,
+		/// <summary>
+		/// The validation's name for Exclamation: the step between Warning and Stop.
+		/// </summary>
+		Error = Exclamation
 	}
 }

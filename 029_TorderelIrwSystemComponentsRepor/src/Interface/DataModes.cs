@@ -51,6 +51,49 @@ namespace Torderel.Irw.SystemComponents.Reports.Interface
 		///  benötigt, allerdings wird das nur beim Aktualisieren benötigt (?),
 		///  Ausführung im Postorderwalk nicht (?)
 		/// </summary>
-        	ParentPWIParent = 16 
+        	ParentPWIParent = 16,
+
+        #region Names the callers use for the values above
+        /// <summary>
+        /// The print-now work item starts with this mode: print now.
+        /// </summary>
+        Print = PrintNow,
+        /// <summary>
+        /// A job whose data mode is not known yet: no data is fetched.
+        /// </summary>
+        Unknown = None,
+        /// <summary>
+        /// Normal fetch of the real data (the diagnostics window's default).
+        /// </summary>
+        Normal = Fetch,
+        ProductionData = Fetch,
+        /// <summary>
+        /// Default of a report component: it takes part whenever the report's data is fetched,
+        /// refreshed or printed.
+        /// </summary>
+        DataWithReport = Fetch | Refresh | PrintNow,
+        #endregion
+
+        #region Bits of their own
+        /// <summary>
+        /// The report is shown without data.
+        /// </summary>
+        Empty = 32,
+        /// <summary>
+        /// Component bits: create the component under this work item or its parent instead of
+        /// the top-level one. They never select a component by themselves.
+        /// </summary>
+        ThisWI = 64,
+        ParentWI = 128,
+        Preview = 256,
+        /// <summary>
+        /// Data sources of the diagnostics and test runs instead of the real data.
+        /// </summary>
+        Copy = 512,
+        Variable = 1024,
+        Variant = 2048,
+        Night = 4096,
+        DataModeTest = 8192
+        #endregion
 	}
 }

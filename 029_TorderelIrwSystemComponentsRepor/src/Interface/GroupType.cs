@@ -13,6 +13,25 @@ namespace Torderel.Irw.SystemComponents.Reports.Interface
 		Collapsible,
 		Tab,
 		LeftExplorer,
-		TopExplorer
+		TopExplorer,
+
+		// The names the group workspace switches on. Its switch throws for any other value, so
+		// each is one of the layouts above.
+		Horizontal = FlowHorizontal,
+		Vertical = FlowVertical,
+		CollapsiblePanel = Collapsible,
+		Tabs = Tab,
+		/// <summary>
+		/// Labels on the left (explorer style).
+		/// </summary>
+		Browser = LeftExplorer,
+		/// <summary>
+		/// Labels on top.
+		/// </summary>
+		Labels = TopExplorer,
+		/// <summary>
+		/// The property window's layout: the standard left explorer (UIStdSettings' default).
+		/// </summary>
+		Schliessen = LeftExplorer
 	};
 }

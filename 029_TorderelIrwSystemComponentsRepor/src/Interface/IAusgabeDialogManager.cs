@@ -3,7 +3,6 @@ namespace Torderel.Irw.SystemComponents.Reports.Interface
 	using System.Windows.Forms;
 	using Torderel.Framework.Data;
 	using Torderel.Framework.Diagnostics;
-	using Torderel.Framework.ResourceManager;
 	using Torderel.Irw.Kernel;
 	
 	/// <summary>

@@ -3,14 +3,10 @@ namespace Torderel.Irw.SystemComponents.Reports.Interface
 	using Torderel.Framework.PresentationModel;
 	using Torderel.Framework.ActionModel;
 
-	using Torderel.Framework.Resources;
-	using Torderel.Framework.Attributes;
 	using System.Windows.Forms;
 
-	using Torderel.Framework.Application.Interface;
 
 	using Torderel.Framework.Messages;
-	using Torderel.Framework.Resources.Interface;
 	using Torderel.Framework.Security;
 	using Torderel.Irw.SystemComponents.AppFrame.Interface;
 	using Torderel.Irw.Kernel;

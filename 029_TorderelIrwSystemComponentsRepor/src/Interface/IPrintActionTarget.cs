@@ -3,13 +3,10 @@ using Torderel.Framework.ActionModel;
 
 namespace Torderel.Irw.SystemComponents.Reports.Interface
 {
-	using Torderel.Framework.Actions;
 	using Torderel.Framework.PresentationModel;
 
-	using Torderel.Framework.Attributes;
 	using Torderel.Irw.Kernel;
 	using System.Windows.Forms;
-	using Torderel.Framework.Application.Interface;
 
 	/// <summary>
 	/// Schnittstelle für nicht Dialogfenster die eines drucken müssen

@@ -4,7 +4,6 @@ namespace Torderel.Irw.SystemComponents.Reports.Interface
 	using System.Drawing.Printing;
 	using System.Windows.Forms;
 	using Torderel.Framework.Diagnostics;
-	using Torderel.Framework.Resources;
 	using Torderel.Framework.WorkItemModel;
 	using System.Xml.XPath;
 
@@ -44,7 +43,20 @@ namespace Torderel.Irw.SystemComponents.Reports.Interface
 
 		Ausgabekorb,
 
-        Fax
+        Fax,
+
+		/// <summary>
+		/// The manager the workflow asks for when nothing special is wanted: the PC manager. The
+		/// catalog key is built from the value's name on both sides (registration and Create),
+		/// so the alias finds the PC manager's entry.
+		/// </summary>
+		Default = PC,
+
+		/// <summary>
+		/// Irw print (diagnostics packages) and the Irw host (print test): normal output at the PC.
+		/// </summary>
+		IrwPrint = PC,
+		IrwHost = PC
 	}
 
 	

@@ -1,6 +1,5 @@
 namespace Torderel.Irw.SystemComponents.Reports.Interface
 {
-	using Torderel.Framework.Design;
 	using Torderel.Framework.Data;
    using Torderel.Framework.Diagnostics;
 

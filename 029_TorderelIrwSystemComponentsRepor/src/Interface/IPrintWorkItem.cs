@@ -6,12 +6,10 @@ namespace Torderel.Irw.SystemComponents.Reports.Interface
 	using Torderel.Framework.Data;
 	using Torderel.Irw.Kernel;
 	using Torderel.Framework.Messages;
-	using Torderel.Framework.ResourceManager;
 	using Torderel.Framework.PresentationModel;
 	using Torderel.Irw.SystemComponents.Reports.Kernel;
 	using System.Windows.Forms;
 
-	using Torderel.Framework.Application.Interface;
 
 	/// <summary>
 	/// Methods of the PrintWorkItem exposed

@@ -19,7 +19,33 @@ namespace Torderel.Irw.SystemComponents.Reports.Interface
 		Normal = 1,
 		Package = 2,
 		WithAktualisieren = 256,
-		WithCompleteValidation = 512
+		WithCompleteValidation = 512,
+
+		#region Names the property work item and its callers use for the values above
+		None = Nix,
+		normal = Normal,
+		paket = Package,
+		/// <summary>
+		/// Mask of the two mode values Normal and Package.
+		/// </summary>
+		mask = Normal | Package,
+		/// <summary>
+		/// The last group of a run: the property window also offers the refresh action.
+		/// </summary>
+		groupfinal = WithAktualisieren,
+		#endregion
+
+		#region Options of their own
+		single = 4,
+		Single = single,
+		skip = 8,
+		center = 16,
+		ReadOnly = 32,
+		UKU = 64,
+		DelayedShow = 128,
+		Default = 1024,
+		PrintNewReport = 2048
+		#endregion
 	}
 
 	/// <summary>

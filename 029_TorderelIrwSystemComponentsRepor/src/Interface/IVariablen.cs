@@ -1,7 +1,6 @@
 using System;
 using Torderel.Framework.Diagnostics;
 using Torderel.Framework.Data;
-using Torderel.Framework.ResourceManager;
 using Torderel.Irw.Kernel;
 using Torderel.Framework.Messages;
 

@@ -37,6 +37,121 @@ namespace Torderel.Irw.SystemComponents.Reports.Interface
 		/// High bit that can be combined with a job type.
 		/// </summary>
 		Export_Job				= 0x8000,
-		Execute_Job				= 0x4000
+		Execute_Job				= 0x4000,
+
+		#region Names the callers use for the values above
+		// The workflow, diagnostics and IrwDruck code set a job under one of these names and the
+		// print managers read it under the name above (e.g. the ExportPDF action sets PDF, the print
+		// manager tests Export_PDF), so each is the same value, not a job of its own.
+		// Order matters: under Mono, Enum.ToString gives the last of a value's names after sorting
+		// the declarations by value (Array.Sort, not stable). In this order every value above keeps
+		// its own name in ToString, which the engine lookup contains(@JobType, job) and the job
+		// files rely on; check with ReportsTests before moving a line.
+		/// <summary>Last of the pass-on jobs: "weitergegeben".</summary>
+		Image                   = PassTo_Calc,
+		XLS                     = Export_XLS,
+		ExportTxt               = Export_TXT,
+		Word                    = Export_DOC,
+		/// <summary>First of the pass-on jobs (PassTo_Word to PassTo_Calc): "weitergegeben".</summary>
+		SmartDocument           = PassTo_Word,
+		PrintPreview            = Preview,
+		JobEmail                = PassTo_EMail,
+		RTF                     = Export_RTF,
+		Excel                   = Export_XLS,
+		JobExportRTF            = Export_RTF,
+		JobExportExcel          = Export_XLS,
+		PassToSw                = PassTo_Writer,
+		JobPrint                = Print,
+		JobExportExcelFile      = PassTo_Excel,
+		TryPrintToScreen        = Preview,
+		JobExportBelegverwaltung    = PassTo_Belegverwaltung,
+		PRINT                   = Print,
+		/// <summary>First of the file exports (Export_RTF to Export_XML): "exportiert".</summary>
+		Winword                 = Export_RTF,
+		WordMain                = PassTo_Word,
+		JobPreview              = Preview,
+		ExcelDLL                = Export_XLS,
+		PassToExcel             = PassTo_Excel,
+		JobExportWord           = PassTo_Word,
+		JobExportStarWriter     = PassTo_Writer,
+		ExportPDF               = Export_PDF,
+		Ausgabekorb             = Export_Ausgabekorb,
+		ExcelMain               = PassTo_Excel,
+		PassToWord              = PassTo_Word,
+		Email                   = PassTo_EMail,
+		ExportRTF               = Export_RTF,
+		ExportAusgabekorb       = Export_Ausgabekorb,
+		ExportBelegverwaltung   = PassTo_Belegverwaltung,
+		ExportPDFOnline         = PassTo_PDFOnline,
+		JobExportTxt            = Export_TXT,
+		ExportEmail             = PassTo_EMail,
+		PassToStarWriter        = PassTo_Writer,
+		ExcelVorlage            = PassTo_ExcelVorlage,
+		ExportDokOrg            = PassTo_DocOrg,
+		ExecuteZusatz           = Execute_Job,
+		PDF                     = Export_PDF,
+		TXT                     = Export_TXT,
+		ExportMail              = PassTo_EMail,
+		XML                     = Export_XML,
+		JobExportDokOrg         = PassTo_DocOrg,
+		JobExportPDFOnline      = PassTo_PDFOnline,
+		JobExportAusgabekorb    = Export_Ausgabekorb,
+		/// <summary>Last of the file exports: "exportiert".</summary>
+		Xml                     = Export_XML,
+		JobExportPDF            = Export_PDF,
+		PassToMail              = PassTo_EMail,
+		#endregion
+
+		#region Jobs of their own
+		// Counted on after Fax (0x17 to 0x2c) and compared as whole values, the mask DataOutput of
+		// the counted values, and single bits (Header, Main, ReportLayoutAndPrinterManagement,
+		// Standard). Declared in the order that keeps ToString as noted above.
+		Header                  = 0x0100,
+		/// <summary>
+		/// Set while a job must not be started again (e.g. during the pre-processing of a
+		/// re-parameterised print). It is not None: a second zero name would make the flags
+		/// formatting of every job value list it under Mono.
+		/// </summary>
+		JobNothing              = 0x002c,
+		Editor                  = 0x001b,
+		ShowPrintSetup          = 0x001e,
+		Jahn_PDF                = 0x0028,
+		Main                    = 0x0200,
+		PrintSetup              = ShowPrintSetup,
+		View                    = 0x001c,
+		ExportFromRepositoryJob = 0x001f,
+		/// <summary>
+		/// Single bit that a job file never keeps: it is cleared when a job is written and read.
+		/// </summary>
+		Standard                = 0x1000,
+		Jahn_Streaming          = 0x0029,
+		Delete                  = 0x001a,
+		DirectPrint             = 0x0027,
+		Jahn_FremdAdressierung  = 0x002a,
+		PpPDF                   = 0x0021,
+		MinDaten                = 0x0018,
+		ExcelMainDLL            = 0x0024,
+		ExportFile              = SaveExportFile,
+		PrintExportTextOnly     = 0x0020,
+		/// <summary>
+		/// Single bit: report layout and printer management, tested alone or together with Print.
+		/// </summary>
+		ReportLayoutAndPrinterManagement    = 0x0400,
+		SaveExportFile          = 0x001d,
+		Archive                 = 0x0019,
+		Graphic                 = 0x0017,
+		/// <summary>
+		/// The text export of the online data (TextExportWorkItem), not the PDF online package.
+		/// </summary>
+		Online                  = 0x002b,
+		WordMainDLL             = 0x0023,
+		/// <summary>
+		/// Mask of the counted job values, without the single bits below.
+		/// </summary>
+		DataOutput              = 0x00ff,
+		WordDLL                 = 0x0022,
+		PQ_PDFEXPORT            = 0x0025,
+		PrintOrPreview          = 0x0026
+		#endregion
 	}
 }

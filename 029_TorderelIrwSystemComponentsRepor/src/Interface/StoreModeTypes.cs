@@ -10,6 +10,16 @@ namespace Torderel.Irw.SystemComponents.Reports.Interface
 	{
 		Single,
 		Multi,
-		Union
+		Union,
+
+		/// <summary>
+		/// The property work item starts the cross-report properties with a new store.
+		/// </summary>
+		neu,
+
+		/// <summary>
+		/// The properties of the current report update the store.
+		/// </summary>
+		update
 	}
 }

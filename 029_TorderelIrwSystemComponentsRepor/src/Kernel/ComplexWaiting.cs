@@ -31,7 +31,12 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
 			Midi = Sanduhr,
 			Long = Sanduhr | Sanduhrzeiger | Statusanzeige,
 			Longer = Sanduhr | Statusanzeige | Fortschrittsbalken,
-			Slow = Sanduhr | Statusanzeige | Fortschrittsbalken
+			Slow = Sanduhr | Statusanzeige | Fortschrittsbalken,
+			/// <summary>
+			/// Waiting for a calculation of several steps: hourglass, status and progress bar (the
+			/// print work item passes the number of steps and its wait dialog).
+			/// </summary>
+			CalcTime = Sanduhr | Statusanzeige | Fortschrittsbalken
 		}
 
 		public event EventHandler<DataEventArgs<WaitSymbolEventArgs>> ChangeShellStatusBarWaitSymbol;

@@ -95,7 +95,15 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
       ///<summary>
       /// Alles auflösen - Default
       ///</summary>
-      Default = 0xffff
+      Default = 0xffff,
+      ///<summary>
+      /// Name the diagnostics and presentation use for Nothing: resolution switched off.
+      ///</summary>
+      None = Nothing,
+      ///<summary>
+      /// Resolve everything when the document is written.
+      ///</summary>
+      ResolveOnWrite = All
     }
     #endregion
 

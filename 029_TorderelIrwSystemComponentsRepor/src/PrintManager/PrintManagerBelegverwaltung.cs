@@ -12,7 +12,7 @@ using Torderel.Framework.PresentationModel.Workspaces;
 using Torderel.Framework.PresentationModel.SmartParts;
 using Torderel.Framework.Diagnostics;
 using Torderel.Framework.Diagnostics.RealTimeTracing;
-using ReportsOPCode = Torderel.Irw.SystemComponents.Reports.PrintManager.ReportsOPCodes;
+using ReportsOPCode = Torderel.Irw.SystemComponents.Reports.ReportsOPCodes;
 using Torderel.Irw.SystemComponents.AppFrame.Interface;
 
 namespace Torderel.Irw.SystemComponents.Reports.PrintManager

@@ -11,7 +11,6 @@ namespace Torderel.Irw.SystemComponents.Reports.PrintManager
 	using Torderel.Framework.ServiceModel;
 	using Torderel.Framework.Messages;
 	using Torderel.Framework.Diagnostics;
-	using Torderel.Framework.ExceptionManagement;
 	using Torderel.Irw.Kernel;
 
 	using Torderel.Irw.SystemComponents.Reports.Interface;

@@ -1,7 +1,6 @@
 using Torderel.Framework.ObjectBuilder;
 using Torderel.Framework.PresentationModel;
 using Torderel.Framework.PresentationModel.SmartParts;
-using Torderel.Framework.PresentationModel.WorkspaceLocator;
 
 using Torderel.Irw.Kernel;
 using Torderel.Irw.Windows.Forms.ViewBinding;

@@ -10,6 +10,7 @@ using Torderel.Framework.Windows.Controls;
 using Torderel.Framework.WorkItemModel;
 
 using Torderel.Irw.SystemComponents.Reports.Kernel;
+using XPathTypeDescriptor = Torderel.Irw.SystemComponents.Reports.Kernel.XPathTypeDescriptor;
 using Torderel.Irw.Kernel;
 
 

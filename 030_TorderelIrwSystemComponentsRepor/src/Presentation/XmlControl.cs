@@ -7,6 +7,7 @@ using System.Reflection;
 using System.Xml.XPath;
 using System.Runtime.Serialization.Formatters.Binary;
 using Torderel.Irw.SystemComponents.Reports.Kernel;
+using XPathTypeDescriptor = Torderel.Irw.SystemComponents.Reports.Kernel.XPathTypeDescriptor;
 using Torderel.Framework.Dataelements;
 
 namespace Torderel.Irw.SystemComponents.Reports.Presentation

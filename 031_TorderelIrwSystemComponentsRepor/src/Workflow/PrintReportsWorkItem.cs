@@ -1,6 +1,4 @@
 using Torderel.Framework.Diagnostics;
-using Torderel.Framework.PresentationModel.Services;
-using Torderel.Framework.PresentationModel.Services.Goal;
 using Torderel.Framework.PresentationModel.SmartParts;
 using Torderel.Framework.PresentationModel.Workspaces;
 using Torderel.Framework.WorkItemModel;

@@ -4,6 +4,7 @@ using Torderel.Irw.Kernel;
 using Torderel.Irw.SystemComponents.Reports.Interface;
 using System.Xml.XPath;
 using Torderel.Irw.SystemComponents.Reports.Kernel;
+using XmlNodeTypeDescriptor = Torderel.Irw.SystemComponents.Reports.Kernel.XmlNodeTypeDescriptor;
 using Torderel.Framework.Validation;
 using Torderel.Framework.Diagnostics;
 using Torderel.Framework.Messages;

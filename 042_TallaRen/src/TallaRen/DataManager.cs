@@ -171,11 +171,11 @@ namespace TallaRen
         /// ----------------------------------------------------------------------------------------------------
         public BusinessTable GetPruefTabelle(Int64 mdtId, Int64 ey, PruefEnum type)
         {
-            // PruefEnum.Infos selects the error table; every other value selects the main check
+            // PruefEnum.Errors selects the error table; every other value selects the main check
             // table.
-            string tabelle = (type == PruefEnum.Infos) ?
+            string tabelle = (type == PruefEnum.Errors) ?
                                   "[TORDEREL].[u_irw_Pruefungen_Errors]" : "[TORDEREL].[u_irw_Pruefungen]";
-            string alias = (type == PruefEnum.Infos) ?
+            string alias = (type == PruefEnum.Errors) ?
                                   "u_irw_Pruefungen_Errors" : "u_irw_Pruefungen";
 
             StringBuilder sqlStmt = new StringBuilder();

@@ -68,7 +68,7 @@ namespace TallaRen
 
             DVFileIdsToAdd = new DataView(DsSqlIni.FileIdsToAdd);
 
-            IniName = iniPath + "\\" + IniName;
+            IniName = Path.Combine(iniPath, IniName);
 
             if (File.Exists(IniName))
             {

@@ -9,14 +9,6 @@ namespace TallaRen
     Refresh
   }
 
-  public struct LoadTimeStat
-  {
-    public TimeSpan LoadingTime;
-    public int RowsLoaded;
-    public DbOp Operation;
-    public DateTime TimeStamp;
-  }
-
   public class Statistics
   {
     private SqlStatistics DsStatistic;

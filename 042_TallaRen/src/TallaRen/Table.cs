@@ -64,7 +64,7 @@ namespace TallaRen
 
 		protected void ActualizeStat(LoadTimeStat loadStat, int bmId, int wbId)
 		{
-			if ( StatisticInfo != null && loadStat.Operation != DbOp.NoDb )
+			if ( StatisticInfo != null && loadStat.Operation != DbOp.NoOp )
 				StatNr = StatisticInfo.StatisticTbl.AddRow(loadStat, TblName, bmId, wbId);
 		}
 

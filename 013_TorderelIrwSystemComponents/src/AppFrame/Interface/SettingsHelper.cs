@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.IO.Compression;
 using System.Text;
+using JetBrains.Annotations;
 using Torderel.Framework;
 using Torderel.Framework.Diagnostics;
 using Torderel.Framework.SettingsModel;

@@ -52,6 +52,11 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls
             return Create(m_Doc.ToString());
         }
 
+        public override DrawerVert CreateDrawer()
+        {
+            return DrawerTextEditXX.CreateDrawer(m_Doc.ToString());
+        }
+
         internal class ElementNames
         {
             internal const string FONT = "font";

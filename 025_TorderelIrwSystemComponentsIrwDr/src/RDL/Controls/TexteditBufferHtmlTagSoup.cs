@@ -121,7 +121,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls {
 							if (token.IsSelfClosingHTMLTag) {
 								lastblockmode = EvtlStartBlock(parserinterface, lastblockmode);
 								//  <var id="fieldname" text="fieldtext"/>
-								Dictionary<string, string> attributes = TagSoupHTMLParser.GetAttributes(token.AttributeText);
+								IDictionary<string, string> attributes = TagSoupHTMLParser.GetAttributes(token.AttributeText);
 								// Both "text" and "id" must be present. A var tag without either
 								// one throws KeyNotFoundException from the dictionary indexer.
 								parserinterface.FixedText("{" + attributes["text"] + "}", "{" + attributes["text"] + "}", attributes["id"]);
@@ -982,6 +982,10 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls {
 		}	
 
 
+
+		public override DrawerVert CreateDrawer() {
+			return DrawerTextEditXX.CreateDrawer(this.m_Html);
+		}
 
 		public override object Clone() {
 			// The copy starts from the current markup and gets a fresh, empty length cache.

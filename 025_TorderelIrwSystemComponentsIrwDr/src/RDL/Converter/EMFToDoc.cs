@@ -14,7 +14,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Converter
         public static Document EMFs2Doc(IEnumerable<EMFStream> emfs,
             SD.Image[] pagebackgroundimages)
         {
-            using (new Reports.TimerHelper("EMFs2Doc"))
+            using (new global::Torderel.Irw.SystemComponents.Reports.Kernel.TimerHelper("EMFs2Doc"))
             {
                 Document doc = new Document();
                 EmfConverter emfconv = new EmfConverter();

@@ -227,7 +227,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Renderer
                 System.Drawing.Drawing2D.Matrix m = this.RendererDevice.Graphics.Transform;
                 Win32.XFORM transform = new Win32.XFORM(m);
 
-                m_Hdc = m_RendererDevice.Graphics.GetHdc();
+                m_Hdc = Win32.GetHdc(m_RendererDevice.Graphics);
 
                 Win32.SaveDC(m_Hdc);
                 Win32.SetGraphicsMode(m_Hdc, Win32.GM_ADVANCED);
@@ -296,7 +296,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Renderer
                 Win32.RestoreDC(m_Hdc, -1);
                 Win32.XFORM transform = Win32.XFORM.Identity;
                 Win32.SetWorldTransform(m_Hdc, ref transform); //! sets the transformation of the DC
-                Graphics.ReleaseHdc(m_Hdc);
+                Win32.ReleaseHdc(Graphics, m_Hdc);
                 m_Hdc = IntPtr.Zero;
             }
 

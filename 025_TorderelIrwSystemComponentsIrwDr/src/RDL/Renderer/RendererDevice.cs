@@ -60,7 +60,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Renderer
         {
             // Clears the clip set in GetHdc so it does not persist on the DC after release.
             Win32.SelectClipRgn(m_HDC, IntPtr.Zero);
-            Graphics.ReleaseHdc(m_HDC);
+            Win32.ReleaseHdc(Graphics, m_HDC);
             m_HDC = IntPtr.Zero;
 
         }
@@ -73,7 +73,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Renderer
         {
             RectangleF clip = this.Graphics.ClipBounds;
             Win32.XFORM transform = new Win32.XFORM(this.Graphics.Transform);
-            m_HDC = Graphics.GetHdc();
+            m_HDC = Win32.GetHdc(Graphics);
 
             //clipping
             Rectangle rclip = Rectangle.Round(clip);

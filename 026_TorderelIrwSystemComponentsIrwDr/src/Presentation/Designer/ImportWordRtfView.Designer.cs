@@ -205,14 +205,14 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Presentation.Designer {
             if (this.rbAsImage.Checked) {
                 switch (this.cbFormate.SelectedItem.ToString().ToLower()) {
                     case "jpeg":
-                        this.mGraphicFormat = Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter.GraphicFormat.JPEG;
+                        this.mGraphicFormat = Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter.GraphicFormat.jpeg;
                         this.mDpi = System.Convert.ToInt16( this.cbQualitaet.SelectedItem.ToString() );
                         break;
                     case "png":
-                        this.mGraphicFormat = Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter.GraphicFormat.PNG;
+                        this.mGraphicFormat = Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter.GraphicFormat.png;
                         break;
                     case "emf":
-                        this.mGraphicFormat = Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter.GraphicFormat.EMF;
+                        this.mGraphicFormat = Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter.GraphicFormat.emf;
                         break;
                 }
             }

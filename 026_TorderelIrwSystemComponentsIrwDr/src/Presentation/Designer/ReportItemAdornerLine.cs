@@ -16,7 +16,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Presentation.Designer
 		/// <summary>
 		/// Padding around the line, a 0.8 pt distance converted to mm, used for hover detection.
 		/// </summary>
-		internal static float Distance = (float)RDLSize.ToMM(RDLSize.UnitType.Point, 0.8f);
+		internal static float Distance = (float)RDLSize.ToMM(RDLSize.UnitType.point, 0.8f);
 		private static float HandleSize = 2f;
 
 		private RectangleF m_DraggerRect;

@@ -4,7 +4,6 @@ using Torderel.Irw.SystemComponents.Reports.Kernel;
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using Torderel.Irw.SystemComponents.IrwDruck.Kernel.RDL;
 using Torderel.Irw.SystemComponents.IrwDruck.RDL.Renderer;
 using System.Collections.Generic;
 using System.Linq;

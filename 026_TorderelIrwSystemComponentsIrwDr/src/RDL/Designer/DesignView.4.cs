@@ -56,7 +56,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
                 IDataObject data = Clipboard.GetDataObject();
                 // If m_DontUseMousePosForSelection is set, the paste position is PointF.Empty
                 // instead of the last mouse-down position.
-                this.InsertDataObject(this.ModifyDataObject(data), this.m_DontUseMousePosForSelection ? PointF.Empty : this.MousDownPos, restoreAbsoluteLocation: true);
+                this.InsertDataObject(this.ModifyDataObject(data), this.m_DontUseMousePosForSelection ? PointF.Empty : this.MousDownPos, isclipboard: true);
             }
             catch (Exception ex)
             {

@@ -491,8 +491,8 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
                                         // Removing the handler before adding it keeps
                                         // Application_Idle subscribed at most once, however often
                                         // columns are dropped.
-                                        Application.Idle -= Application_Idle;
-                                        Application.Idle += Application_Idle;
+                                        System.Windows.Forms.Application.Idle -= Application_Idle;
+                                        System.Windows.Forms.Application.Idle += Application_Idle;
                                         this.Invalidate();
                                         return;
                                     }
@@ -564,7 +564,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
                             if (items2 != null)
                             {
                                 var rImage = ReportCreator.AddImage(items2, str, image);
-                                this.CalculateImageSize(loc, rImage, ele);
+                                CalculateImageSize(loc, rImage, ele);
                             }
                         }
                     }

@@ -257,7 +257,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
                         using (Stream str = new MemoryStream(array))
                         {
                             rep = Report.Load(str);
-                            ReportCreator.MergeReports(element, rep);
+                            ReportCreator.MergeReports(element, rep, false);
                             res = true;
                         }
                     }
@@ -348,7 +348,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
                         "Torderel.Irw.SystemComponents.IrwDruck.InternalShares.ImageSetupSmartPart",
                         reportimg
                     };
-                    gz(this, new DataEventArgs<List<object>>(parameter));
+                    OnmView_ShowImageSetup(this, new DataEventArgs<List<object>>(parameter));
                     // Any result other than empty or "OK" cancels: the image is removed, the
                     // selection restored and the result reset so the next insert does not see it.
                     if (!string.IsNullOrEmpty(DialogResultImageSetupView) && DialogResultImageSetupView != "OK")
@@ -425,7 +425,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
             // Without a selected container, the imported report is merged into the body of the
             // first section.
             if (parent == null) parent = m_Drawer.Report.FirstSection().Body;
-            ReportCreator.MergeReports(parent, rep);
+            ReportCreator.MergeReports(parent, rep, false);
             return true;
         }
         #endregion // Import

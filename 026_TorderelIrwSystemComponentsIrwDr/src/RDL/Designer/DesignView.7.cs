@@ -189,10 +189,10 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
 
 		internal void Application_Idle(object sender, EventArgs e)
 		{
-			Application.Idle -= new EventHandler(this.Application_Idle);
+			System.Windows.Forms.Application.Idle -= new EventHandler(this.Application_Idle);
 			// Unsubscribe twice before calling the handler so that a double subscription cannot
 			// make this handler run again on a later idle.
-			Application.Idle -= new EventHandler(this.Application_Idle);
+			System.Windows.Forms.Application.Idle -= new EventHandler(this.Application_Idle);
 			// ReportChanged is held back while a mouse button is down, so a drag does not notify
 			// other views at every step. The undo snapshot is still taken.
 			if (Control.MouseButtons == MouseButtons.None && this.hb != null)
@@ -226,9 +226,9 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
 			// Idle is removed twice and then added once, so the handler is subscribed exactly once
 			// no matter how many change events arrive. ReportChanged and the undo snapshot are
 			// therefore batched into one call when the message queue empties.
-			Application.Idle -= new EventHandler(this.Application_Idle);
-			Application.Idle -= new EventHandler(this.Application_Idle);
-			Application.Idle += new EventHandler(this.Application_Idle);
+			System.Windows.Forms.Application.Idle -= new EventHandler(this.Application_Idle);
+			System.Windows.Forms.Application.Idle -= new EventHandler(this.Application_Idle);
+			System.Windows.Forms.Application.Idle += new EventHandler(this.Application_Idle);
 			this.hasChanges = true;
 			this.m_UndoManager.DoUndo(sender, e);
 		}
@@ -239,9 +239,9 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
 			{
 				IEnumerable<UndoManager.UndoRedoBufferElement> uR = this.m_UndoManager.Pop();
 				this.m_UndoManager.ExecuteUndoRedo(uR, false, true);
-				Application.Idle -= new EventHandler(this.Application_Idle);
-				Application.Idle -= new EventHandler(this.Application_Idle);
-				Application.Idle += new EventHandler(this.Application_Idle);
+				System.Windows.Forms.Application.Idle -= new EventHandler(this.Application_Idle);
+				System.Windows.Forms.Application.Idle -= new EventHandler(this.Application_Idle);
+				System.Windows.Forms.Application.Idle += new EventHandler(this.Application_Idle);
 				// Clears the selection, because the elements that were selected may no longer
 				// match the restored XML.
 				this.SelectedReportElements = null;
@@ -258,9 +258,9 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
 			{
 				IEnumerable<UndoManager.UndoRedoBufferElement> uR = this.m_UndoManager.RedoPop();
 				this.m_UndoManager.ExecuteUndoRedo(uR, true, true);
-				Application.Idle -= new EventHandler(this.Application_Idle);
-				Application.Idle -= new EventHandler(this.Application_Idle);
-				Application.Idle += new EventHandler(this.Application_Idle);
+				System.Windows.Forms.Application.Idle -= new EventHandler(this.Application_Idle);
+				System.Windows.Forms.Application.Idle -= new EventHandler(this.Application_Idle);
+				System.Windows.Forms.Application.Idle += new EventHandler(this.Application_Idle);
 				this.SelectedReportElements = null;
 			}
 			catch

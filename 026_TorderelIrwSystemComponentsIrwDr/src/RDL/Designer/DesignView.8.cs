@@ -25,7 +25,10 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
             Left = 4,
             Right = 8,
             Header = 16,
-            Footer = 32
+            Footer = 32,
+            // the positions on the vertical ruler (heights) and on the horizontal ruler (widths)
+            MARGINS = Top | Bottom | Header | Footer,
+            WIDTHS = Left | Right
         }   
     }
 }

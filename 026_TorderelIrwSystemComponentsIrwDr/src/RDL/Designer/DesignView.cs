@@ -114,7 +114,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
                         m_Drawer.State_Changed -= DrawerStateChanged;
                         m_Drawer.Report.XEle.Changing -= XEle_Changing;
                     }
-                    Application.Idle -= Application_IdleInval;
+                    System.Windows.Forms.Application.Idle -= Application_IdleInval;
 
                     m_AllEleAtPoint.DisposeIDisposable();
                     m_AllEleAtPoint = null;
@@ -325,17 +325,17 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
             // Removing the handler twice before adding it once keeps at most one Idle
             // subscription. Any number of state changes then cause a single Invalidate on the next
             // idle.
-            Application.Idle -= Application_IdleInval;
-            Application.Idle -= Application_IdleInval;
-            Application.Idle += Application_IdleInval;
+            System.Windows.Forms.Application.Idle -= Application_IdleInval;
+            System.Windows.Forms.Application.Idle -= Application_IdleInval;
+            System.Windows.Forms.Application.Idle += Application_IdleInval;
         }
 
         void Application_IdleInval(object sender, EventArgs e)
         {
             // The handler removes itself before invalidating, so it runs once per burst of drawer
             // state changes. A later DrawerStateChanged arms it again.
-            Application.Idle -= Application_IdleInval;
-            Application.Idle -= Application_IdleInval;
+            System.Windows.Forms.Application.Idle -= Application_IdleInval;
+            System.Windows.Forms.Application.Idle -= Application_IdleInval;
             Invalidate();
         }
         protected override void OnPaint(PaintEventArgs pe)

@@ -64,7 +64,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
                 case Border.StyleEnum.DashDotDot:
                     p.DashStyle = DashStyle.DashDotDot;
                     break;
-                case Border.StyleEnum.Dash:
+                case Border.StyleEnum.Dashed:
                     p.DashStyle = DashStyle.Dash;
                     break;
                 case Border.StyleEnum.Dotted:
@@ -75,7 +75,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
                     // paint the white middle stroke.
                     p.DashStyle = DashStyle.Custom;
                     break;
-                case Border.StyleEnum.NoPaint:
+                case Border.StyleEnum.None:
                     return null;
                 case Border.StyleEnum.Solid:
                     p.DashStyle = DashStyle.Solid;

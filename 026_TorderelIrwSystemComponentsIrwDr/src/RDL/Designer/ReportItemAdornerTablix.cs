@@ -26,7 +26,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
         /// The width of the row and column grips is 5 pixels converted to mm, the model's unit. The
         /// grips sit just outside the table's top and left edges.
         /// </summary>
-        internal static float Distance = RDLSize.ToMM(RDLSize.UnitType.Pixel, 5);
+        internal static float Distance = RDLSize.ToMM(RDLSize.UnitType.inch, 5 / 96f); // 5 pixels at 96 dpi
         #endregion
 
         public ReportElement Element { get { return m_Tablix; } }
@@ -698,8 +698,8 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
             m_Parent.Invalidate();
             // Removing the handler first keeps it registered at most once, however many edits
             // happen.
-            Application.Idle -= new EventHandler(m_Parent.Application_Idle);
-            Application.Idle += new EventHandler(m_Parent.Application_Idle);
+            System.Windows.Forms.Application.Idle -= new EventHandler(m_Parent.Application_Idle);
+            System.Windows.Forms.Application.Idle += new EventHandler(m_Parent.Application_Idle);
         }
         private void DeleteColumn(int col)
         {
@@ -709,8 +709,8 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
             this.m_Tablix.GetReport().EnableEvents = true;
             m_Parent.hasChanges = true;
             m_Parent.Invalidate();
-            Application.Idle -= new EventHandler(m_Parent.Application_Idle);
-            Application.Idle += new EventHandler(m_Parent.Application_Idle);
+            System.Windows.Forms.Application.Idle -= new EventHandler(m_Parent.Application_Idle);
+            System.Windows.Forms.Application.Idle += new EventHandler(m_Parent.Application_Idle);
         }
 
         private void SetColumnInvisible(int col)

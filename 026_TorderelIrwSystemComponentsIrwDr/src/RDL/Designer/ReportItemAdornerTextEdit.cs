@@ -29,7 +29,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
             m_Textbox = ele;
             m_Parent = parent;
 
-            m_Visual = ele.GetVisual<ReportDesignVisualText>();
+            m_Visual = ReportDesignVisualBase.GetVisual<ReportDesignVisualText>(ele);
         }
 
         public void Close()

@@ -42,7 +42,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
                 m_Verkleinern = Resources.FI_Verkleinern;
             }
 
-            if (Application.RenderWithVisualStyles)
+            if (System.Windows.Forms.Application.RenderWithVisualStyles)
             {
                 Rectangle rc = GetTrackRect();
                 System.Windows.Forms.TrackBarRenderer.DrawHorizontalTrack(pe.Graphics,
@@ -134,7 +134,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
 
                 // Position is only kept in sync when visual styles are on, because the track and
                 // thumb are only drawn in that case.
-                if (Application.RenderWithVisualStyles)
+                if (System.Windows.Forms.Application.RenderWithVisualStyles)
                 {
                     UpdatePosition();
                 }

@@ -186,7 +186,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
 
                     //löschen von Elementen aus der Designview
                     if (e.ObjectChange == XObjectChange.Remove && changeNode.NodeType == XmlNodeType.Element &&
-                        ((XElement) changeNode).IsReportElement())
+                        ReportElement.IsReportElement((XElement) changeNode))
                     {
                         IDesignView.SelectedReportElements = null;
                         ReportElement element = (ReportElement)(XElement) changeNode;
@@ -371,7 +371,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
 
             // As in DoUndo, a report element is disposed and the selection cleared before it
             // leaves the tree.
-            if (((XElement)changeNode).IsReportElement())
+            if (ReportElement.IsReportElement((XElement)changeNode))
             {
                 IDesignView.SelectedReportElements = null;
                 ReportElement element = (ReportElement)(XElement)changeNode;

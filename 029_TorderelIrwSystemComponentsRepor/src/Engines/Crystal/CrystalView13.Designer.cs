@@ -13,16 +13,13 @@ namespace Torderel.Irw.SystemComponents.Reports.Engines.Crystal {
     using global::Torderel.Framework.ObjectBuilder;
     using global::Torderel.Framework.PresentationModel;
     using global::Torderel.Framework.WorkItemModel;
-    using global::Torderel.IrwBasis.SystemComponents.StandardUI.Interface;
     using Torderel.Framework.ServiceModel;
     using Torderel.Framework.StateModel;
     using System;
     using Torderel.Framework.ActionModel;
-    using Api = Torderel.IrwBasis.SystemComponents.StandardUI.Interface;
     using global::TORDEREL.PDFIntegration.Interop;
     using global::Torderel.Irw.Kernel;
     using global::Torderel.Irw.SystemComponents.Reports.Interface;
-    using global::Torderel.Irw.SystemComponents.Reports.PDFPrint;
     using global::Torderel.Irw.SystemComponents.Reports.PrintManager;
     using global::Torderel.Irw.Windows.Forms.ViewBinding;
     using Torderel.Irw.SystemComponents.Reports.Kernel;

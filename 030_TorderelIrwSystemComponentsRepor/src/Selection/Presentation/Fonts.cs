@@ -8,7 +8,6 @@ using System.Drawing.Text;
 using System.Drawing;
 
 using Torderel.Framework.PresentationModel;
-using Torderel.Framework.PresentationModel.Layout;
 using Torderel.Framework.WorkItemModel;
 using Torderel.Framework.PresentationModel.Skinning;
 using Torderel.Framework.Windows.Controls;

@@ -91,6 +91,12 @@ namespace Torderel.Irw.BusinessComponents.Telemodul.Common.Interface
             return base.NewObject();
         }
 
+        /// <summary>Creates a new row of type TmVerwaltung_Blob.</summary>
+        public TmVerwaltung_Blob NewTmVerwaltung_Blob()
+        {
+            return (TmVerwaltung_Blob)base.NewObject();
+        }
+
         ITmVerwaltung_BlobList ITmVerwaltung_BlobList.Clone()
         {
             return (ITmVerwaltung_BlobList)this.Clone();

@@ -14,7 +14,7 @@ namespace Torderel.Irw.SystemComponents.Common.Business {
     /// Portions an account-sorted list by grouping account numbers into ranges, reading min, max
     /// and row count per range in a single grouped query.
     /// </summary>
-    internal class AccountPortionizer<T> : PortionizerBase<T>
+    internal class AccountPortionizer<T> : PortionizerBase<T>, IPortionizer
         where T : IBaseList {
         /// <summary>
         /// Number of trailing digits dropped when grouping accounts; each alternative portionizer

@@ -72,6 +72,41 @@ namespace Torderel.Irw.SystemComponents.Common.Business
         }
 
         /// <summary>
+        /// Reads the rows around the starting row: the rows before it (read backwards, the nearest
+        /// first) followed by the starting row and the rows after it, each side limited by
+        /// CountRowsToRead. Like <see cref="ReadWithStartingRow{T}"/>, a failure is traced and gives default(T).
+        /// </summary>
+        /// <typeparam name="T">The type of the data object list.</typeparam>
+        /// <param name="context">The context.</param>
+        /// <param name="param">The statement or filter, the starting row and the number of rows per side.</param>
+        /// <returns>The rows in the order of the statement.</returns>
+        public T ReadDataSurroundingRow<T>(Context context, SurroundingRowParams param)
+            where T : IExtendedMappedDataObjectList
+        {
+            T read = default(T);
+            try {
+                Guard.ArgumentNotNull(context, "context");
+                Guard.ArgumentNotNull(param, "param");
+
+                StartingRowReader reader = CreateStartingRowReader();
+                if (reader != null) {
+                    T preceding = reader.ReadWithStartingRow<T>(context, new StartingRowParams(param) { Direction = Direction.Backwards, IncludeStartingRow = false }, null);
+                    read = reader.ReadWithStartingRow<T>(context, new StartingRowParams(param) { Direction = Direction.Forwards, IncludeStartingRow = true }, null);
+                    if (preceding != null && read != null) {
+                        for (int i = 0; i < preceding.Count; i++) {
+                            read.Insert(0, ((System.Collections.IList)preceding)[i]);
+                        }
+                    }
+                }
+            }
+            catch (Exception ex) {
+                ServerTrace(TraceCategories.Default, ex);
+            }
+
+            return read;
+        }
+
+        /// <summary>
         /// Liest einen bestimmten Satz und positioniert diesen auf die 0-te virtuelle Owner-Position.
         /// </summary>
         /// <typeparam name="T">The type of the data object list.</typeparam>

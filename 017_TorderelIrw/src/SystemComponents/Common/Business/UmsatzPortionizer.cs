@@ -1,5 +1,4 @@
 using System;
-using Torderel.Framework.Contract;
 using Torderel.Framework.Data.StatementManager;
 using Torderel.Irw.SystemComponents.Data.Interface;
 using Torderel.Irw.Kernel;

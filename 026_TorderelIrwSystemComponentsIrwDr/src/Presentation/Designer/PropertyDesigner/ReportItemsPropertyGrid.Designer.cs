@@ -598,7 +598,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Presentation.Designer.PropertyD
 		{
 			if (value is Page page && destinationType == typeof(string))
 			{
-				return $"Breite={(page.PageWidth ?? new RDLSize()).ToString(RDLSize.UnitType.CM)}; Höhe={(page.PageHeight ?? new RDLSize()).ToString(RDLSize.UnitType.CM)}";
+				return $"Breite={(page.PageWidth ?? new RDLSize()).ToString(RDLSize.UnitType.cm)}; Höhe={(page.PageHeight ?? new RDLSize()).ToString(RDLSize.UnitType.cm)}";
 			}
 			return base.ConvertTo(context, culture, value, destinationType);
 		}

@@ -73,9 +73,9 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer.ToolPanels
                 // Removing twice before adding keeps at most one Idle subscription, even after
                 // duplicate subscriptions, so a burst of Add/Remove changes causes a single
                 // refresh on the next idle pass.
-                Application.Idle -= this.ApplicationOnIdle;
-                Application.Idle -= this.ApplicationOnIdle;
-                Application.Idle += this.ApplicationOnIdle;
+                System.Windows.Forms.Application.Idle -= this.ApplicationOnIdle;
+                System.Windows.Forms.Application.Idle -= this.ApplicationOnIdle;
+                System.Windows.Forms.Application.Idle += this.ApplicationOnIdle;
             }
         }
 
@@ -83,8 +83,8 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer.ToolPanels
         {
             // Unsubscribe first so the refresh runs once per burst of changes; the next structural
             // change subscribes again.
-            Application.Idle -= this.ApplicationOnIdle;
-            Application.Idle -= this.ApplicationOnIdle;
+            System.Windows.Forms.Application.Idle -= this.ApplicationOnIdle;
+            System.Windows.Forms.Application.Idle -= this.ApplicationOnIdle;
             // Dropping the cache makes the next Count, indexer or enumeration rebuild the children
             // from the current document.
             this.ClearCache();

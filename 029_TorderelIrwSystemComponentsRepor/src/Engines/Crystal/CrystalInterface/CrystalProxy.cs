@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Torderel.Framework.ObjectLifetime;
 using Torderel.Irw.SystemComponents.Reports.Engines.Crystal.CrystalInterface;
 using Torderel.Framework.Diagnostics.RealTimeTracing;
 using Torderel.Framework.StateModel;

@@ -75,7 +75,7 @@ namespace Torderel.Irw.SystemComponents.ServiceProvider.Interface
                 location = location.Trim();
                 if (location.StartsWith("file:///", StringComparison.OrdinalIgnoreCase))
                 {
-                    location = location.Remove(0, "file:///".Length);
+                    location = new Uri(location).LocalPath;
                 }
                 return location;
             }

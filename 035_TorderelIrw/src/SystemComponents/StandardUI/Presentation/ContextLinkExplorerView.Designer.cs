@@ -8,7 +8,6 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
     using Torderel.Framework.ActionModel;
     using Torderel.Framework.PresentationModel.SmartParts;
     using Torderel.Framework.Diagnostics;
-    using Torderel.Framework.EventBroker.Handlers;
     using Torderel.Framework.EventModel;
     using Torderel.Framework.ObjectBuilder;
     using Torderel.Irw.Kernel;

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.ComponentModel;
 using Torderel.Framework.Extenders;
-using Torderel.Framework.ObjectModel;
-using Torderel.Framework.ValueModel;
 using Torderel.Framework.FilterModel;
 using System.Collections.ObjectModel;
 using Torderel.Framework.Validation;

@@ -10,8 +10,6 @@ using Torderel.Framework.EventModel;
 using Torderel.Framework.PresentationModel;
 using Torderel.Framework.PresentationModel.CommandBars;
 using Torderel.Framework.StateModel;
-using Torderel.Framework.ExecutionContexts;
-using Torderel.Framework.ExtensionModel.Attributes;
 
 using Torderel.Irw.Kernel;
 using Torderel.Irw.Windows.Forms.ViewBinding;

@@ -1,6 +1,7 @@
 using System.Drawing;
 using System.Windows.Forms;
 using Torderel.Framework.PresentationModel;
+using Torderel.Framework.ObjectBuilder;
 using Torderel.Framework.PresentationModel.SmartParts;
 using Torderel.Irw.SystemComponents.StandardUI.InternalShares;
 

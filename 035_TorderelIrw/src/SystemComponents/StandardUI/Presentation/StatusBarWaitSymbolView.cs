@@ -1,4 +1,5 @@
 using System.Windows.Forms;
+using Torderel.Framework.ObjectBuilder;
 using Torderel.Framework.PresentationModel.SmartParts;
 using Torderel.Irw.Kernel;
 using Torderel.Irw.SystemComponents.StandardUI.InternalShares;

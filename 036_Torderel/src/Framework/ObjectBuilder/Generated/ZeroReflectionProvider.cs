@@ -1,10 +1,8 @@
 namespace Torderel.Framework.ObjectBuilder.Generated
 {
 	using System;
-	using Torderel.Framework.BuilderModel;
 	using Torderel.Framework.PresentationModel.ToolWindows;
 	using Torderel.Irw.Kernel;
-	using Torderel.Irw.SystemComponents.StandardUI.ToolWindows;
 	using Torderel.Irw.SystemComponents.StandardUI.Workflow;
 	using Torderel.Irw.Windows.Forms.ViewBinding;
 	using Torderel.Irw.SystemComponents.StandardUI.InternalShares;

@@ -922,7 +922,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business
                 IPDFParamManager mParamManager = ParamManager as IPDFParamManager;
                 // The result is false for an unknown tool and when the parameter manager cannot be
                 // reached.
-                if (mParamManager.PDFTool != PDFTOOL.ePDF_UNKNOWN)
+                if (mParamManager.PDFTool != DVBSPDFBASE_PDFTOOL.DVBSPDF_TOOL_UNKNOWN)
                 {
                     bExisting = true;
                 }

@@ -21,7 +21,6 @@ using System.Collections.Generic;
 using Torderel.Irw.Application.RWTelemodulPro.Launcher;
 using ITmEnvironmentService = Torderel.Irw.Application.RWTelemodulPro.Launcher.ITmEnvironmentService;
 using EnvironmentBaseConstants = Torderel.Irw.SystemComponents.AppFrame.Interface.EnvironmentBaseConstants;
-using DbSetting;
 using TraceCategories = Torderel.Framework.Diagnostics.TraceCategories;
 
 
@@ -364,7 +363,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business
 							// The provider is removed only while it is still registered.
 							if (tokenReplacer.TokenProviders.ContainsKey(irwTokenProviderType))
 							{
-								tokenReplacer.RemoveTokenProvider(irwTokenProviderType);
+								tokenReplacer.RemoveTokenProvider(Type.GetType(irwTokenProviderType));
 							}
 						}
 					}

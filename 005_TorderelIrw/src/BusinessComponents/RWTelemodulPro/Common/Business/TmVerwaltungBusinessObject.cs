@@ -1408,7 +1408,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business
             IIdentity iden = extendedsecurityManagerHandler.GetIdentity(null); // Aktuellen Benutzer holen
             var principal = Thread.CurrentPrincipal;
 
-            if (iden.Role == Role.SystemAdministrator)
+            if (iden.Role == Role.Administrator)
             {
                 res = true;
             }

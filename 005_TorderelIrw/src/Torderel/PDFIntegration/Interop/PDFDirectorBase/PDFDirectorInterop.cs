@@ -11,6 +11,7 @@ namespace TORDEREL.PDFIntegration.Interop.PDFDirectorBase
     public enum DVBSPDFBASE_PDFTOOL
     {
         DVBSPDF_TOOL_UNKNOWN = 0,
+        PSPDF_TOOL_NONE = 0,
         DVBSPDF_TOOL_SKYPDF = 1,
         DVBSPDF_TOOL_ADOBEPDF = 2,
         DVBSPDF_TOOL_ALL = 65535

@@ -374,12 +374,12 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
               // The XML blob is decoded with the system ANSI code page, not from any encoding
               // declared inside the XML.
               System.Text.Encoding ecd = System.Text.Encoding.Default;
-              string strXmlBlob = ecd.GetString(tmVerwBlobList[0].XmlBlob);
+              string strXmlBlob = ecd.GetString((byte[])tmVerwBlobList[0].XmlBlob);
               doc.LoadXml(strXmlBlob);
               tmXmlTaxDocument.XmlDocumentTorderel = doc;
               testNameType = tmVerwList[0].Dateiname;
-              tmXmlTaxDocument.PdfBlob = tmVerwBlobList[0].PdfBlob;
-              tmXmlTaxDocument.RtfBlob = tmVerwBlobList[0].RtfBlob;
+              tmXmlTaxDocument.PdfBlob = (byte[])tmVerwBlobList[0].PdfBlob;
+              tmXmlTaxDocument.RtfBlob = (byte[])tmVerwBlobList[0].RtfBlob;
               string filename = string.Empty;
               if (tmXmlTaxDocument.PdfBlob != null)
               {

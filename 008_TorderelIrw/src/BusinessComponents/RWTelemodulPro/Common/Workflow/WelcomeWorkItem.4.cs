@@ -80,7 +80,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                 // status.
                 if (ericFehler == 0 && !this.pinDialogCancel)
                 {
-                    newTmVerwaltung.VersandstatusAmpel = (int)TmVerwaltung.VersandstatusAmpel.OK;
+                    newTmVerwaltung.VersandstatusAmpel = 1; // OK: gesendet
                 }
                 else
                 {

@@ -251,6 +251,21 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
             }
         }
 
+        /// <summary>
+        /// The host's ReadDomFromFile (topic Entschluesseln): the case is read decrypted from the
+        /// «.eor» file that WriteDom2File stored for the same name.
+        /// </summary>
+        [EventSubscription("topic://Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface.EventConstants.Entschluesseln")]
+        public void Entschluesseln(object sender, DataEventArgs<TmXmlTaxData> e)
+        {
+            string filename = e.Data.Filename;
+            if (filename.Contains(".xml"))
+            {
+                filename = filename.Substring(0, filename.Length - 4) + ".eor";
+            }
+            e.Data.XmlDocumentTorderel = tmXmlTaxDataService.GetTmXmlTaxDataTorderel(Context, filename) as XmlDocument;
+        }
+
         [EventSubscription("topic://Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface.EventConstants.EntschluesselnClicked")]
         public void EntschluesselnClicked(object sender, DataEventArgs<string> e)
         {

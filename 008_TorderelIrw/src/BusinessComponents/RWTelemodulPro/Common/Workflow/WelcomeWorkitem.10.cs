@@ -130,14 +130,14 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                 {
                     Encoding myEncoding = Encoding.Default;
 
-                    string myXml = myEncoding.GetString(blob[0].XmlBlob);
+                    string myXml = myEncoding.GetString((byte[])blob[0].XmlBlob);
 
                     myDocument.LoadXml(myXml);
                     myTaxData.XmlDocumentTorderel = myDocument;
                     filenname = list[index].Dateiname;
 
-                    myTaxData.PdfBlob = blob[0].PdfBlob;
-                    myTaxData.RtfBlob = blob[0].RtfBlob;
+                    myTaxData.PdfBlob = (byte[])blob[0].PdfBlob;
+                    myTaxData.RtfBlob = (byte[])blob[0].RtfBlob;
                 }
                 catch (Exception)
                 {
@@ -166,6 +166,16 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
             {
                 this.State["Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.InternalShares.TmCaseList"] = e.Data;
             }
+        }
+
+        /// <summary>
+        /// The cases handed over (the host's SendFile, or the selection) become the list the
+        /// welcome screen shows.
+        /// </summary>
+        [EventSubscription("topic://Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface.EventConstants.TmCaseList")]
+        public void OnTmCaseList(object sender, DataEventArgs<BindingList<TMCase>> e)
+        {
+            this.State["Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.InternalShares.TmCaseList"] = e.Data;
         }
 
         /// <summary>

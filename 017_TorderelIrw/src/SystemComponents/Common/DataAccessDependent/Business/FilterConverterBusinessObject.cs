@@ -224,7 +224,7 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Business
                 // Unary comparisons have no right node, so Value stays unset.
                 if (operatorNode.Right != null)
                 {
-                    parameterInfo.Value = converterConstValue.Convert(parameterInfo.FilterField, operatorNode.Operator, operatorNode.Right as IConstantNode);
+                    parameterInfo.Value = converterConstValue.Convert(parameterInfo.FilterField, operatorNode.Operator, operatorNode.Right as IConstantNode, null);
                 }
 
                 if (!OperatorConverter.IsStringOperator(operatorNode.Operator))

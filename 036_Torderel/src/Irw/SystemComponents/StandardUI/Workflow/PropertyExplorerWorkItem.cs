@@ -2,7 +2,6 @@
 
 using System;
 using Torderel.Framework.ActionModel;
-using Torderel.Framework.ApplicationFramework;
 using Torderel.Framework.Diagnostics;
 using Torderel.Framework.EventModel;
 using Torderel.Framework.ObjectBuilder;

@@ -2,7 +2,6 @@ using System;
 using Torderel.Framework.ActionModel;
 using Torderel.Framework.Diagnostics;
 using Torderel.Framework.ObjectBuilder;
-using Torderel.Framework.PresentationModel.Commands;
 using Torderel.Framework.PresentationModel.SmartParts;
 using Torderel.Framework.PresentationModel.ToolWindows;
 using Torderel.Framework.PresentationModel.Workspaces;

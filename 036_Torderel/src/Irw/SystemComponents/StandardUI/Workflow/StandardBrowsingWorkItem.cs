@@ -11,7 +11,6 @@ using Torderel.Framework.Collections;
 using Torderel.Framework.Diagnostics;
 using Torderel.Framework.EventModel;
 using Torderel.Framework.FilterModel;
-using Torderel.Framework.Interface.ObjectExtender;
 using Torderel.Framework.Messages;
 using Torderel.Framework.ObjectBuilder;
 using Torderel.Framework.PresentationModel;

@@ -14,6 +14,7 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Workflow
     using Torderel.Framework.PresentationModel;
     using Torderel.Framework.PresentationModel.SmartParts;
     using Torderel.Framework.PresentationModel.StatusBars;
+    using StatusBarPanelStyle = Torderel.Framework.PresentationModel.StatusBars.StatusBarPanelStyle;
     using Torderel.Framework.PresentationModel.Workspaces;
     using Torderel.Framework.ResourceDataModel;
     using Torderel.Framework.ServiceModel;

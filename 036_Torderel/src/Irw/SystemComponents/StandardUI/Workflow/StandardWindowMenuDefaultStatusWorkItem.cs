@@ -6,8 +6,6 @@ using Torderel.Framework.ObjectBuilder;
 using Torderel.Framework.Interface;
 using Torderel.Framework.WorkItemModel;
 using Torderel.Framework.ActionModel;
-using Torderel.Framework.PersistanceModel;
-using Torderel.Framework.UserInterfaceModel;
 
 namespace Torderel.Irw.SystemComponents.StandardUI.Workflow
 {

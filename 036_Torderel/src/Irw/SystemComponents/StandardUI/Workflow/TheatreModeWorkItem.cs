@@ -7,7 +7,6 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Workflow
 
   using Torderel.Framework;
   using Torderel.Framework.ActionModel;
-  using Torderel.Framework.CommonInfrastructure;
   using Torderel.Framework.Diagnostics;
   using Torderel.Framework.EventModel;
   using Torderel.Framework.ObjectBuilder;

@@ -12,7 +12,6 @@ using Torderel.Framework.Diagnostics.RealTimeTracing;
 using Torderel.Framework.PresentationModel;
 using Torderel.Framework.PresentationModel.ToolWindows;
 using Torderel.Framework.PresentationModel.SmartParts;
-using Torderel.Framework.PresentationModel.Services;
 using Torderel.Framework.PresentationModel.Workspaces;
 using Torderel.Framework.ServiceModel;
 using Torderel.Framework.WorkItemModel;
@@ -289,7 +288,7 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Workflow
 				}
 				else
 				{
-					Application.Idle += OnIdleToolWindowHostAttach;
+					System.Windows.Forms.Application.Idle += OnIdleToolWindowHostAttach;
 				}
 			}
 
@@ -637,7 +636,7 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Workflow
 				parentUserControl.Enter -= ParentUserControlEnter;
 				if (ShouldAttachDelayed())
 				{
-					Application.Idle += OnIdleToolWindowHostAttach;
+					System.Windows.Forms.Application.Idle += OnIdleToolWindowHostAttach;
 				}
 				else
 				{
@@ -669,7 +668,7 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Workflow
 				return;
 			}
 
-			Application.Idle -= OnIdleToolWindowHostAttach;
+			System.Windows.Forms.Application.Idle -= OnIdleToolWindowHostAttach;
 
 			if (parentUserControl != null && !parentUserControl.IsDisposed)
 			{
@@ -1073,7 +1072,7 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Workflow
 		{
 			// Removes a pending idle attach, so Attach never runs after the fields below are
 			// cleared.
-			Application.Idle -= OnIdleToolWindowHostAttach;
+			System.Windows.Forms.Application.Idle -= OnIdleToolWindowHostAttach;
         	if(toolWindowHost != null)
             {
                 var tempDockManager = toolWindowHost.PlatformObject as UltraDockManager;

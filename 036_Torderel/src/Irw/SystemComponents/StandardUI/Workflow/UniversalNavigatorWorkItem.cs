@@ -95,7 +95,7 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Workflow
                 uniNavControl.Add(UniversalNavigatorControl.BackButton);
             }
 
-            if (param.DisplayControl == UniNavDisplayControl.DisplayComboBox)
+            if (param.DisplayControl == UniNavDisplayControl.ComboBox)
             {
                 uniNavControl.Add(UniversalNavigatorControl.DisplayComboBox);
             }

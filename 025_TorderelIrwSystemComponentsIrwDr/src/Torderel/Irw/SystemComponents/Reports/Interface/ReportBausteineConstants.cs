@@ -4,8 +4,6 @@ namespace Torderel.Irw.SystemComponents.Reports.Interface
 	using Torderel.Framework.Data;
 	using Torderel.Framework.Data.DataObjects;
 
-	using NamedObjectBase = Torderel.Irw.Kernel.NamedObjectBase;
-	using DokumentBase = Torderel.Irw.Kernel.DokumentBase;
 
 	/// <summary>Construction of %ReportBausteine entities</summary>
 	[System.CodeDom.Compiler.GeneratedCodeAttribute("Cockpit", "")]

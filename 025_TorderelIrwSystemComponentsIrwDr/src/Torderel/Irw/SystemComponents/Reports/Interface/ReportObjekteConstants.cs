@@ -6,8 +6,6 @@ namespace Torderel.Irw.SystemComponents.Reports.Interface
 	using Torderel.Framework.Data;
 	using Torderel.Framework.Data.DataObjects;
 
-	using NamedObjectBase = Torderel.Irw.Kernel.NamedObjectBase;
-	using DokumentBase = Torderel.Irw.Kernel.DokumentBase;
 
 	/// <summary>Construction of %ReportObjekte entities</summary>
 	[System.CodeDom.Compiler.GeneratedCodeAttribute("Cockpit", "")]

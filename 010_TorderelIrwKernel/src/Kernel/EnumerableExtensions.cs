@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace Torderel.Framework.Collections
+namespace Torderel.Irw.Kernel
 {
     /// <summary>
     /// Extensions of sequences.
