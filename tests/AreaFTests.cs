@@ -196,6 +196,21 @@ namespace Irw.Tests
             Assert.Equal(15, context.TemporalDataVersion.TransactionNumber);
         }
 
+        [Fact]
+        public void StandardListExtensionsShowTheContextValuesBesideTheItemsOwnProperties()
+        {
+            var list = new CustomPropertyList(TypeDescriptor.GetProperties(new { Client = 7 }));
+            var context = new Context(new DatabaseInfo("/daten", "(Irw)"), 1, 1000, 10203, 20260101) { ClientName = "Muster GmbH", LaengeSachKtoNr = 4 };
+
+            StandardListManager.AttachStandardListExtensions(list, context);
+            context.ClientName = "Muster AG";
+
+            Assert.Equal("Muster AG", list.Added["ClientName"].GetValue(new Person()));
+            Assert.Equal((short)4, list.Added["LaengeSachKtoNr"].GetValue(null));
+            Assert.False(list.Added.ContainsKey("Client"));
+            Assert.False(list.Added.ContainsKey("DatabaseInfo"));
+        }
+
         #endregion
 
         #region Use cases
@@ -361,6 +376,43 @@ namespace Irw.Tests
             {
                 return this.source.GetPropertyNames();
             }
+        }
+
+        /// <summary>A list whose item properties can be added to, as the custom-property lists of the data layer.</summary>
+        private sealed class CustomPropertyList : Torderel.Framework.Data.ICustomProperties
+        {
+            private readonly PropertyDescriptorCollection own;
+
+            public CustomPropertyList(PropertyDescriptorCollection own)
+            {
+                this.own = own;
+            }
+
+            public Dictionary<string, PropertyDescriptor> Added { get; } = new Dictionary<string, PropertyDescriptor>();
+
+            public PropertyDescriptorCollection GetProperties()
+            {
+                return this.own;
+            }
+
+            public void SetPropertyDescriptor(string propertyName, PropertyDescriptor propertyDescriptor)
+            {
+                this.Added[propertyName] = propertyDescriptor;
+            }
+
+            public void ResetProperties() => this.Added.Clear();
+
+            public void SetConverter(string propertyName, TypeConverter typeConverter) => throw new NotSupportedException();
+
+            public void SetDisplayIndex(string propertyName, int displayIndex) => throw new NotSupportedException();
+
+            public void SetDisplayName(string propertyName, string displayName) => throw new NotSupportedException();
+
+            public void SetIsBrowsable(string propertyName, bool isBrowsable) => throw new NotSupportedException();
+
+            public void SetIsReadOnly(string propertyName, bool isReadOnly) => throw new NotSupportedException();
+
+            public void SetPropertyType(string propertyName, Type propertyType) => throw new NotSupportedException();
         }
 
         #endregion

@@ -3,8 +3,10 @@ using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.IO;
 using System.Linq;
+using Torderel.Framework.Data;
 using Torderel.Framework.Data.StatementManager;
 using Torderel.Irw.Kernel;
+using Torderel.Irw.SystemComponents.Data.DataAccess;
 using Torderel.Irw.SystemComponents.Data.Interface;
 using Torderel.Irw.SystemComponents.Data.StatementManager;
 using Xunit;
@@ -119,6 +121,63 @@ namespace Irw.Tests
             Assert.Throws<ArgumentException>(() => adder.AddInternInfoToStatement(
                 select,
                 new Dictionary<ContextAdderInfoType, object> { { ContextAdderInfoType.Period, "5-9" } }));
+        }
+
+        [Fact]
+        public void DbManagerCachesConnectionsPerUserAndReportsMissingOrFailedConnections()
+        {
+            var dbInfo = new DatabaseInfo(Path.Combine(Path.GetTempPath(), "irwdata"), "Sql") { DatabaseName = "Mdt1", DatabaseUser = "sa" };
+
+            // The real connection manager: the first request registers the connection, later ones
+            // get the same; another user gets a connection of its own.
+            var manager = new DbManager { ConnectionManager = new ConnectionManager() };
+            ITorderelSqlConnection first = manager.GetTorderelConnection(dbInfo);
+            Assert.Same(first, manager.GetTorderelConnection(dbInfo));
+            var otherUser = new DatabaseInfo(dbInfo.Datapath, "Sql") { DatabaseName = "Mdt1", DatabaseUser = "gast" };
+            Assert.NotSame(first, manager.GetTorderelConnection(otherUser));
+
+            // No connection to be had: a connection error that says so.
+            var refusing = new RefusingConnectionManager();
+            manager = new DbManager { ConnectionManager = refusing };
+            var error = Assert.Throws<ConnectionIrwException>(() => manager.GetTorderelConnection(dbInfo));
+            Assert.True(error.ConnectionNotDetermined);
+
+            // A failed registration is removed again, so the next request starts afresh.
+            refusing.Failure = new TorderelSqlConnectionException("no server");
+            Assert.Throws<TorderelSqlConnectionException>(() => manager.GetTorderelConnection(dbInfo));
+            Assert.Equal(new[] { manager.GetTorderelConnectionKey(dbInfo) }, refusing.Removed);
+        }
+
+        /// <summary>A connection manager that knows no key and hands out no connection (or fails).</summary>
+        private sealed class RefusingConnectionManager : IConnectionManager
+        {
+            public Exception Failure { get; set; }
+
+            public List<string> Removed { get; } = new List<string>();
+
+            public bool ContainsKey(string key) => false;
+
+            public void AddNew(string key, string databasePathName, string user) => throw new NotSupportedException();
+
+            public void AddNew(string key, string databasePathName, string user, string password, string serverKind,
+                bool checkDatabaseVersion, bool checkForDatabaseLock, int conApiVersion, string description) => throw new NotSupportedException();
+
+            public ITorderelSqlConnection Get(string key) => throw new ConnectionManagementException(key);
+
+            public bool Remove(string key)
+            {
+                this.Removed.Add(key);
+                return false;
+            }
+
+            public T AddAndGetConnection<T>(ConnectionConfiguration config) where T : class, ITorderelSqlConnection
+            {
+                if (this.Failure != null)
+                {
+                    throw this.Failure;
+                }
+                return null;
+            }
         }
     }
 }

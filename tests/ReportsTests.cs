@@ -1,5 +1,9 @@
+using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Xml;
+using System.Xml.XPath;
 using Torderel.Irw.SystemComponents.Reports.Interface;
 using Torderel.Irw.SystemComponents.Reports.Kernel;
 using Xunit;
@@ -84,6 +88,71 @@ namespace Irw.Tests
         public void EmailAddressListRule(string addresses, bool valid)
         {
             Assert.Equal(valid, Helper.CheckEmailSyntax(addresses));
+        }
+
+        [Fact]
+        public void EveryJobIsFormattedUnderThePrintManagersName()
+        {
+            // The workflow sets jobs under the names of its actions (PDF, PassToWord, JobPreview,
+            // ...), the print managers compare them with their own names (Export_PDF, PassTo_Word,
+            // Preview, ...): the same values. The engine lookup contains(@JobType, job) and the job
+            // files format the job, so each value must come out under the first name it was
+            // declared with, whichever alias set it.
+            foreach (FieldInfo field in typeof(JobTypes).GetFields(BindingFlags.Public | BindingFlags.Static))
+            {
+                JobTypes job = (JobTypes)field.GetValue(null);
+                string first = typeof(JobTypes).GetFields(BindingFlags.Public | BindingFlags.Static)
+                    .First(f => (JobTypes)f.GetValue(null) == job).Name;
+                Assert.Equal(first, job.ToString());
+            }
+
+            Assert.Equal(JobTypes.Export_PDF, JobTypes.PDF);
+            Assert.Equal("Export_PDF, Execute_Job", (JobTypes.PDF | JobTypes.ExecuteZusatz).ToString());
+            Assert.Equal(JobTypes.PassTo_Writer, (JobTypes)Enum.Parse(typeof(JobTypes), JobTypes.PassToSw.ToString()));
+        }
+
+        [Fact]
+        public void AJobSetUnderAnActionsNamesIsWrittenAndReadBackAsThePrintManagersJob()
+        {
+            // A job file (JobDefinition.WriteXml/ReadXml) of a PDF export started by the ExportPDF
+            // action with the extra job bit, the property and output-control windows, and the data
+            // mode a report component has by default.
+            XmlDocumentEx report = new XmlDocumentEx((IReportServer)null, (IVariablen)null);
+            report.LoadXml("<Report Name=\"GuV\"><Engines /></Report>");
+            JobDefinition job = new JobDefinition
+            {
+                Application = "Bilanz",
+                Name = "GuV",
+                Job = JobTypes.PDF | JobTypes.ExecuteZusatz,
+                JobSub = JobSubTypes.UKU | JobSubTypes.Store_View,
+                DataMode = DataModes.DataWithReport,
+                Node = report.DocumentElement.CreateNavigator(),
+            };
+
+            StringWriter text = new StringWriter();
+            using (XmlWriter writer = XmlWriter.Create(text))
+            {
+                writer.WriteStartElement("JobDefinition");
+                job.WriteXml(writer);
+                writer.WriteEndElement();
+            }
+
+            XmlDocument written = new XmlDocument();
+            written.LoadXml(text.ToString());
+            Assert.Equal("Export_PDF, Execute_Job", written.DocumentElement.GetAttribute("Job"));
+            Assert.Contains("Job = Export_PDF, Execute_Job", job.ToString());
+
+            JobDefinition read = new JobDefinition();
+            using (XmlReader reader = XmlReader.Create(new StringReader(text.ToString())))
+            {
+                reader.MoveToContent();
+                read.ReadXml(reader);
+            }
+
+            Assert.Equal(JobTypes.Export_PDF | JobTypes.Execute_Job, read.Job);
+            Assert.Equal(JobSubTypes.WithProperties | JobSubTypes.WithAusgabesteuerung, read.JobSub);
+            Assert.Equal(DataModes.Fetch | DataModes.Refresh | DataModes.PrintNow, read.DataMode);
+            Assert.Equal("GuV", ((XPathNavigator)read.Node.CreateNavigator()).GetAttribute("Name", string.Empty));
         }
 
         [Fact]

@@ -355,6 +355,47 @@ namespace Irw.Tests
             Assert.Empty(manager.ValidateMember(booking, "Text"));
         }
 
+        [ValidationKey("StandardUITests.Address")]
+        public sealed class Address
+        {
+            [Dataelement(1, "StandardUITests")]
+            public string Street { get; set; }
+        }
+
+        [ValidationKey("StandardUITests.Order")]
+        public sealed class Order
+        {
+            [ValidationKey("StandardUITests.Address")]
+            public Address Delivery { get; set; }
+
+            public string Note { get; set; }
+        }
+
+        [Fact]
+        public void RulesDeclaredUnderAValidationKeyAreLookedUpByThatKey()
+        {
+            ValidationManager manager = ValidationManagerWithElements();
+
+            // The keys that loaded classes declare are known without registration (the filter row's too).
+            Assert.True(manager.ValidationInformation.ContainsKey("DynamicObjectforDatasource"));
+            Assert.False(manager.ValidationInformation.ContainsKey("Luf.Settings.All"));
+
+            // As the report property view does it: a bare value checked by a member's rules of a key.
+            IValidationInformation address = manager.ValidationInformation["StandardUITests.Address"];
+            IValidationResultCollection results = manager.CreateNewValidationResultCollection();
+            address.CreateValidator("Default", "Street", null).Validate(null, "Lange Gasse 12", null, results, null, null);
+            Assert.Equal(new[] { "Street:ValueTooLong" }, Findings(results));
+            Assert.Null(manager.ValidationInformation["StandardUITests.Order"].CreateValidator("Default", "Note", null));
+
+            // A member with a key of its own is checked by the rules of that key, its findings nested.
+            var order = new Order { Delivery = new Address { Street = "Lange Gasse 12" }, Note = new string('x', 99) };
+            IValidationResult delivery = Assert.Single(manager.Validate(order, new ValidationParameters("Luf")));
+            Assert.Equal(DeclaredMemberValidator.MemberInvalidMessageId, delivery.MessageId);
+            Assert.Equal(new[] { "Street:ValueTooLong" }, Findings(delivery.SubResults));
+            order.Delivery.Street = "Gasse 1";
+            Assert.Empty(manager.Validate(order));
+        }
+
         private sealed class RuleInformation : IValidationInformation, IValidator
         {
             public List<string> Calls { get; } = new List<string>();

@@ -58,6 +58,7 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Interface
         /// The steps are selected step by step in their order, shown with labels
         /// </summary>
         StepByStepOrderLabels = 2,
+
         /// <summary>
         /// Only the steps between the first and the last can be selected
         /// </summary>
@@ -88,6 +89,7 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Interface
         /// Template wizard style
         /// </summary>
         TemplateWizardStyle = 2,
+
         /// <summary>
         /// Navigation style: the steps are a list to move through
         /// </summary>

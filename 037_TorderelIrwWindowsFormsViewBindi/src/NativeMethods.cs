@@ -4,7 +4,8 @@ using System.Runtime.InteropServices;
 namespace Torderel.Irw.Windows.Forms.ViewBinding
 {
     /// <summary>
-    /// Win32 calls of the view binding controls: the semi-modal smart part's (thread-local mouse hook). Where user32 is not
+    /// Win32 calls of the view binding controls: the semi-modal smart part's (thread-local mouse hook) and the document
+    /// views' posted messages. Where user32 is not
     /// there (Mono on Linux), installing the hook fails with a zero handle, as SetWindowsHookEx does.
     /// </summary>
     internal static class NativeMethods
@@ -82,6 +83,61 @@ namespace Torderel.Irw.Windows.Forms.ViewBinding
                 return (uint)System.Threading.Thread.CurrentThread.ManagedThreadId;
             }
         }
+
+        /// <summary>WM_DESTROY: the window is being destroyed.</summary>
+        internal const int WM_DESTROY = 0x0002;
+
+        private const int WM_SETFOCUS = 0x0007;
+
+        private const int WM_CLOSE = 0x0010;
+
+        /// <summary>
+        /// Posts a message to a window's queue. Where user32 is not there (Mono on Linux), the control with the handle
+        /// gets the message's managed counterpart queued on its own thread (WM_SETFOCUS focuses it, WM_CLOSE closes its
+        /// form, WM_DESTROY disposes it); false for another message or an unknown handle, as PostMessage fails.
+        /// </summary>
+        internal static bool PostMessage(IntPtr hWnd, uint msg, IntPtr wParam, IntPtr lParam)
+        {
+            try
+            {
+                return PostMessageNative(hWnd, msg, wParam, lParam);
+            }
+            catch (DllNotFoundException)
+            {
+            }
+            catch (EntryPointNotFoundException)
+            {
+            }
+
+            System.Windows.Forms.Control control = System.Windows.Forms.Control.FromHandle(hWnd);
+            Action action;
+            switch ((int)msg)
+            {
+                case WM_SETFOCUS:
+                    action = () => control.Focus();
+                    break;
+                case WM_CLOSE:
+                    action = () => (control as System.Windows.Forms.Form)?.Close();
+                    break;
+                case WM_DESTROY:
+                    action = control == null ? null : new Action(control.Dispose);
+                    break;
+                default:
+                    return false;
+            }
+
+            if (control == null || control.IsDisposed || !control.IsHandleCreated)
+            {
+                return false;
+            }
+
+            control.BeginInvoke(action);
+            return true;
+        }
+
+        [DllImport("user32.dll", EntryPoint = "PostMessage", SetLastError = true)]
+        [return: MarshalAs(UnmanagedType.Bool)]
+        private static extern bool PostMessageNative(IntPtr hWnd, uint msg, IntPtr wParam, IntPtr lParam);
 
         [DllImport("kernel32.dll", EntryPoint = "GetCurrentThreadId")]
         private static extern uint GetCurrentThreadIdNative();

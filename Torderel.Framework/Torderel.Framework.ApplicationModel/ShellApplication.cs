@@ -121,6 +121,7 @@ namespace Torderel.Framework.ApplicationModel
             this.rootWorkItem.Services.Add<IAuthorizationService>(new AuthorizationService());
             this.rootWorkItem.Services.Add<ISecurityManager>(new SecurityManager());
             this.rootWorkItem.Services.Add<IMessagingService>(new MessagingService());
+            this.rootWorkItem.Services.Add<ITraceManager>(new TraceManager());
             this.rootWorkItem.Services.AddOnDemand(typeof(LocalCrosscutService), typeof(ICrosscutService));
         }
 

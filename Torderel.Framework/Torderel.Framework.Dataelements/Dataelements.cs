@@ -545,6 +545,12 @@ namespace Torderel.Framework.Dataelements
     /// </summary>
     public class DataelementValueTypeDescriptorContext : ITypeDescriptorContext
     {
+        /// <summary>Initializes the context without a manager: the property carries no data element lookup.</summary>
+        public DataelementValueTypeDescriptorContext(IContainer container, object instance, PropertyDescriptor propertyDescriptor)
+            : this(container, instance, propertyDescriptor, null)
+        {
+        }
+
         /// <summary>Initializes the context.</summary>
         public DataelementValueTypeDescriptorContext(IContainer container, object instance, PropertyDescriptor propertyDescriptor, IDataelementManager dataelementManager)
         {
@@ -553,6 +559,16 @@ namespace Torderel.Framework.Dataelements
             PropertyDescriptor = propertyDescriptor;
             DataelementManager = dataelementManager;
         }
+
+        /// <summary>Initializes the context with the resource data manager that names the element's values.</summary>
+        public DataelementValueTypeDescriptorContext(IContainer container, object instance, PropertyDescriptor propertyDescriptor, IDataelementManager dataelementManager, Torderel.Framework.ResourceDataModel.IResourceDataManager resourceDataManager)
+            : this(container, instance, propertyDescriptor, dataelementManager)
+        {
+            ResourceDataManager = resourceDataManager;
+        }
+
+        /// <summary>The resource data manager, or null.</summary>
+        public Torderel.Framework.ResourceDataModel.IResourceDataManager ResourceDataManager { get; private set; }
 
         /// <summary>The manager.</summary>
         public IDataelementManager DataelementManager { get; private set; }
@@ -575,7 +591,12 @@ namespace Torderel.Framework.Dataelements
         /// <inheritdoc/>
         public object GetService(Type serviceType)
         {
-            return serviceType.IsInstanceOfType(DataelementManager) ? DataelementManager : null;
+            if (serviceType.IsInstanceOfType(DataelementManager))
+            {
+                return DataelementManager;
+            }
+
+            return serviceType.IsInstanceOfType(ResourceDataManager) ? ResourceDataManager : null;
         }
 
         /// <inheritdoc/>
@@ -606,6 +627,9 @@ namespace Torderel.Framework.Dataelements
     {
         /// <summary>The manager used when the context brings none.</summary>
         public static IDataelementManager DefaultDataelementManager { get; set; }
+
+        /// <summary>The resource manager set for the data elements' texts when the context brings none.</summary>
+        public static Torderel.Framework.ResourceDataModel.IResourceDataManager DefaultResourceDataManager { get; set; }
 
         /// <inheritdoc/>
         public override bool CanConvertFrom(ITypeDescriptorContext context, Type sourceType)

@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
+using System.Runtime.Serialization;
 using Torderel.Framework.EventModel;
+using Torderel.Framework.PlugInModel;
 using Torderel.Framework.StateModel;
 using Torderel.Framework.WorkItemModel;
 
@@ -15,10 +17,19 @@ namespace Torderel.Framework.ObjectBuilder
     /// marked with a <see cref="ParameterAttribute"/> ([ServiceDependency], [CreateNew], [State])
     /// are set, [EventPublication] events and [EventSubscription] methods are wired to the event
     /// topics, [StateChanged] methods to the work item's state, and [InjectionMethod]s are called.
+    /// An on-demand service whose construction asks for the service itself (its own constructor, as
+    /// the programme settings service does, or the constructor of a service it asks for, as the shell
+    /// manager and the configuration manager do) receives the object under construction: the object
+    /// is allocated first and its constructor then runs on it. Only an object whose class is registered
+    /// by [Service] as exactly the service asked for is handed out so; any other missing service stays an error.
     /// </summary>
     public class Builder
     {
         private const BindingFlags InstanceMembers = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+
+        /// <summary>The objects whose constructors run on this thread, innermost last.</summary>
+        [ThreadStatic]
+        private static List<object> constructing;
 
         private static readonly Dictionary<Assembly, List<Func<Type, IZeroReflectionProvider>>> OptimizersByAssembly = new Dictionary<Assembly, List<Func<Type, IZeroReflectionProvider>>>();
 
@@ -296,7 +307,46 @@ namespace Torderel.Framework.ObjectBuilder
                 throw new ArgumentException(string.Format("The type {0} has no constructor the builder can use.", type), "type");
             }
 
-            return Invoke(() => chosen.Invoke(this.ResolveParameters(context, chosen.GetParameters())));
+            if (constructing == null)
+            {
+                constructing = new List<object>();
+            }
+
+            object instance = FormatterServices.GetUninitializedObject(type);
+            constructing.Add(instance);
+            try
+            {
+                Invoke(() => chosen.Invoke(instance, this.ResolveParameters(context, chosen.GetParameters())));
+            }
+            finally
+            {
+                constructing.RemoveAt(constructing.Count - 1);
+            }
+
+            return instance;
+        }
+
+        /// <summary>
+        /// The innermost object whose constructor runs on this thread and that is built as the service
+        /// <paramref name="serviceType"/> (its class is registered as that service by [Service]); null for none.
+        /// </summary>
+        private static object ConstructingOf(Type serviceType)
+        {
+            return constructing == null ? null : constructing.FindLast(item => IsServiceOf(item.GetType(), serviceType));
+        }
+
+        /// <summary>Tells whether <paramref name="type"/> carries a [Service] attribute that registers it as <paramref name="serviceType"/>.</summary>
+        private static bool IsServiceOf(Type type, Type serviceType)
+        {
+            foreach (ServiceAttribute attribute in type.GetCustomAttributes(typeof(ServiceAttribute), false))
+            {
+                if ((attribute.RegisterAs ?? type) == serviceType)
+                {
+                    return true;
+                }
+            }
+
+            return false;
         }
 
         private object[] ResolveParameters(BuilderContext context, ParameterInfo[] parameters)
@@ -305,9 +355,22 @@ namespace Torderel.Framework.ObjectBuilder
             for (int i = 0; i < parameters.Length; i++)
             {
                 ParameterAttribute attribute = (ParameterAttribute)Attribute.GetCustomAttribute(parameters[i], typeof(ParameterAttribute), true);
-                values[i] = attribute != null
-                    ? attribute.CreateParameter(parameters[i].ParameterType).GetValue(context)
-                    : this.ResolveUnmarked(context, parameters[i].ParameterType);
+                try
+                {
+                    values[i] = attribute != null
+                        ? attribute.CreateParameter(parameters[i].ParameterType).GetValue(context)
+                        : this.ResolveUnmarked(context, parameters[i].ParameterType);
+                }
+                catch (ServiceMissingException)
+                {
+                    // A service asked for while its own constructor runs further up (a cycle) is
+                    // the object under construction. Any other missing service is an error.
+                    values[i] = ConstructingOf(parameters[i].ParameterType);
+                    if (values[i] == null)
+                    {
+                        throw;
+                    }
+                }
             }
 
             return values;
@@ -346,7 +409,21 @@ namespace Torderel.Framework.ObjectBuilder
                 MethodInfo setter = attribute == null ? null : property.GetSetMethod(true);
                 if (setter != null)
                 {
-                    object value = attribute.CreateParameter(property.PropertyType).GetValue(context);
+                    object value;
+                    try
+                    {
+                        value = attribute.CreateParameter(property.PropertyType).GetValue(context);
+                    }
+                    catch (ServiceMissingException)
+                    {
+                        // The service whose constructor runs further up (a cycle): the object under construction.
+                        value = ConstructingOf(property.PropertyType);
+                        if (value == null)
+                        {
+                            throw;
+                        }
+                    }
+
                     Invoke(() => setter.Invoke(item, new[] { value }));
                 }
             }

@@ -130,9 +130,9 @@ namespace Torderel.Framework.PresentationModel.CommandBars
     }
 
     /// <summary>
-    /// The command bars and control templates of a window, docked at the top of its control.
+    /// The command bars and control templates of a window, docked at the top of its control; known by its key.
     /// </summary>
-    public class CommandBarHost : ICommandBarHost
+    public class CommandBarHost : ICommandBarHost, Torderel.Framework.Collections.IKeyedObject
     {
         private readonly List<CommandBar> commandBars = new List<CommandBar>();
         private readonly Dictionary<string, CommandBarControlTemplate> templates = new Dictionary<string, CommandBarControlTemplate>();

@@ -66,6 +66,9 @@ namespace Torderel.Framework.PresentationModel.SmartParts
         /// <summary>Gets the command bar host of the grid's context menus.</summary>
         ICommandBarHost GridCommandBarHost { get; }
 
+        /// <summary>Gets the search bar.</summary>
+        IGridSearchSmartPart GridSearchSmartPart { get; }
+
         /// <summary>Sets the columns the search bar searches.</summary>
         void SetSearchColumnKeys(string[] columnKeys);
 
@@ -87,6 +90,7 @@ namespace Torderel.Framework.PresentationModel.SmartParts
         private readonly LinkLabel addNewLink = new LinkLabel { Dock = DockStyle.Bottom, Visible = false };
         private string[] searchColumnKeys = new string[0];
         private SelectionMode selectionMode;
+        private GridSearchBar gridSearchBar;
 
         /// <summary>
         /// Initializes a new instance.
@@ -217,6 +221,12 @@ namespace Torderel.Framework.PresentationModel.SmartParts
         public ICommandBarHost GridCommandBarHost
         {
             get { return this.grid.CommandBarHost; }
+        }
+
+        /// <inheritdoc />
+        public IGridSearchSmartPart GridSearchSmartPart
+        {
+            get { return this.gridSearchBar ?? (this.gridSearchBar = new GridSearchBar(this.searchBox, this.searchPrompt, () => this.searchColumnKeys)); }
         }
 
         /// <inheritdoc />

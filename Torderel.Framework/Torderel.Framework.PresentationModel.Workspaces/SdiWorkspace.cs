@@ -389,7 +389,7 @@ namespace Torderel.Framework.PresentationModel.Workspaces
         /// Initializes a new instance with a new main window.
         /// </summary>
         public ShellWorkspace()
-            : this(new Form { StartPosition = FormStartPosition.WindowsDefaultLocation })
+            : this(new MainForm { StartPosition = FormStartPosition.WindowsDefaultLocation })
         {
         }
 
@@ -409,6 +409,19 @@ namespace Torderel.Framework.PresentationModel.Workspaces
         /// </summary>
         protected override void OpenWindow()
         {
+        }
+
+        /// <summary>
+        /// The main window raises Shown from the message loop, as WinForms does on Windows (Mono raises it
+        /// while the window becomes visible): an error in a Shown handler, such as a start-up action of the
+        /// profile, then reaches the thread-exception handler instead of ending the message loop.
+        /// </summary>
+        private sealed class MainForm : Form
+        {
+            protected override void OnShown(EventArgs e)
+            {
+                this.BeginInvoke(new Action(() => base.OnShown(e)));
+            }
         }
     }
 }

@@ -172,7 +172,19 @@ namespace Torderel.Framework.Validation
         /// <summary>The message of a finding: a value is none of the element's values ("{Name}", "{Value}").</summary>
         public const string ValueNotInRangeMessageId = "Torderel.Framework.Validation.ValueNotInRange";
 
-        private readonly Dictionary<string, IValidationInformation> validationInformation = new Dictionary<string, IValidationInformation>();
+        private readonly IDictionary<string, IValidationInformation> validationInformation;
+
+        [ThreadStatic]
+        private static List<object> checking;
+
+        /// <summary>
+        /// Initializes a new instance; the rules that loaded classes declare under their validation keys are known
+        /// from the start, those of classes loaded later as they come.
+        /// </summary>
+        public ValidationManager()
+        {
+            this.validationInformation = new ValidationInformationDictionary(this);
+        }
 
         /// <summary>Gets or sets the manager that finds the data elements of members.</summary>
         [ServiceDependency(Required = false)]
@@ -225,22 +237,51 @@ namespace Torderel.Framework.Validation
             return this.ValidateMembers(target, member, parameters);
         }
 
+        /// <summary>
+        /// Checks every member of a value by the rules under a member's validation key (instead of its own key).
+        /// </summary>
+        internal IValidationResultCollection ValidateByKey(object target, ValidationKeyAttribute key, ValidationParameters parameters)
+        {
+            return this.ValidateMembers(target, null, parameters, key);
+        }
+
         private IValidationResultCollection ValidateMembers(object target, string member, ValidationParameters parameters)
         {
+            return this.ValidateMembers(target, member, parameters, target == null ? null : TypeDescriptor.GetAttributes(target)[typeof(ValidationKeyAttribute)] as ValidationKeyAttribute);
+        }
+
+        private IValidationResultCollection ValidateMembers(object target, string member, ValidationParameters parameters, ValidationKeyAttribute key)
+        {
             IValidationResultCollection results = this.CreateNewValidationResultCollection();
-            if (target == null)
+            checking = checking ?? new List<object>();
+            if (target == null || checking.Any(o => ReferenceEquals(o, target)))
             {
+                // An object that refers back to one being checked is checked once only.
                 return results;
             }
 
             string ruleSet = parameters == null || string.IsNullOrEmpty(parameters.RuleSet) ? ValidationParameters.DefaultRuleSet : parameters.RuleSet;
             IValidationInformation information = null;
-            var key = TypeDescriptor.GetAttributes(target)[typeof(ValidationKeyAttribute)] as ValidationKeyAttribute;
             if (key != null && !this.validationInformation.TryGetValue(key.Key, out information) && key.Required)
             {
                 throw new KeyNotFoundException("No validation information under the key " + key.Key + ".");
             }
 
+            checking.Add(target);
+            try
+            {
+                this.ValidateProperties(target, member, ruleSet, information, results);
+            }
+            finally
+            {
+                checking.Remove(target);
+            }
+
+            return results;
+        }
+
+        private void ValidateProperties(object target, string member, string ruleSet, IValidationInformation information, IValidationResultCollection results)
+        {
             var extendable = target as IExtendable;
             ICollection<IExtender> extenders = extendable == null ? null : extendable.GetActiveExtenders<IExtender>().ToList();
             foreach (PropertyDescriptor property in TypeDescriptor.GetProperties(target))
@@ -257,13 +298,18 @@ namespace Torderel.Framework.Validation
                     validator.Validate(target, value, property, results, extenders, null);
                 }
 
-                this.ValidateByDataelement(target, property, value, results);
+                // What the member declares holds by every rule set (the declared rules of a key check it already).
+                if (!(information is DeclaredValidationInformation))
+                {
+                    new DeclaredMemberValidator(this, property, ruleSet).Validate(target, value, property, results, extenders, null);
+                }
             }
-
-            return results;
         }
 
-        private void ValidateByDataelement(object target, PropertyDescriptor property, object value, IValidationResultCollection results)
+        /// <summary>
+        /// Checks a value against the data element that the member's <see cref="DataelementAttribute"/> assigns.
+        /// </summary>
+        internal void ValidateByDataelement(object target, PropertyDescriptor property, object value, IValidationResultCollection results)
         {
             IDataelement dataelement = this.DataelementManager == null ? null : this.DataelementManager.GetAssignedDataelement(target, property);
             if (dataelement == null)

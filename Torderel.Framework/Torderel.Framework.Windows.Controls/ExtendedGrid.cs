@@ -720,6 +720,12 @@ namespace Torderel.Framework.Windows.Controls
                 .ToList();
         }
 
+        /// <summary>Gets the columns of the kind: the data columns are those bound to a field of the data source.</summary>
+        public IList<GridColumn> GetColumns(GridColumnListType listType)
+        {
+            return this.GetColumns(0).Where(c => !string.IsNullOrEmpty(c.PlatformColumn.DataPropertyName)).ToList();
+        }
+
         /// <summary>Gets a column of a band by its key, or null.</summary>
         public GridColumn GetColumn(int bandIndex, string key)
         {
@@ -848,17 +854,18 @@ namespace Torderel.Framework.Windows.Controls
         /// <summary>Sizes the columns of a band to their content.</summary>
         public void PerformAutoSize(int bandIndex)
         {
-            this.PerformAutoSize(bandIndex, this.PerformAutoSizeType, this.PerformAutoSizeIncludeHeaders);
+            this.PerformAutoSize(bandIndex, this.PerformAutoSizeType, false);
         }
 
-        /// <summary>Sizes the columns of a band to the rows of the given kind.</summary>
-        public void PerformAutoSize(int bandIndex, PerformAutoSizeType type, bool includeHeaders)
+        /// <summary>Sizes the visible columns of a band to the rows of the given kind, or to all rows of the band
+        /// when <paramref name="allRows"/> is true; the header counts as <see cref="PerformAutoSizeIncludeHeaders"/> says.</summary>
+        public void PerformAutoSize(int bandIndex, PerformAutoSizeType type, bool allRows)
         {
             foreach (GridColumn column in this.GetColumns(bandIndex))
             {
                 if (column.Visible)
                 {
-                    column.PerformAutoSize(type, includeHeaders);
+                    column.PerformAutoSize(allRows ? PerformAutoSizeType.AllRowsInBand : type, this.PerformAutoSizeIncludeHeaders);
                 }
             }
         }

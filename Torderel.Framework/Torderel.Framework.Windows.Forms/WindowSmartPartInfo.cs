@@ -61,8 +61,8 @@ namespace Torderel.Framework.Windows.Forms
         /// <summary>Gets or sets the border.</summary>
         public FormBorderStyle BorderStyle { get; set; }
 
-        /// <summary>Gets or sets the size (empty: the smart part's size).</summary>
-        public Size Size { get; set; }
+        /// <summary>Gets or sets the size (null or empty: the smart part's size).</summary>
+        public Size? Size { get; set; }
 
         /// <summary>Gets or sets the minimum size.</summary>
         public Size MinimumSize { get; set; }
@@ -103,9 +103,9 @@ namespace Torderel.Framework.Windows.Forms
             form.MaximumSize = this.MaximumSize;
             form.AcceptButton = this.AcceptButton;
             form.CancelButton = this.CancelButton;
-            if (!this.Size.IsEmpty)
+            if (this.Size.HasValue && !this.Size.Value.IsEmpty)
             {
-                form.Size = this.Size;
+                form.Size = this.Size.Value;
             }
         }
     }

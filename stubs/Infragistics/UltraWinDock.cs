@@ -36,6 +36,12 @@ namespace Infragistics.Win.UltraWinDock
 
         /// <summary>Whether the pane may be pinned (auto-hidden).</summary>
         public DefaultableBoolean AllowPin { get; set; }
+
+        /// <summary>The colours of the caption while the pane is active.</summary>
+        public Appearance ActiveCaptionAppearance { get; } = new Appearance();
+
+        /// <summary>The colours of the caption while the pane is inactive.</summary>
+        public Appearance CaptionAppearance { get; } = new Appearance();
     }
 
     /// <summary>A pane of the dock manager: a control pane or a group of panes.</summary>
@@ -325,6 +331,8 @@ namespace Infragistics.Win.UltraWinDock
             var close = new Button { Text = "x", Dock = DockStyle.Right, Width = 20, FlatStyle = FlatStyle.Flat };
             close.Click += (s, e) => this.ClosePane(pane);
             caption.Controls.Add(close);
+            window.Enter += (s, e) => ApplyCaptionAppearance(caption, pane.Settings.ActiveCaptionAppearance, SystemColors.ActiveCaption, SystemColors.ActiveCaptionText);
+            window.Leave += (s, e) => ApplyCaptionAppearance(caption, pane.Settings.CaptionAppearance, SystemColors.InactiveCaption, SystemColors.InactiveCaptionText);
             control.Dock = DockStyle.Fill;
             window.Controls.Add(control);
             window.Controls.Add(caption);
@@ -333,6 +341,12 @@ namespace Infragistics.Win.UltraWinDock
             this.controlPanes.Add(pane);
             this.OnPaneDisplayed(pane);
             return pane;
+        }
+
+        private static void ApplyCaptionAppearance(Label caption, Appearance appearance, Color back, Color fore)
+        {
+            caption.BackColor = appearance.BackColor.IsEmpty ? back : appearance.BackColor;
+            caption.ForeColor = appearance.ForeColor.IsEmpty ? fore : appearance.ForeColor;
         }
 
         /// <summary>Floats the pane in a window of its own, or docks it back; the toggle can be refused.</summary>

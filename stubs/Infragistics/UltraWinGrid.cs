@@ -531,10 +531,38 @@ namespace Infragistics.Win.UltraWinGrid
         {
             get { return this.summaries; }
         }
+
+        /// <summary>The column filters of the band: the filter of the bound list view.</summary>
+        public ColumnFiltersCollection ColumnFilters
+        {
+            get { return new ColumnFiltersCollection(this); }
+        }
+    }
+
+    /// <summary>The column filters of a band, kept by the bound list view (<see cref="IBindingListView.Filter"/>).</summary>
+    public class ColumnFiltersCollection
+    {
+        private readonly UltraGridBand band;
+
+        internal ColumnFiltersCollection(UltraGridBand band)
+        {
+            this.band = band;
+        }
+
+        /// <summary>Removes every filter condition: the bound list view shows all its items again.</summary>
+        public void ClearAllFilters()
+        {
+            object source = this.band.Layout.Grid.DataSource;
+            var view = source as IBindingListView ?? (source as IListSource)?.GetList() as IBindingListView;
+            if (view != null && view.SupportsFiltering && !string.IsNullOrEmpty(view.Filter))
+            {
+                view.RemoveFilter();
+            }
+        }
     }
 
     /// <summary>The bands of a layout.</summary>
-    public class BandsCollection : IEnumerable
+    public class BandsCollection : IEnumerable<UltraGridBand>
     {
         private readonly List<UltraGridBand> items = new List<UltraGridBand>();
 
@@ -561,9 +589,14 @@ namespace Infragistics.Win.UltraWinGrid
         }
 
         /// <summary>Enumerates the bands.</summary>
-        public IEnumerator GetEnumerator()
+        public IEnumerator<UltraGridBand> GetEnumerator()
         {
             return this.items.GetEnumerator();
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return this.GetEnumerator();
         }
     }
 
@@ -768,10 +801,21 @@ namespace Infragistics.Win.UltraWinGrid
             set
             {
                 DataGridViewRow row = this.GridRow;
-                if (row != null)
+                if (row == null)
                 {
-                    row.Visible = !value;
+                    return;
                 }
+
+                // The grid cannot hide its current row: the current cell moves to the next shown row first (or away).
+                DataGridView view = row.DataGridView;
+                if (value && view != null && view.CurrentCell != null && view.CurrentCell.RowIndex == row.Index)
+                {
+                    DataGridViewRow next = view.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => r.Index != row.Index && r.Visible);
+                    int column = view.CurrentCell.ColumnIndex;
+                    view.CurrentCell = next == null ? null : next.Cells[column];
+                }
+
+                row.Visible = !value;
             }
         }
 

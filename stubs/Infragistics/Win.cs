@@ -65,6 +65,9 @@ namespace Infragistics.Win
         /// <summary>The back colour, empty for the default.</summary>
         public Color BackColor { get; set; }
 
+        /// <summary>The second colour of a back colour gradient, empty for none.</summary>
+        public Color BackColor2 { get; set; }
+
         /// <summary>The horizontal text alignment.</summary>
         public HAlign TextHAlign { get; set; }
 

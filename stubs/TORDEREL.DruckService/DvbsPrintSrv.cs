@@ -1,7 +1,7 @@
 // Stands in for the parts of TORDEREL.DruckService.Interop.DVBSPrintSrv (the maker's print service, a COM server)
-// that part 005 does not embed: a plain stand-in for a machine on which the print service is not installed. The
-// print service class refuses to be created (as the COM server's absence would), so no print document, layout or
-// output unit ever exists; the interfaces and data structures are declared as the callers use them.
+// that part 005 does not embed: a plain stand-in for a machine on which no printer and no output tool is installed. The
+// print service is created, but reports no printers and no output tools, and refuses documents, so no print
+// document, layout or output unit ever exists; the interfaces and data structures are declared as the callers use them.
 using System;
 using System.Runtime.InteropServices;
 
@@ -446,12 +446,15 @@ namespace TORDEREL.DruckService.Interop.DVBSPrintSrv
     {
     }
 
-    /// <summary>The print service co-class: on this machine the print service is not installed.</summary>
+    /// <summary>The print service co-class: on this machine the service starts, but no printers and no output tools
+    /// (PDF, RTF, HTML) are installed.</summary>
     public class OlePrintServiceClass : OlePrintService
     {
+        private int m_Options;
+
+        /// <summary>Opens the service for a component: with no tool installed, no layout database is read.</summary>
         public void Create(object componentId, object version, object layoutDatabase, object path)
         {
-            throw NotInstalled();
         }
 
         public void CreateEx(object componentId, object version, object layoutDatabase, object path, bool flag1, bool flag2)
@@ -519,9 +522,9 @@ namespace TORDEREL.DruckService.Interop.DVBSPrintSrv
             throw NotInstalled();
         }
 
+        /// <summary>No output unit is ever begun (GetOutputUnit is 0), so there is none to end.</summary>
         public void EndOutputUnit()
         {
-            throw NotInstalled();
         }
 
         public void SetOutputUnitCopies(int copies)
@@ -565,19 +568,23 @@ namespace TORDEREL.DruckService.Interop.DVBSPrintSrv
             throw NotInstalled();
         }
 
+        /// <summary>Sets the folder the service looks for tool updates in: with no tool installed, none is looked for.</summary>
         public void SetUpdatePath(string path)
         {
-            throw NotInstalled();
         }
 
+        /// <summary>Sets the service options; returns the options before.</summary>
         public int SetOptions(int options)
         {
-            throw NotInstalled();
+            int old = m_Options;
+            m_Options = options;
+            return old;
         }
 
+        /// <summary>The service options set last.</summary>
         public int GetOptions()
         {
-            throw NotInstalled();
+            return m_Options;
         }
 
         private static COMException NotInstalled()

@@ -130,11 +130,24 @@ namespace Torderel.Irw.Kernel
         {
         }
 
+        /// <summary>No connection could be had at all, with the given text.</summary>
+        /// <param name="message">The text.</param>
+        /// <param name="connectionNotDetermined">True when no connection was found or made for the database
+        /// (rather than one that failed to open).</param>
+        public ConnectionIrwException(string message, bool connectionNotDetermined)
+            : base(message)
+        {
+            this.ConnectionNotDetermined = connectionNotDetermined;
+        }
+
         /// <summary>Deserializes the error.</summary>
         protected ConnectionIrwException(SerializationInfo info, StreamingContext context)
             : base(info, context)
         {
         }
+
+        /// <summary>Whether no connection was found or made for the database, rather than one failed to open.</summary>
+        public bool ConnectionNotDetermined { get; private set; }
     }
     /// <summary>A permit to work on shared data could not be had (someone else holds it).</summary>
     [Serializable]

@@ -11,6 +11,9 @@ namespace Torderel.Irw.Kernel
         /// <summary>The application part of the codes.</summary>
         protected const Application APPLICATION = Application.SysCmp;
 
+        /// <summary>The version part of the codes of the system components (version 2, as the other components' codes).</summary>
+        protected const int SYSTEM_COMPONENT_APPLICATION_VERSION = 2;
+
         /// <summary>Creates the definition.</summary>
         protected SystemComponentsApplication()
         {

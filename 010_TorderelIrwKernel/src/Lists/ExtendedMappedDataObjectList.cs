@@ -60,13 +60,15 @@ namespace Torderel.Irw.Kernel
         }
 
         /// <summary>
-        /// Registers how a list of the interface type is created (see <see cref="SmartDataObjectListFactory"/>).
+        /// Registers how a list of the interface type is created (see <see cref="SmartDataObjectListFactory"/>
+        /// and, in a given context, <see cref="MappedDataObjectListFactory"/>).
         /// </summary>
         /// <typeparam name="TInterface">The list interface.</typeparam>
         /// <param name="creator">Creates a new list in the given context (null: the type's own).</param>
         protected static void AddCreator<TInterface>(Func<IDataObjectsContext, IBaseList> creator)
         {
             SmartDataObjectListFactory.Register(typeof(TInterface), () => creator(null));
+            MappedDataObjectListFactory.Register(typeof(TInterface), creator);
         }
 
         /// <summary>A new item whose row was added to the table; the item is added to the list.</summary>

@@ -12,7 +12,7 @@ namespace Torderel.Irw.Kernel
     /// </summary>
     /// <typeparam name="T">Type of the items.</typeparam>
     [Serializable]
-    public abstract partial class SmartDataObjectList<T> : IBaseList, IEnumerable<T>
+    public abstract partial class SmartDataObjectList<T> : IBaseList, IList<T>
         where T : SmartDataObject, new()
     {
         private readonly List<T> items = new List<T>();
@@ -291,6 +291,22 @@ namespace Torderel.Irw.Kernel
         }
 
         #region IList
+        void ICollection<T>.Add(T item)
+        {
+            this.Add(item);
+        }
+
+        bool ICollection<T>.Remove(T item)
+        {
+            int index = this.items.IndexOf(item);
+            if (index < 0)
+            {
+                return false;
+            }
+            this.RemoveAt(index);
+            return true;
+        }
+
         bool IList.IsFixedSize
         {
             get { return false; }

@@ -23,6 +23,20 @@ namespace Torderel.Irw.Kernel
             return creator;
         }
 
+        /// <summary>
+        /// The list classes register in their static constructors: runs those of the classes that
+        /// implement the list interface.
+        /// </summary>
+        internal static void RunRegistrations(Type listInterface)
+        {
+            foreach (Type candidate in AppDomain.CurrentDomain.GetAssemblies()
+                .SelectMany(a => { try { return a.GetTypes(); } catch (System.Reflection.ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).ToArray(); } })
+                .Where(t => !t.IsAbstract && !t.IsInterface && listInterface.IsAssignableFrom(t) && typeof(IBaseList).IsAssignableFrom(t)))
+            {
+                RuntimeHelpers.RunClassConstructor(candidate.TypeHandle);
+            }
+        }
+
         /// <summary>Registers how a list of the interface type is created.</summary>
         internal static void Register(Type listInterface, Func<IBaseList> creator)
         {
@@ -47,14 +61,7 @@ namespace Torderel.Irw.Kernel
             Func<IBaseList> creator = Lookup(type);
             if (creator == null)
             {
-                // The list classes register in their static constructors; run those of the
-                // classes that implement the interface, then look again.
-                foreach (Type candidate in AppDomain.CurrentDomain.GetAssemblies()
-                    .SelectMany(a => { try { return a.GetTypes(); } catch (System.Reflection.ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).ToArray(); } })
-                    .Where(t => !t.IsAbstract && !t.IsInterface && type.IsAssignableFrom(t) && typeof(IBaseList).IsAssignableFrom(t)))
-                {
-                    RuntimeHelpers.RunClassConstructor(candidate.TypeHandle);
-                }
+                RunRegistrations(type);
                 creator = Lookup(type);
             }
             if (creator == null)

@@ -35,5 +35,11 @@ namespace Torderel.Irw.Kernel.Streaming
 
         /// <summary>Returns to the order the rows arrived in.</summary>
         void RemoveSort();
+
+        /// <summary>Shows only the rows (those known and those still arriving) that match the predicate.</summary>
+        void Where(System.Linq.Expressions.Expression<Func<T, bool>> predicate);
+
+        /// <summary>Shows all rows again.</summary>
+        void ResetFilter();
     }
 }

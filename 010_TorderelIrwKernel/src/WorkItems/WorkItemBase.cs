@@ -56,6 +56,9 @@ namespace Torderel.Irw.Kernel
 
         /// <summary>Raised on the top-level work item when its use case stopped being the active one.</summary>
         public event EventHandler UseCaseDeactivated;
+
+        /// <summary>Raised when a responsible smart part is being closed, before the work item terminates; may cancel.</summary>
+        public event EventHandler<WorkspaceCancelEventArgs> TerminatingResponsibleSmartPartClosing;
         #endregion
 
         #region Properties
@@ -437,6 +440,50 @@ namespace Torderel.Irw.Kernel
         }
 
         /// <summary>
+        /// The key of the message category of the name for this use case: the name with the id of
+        /// the top-level work item, so the work items of one use case share it; the bare name when
+        /// only a category of that name is registered.
+        /// </summary>
+        /// <param name="categoryName">Name of the category, e.g. "DataQuality".</param>
+        public string GetMessageCategoryKey(string categoryName)
+        {
+            WorkItem topLevel = GetTopLevelWorkItem(this) ?? this;
+            string key = categoryName + "@" + topLevel.ID;
+            IMessageManager manager = this.MessageManager;
+            if (manager != null && manager.GetMessageCategory(key) == null && manager.GetMessageCategory(categoryName) != null)
+            {
+                return categoryName;
+            }
+            return key;
+        }
+
+        /// <summary>
+        /// Hands the new context to every child work item that supports context refreshes and
+        /// refreshes it with what differs from the context it had.
+        /// </summary>
+        /// <param name="newContext">The new context.</param>
+        public void RefreshChildWorkItemsBecauseOfContextChanged(Context newContext)
+        {
+            foreach (var child in this.WorkItems)
+            {
+                ISupportContextRefresh refresh = child.Value as ISupportContextRefresh;
+                if (refresh == null)
+                {
+                    continue;
+                }
+                WorkItemBase childBase = child.Value as WorkItemBase;
+                ContextChangeInfo changeInfo = childBase != null && childBase.Context != null && newContext != null
+                    ? childBase.Context.GetContextChangeInfo(newContext)
+                    : new ContextChangeInfo(true, true, true, true);
+                if (childBase != null)
+                {
+                    childBase.Context = newContext;
+                }
+                refresh.RefreshBecauseOfContextChanged(changeInfo);
+            }
+        }
+
+        /// <summary>
         /// Passes a change of the inventory on to every child work item that supports it.
         /// </summary>
         /// <param name="refreshInfo">What the change touched.</param>
@@ -572,6 +619,11 @@ namespace Torderel.Irw.Kernel
         /// <param name="e">The closing smart part; may cancel.</param>
         protected virtual void OnTerminatingResponsibleSmartPartClosing(object sender, WorkspaceCancelEventArgs e)
         {
+            EventHandler<WorkspaceCancelEventArgs> handler = this.TerminatingResponsibleSmartPartClosing;
+            if (handler != null && e != null)
+            {
+                handler(sender, e);
+            }
             if (e != null && !e.Cancel && this.Status != WorkItemStatus.Terminated && this.Status != WorkItemStatus.Terminating)
             {
                 this.Terminate();

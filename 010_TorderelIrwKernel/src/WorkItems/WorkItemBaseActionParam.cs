@@ -61,7 +61,7 @@ namespace Torderel.Irw.Kernel
         }
 
         /// <summary>Key of the action.</summary>
-        public string ActionKey { get; private set; }
+        public string ActionKey { get; set; }
 
         /// <summary>The context the work item works on, or null for the main context.</summary>
         public Context Context { get; set; }

@@ -143,7 +143,7 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
                     tx.KillOnDeadlock(ex);
                     // Mapping order: a deadlock comes first, then a timeout, and anything else
                     // becomes an UpdateIrwException that wraps the original error.
-                    throw TraceEvent.TraceException(ex.AsDeadlockException(tx.TransactionNumber) ?? ex.AsTimeoutException() ?? new UpdateIrwException(DataAccess_Resource.ExcptMsg_ExecUpdateFailed, ex));
+                    throw TraceEvent.TraceException(ex.AsDeadlockException(tx.TransactionNumber) ?? (IrwException)ex.AsTimeoutException() ?? new UpdateIrwException(DataAccess_Resource.ExcptMsg_ExecUpdateFailed, ex));
                 }
             }
         }

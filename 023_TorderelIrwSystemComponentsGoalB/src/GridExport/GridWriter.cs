@@ -28,6 +28,7 @@ namespace Torderel.Irw.SystemComponents.Goal.Business.GridExport
         private readonly bool headersVisible;
         private readonly string caption;
         private readonly IDataelementManager dataelementManager;
+        private readonly IResourceDataManager resourceDataManager;
         private readonly CultureInfo exportCultureInfo;
         private IList<ColumnInfo> exportedColumns;
         private bool result;
@@ -52,6 +53,7 @@ namespace Torderel.Irw.SystemComponents.Goal.Business.GridExport
             this.headersVisible = headersVisible;
             this.caption = caption;
             this.dataelementManager = dataelementManager;
+            this.resourceDataManager = resourceDataManager;
             this.exportCultureInfo = exportCultureInfo ?? CultureInfo.CurrentCulture;
         }
 
@@ -289,7 +291,7 @@ namespace Torderel.Irw.SystemComponents.Goal.Business.GridExport
             if (descriptor != null && this.dataelementManager != null && descriptor.Attributes[typeof(DataelementAttribute)] != null
                 && value != null && !(value is DBNull))
             {
-                var context = new DataelementValueTypeDescriptorContext(null, row.ListObject, descriptor, this.dataelementManager);
+                var context = new DataelementValueTypeDescriptorContext(null, row.ListObject, descriptor, this.dataelementManager, this.resourceDataManager);
                 TypeConverter converter = descriptor.Converter;
                 if (converter != null && converter.CanConvertTo(context, typeof(string)))
                 {

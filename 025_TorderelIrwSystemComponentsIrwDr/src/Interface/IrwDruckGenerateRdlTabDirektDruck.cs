@@ -254,7 +254,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Interface
             PropertyDescriptor pd = GetResolvedPropertyDescriptor(ultraGridColumn);
             // The context is built before the null check, so a null descriptor is passed in and
             // then rejected by the condition below.
-            ITypeDescriptorContext context = new DataelementValueTypeDescriptorContext(null, null, pd, null);
+            ITypeDescriptorContext context = new DataelementValueTypeDescriptorContext(null, null, pd);
 
             if((pd != null) && (pd.Converter != null) && pd.Converter.GetStandardValuesSupported(context) && pd.Converter.CanConvertTo(context, typeof(string)))
                result = true;

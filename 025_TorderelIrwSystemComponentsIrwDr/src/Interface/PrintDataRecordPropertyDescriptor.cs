@@ -123,7 +123,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Interface
 				printInfoType = Nullable.GetUnderlyingType(printInfoType);
 			}
 
-			ITypeDescriptorContext context = new Framework.Dataelements.DataelementValueTypeDescriptorContext((IContainer)null, record.ListObject, originalPropertyDescriptor, null);
+			ITypeDescriptorContext context = new Framework.Dataelements.DataelementValueTypeDescriptorContext((IContainer)null, record.ListObject, originalPropertyDescriptor);
 
 			if (printInfoType == typeof(Int32) && printInfoType == typeof(DateTime))
 			{

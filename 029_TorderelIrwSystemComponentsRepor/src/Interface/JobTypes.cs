@@ -113,40 +113,40 @@ namespace Torderel.Irw.SystemComponents.Reports.Interface
 		/// formatting of every job value list it under Mono.
 		/// </summary>
 		JobNothing              = 0x002c,
-		Editor                  = 0x001b,
-		ShowPrintSetup          = 0x001e,
-		Jahn_PDF                = 0x0028,
+		SaveExportFile          = 0x001d,
+		ExportFromRepositoryJob = 0x001f,
+		Delete                  = 0x001a,
 		Main                    = 0x0200,
 		PrintSetup              = ShowPrintSetup,
 		View                    = 0x001c,
-		ExportFromRepositoryJob = 0x001f,
+		ShowPrintSetup          = 0x001e,
 		/// <summary>
 		/// Single bit that a job file never keeps: it is cleared when a job is written and read.
 		/// </summary>
 		Standard                = 0x1000,
 		Jahn_Streaming          = 0x0029,
-		Delete                  = 0x001a,
+		Jahn_PDF                = 0x0028,
 		DirectPrint             = 0x0027,
 		Jahn_FremdAdressierung  = 0x002a,
 		PpPDF                   = 0x0021,
 		MinDaten                = 0x0018,
 		ExcelMainDLL            = 0x0024,
 		ExportFile              = SaveExportFile,
-		PrintExportTextOnly     = 0x0020,
-		/// <summary>
-		/// Single bit: report layout and printer management, tested alone or together with Print.
-		/// </summary>
-		ReportLayoutAndPrinterManagement    = 0x0400,
-		SaveExportFile          = 0x001d,
-		Archive                 = 0x0019,
-		Graphic                 = 0x0017,
 		/// <summary>
 		/// The text export of the online data (TextExportWorkItem), not the PDF online package.
 		/// </summary>
 		Online                  = 0x002b,
+		/// <summary>
+		/// Single bit: report layout and printer management, tested alone or together with Print.
+		/// </summary>
+		ReportLayoutAndPrinterManagement = 0x0400,
+		Editor                  = 0x001b,
+		Archive                 = 0x0019,
+		Graphic                 = 0x0017,
+		PrintExportTextOnly     = 0x0020,
 		WordMainDLL             = 0x0023,
 		/// <summary>
-		/// Mask of the counted job values, without the single bits below.
+		/// Mask of the counted job values, without the single bits.
 		/// </summary>
 		DataOutput              = 0x00ff,
 		WordDLL                 = 0x0022,

@@ -78,6 +78,33 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess.Cache
             this.cached.TryRemove(cacheIdentifier, out var _);
         }
 
+        /// <summary>
+        /// A new list of the type holding the rows: made by the list factory, else by the type
+        /// catalog under the list's smart list key.
+        /// </summary>
+        protected TList ToList<TList, TSmartDataObject, TInterface>(IEnumerable<TInterface> rows)
+            where TList : IExtendedMappedDataObjectList<TInterface>
+            where TInterface : IBaseObject
+            where TSmartDataObject : SmartDataObject, TInterface, new()
+        {
+            TList list;
+            try
+            {
+                list = SmartDataObjectListFactory.Create<TList>();
+            }
+            catch (InvalidOperationException)
+            {
+                list = (TList)this.typeCatalog.CreateInstance(BaseListHelper.GetSmartListTypeCatalogKey<TList>(), null);
+            }
+
+            foreach (var row in rows)
+            {
+                ((ICollection<TInterface>)list).Add(row);
+            }
+
+            return list;
+        }
+
         protected static IEnumerable<TInterface> ApplyFilter<TInterface, TSortKey>(IEnumerable<TInterface> working, Func<TInterface, TSortKey> sortKeySelector, IComparer<TSortKey> comparer, Func<TInterface, bool> selector, int? top)
             where TInterface : IBaseObject
         {

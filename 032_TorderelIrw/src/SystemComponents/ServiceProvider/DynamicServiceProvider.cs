@@ -1,0 +1,149 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using Torderel.Framework.Collections;
+using Torderel.Framework.ConfigurationModel;
+using Torderel.Framework.ObjectBuilder;
+using Torderel.Framework.PlugInModel;
+using Torderel.Framework.WorkItemModel;
+using Torderel.Irw.Kernel;
+
+namespace Torderel.Irw.SystemComponents.ServiceProvider
+{
+    /// <summary>
+    /// Registers the program-specific implementations in the root work item of a <see cref="DynamicServiceProvider"/>
+    /// while it starts.
+    /// </summary>
+    /// <param name="workItem">The root work item of the provider.</param>
+    public delegate void RegisterSpecificImplementation(WorkItem workItem);
+
+    /// <summary>
+    /// Services of the program for code that runs outside the program's shell (a report designer, an interop
+    /// caller): started, asked for services by type, stopped.
+    /// </summary>
+    public interface IDynamicServiceProvider
+    {
+        /// <summary>Gets or sets the database the services work on.</summary>
+        DatabaseInfo DatabaseInfo { get; set; }
+
+        /// <summary>Starts the provider: builds its root work item and registers the services.</summary>
+        void Start();
+
+        /// <summary>Stops the provider and tears its services down.</summary>
+        void Stop();
+
+        /// <summary>The service of the type, or null (also before <see cref="Start"/>).</summary>
+        T Get<T>();
+    }
+
+    /// <summary>
+    /// A service provider of its own, without a shell: a root work item with the framework's basic services (type
+    /// catalog, assembly loader searching the provider's folder, plug-in manager, work item manager, configuration
+    /// read from the provider's configuration file), the services of the provider's plug-in and the program-specific
+    /// implementations registered by the caller's delegate. The provider itself is a service of its root work item,
+    /// so its services reach its <see cref="DatabaseInfo"/>.
+    /// </summary>
+    public class DynamicServiceProvider : IDynamicServiceProvider
+    {
+        private readonly string path;
+        private readonly string configurationFile;
+        private readonly string plugIn;
+        private readonly RegisterSpecificImplementation registerSpecificImplementation;
+        private WorkItem rootWorkItem;
+        private AssemblyLoaderService assemblyLoader;
+
+        private DynamicServiceProvider(string path, string configurationFile, string plugIn, RegisterSpecificImplementation registerSpecificImplementation)
+        {
+            this.path = path;
+            this.configurationFile = configurationFile;
+            this.plugIn = plugIn;
+            this.registerSpecificImplementation = registerSpecificImplementation;
+        }
+
+        /// <inheritdoc/>
+        public DatabaseInfo DatabaseInfo { get; set; }
+
+        /// <summary>
+        /// A provider with the basic services only, configured by the program's own configuration file.
+        /// </summary>
+        public static IDynamicServiceProvider CreateInstance()
+        {
+            return new DynamicServiceProvider(null, null, null, null);
+        }
+
+        /// <summary>
+        /// A provider whose assemblies are searched in <paramref name="path"/>, configured by
+        /// <paramref name="configurationFile"/> (null for the program's own), with the services of the plug-in
+        /// <paramref name="plugIn"/> (null for none) and the implementations <paramref name="registerSpecificImplementation"/>
+        /// registers (null for none).
+        /// </summary>
+        public static IDynamicServiceProvider CreateInstance(string path, string configurationFile, string plugIn, RegisterSpecificImplementation registerSpecificImplementation)
+        {
+            return new DynamicServiceProvider(path, configurationFile, plugIn, registerSpecificImplementation);
+        }
+
+        /// <inheritdoc/>
+        public void Start()
+        {
+            if (this.rootWorkItem != null)
+            {
+                return;
+            }
+
+            var root = new WorkItem();
+            root.InitializeRootWorkItem(new Builder());
+            var typeCatalog = new TypeCatalog();
+            foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic))
+            {
+                typeCatalog.RegisterAssembly(assembly);
+            }
+
+            root.Services.Add<ITypeCatalog>(typeCatalog);
+            this.assemblyLoader = new AssemblyLoaderService();
+            if (!string.IsNullOrEmpty(this.path))
+            {
+                this.assemblyLoader.Setup.SearchPath.Add(this.path);
+            }
+
+            root.Services.Add<IAssemblyLoaderService>(this.assemblyLoader);
+            root.Services.Add<IPlugInManager>(new PlugInManager(root, typeof(DynamicServiceProvider).Assembly));
+            root.Services.Add<IWorkItemManager>(new WorkItemManager());
+            root.Services.Add<IConfigurationManager>(string.IsNullOrEmpty(this.configurationFile) ? new ConfigurationManager() : new ConfigurationManager(this.configurationFile));
+            root.Services.Add<IDynamicServiceProvider>(this);
+            if (!string.IsNullOrEmpty(this.plugIn))
+            {
+                root.Services.Get<IPlugInManager>().LoadPlugIn(this.plugIn);
+            }
+
+            if (this.registerSpecificImplementation != null)
+            {
+                this.registerSpecificImplementation(root);
+            }
+
+            root.BuildUp();
+            root.Run();
+            this.rootWorkItem = root;
+        }
+
+        /// <inheritdoc/>
+        public void Stop()
+        {
+            if (this.rootWorkItem == null)
+            {
+                return;
+            }
+
+            WorkItem root = this.rootWorkItem;
+            this.rootWorkItem = null;
+            root.Terminate();
+            this.assemblyLoader.Dispose();
+            this.assemblyLoader = null;
+        }
+
+        /// <inheritdoc/>
+        public T Get<T>()
+        {
+            return this.rootWorkItem == null ? default(T) : this.rootWorkItem.Services.Get<T>();
+        }
+    }
+}
