@@ -286,6 +286,51 @@ namespace Irw.Tests
             Assert.Null(workItem.Workspaces.Get("Wait"));
         }
 
+        [Fact]
+        public void DialogWorkItemEndsWithItsWindowUnlessItsHandlerRefusesOrOnTheNextShellActivation()
+        {
+            var root = new WorkItem();
+            root.InitializeRootWorkItem(new Torderel.Framework.ObjectBuilder.Builder());
+            root.Services.Add<Torderel.Framework.ActionModel.IActionManager>(new Torderel.Framework.ActionModel.ActionManager());
+
+            // A wizard's handler of the closing responsible smart part may refuse: the smart part
+            // stays and the work item runs on; once the handler lets it go, the work item ends.
+            var wizard = root.WorkItems.AddNew<Torderel.Irw.Kernel.WorkItemBase>();
+            wizard.Run();
+            var refuse = true;
+            wizard.TerminatingResponsibleSmartPartClosing += (s, e) => e.Cancel = refuse;
+            using (var workspace = new Torderel.Framework.Windows.Forms.TabWorkspace())
+            {
+                var page = new UserControl();
+                workspace.Show(page);
+                wizard.RegisterTerminatingResponsibleItems(workspace, page);
+                workspace.Close(page);
+                Assert.Single(workspace.SmartParts);
+                Assert.NotEqual(WorkItemStatus.Terminated, wizard.Status);
+
+                refuse = false;
+                workspace.Close(page);
+                Assert.Equal(WorkItemStatus.Terminated, wizard.Status);
+            }
+
+            // An edit dialog whose window was closed ends when its parent window is activated next,
+            // not before; the parent shell is inherited from the parent work item.
+            var parentShell = new SdiWorkspace();
+            var owner = root.WorkItems.AddNew<UIWorkItem>();
+            owner.ParentShellWorkspace = parentShell;
+            var edit = owner.WorkItems.AddNew<Torderel.Irw.Kernel.WorkItemBase>();
+            edit.Run();
+            Assert.Same(parentShell, edit.ParentShellWorkspace);
+            edit.TerminateOnNextShellActivate = true;
+            Assert.NotEqual(WorkItemStatus.Terminated, edit.Status);
+            // The window is activated as the window manager would (Xvfb has none).
+            var form = (Form)parentShell.MainWindow.PlatformObject;
+            typeof(Form).GetMethod("OnActivated", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(form, new object[] { EventArgs.Empty });
+            Assert.Equal(WorkItemStatus.Terminated, edit.Status);
+            form.Dispose();
+        }
+
         private sealed class Booking
         {
             [Dataelement(1, "StandardUITests")]

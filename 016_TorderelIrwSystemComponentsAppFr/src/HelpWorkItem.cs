@@ -6,18 +6,12 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
 
     using Torderel.Framework.ActionModel;
     using Torderel.Framework.Collections;
-    using Torderel.Framework.Commenting;
     using Torderel.Framework.Diagnostics;
     using Torderel.Framework.Diagnostics.RealTimeTracing;
     using Torderel.Framework.EventModel;
     using Torderel.Framework.ObjectBuilder;
     using Torderel.Framework.PlugInModel;
-    using Torderel.Framework.PresentationModel.Commands;
     using Torderel.Framework.PresentationModel.Workspaces;
-    using Torderel.Framework.ResourceModel;
-    using Torderel.Framework.ResourceModel.Dictionaries;
-    using Torderel.Framework.ResourceModel.Icons;
-    using Torderel.Framework.ResourceModel.Strings;
     using Torderel.Framework.ServiceModel;
     using Torderel.Framework.WorkItemModel;
     using Torderel.Irw.Kernel;

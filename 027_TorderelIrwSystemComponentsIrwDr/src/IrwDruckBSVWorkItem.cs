@@ -7,7 +7,6 @@ using Torderel.Framework.Diagnostics;
 using Torderel.Framework.EventModel;
 using Torderel.Framework.ObjectBuilder;
 using Torderel.Framework.PresentationModel;
-using Torderel.Framework.PresentationModel.Services;
 using Torderel.Framework.PresentationModel.SmartParts;
 using Torderel.Framework.PresentationModel.ToolWindows;
 using Torderel.Framework.PresentationModel.Workspaces;

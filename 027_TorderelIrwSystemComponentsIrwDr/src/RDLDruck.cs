@@ -304,7 +304,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Workflow
         {
             using (new TimerHelper("PsDocInfo.Ausgeben " + m_JobDefinition.JobSub))
             {
-                if ((m_JobDefinition.JobSub & JobTypes.SaveReport) != JobTypes.SaveReport)
+                if ((m_JobDefinition.JobSub & JobSubTypes.SaveReport) != JobSubTypes.SaveReport)
                 {
                     if (this.JobDefinition.Job == JobTypes.PRINT)
                         psdocinfo.AusgebenPrint(m_JobDefinition, m_RDLExecuteDS_Sync.Value);
@@ -325,7 +325,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Workflow
             for (int i = 0; i < 200; i++)
             {
                 CopyDirectory(new DirectoryInfo(path + "sav"), new DirectoryInfo(path));
-                if ((m_JobDefinition.JobSub & JobTypes.SaveReport) != JobTypes.SaveReport)
+                if ((m_JobDefinition.JobSub & JobSubTypes.SaveReport) != JobSubTypes.SaveReport)
                 {
                     if (this.JobDefinition.Job == JobTypes.PRINT)
                         psdocinfo.AusgebenPrint(m_JobDefinition, true);

@@ -76,6 +76,16 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Interface
         /// The progress drawn in blocks (as Blocks)
         /// </summary>
         Graphical = Blocks,
+
+        /// <summary>
+        /// A bar that shows a known number of steps (as Continuous; the reports' waiting)
+        /// </summary>
+        Progress = Continuous,
+
+        /// <summary>
+        /// Waiting without a known end (as Marquee; the reports' waiting)
+        /// </summary>
+        Waitcursor = Marquee,
     }
 
     /// <summary>

@@ -46,6 +46,16 @@ namespace Torderel.Irw.Application.RWTelemodulPro.Launcher
             "Torderel.Framework.PresentationModel"
         };
 
+        /// <summary>
+        /// The plug-ins of the data layer: the connection manager and SQL admin, and the data access and
+        /// statement services the Telemodul's administration of cases works through in database mode.
+        /// </summary>
+        private static readonly string[] DataPlugIns =
+        {
+            "Torderel.Framework.Data",
+            "Torderel.Irw.SystemComponents.Data"
+        };
+
         [STAThread]
         private static void Main(string[] args)
         {
@@ -77,12 +87,18 @@ namespace Torderel.Irw.Application.RWTelemodulPro.Launcher
         }
 
         /// <summary>
-        /// The program's own services are registered before the application's, so that the
-        /// AppFrame finds the Telemodul's environment service when it builds the shell.
+        /// The program's own services (and the data layer's they use) are registered before the
+        /// application's, so that the AppFrame finds the Telemodul's environment service when it builds the shell.
         /// </summary>
         protected override void OnRegisterSpecificServicesOfApplicationInstance()
         {
-            this.RootWorkItem.Services.Get<IPlugInManager>().LoadPlugIn(BusinessComponentsPlugIn);
+            IPlugInManager plugInManager = this.RootWorkItem.Services.Get<IPlugInManager>();
+            foreach (string plugIn in DataPlugIns)
+            {
+                plugInManager.LoadPlugIn(plugIn);
+            }
+
+            plugInManager.LoadPlugIn(BusinessComponentsPlugIn);
         }
 
         /// <summary>

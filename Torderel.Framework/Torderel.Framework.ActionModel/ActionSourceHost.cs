@@ -91,6 +91,11 @@ namespace Torderel.Framework.ActionModel
             return binding;
         }
 
+        public IActionTargetBinding AddNewActionTargetBinding(object adaptee, string eventName)
+        {
+            return this.AddNewActionTargetBinding(new ActionTargetAdapterWithEventMapping(this.ActionSourceHost.ActionManager, this.Key, adaptee, eventName));
+        }
+
         public IActionStatusBinding AddNewActionStatusBinding(IActionStatusAdapter adapter)
         {
             var binding = new ManagedActionStatusBinding(this, adapter, null, null, null);

@@ -63,6 +63,9 @@ namespace Torderel.Framework.ActionModel
         /// <summary>Binds an adapter that fires the action.</summary>
         IActionTargetBinding AddNewActionTargetBinding(IActionTargetAdapter adapter);
 
+        /// <summary>Binds the event of the object (e.g. a button's "Click") so that raising it fires the action.</summary>
+        IActionTargetBinding AddNewActionTargetBinding(object adaptee, string eventName);
+
         /// <summary>Binds an adapter that shows the status of the action.</summary>
         IActionStatusBinding AddNewActionStatusBinding(IActionStatusAdapter adapter);
 
@@ -209,6 +212,14 @@ namespace Torderel.Framework.ActionModel
         private readonly IActionParameterProvider parameterProvider;
         private readonly string eventName;
         private Delegate handler;
+
+        /// <summary>
+        /// Initializes a new instance without a parameter provider (the action gets no parameter).
+        /// </summary>
+        public ActionTargetAdapterWithEventMapping(IActionManager actionManager, string actionKey, object adaptee, string eventName)
+            : this(actionManager, actionKey, adaptee, null, eventName)
+        {
+        }
 
         /// <summary>
         /// Initializes a new instance and connects it to the adaptee's event.

@@ -111,11 +111,8 @@ namespace Torderel.Framework.ActionModel
     /// <summary>
     /// A set of action targets and statuses that is active or not.
     /// </summary>
-    public interface IActionContext
+    public interface IActionContext : Torderel.Framework.Collections.IKeyedObject
     {
-        /// <summary>Gets the key of the context.</summary>
-        string Key { get; }
-
         /// <summary>Gets the level of the context.</summary>
         IActionContextLevel ActionContextLevel { get; }
 

@@ -215,6 +215,9 @@ namespace Torderel.Framework.Dataelements
 
         /// <summary>Removes the values under the path.</summary>
         void RemoveExtensionNodes(string path);
+
+        /// <summary>The first value under the path, or null.</summary>
+        string this[string path] { get; }
     }
 
     /// <summary>
@@ -411,6 +414,16 @@ namespace Torderel.Framework.Dataelements
         public void RemoveExtensionNodes(string path)
         {
             extensionNodes.Remove(path);
+        }
+
+        /// <inheritdoc/>
+        public string this[string path]
+        {
+            get
+            {
+                List<string> values;
+                return extensionNodes.TryGetValue(path, out values) && values.Count > 0 ? values[0] : null;
+            }
         }
 
         /// <inheritdoc/>

@@ -6,7 +6,7 @@ namespace Torderel.Framework.EventModel
     /// Marks a method the event broker calls when an event of the topic is published in scope.
     /// </summary>
     [AttributeUsage(AttributeTargets.Method, AllowMultiple = true, Inherited = true)]
-    public sealed class EventSubscriptionAttribute : Attribute
+    public class EventSubscriptionAttribute : Attribute
     {
         /// <summary>Subscribes on the publisher's thread.</summary>
         public EventSubscriptionAttribute(string topicName)

@@ -12,7 +12,7 @@ namespace Torderel.Framework.Messages
     /// <summary>
     /// Collects the messages shown to it in a list (for a data quality view); gives no answers.
     /// </summary>
-    public class ListMessageListener : IListMessageListener
+    public class ListMessageListener : IListMessageListenerPrint
     {
         /// <summary>
         /// Initializes a new instance.
@@ -21,6 +21,7 @@ namespace Torderel.Framework.Messages
         {
             this.Key = key;
             this.Messages = new BindingList<IMessageObject>();
+            this.AdditionalPrintItems = new Dictionary<string, string>();
         }
 
         /// <inheritdoc />
@@ -31,6 +32,9 @@ namespace Torderel.Framework.Messages
 
         /// <inheritdoc />
         public BindingList<IMessageObject> Messages { get; private set; }
+
+        /// <inheritdoc />
+        public IDictionary<string, string> AdditionalPrintItems { get; private set; }
 
         /// <inheritdoc />
         public int Errors

@@ -327,6 +327,12 @@ namespace Torderel.Framework.PresentationModel.CommandBars
         }
 
         /// <inheritdoc />
+        public void RemoveControlTemplate(string key)
+        {
+            this.RemoveControlTemplate(this.GetControlTemplate(key));
+        }
+
+        /// <inheritdoc />
         public void RemoveControlTemplate(ICommandBarControlTemplate controlTemplate)
         {
             var template = controlTemplate as CommandBarControlTemplate;
@@ -454,9 +460,15 @@ namespace Torderel.Framework.PresentationModel.CommandBars
         }
 
         /// <inheritdoc />
-        public ICommandBarHost GetHost(string key, UIWorkItem workItem)
+        public ICommandBarHost GetHost(string key, WorkItemModel.WorkItem workItem)
         {
             return this.hosts.FirstOrDefault(h => h.Key == key);
+        }
+
+        /// <inheritdoc />
+        public void RemoveHost(string key, UIWorkItem workItem)
+        {
+            this.RemoveHost(this.GetHost(key, (WorkItemModel.WorkItem)workItem), workItem);
         }
 
         /// <inheritdoc />

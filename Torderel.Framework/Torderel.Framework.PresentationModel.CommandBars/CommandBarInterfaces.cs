@@ -343,6 +343,9 @@ namespace Torderel.Framework.PresentationModel.CommandBars
         /// <summary>Removes a control template from the host and from every bar and menu.</summary>
         void RemoveControlTemplate(ICommandBarControlTemplate controlTemplate);
 
+        /// <summary>Removes the template with the key; nothing happens when there is none.</summary>
+        void RemoveControlTemplate(string key);
+
         /// <summary>Removes every control template.</summary>
         void RemoveAllControlTemplates();
 
@@ -368,9 +371,12 @@ namespace Torderel.Framework.PresentationModel.CommandBars
         ICommandBarHost AddNewHost(UIWorkItem workItem);
 
         /// <summary>Gets the host with the key, or null.</summary>
-        ICommandBarHost GetHost(string key, UIWorkItem workItem);
+        ICommandBarHost GetHost(string key, WorkItemModel.WorkItem workItem);
 
         /// <summary>Removes a host.</summary>
         void RemoveHost(ICommandBarHost host, UIWorkItem workItem);
+
+        /// <summary>Removes the host with the key; nothing happens when there is none.</summary>
+        void RemoveHost(string key, UIWorkItem workItem);
     }
 }

@@ -30,6 +30,9 @@ namespace Torderel.Framework.PresentationModel.Skinning
         /// <summary>Skins the control (and, when recursive, its children).</summary>
         void ApplySkin(object control, bool recursive);
 
+        /// <summary>Skins the control alone, not its children (the callers walk the controls themselves).</summary>
+        void ApplySkin(object control);
+
         /// <summary>Gives the control (and, when recursive, its children) back the look it had.</summary>
         void ReleaseSkin(object control, bool recursive);
     }

@@ -17,13 +17,18 @@ namespace Torderel.Framework.PresentationModel.SmartParts
         Single,
         /// <summary>Several rows (Ctrl/Shift).</summary>
         ExtendedSelect,
+        /// <summary>A click selects one row; Ctrl/Shift extend the selection to several.</summary>
+        InitialMultiSelect,
     }
 
     /// <summary>
     /// A smart part that lists data in a grid, with a search bar above it and an "add new" link.
     /// </summary>
-    public interface IListBrowserSmartPart : ISmartPart
+    public interface IListBrowserSmartPart : ISmartPart, IExtendedFocus
     {
+        /// <summary>Gets what the list browser does on a double click or the Enter key in its grid.</summary>
+        GridDialogEventActionMappings GridDialogEventActionMappings { get; }
+
         /// <summary>Raised when the user clicks the "add new" link.</summary>
         event EventHandler AddNew;
 
@@ -91,6 +96,7 @@ namespace Torderel.Framework.PresentationModel.SmartParts
         private string[] searchColumnKeys = new string[0];
         private SelectionMode selectionMode;
         private GridSearchBar gridSearchBar;
+        private readonly GridDialogEventActionMappings gridDialogEventActionMappings = new GridDialogEventActionMappings();
 
         /// <summary>
         /// Initializes a new instance.
@@ -103,6 +109,9 @@ namespace Torderel.Framework.PresentationModel.SmartParts
             this.Controls.Add(this.searchBar);
             this.Controls.Add(this.addNewLink);
             this.searchBox.TextChanged += (sender, e) => this.grid.SimpleSearch(this.searchBox.Text, this.searchColumnKeys);
+            this.grid.DoubleClickSelectedRow += (sender, e) => this.RunDialogEventAction(this.gridDialogEventActionMappings.RowDoubleClickAction);
+            this.grid.KeyCodeEnterSelectedRow += (sender, e) => this.RunDialogEventAction(this.gridDialogEventActionMappings.RowKeyCodeEnterAction);
+            this.grid.KeyCodeEnterSelectedCell += (sender, e) => this.RunDialogEventAction(this.gridDialogEventActionMappings.CellKeyCodeEnterAction);
             this.addNewLink.LinkClicked += (sender, e) =>
             {
                 var handler = this.AddNew;
@@ -196,7 +205,7 @@ namespace Torderel.Framework.PresentationModel.SmartParts
             set
             {
                 this.selectionMode = value;
-                this.grid.MultiSelect = value == SelectionMode.ExtendedSelect;
+                this.grid.MultiSelect = value != SelectionMode.Single;
             }
         }
 
@@ -230,9 +239,78 @@ namespace Torderel.Framework.PresentationModel.SmartParts
         }
 
         /// <inheritdoc />
+        public GridDialogEventActionMappings GridDialogEventActionMappings
+        {
+            get { return this.gridDialogEventActionMappings; }
+        }
+
+        /// <inheritdoc />
+        public int GetFocusedControl()
+        {
+            if (this.searchBox.Focused)
+            {
+                return ListBrowserFocusableControls.SearchBar;
+            }
+
+            return this.addNewLink.Focused ? ListBrowserFocusableControls.AddNewLink : 0;
+        }
+
+        /// <inheritdoc />
+        public bool HasFocus(int focusControl)
+        {
+            return this.GetFocusedControl() == focusControl;
+        }
+
+        /// <inheritdoc />
+        public bool CanFocusChange(int focusControl)
+        {
+            switch (focusControl)
+            {
+                case ListBrowserFocusableControls.SearchBar:
+                    return this.searchBar.Visible && this.searchBox.Enabled;
+                case ListBrowserFocusableControls.AddNewLink:
+                    return this.addNewLink.Visible && this.addNewLink.Enabled;
+                default:
+                    return false;
+            }
+        }
+
+        /// <summary>Moves the focus to the part; to the grid when the part cannot take it.</summary>
+        public void ChangeFocusControl(int focusControl, ControlFocusStatus focusStatus)
+        {
+            if (!this.CanFocusChange(focusControl))
+            {
+                this.grid.Focus();
+            }
+            else if (focusControl == ListBrowserFocusableControls.SearchBar)
+            {
+                this.searchBox.Focus();
+            }
+            else
+            {
+                this.addNewLink.Focus();
+            }
+        }
+
+        /// <inheritdoc />
         public void SetSearchColumnKeys(string[] columnKeys)
         {
             this.searchColumnKeys = columnKeys ?? new string[0];
+        }
+
+        private void RunDialogEventAction(DialogEventActions action)
+        {
+            Form form = this.FindForm();
+            if (action != DialogEventActions.CloseWindowWithOk || form == null)
+            {
+                return;
+            }
+
+            form.DialogResult = DialogResult.OK;
+            if (!form.Modal)
+            {
+                form.Close();
+            }
         }
 
         /// <inheritdoc />

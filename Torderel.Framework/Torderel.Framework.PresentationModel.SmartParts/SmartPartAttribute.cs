@@ -23,6 +23,14 @@ namespace Torderel.Framework.PresentationModel.SmartParts
             this.Key = key;
         }
 
+        /// <summary>
+        /// Initializes a new instance with the full name of the type (usually the smart part's interface) as key.
+        /// </summary>
+        public SmartPartAttribute(Type keyType)
+            : this(keyType == null ? null : keyType.FullName)
+        {
+        }
+
         /// <summary>Gets the key.</summary>
         public string Key { get; private set; }
     }

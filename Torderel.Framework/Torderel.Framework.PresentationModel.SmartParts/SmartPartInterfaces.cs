@@ -45,8 +45,8 @@ namespace Torderel.Framework.PresentationModel.SmartParts
     /// </summary>
     public interface ISmartPartManager
     {
-        /// <summary>Gets the smart part types by their [SmartPart] key.</summary>
-        System.Collections.Generic.IDictionary<string, Type> SmartParts { get; }
+        /// <summary>Gets the smart parts the manager created that were not removed, in the order of creation.</summary>
+        System.Collections.Generic.IList<ISmartPart> SmartParts { get; }
 
         /// <summary>Creates the smart part registered under the type key, adds it to the work item under the key,
         /// and returns it as an <see cref="PresentationModel.IWindow"/>.</summary>

@@ -14,11 +14,12 @@ namespace Torderel.Framework.PresentationModel.SmartParts
     {
         private static readonly object Sync = new object();
         private static Dictionary<string, Type> registry;
+        private readonly List<ISmartPart> created = new List<ISmartPart>();
 
         /// <inheritdoc />
-        public IDictionary<string, Type> SmartParts
+        public IList<ISmartPart> SmartParts
         {
-            get { return Registry; }
+            get { return this.created.AsReadOnly(); }
         }
 
         /// <summary>
@@ -110,7 +111,7 @@ namespace Torderel.Framework.PresentationModel.SmartParts
         /// <inheritdoc />
         public void RemoveSmartPart(object smartPart, UIWorkItem workItem)
         {
-            object part = smartPart is string ? workItem.SmartParts.Get((string)smartPart) : Workspaces.WorkspaceComposer.Unwrap(smartPart);
+            object part = Workspaces.WorkspaceComposer.Unwrap(smartPart is string ? workItem.SmartParts.Get((string)smartPart) : smartPart);
             if (part == null)
             {
                 return;
@@ -118,6 +119,7 @@ namespace Torderel.Framework.PresentationModel.SmartParts
 
             workItem.SmartParts.Remove(part);
             workItem.Items.Remove(part);
+            this.created.RemoveAll(p => ReferenceEquals(Workspaces.WorkspaceComposer.Unwrap(p), part));
             var disposable = part as IDisposable;
             if (disposable != null)
             {
@@ -129,6 +131,7 @@ namespace Torderel.Framework.PresentationModel.SmartParts
         {
             object part = workItem.Items.AddNew(type, key);
             workItem.SmartParts.Add(part, key);
+            this.created.Add(Wrap(key, part));
             return part;
         }
 

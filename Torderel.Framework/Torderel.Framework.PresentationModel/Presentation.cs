@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
+using Torderel.Framework.EventModel;
 using Torderel.Framework.PresentationModel.Workspaces;
 using Torderel.Framework.ResourceDataModel;
 using Torderel.Framework.PlugInModel;
@@ -69,11 +70,18 @@ namespace Torderel.Framework.PresentationModel
         /// <summary>Gets the presentations.</summary>
         ReadOnlyCollection<IPresentation> Presentations { get; }
 
+        /// <summary>Raised when a presentation was added and its adding is published.</summary>
+        event EventHandler<DataEventArgs<IPresentation>> PresentationAdded;
+
         /// <summary>Adds a presentation for the key (or returns the one there is).</summary>
         IPresentation AddNewPresentation(string key, UIWorkItem workItem);
 
+        /// <summary>Adds a presentation for the key (or returns the one there is); raises
+        /// <see cref="PresentationAdded"/> for a new one only when <paramref name="publishPresentationAdded"/> is true.</summary>
+        IPresentation AddNewPresentation(string key, UIWorkItem workItem, bool publishPresentationAdded);
+
         /// <summary>Gets the presentation for the key; creates it when there is none.</summary>
-        IPresentation GetPresentation(string key, UIWorkItem workItem);
+        IPresentation GetPresentation(string key, WorkItemModel.WorkItem workItem);
 
         /// <summary>Gets the presentation for the key read from the handler; creates it when there is none.</summary>
         IPresentation GetPresentation(string key, string resourceDataHandlerKey, UIWorkItem workItem);
@@ -206,22 +214,36 @@ namespace Torderel.Framework.PresentationModel
         }
 
         /// <inheritdoc />
+        public event EventHandler<DataEventArgs<IPresentation>> PresentationAdded;
+
+        /// <inheritdoc />
         public IPresentation AddNewPresentation(string key, UIWorkItem workItem)
+        {
+            return this.AddNewPresentation(key, workItem, true);
+        }
+
+        /// <inheritdoc />
+        public IPresentation AddNewPresentation(string key, UIWorkItem workItem, bool publishPresentationAdded)
         {
             IPresentation presentation;
             if (!this.presentations.TryGetValue(key, out presentation))
             {
                 presentation = new Presentation(key, this.ResourceDataManager);
                 this.presentations.Add(key, presentation);
+                var handler = this.PresentationAdded;
+                if (publishPresentationAdded && handler != null)
+                {
+                    handler(this, new DataEventArgs<IPresentation>(presentation));
+                }
             }
 
             return presentation;
         }
 
         /// <inheritdoc />
-        public IPresentation GetPresentation(string key, UIWorkItem workItem)
+        public IPresentation GetPresentation(string key, WorkItemModel.WorkItem workItem)
         {
-            return this.AddNewPresentation(key, workItem);
+            return this.AddNewPresentation(key, workItem as UIWorkItem);
         }
 
         /// <inheritdoc />

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using Torderel.Framework.PresentationModel.SmartParts;
 using Torderel.Framework.PresentationModel.Workspaces;
@@ -12,21 +14,84 @@ namespace Torderel.Framework.PresentationModel
     public class UIWorkItem : WorkItem
     {
         private readonly ReaderWriterLockSlim presentationLock = new ReaderWriterLockSlim(LockRecursionPolicy.SupportsRecursion);
+        private readonly List<IShellWorkspace> watchedShells = new List<IShellWorkspace>();
+        private IShellWorkspace parentShellWorkspace;
+        private bool terminateOnNextShellActivate;
+        private System.Windows.Forms.Cursor cursorBeforeWait;
 
         /// <summary>
         /// Initializes a new instance.
         /// </summary>
         public UIWorkItem()
         {
-            this.SmartParts = new KeyedItemCollection<object>();
+            this.SmartParts = new SmartPartCollection();
             this.Workspaces = new KeyedItemCollection<IWorkspace>(() => this.Parent is UIWorkItem ? ((UIWorkItem)this.Parent).Workspaces : null);
         }
 
         /// <summary>Gets the smart parts (the controls) of the work item by key.</summary>
-        public KeyedItemCollection<object> SmartParts { get; private set; }
+        public SmartPartCollection SmartParts { get; private set; }
 
         /// <summary>Gets the workspaces of the work item by key; a key not found here is looked up in the parent work items.</summary>
         public KeyedItemCollection<IWorkspace> Workspaces { get; private set; }
+
+        /// <summary>
+        /// Gets or sets the shell workspace (window) the work item belongs to, e.g. the owner of its
+        /// dialogs and messages; when none was set, the one of the parent work item.
+        /// </summary>
+        public IShellWorkspace ParentShellWorkspace
+        {
+            get
+            {
+                if (this.parentShellWorkspace != null)
+                {
+                    return this.parentShellWorkspace;
+                }
+                UIWorkItem parent = this.Parent as UIWorkItem;
+                return parent == null ? null : parent.ParentShellWorkspace;
+            }
+            set
+            {
+                this.parentShellWorkspace = value;
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets whether the work item terminates when a shell workspace (its parent shell
+        /// workspace, or else any shell workspace of the workspace manager) is activated next.
+        /// </summary>
+        public bool TerminateOnNextShellActivate
+        {
+            get
+            {
+                return this.terminateOnNextShellActivate;
+            }
+            set
+            {
+                this.DetachShellActivate();
+                this.terminateOnNextShellActivate = value;
+                if (!value)
+                {
+                    return;
+                }
+                IShellWorkspace parent = this.ParentShellWorkspace;
+                if (parent != null)
+                {
+                    this.watchedShells.Add(parent);
+                }
+                else
+                {
+                    IWorkspaceManager manager = this.Services.Get<IWorkspaceManager>();
+                    if (manager != null)
+                    {
+                        this.watchedShells.AddRange(manager.Workspaces.OfType<IShellWorkspace>());
+                    }
+                }
+                foreach (IShellWorkspace shell in this.watchedShells)
+                {
+                    shell.ShellWorkspaceActivated += this.OnShellActivatedTerminate;
+                }
+            }
+        }
 
         /// <summary>Gets the smart part manager of the services.</summary>
         public ISmartPartManager SmartPartManager
@@ -54,6 +119,47 @@ namespace Torderel.Framework.PresentationModel
         public IShellWorkspace CreateSdiWorkspace(string key)
         {
             return (IShellWorkspace)this.WorkspaceManager.AddNewWorkspace(key, typeof(SdiWorkspace).FullName, this);
+        }
+
+        /// <summary>
+        /// Shows the wait cursor and remembers the cursor shown before, which
+        /// <see cref="ResetWaitCursor"/> brings back.
+        /// </summary>
+        protected void OnShowWaitCursor()
+        {
+            if (this.cursorBeforeWait == null)
+            {
+                this.cursorBeforeWait = System.Windows.Forms.Cursor.Current ?? System.Windows.Forms.Cursors.Default;
+            }
+            System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
+        }
+
+        /// <summary>
+        /// Brings back the cursor shown before <see cref="OnShowWaitCursor"/>.
+        /// </summary>
+        protected void ResetWaitCursor()
+        {
+            System.Windows.Forms.Cursor.Current = this.cursorBeforeWait ?? System.Windows.Forms.Cursors.Default;
+            this.cursorBeforeWait = null;
+        }
+
+        private void OnShellActivatedTerminate(object sender, WorkspaceEventArgs e)
+        {
+            this.DetachShellActivate();
+            if (this.terminateOnNextShellActivate && this.Status != WorkItemStatus.Terminating && this.Status != WorkItemStatus.Terminated)
+            {
+                this.terminateOnNextShellActivate = false;
+                this.Terminate();
+            }
+        }
+
+        private void DetachShellActivate()
+        {
+            foreach (IShellWorkspace shell in this.watchedShells)
+            {
+                shell.ShellWorkspaceActivated -= this.OnShellActivatedTerminate;
+            }
+            this.watchedShells.Clear();
         }
 
         /// <summary>

@@ -31,6 +31,9 @@ namespace Torderel.Framework.ResourceDataModel
 
         /// <summary>Gets the data with the id from the handler as <typeparamref name="T"/>, or the default when there is none of that type.</summary>
         T Get<T>(string id, string resourceDataHandlerKey);
+
+        /// <summary>Gets the data with the id as <typeparamref name="T"/> from the first handler that has it, or the default.</summary>
+        T Get<T>(string id);
     }
 
     /// <summary>
@@ -108,6 +111,21 @@ namespace Torderel.Framework.ResourceDataModel
         {
             object value = this.Get(id, resourceDataHandlerKey);
             return value is T ? (T)value : default(T);
+        }
+
+        /// <inheritdoc />
+        public T Get<T>(string id)
+        {
+            foreach (IResourceDataHandler handler in this.ResourceDataHandlers)
+            {
+                object value = handler.Get(id);
+                if (value is T)
+                {
+                    return (T)value;
+                }
+            }
+
+            return default(T);
         }
     }
 }

@@ -29,6 +29,18 @@ namespace Torderel.Irw.Kernel
         {
         }
 
+        /// <summary>An error with a message id and text.</summary>
+        public IrwException(string messageId, string message)
+            : this(messageId, message, (Exception)null)
+        {
+        }
+
+        /// <summary>An error with a message id, text and priority.</summary>
+        public IrwException(string messageId, string message, ExceptionMessagePriority priority)
+            : this(messageId, message, priority, null)
+        {
+        }
+
         /// <summary>An error with a message id and text, caused by another.</summary>
         public IrwException(string messageId, string message, Exception innerException)
             : base(message, innerException)

@@ -1,4 +1,5 @@
 using System;
+using Torderel.Framework.PresentationModel;
 using Torderel.Framework.ServiceModel;
 using Torderel.Framework.StateModel;
 using Torderel.Framework.WorkItemModel;
@@ -8,13 +9,9 @@ namespace Torderel.Irw.Kernel
     /// <summary>
     /// Base of the controllers of the views: it knows the work item it was built in.
     /// </summary>
-    public class ControllerBase : IDisposable
+    public class ControllerBase : Controller, IDisposable
     {
         private bool isDisposed;
-
-        /// <summary>The work item the controller was built in.</summary>
-        [ServiceDependency]
-        public WorkItem WorkItem { get; set; }
 
         /// <summary>The work item, when it is a <see cref="Kernel.WorkItemBase"/>.</summary>
         public WorkItemBase WorkItemBase

@@ -156,6 +156,9 @@ namespace Torderel.Irw.Kernel
         /// <summary>Whether the locks of the context are ignored.</summary>
         public bool IgnoreContextLocks { get; set; }
 
+        /// <summary>Whether the work item starts without the access permit check (<see cref="OnVerifyAccessPermit"/>).</summary>
+        public bool PreventAccessPermit { get; set; }
+
         /// <summary>Whether the locks of other work items are ignored.</summary>
         public bool IgnoreWorkItemLocks { get; set; }
 
@@ -513,7 +516,10 @@ namespace Torderel.Irw.Kernel
         /// </summary>
         protected override void OnRunStarted()
         {
-            this.OnVerifyAccessPermit();
+            if (!this.PreventAccessPermit)
+            {
+                this.OnVerifyAccessPermit();
+            }
             foreach (KeyValuePair<string, object> entry in this.injectedState)
             {
                 this.State[entry.Key] = entry.Value;

@@ -274,7 +274,15 @@ namespace Torderel.ConfigDB
 
         public string Id { get { return XmlConfigDB.Text(this.element, "Id"); } }
 
-        public string Path { get { return XmlConfigDB.Text(this.element, "Path"); } }
+        /// <summary>The directory; a relative path is taken from the program's folder, where the configuration database lies.</summary>
+        public string Path
+        {
+            get
+            {
+                string path = XmlConfigDB.Text(this.element, "Path");
+                return string.IsNullOrEmpty(path) ? path : System.IO.Path.GetFullPath(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, path));
+            }
+        }
 
         public string PathDnc { get { return XmlConfigDB.Text(this.element, "PathDnc") ?? this.Path; } }
 

@@ -1,5 +1,4 @@
 using Torderel.Framework.EventModel;
-using Torderel.Framework.PresentationModel.Commanding;
 using Torderel.Framework.StateModel;
 using Torderel.Framework.WorkItemModel;
 using Torderel.Irw.Kernel;

@@ -6,7 +6,6 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Presentation
 	using System.Windows.Forms;
 
 	using Torderel.Framework.ObjectBuilder;
-	using Torderel.Framework.PresentationModel.Ribbon;
 	using Torderel.Framework.PresentationModel.SmartParts;
 	using Torderel.Framework.ServiceModel;
 	using Torderel.Framework.WorkItemModel;

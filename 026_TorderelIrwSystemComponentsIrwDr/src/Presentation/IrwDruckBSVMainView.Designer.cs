@@ -8,7 +8,6 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Presentation
 	using Torderel.Framework.ActionModel;
 	using Torderel.Framework.EventModel;
 	using Torderel.Framework.ObjectBuilder;
-	using Torderel.Framework.PresentationModel.Ribbon;
 	using Torderel.Framework.PresentationModel.SmartParts;
 	using Torderel.Framework.ServiceModel;
 	using Torderel.Framework.WorkItemModel;

@@ -6,7 +6,6 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Presentation
     using Torderel.Framework.Diagnostics;
     using Torderel.Framework.EventModel;
     using Torderel.Framework.ObjectBuilder;
-    using Torderel.Framework.PresentationModel.MacroCommands;
     using Torderel.Framework.PresentationModel.SmartParts;
     using Torderel.Framework.ResourceDataModel;
     using Torderel.Framework.ServiceModel;

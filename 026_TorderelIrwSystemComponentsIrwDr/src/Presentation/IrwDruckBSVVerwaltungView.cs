@@ -9,7 +9,6 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Presentation
     using Torderel.Framework.EventModel;
     using Torderel.Framework.Collections;
     using Torderel.Framework.PresentationModel.CommandBars;
-    using Torderel.Framework.PresentationModel.MacroCommands;
     using Torderel.Framework.PresentationModel.SmartParts;
     using Torderel.Framework.ResourceDataModel;
     using Torderel.Framework.ServiceModel;

@@ -103,7 +103,15 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
       ///<summary>
       /// Resolve everything when the document is written.
       ///</summary>
-      ResolveOnWrite = All
+      ResolveOnWrite = All,
+      ///<summary>
+      /// Name the print designer uses for All: everything resolved.
+      ///</summary>
+      Resolve = All,
+      ///<summary>
+      /// Name the print designer uses for Nothing: the raw document, never resolved.
+      ///</summary>
+      AlwaysIgnore = Nothing
     }
     #endregion
 

@@ -217,6 +217,15 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Model
 	{
 		public DataSet(XElement ele) : base(ele) { }
 
+		/// <summary>
+		/// Die Abfrage des Datasets; null, wenn das Element fehlt.
+		/// </summary>
+		public Query Query
+		{
+			get { return GetProperty("Query", typeof(Query)) as Query; }
+			set { this.SetProperty("Query", value); }
+		}
+
 		public static readonly XName XmlName = ReportBase.nsRDL + "DataSet";
 		public static implicit operator DataSet(XElement x)
 		{
@@ -295,6 +304,15 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Model
 	{
 		public Field(XElement ele) : base(ele) { }
 
+		/// <summary>
+		/// Der Name des Felds in der Abfrage.
+		/// </summary>
+		public string DataField
+		{
+			get { return (string)GetProperty("DataField", typeof(string)); }
+			set { SetProperty("DataField", value); }
+		}
+
 		public static readonly XName XmlName = ReportBase.nsRDL + "Field";
 		public static implicit operator Field(XElement x)
 		{
@@ -317,6 +335,24 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Model
 	public class Query : ReportBase
 	{
 		public Query(XElement ele) : base(ele) { }
+
+		/// <summary>
+		/// Der Abfragetext.
+		/// </summary>
+		public string CommandText
+		{
+			get { return (string)GetProperty("CommandText", typeof(string)); }
+			set { SetProperty("CommandText", value); }
+		}
+
+		/// <summary>
+		/// Der Name der Datenquelle, an die sich die Abfrage richtet.
+		/// </summary>
+		public string DataSourceName
+		{
+			get { return (string)GetProperty("DataSourceName", typeof(string)); }
+			set { SetProperty("DataSourceName", value); }
+		}
 
 		public static readonly XName XmlName = ReportBase.nsRDL + "Query";
 		public static implicit operator Query(XElement x)
@@ -364,6 +400,15 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Model
 	{
 		public DataSource(XElement ele) : base(ele) { }
 
+		/// <summary>
+		/// Die Verbindungsangaben; null, wenn das Element fehlt.
+		/// </summary>
+		public ConnectionProperties ConnectionProperties
+		{
+			get { return GetProperty("ConnectionProperties", typeof(ConnectionProperties)) as ConnectionProperties; }
+			set { this.SetProperty("ConnectionProperties", value); }
+		}
+
 		public static readonly XName XmlName = ReportBase.nsRDL + "DataSource";
 		public static implicit operator DataSource(XElement x)
 		{
@@ -386,6 +431,24 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Model
 	public class ConnectionProperties : ReportBase
 	{
 		public ConnectionProperties(XElement ele) : base(ele) { }
+
+		/// <summary>
+		/// Der Datenanbieter (z. B. "XML").
+		/// </summary>
+		public string DataProvider
+		{
+			get { return (string)GetProperty("DataProvider", typeof(string)); }
+			set { SetProperty("DataProvider", value); }
+		}
+
+		/// <summary>
+		/// Die Verbindungszeichenfolge.
+		/// </summary>
+		public string ConnectString
+		{
+			get { return (string)GetProperty("ConnectString", typeof(string)); }
+			set { SetProperty("ConnectString", value); }
+		}
 
 		public static readonly XName XmlName = ReportBase.nsRDL + "ConnectionProperties";
 		public static implicit operator ConnectionProperties(XElement x)

@@ -182,6 +182,18 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Model
             return FromMM(unittype, ToMM());
         }
 
+        /// <summary>The size in points, the unit of font sizes.</summary>
+        public float Size
+        {
+            get { return ToUnitType(UnitType.point); }
+        }
+
+        /// <summary>Whether the size in points lies within the tolerance of the given point size.</summary>
+        public bool EqualswithTolerance(float size, float tolerance = 0.001f)
+        {
+            return Size.Nearby(size, tolerance);
+        }
+
         public override string ToString()
         {
             return Value;

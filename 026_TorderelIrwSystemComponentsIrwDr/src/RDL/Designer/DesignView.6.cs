@@ -11,7 +11,6 @@ using Torderel.Irw.SystemComponents.IrwDruck.RDL.Model;
 using Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls;
 using Torderel.Framework;
 using Torderel.Framework.EventModel;
-using Torderel.IrwBasis.SystemComponents.StandardUI.Interface.Constants;
 using Image = Torderel.Irw.SystemComponents.IrwDruck.RDL.Model.Image;
 
 namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer

@@ -36,7 +36,7 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
         private readonly IValidationMessageMapper vmm;
         private readonly bool showPlusMinusButton;
 
-        private WorkItem workItem;
+        private WorkItemBase workItem;
         private Control actControl;
         /// <summary>
         /// Appended to an alphanumeric upper bound so that, in a string comparison, keys that begin
@@ -89,7 +89,7 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
             Anchor = AnchorStyles.Left | AnchorStyles.Right;
             fieldCollection = field;
             actOperator = new CompareOperator("Equal", "gleich", false);
-            workItem = wi;
+            workItem = (WorkItemBase)wi;
             deMgr = wi.Services.Get<IDataelementManager>();
             // Every row binds its text boxes to a DataelementAttribute with id 1 in this internal
             // inventory, as set up in resetTextBox and SetDataelements. The inventory and its

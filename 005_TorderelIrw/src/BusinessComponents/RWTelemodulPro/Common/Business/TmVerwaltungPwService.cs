@@ -3,6 +3,7 @@ using System.Security.Cryptography;
 using Torderel.ConfigDB.Interfaces;
 using Torderel.Framework.Diagnostics;
 using Torderel.Framework.Data.StatementManager;
+using Torderel.Framework.PlugInModel;
 using Torderel.Framework.ServiceModel;
 using Torderel.Framework.WorkItemModel;
 using Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface;

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Torderel.Framework.Data;
 using Torderel.Framework.Security;
 using Torderel.Framework.Security.Authorization;
+using Torderel.Framework.PlugInModel;
 using Torderel.Framework.ServiceModel;
 using Torderel.Framework.WorkItemModel;
 using Torderel.Irw.Application.RWTelemodulPro.Launcher;

@@ -58,6 +58,21 @@ namespace TORDEREL.DruckService.Interop.DVBSPrintSrv
         [DispId(18)]
         [MethodImpl(MethodImplOptions.PreserveSig)]
         int GetDuplex([MarshalAs(UnmanagedType.BStr)] string pszPrinter);
+
+        // The members below are called by the print managers; their DispIds are not known from the code, so none
+        // is given (no print service exists on this machine to call them through).
+
+        /// <summary>Sets the general printer from a structure got from GetGeneralPrinterObject.</summary>
+        void SetGeneralPrinterObject([MarshalAs(UnmanagedType.IDispatch)] object pGeneralPrinter);
+
+        /// <summary>Switches the general printer on or off.</summary>
+        void ActivateGeneralPrinter(bool bActivate);
+
+        /// <summary>Fills pvarList with the known printers (an object[]); nOutputFormat is not used by the service.</summary>
+        void GetPrinterList([MarshalAs(UnmanagedType.Struct)] ref object pvarList, int nOutputFormat);
+
+        /// <summary>Like GetPSPrinterData, for the PDF printer of the given parameter set; all arguments receive results.</summary>
+        void GetPDFPrinterData(ref int plParamSetID, [MarshalAs(UnmanagedType.BStr)] ref string pszPrinter, [MarshalAs(UnmanagedType.BStr)] ref string pbstrDriver, [MarshalAs(UnmanagedType.BStr)] ref string pbstrPort, [MarshalAs(UnmanagedType.Struct)] ref object pvarDevMode, ref int plType);
     }
 
     [ComImport]

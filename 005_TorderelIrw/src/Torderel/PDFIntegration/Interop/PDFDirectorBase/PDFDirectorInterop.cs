@@ -33,6 +33,13 @@ namespace TORDEREL.PDFIntegration.Interop.PDFDirectorBase
             [return: MarshalAs(UnmanagedType.BStr)]
             get;
         }
+
+        /// <summary>The owner of the parameter set (its DispId is not known from the code).</summary>
+        string OwnerName
+        {
+            [return: MarshalAs(UnmanagedType.BStr)]
+            get;
+        }
     }
 
     [ComImport]
@@ -60,6 +67,14 @@ namespace TORDEREL.PDFIntegration.Interop.PDFDirectorBase
             [param: In]
             set;
         }
+
+        // Init and SetParamSet are called by the print managers; their slots and DispIds are not known from the code.
+
+        /// <summary>Opens the parameter sets of the given owner.</summary>
+        void Init([In, MarshalAs(UnmanagedType.BStr)] string owner, [In, MarshalAs(UnmanagedType.BStr)] string path);
+
+        /// <summary>Writes a changed parameter set back.</summary>
+        void SetParamSet([In, MarshalAs(UnmanagedType.IDispatch)] object paramSet);
     }
 
     [TypeIdentifier]
@@ -68,5 +83,8 @@ namespace TORDEREL.PDFIntegration.Interop.PDFDirectorBase
     public interface IPDFParamset
     {
         object SecuritySettings { [DispId(1)] [return: MarshalAs(UnmanagedType.IDispatch)] get; }
+
+        /// <summary>The compression and page settings (an IPDFPageSettingSettings); its DispId is not known from the code.</summary>
+        object CompressOptionSettings { [return: MarshalAs(UnmanagedType.IDispatch)] get; }
     }
 }

@@ -16,7 +16,7 @@ namespace Irw.Tests
 {
     /// <summary>
     /// Job 16 (view binding): the simple search provider hides the rows of a bound grid that match in
-    /// none of the search columns, the list browser extensions copy the rows of a bound grid as text.
+    /// none of the search columns (the current row of a shown grid too), the list browser extensions copy the rows of a bound grid as text.
     /// Job 17 (help runtime designer): a help link assigned to a control is found again through the
     /// control's help key.
     /// </summary>
@@ -67,6 +67,23 @@ namespace Irw.Tests
             // a DBNull cell never matches
             provider.SimpleSearch("mül", new[] { "Name", "Ort" });
             Assert.Equal(new[] { false, true, false }, Hidden(grid));
+        }
+
+        [Fact]
+        public void SimpleSearchHidesTheCurrentRowOfAShownGrid()
+        {
+            ExtendedGrid grid = BoundGrid();
+            var ultraGrid = (UltraGrid)grid.PlatformObject;
+            using (var form = new Form())
+            {
+                form.Controls.Add(ultraGrid);
+                form.Show();
+                ultraGrid.CurrentCell = ((DataGridView)ultraGrid).Rows[0].Cells[0];
+
+                new NameSearchProvider(grid).SimpleSearch("bonn", new[] { "Ort" });
+                Assert.Equal(new[] { true, false, true }, Hidden(grid));
+                Assert.Equal(1, ultraGrid.CurrentCell.RowIndex);
+            }
         }
 
         [Fact]
