@@ -112,10 +112,24 @@ namespace Torderel.Irw.Application.RWTelemodulPro.Launcher
             }
         }
 
+        /// <summary>
+        /// Calls the handlers on the thread of the program's windows, as COM hands a call into the
+        /// program's apartment to that thread: the host calls the starter from its own thread.
+        /// </summary>
         private static void Raise<TArgs>(EventHandler<TArgs> handler, object sender, TArgs e)
             where TArgs : EventArgs
         {
-            if (handler != null)
+            if (handler == null)
+            {
+                return;
+            }
+
+            System.Windows.Forms.Form window = System.Windows.Forms.Application.OpenForms.Count > 0 ? System.Windows.Forms.Application.OpenForms[0] : null;
+            if (window != null && window.InvokeRequired)
+            {
+                window.Invoke(new System.Windows.Forms.MethodInvoker(() => handler(sender, e)));
+            }
+            else
             {
                 handler(sender, e);
             }

@@ -16,8 +16,14 @@ namespace Torderel.Framework.ActionModel
     /// target for the key gets the action, and every target for the key in that level runs.
     /// </summary>
     [Service(typeof(IActionManager))]
-    public class ActionManager : IActionManager
+    public class ActionManager : IActionManager, IActionCategory
     {
+        /// <inheritdoc />
+        IActionManager IActionCategory.ActionManager
+        {
+            get { return this; }
+        }
+
         /// <summary>
         /// The level that takes the targets of a class without [ActionContext].
         /// </summary>

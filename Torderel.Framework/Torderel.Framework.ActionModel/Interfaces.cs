@@ -58,6 +58,15 @@ namespace Torderel.Framework.ActionModel
     }
 
     /// <summary>
+    /// The category of an action: the action manager that holds it.
+    /// </summary>
+    public interface IActionCategory
+    {
+        /// <summary>Gets the action manager of the category.</summary>
+        IActionManager ActionManager { get; }
+    }
+
+    /// <summary>
     /// An action: a key that is routed to the targets of the active action contexts.
     /// </summary>
     public interface IAction
@@ -68,8 +77,8 @@ namespace Torderel.Framework.ActionModel
         /// <summary>Gets the name (the action key).</summary>
         string Name { get; }
 
-        /// <summary>Gets or sets the category of the action.</summary>
-        string ActionCategory { get; set; }
+        /// <summary>Gets the category of the action: the manager that holds it.</summary>
+        IActionCategory ActionCategory { get; }
 
         /// <summary>Gets the action target the action is routed to, or null.</summary>
         IActionTarget Target { get; }

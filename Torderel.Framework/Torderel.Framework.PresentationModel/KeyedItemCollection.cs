@@ -89,6 +89,12 @@ namespace Torderel.Framework.PresentationModel
             }
         }
 
+        /// <summary>Removes the item, given as one of the item type's kinds.</summary>
+        public void Remove<TItem>(TItem item) where TItem : T
+        {
+            this.Remove((T)item);
+        }
+
         /// <summary>Gets the first item that matches, or null.</summary>
         public T Find(System.Predicate<T> match)
         {

@@ -13,13 +13,13 @@ namespace Torderel.Framework.StateModel
     /// The state values of a work item, by key. Setting a value notifies the
     /// <see cref="StateChanged"/> listeners and the [StateChanged] handlers of that key.
     /// </summary>
-    public class State : IEnumerable<string>, IDisposable
+    public class State : StateElement, IEnumerable<string>, IDisposable
     {
         private readonly Dictionary<string, object> values = new Dictionary<string, object>();
         private readonly List<Handler> handlers = new List<Handler>();
 
         /// <summary>Raised after any value was set or removed.</summary>
-        public event EventHandler<StateChangedEventArgs> StateChanged;
+        public override event EventHandler<StateChangedEventArgs> StateChanged;
 
         /// <summary>Gets the number of values.</summary>
         public int Count
@@ -82,7 +82,7 @@ namespace Torderel.Framework.StateModel
         }
 
         /// <summary>Removes the value of the key and notifies the handlers.</summary>
-        public void Remove(string key)
+        public override void Remove(string key)
         {
             object oldValue;
             lock (this.values)
@@ -158,6 +158,8 @@ namespace Torderel.Framework.StateModel
             {
                 listeners(this, e);
             }
+
+            this.OnChanged();
 
             List<Handler> snapshot;
             lock (this.handlers)

@@ -93,7 +93,7 @@ namespace Torderel.Framework.Windows.Controls
         public event EventHandler<EventArgs> InitializeLayout;
 
         /// <summary>Raised after the data source changed.</summary>
-        public event EventHandler<EventArgs> DataSourceChanged;
+        public event EventHandler DataSourceChanged;
 
         /// <summary>Raised while a cell's editor text changes.</summary>
         public event EventHandler<CellEventArgs> CellChange;
@@ -1120,7 +1120,7 @@ namespace Torderel.Framework.Windows.Controls
 
             this.RaiseRowInitialize();
 
-            EventHandler<EventArgs> changedHandler = this.DataSourceChanged;
+            EventHandler changedHandler = this.DataSourceChanged;
             if (changedHandler != null)
             {
                 changedHandler(this, EventArgs.Empty);

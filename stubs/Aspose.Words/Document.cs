@@ -33,7 +33,8 @@ namespace Aspose.Words
         Png = 5,
         Jpeg = 6,
         Bmp = 7,
-        Emf = 8
+        Emf = 8,
+        Gif = 9
     }
 
     /// <summary>The kinds of headers and footers.</summary>
@@ -819,7 +820,7 @@ namespace Aspose.Words
         /// <summary>Saves the document to the stream in the format.</summary>
         public void Save(Stream stream, SaveFormat saveFormat)
         {
-            this.Save(stream, saveFormat == SaveFormat.Png || saveFormat == SaveFormat.Jpeg || saveFormat == SaveFormat.Bmp || saveFormat == SaveFormat.Emf ? new ImageSaveOptions(saveFormat) : new SaveOptions(saveFormat));
+            this.Save(stream, saveFormat == SaveFormat.Png || saveFormat == SaveFormat.Jpeg || saveFormat == SaveFormat.Bmp || saveFormat == SaveFormat.Emf || saveFormat == SaveFormat.Gif ? new ImageSaveOptions(saveFormat) : new SaveOptions(saveFormat));
         }
 
         /// <summary>Saves the document to the stream with the options.</summary>

@@ -136,7 +136,7 @@ namespace Aspose.Words
                 }
                 else
                 {
-                    bitmap.Save(stream, options.SaveFormat == SaveFormat.Bmp ? ImageFormat.Bmp : ImageFormat.Png);
+                    bitmap.Save(stream, options.SaveFormat == SaveFormat.Bmp ? ImageFormat.Bmp : options.SaveFormat == SaveFormat.Gif ? ImageFormat.Gif : ImageFormat.Png);
                 }
             }
         }

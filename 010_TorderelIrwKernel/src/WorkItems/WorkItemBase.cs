@@ -308,6 +308,44 @@ namespace Torderel.Irw.Kernel
         }
 
         /// <summary>
+        /// Routes the actions of the work item anew, as <see cref="UpdateUseCaseActionTargetAndStatusRoutes"/> does.
+        /// </summary>
+        protected void OnUpdateActionTargetAndActionStatusRoutes()
+        {
+            this.UpdateUseCaseActionTargetAndStatusRoutes();
+        }
+
+        /// <summary>
+        /// Creates a message manager of the work item's own that knows the providers, categories and listeners of
+        /// the work item's message manager service, so that what the use case adds stays with it; null when the
+        /// work item has no message manager service.
+        /// </summary>
+        protected IMessageManager CreateMessageManager()
+        {
+            IMessageManager shared = this.Services.Get<IMessageManager>();
+            if (shared == null)
+            {
+                return null;
+            }
+
+            MessageManager manager = new MessageManager();
+            manager.MessageListeners.Clear();
+            foreach (KeyValuePair<string, IMessageProvider> provider in shared.MessageProviders)
+            {
+                manager.MessageProviders[provider.Key] = provider.Value;
+            }
+            foreach (KeyValuePair<string, IMessageCategory> category in shared.MessageCategories)
+            {
+                manager.MessageCategories[category.Key] = category.Value;
+            }
+            foreach (KeyValuePair<string, IMessageListener> listener in shared.MessageListeners)
+            {
+                manager.MessageListeners[listener.Key] = listener.Value;
+            }
+            return manager;
+        }
+
+        /// <summary>
         /// Takes back a registration of <see cref="RegisterTerminatingResponsibleItems"/>: the item
         /// may be the workspace or the smart part.
         /// </summary>

@@ -37,7 +37,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
     /// <param name="param">parameterlist</param>
     /// <param name="distinct">true, wenn dieser Job mit diesem Delegaten nur einmal in der Liste sein soll</param>
     /// <nodocumentation/>
-    public void Add(Delegate funktion, int prio, bool distinct, object[] param)
+    public void Add(Delegate funktion, int prio, bool distinct, params object[] param)
     {
       // ohne try, weil es sonst den ganzen Thread zerschiesst.
       lock (m_Jobs)

@@ -146,6 +146,12 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter
                         mimetype = "image/png";
                         break;
                     }
+                case GraphicFormat.Gif:
+                    {
+                        saveFormat = SaveFormat.Gif;
+                        mimetype = "image/gif";
+                        break;
+                    }
             }
             // A dpi of zero or less falls back to 300; only the first page is rendered.
             var iso = new ImageSaveOptions(saveFormat) { PageCount = 1, Resolution = (dpi <= 0 ? 300 : dpi), JpegQuality = 100 };

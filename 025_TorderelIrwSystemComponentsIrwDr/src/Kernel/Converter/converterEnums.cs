@@ -34,6 +34,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter
         /// </summary>
         jpeg,
         png,
-        emf
+        emf,
+        Gif
     }
 }

@@ -272,9 +272,10 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
                 try
                 {
                     IrwDruck.Kernel.Converter.WordConverter rConvert = new IrwDruck.Kernel.Converter.WordConverter(rtfText.ToString());
-                    // Rich text is converted into a complete report with images as graphics at
-                    // 300; when the conversion gives null, the original data is kept.
-                    Report rReport = rConvert.ConvertToRdlReport(IrwDruck.Kernel.Converter.ReportFormat.translate, IrwDruck.Kernel.Converter.GraphicFormat.Image, 300, true);
+                    // Rich text is converted into a complete report of editable items (the converter
+                    // ignores the format, graphic and dpi arguments); when the conversion gives
+                    // null, the original data is kept.
+                    Report rReport = rConvert.ConvertToRdlReport(IrwDruck.Kernel.Converter.ReportFormat.EditLayout, IrwDruck.Kernel.Converter.GraphicFormat.jpeg, 300, true);
                     if (rReport == null)
                         return idataobject;
                     else

@@ -685,7 +685,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
             var convert = WorkItem.Services.Get<IConverterBase>();
             string conv = "";
             Cursor = Cursors.WaitCursor;
-            if (act.ImportTyp == ImportWordRtfView.Import.AsRDL)
+            if (act.ImportTyp == ImportWordRtfView.Import.AsRdl)
             {
                 string errorMessage = "";
                 try

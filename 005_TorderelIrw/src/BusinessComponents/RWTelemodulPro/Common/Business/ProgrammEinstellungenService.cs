@@ -30,7 +30,8 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business
 	/// Helper class to handle properties 
 	/// </summary>
 	[Service(typeof(ITmProgrammEinstellungenService), AddOnDemand = true)]
-	public class ProgrammEinstellungenService : ServiceBase, ITmProgrammEinstellungenService
+	[Service(typeof(IProgrammEinstellungenService), AddOnDemand = true)]
+	public class ProgrammEinstellungenService : ServiceBase, ITmProgrammEinstellungenService, IProgrammEinstellungenService
 	{
 		#region Private Member:
 		
@@ -414,6 +415,12 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business
 			tempSetting = CheckRunTrafo(tempSetting, settingsKey);
 			return tempSetting;
 		}
+
+        /// <summary>The user's settings under the key (as the reports ask for them).</summary>
+        public TSettings GetUserSettings<TSettings>(string settingsKey) where TSettings : ISettings
+        {
+            return this.GetUserSettings<TSettings>(settingsKey, Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface.OptionSettingConstants.UserRWT);
+        }
         #endregion
 
         #region GetSettings

@@ -82,7 +82,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Presentation.Designer.PropertyD
                     return m_Image.Source;
 
                 if (m_BKImage != null)
-                    return m_BKImage.Source;
+                    return (Image.SourceEnum)m_BKImage.Source;
                 // Database is returned when neither target is set.
                 return Image.SourceEnum.Database;
             }
@@ -94,7 +94,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Presentation.Designer.PropertyD
                     return;
                 }
                 if (m_BKImage != null)
-                    m_BKImage.Source = value;
+                    m_BKImage.Source = (RDL.Model.BackgroundImage.SourceEnum)value;
             }
         }
 
@@ -402,14 +402,14 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Presentation.Designer.PropertyD
 				    // A missing BackgroundImage is created so the dialog always has an object to
 				    // write to.
 				    if (re.GetStyle().BackgroundImage == null)
-				        re.Style.BackgroundImage = BackgroundImage.Create();
+				        re.Style.BackgroundImage = RDL.Model.BackgroundImage.Create();
 				    im = re.Style.BackgroundImage;
 				}
 			}
             else if (pg != null)
             {
                 if (pg.GetStyle().BackgroundImage == null)
-                    pg.Style.BackgroundImage = BackgroundImage.Create();
+                    pg.Style.BackgroundImage = RDL.Model.BackgroundImage.Create();
                 im = pg.Style.BackgroundImage;
             }
             if (im is Image)
@@ -442,11 +442,11 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Presentation.Designer.PropertyD
                 {
                     // A missing background image is created before Value and Source are written.
                     if (element.GetStyle().BackgroundImage == null)
-                        element.Style.BackgroundImage = BackgroundImage.Create();
+                        element.Style.BackgroundImage = RDL.Model.BackgroundImage.Create();
 
                     BackgroundImage image = element.Style.BackgroundImage;
                     image.Value = value;
-                    image.Source = source;
+                    image.Source = (RDL.Model.BackgroundImage.SourceEnum)source;
                 }
             }
             else if (m_Image != null)
@@ -506,14 +506,14 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Presentation.Designer.PropertyD
                     else
                     {
                         if (re.GetStyle().BackgroundImage == null)
-                            re.Style.BackgroundImage = BackgroundImage.Create();
+                            re.Style.BackgroundImage = RDL.Model.BackgroundImage.Create();
                         value = re.Style.BackgroundImage;
                     }
                 }
                 else if (pg != null)
                 {
                     if (pg.GetStyle().BackgroundImage == null)
-                        pg.Style.BackgroundImage = BackgroundImage.Create();
+                        pg.Style.BackgroundImage = RDL.Model.BackgroundImage.Create();
 
                     value = pg.Style.BackgroundImage;
                 }

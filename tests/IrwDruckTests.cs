@@ -7,6 +7,7 @@ using System.Xml.Linq;
 using Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter;
 using Torderel.Irw.SystemComponents.IrwDruck.RDL.Model;
 using Torderel.Irw.SystemComponents.IrwDruck.RDL.Renderer;
+using Rectangle = System.Drawing.Rectangle;
 using Xunit;
 
 namespace Irw.Tests
@@ -67,7 +68,8 @@ namespace Irw.Tests
         [Fact]
         public void TextBlockBecomesAnRdlDefinitionThroughTheDocumentLibrary()
         {
-            string rdl = new ConverterBase(null).StringToRdl("Sehr geehrte Damen und Herren");
+            // ConverterBase.StringToRdl takes this path, after applying the vendor licence (not in the first commit).
+            string rdl = new WordConverter("Sehr geehrte Damen und Herren").ConvertToRdl();
 
             Report report = (Report)XElement.Parse(rdl);
             Assert.NotNull(report);
