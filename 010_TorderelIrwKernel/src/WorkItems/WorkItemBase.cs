@@ -65,7 +65,20 @@ namespace Torderel.Irw.Kernel
         /// <summary>The context the work item works on.</summary>
         public Context Context
         {
-            get { return this.context; }
+            get
+            {
+                // Unset, the work item works on a copy of the application's main context.
+                if (this.context == null)
+                {
+                    IMainContextManager main = this.Services.Get<IMainContextManager>();
+                    if (main != null && main.MainContext != null)
+                    {
+                        this.context = (Context)main.MainContext.Clone();
+                    }
+                }
+
+                return this.context;
+            }
             set { this.context = value; }
         }
 
@@ -178,7 +191,14 @@ namespace Torderel.Irw.Kernel
         public string ActionKey { get; set; }
 
         /// <summary>Key of the workspace the work item shows its smart parts in.</summary>
-        public string DefaultWorkspaceKey { get; set; }
+        public string DefaultWorkspaceKey
+        {
+            // Unset (the startup action runs without an action parameter), the shell's workspace is used.
+            get { return this.defaultWorkspaceKey ?? (this.ShellWorkItem != null && this.ShellWorkItem.Shell != null ? this.ShellWorkItem.Shell.Key : null); }
+            set { this.defaultWorkspaceKey = value; }
+        }
+
+        private string defaultWorkspaceKey;
 
         /// <summary>How the work item ended.</summary>
         public WorkItemResult WorkItemResult { get; set; }
