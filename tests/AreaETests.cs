@@ -252,6 +252,34 @@ namespace Irw.Tests
             Assert.Same(context, manager.GetContext(new ContextCreator("(RwT)")));
         }
 
+        [Fact]
+        public void DataelementExtenderOfTheFilterRowAdaptsACopyOfTheAssignedElement()
+        {
+            // The filter condition row carries the extender that StandardUI makes from the field's type
+            // converter; for a range reaching below zero it puts a minus before the input format.
+            var manager = new Torderel.Framework.Dataelements.DataelementManager();
+            var element = new Torderel.Framework.Dataelements.RangeEnumerationDataelement(
+                Torderel.Framework.Dataelements.DataelementTypes.Standard, 7, 7, "Saldo");
+            element.Ranges.Add(new Torderel.Framework.Dataelements.ValueRange("-999", "999"));
+            element.AddNewExtensionNode("defaultformat/eingabeformat", "###");
+            manager.AddNewProjectInventory("AreaETests").AddDataelement(element);
+
+            var row = new Torderel.Irw.SystemComponents.StandardUI.Presentation.DynamicObjectforDatasource();
+            System.ComponentModel.PropertyDescriptor property = System.ComponentModel.TypeDescriptor.CreateProperty(
+                row.GetType(), System.ComponentModel.TypeDescriptor.GetProperties(row)["DynamicValue1"],
+                new Torderel.Framework.Dataelements.DataelementAttribute(7, "AreaETests"));
+            Assert.Same(element, manager.GetAssignedDataelement(row, property));
+
+            row.AddExtender(Torderel.Irw.SystemComponents.StandardUI.Presentation.TypeConvToExtender.ConvertTo(
+                new System.ComponentModel.Int32Converter(), null));
+            Torderel.Framework.Dataelements.IDataelement extended = manager.GetAssignedDataelement(row, property);
+
+            Assert.NotSame(element, extended);
+            Assert.IsAssignableFrom<Torderel.Framework.Dataelements.IRangeEnumerationDataelement>(extended);
+            Assert.Equal("-###", extended.GetExtensionNodes("defaultformat/eingabeformat").Single().Content);
+            Assert.Equal("###", element.GetExtensionNodes("defaultformat/eingabeformat").Single().Content);
+        }
+
         /// <summary>A data object class that registers its creator the way the generated ones do.</summary>
         public sealed class Vorgang : DataObject
         {

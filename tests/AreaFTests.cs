@@ -2,11 +2,25 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
+using System.Data.SqlClient;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Xml.Serialization;
 using Torderel.Framework.ActionModel;
+using Torderel.Framework.Data;
+using Torderel.Framework.Messages;
+using Torderel.Framework.PlugInModel;
 using Torderel.Framework.Data.DataObjects;
 using Torderel.Framework.ObjectBuilder;
 using Torderel.Framework.WorkItemModel;
 using Torderel.Irw.Kernel;
+using Torderel.Irw.SystemComponents.AppFrame.Interface;
+using Torderel.Irw.SystemComponents.AppFrame.Interface.MessageProvider;
+using Torderel.Irw.SystemComponents.AppFrame.Presentation.StartPage;
+using Torderel.Zahlungsverkehr.IbanManager;
 using Xunit;
 
 namespace Irw.Tests
@@ -242,7 +256,124 @@ namespace Irw.Tests
 
         #endregion
 
+        #region IBAN check, start page layout, message provider, filter converters
+
+        [Fact]
+        public void IbanCheckMapsThePlugInsStatusesAndChecksOtherCountriesASecondTimeOnlyAfterOk()
+        {
+            WorkItem root = new WorkItem();
+            root.InitializeRootWorkItem(new Builder());
+            var manager = new Torderel.Irw.SystemComponents.AppFrame.Workflow.ExtendedIbanManager { PlugInManager = new PlugInManager(root, typeof(AreaFTests).Assembly) };
+            manager.Init(root);
+            Assert.Equal(IbanValidity.NoPlugIn, manager.ValidateIban("DE89370400440532013000"));
+
+            var plugIn = new IbanPlugIn();
+            root.Services.Add<IIbanManager>(plugIn);
+            plugIn.German = Status.Warning_ALTKTO;
+            Assert.Equal(IbanValidity.OldAccount, manager.ValidateIban("de89370400440532013000"));
+            plugIn.German = Status.Error_CheckBLZ;
+            Assert.Equal(IbanValidity.Fail, manager.ValidateIban("DE89370400440532013000"));
+
+            plugIn.WithoutAccount = CheckStatus.NoError;
+            plugIn.WithAccount = CheckStatus.NichtErmittelbarAlleFaelleWerdenAkzeptiert;
+            Assert.Equal(IbanValidity.FailoverOk, manager.ValidateIban("AT611904300234573201"));
+            plugIn.WithoutAccount = CheckStatus.KontoPruefungNichtDurchgefuehrt;
+            Assert.Equal(IbanValidity.Warning, manager.ValidateIban("AT611904300234573201"));
+            Assert.Equal(new[] { false, true, false }, plugIn.AccountChecks.ToArray());
+        }
+
+        [Fact]
+        public void OneColumnStartPageStacksItsPanelsInTheSingleContentColumn()
+        {
+            Type builderType = typeof(StartPagePanel).Assembly.GetType("Torderel.Irw.SystemComponents.AppFrame.Presentation.StartPage.TableLayoutBuilder", true);
+            var panels = new List<StartPagePanel> { new StartPagePanel("DWSPanel_1"), new StartPagePanel("DWSPanel_2") };
+            var table = (System.Windows.Forms.TableLayoutPanel)builderType.GetMethod("BuildTableLayoutPanel", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(Activator.CreateInstance(builderType, StartPageLayout.OneColumn, panels), null);
+
+            Assert.Equal(new System.Windows.Forms.TableLayoutPanelCellPosition(1, 1), table.GetCellPosition(panels[0]));
+            Assert.Equal(new System.Windows.Forms.TableLayoutPanelCellPosition(1, 3), table.GetCellPosition(panels[1]));
+        }
+
+        [Fact]
+        public void DatabaseMessageProviderAsksForTheMessageInTheUiItsParentAndTheDefaultCulture()
+        {
+            var connections = new ConnectionManager();
+            connections.AddNew("Meldungen", "Meldungen.mdf", "irw");
+            var parameters = new Dictionary<string, object> { { "connectionRef", " Meldungen " }, { "defaultCulture", "en" } };
+
+            MessageException missingTable = Assert.Throws<MessageException>(() => new DatabaseMessageProvider(connections, "db", parameters));
+            Assert.Equal("Table name for message provider db not specified", missingTable.Message);
+
+            parameters["messageTable"] = "u_messages";
+            var provider = new DatabaseMessageProvider(connections, "db", parameters);
+            CultureInfo uiCulture = Thread.CurrentThread.CurrentUICulture;
+            Thread.CurrentThread.CurrentUICulture = new CultureInfo("de-DE");
+            try
+            {
+                using (var command = (SqlCommand)typeof(DatabaseMessageProvider).GetMethod("BuildMessageCommand", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(provider, new object[] { "Torderel.Irw.Basis.01113" }))
+                {
+                    Assert.Equal("SELECT msgNumber, msgCulture, msgVersion, msgData FROM dbo.u_messages u_msg WHERE msgNumber = @messageId AND msgCulture IN (@culture, @neutralCulture, @defaultCulture)", command.CommandText);
+                    Assert.Equal(new object[] { "Torderel.Irw.Basis.01113", "de-DE", "de", "en" }, command.Parameters.Cast<SqlParameter>().Select(p => p.Value).ToArray());
+                }
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentUICulture = uiCulture;
+            }
+        }
+
+        [Fact]
+        public void StoredMessageXmlBecomesAMessageObjectWithItsAnswers()
+        {
+            const string Stored = "<message id=\"Torderel.Irw.Basis.01113\" title=\"Sperren\" severity=\"Question\" answers=\"YesNo\"> Sollen die Sperren aufgehoben werden? </message>";
+            var messageXml = (MessageXml)new XmlSerializer(typeof(MessageXml)).Deserialize(new StringReader(Stored));
+
+            IMessageObject message = messageXml.ToMessageObject(new MessageManager());
+
+            Assert.Equal("Torderel.Irw.Basis.01113", message.MessageId);
+            Assert.Equal("Sollen die Sperren aufgehoben werden?", message.Text);
+            Assert.Equal("Question", message.Severity);
+            Assert.Equal(new[] { "Yes", "No" }, message.Answers.ToArray());
+        }
+
+        [Fact]
+        public void FilterConvertersGiveTheStoredCostCentreAndRejectAUsefulLifeThatIsNoCount()
+        {
+            Assert.Equal("12345678", KostenstelleConverter.TrimKstToDbFormat(KostenstelleConverter.IgnoreInvalidKstCharacters(" 12 34\t5678 9")));
+            Assert.Equal("K100", KostenstelleConverter.TrimKstToDbFormat(KostenstelleConverter.IgnoreInvalidKstCharacters("K 100")));
+
+            Assert.Equal(60, NutzungsdauerConverter.ConvertTo(" 60 "));
+            Assert.Equal("60", NutzungsdauerConverter.ConvertFrom(60));
+            Assert.Throws<FormatException>(() => NutzungsdauerConverter.ConvertTo("5 Jahre"));
+            Assert.Throws<FormatException>(() => NutzungsdauerConverter.ConvertTo("-3"));
+        }
+
+        #endregion
+
         #region Helpers
+
+        /// <summary>The payment plug-in's IBAN service: answers with the statuses set, and notes each account check asked for.</summary>
+        private sealed class IbanPlugIn : IIbanManager
+        {
+            public Status German { get; set; }
+
+            public CheckStatus WithoutAccount { get; set; }
+
+            public CheckStatus WithAccount { get; set; }
+
+            public List<bool> AccountChecks { get; } = new List<bool>();
+
+            public string SuggestIban(string countryCode, string bankCode, string accountNumber) => throw new NotSupportedException();
+
+            public CheckStatus CheckIban(string iban, Mode mode, bool checkAccount)
+            {
+                this.AccountChecks.Add(checkAccount);
+                return checkAccount ? this.WithAccount : this.WithoutAccount;
+            }
+
+            public Status CheckIbanDe(string iban) => this.German;
+        }
 
         private static Context NewContext(string datapath, int mdtId, int wjBegin)
         {

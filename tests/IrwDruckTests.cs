@@ -3,6 +3,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Xml;
 using System.Xml.Linq;
 using Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter;
 using Torderel.Irw.SystemComponents.IrwDruck.RDL.Model;
@@ -127,6 +128,44 @@ namespace Irw.Tests
 
             // A foreign root in the 2008 format is refused by the upgrade.
             Assert.Throws<ArgumentException>(() => Load("<Liste xmlns=\"http://schemas.microsoft.com/sqlserver/reporting/2008/01/reportdefinition\" />"));
+        }
+
+        [Fact]
+        public void PrintJobRunsEachPreprocessOfTheRdlOnceAndLeavesAnRdlWithoutOne()
+        {
+            var rdl = new XmlDocument();
+            rdl.LoadXml("<Report xmlns=\"http://schemas.microsoft.com/sqlserver/reporting/2010/01/reportdefinition\" xmlns:dr=\"urn:irwdruck\">" +
+                "<dr:Preprocessors><dr:Preprocess><dr:Service>Mahn.Texte</dr:Service></dr:Preprocess>" +
+                "<dr:Preprocess><dr:Service>Mahn.Summen</dr:Service></dr:Preprocess></dr:Preprocessors><Body /></Report>");
+
+            // The loop of the print work item: take the next unhandled call, mark its Preprocess handled.
+            var doc = new Torderel.Irw.SystemComponents.IrwDruck.RDL.RDLDocument(rdl);
+            XmlElement preprocessors = doc.SelectPreprocessors();
+            var calls = new System.Collections.Generic.List<string>();
+            XmlNode service;
+            while ((service = doc.GetUnHandledServiceCalls(preprocessors)) != null)
+            {
+                calls.Add(service.InnerText);
+                doc.SetHandled(service.SelectSingleNode("ancestor::dr:Preprocess", doc.NamespaceManager));
+            }
+            Assert.Equal(new[] { "Mahn.Texte", "Mahn.Summen" }, calls);
+
+            // Without a Preprocessors element the print job keeps the RDL as it is.
+            var plain = new XmlDocument();
+            plain.LoadXml(Rdl2008);
+            Assert.Null(new Torderel.Irw.SystemComponents.IrwDruck.RDL.RDLDocument(plain).SelectPreprocessors());
+        }
+
+        [Fact]
+        public void HtmlTextIsAppendedAsOneRenderTreeToTheTextBoxContainer()
+        {
+            // TextBox.ParseTexteditBuffer parses into its vertical container this way.
+            var container = new RendererVertical();
+            Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls.TexteditBufferHtml.Create("<div><h1>Mahnung</h1><h2>Sehr geehrte Damen und Herren</h2></div>").Parse(new Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls.Textedit2Renderer { Base = container });
+
+            RendererObject root = Assert.Single(container);
+            Assert.Same(container, root.Parent);
+            Assert.Equal(2, Assert.IsType<RendererVertical>(root).Count);
         }
     }
 }

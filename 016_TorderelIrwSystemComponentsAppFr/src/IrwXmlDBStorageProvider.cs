@@ -609,7 +609,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
             byte[] compressedData = null;
             // The helper may rewrite configurationData as well as fill compressedData, so the XML
             // column gets the value after this call.
-            SettingsHelper.ZipXmlSettingsData(ref configurationData, ref compressedData);
+            SettingsHelper.ZipXmlSettingsData(ref configurationData, out compressedData);
 
             using (var reader = XmlReader.Create(new StringReader(configurationData)))
             {

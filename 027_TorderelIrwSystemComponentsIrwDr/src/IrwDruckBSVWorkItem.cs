@@ -350,7 +350,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Workflow
         // Loads the standard blocks for the node and all its descendants into State. They are then
         // attached to the cloned node only.
         ReadBausteinData(node);
-        TreeReader.SetBausteineToNodeList(new List<BausteinNode> { node }, (List<RdlBaustein>)State["Torderel.Irw.SystemComponents.IrwDruck.BSV.StandardBausteine"]);
+        TreeReader.SetBausteineToNodeList(new List<BausteinNode> { node }, (List<RdlBaustein>)State["Torderel.Irw.SystemComponents.IrwDruck.BSV.StandardBausteine"], node.ParentNode);
         State["Torderel.Irw.SystemComponents.IrwDruck.BSV.StandardNode"] = node;
 
         // The default workspace must exist before a separate SDI workspace is created for the

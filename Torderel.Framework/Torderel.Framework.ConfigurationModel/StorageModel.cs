@@ -76,8 +76,8 @@ namespace Torderel.Framework.ConfigurationModel
         /// <summary>Gets or sets the XML data of the section.</summary>
         public XPathNavigator XmlData { get; set; }
 
-        /// <summary>Gets the attributes stored with the data.</summary>
-        public ICollection<KeyValuePair<string, string>> DataAttributes { get; } = new List<KeyValuePair<string, string>>();
+        /// <summary>Gets the attributes stored with the data, by name.</summary>
+        public IDictionary<string, string> DataAttributes { get; } = new Dictionary<string, string>();
     }
 
     /// <summary>

@@ -210,8 +210,8 @@ namespace Torderel.Framework.Dataelements
         /// <summary>Whether values are stored under the path.</summary>
         bool ContainsExtensionNodes(string path);
 
-        /// <summary>The values under the path.</summary>
-        IList<string> GetExtensionNodes(string path);
+        /// <summary>The nodes under the path.</summary>
+        IList<IExtensionNode> GetExtensionNodes(string path);
 
         /// <summary>Removes the values under the path.</summary>
         void RemoveExtensionNodes(string path);
@@ -269,7 +269,8 @@ namespace Torderel.Framework.Dataelements
 
         /// <summary>
         /// The element named by the property's <see cref="DataelementAttribute"/>, or null when the
-        /// property has none.
+        /// property has none. When the component is <see cref="Torderel.Framework.Extenders.IExtendable"/>
+        /// and has active <see cref="IDataelementsExtender"/>s, they adapt a copy of the element, which is returned.
         /// </summary>
         IDataelement GetAssignedDataelement(object component, PropertyDescriptor propertyDescriptor);
     }
@@ -312,7 +313,7 @@ namespace Torderel.Framework.Dataelements
     [Serializable]
     public class Dataelement : ISingleValueEnumerationDataelement
     {
-        private readonly Dictionary<string, List<string>> extensionNodes = new Dictionary<string, List<string>>(StringComparer.OrdinalIgnoreCase);
+        private Dictionary<string, List<string>> extensionNodes = new Dictionary<string, List<string>>(StringComparer.OrdinalIgnoreCase);
 
         /// <summary>Initializes the element.</summary>
         public Dataelement(DataelementTypes dataelementType, int projectDeid, int methodId, string name)
@@ -404,10 +405,31 @@ namespace Torderel.Framework.Dataelements
         }
 
         /// <inheritdoc/>
-        public IList<string> GetExtensionNodes(string path)
+        public IList<IExtensionNode> GetExtensionNodes(string path)
         {
             List<string> values;
-            return extensionNodes.TryGetValue(path, out values) ? values.ToList() : new List<string>();
+            return extensionNodes.TryGetValue(path, out values)
+                ? values.Select(v => (IExtensionNode)new ExtensionNode(v)).ToList()
+                : new List<IExtensionNode>();
+        }
+
+        /// <summary>
+        /// Copies the element: the copy has its own parameters and extension nodes, so changing them leaves this
+        /// element as it is.
+        /// </summary>
+        /// <returns>The copy.</returns>
+        public virtual Dataelement Copy()
+        {
+            Dataelement copy = (Dataelement)MemberwiseClone();
+            copy.Parameters = new Dictionary<string, object>(Parameters);
+            copy.ValueRangeElements = new List<ISingleValue>(ValueRangeElements);
+            copy.extensionNodes = new Dictionary<string, List<string>>(StringComparer.OrdinalIgnoreCase);
+            foreach (KeyValuePair<string, List<string>> node in extensionNodes)
+            {
+                copy.extensionNodes.Add(node.Key, new List<string>(node.Value));
+            }
+
+            return copy;
         }
 
         /// <inheritdoc/>
@@ -549,7 +571,29 @@ namespace Torderel.Framework.Dataelements
             }
 
             IProjectInventory inventory = GetProjectInventory(attribute.ProjectInventory);
-            return inventory.ContainsDataelement(attribute.ProjectDeid) ? inventory.GetDataelement<IDataelement>(attribute.ProjectDeid) : null;
+            IDataelement dataelement = inventory.ContainsDataelement(attribute.ProjectDeid) ? inventory.GetDataelement<IDataelement>(attribute.ProjectDeid) : null;
+            return dataelement == null ? null : Extend(component as Torderel.Framework.Extenders.IExtendable, dataelement);
+        }
+
+        private static IDataelement Extend(Torderel.Framework.Extenders.IExtendable extendable, IDataelement dataelement)
+        {
+            Dataelement original = dataelement as Dataelement;
+            if (extendable == null || original == null)
+            {
+                return dataelement;
+            }
+
+            Dataelement copy = null;
+            foreach (IDataelementsExtender extender in extendable.GetActiveExtenders<IDataelementsExtender>())
+            {
+                if (extender.CanExtend(original, null))
+                {
+                    copy = copy ?? original.Copy();
+                    extender.ExtendDataelement(copy, null);
+                }
+            }
+
+            return copy ?? dataelement;
         }
     }
 

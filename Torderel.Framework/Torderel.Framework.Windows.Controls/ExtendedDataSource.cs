@@ -10,7 +10,7 @@ namespace Torderel.Framework.Windows.Controls
     ///     A grid data source over a virtual list: it shows a set number of rows and reads each item from the list
     ///     only when the grid asks for it, keeping what it read until the cached values are reset.
     /// </summary>
-    public class ExtendedDataSource : IBindingList, IDisposable
+    public class ExtendedDataSource : IBindingList, IExtendedDataSource, IDisposable
     {
         private readonly Dictionary<int, object> cache = new Dictionary<int, object>();
         private int rowCount;

@@ -14,6 +14,10 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Interface
         Jahresabschluss = 8,
         Kost = 16,
         Mahnwesen = 32,
+        /// <summary>
+        /// The dunning application under its stored key "Mahn": the same value as Mahnwesen.
+        /// </summary>
+        Mahn = Mahnwesen,
     }
     [Flags]
     public enum BSVMahnMahnstufe

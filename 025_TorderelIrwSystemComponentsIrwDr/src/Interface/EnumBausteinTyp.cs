@@ -13,6 +13,10 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Interface
         /// apart.
         /// </summary>
         BausteinFuss = 3,
-        FliestextMahn = 4
+        FliestextMahn = 4,
+        /// <summary>
+        /// A block holding RDL, the kind the block management (BSV) reads and creates.
+        /// </summary>
+        Rdl = 5
     }
 }

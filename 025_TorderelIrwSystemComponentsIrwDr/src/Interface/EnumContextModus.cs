@@ -11,6 +11,12 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Interface
         /// </summary>
         Normal = 0,
         WJUnabhaengig = 1,
-        BearterMandantenUnabhaengig = 2
+        BearterMandantenUnabhaengig = 2,
+        /// <summary>
+        /// Reads independently of the financial year like WJUnabhaengig, but the block's context
+        /// is still handed to the data access, so its master data is set (unlike
+        /// BearterMandantenUnabhaengig) and the block stays writable.
+        /// </summary>
+        NurSetzen = 4
     }
 }

@@ -468,7 +468,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Interface
             foreach (char chHkZuLesen in aHkZulesen)
             {
                 // Im gegebenen Kontext, für die Paramter-angegebenen Herkunft einlesen.
-                Guard.ArgumentMatchesCondition(3 == Enum.GetValues(typeof(EnumHerkunftsAutomatik)).Length, "Enum hinzugekommen, der hier noch nicht berücksichtigt wurde! Aufnehmen!");
+                Guard.ArgumentMatchesCondition(4 == Enum.GetValues(typeof(EnumHerkunftsAutomatik)).Length, "Enum hinzugekommen, der hier noch nicht berücksichtigt wurde! Aufnehmen!");
                 // Every mode other than Normal reads WJ-independently.
                 bool fWjUnabhaengigEinlesen = !(oParam.ContextModus == EnumContextModus.Normal);
                 switch (oParam.HerkunftsAutomatikModus)
@@ -478,6 +478,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Interface
                         oHkUndWjUnabhaengigZuLesen.Add(chHkZuLesen, fWjUnabhaengigEinlesen);
                         break;
                     case EnumHerkunftsAutomatik.IvorKvorS:
+                    case EnumHerkunftsAutomatik.Standard_Datenbank:
                         // Einlesen Authomatiksch je aufsteigend aber mit gleichem Context (Wj etc.)
                         oHkUndWjUnabhaengigZuLesen.Add(chHkZuLesen, fWjUnabhaengigEinlesen);
                         break;

@@ -17,5 +17,10 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Interface
         /// Layout 2 2 Spalten
         /// </summary>
         Layout2 = 2,
+        /// <summary>
+        /// Eine Inhaltsspalte: die Panels untereinander (die Tabelle von Layout 1); nur mit diesem
+        /// Layout startet die Startseite ihre Info-WorkItems in den Panels.
+        /// </summary>
+        OneColumn = Layout1,
     }
 }

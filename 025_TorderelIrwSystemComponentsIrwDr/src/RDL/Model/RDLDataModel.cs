@@ -248,6 +248,20 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Model
 			set { this.SetProperty("Fields", value); }
 		}
 
+		/// <summary>
+		/// Die Felder des Datasets; fehlt das Element, wird es leer angelegt.
+		/// </summary>
+		public Fields GetFields()
+		{
+			Fields prop = Fields;
+			if (prop == null)
+			{
+				prop = (Fields)Fields.Create();
+				SetProperty("Fields", prop);
+			}
+			return prop;
+		}
+
 	}
 
 	/// <summary>

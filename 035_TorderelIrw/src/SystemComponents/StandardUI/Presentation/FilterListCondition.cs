@@ -13,7 +13,6 @@ using Torderel.Framework.FilterModel;
 using Torderel.Framework.Messages;
 using Torderel.Framework.PresentationModel;
 using Torderel.Framework.PresentationModel.Skinning;
-using Torderel.Framework.SupportedCulturesModel;
 using Torderel.Framework.Validation;
 using Torderel.Framework.Windows.Controls;
 using Torderel.Framework.WorkItemModel;

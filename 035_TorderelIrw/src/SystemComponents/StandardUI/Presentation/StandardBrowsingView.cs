@@ -759,8 +759,8 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
                 ListTitle = this.SetUp.SetupPresentations.SmartPartInfo != null ? this.SetUp.SetupPresentations.SmartPartInfo.Title : string.Empty,
                 PrintTitle = this.SetUp.SetupPresentations.SmartPartInfo != null ? this.SetUp.SetupPresentations.SmartPartInfo.Title : string.Empty,
                 GridPrintListType = this.SetUp.SetupListBrowserConfiguration != null && this.SetUp.SetupListBrowserConfiguration.AlternativePrintList
-                    ? GridPrintListType.AlternativeList
-                    : GridPrintListType.GridList
+                    ? GridPrintListType.Rdl
+                    : GridPrintListType.Default
             };
         }
         #endregion

@@ -17,7 +17,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Interface.MessageProvider
 	using Torderel.Framework.ServiceModel;
 	using Torderel.Framework.Utility;
     using Torderel.Irw.Kernel;
-	using p = Torderel.Irw.SystemComponents.AppFrame.Workflow.MessageProvider.DatabaseMessages;
+	using p = Torderel.Irw.SystemComponents.AppFrame.Interface.MessageProvider.DatabaseMessages;
     using System.Data;
     #endregion
 	/// <summary>
