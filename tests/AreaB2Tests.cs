@@ -1,18 +1,24 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using Irw.Tests.AreaB2PlugIn;
+using Torderel.CC.RegisterAppContext;
 using Torderel.Framework.ApplicationModel;
 using Torderel.Framework.Collections;
 using Torderel.Framework.ConfigurationModel;
+using Torderel.Framework.Dataelements;
+using Torderel.Framework.DirectStart;
 using Torderel.Framework.Licensing;
 using Torderel.Framework.ObjectBuilder;
 using Torderel.Framework.PlugInModel;
+using Torderel.Framework.RegisterAppContext;
 using Torderel.Framework.ServiceBus;
 using Torderel.Framework.ServiceBus.Crosscut;
 using Torderel.Framework.SettingsModel;
 using Torderel.Framework.WorkItemModel;
+using Torderel.Irw.SystemComponents.Goal.Interface;
 using Xunit;
 using NotPresentBehavior = Torderel.Framework.SettingsModel.NotPresentBehavior;
 
@@ -74,6 +80,75 @@ namespace Irw.Tests
             // A name that stands for nothing loads nothing and throws nothing.
             plugInManager.LoadPlugIn("Irw.Tests.NoSuchPlugIn");
             Assert.False(plugInManager.IsPlugInLoaded("Irw.Tests.NoSuchPlugIn"));
+        }
+
+        [Fact]
+        public void APackageLoadsThePlugInsItsSetupNamesAndAClassRegisteredAsTwoServicesIsOneObject()
+        {
+            Directory.CreateDirectory(this.settingsDirectory);
+            string configurationFile = Path.Combine(this.settingsDirectory, "Program.exe.config");
+            File.WriteAllText(configurationFile,
+                "<configuration><torderel.configuration>" +
+                "<section name='" + typeof(PlugInSetup).FullName + "' key='SamplePackage'><plugInSetup><plugIns>" +
+                "<plugInRef>Irw.Tests.AreaB2SharedPlugIn</plugInRef><plugInRef>SamplePackage</plugInRef></plugIns></plugInSetup></section>" +
+                "</torderel.configuration></configuration>");
+            var root = new WorkItem();
+            root.InitializeRootWorkItem(new Builder());
+            root.Services.Add<IConfigurationManager>(new ConfigurationManager(configurationFile));
+            var plugInManager = new PlugInManager(root, typeof(AreaB2Tests).Assembly);
+            root.Services.Add<IPlugInManager>(plugInManager);
+            Irw.Tests.AreaB2SharedPlugIn.SampleSharedService.Created = 0;
+
+            // A package stands only for its setup; a reference back to it is not followed.
+            plugInManager.LoadPlugInPackage("SamplePackage");
+
+            Assert.True(plugInManager.IsPlugInLoaded("SamplePackage"));
+            Assert.True(plugInManager.IsPlugInLoaded("Irw.Tests.AreaB2SharedPlugIn"));
+            var settings = root.Services.Get<Irw.Tests.AreaB2SharedPlugIn.ISampleSettingsService>();
+            var tmSettings = root.Services.Get<Irw.Tests.AreaB2SharedPlugIn.ISampleTmSettingsService>();
+            Assert.Same(settings, tmSettings);
+            Assert.Same(tmSettings, ((Irw.Tests.AreaB2SharedPlugIn.SampleSharedService)settings).Inner);
+            Assert.Equal(1, Irw.Tests.AreaB2SharedPlugIn.SampleSharedService.Created);
+            Assert.Same(root.Services.Get<Irw.Tests.AreaB2SharedPlugIn.ISampleEnvironmentService>(), root.Services.Get<Irw.Tests.AreaB2SharedPlugIn.ISampleTmEnvironmentService>());
+        }
+
+        [Fact]
+        public void TheProgramsSecondPhaseBringsTheDirectStartAndTheAppFrameBringsGoalsExportServices()
+        {
+            var root = new WorkItem();
+            root.InitializeRootWorkItem(new Builder());
+            Assembly program = typeof(RegisterAppContextService).Assembly;
+            root.Services.Add<IConfigurationManager>(new ConfigurationManager(program.Location + ".config"));
+            var plugInManager = new PlugInManager(root, program);
+            root.Services.Add<IPlugInManager>(plugInManager);
+
+            plugInManager.LoadPlugInPackage("PhaseTwo");
+            Assert.NotNull(root.Services.Get<IDirectStartServerManager>());
+            Assert.NotNull(root.Services.Get<IDirectStartClientManager>());
+
+            PlugInSetup appFrame;
+            Assert.True(root.Services.Get<IConfigurationManager>().TryRead(out appFrame, "Torderel.IrwBasis.SystemComponents.AppFrame.PlugIn", null));
+            plugInManager.LoadPlugIn(appFrame.PlugIns.Single());
+            Assert.True(root.Services.Contains(typeof(IExtendedGridExportService)));
+            Assert.True(root.Services.Contains(typeof(IExtendedChartExportService)));
+            Assert.NotNull(root.Services.Get<IDataelementManager>());
+        }
+
+        [Fact]
+        public void TheRegisterAppContextPlugInRegistersTheRunningProgramUntilTheRegistrationIsDisposed()
+        {
+            var root = new WorkItem();
+            root.InitializeRootWorkItem(new Builder());
+            var plugInManager = new PlugInManager(root, typeof(RegisterAppContextService).Assembly);
+            root.Services.Add<IPlugInManager>(plugInManager);
+            plugInManager.LoadPlugIn("Torderel.CC.RegisterAppContext");
+            Assert.IsType<RegisterAppContextService>(root.Services.Get<IRegisterAppContext>());
+
+            IDisposable registration = new RegisterAppContextService(this.settingsDirectory).Register("PAK07700", "1.0");
+            string file = Directory.GetFiles(this.settingsDirectory, "PAK07700_*.xml").Single();
+            Assert.Equal("1.0", (string)System.Xml.Linq.XDocument.Load(file).Root.Attribute("version"));
+            registration.Dispose();
+            Assert.False(File.Exists(file));
         }
 
         [Fact]
@@ -389,5 +464,51 @@ namespace Irw.Tests.AreaB2PlugIn
         public void Disconnect()
         {
         }
+    }
+}
+
+namespace Irw.Tests.AreaB2SharedPlugIn
+{
+    public interface ISampleSettingsService
+    {
+    }
+
+    public interface ISampleTmSettingsService
+    {
+    }
+
+    public interface ISampleEnvironmentService
+    {
+    }
+
+    public interface ISampleTmEnvironmentService
+    {
+    }
+
+    /// <summary>
+    /// Registered as two services, on demand, asking for one of them itself and for a service of a class
+    /// declared after it, as the programme settings service does.
+    /// </summary>
+    [Service(typeof(ISampleTmSettingsService), AddOnDemand = true)]
+    [Service(typeof(ISampleSettingsService), AddOnDemand = true)]
+    public class SampleSharedService : ISampleSettingsService, ISampleTmSettingsService
+    {
+        public static int Created;
+
+        [Torderel.Framework.ObjectBuilder.InjectionConstructor]
+        public SampleSharedService([Torderel.Framework.ServiceModel.ServiceDependency] ISampleTmSettingsService inner,
+            [Torderel.Framework.ServiceModel.ServiceDependency] ISampleTmEnvironmentService environment)
+        {
+            this.Inner = inner;
+            Created++;
+        }
+
+        public ISampleTmSettingsService Inner { get; private set; }
+    }
+
+    [Service(typeof(ISampleTmEnvironmentService), AddOnDemand = true)]
+    [Service(typeof(ISampleEnvironmentService), AddOnDemand = true)]
+    public class SampleEnvironmentService : ISampleEnvironmentService, ISampleTmEnvironmentService
+    {
     }
 }

@@ -2,11 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Torderel.Framework.ActionModel;
 using Torderel.Framework.Messages;
+using Torderel.Framework.PresentationModel;
 using Torderel.Framework.PresentationModel.CommandBars;
 using Torderel.Framework.PresentationModel.SmartParts;
+using Torderel.Framework.PresentationModel.ToolWindows;
 using Torderel.Framework.PresentationModel.Workspaces;
 using Torderel.Framework.Windows.Forms;
 using Torderel.Framework.WorkItemModel;
@@ -230,6 +233,96 @@ namespace Irw.Tests
             Assert.Equal(new[] { "closed pin", "window closed" }, events);
         }
 
+        [Fact]
+        public void MenuEntryWithoutResourceTextShowsItsItemNameNotItsKey()
+        {
+            var presentations = new PresentationManager();
+            var konfiguration = new KonfigurationsManager(new UIWorkItem(), new ActionManager(), null, null, null, presentations, null);
+            MethodInfo getPresentation = typeof(KonfigurationsManager).GetMethod("GetPresentation", BindingFlags.Instance | BindingFlags.NonPublic);
+
+            var entry = (IPresentation)getPresentation.Invoke(konfiguration, new object[] { null, Open, "Öffnen", null });
+            Assert.Equal("Öffnen", entry.Text);
+
+            // A text the program set stays; the item name only fills an empty one.
+            entry.Text = "Öffnen...";
+            entry = (IPresentation)getPresentation.Invoke(konfiguration, new object[] { null, Open, "Öffnen", null });
+            Assert.Equal("Öffnen...", entry.Text);
+        }
+
+        [Fact]
+        public void NestedPopupMenuIsShownAndEnabledByItsEntries()
+        {
+            var host = new CommandBarHost("Torderel.Irw.GridContextMenuHost");
+            ICommandBarControlTemplate copy = host.AddNewControlTemplate("Torderel.Irw.Common.CopyPopup", "Kopieren", CommandBarControlTemplateStyle.PopupMenu);
+            ICommandBarControlTemplate row = host.AddNewControlTemplate("Torderel.Irw.Common.CopyRow", "Zeile kopieren", CommandBarControlTemplateStyle.PushButton);
+            ICommandBarControlTemplate all = host.AddNewControlTemplate("Torderel.Irw.Common.CopyAllRows", "Alle Zeilen kopieren", CommandBarControlTemplateStyle.PushButton);
+            copy.AddControlTemplate(row);
+            copy.AddControlTemplate(all);
+            var konfiguration = new KonfigurationsManager(new UIWorkItem(), new ActionManager(), null, null, null, new PresentationManager(), null);
+
+            row.Enabled = false;
+            Assert.True(konfiguration.CheckCommandBarControlTemplateForVisibleItem(copy));
+            Assert.True(konfiguration.CheckCommandBarControlTemplateForEnabledItem(copy));
+
+            all.Enabled = false;
+            Assert.False(konfiguration.CheckCommandBarControlTemplateForEnabledItem(copy));
+            row.Visible = false;
+            all.Visible = false;
+            Assert.False(konfiguration.CheckCommandBarControlTemplateForVisibleItem(copy));
+        }
+
+        [Fact]
+        public void WorkItemSmartPartsHandOutControlsAsSmartParts()
+        {
+            var workItem = new UIWorkItem();
+            var control = new UserControl();
+            var added = new List<ISmartPart>();
+            var removed = new List<ISmartPart>();
+            workItem.SmartParts.Added += (s, e) => added.Add(e.Data);
+            workItem.SmartParts.Removed += (s, e) => removed.Add(e.Data);
+
+            workItem.SmartParts.Add(control, "Torderel.Irw.SystemComponents.IrwDruck.InternalShares.IrwDruckDesignerSmartPart");
+            Assert.Same(control, added.Single().PlatformObject);
+            ISmartPart found = workItem.SmartParts.Find(o => o.SmartPartName == "Torderel.Irw.SystemComponents.IrwDruck.InternalShares.IrwDruckDesignerSmartPart");
+            Assert.Same(control, found.PlatformObject);
+            Assert.Null(workItem.SmartParts.Find(o => o.SmartPartName == "other"));
+            Assert.Same(control, workItem.SmartParts.First().Value.PlatformObject);
+
+            // The adapter handed out stands for the control: removing it removes the control.
+            Assert.True(workItem.SmartParts.Contains(found));
+            workItem.SmartParts.Remove(workItem.SmartParts.Get("Torderel.Irw.SystemComponents.IrwDruck.InternalShares.IrwDruckDesignerSmartPart"));
+            Assert.Empty(workItem.SmartParts);
+            Assert.Same(control, removed.Single().PlatformObject);
+        }
+
+        [Fact]
+        public void WorkspaceAndToolWindowHostAreRemovedByTheirKey()
+        {
+            var parent = new UIWorkItem();
+            parent.InitializeRootWorkItem(new Torderel.Framework.ObjectBuilder.Builder());
+            UIWorkItem child = parent.WorkItems.AddNew<UIWorkItem>("child");
+            var deck = new DeckWorkspace();
+            parent.Workspaces.Add(deck, "TabDirektDruckWorkItemSDIPreviewDialog");
+
+            var workspaces = new WorkspaceManager();
+            Assert.Same(deck, workspaces.GetWorkspace("TabDirektDruckWorkItemSDIPreviewDialog", child));
+            workspaces.RemoveWorkspace("TabDirektDruckWorkItemSDIPreviewDialog", child);
+            Assert.Null(workspaces.GetWorkspace("TabDirektDruckWorkItemSDIPreviewDialog", child));
+
+            var toolWindows = new ToolWindowManager();
+            IToolWindowHost host = toolWindows.AddNewHost("WertekontrolleToolWindow", child);
+            IToolWindowZone zone = host.AddNewZone("WertekontrolleEigenschaftenZone", ToolWindowZoneLocation.Right);
+            zone.AddNewGroup("WertekontrolleEigenschaftenGroup", ToolWindowGroupStyle.MultiHost).AddNewWindow("WertekontrolleEigenschaftenWindow", "bearbeiten");
+            using (var control = new UserControl())
+            {
+                host.Attach(control);
+                Assert.NotEmpty(control.Controls);
+                toolWindows.RemoveHost("WertekontrolleToolWindow", child);
+                Assert.Null(toolWindows.GetHost("WertekontrolleToolWindow", child));
+                Assert.Empty(control.Controls);
+            }
+        }
+
         private sealed class FixedMessages : IMessageProvider
         {
             public string Key
@@ -290,6 +383,8 @@ namespace Irw.Tests
             Assert.Equal(new object[] { MessageResult.No }, answers);
             Assert.Contains("Anmelden ist nicht implementiert.", AnsweringListener.Shown);
             Assert.Equal(MessageResult.No, manager.Show<MessageResult>(null, manager.GetMessageObject("Torderel.Irw.RWTelemodulPro.00001")));
+            var collection = new MessageCollection { manager.GetMessageObject("Torderel.Irw.RWTelemodulPro.00001") };
+            Assert.Equal(MessageResult.No, manager.Show<MessageResult>(null, collection, "Answering"));
             Assert.Throws<ArgumentException>(() => manager.Show((WorkItem)null, "Torderel.Irw.RWTelemodulPro.99999"));
         }
     }

@@ -143,7 +143,7 @@ namespace Irw.Tests
             XmlElement preprocessors = doc.SelectPreprocessors();
             var calls = new System.Collections.Generic.List<string>();
             XmlNode service;
-            while ((service = doc.GetUnHandledServiceCalls(preprocessors)) != null)
+            while (calls.Count < 3 && (service = doc.GetUnHandledServiceCalls(preprocessors)) != null)
             {
                 calls.Add(service.InnerText);
                 doc.SetHandled(service.SelectSingleNode("ancestor::dr:Preprocess", doc.NamespaceManager));

@@ -161,5 +161,53 @@ namespace Irw.Tests
             Assert.True(Helper.CheckEmailSyntax1Adresse("max@example.de"));
             Assert.False(Helper.CheckEmailSyntax1Adresse("max@example.de;eva@firma.com"));
         }
+
+        [Fact]
+        public void ReportCheckListsDifferencesBetweenDataSetsAndTheVariableTableAndSkipsReportsWithoutTableInfo()
+        {
+            DirectoryInfo ordner = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "IrwReportCheck" + Guid.NewGuid().ToString("N")));
+            try
+            {
+                const string ns = "http://schemas.microsoft.com/sqlserver/reporting/2010/01/reportdefinition";
+                File.WriteAllText(Path.Combine(ordner.FullName, "journal.rdl"),
+                    "<Report xmlns=\"" + ns + "\"><CustomProperties><CustomProperty><Name>VariablenTableInfo</Name><Value>Fibu/Journal</Value></CustomProperty></CustomProperties>" +
+                    "<DataSets><DataSet Name=\"Buchungen\"><Fields><Field Name=\"Konto\" /><Field Name=\"Betrag\" /></Fields></DataSet></DataSets></Report>");
+                File.WriteAllText(Path.Combine(ordner.FullName, "ohne.rdl"), "<Report xmlns=\"" + ns + "\" />");
+                var csv = new FileInfo(Path.Combine(ordner.FullName, "Datenfelder.csv"));
+                File.WriteAllText(csv.FullName, "Nr;Anwendung;Auswertung;Kategorie;Unterkategorie;x;Bezeichnung;Feld\n" +
+                    "1;Fibu;Journal;Konten;;;Konto;Konto\n2;fibu;JOURNAL;Konten;;;Datum;Datum\n3;Kost;Journal;Konten;;;Betrag;Betrag\n");
+                var vergleich = new FileInfo(Path.Combine(ordner.FullName, Torderel.Irw.SystemComponents.Reports.Diagnostics.CheckVarTableWithReports.VergleichsDokumentName));
+
+                int geprueft = Torderel.Irw.SystemComponents.Reports.Diagnostics.CheckVarTableWithReports.CheckReports(ordner, csv, vergleich);
+
+                // Datum is only in the table rows of Fibu/Journal (case ignored), the data set and Betrag
+                // only in the report; Konto is in both and the Kost row belongs to another evaluation.
+                string[] zeilen = File.ReadAllLines(vergleich.FullName);
+                Assert.Equal(1, geprueft);
+                Assert.Equal("Folgende Variablen sind in der Tabelle 'Datenfelder.csv' vorhanden aber nicht im Report 'journal.rdl': ;Datum", zeilen[0]);
+                Assert.Equal("Folgende DatenFelder sind im Report 'journal.rdl' vorhanden aber nicht in der Tabelle 'Datenfelder.csv': ;Buchungen", zeilen[1]);
+                Assert.Equal(";Betrag", zeilen[2]);
+                Assert.StartsWith("Report 'ohne.rdl' nicht geprüft: ;", zeilen[3]);
+                Assert.Equal(4, zeilen.Length);
+            }
+            finally
+            {
+                ordner.Delete(true);
+            }
+        }
+
+        [Fact]
+        public void XmlTableOfACrystalReportGetsItsConnectionValuesFromTheJobsBinding()
+        {
+            var job = new XmlDocument();
+            job.LoadXml("<Report><Bindings><Binding Name=\"Kunden\" Source=\"State:KundenXml\" /></Bindings></Report>");
+            var workItem = new Torderel.Framework.PresentationModel.UIWorkItem();
+            workItem.State["Torderel.Irw.SystemComponents.Reports.JobDefinition"] = new JobDefinition { Node = job.DocumentElement };
+            workItem.State["KundenXml"] = new[] { "/tmp/kunden.xml", "/tmp/kunden.xsd" };
+            var controller = new Torderel.Irw.SystemComponents.Reports.Engines.PrintController { WorkItem = workItem };
+
+            Assert.Equal(new[] { "/tmp/kunden.xml", "/tmp/kunden.xsd" }, controller.XmlBinding("Kunden"));
+            Assert.Throws<ArgumentException>(() => controller.XmlBinding("Lieferanten"));
+        }
     }
 }

@@ -528,6 +528,51 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow {
             }
             return true;
         }
+
+        /// <summary>
+        /// The loader calls of the unmanaged preload. Off Windows (Mono) a library is loaded with
+        /// dlopen, which fails for a Windows DLL; the failure is then reported as ERROR_MOD_NOT_FOUND.
+        /// </summary>
+        private static class NativeMethods {
+            private const uint ErrorModNotFound = 126;
+            private const int RtldNow = 2;
+            private static readonly bool IsWindows = Environment.OSVersion.Platform == PlatformID.Win32NT;
+
+            [ThreadStatic]
+            private static uint lastError;
+
+            /// <summary>
+            /// Loads the library; returns its handle, or zero when it cannot be loaded (the cause is
+            /// then given by <see cref="GetLastError"/>).
+            /// </summary>
+            internal static IntPtr LoadLibraryEx(string fileName, IntPtr file, uint flags) {
+                IntPtr handle;
+                if (IsWindows) {
+                    handle = Win32LoadLibraryEx(fileName, file, flags);
+                    lastError = (uint)System.Runtime.InteropServices.Marshal.GetLastWin32Error();
+                    return handle;
+                }
+                try {
+                    handle = DlOpen(fileName, RtldNow);
+                }
+                catch (DllNotFoundException) {
+                    handle = IntPtr.Zero;
+                }
+                lastError = handle == IntPtr.Zero ? ErrorModNotFound : 0;
+                return handle;
+            }
+
+            /// <summary>The error of the last <see cref="LoadLibraryEx"/> on this thread.</summary>
+            internal static uint GetLastError() {
+                return lastError;
+            }
+
+            [System.Runtime.InteropServices.DllImport("kernel32.dll", EntryPoint = "LoadLibraryEx", CharSet = System.Runtime.InteropServices.CharSet.Unicode, SetLastError = true)]
+            private static extern IntPtr Win32LoadLibraryEx(string lpFileName, IntPtr hFile, uint dwFlags);
+
+            [System.Runtime.InteropServices.DllImport("libdl.so.2", EntryPoint = "dlopen")]
+            private static extern IntPtr DlOpen(string fileName, int flags);
+        }
     }
 
     //

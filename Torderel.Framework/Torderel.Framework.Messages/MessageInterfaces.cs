@@ -235,6 +235,9 @@ namespace Torderel.Framework.Messages
         /// <summary>Shows the messages through the listeners of the category, for the work item.</summary>
         ReadOnlyCollection<object> Show(WorkItem workItem, IMessageCollection messages, string categoryKey);
 
+        /// <summary>Shows the messages through the listeners of the category, for the work item, and returns the first answer as <typeparamref name="T"/> (the default when there is none).</summary>
+        T Show<T>(WorkItem workItem, IMessageCollection messages, string categoryKey);
+
         /// <summary>Shows the messages through the listeners of the category; when <paramref name="showEmpty"/> is false an empty collection is not shown.</summary>
         ReadOnlyCollection<object> Show(IMessageCollection messages, string categoryKey, bool showEmpty);
     }

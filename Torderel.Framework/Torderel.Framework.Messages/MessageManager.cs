@@ -174,6 +174,13 @@ namespace Torderel.Framework.Messages
         }
 
         /// <inheritdoc />
+        public T Show<T>(WorkItem workItem, IMessageCollection messages, string categoryKey)
+        {
+            object answer = this.Show(workItem, messages, categoryKey).FirstOrDefault();
+            return answer is T ? (T)answer : default(T);
+        }
+
+        /// <inheritdoc />
         public ReadOnlyCollection<object> Show(IMessageCollection messages)
         {
             return this.Show(null, messages, null);

@@ -17,8 +17,10 @@ namespace Torderel.Framework.PlugInModel
     /// lies below it (the program is built as one assembly, so its former plug-in assemblies are
     /// namespaces; see <see cref="ComponentNamespace"/>). A class belongs to the first plug-in loaded
     /// that brings it; a [Service] class whose derived class is the same service is left out.
-    /// Loading registers the plug-in's [Service] classes: on-demand ones first, then the others,
-    /// which are built at once; one that cannot be built in the root work item (a class that is
+    /// Loading first loads the plug-ins that the plug-in's <see cref="PlugInSetup"/> names (a package
+    /// is a name with only a setup), then registers its [Service] classes: on-demand ones first, then
+    /// the others, which are built at once; a class registered as several services is built once and
+    /// serves them all. One that cannot be built in the root work item (a class that is
     /// built only inside the work item that uses it) is registered on demand instead. Each is
     /// entered in the type catalog, when there is one, under the full name of its service type,
     /// unless an entry of that key exists. Activation builds and connects its <see cref="IPlugIn"/> classes.
@@ -29,6 +31,7 @@ namespace Torderel.Framework.PlugInModel
         private readonly Assembly[] applicationAssemblies;
         private readonly PlugInCollection plugIns = new PlugInCollection();
         private readonly HashSet<Type> loadedTypes = new HashSet<Type>();
+        private readonly HashSet<string> loading = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
         private List<Type> serviceTypes;
 
         /// <summary>
@@ -65,21 +68,39 @@ namespace Torderel.Framework.PlugInModel
         public void LoadPlugIn(IConfigurationContext configurationContext, string plugInName, bool activate)
         {
             Guard.ArgumentNotNullOrEmptyString(plugInName, "plugInName");
-            if (this.IsPlugInLoaded(plugInName))
+            if (this.IsPlugInLoaded(plugInName) || !this.loading.Add(plugInName))
             {
                 return;
             }
 
-            List<Type> types = this.FindTypes(plugInName);
-            if (types == null)
+            try
             {
-                Tracer.Warning(TraceCategories.Default, "PlugInManager: plug-in '{0}' not found.", plugInName);
-                return;
+                // The plug-ins its setup names come first: its own services may depend on theirs.
+                PlugInSetup setup = this.ReadSetup(configurationContext, plugInName);
+                if (setup != null)
+                {
+                    foreach (string reference in setup.PlugIns.Where(r => !string.IsNullOrWhiteSpace(r)))
+                    {
+                        this.LoadPlugIn(configurationContext, reference.Trim(), false);
+                    }
+                }
+
+                List<Type> types = this.FindTypes(plugInName);
+                if (types == null && setup == null)
+                {
+                    Tracer.Warning(TraceCategories.Default, "PlugInManager: plug-in '{0}' not found.", plugInName);
+                    return;
+                }
+
+                var plugIn = new PlugInInfo(plugInName, types ?? new List<Type>(), configurationContext);
+                this.plugIns.Add(plugIn);
+                this.RegisterServices(plugIn);
+            }
+            finally
+            {
+                this.loading.Remove(plugInName);
             }
 
-            var plugIn = new PlugInInfo(plugInName, types, configurationContext);
-            this.plugIns.Add(plugIn);
-            this.RegisterServices(plugIn);
             if (activate)
             {
                 this.ActivatePlugIns();
@@ -164,9 +185,11 @@ namespace Torderel.Framework.PlugInModel
         private void RegisterServices(PlugInInfo plugIn)
         {
             ITypeCatalog typeCatalog = this.rootWorkItem.Services.Get<ITypeCatalog>();
-            var eager = new List<KeyValuePair<Type, Type>>();
+            var eager = new List<KeyValuePair<Type, List<Type>>>();
             foreach (Type type in plugIn.Types)
             {
+                var serviceTypes = new List<Type>();
+                bool onDemand = true;
                 foreach (ServiceAttribute attribute in type.GetCustomAttributes(typeof(ServiceAttribute), false))
                 {
                     Type registerAs = attribute.RegisterAs ?? type;
@@ -187,39 +210,82 @@ namespace Torderel.Framework.PlugInModel
                             typeCatalog.Register(registerAs.FullName, type);
                         }
 
-                        if (attribute.AddOnDemand)
-                        {
-                            this.rootWorkItem.Services.AddOnDemand(type, registerAs);
-                        }
-                        else
-                        {
-                            eager.Add(new KeyValuePair<Type, Type>(type, registerAs));
-                        }
+                        serviceTypes.Add(registerAs);
+                        onDemand &= attribute.AddOnDemand;
                     }
                 }
+
+                // One object serves every service of its class: a class registered as several
+                // services is built once, when the plug-in is loaded.
+                if (serviceTypes.Count == 1 && onDemand)
+                {
+                    this.rootWorkItem.Services.AddOnDemand(type, serviceTypes[0]);
+                }
+                else if (serviceTypes.Count > 0)
+                {
+                    eager.Add(new KeyValuePair<Type, List<Type>>(type, serviceTypes));
+                }
             }
 
-            // Built after every on-demand service of the plug-in is known, so they may depend on those.
-            foreach (KeyValuePair<Type, Type> service in eager)
+            // Built after every on-demand service of the plug-in is known, so they may depend on those;
+            // one that needs another of them is built again after the others, until no more can be.
+            var failures = new Dictionary<Type, string>();
+            while (eager.Count > 0)
             {
-                if (this.rootWorkItem.Services.ContainsLocal(service.Value))
+                var failed = new List<KeyValuePair<Type, List<Type>>>();
+                foreach (KeyValuePair<Type, List<Type>> service in eager)
                 {
-                    Tracer.Warning(TraceCategories.Default, "PlugInManager: {0} is registered already; {1} of plug-in '{2}' is left out.",
-                        service.Value.FullName, service.Key.FullName, plugIn.Name);
-                    continue;
+                    Type registered = service.Value.FirstOrDefault(t => this.rootWorkItem.Services.ContainsLocal(t));
+                    if (registered != null)
+                    {
+                        Tracer.Warning(TraceCategories.Default, "PlugInManager: {0} is registered already; {1} of plug-in '{2}' is left out.",
+                            registered.FullName, service.Key.FullName, plugIn.Name);
+                        continue;
+                    }
+
+                    try
+                    {
+                        object instance = this.rootWorkItem.Services.AddNew(service.Key, service.Value[0]);
+                        foreach (Type other in service.Value.Skip(1))
+                        {
+                            this.rootWorkItem.Services.RegisterDependency(other, instance);
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        failures[service.Key] = ex.Message;
+                        failed.Add(service);
+                    }
                 }
 
-                try
+                if (failed.Count == eager.Count)
                 {
-                    this.rootWorkItem.Services.AddNew(service.Key, service.Value);
+                    foreach (KeyValuePair<Type, List<Type>> service in failed)
+                    {
+                        Tracer.Warning(TraceCategories.Default, "PlugInManager: {0} of plug-in '{1}' cannot be built in the root work item ({2}); it is registered on demand.",
+                            service.Key.FullName, plugIn.Name, failures[service.Key]);
+                        foreach (Type serviceType in service.Value)
+                        {
+                            this.rootWorkItem.Services.AddOnDemand(service.Key, serviceType);
+                        }
+                    }
+
+                    break;
                 }
-                catch (Exception ex)
-                {
-                    Tracer.Warning(TraceCategories.Default, "PlugInManager: {0} of plug-in '{1}' cannot be built in the root work item ({2}); it is registered on demand.",
-                        service.Key.FullName, plugIn.Name, ex.Message);
-                    this.rootWorkItem.Services.AddOnDemand(service.Key, service.Value);
-                }
+
+                eager = failed;
             }
+        }
+
+        /// <summary>
+        /// The setup of the plug-in: from the context, or (when it is null) from the configuration
+        /// file and then every context; null when none is configured.
+        /// </summary>
+        private PlugInSetup ReadSetup(IConfigurationContext configurationContext, string plugInName)
+        {
+            IConfigurationManager configurationManager = this.rootWorkItem.Services.Get<IConfigurationManager>();
+            PlugInSetup setup;
+            return configurationManager != null && configurationManager.TryRead(out setup, plugInName, configurationContext) ? setup : null;
         }
 
         /// <summary>

@@ -4,13 +4,15 @@ using System.Collections.ObjectModel;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
+using Infragistics.Win.UltraWinToolbars;
 
 namespace Torderel.Framework.PresentationModel.CommandBars
 {
     /// <summary>
     /// A menu entry or button on WinForms tool strips. The template keeps every <see cref="ToolStripItem"/> made
     /// for it (one per bar, menu or context menu it is placed in) and copies its properties to all of them; a click
-    /// on any of them raises <see cref="Click"/>.
+    /// on any of them raises <see cref="Click"/>. Its <see cref="PlatformObject"/> is the toolbar tool that the
+    /// command bar code reads the template's state from.
     /// </summary>
     public class CommandBarControlTemplate : ICommandBarControlTemplate
     {
@@ -28,6 +30,7 @@ namespace Torderel.Framework.PresentationModel.CommandBars
         private Image image;
         private string toolTipText;
         private bool isDefault;
+        private ToolBase tool;
 
         /// <summary>
         /// Initializes a new instance.
@@ -64,7 +67,18 @@ namespace Torderel.Framework.PresentationModel.CommandBars
         /// <inheritdoc />
         public object PlatformObject
         {
-            get { return this.items.FirstOrDefault(); }
+            get
+            {
+                if (this.tool == null)
+                {
+                    bool stateButton = this.Style == CommandBarControlTemplateStyle.StateButtonWithImageAndText
+                        || this.Style == CommandBarControlTemplateStyle.Checkbox || this.Style == CommandBarControlTemplateStyle.ToolbarButtonChecked;
+                    this.tool = stateButton ? (ToolBase)new StateButtonTool(this.Key) : new ButtonTool(this.Key);
+                    this.ApplyToTool();
+                }
+
+                return this.tool;
+            }
         }
 
         /// <summary>Gets whether the template opens a menu of its children.</summary>
@@ -330,6 +344,25 @@ namespace Torderel.Framework.PresentationModel.CommandBars
             foreach (ToolStripItem item in this.items)
             {
                 this.ApplyTo(item);
+            }
+
+            this.ApplyToTool();
+        }
+
+        private void ApplyToTool()
+        {
+            if (this.tool == null)
+            {
+                return;
+            }
+
+            this.tool.SharedProps.Caption = this.text;
+            this.tool.SharedProps.Enabled = this.enabled;
+            this.tool.SharedProps.Visible = this.visible;
+            var stateButton = this.tool as StateButtonTool;
+            if (stateButton != null)
+            {
+                stateButton.Checked = this.isChecked;
             }
         }
 

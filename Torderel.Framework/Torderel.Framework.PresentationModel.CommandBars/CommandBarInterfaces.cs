@@ -171,7 +171,11 @@ namespace Torderel.Framework.PresentationModel.CommandBars
         /// <summary>Gets the style.</summary>
         CommandBarControlTemplateStyle Style { get; }
 
-        /// <summary>Gets the first WinForms item that shows the template, or null.</summary>
+        /// <summary>
+        /// Gets the toolbar tool of the template (an Infragistics <c>ToolBase</c>: a <c>StateButtonTool</c> for state
+        /// buttons, else a <c>ButtonTool</c>) whose shared properties show the template's caption, visibility and
+        /// enabled state.
+        /// </summary>
         object PlatformObject { get; }
 
         /// <summary>Gets or sets the text.</summary>

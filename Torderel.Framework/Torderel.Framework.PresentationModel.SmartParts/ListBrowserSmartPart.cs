@@ -22,6 +22,15 @@ namespace Torderel.Framework.PresentationModel.SmartParts
     }
 
     /// <summary>
+    /// How a list browser presents its data.
+    /// </summary>
+    public enum ListBrowserViewStyle
+    {
+        /// <summary>In the grid, a row per data object.</summary>
+        Grid,
+    }
+
+    /// <summary>
     /// A smart part that lists data in a grid, with a search bar above it and an "add new" link.
     /// </summary>
     public interface IListBrowserSmartPart : ISmartPart, IExtendedFocus
@@ -59,6 +68,9 @@ namespace Torderel.Framework.PresentationModel.SmartParts
         /// <summary>Gets or sets how rows are selected.</summary>
         SelectionMode SelectionMode { get; set; }
 
+        /// <summary>Gets or sets how the data is presented; the grid shows only in <see cref="ListBrowserViewStyle.Grid"/>.</summary>
+        ListBrowserViewStyle ViewStyle { get; set; }
+
         /// <summary>Gets or sets whether a check box column is shown.</summary>
         bool ShowCheckBoxColumn { get; set; }
 
@@ -95,6 +107,7 @@ namespace Torderel.Framework.PresentationModel.SmartParts
         private readonly LinkLabel addNewLink = new LinkLabel { Dock = DockStyle.Bottom, Visible = false };
         private string[] searchColumnKeys = new string[0];
         private SelectionMode selectionMode;
+        private ListBrowserViewStyle viewStyle;
         private GridSearchBar gridSearchBar;
         private readonly GridDialogEventActionMappings gridDialogEventActionMappings = new GridDialogEventActionMappings();
 
@@ -206,6 +219,21 @@ namespace Torderel.Framework.PresentationModel.SmartParts
             {
                 this.selectionMode = value;
                 this.grid.MultiSelect = value != SelectionMode.Single;
+            }
+        }
+
+        /// <inheritdoc />
+        public ListBrowserViewStyle ViewStyle
+        {
+            get
+            {
+                return this.viewStyle;
+            }
+
+            set
+            {
+                this.viewStyle = value;
+                this.grid.Visible = value == ListBrowserViewStyle.Grid;
             }
         }
 

@@ -17,6 +17,12 @@ namespace Torderel.Framework.PresentationModel.SmartParts
         /// <summary>Gets the key.</summary>
         public string Key { get; private set; }
 
+        /// <summary>Gets the name of the smart part: the key it is registered under.</summary>
+        public string SmartPartName
+        {
+            get { return this.Key; }
+        }
+
         /// <summary>Gets the control.</summary>
         public object PlatformObject { get; private set; }
 

@@ -410,6 +410,12 @@ namespace Torderel.Framework.PresentationModel.ToolWindows
         }
 
         /// <inheritdoc />
+        public IToolWindowGroup AddNewGroup(string key, ToolWindowGroupStyle style)
+        {
+            return this.AddNewGroup(key, key, style);
+        }
+
+        /// <inheritdoc />
         public IToolWindowGroup GetGroup(string key)
         {
             return this.groups.FirstOrDefault(g => g.Key == key);
@@ -550,6 +556,12 @@ namespace Torderel.Framework.PresentationModel.ToolWindows
         }
 
         /// <inheritdoc />
+        public IToolWindowZone AddNewZone(string key, ToolWindowZoneLocation location)
+        {
+            return this.AddNewZone(key, key, location);
+        }
+
+        /// <inheritdoc />
         public IToolWindowZone GetZone(string key)
         {
             return this.zones.FirstOrDefault(z => z.Key == key);
@@ -617,6 +629,12 @@ namespace Torderel.Framework.PresentationModel.ToolWindows
             {
                 host.Detach();
             }
+        }
+
+        /// <inheritdoc />
+        public void RemoveHost(string key, UIWorkItem workItem)
+        {
+            this.RemoveHost(this.GetHost(key, workItem), workItem);
         }
     }
 }

@@ -176,6 +176,9 @@ namespace Torderel.Framework.PresentationModel.ToolWindows
         /// <summary>Adds a group.</summary>
         IToolWindowGroup AddNewGroup(string key, string name, ToolWindowGroupStyle style);
 
+        /// <summary>Adds a group named by its key.</summary>
+        IToolWindowGroup AddNewGroup(string key, ToolWindowGroupStyle style);
+
         /// <summary>Gets the group with the key, or null.</summary>
         IToolWindowGroup GetGroup(string key);
     }
@@ -206,6 +209,9 @@ namespace Torderel.Framework.PresentationModel.ToolWindows
         /// <summary>Adds a zone.</summary>
         IToolWindowZone AddNewZone(string key, string name, ToolWindowZoneLocation location);
 
+        /// <summary>Adds a zone named by its key.</summary>
+        IToolWindowZone AddNewZone(string key, ToolWindowZoneLocation location);
+
         /// <summary>Gets the zone with the key, or null.</summary>
         IToolWindowZone GetZone(string key);
 
@@ -235,5 +241,8 @@ namespace Torderel.Framework.PresentationModel.ToolWindows
 
         /// <summary>Removes a host.</summary>
         void RemoveHost(IToolWindowHost host, UIWorkItem workItem);
+
+        /// <summary>Removes the host with the key.</summary>
+        void RemoveHost(string key, UIWorkItem workItem);
     }
 }

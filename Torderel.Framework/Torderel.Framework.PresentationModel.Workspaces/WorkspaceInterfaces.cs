@@ -102,6 +102,9 @@ namespace Torderel.Framework.PresentationModel.Workspaces
 
         /// <summary>Removes a workspace from the work item.</summary>
         void RemoveWorkspace(IWorkspace workspace, UIWorkItem workItem);
+
+        /// <summary>Removes the workspace with the key from the work item or the parent that holds it.</summary>
+        void RemoveWorkspace(string key, UIWorkItem workItem);
     }
 
     /// <summary>

@@ -90,5 +90,18 @@ namespace Torderel.Framework.PresentationModel.Workspaces
             workItem.Items.Remove(workspace);
             this.workspaces.Remove(workspace);
         }
+
+        /// <inheritdoc />
+        public void RemoveWorkspace(string key, UIWorkItem workItem)
+        {
+            for (var holder = workItem; holder != null; holder = holder.Parent as UIWorkItem)
+            {
+                if (holder.Workspaces.Contains(key))
+                {
+                    this.RemoveWorkspace(holder.Workspaces.Get(key), holder);
+                    return;
+                }
+            }
+        }
     }
 }

@@ -30,7 +30,8 @@ namespace Torderel.Framework.PresentationModel
 
     /// <summary>
     /// The text, hint and images shown for a key; read from the resource data "key_Text", "key_Hint",
-    /// "key_Image" and "key_LargeImage" of the handler <see cref="ResourceDataHandlerRef"/>.
+    /// "key_Image" and "key_LargeImage" of the handler <see cref="ResourceDataHandlerRef"/>. Without such
+    /// data the text stays empty, so the caller can give its own (e.g. the item name of a menu entry).
     /// </summary>
     public interface IPresentation : Collections.IKeyedObject
     {
@@ -111,7 +112,6 @@ namespace Torderel.Framework.PresentationModel
         {
             this.Key = key;
             this.resourceDataManager = resourceDataManager;
-            this.Text = key;
             this.Visible = true;
         }
 

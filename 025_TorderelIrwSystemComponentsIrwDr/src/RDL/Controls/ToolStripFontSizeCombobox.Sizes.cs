@@ -5,10 +5,10 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls
     internal partial class ToolStripFontSizeCombobox
     {
         /// <summary>
-        /// The offered font sizes in points, in ascending order.
+        /// The offered font sizes in points, largest first: SetSel stops at the first entry not larger than the size.
         /// </summary>
         private static readonly float[] s_FontSizes =
-            { 6f, 7f, 8f, 9f, 10f, 11f, 12f, 14f, 16f, 18f, 20f, 22f, 24f, 26f, 28f, 36f, 48f, 72f };
+            { 72f, 48f, 36f, 28f, 26f, 24f, 22f, 20f, 18f, 16f, 14f, 12f, 11f, 10f, 9f, 8f, 7f, 6f };
 
         /// <summary>
         /// Fills the list with the font sizes as float items (SetSel reads them back as float).

@@ -31,7 +31,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls
             }
             int i = 0;
             float compsize = 0;
-            // Walks the list, which is sorted in ascending order, and stops on a match or at the
+            // Walks the list, which is sorted in descending order, and stops on a match or at the
             // first entry smaller than the size; if nothing stops it, the text is left unchanged.
             do
             {
@@ -41,7 +41,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls
                     break;
                 }
                 if (size.Size > compsize)
-                { //pt sorted inaccending order
+                { //pt sorted in descending order
                     break;
                 }
                 if ((++i) >= this.ComboBox.Items.Count)

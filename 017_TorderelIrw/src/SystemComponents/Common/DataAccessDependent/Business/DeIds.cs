@@ -30,4 +30,17 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Business
         /// <summary>The batch id (Stapel.StapelID); the same number picks the batch id portionizer.</summary>
         StapelId = 10001,
     }
+
+    /// <summary>
+    /// Numbers of the general data elements of the project inventory whose fields get a special
+    /// filter field (see FilterContextService.CreateSpecialFilterField).
+    /// </summary>
+    internal enum StandardDeIds
+    {
+        /// <summary>
+        /// Date and time: the element the data model gives every datetime column (the generated
+        /// TmVerwaltungSmart carries it on Erstellung, Bearbeitet and Uebermittelt, and on nothing else).
+        /// </summary>
+        Datetime = 503,
+    }
 }

@@ -7,7 +7,6 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Interface.MessageProvider
     /// The typed data set of the <see cref="DatabaseMessageProvider"/>: the table u_msg holds the
     /// versions of a message in the cultures asked for.
     /// </summary>
-    [Serializable]
     public class DatabaseMessages : DataSet
     {
         /// <summary>
@@ -26,7 +25,6 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Interface.MessageProvider
         /// <summary>
         /// The messages: the columns are those the provider selects, in this order.
         /// </summary>
-        [Serializable]
         public class u_msgDataTable : DataTable
         {
             /// <summary>
