@@ -103,7 +103,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Presentation
             //bei Einzelabarbeitung keine Automatik
             if (((m_JobDefinition.JobSub & JobSubTypes.Einzeljob) != JobSubTypes.Einzeljob))
             {
-                if (m_JobDefinition.Job == JobTypes.Print)
+                if (m_JobDefinition.Job == JobTypes.Uebermittlung || m_JobDefinition.Job == JobTypes.UebermittlungXRechnungEinzel)
                 {
                     // Ansicht-Tab zum Anzeigen des PDF
                     long pages = OpenPdfFile(fileName);
@@ -271,7 +271,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Presentation
             //Verhindern, dass ALT+F4 den Viewer schließt, sondern nur die Tab
             if (m.Msg == 0x0112) // WM_SYSCOMMAND)
             {
-                // SC_CLOSE (Alt+F4) never reaches base.WndProc. Only for batch print (protocol) jobs
+                // SC_CLOSE (Alt+F4) never reaches base.WndProc. Only for batch Uebermittlung jobs
                 // does it close the form hosting this view; in every other case it is swallowed.
                 // m_JobDefinition must be set here, since it is dereferenced without a check.
                 if ((int)m.WParam == 0xF060) // close ALT+F4
@@ -283,7 +283,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Presentation
                         m_Inside_SCClose = true;
                         if ((!IsDisposed)
                             &&
-                            (m_JobDefinition.Job == JobTypes.Print)
+                            (m_JobDefinition.Job == JobTypes.Uebermittlung)
                             &&
                             ((m_JobDefinition.JobSub & JobSubTypes.Einzeljob) != JobSubTypes.Einzeljob)
                             )

@@ -102,7 +102,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Presentation
         public IJobDefinition JobDefinition
         {
             // The preview title is the file name and replaces the one set here once ShowData runs
-            // for a preview or print (protocol) job.
+            // for a preview or form catalogue job.
             get { return this.m_JobDefinition; }
             set
             {
@@ -141,7 +141,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Presentation
             // Jobs carrying the SteuerDaten flag show nothing here, whatever their job type.
             if ((m_JobDefinition.JobSub & JobSubTypes.SteuerDaten) != JobSubTypes.SteuerDaten)
             {
-                if (m_JobDefinition.Job == JobTypes.Preview || m_JobDefinition.Job == JobTypes.Print)
+                if (m_JobDefinition.Job == JobTypes.Vorschau || m_JobDefinition.Job == JobTypes.Vordruckkatalog)
                 {
                     this.OpenRtfFile(ref meldung);
                     // Only the last segment after a backslash becomes the title, so "C:\a\b.rtf"
@@ -262,7 +262,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Presentation
                         {
                             this.m_Inside_SCClose = true;
                             // Preview schließen, bitte...
-                            if (this.IsDisposed == false && m_JobDefinition.Job == JobTypes.Preview && (m_JobDefinition.JobSub & JobSubTypes.SteuerDaten) != JobSubTypes.SteuerDaten)
+                            if (this.IsDisposed == false && m_JobDefinition.Job == JobTypes.Vorschau && (m_JobDefinition.JobSub & JobSubTypes.SteuerDaten) != JobSubTypes.SteuerDaten)
                             {
                                 Form form1 = this.FindForm();
                                 if (form1 != null)

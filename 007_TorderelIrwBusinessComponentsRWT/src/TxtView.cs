@@ -126,9 +126,9 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Presentation
 
 		public void Execute(ref string meldung)
 		{
-			// Only non-import preview jobs (the ERiC log) load the file; for any other job the box keeps
+			// Only non-import Lodas, BGLodas or ERiC log jobs load the file; for any other job the box keeps
 			// its current text.
-			if ((this.m_JobDefinition.JobSub & Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface.JobSubTypes.IsImport) != Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface.JobSubTypes.IsImport && this.m_JobDefinition.Job == Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface.JobTypes.Preview)
+			if ((this.m_JobDefinition.JobSub & Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface.JobSubTypes.IsImport) != Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface.JobSubTypes.IsImport && (this.m_JobDefinition.Job == Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface.JobTypes.Lodas || this.m_JobDefinition.Job == Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface.JobTypes.BGLodas || this.m_JobDefinition.Job == Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface.JobTypes.erLogFile))
 			{
 				// OpenOrCreate creates an empty file when none exists, so the view then shows
 				// nothing rather than throwing. Sharing ReadWrite lets other writers keep the file

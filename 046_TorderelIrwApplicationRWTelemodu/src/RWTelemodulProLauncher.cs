@@ -128,6 +128,21 @@ namespace Torderel.Irw.Application.RWTelemodulPro.Launcher
         }
 
         /// <summary>
+        /// Runs the shell; afterwards the host's close request no longer reaches this launcher.
+        /// </summary>
+        protected override void Start()
+        {
+            try
+            {
+                base.Start();
+            }
+            finally
+            {
+                Events.CloseApp -= this.OnCloseApp;
+            }
+        }
+
+        /// <summary>
         /// Closes the shell window, which ends the message loop; the host calls from its own thread.
         /// </summary>
         private void OnCloseApp(object sender, EventArgs e)

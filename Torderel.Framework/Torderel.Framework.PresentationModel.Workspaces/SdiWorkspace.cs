@@ -1,6 +1,7 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using Torderel.Framework.ActionModel;
 using Torderel.Framework.Collections;
@@ -29,6 +30,7 @@ namespace Torderel.Framework.PresentationModel.Workspaces
         private ICommandBarHost commandBarHost;
         private ICommandBarManager commandBarManager;
         private bool closing;
+        private bool activated;
 
         /// <summary>
         /// Initializes a new instance with a new window.
@@ -49,9 +51,9 @@ namespace Torderel.Framework.PresentationModel.Workspaces
             this.content = new Panel { Dock = DockStyle.Fill };
             this.form.FormClosing += this.OnFormClosing;
             this.form.FormClosed += this.OnFormClosed;
-            this.form.Activated += (sender, e) => this.Raise(this.ShellWorkspaceActivated);
+            this.form.Activated += (sender, e) => this.OnWindowActivated();
             this.form.Deactivate += (sender, e) => this.Raise(this.ShellWorkspaceDeactivated);
-            this.form.Shown += (sender, e) => this.Raise(this.ShellWorkspaceShown);
+            this.form.Shown += this.OnWindowShown;
             this.form.HandleCreated += (sender, e) => this.Raise(this.ShellWorkspaceCreated);
 
             this.composer = new WorkspaceComposer(this)
@@ -359,6 +361,26 @@ namespace Torderel.Framework.PresentationModel.Workspaces
             this.closing = false;
         }
 
+        private void OnWindowActivated()
+        {
+            this.activated = true;
+            this.Raise(this.ShellWorkspaceActivated);
+        }
+
+        /// <summary>
+        /// A window that was shown is the active one: where the window system activates no window (an X server
+        /// without a window manager), its first showing publishes the activation, before Shown.
+        /// </summary>
+        private void OnWindowShown(object sender, EventArgs e)
+        {
+            if (!this.activated)
+            {
+                this.OnWindowActivated();
+            }
+
+            this.Raise(this.ShellWorkspaceShown);
+        }
+
         private void OnFormClosed(object sender, FormClosedEventArgs e)
         {
             this.Raise(this.ShellWorkspaceClosed);
@@ -443,17 +465,24 @@ namespace Torderel.Framework.PresentationModel.Workspaces
     }
 
     /// <summary>
-    /// The main window as an MDI container: each smart part gets a maximized child window titled by its info;
-    /// the active child is the active smart part, closing a child closes its smart part.
+    /// The main window as an MDI container: each smart part gets a maximized child window titled by its info,
+    /// shown as a tab of the tabbed MDI manager; the active child is the active smart part, closing a child
+    /// closes its smart part. The first smart part sizes the window, as in an <see cref="SdiWorkspace"/>.
     /// </summary>
     public class MdiWorkspace : ShellWorkspace, IMdiWorkspace
     {
+        /// <summary>
+        /// The tabs of the child windows; the shell manager reads this field to follow the tab changes.
+        /// </summary>
+        private readonly Infragistics.Win.UltraWinTabbedMdi.UltraTabbedMdiManager ultraTabbedMdiManager = new Infragistics.Win.UltraWinTabbedMdi.UltraTabbedMdiManager();
+
         /// <summary>
         /// Initializes a new instance with a new main window.
         /// </summary>
         public MdiWorkspace()
         {
             this.Window.IsMdiContainer = true;
+            this.ultraTabbedMdiManager.MdiParent = this.Window;
             this.Window.MdiChildActivate += (sender, e) =>
             {
                 Form child = this.Window.ActiveMdiChild;
@@ -467,6 +496,15 @@ namespace Torderel.Framework.PresentationModel.Workspaces
         /// <inheritdoc />
         protected override void OnShowSmartPart(Control control, ISmartPartInfo info)
         {
+            if (this.Window.MdiChildren.Length == 0 && control.Width > 0 && control.Height > 0)
+            {
+                MdiClient client = this.Window.Controls.OfType<MdiClient>().FirstOrDefault();
+                Size frame = client == null ? Size.Empty : this.Window.ClientSize - client.ClientSize;
+                this.Window.ClientSize = new Size(
+                    Math.Max(this.Window.ClientSize.Width, control.Width + frame.Width),
+                    Math.Max(this.Window.ClientSize.Height, control.Height + frame.Height));
+            }
+
             var child = new Form { MdiParent = this.Window, Text = info == null ? control.Text : info.Title, ShowIcon = false };
             control.Dock = DockStyle.Fill;
             child.Controls.Add(control);

@@ -167,7 +167,15 @@ namespace Torderel.ConfigDB
 
         public string ProgPath { get { return XmlConfigDB.Text(this.element, "ProgPath"); } }
 
-        public string ConfigPath { get { return XmlConfigDB.Text(this.element, "ConfigPath"); } }
+        /// <summary>The folder of the component and function files; a relative path is taken from the program's folder.</summary>
+        public string ConfigPath
+        {
+            get
+            {
+                string path = XmlConfigDB.Text(this.element, "ConfigPath");
+                return string.IsNullOrEmpty(path) ? path : System.IO.Path.GetFullPath(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, path));
+            }
+        }
 
         public string LogPath { get { return XmlConfigDB.Text(this.element, "LogPath"); } }
 

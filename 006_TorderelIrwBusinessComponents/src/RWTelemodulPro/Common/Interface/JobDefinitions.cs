@@ -2,7 +2,7 @@ using System;
 namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface
 {
 	/// <summary>
-	/// Members have implicit values 0 to 31 in this order. Inserting or reordering members changes
+	/// Members have implicit values 0 to 39 in this order. Inserting or reordering members changes
 	/// any stored or passed values.
 	/// </summary>
 	public enum JobTypes
@@ -38,7 +38,15 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface
 		Archive,
 		Crystal,
 		BinaryAttachments,
-		Olap
+		Olap,
+		Uebermittlung,
+		UebermittlungXRechnungEinzel,
+		Vorschau,
+		Vordruckkatalog,
+		Lodas,
+		BGLodas,
+		LogPrint,
+		erLogFile
 	}
 	/// <summary>
 	/// Values are powers of two, so they combine freely.

@@ -424,7 +424,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                   strPrintTmp = string.Empty;
                 }
                 jobLaunchWorkitem.Filename = filename;
-                jobLaunchWorkitem.Job = JobTypes.Print;
+                jobLaunchWorkitem.Job = JobTypes.LogPrint;
                 jobLaunchWorkitem.PrintManager = this.printManager;
                 // With direct print enabled, the print manager is asked not to show messages.
                 jobLaunchWorkitem.MeldungenAusgeben = !this.myOptionenAlle.OptionenAusgabe.CheckBoxDirektdruck;
@@ -479,7 +479,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                   strPrintTmp = string.Empty;
                 }
                 jobLaunchWorkitem.Filename = filename;
-                jobLaunchWorkitem.Job = JobTypes.Print;
+                jobLaunchWorkitem.Job = JobTypes.LogPrint;
                 jobLaunchWorkitem.PrintManager = this.printManager;
                 jobLaunchWorkitem.MeldungenAusgeben = !this.myOptionenAlle.OptionenAusgabe.CheckBoxDirektdruck;
                 jobLaunchWorkitem.Anmeldungstyp = (int)tmXmlTaxDocument.XmlDocumentTorderelAnmeldungstyp;

@@ -107,6 +107,15 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                 }
             }
 
+            // The launcher events are static: a later start in the same process must not reach this instance.
+            Events.TmCaseListClicked -= OnTmCaseListClicked;
+            Events.TmCaseVerzeichnisClicked -= OnTmCaseVerzeichnisClicked;
+            Events.TmReadDomFromFile -= OnTmReadDomFromFile;
+            Events.TmWriteDom2File -= OnTmWriteDom2File;
+            Events.TmRaiseContextSwitch -= OnTmRaiseContextSwitch;
+            Events.TmRaiseIsDatenbankModusAktiv -= OnTmRaiseIsDatenbankModusAktiv;
+            Events.TmRaiseGetMainWindowHandle -= OnTmRaiseGetMainWindowHandle;
+
 			// call base class implementation
 			base.OnTerminated();
 		}

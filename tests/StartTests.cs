@@ -2,12 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
+using System.Windows.Forms;
 using System.Xml.Linq;
 using Torderel.Framework.ActionModel;
 using Torderel.Framework.ConfigurationModel;
 using Torderel.Framework.Messages;
 using Torderel.Framework.PlugInModel;
+using Torderel.Framework.SettingsModel;
 using Torderel.Framework.ServiceModel;
 using Torderel.Framework.WorkItemModel;
 using Torderel.Irw.Application.RWTelemodulPro.Launcher;
@@ -76,6 +79,7 @@ namespace Irw.Tests
                 {
                     try
                     {
+                        ProgramThread.MarshalToThisThread();
                         RWTelemodulProLauncher.ApplicationMain(new[] { "-S" }, new TestLauncher(configurationFile));
                     }
                     catch (Exception ex)
@@ -217,8 +221,15 @@ namespace Irw.Tests
 
             protected override void AddRequiredIrwBasisServices()
             {
+                var configurationManager = new ConfigurationManager(this.configurationFile);
                 this.RootWorkItem.Services.Remove<IConfigurationManager>();
-                this.RootWorkItem.Services.Add<IConfigurationManager>(new ConfigurationManager(this.configurationFile));
+                this.RootWorkItem.Services.Add<IConfigurationManager>(configurationManager);
+                SettingsManagerSetup settingsSetup;
+                if (configurationManager.TryRead(out settingsSetup, null))
+                {
+                    ((SettingsManager)this.RootWorkItem.Services.Get<ISettingsManager>()).AddSettingsContexts(settingsSetup);
+                }
+
                 this.RootWorkItem.Services.Remove<IPlugInManager>();
                 this.RootWorkItem.Services.Add<IPlugInManager>(new PlugInManager(this.RootWorkItem, typeof(RWTelemodulProLauncher).Assembly));
                 base.AddRequiredIrwBasisServices();
@@ -231,6 +242,39 @@ namespace Irw.Tests
             {
                 this.OnRegisterSpecificServicesOfApplicationInstance();
                 this.RootWorkItem.Services.Get<IPlugInManager>().LoadPlugIn(typeof(RWTelemodulProLauncher).Namespace);
+            }
+
+            /// <summary>
+            /// The loader searches the program's folder (the base takes the entry assembly's, which a test host lacks).
+            /// </summary>
+            protected override void OnConfigureAssemblyLoader()
+            {
+                IAssemblyLoaderService service = this.RootWorkItem.Services.Get<IAssemblyLoaderService>();
+                string path = Path.GetDirectoryName(typeof(RWTelemodulProLauncher).Assembly.Location);
+                if (service != null && service.Setup != null && service.Setup.SearchPath != null && !service.Setup.SearchPath.Contains(path))
+                {
+                    service.Setup.SearchPath.Add(path);
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// Under Mono every <see cref="WindowsFormsSynchronizationContext"/> of the process sends and posts through
+    /// one control, made on the thread that made the first context; once that thread ended or stopped pumping,
+    /// a Send waits forever and a Post is lost (the licence check's Send, the close request's Post). A program
+    /// started in the test process makes that control on its own thread first, as its own process would.
+    /// </summary>
+    internal static class ProgramThread
+    {
+        public static void MarshalToThisThread()
+        {
+            var control = new Control();
+            control.CreateControl();
+            FieldInfo field = typeof(WindowsFormsSynchronizationContext).GetField("invoke_control", BindingFlags.Static | BindingFlags.NonPublic);
+            if (field != null)
+            {
+                field.SetValue(null, control);
             }
         }
     }

@@ -8,6 +8,7 @@ using System.Xml;
 using System.Xml.Linq;
 using Torderel.Framework.ConfigurationModel;
 using Torderel.Framework.PlugInModel;
+using Torderel.Framework.SettingsModel;
 using Torderel.Irw.Application.RWTelemodulPro.Launcher;
 using Xunit;
 
@@ -138,6 +139,7 @@ namespace Irw.Tests
                 {
                     try
                     {
+                        ProgramThread.MarshalToThisThread();
                         this.Telemodul = new RWTelemodulServer();
                         created.Set();
                         RWTelemodulProLauncher.ApplicationMain(new[] { "-Embedding" }, new HostedLauncher(configurationFile));
@@ -215,8 +217,15 @@ namespace Irw.Tests
 
             protected override void AddRequiredIrwBasisServices()
             {
+                var configurationManager = new ConfigurationManager(this.configurationFile);
                 this.RootWorkItem.Services.Remove<IConfigurationManager>();
-                this.RootWorkItem.Services.Add<IConfigurationManager>(new ConfigurationManager(this.configurationFile));
+                this.RootWorkItem.Services.Add<IConfigurationManager>(configurationManager);
+                SettingsManagerSetup settingsSetup;
+                if (configurationManager.TryRead(out settingsSetup, null))
+                {
+                    ((SettingsManager)this.RootWorkItem.Services.Get<ISettingsManager>()).AddSettingsContexts(settingsSetup);
+                }
+
                 this.RootWorkItem.Services.Remove<IPlugInManager>();
                 this.RootWorkItem.Services.Add<IPlugInManager>(new PlugInManager(this.RootWorkItem, typeof(RWTelemodulProLauncher).Assembly));
                 base.AddRequiredIrwBasisServices();
@@ -226,6 +235,27 @@ namespace Irw.Tests
             {
                 this.OnRegisterSpecificServicesOfApplicationInstance();
                 this.RootWorkItem.Services.Get<IPlugInManager>().LoadPlugIn(typeof(RWTelemodulProLauncher).Namespace);
+            }
+
+            /// <summary>
+            /// No start-up wait form: its window thread, a second one in the test process, races the shell's
+            /// thread in Mono's X11 driver.
+            /// </summary>
+            protected override void OnShowStartupWaitForm(bool programLinkConnectionExists)
+            {
+            }
+
+            /// <summary>
+            /// The loader searches the program's folder (the base takes the entry assembly's, which a test host lacks).
+            /// </summary>
+            protected override void OnConfigureAssemblyLoader()
+            {
+                IAssemblyLoaderService service = this.RootWorkItem.Services.Get<IAssemblyLoaderService>();
+                string path = Path.GetDirectoryName(typeof(RWTelemodulProLauncher).Assembly.Location);
+                if (service != null && service.Setup != null && service.Setup.SearchPath != null && !service.Setup.SearchPath.Contains(path))
+                {
+                    service.Setup.SearchPath.Add(path);
+                }
             }
         }
     }
