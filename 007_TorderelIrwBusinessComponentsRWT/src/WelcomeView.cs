@@ -91,6 +91,67 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Presentation
             }
         }
 
+        #region Menu actions
+
+        /// <summary>
+        /// The menu's file and extras actions that the work item answers through the controller's topics.
+        /// </summary>
+        [ActionTarget("Torderel.Irw.RWTelemodulPro.User.Check")]
+        public void OnCheck()
+        {
+            this.controller.BroadcastCheckClicked();
+        }
+
+        [ActionTarget("Torderel.Irw.RWTelemodulPro.User.Preview")]
+        public void OnPreview()
+        {
+            this.controller.BroadcastPreviewClicked();
+        }
+
+        [ActionTarget("Torderel.Irw.RWTelemodulPro.User.Crypt")]
+        public void OnCrypt()
+        {
+            this.controller.BroadcastVerschluesselnClicked();
+        }
+
+        [ActionTarget("Torderel.Irw.RWTelemodulPro.User.DeCrypt")]
+        public void OnDeCrypt()
+        {
+            this.controller.BroadcastEntschluesselnClicked();
+        }
+
+        [ActionTarget("Others.CheckForUpdate")]
+        public void OnCheckForUpdate()
+        {
+            this.controller.BroadcastCheckForUpdateClicked();
+        }
+
+        [ActionTarget("Others.ShowLogData")]
+        public void OnShowLogData()
+        {
+            this.controller.BroadcastShowLogDataClicked();
+        }
+
+        [ActionTarget("Others.CheckForInternet")]
+        public void OnCheckForInternet()
+        {
+            this.controller.BroadcastCheckForInternetClicked();
+        }
+
+        [ActionTarget("Others.DataAccessTest")]
+        public void OnDataAccessTest()
+        {
+            this.controller.BroadcastDataAccessTestClicked();
+        }
+
+        [ActionTarget("Others.CheckForELSTERServer")]
+        public void OnCheckForElsterServer()
+        {
+            this.controller.BroadcastCheckForELSTERServerClicked();
+        }
+
+        #endregion
+
         private void OnCaseDoubleClick(object sender, DataGridViewCellEventArgs e)
         {
             if (e.RowIndex >= 0 && this.controller != null && e.RowIndex < this.controller.TmCaseList.Count)

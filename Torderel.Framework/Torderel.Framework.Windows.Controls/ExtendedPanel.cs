@@ -6,9 +6,10 @@ namespace Torderel.Framework.Windows.Controls
 {
     /// <summary>
     ///     The framework's panel: a <see cref="Panel"/> that knows the area of a view it forms and can defer the
-    ///     resizing of deeply nested children, which WinForms otherwise leaves unfinished.
+    ///     resizing of deeply nested children, which WinForms otherwise leaves unfinished. Designer code
+    ///     initializes it in one batch (<see cref="ISupportInitialize"/>), during which its layout waits.
     /// </summary>
-    public class ExtendedPanel : Panel
+    public class ExtendedPanel : Panel, ISupportInitialize
     {
         /// <summary>
         ///     The areas of a view a panel can form.
@@ -46,6 +47,18 @@ namespace Torderel.Framework.Windows.Controls
 
         /// <summary>Gets or sets whether size changes reach the children after the current message.</summary>
         public bool FixNestedResizing { get; set; }
+
+        /// <inheritdoc />
+        public void BeginInit()
+        {
+            this.SuspendLayout();
+        }
+
+        /// <inheritdoc />
+        public void EndInit()
+        {
+            this.ResumeLayout();
+        }
 
         /// <inheritdoc />
         protected override void OnSizeChanged(EventArgs e)

@@ -322,20 +322,19 @@ namespace Torderel.Irw.ApplicationComponents.RWTelemodulPro.EntryPoint
         }
 
         // show site
-        // Launch the legal notice page in IE
+        // Launch the legal notice page
         [ActionTarget(ActionConstants.Impressum)]
         public void RunImpressum()
         {
-            // Starts the Internet Explorer executable by name, so this depends on it being
-            // resolvable on the machine; Process.Start throws if it cannot be found.
-            Process.Start(Iexplorer, @"http://www.vendor.example/impressum-os-eg-at");
+            // Opens the page in the default browser.
+            Process.Start(@"http://www.vendor.example/impressum-os-eg-at");
         }
 
         [ActionTarget(ActionConstants.Aktuelles)]
         public void RunAktuelles()
         {
             Tracer.Information(TraceCategories.Default, "CommonEntryPointWorkItem: RunAktuelles");
-            Process.Start(Iexplorer, @"http://www.vendor.example/portal/GoTo.do?page=aktuell_krwpro");
+            Process.Start(@"http://www.vendor.example/portal/GoTo.do?page=aktuell_krwpro");
         }
 
 
@@ -345,11 +344,6 @@ namespace Torderel.Irw.ApplicationComponents.RWTelemodulPro.EntryPoint
         #endregion
 
         #region Fields
-
-        /// <summary>
-        /// Executable name used for both browser pages.
-        /// </summary>
-        private const string Iexplorer = "IExplore.exe";
 
         private readonly IMainContextManager mainContextManager;
 

@@ -181,7 +181,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
               {
                 // Splits on backslash only, so the last element is the bare file name for Windows
                 // paths; the whole path becomes the case name if no backslash is present.
-                string[] filenameParts = filename.Split('\\');
+                string[] filenameParts = filename.Split('\\', '/');
                 TMCase tmCase = new TMCase();
                 tmCase.Fall = filenameParts[filenameParts.GetLength(0) - 1];
                 tmCase.FilenameFull = filename;
@@ -386,7 +386,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                 // The temp directory comes from the welcome workitem's State, so WelcomeWorkitem
                 // must have been set (database mode) before a reprint.
                 string TempDir = (string)this.welcomeWorkitem.State["Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.InternalShares.State.TempDir"];
-                filename = TempDir + "\\" + testNameType.Replace(".eor", ".pdf");
+                filename = Path.Combine(TempDir, testNameType.Replace(".eor", ".pdf"));
 
                 try
                 {
@@ -448,7 +448,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
               if (tmXmlTaxDocument.RtfBlob != null)
               {
                 string TempDir = (string)this.welcomeWorkitem.State["Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.InternalShares.State.TempDir"];
-                filename = TempDir + "\\" + testNameType.Replace(".eor", ".rtf");
+                filename = Path.Combine(TempDir, testNameType.Replace(".eor", ".rtf"));
 
                 try
                 {
@@ -540,7 +540,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
         (myOptionenAlle.OptionenAusgabe.RadioElsterProtokoll == 1 ||
         myOptionenAlle.OptionenAusgabe.RadioElsterProtokoll == 2))
       {
-        string[] filenameParts = workingFilename.Split('\\');
+        string[] filenameParts = workingFilename.Split('\\', '/');
         persistentFile = filenameParts[filenameParts.GetLength(0) - 1];
         // This drops the last four characters, assuming a three-letter extension. For "fall1.eor"
         // it gives "fall1".
@@ -555,7 +555,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
             strPipe = strPipe.Substring(0, strPipe.Length - 1);
           }
           // For folder "D:\Pdf\" and file "fall1.eor" the result is "D:\Pdf\fall1_gesendet.pdf".
-          persistentFile = strPipe + "\\" + persistentFile + "_gesendet.pdf";
+          persistentFile = Path.Combine(strPipe, persistentFile + "_gesendet.pdf");
         }
         else
         {

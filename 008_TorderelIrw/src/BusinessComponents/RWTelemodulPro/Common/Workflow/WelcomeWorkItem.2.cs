@@ -83,7 +83,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                     {
                         // GetDirectories returns full paths without a trailing backslash, so the
                         // last split element is the folder's own name.
-                        string[] tmpDirSplit = tmpDir.Split('\\');
+                        string[] tmpDirSplit = tmpDir.Split('\\', '/');
                         string tmpDirUnter = tmpDirSplit[tmpDirSplit.GetLength(0)-1];
                         // The pattern is "TM", 14 digits, an underscore and any digits. For
                         // example, "TM12345678901234_77" matches. The match is case-insensitive
@@ -637,7 +637,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                                                         // the case's file name. An existing file there is
                                                         // deleted first, because File.Move does not
                                                         // overwrite.
-                                                        string tmpZielpfad = myOptionenAlle.OptionenPfade.StrSichernNachQuelldateien + "\\" + tmpCase.Fall;
+                                                        string tmpZielpfad = Path.Combine(myOptionenAlle.OptionenPfade.StrSichernNachQuelldateien, tmpCase.Fall);
                                                         if (System.IO.File.Exists(tmpZielpfad))
                                                         {
                                                             System.IO.File.Delete(tmpZielpfad);

@@ -41,7 +41,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
         {
             var strReturn = Resource.WelcomeWorkItem_ReadTestMerkerFromTdfDii__000000000;
             var strDataDir = GetDataDir();
-            var strTdfDiiFile = strDataDir + "\\tdf.dii";
+            var strTdfDiiFile = Path.Combine(strDataDir ?? string.Empty, "tdf.dii");
             if (File.Exists(strTdfDiiFile))
             {
                 iniZertifikatsFile = new IniFile(strTdfDiiFile);

@@ -419,12 +419,12 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
 
             if (!string.IsNullOrEmpty(filename))
             {
-                string[] split = filename.Split('\\');
+                string[] split = filename.Split('\\', '/');
                 tempPdfFile = split[split.GetLength(0) - 1];
                 tempPdfFile = tempPdfFile.Substring(0, tempPdfFile.Length - 4);
 
                 // Use temp direcory for preview pdfs and rtfs if defined
-                tempPdfFile = this.GetTempDir() + "\\" + tempPdfFile + "_gesendet.pdf";
+                tempPdfFile = System.IO.Path.Combine(this.GetTempDir(), tempPdfFile + "_gesendet.pdf");
             }
 
             return tempPdfFile;
@@ -443,7 +443,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                 && ((myOptionenAlle.OptionenAusgabe.RadioTorderelProtokoll == 1 || myOptionenAlle.OptionenAusgabe.RadioTorderelProtokoll == 2)
                 || (myOptionenAlle.OptionenAusgabe.RadioElsterProtokoll == 1 || myOptionenAlle.OptionenAusgabe.RadioElsterProtokoll == 2)))
             {
-                string[] split = filename.Split('\\');
+                string[] split = filename.Split('\\', '/');
                 persistentPdfFile = split[split.GetLength(0) - 1];
                 persistentPdfFile = persistentPdfFile.Substring(0, persistentPdfFile.Length - 4);
 
@@ -458,7 +458,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                         path = path.Substring(0, path.Length - 1);
                     }
 
-                    persistentPdfFile = path + "\\" + persistentPdfFile + "_gesendet.pdf";
+                    persistentPdfFile = System.IO.Path.Combine(path, persistentPdfFile + "_gesendet.pdf");
                 }
                 else
                 {
@@ -482,12 +482,12 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
 
             if (!string.IsNullOrEmpty(filename))
             {
-                string[] split = filename.Split('\\');
+                string[] split = filename.Split('\\', '/');
                 tempRtfFile = split[split.GetLength(0) - 1];
                 tempRtfFile = tempRtfFile.Substring(0, tempRtfFile.Length - 4);
 
                 // Use temp direcory for preview pdfs and rtfs if defined
-                tempRtfFile = this.GetTempDir() + "\\" + tempRtfFile + "_gesendet.rtf";
+                tempRtfFile = System.IO.Path.Combine(this.GetTempDir(), tempRtfFile + "_gesendet.rtf");
             }
 
             return tempRtfFile;
@@ -863,12 +863,12 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
 
             if (!string.IsNullOrEmpty(filename))
             {
-                string[] split = filename.Split('\\');
+                string[] split = filename.Split('\\', '/');
                 tempPdfFile = split[split.GetLength(0) - 1];
                 tempPdfFile = tempPdfFile.Substring(0, tempPdfFile.Length - 4);
 
                 // Use temp direcory for preview pdfs if defined
-                tempPdfFile = this.GetTempDir() + "\\" + tempPdfFile + "_vorschau.pdf";
+                tempPdfFile = System.IO.Path.Combine(this.GetTempDir(), tempPdfFile + "_vorschau.pdf");
             }
 
             myDruckEinstellungen.pdfName = tempPdfFile;

@@ -68,7 +68,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                                         this.LoadMixEinstellungen();
                                         if (!String.IsNullOrEmpty(filename))
                                         {
-                                            string[] names = filename.Split(new char[] { '\\' });
+                                            string[] names = filename.Split(new char[] { '\\', '/' });
                                             string pdfname = names[names.GetLength(0) - 1];
                                             // The last four characters are taken to be the
                                             // extension, for example "case.eor" becomes "case". A
@@ -83,7 +83,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                                             if (xmlTaxData.PdfBlob != null)
                                                 pdfname += "_gesendet.pdf";
 
-                                            pdfname = GetTempDir() + "\\" + pdfname;
+                                            pdfname = Path.Combine(GetTempDir(), pdfname);
 
                                             // A PDF that is already open is not rebuilt; the
                                             // handler returns without doing anything.
@@ -236,7 +236,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                                                                     // The extension handling matches the PDF branch, so
                                                                     // the RTF name is derived from the same case file
                                                                     // name.
-                                                                    names = filename.Split(new char[] { '\\' });
+                                                                    names = filename.Split(new char[] { '\\', '/' });
                                                                     string rtfname = names[names.GetLength(0) - 1];
                                                                     rtfname = rtfname.Substring(0, rtfname.Length - 4);
                                                                     if (xmlTaxData.RtfBlob == null)
@@ -344,7 +344,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                 private int EricCreateTKeyErsatz(ref string privateKey, ref string publicKey, ref string message)
                 {
                     string sKeyPath = GetTempDir();
-                    string sPseDir = GetTempDir() + "\\PSE";
+                    string sPseDir = Path.Combine(GetTempDir(), "PSE");
 
                     int imyret = 0;
 
@@ -523,7 +523,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                 {
                     string ptw = string.Empty;
 
-                    string[] names = filename.Split(new char[] { '\\' });
+                    string[] names = filename.Split(new char[] { '\\', '/' });
                     ptw = names[names.GetLength(0) - 1];
                     ptw = ptw.Substring(0, ptw.Length - 4);
                     if (doPreview)
@@ -535,7 +535,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                         ptw += "_Gesendet.rtf";
                     }
 
-                    ptw = GetTempDir() + "\\" + ptw;
+                    ptw = Path.Combine(GetTempDir(), ptw);
                     filenameOut = ptw;
 
                     Encoding Codierung = Encoding.Default;
@@ -607,7 +607,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
 
                         foreach (string file in files)
                         {
-                            string[] names = file.Split(new char[] { '\\' });
+                            string[] names = file.Split(new char[] { '\\', '/' });
 
                             TMCase tmCase = new TMCase();
                             tmCase.Fall = names[names.GetLength(0) - 1];
@@ -676,12 +676,12 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                         this.LoadMixEinstellungen();
                         if (!String.IsNullOrEmpty(filename))
                         {
-                            string[] names = filename.Split(new char[] { '\\' });
+                            string[] names = filename.Split(new char[] { '\\', '/' });
                             string pdfname = names[names.GetLength(0) - 1];
                             pdfname = pdfname.Substring(0, pdfname.Length - 4);
                             // Only the preview name is built here; the check never writes a PDF.
                             pdfname += "_Preview.pdf";
-                            pdfname = GetTempDir() + "\\" + pdfname;
+                            pdfname = Path.Combine(GetTempDir(), pdfname);
 
                             string privateKey = String.Empty;
                             string publicKey = String.Empty;

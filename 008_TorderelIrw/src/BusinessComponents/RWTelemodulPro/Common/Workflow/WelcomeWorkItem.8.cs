@@ -237,8 +237,8 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
 
 				// The log file is expected as eric.log in the temp directory returned by
 				// GetTempDir.
-				jobDef.Filename = GetTempDir() + "\\eric.log";
-				jobDef.Job = JobTypes.Preview;
+				jobDef.Filename = Path.Combine(GetTempDir(), "eric.log");
+				jobDef.Job = JobTypes.erLogFile;
 				txtView.JobDefinition = jobDef;
 				string txt = "ERiC Log-Datei";
 				txtView.Execute(ref txt);

@@ -128,7 +128,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                     anzuzeigendeFaelle.Clear();
                     ITmVerwaltung importierterFall = anzuzeigendeFaelle.NewTmVerwaltung();
                     ITmVerwaltung_Blob importierterFallBlob = anzuzeigendeFaelleBlob.NewTmVerwaltung_Blob();
-                    string[] nameAufteilung = filename.Split('\\');
+                    string[] nameAufteilung = filename.Split('\\', '/');
 
                     // Setze die ganzen Informationen in die TmVerwaltung.
                     TmXmlTaxData myTaxData = null;
@@ -441,7 +441,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                         foreach (string filename in dlgFileReportDipl.FileNames)
                         {
                             // Bilde das Objekt das in die Datenbank gespeichert werden muss.
-                            string[] nameAufteilung = filename.Split('\\');
+                            string[] nameAufteilung = filename.Split('\\', '/');
                             ITmVerwaltung importierterFall = anzuzeigendeFaelle.NewTmVerwaltung();
                             ITmVerwaltung_Blob importierterFallBlob = anzuzeigendeFaelleBlob.NewTmVerwaltung_Blob();
                             TmXmlTaxData myTaxData = new TmXmlTaxData();
@@ -561,7 +561,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                         foreach (string filename in listOfImportedFaelle)
                         {
                             TMCase tmCase = new TMCase();
-                            string[] nameAufteilung = filename.Split('\\');
+                            string[] nameAufteilung = filename.Split('\\', '/');
                             tmCase.Fall = nameAufteilung[nameAufteilung.GetLength(0) - 1];
                             tmCase.FilenameFull = filename;
                             if (string.IsNullOrEmpty(filePath))

@@ -625,7 +625,8 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
             StringBuilder myStringBuilder = new StringBuilder();
             byte[] myBufferRead = new byte[8192];
 
-            var myHttpWebRequest = (HttpWebRequest)WebRequest.Create("http://downloads.example/files/pub/download/metadata2.xml");
+            // The environment variable TORDEREL_TM_UPDATE_URL names the update server; without it the vendor's is asked.
+            var myHttpWebRequest = (HttpWebRequest)WebRequest.Create(System.Environment.GetEnvironmentVariable("TORDEREL_TM_UPDATE_URL") ?? "http://downloads.example/files/pub/download/metadata2.xml");
 
             if (myParOptionenAlle != null && myParOptionenAlle.OptionenProxy != null && myParOptionenAlle.OptionenProxy.StrProxyAdresse != string.Empty && myParOptionenAlle.OptionenProxy.StrProxyPort != string.Empty)
             {

@@ -1,0 +1,381 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using Torderel.Framework.ActionModel;
+using Torderel.Framework.Collections;
+using Torderel.Framework.ConfigurationModel;
+using Torderel.Framework.Messages;
+using Torderel.Framework.ObjectBuilder;
+using Torderel.Framework.PlugInModel;
+using Torderel.Framework.PresentationModel;
+using Torderel.Framework.PresentationModel.Workspaces;
+using Torderel.Framework.ServiceModel;
+using Torderel.Framework.SettingsModel;
+using Torderel.Framework.WorkItemModel;
+using Torderel.Irw.Application.RWTelemodulPro.Launcher;
+using Torderel.Irw.ApplicationComponents.RWTelemodulPro.EntryPoint;
+using Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Presentation;
+using Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.ProgrammEinstellungen.Workflow;
+using Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow;
+using Torderel.Irw.Kernel;
+using Torderel.Irw.SystemComponents.AppFrame.Interface;
+using Xunit;
+
+namespace Irw.Tests
+{
+    /// <summary>
+    /// The Telemodul's jobs from their action handlers (JOBS.md 3-10): the entry point work item and the
+    /// welcome work item are built in a root work item that holds the services the program's plug-ins
+    /// register; actions are executed through the action manager; messages go to a list instead of a box.
+    /// The shell's window is left out (a shell work item without it stands in, and sets the main context as
+    /// the shell does); the use-case launcher, which needs that window, records what it is asked to run.
+    /// </summary>
+    public class TelemodulJobsTests : IDisposable
+    {
+        private const string NotImplemented = "Torderel.Irw.RWTelemodulPro.00001";
+
+        private const string UpdateUrlVariable = "TORDEREL_TM_UPDATE_URL";
+
+        private const string StateDataLoaded = "Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.InternalShares.StateDataLoaded";
+
+        private const string StateFilename = "Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.InternalShares.Filename";
+
+        private readonly string directory = Path.Combine(Path.GetTempPath(), "TelemodulJobsTests-" + Guid.NewGuid().ToString("N"));
+
+        private readonly UIWorkItem root;
+
+        private readonly ListMessageListener messages;
+
+        private readonly List<string> launched = new List<string>();
+
+        public TelemodulJobsTests()
+        {
+            Directory.CreateDirectory(this.directory);
+            this.root = this.NewProgramRoot(out this.messages);
+        }
+
+        public void Dispose()
+        {
+            this.root.Terminate();
+            Directory.Delete(this.directory, true);
+        }
+
+        #region Job 10: actions without a function, help pages
+
+        [Fact]
+        public void UserOrderAndEvaluationActionsAnswerWithTheNotImplementedMessage()
+        {
+            this.root.WorkItems.AddNew<RWTelemodulProEntryPointWorkItem>();
+            string[] keys =
+            {
+                "Torderel.Irw.RWTelemodulPro.User.Login", "Torderel.Irw.RWTelemodulPro.User.Logout", "Torderel.Irw.RWTelemodulPro.User.Order",
+                "Torderel.Irw.RWTelemodulPro.User.MyOrders", "Torderel.Irw.RWTelemodulPro.User.NewUser", "Torderel.Irw.RWTelemodulPro.UserData.AdressData",
+                "Torderel.Irw.RWTelemodulPro.UserData.BankData", "Torderel.Irw.RWTelemodulPro.UserData.LoginData",
+                "Torderel.Irw.RWTelemodulPro.Auswertungen.AllOrders", "Torderel.Irw.RWTelemodulPro.Auswertungen.AllProducts"
+            };
+
+            foreach (string key in keys)
+            {
+                this.Execute(key);
+            }
+
+            Assert.Equal(keys.Select(k => NotImplemented), this.messages.Messages.Select(m => m.MessageId));
+            Assert.Equal("Diese Funktion ist noch nicht verfügbar.", this.messages.Messages[0].Text);
+            Assert.Empty(this.launched);
+        }
+
+        #endregion
+
+        #region Jobs 5, 8, 9: use cases started by the entry point
+
+        [Fact]
+        public void OpenSettingsAndEricInfoActionsStartWorkItemsTheProgramHas()
+        {
+            RWTelemodulProEntryPointWorkItem entry = this.root.WorkItems.AddNew<RWTelemodulProEntryPointWorkItem>();
+
+            this.Execute("Torderel.Irw.RWTelemodulPro.User.Open");
+            this.Execute("Others.IndividualSettings");
+            this.Execute("Others.ProgramSettings");
+            this.Execute("Help.EricInfo");
+            this.Execute("Help.Lexinform");
+
+            Type[] started = this.launched.Select(key => new WorkItemManager().GetWorkItem(entry, key)?.GetType()).ToArray();
+            Assert.Equal(
+                new[] { typeof(TmSelectionWorkitem), typeof(PrgEinstellungenWorkItem), typeof(EorEinstellungenWorkItem), typeof(EricInfoWorkItem), typeof(ProgAufrufLexinformWorkItem) },
+                started);
+        }
+
+        #endregion
+
+        #region Job 8: settings
+
+        [Fact]
+        public void SettingsWorkItemBuildsTheTabViewsOfTheSettingsDialog()
+        {
+            RWTelemodulProEntryPointWorkItem entry = this.root.WorkItems.AddNew<RWTelemodulProEntryPointWorkItem>();
+            this.Execute("Others.IndividualSettings");
+            WorkItem settings = new WorkItemManager().GetWorkItem(entry, this.launched.Single());
+
+            Assert.NotNull(settings.Items.AddNew<OptionenAllgemeinView>());
+            Assert.NotNull(settings.Items.AddNew<OptionenMandantView>());
+        }
+
+        #endregion
+
+        #region Job 6: encrypt and decrypt
+
+        [Fact]
+        public void CryptActionStoresTheLoadedXmlCaseAsEorFileAndDeCryptWritesItBackAsXml()
+        {
+            WelcomeWorkItem welcome = this.NewWelcome();
+            var document = new System.Xml.XmlDocument();
+            document.LoadXml("<ERKLAERUNGS_UEBERMITTLUNG><INFO_DATEN><KUNDENINFO>Müller</KUNDENINFO></INFO_DATEN></ERKLAERUNGS_UEBERMITTLUNG>");
+            welcome.State[StateDataLoaded] = new TmXmlTaxData { XmlDocumentTorderel = document };
+            welcome.State[StateFilename] = Path.Combine(this.directory, "Fall.xml");
+
+            this.Execute("Torderel.Irw.RWTelemodulPro.User.Crypt");
+            string eor = Path.Combine(this.directory, "Fall.eor");
+            var read = (System.Xml.XmlDocument)new Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business.TmTaxDataService().GetTmXmlTaxDataTorderel(null, eor);
+            welcome.State[StateFilename] = eor;
+            this.Execute("Torderel.Irw.RWTelemodulPro.User.DeCrypt");
+
+            Assert.DoesNotContain("KUNDENINFO", File.ReadAllText(eor));
+            Assert.Equal("Müller", read.SelectSingleNode("//KUNDENINFO").InnerText);
+            Assert.Equal(document.InnerXml, File.ReadAllText(Path.Combine(this.directory, "Fall.xml"), Encoding.Default));
+            Assert.Empty(this.messages.Messages);
+        }
+
+        #endregion
+
+        #region Job 9: update check
+
+        [Fact]
+        public void UpdateCheckAsksTheServerTheSettingNamesAndReportsTheVersionAsCurrent()
+        {
+            WelcomeWorkItem welcome = this.NewWelcome();
+            string version = this.root.Services.Get<ITmEnvironmentService>().GetCompVersionBasis();
+            string metadata = "<UPDATE_METADATA><MINIMUM_VERSION>" + version + "</MINIMUM_VERSION><CURRENT_VERSION>" + version + "</CURRENT_VERSION></UPDATE_METADATA>";
+            int requests = 0;
+
+            using (UpdateServer server = new UpdateServer(metadata, () => requests++))
+            {
+                string previous = Environment.GetEnvironmentVariable(UpdateUrlVariable);
+                Environment.SetEnvironmentVariable(UpdateUrlVariable, server.Url);
+                try
+                {
+                    this.Execute("Others.CheckForUpdate");
+                }
+                finally
+                {
+                    Environment.SetEnvironmentVariable(UpdateUrlVariable, previous);
+                }
+            }
+
+            Assert.Equal(1, requests);
+            object current = typeof(WelcomeWorkItem).Assembly.GetType("Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow.Resource", true)
+                .GetProperty("WelcomeWorkItem_DoUpdate_Version_aktuell_", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            Assert.Equal(current, welcome.State["Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.InternalShares.State.TmUpdate"]);
+            Assert.Empty(this.messages.Messages);
+        }
+
+        [Fact]
+        public void EricInfoViewListsTheComponentsOfTheEricFolderWithTheirVersions()
+        {
+            EricInfoWorkItem ericInfo = this.root.WorkItems.AddNew<EricInfoWorkItem>();
+
+            EricInfoView view = ericInfo.Items.AddNew<EricInfoView>();
+
+            string[] lines = view.ComponentsText.Split(new[] { Environment.NewLine }, StringSplitOptions.None);
+            Assert.Equal("Komponenten:", lines[0]);
+            int stubs = Array.IndexOf(lines, "Stubs.dll");
+            Assert.True(stubs > 0, view.ComponentsText);
+            Assert.StartsWith("Version-Info: ", lines[stubs + 1]);
+            Assert.StartsWith("Copyright ", lines[stubs + 2]);
+        }
+
+        #endregion
+
+        #region Helpers
+
+        private void Execute(string actionKey)
+        {
+            this.root.Services.Get<IActionManager>().GetAction(actionKey).Execute();
+        }
+
+        /// <summary>
+        /// The welcome work item under the entry point, with its view (whose menu actions it answers), not run.
+        /// </summary>
+        private WelcomeWorkItem NewWelcome()
+        {
+            RWTelemodulProEntryPointWorkItem entry = this.root.WorkItems.AddNew<RWTelemodulProEntryPointWorkItem>();
+            WelcomeWorkItem welcome = entry.WorkItems.AddNew<WelcomeWorkItem>();
+            welcome.Items.AddNew<WelcomeView>();
+            return welcome;
+        }
+
+        /// <summary>
+        /// The root work item with the services of the plug-ins the launcher loads, the program's messages,
+        /// and messages kept in a list.
+        /// </summary>
+        private UIWorkItem NewProgramRoot(out ListMessageListener listener)
+        {
+            ApplicationInstance.Profile = RWTelemodulProLauncher.ProfileKey;
+            var workItem = new UIWorkItem();
+            workItem.InitializeRootWorkItem(new Builder());
+            Assembly program = typeof(RWTelemodulProLauncher).Assembly;
+            var typeCatalog = new TypeCatalog();
+            typeCatalog.RegisterAssembly(program);
+            workItem.Services.Add<ITypeCatalog>(typeCatalog);
+            var configurationManager = new ConfigurationManager(program.Location + ".config");
+            workItem.Services.Add<IConfigurationManager>(configurationManager);
+            workItem.Services.Add<IWorkItemManager>(new WorkItemManager());
+            var settingsManager = new SettingsManager(this.directory);
+            SettingsManagerSetup settingsSetup;
+            if (configurationManager.TryRead(out settingsSetup, null))
+            {
+                settingsManager.AddSettingsContexts(settingsSetup);
+            }
+
+            workItem.Services.Add<ISettingsManager>(settingsManager);
+            workItem.Services.Add<Torderel.Framework.Licensing.ILicenseManager>(new Torderel.Framework.Licensing.LicenseManager());
+            workItem.Services.Add<Torderel.Framework.Security.Authorization.IAuthenticationService>(new Torderel.Framework.Security.Authorization.AuthenticationService());
+            workItem.Services.Add<Torderel.Framework.Security.Authorization.IAuthorizationService>(new Torderel.Framework.Security.Authorization.AuthorizationService());
+            workItem.Services.Add<Torderel.Framework.Security.ISecurityManager>(new Torderel.Framework.Security.SecurityManager());
+            var plugInManager = new PlugInManager(workItem, program);
+            workItem.Services.Add<IPlugInManager>(plugInManager);
+            foreach (string plugIn in new[]
+            {
+                "Torderel.Framework.ResourceDataModel", "Torderel.Framework.Messages", "Torderel.Framework.Validation",
+                "Torderel.Framework.ActionModel", "Torderel.Framework.PresentationModel", "Torderel.ConfigDB",
+                "Torderel.Framework.Environment", "Torderel.IrwBasis.SystemComponents.AppFrame.PlugIn",
+                "Torderel.Framework.Data", "Torderel.Irw.SystemComponents.Data", "Torderel.Irw.BusinessComponents"
+            })
+            {
+                plugInManager.LoadPlugIn(plugIn);
+            }
+
+            workItem.Services.Add<IShellWorkItem>(workItem.WorkItems.AddNew<ShellWithoutWindow>());
+            ((IExtendedMainContextManager)workItem.Services.Get<IMainContextManager>()).InitMainContext(
+                new Context("(RwT){CDCEB9C6-A42D-44C5-A3EA-DE3EBA1B3340}") { Datapath = workItem.Services.Get<ITmEnvironmentService>().GetCurrentIrwDataPath() });
+            workItem.Services.Remove<IUseCaseLauncherManager>();
+            workItem.Services.Add<IUseCaseLauncherManager>(new LaunchRecorder(this.launched));
+            var messageManager = workItem.Services.Get<IMessageManager>();
+            messageManager.MessageProviders[RWTelemodulProLauncher.ProfileKey] = new XmlFileMessageProvider(
+                RWTelemodulProLauncher.ProfileKey, Path.Combine(Path.GetDirectoryName(program.Location), "Konfig", "RWTelemodulPro.Messages.xml"));
+            listener = new ListMessageListener(MessageManager.MessageBoxListenerKey, workItem, null);
+            messageManager.MessageListeners[MessageManager.MessageBoxListenerKey] = listener;
+            return workItem;
+        }
+
+        /// <summary>
+        /// The shell work item without its window (the start builds that); the main context is set as the shell sets it.
+        /// </summary>
+        private sealed class ShellWithoutWindow : UIWorkItem, IShellWorkItem
+        {
+            public IShellWorkspace Shell
+            {
+                get { return null; }
+            }
+
+            public bool ShowContextTitleInformation { get; set; }
+
+            public void Run(IShellWorkspace shell)
+            {
+            }
+
+            void IShellWorkItem.Activate()
+            {
+            }
+
+            public void ChangeShellTitle(string completeTitleText, string ordnungsbegriffText, string programName)
+            {
+            }
+
+            public void ChangeShellTitle(string titleText)
+            {
+            }
+        }
+
+        /// <summary>
+        /// The use-case launcher: records the work item keys it is asked to run.
+        /// </summary>
+        private sealed class LaunchRecorder : IUseCaseLauncherManager
+        {
+            private readonly List<string> launched;
+
+            public LaunchRecorder(List<string> launched)
+            {
+                this.launched = launched;
+            }
+
+            public void Run(string workItemKey, WorkItem parentWorkItem, string actionParamKey)
+            {
+                this.launched.Add(workItemKey);
+            }
+        }
+
+        /// <summary>
+        /// The update server on this machine: answers every request with the given metadata.
+        /// </summary>
+        private sealed class UpdateServer : IDisposable
+        {
+            private readonly HttpListener listener = new HttpListener();
+
+            private readonly Thread thread;
+
+            public UpdateServer(string metadata, Action requested)
+            {
+                int port = FreePort();
+                this.Url = "http://localhost:" + port + "/files/metadata2.xml";
+                this.listener.Prefixes.Add("http://localhost:" + port + "/");
+                this.listener.Start();
+                this.thread = new Thread(() =>
+                {
+                    try
+                    {
+                        while (true)
+                        {
+                            HttpListenerContext context = this.listener.GetContext();
+                            requested();
+                            byte[] body = Encoding.ASCII.GetBytes(metadata);
+                            context.Response.ContentType = "text/xml";
+                            context.Response.OutputStream.Write(body, 0, body.Length);
+                            context.Response.Close();
+                        }
+                    }
+                    catch (HttpListenerException)
+                    {
+                    }
+                    catch (ObjectDisposedException)
+                    {
+                    }
+                });
+                this.thread.IsBackground = true;
+                this.thread.Start();
+            }
+
+            public string Url { get; private set; }
+
+            public void Dispose()
+            {
+                this.listener.Close();
+            }
+
+            private static int FreePort()
+            {
+                var probe = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+                probe.Start();
+                int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+                probe.Stop();
+                return port;
+            }
+        }
+
+        #endregion
+    }
+}
