@@ -124,7 +124,12 @@ namespace Torderel.Framework.PlugInModel
         {
             foreach (PlugInInfo plugIn in this.plugIns.Where(p => !p.IsActivated).ToList())
             {
-                // Marked first: a plug-in's Connect may call ActivatePlugIns again.
+                // A plug-in's Connect may call ActivatePlugIns again, which connects the plug-ins still listed here.
+                if (plugIn.IsActivated)
+                {
+                    continue;
+                }
+
                 plugIn.IsActivated = true;
                 foreach (Type type in plugIn.Types.Where(t => typeof(IPlugIn).IsAssignableFrom(t)))
                 {

@@ -32,22 +32,5 @@ namespace Aspose.Words.Markup
         {
             get { return NodeType.StructuredDocumentTag; }
         }
-
-        /// <summary>Replaces the tag by its contents.</summary>
-        public void RemoveSelfOnly()
-        {
-            CompositeNode parent = this.ParentNode;
-            if (parent == null)
-            {
-                return;
-            }
-
-            foreach (Node child in this.Children.ToArray())
-            {
-                parent.InsertBefore(child, this);
-            }
-
-            this.Remove();
-        }
     }
 }

@@ -190,13 +190,6 @@ namespace Infragistics.Win.UltraWinToolbars
             }
         }
 
-        /// <summary>Adds a tool and shows it.</summary>
-        public void AddTool(ToolBase tool)
-        {
-            this.tools.Add(tool);
-            this.toolStrip.Items.Add(tool.Item);
-        }
-
         /// <inheritdoc />
         protected override void Dispose(bool disposing)
         {

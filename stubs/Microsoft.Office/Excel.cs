@@ -572,18 +572,6 @@ namespace Microsoft.Office.Interop.Excel
             get { return this.Cells; }
         }
 
-        /// <summary>The range between two cells.</summary>
-        public Range get_Range(object Cell1, object Cell2)
-        {
-            var first = (Range)Cell1;
-            var second = (Range)(Cell2 ?? Cell1);
-            int top = Math.Min(first.Row, second.Row);
-            int left = Math.Min(first.Column, second.Column);
-            int bottom = Math.Max(first.Row + first.RowCount - 1, second.Row + second.RowCount - 1);
-            int right = Math.Max(first.Column + first.ColumnCount - 1, second.Column + second.ColumnCount - 1);
-            return new Range(this, top, left, bottom - top + 1, right - left + 1);
-        }
-
         /// <summary>The outline (grouping) settings.</summary>
         public Outline Outline
         {

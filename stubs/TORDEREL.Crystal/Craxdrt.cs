@@ -510,18 +510,6 @@ namespace TORDEREL.Crystal.Interop.CRAXDRT11
         {
             get { return this.currentValues.FirstOrDefault(); }
         }
-
-        /// <summary>Adds a current value.</summary>
-        public void AddCurrentValue(object value)
-        {
-            this.currentValues.Add(value);
-        }
-
-        /// <summary>Clears the current values.</summary>
-        public void ClearCurrentValueAndRange()
-        {
-            this.currentValues.Clear();
-        }
     }
 
     /// <summary>The parameter fields of a report.</summary>

@@ -86,14 +86,6 @@ namespace Torderel.Irw.Kernel.DirectStart
     {
         private readonly Dictionary<string, LinkedProgram> linkedPrograms = new Dictionary<string, LinkedProgram>();
 
-        /// <summary>
-        /// Gets the programs started, by target.
-        /// </summary>
-        public IDictionary<string, LinkedProgram> LinkedPrograms
-        {
-            get { return this.linkedPrograms; }
-        }
-
         /// <inheritdoc/>
         public void StartDirectStartCandidate(string targetId, DirectStartClassifier classifier)
         {
