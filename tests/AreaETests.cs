@@ -258,9 +258,9 @@ namespace Irw.Tests
             // The filter condition row carries the extender that StandardUI makes from the field's type
             // converter; for a range reaching below zero it puts a minus before the input format.
             var manager = new Torderel.Framework.Dataelements.DataelementManager();
-            var element = new Torderel.Framework.Dataelements.RangeEnumerationDataelement(
+            var element = new RangeEnumerationDataelement(
                 Torderel.Framework.Dataelements.DataelementTypes.Standard, 7, 7, "Saldo");
-            element.Ranges.Add(new Torderel.Framework.Dataelements.ValueRange("-999", "999"));
+            element.Ranges.Add(new ValueRange("-999", "999"));
             element.AddNewExtensionNode("defaultformat/eingabeformat", "###");
             manager.AddNewProjectInventory("AreaETests").AddDataelement(element);
 
@@ -278,6 +278,49 @@ namespace Irw.Tests
             Assert.IsAssignableFrom<Torderel.Framework.Dataelements.IRangeEnumerationDataelement>(extended);
             Assert.Equal("-###", extended.GetExtensionNodes("defaultformat/eingabeformat").Single().Content);
             Assert.Equal("###", element.GetExtensionNodes("defaultformat/eingabeformat").Single().Content);
+        }
+
+        /// <summary>
+        /// A value range, as the data element inventory's metadata would give one.
+        /// </summary>
+        private sealed class ValueRange : Torderel.Framework.Dataelements.IValueRange
+        {
+            /// <summary>Initializes the range.</summary>
+            public ValueRange(string from, string to)
+            {
+                From = from;
+                To = to;
+            }
+
+            /// <inheritdoc/>
+            public string From { get; private set; }
+
+            /// <inheritdoc/>
+            public string To { get; private set; }
+        }
+
+        /// <summary>
+        /// A data element whose values lie in ranges, as the inventory's metadata would give one.
+        /// </summary>
+        private sealed class RangeEnumerationDataelement : Torderel.Framework.Dataelements.Dataelement, Torderel.Framework.Dataelements.IRangeEnumerationDataelement
+        {
+            /// <summary>Initializes the element without ranges.</summary>
+            public RangeEnumerationDataelement(Torderel.Framework.Dataelements.DataelementTypes dataelementType, int projectDeid, int methodId, string name)
+                : base(dataelementType, projectDeid, methodId, name)
+            {
+                Ranges = new System.Collections.Generic.List<Torderel.Framework.Dataelements.IValueRange>();
+            }
+
+            /// <inheritdoc/>
+            public System.Collections.Generic.IList<Torderel.Framework.Dataelements.IValueRange> Ranges { get; private set; }
+
+            /// <inheritdoc/>
+            public override Torderel.Framework.Dataelements.Dataelement Copy()
+            {
+                RangeEnumerationDataelement copy = (RangeEnumerationDataelement)base.Copy();
+                copy.Ranges = new System.Collections.Generic.List<Torderel.Framework.Dataelements.IValueRange>(Ranges);
+                return copy;
+            }
         }
 
         /// <summary>A data object class that registers its creator the way the generated ones do.</summary>

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 
 namespace Torderel.Framework.Dataelements
@@ -23,50 +22,5 @@ namespace Torderel.Framework.Dataelements
     {
         /// <summary>The ranges of allowed values.</summary>
         IList<IValueRange> Ranges { get; }
-    }
-
-    /// <summary>
-    /// The standard value range.
-    /// </summary>
-    [Serializable]
-    public class ValueRange : IValueRange
-    {
-        /// <summary>Initializes the range.</summary>
-        public ValueRange(string from, string to)
-        {
-            From = from;
-            To = to;
-        }
-
-        /// <inheritdoc/>
-        public string From { get; private set; }
-
-        /// <inheritdoc/>
-        public string To { get; private set; }
-    }
-
-    /// <summary>
-    /// The standard data element whose values lie in ranges.
-    /// </summary>
-    [Serializable]
-    public class RangeEnumerationDataelement : Dataelement, IRangeEnumerationDataelement
-    {
-        /// <summary>Initializes the element without ranges.</summary>
-        public RangeEnumerationDataelement(DataelementTypes dataelementType, int projectDeid, int methodId, string name)
-            : base(dataelementType, projectDeid, methodId, name)
-        {
-            Ranges = new List<IValueRange>();
-        }
-
-        /// <inheritdoc/>
-        public IList<IValueRange> Ranges { get; private set; }
-
-        /// <inheritdoc/>
-        public override Dataelement Copy()
-        {
-            RangeEnumerationDataelement copy = (RangeEnumerationDataelement)base.Copy();
-            copy.Ranges = new List<IValueRange>(Ranges);
-            return copy;
-        }
     }
 }
