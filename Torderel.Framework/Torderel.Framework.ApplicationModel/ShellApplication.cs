@@ -100,7 +100,10 @@ namespace Torderel.Framework.ApplicationModel
             this.rootWorkItem.Services.Add<ITypeCatalog>(typeCatalog);
             var assemblyLoader = new AssemblyLoaderService();
             this.rootWorkItem.Services.Add<IAssemblyLoaderService>(assemblyLoader);
-            this.rootWorkItem.Services.Add<IPlugInManager>(new PlugInManager(this.rootWorkItem, this.GetType().Assembly));
+            // The application's assemblies: the launcher's, and the program's that holds the framework and
+            // the parts (the same one unless a program of its own derives the launcher).
+            Assembly[] applicationAssemblies = new[] { this.GetType().Assembly, typeof(ShellApplication<TWorkItem>).Assembly }.Distinct().ToArray();
+            this.rootWorkItem.Services.Add<IPlugInManager>(new PlugInManager(this.rootWorkItem, applicationAssemblies));
             this.rootWorkItem.Services.Add<IWorkItemManager>(new WorkItemManager());
 
             // Token providers are built in the root work item, so their service dependencies are set.

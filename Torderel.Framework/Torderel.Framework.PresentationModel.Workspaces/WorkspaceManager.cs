@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using Torderel.Framework.ActionModel;
 using Torderel.Framework.Collections;
 using Torderel.Framework.PlugInModel;
 using Torderel.Framework.ServiceModel;
@@ -56,6 +57,14 @@ namespace Torderel.Framework.PresentationModel.Workspaces
 
             workItem.Workspaces.Add(workspace, key);
             this.workspaces.Add(workspace);
+
+            // The action sources of the views in a window belong to that window: the work item that
+            // creates a shell workspace (and its child work items) are served the window's host.
+            var shellWorkspace = workspace as IShellWorkspace;
+            if (shellWorkspace != null && shellWorkspace.ActionSourceHost != null && !workItem.Services.ContainsLocal(typeof(IActionSourceHost)))
+            {
+                workItem.Services.Add<IActionSourceHost>(shellWorkspace.ActionSourceHost);
+            }
 
             // The main window of the program is run by the shell work item service, which builds
             // its title, command bars and the start of the profile's work items.

@@ -9,9 +9,30 @@ namespace Torderel.Framework.Windows.Controls
     /// </summary>
     public partial class ExtendedGrid : IExtendedDflContext
     {
-        /// <summary>Gets or sets the work item that owns the grid (its actions and context menus).</summary>
+        private UIWorkItem ownerWorkItem;
+
+        /// <summary>
+        /// Gets or sets the work item that owns the grid (its actions and context menus). A grid without a host
+        /// of its context menus gets one from the owner's command bar manager.
+        /// </summary>
         [DefaultValue(null)]
-        public UIWorkItem OwnerWorkItem { get; set; }
+        public UIWorkItem OwnerWorkItem
+        {
+            get
+            {
+                return this.ownerWorkItem;
+            }
+
+            set
+            {
+                this.ownerWorkItem = value;
+                ICommandBarManager commandBarManager = value == null ? null : value.Services.Get<ICommandBarManager>();
+                if (this.CommandBarHost == null && commandBarManager != null)
+                {
+                    this.CommandBarHost = commandBarManager.AddNewHost(null, value);
+                }
+            }
+        }
 
         /// <summary>Gets or sets the host of the grid's context menus.</summary>
         [DefaultValue(null)]

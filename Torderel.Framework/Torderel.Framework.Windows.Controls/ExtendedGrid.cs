@@ -31,6 +31,7 @@ namespace Torderel.Framework.Windows.Controls
         private Color selectionForeColor = Color.Empty;
         private bool useDefaultColors = true;
         private bool raiseSelectionChanged = true;
+        private string bodyContextMenuKey;
 
         #endregion
 
@@ -496,9 +497,27 @@ namespace Torderel.Framework.Windows.Controls
         /// <summary>Gets or sets which context menu the grid offers.</summary>
         public MenuStyle MenuStyle { get; set; }
 
-        /// <summary>Gets or sets the command bar key of the context menu of the rows.</summary>
+        /// <summary>
+        /// Gets or sets the command bar key of the context menu of the rows: the template of that key in the
+        /// grid's <see cref="CommandBarHost"/> is the grid's context menu.
+        /// </summary>
         [DefaultValue(null)]
-        public string BodyContextMenuKey { get; set; }
+        public string BodyContextMenuKey
+        {
+            get
+            {
+                return this.bodyContextMenuKey;
+            }
+
+            set
+            {
+                this.bodyContextMenuKey = value;
+                if (this.CommandBarHost != null && !string.IsNullOrEmpty(value))
+                {
+                    this.CommandBarHost.AttachContextMenu(this.grid, value);
+                }
+            }
+        }
 
         /// <summary>Gets or sets the command bar key of the context menu of the column headers.</summary>
         [DefaultValue(null)]

@@ -1,0 +1,129 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Torderel.ConfigDB;
+using Torderel.Framework.Environment;
+using Torderel.Framework.Messages;
+using Torderel.Framework.ObjectBuilder;
+using Torderel.Framework.PlugInModel;
+using Torderel.Framework.ServiceModel;
+using Torderel.Irw.Kernel;
+using Torderel.Irw.SystemComponents.AppFrame.Interface;
+
+namespace AppFrameHost
+{
+    /// <summary>
+    /// The start of a program of the product line on the AppFrame: the launcher with the example's application
+    /// profile (App.config), which names the AppFrame's startup work items (start page, window actions, overview,
+    /// calculator, info dialogs, status bar, diagnostics, help designer) and the example's own entry point with
+    /// the StandardUI list browser and edit form. The plug-ins of the user interface, StandardUI and the help
+    /// runtime are loaded before the shell is built; the application package is this program's own namespace.
+    /// </summary>
+    public class AppFrameHostLauncher : ApplicationLauncherBase
+    {
+        /// <summary>
+        /// The application profile the shell is built from unless "-AP:" names another.
+        /// </summary>
+        public const string ProfileKey = "AppFrameHost";
+
+        /// <summary>
+        /// The file of the program's messages, beside the program.
+        /// </summary>
+        private const string MessagesFile = "Konfig/AppFrameHost.Messages.xml";
+
+        /// <summary>
+        /// The framework's plug-ins of the user interface (as 046's launcher loads them), StandardUI
+        /// (wait dialogs, context links, filters, notes) and the help runtime of the help designer.
+        /// </summary>
+        private static readonly string[] UserInterfacePlugIns =
+        {
+            "Torderel.Framework.ResourceDataModel",
+            "Torderel.Framework.Messages",
+            "Torderel.Framework.Validation",
+            "Torderel.Framework.ActionModel",
+            "Torderel.Framework.PresentationModel",
+            "Torderel.IrwBasis.SystemComponents.StandardUI"
+        };
+
+        [STAThread]
+        public static void Main(string[] args)
+        {
+            ApplicationMain(args, new AppFrameHostLauncher());
+        }
+
+        /// <summary>
+        /// The example's profile is the default; the base reads "-AP:", "-D:" and "-S". The first other argument
+        /// names the file of the customer rows (default: Kunden.csv beside the program).
+        /// </summary>
+        protected override void OnAnalyseCommandLineArgs(string[] args)
+        {
+            ApplicationInstance.Profile = ProfileKey;
+            base.OnAnalyseCommandLineArgs(args);
+            string rows = args.FirstOrDefault(a => !a.StartsWith("-", StringComparison.Ordinal));
+            KundenListe.Load(Path.GetFullPath(rows ?? Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Kunden.csv")));
+        }
+
+        /// <summary>
+        /// The user interface services are registered before the AppFrame's plug-in, whose services are built with them.
+        /// </summary>
+        protected override void AddRequiredIrwBasisServices()
+        {
+            IPlugInManager plugInManager = this.RootWorkItem.Services.Get<IPlugInManager>();
+            foreach (string plugIn in UserInterfacePlugIns)
+            {
+                plugInManager.LoadPlugIn(plugIn);
+            }
+
+            base.AddRequiredIrwBasisServices();
+        }
+
+        /// <summary>
+        /// The application package of this program is its own namespace (the shell work item, the environment
+        /// service and the entry point), which <see cref="Torderel.Framework.ApplicationModel.ShellApplication{T}"/>
+        /// loaded with the launcher; it is activated here.
+        /// </summary>
+        protected override void OnLoadApplicationPlugInPackage()
+        {
+            IPlugInManager plugInManager = this.RootWorkItem.Services.Get<IPlugInManager>();
+            plugInManager.LoadPlugInPackage(typeof(AppFrameHostLauncher).Namespace);
+            plugInManager.ActivatePlugIns();
+        }
+
+        /// <summary>
+        /// The program's messages are known before the shell is built.
+        /// </summary>
+        protected override void OnApplicationStart()
+        {
+            IMessageManager messageManager = this.RootWorkItem.Services.Get<IMessageManager>();
+            string messagesFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, MessagesFile);
+            if (messageManager != null && File.Exists(messagesFile))
+            {
+                messageManager.MessageProviders[ProfileKey] = new XmlFileMessageProvider(ProfileKey, messagesFile);
+            }
+
+            base.OnApplicationStart();
+        }
+    }
+
+    /// <summary>
+    /// The environment of the example: its package in the configuration database (ConfigDB.xml beside the program),
+    /// whose basis component names the configuration folder and the data and settings folders.
+    /// </summary>
+    [Service(typeof(ISpecificEnvironmentService), AddOnDemand = true)]
+    public sealed class AppFrameHostEnvironmentService : EnvironmentSpecificService
+    {
+        [InjectionConstructor]
+        public AppFrameHostEnvironmentService([ServiceDependency] IConfigDBManager configDBManager,
+            [ServiceDependency] IEnvironmentManager environmentManager)
+            : base(configDBManager, environmentManager)
+        {
+            KnownPackages = new List<Package2ComponentId>
+            {
+                new Package2ComponentId(Package2ComponentId.ComponentType.Any, 0, "PAK12100", "IRW12100", "IRW12100", "IRW12100",
+                    Package2ComponentId.LicenseType.Licensed)
+            };
+            ReadConfigDb();
+        }
+    }
+}
