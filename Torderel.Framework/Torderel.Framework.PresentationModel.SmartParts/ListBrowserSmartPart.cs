@@ -328,8 +328,9 @@ namespace Torderel.Framework.PresentationModel.SmartParts
 
         private void RunDialogEventAction(DialogEventActions action)
         {
+            // Only a dialog window is closed, not a sheet of the main window that shows the list.
             Form form = this.FindForm();
-            if (action != DialogEventActions.CloseWindowWithOk || form == null)
+            if (action != DialogEventActions.CloseWindowWithOk || form == null || form.IsMdiChild)
             {
                 return;
             }

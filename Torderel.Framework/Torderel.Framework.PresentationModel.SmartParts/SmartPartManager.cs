@@ -132,7 +132,27 @@ namespace Torderel.Framework.PresentationModel.SmartParts
             object part = workItem.Items.AddNew(type, key);
             workItem.SmartParts.Add(part, key);
             this.created.Add(Wrap(key, part));
+            AddWorkspaces(part as System.Windows.Forms.Control, workItem);
             return part;
+        }
+
+        /// <summary>
+        /// The workspaces a smart part holds (its deck and tab workspaces, by their keys) are workspaces of the
+        /// work item the smart part is built in.
+        /// </summary>
+        private static void AddWorkspaces(System.Windows.Forms.Control control, UIWorkItem workItem)
+        {
+            foreach (System.Windows.Forms.Control child in control == null ? new System.Windows.Forms.Control[0] : control.Controls.Cast<System.Windows.Forms.Control>())
+            {
+                var workspace = child as Workspaces.IWorkspace;
+                var keyed = child as Collections.IKeyedObject;
+                if (workspace != null && keyed != null && !string.IsNullOrEmpty(keyed.Key) && !workItem.Workspaces.Contains(workspace))
+                {
+                    workItem.Workspaces.Add(workspace, keyed.Key);
+                }
+
+                AddWorkspaces(child, workItem);
+            }
         }
 
         private static ISmartPart Wrap(string key, object part)

@@ -89,7 +89,7 @@ namespace AppFrameHost
 
         private static void Write()
         {
-            File.WriteAllLines(FileName, new[] { "Nummer;Name;Ort" }.Concat(Rows.Select(r => r.Nummer + ";" + r.Name + ";" + r.Ort)), Encoding.UTF8);
+            File.WriteAllLines(FileName, new[] { "Nummer;Name;Ort" }.Concat(Rows.Select(r => r.Nummer + ";" + r.Name + ";" + r.Ort)), new UTF8Encoding(false));
         }
     }
 }

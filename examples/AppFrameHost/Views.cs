@@ -25,7 +25,7 @@ namespace AppFrameHost
 
         public KundeDetailView()
         {
-            var table = new TableLayoutPanel { Dock = DockStyle.Fill, ColumnCount = 2, Padding = new Padding(8) };
+            var table = new TableLayoutPanel { Dock = DockStyle.Fill, ColumnCount = 2, RowCount = 3, Padding = new Padding(8) };
             table.ColumnStyles.Add(new ColumnStyle(SizeType.Absolute, 90));
             table.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100));
             AddRow(table, "Nummer:", this.nummer);
@@ -66,6 +66,7 @@ namespace AppFrameHost
 
         private static void AddRow(TableLayoutPanel table, string caption, Control box)
         {
+            table.RowStyles.Add(new RowStyle(SizeType.AutoSize));
             box.Dock = DockStyle.Fill;
             table.Controls.Add(new Label { Text = caption, AutoSize = true, Anchor = AnchorStyles.Left });
             table.Controls.Add(box);
