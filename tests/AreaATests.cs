@@ -191,7 +191,7 @@ namespace Irw.Tests
             var folder = new HierarchicalCollectionItem(root) { IsFolder = true };
             root.Add(folder);
             var first = new HierarchicalCollectionItem(folder.Children) { Executable = true, Data = "first" };
-            var second = new HierarchicalCollectionItem(null) { Data = "second" };
+            var second = new HierarchicalCollectionItem(null) { Executable = false, Data = "second" };
             folder.Children.Add(first);
             folder.Children.Insert(folder.Children.IndexOf(first) + 1, second);
 

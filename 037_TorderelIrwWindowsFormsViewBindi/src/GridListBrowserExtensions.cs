@@ -239,15 +239,14 @@ namespace Torderel.Irw.Windows.Forms.ViewBinding
                 actionManager.AddNewAction("Torderel.Irw.Common.CopyRow");
             }
 
-            // CopyRow is registered under the CopySelectedRows target key with the CopyRow action
-            // key, so its target and status share a key with CopySelectedRows.
-            actionTarget = actionContext.AddNewActionTarget("Torderel.Irw.Common.CopySelectedRows", "Torderel.Irw.Common.CopyRow", this);
+            // CopyRow copies the selected rows as CopySelectedRows does, under its own action key.
+            actionTarget = actionContext.AddNewActionTarget("Torderel.Irw.Common.CopyRow", "Torderel.Irw.Common.CopySelectedRows", this);
             if (actionTarget.Commands.Count == 0)
             {
                 actionTarget.AddNewCommand(new CommandExecuter(OnCopyRow));
             }
 
-            actionStatus = actionContext.AddNewActionStatus("Torderel.Irw.Common.CopySelectedRows", "Torderel.Irw.Common.CopyRow", this);
+            actionStatus = actionContext.AddNewActionStatus("Torderel.Irw.Common.CopyRow", "Torderel.Irw.Common.CopySelectedRows", this);
             if (actionStatus.CommandStatuses.Count == 0)
             {
                 actionStatus.AddNewCommandStatus(new CommandStatusQueryExecuter(CanCopyRow));

@@ -14,6 +14,7 @@ namespace Torderel.Framework.Collections
         private HierarchicalCollection children;
         private IPresentation presentation;
         private object data;
+        private bool? executable;
         private bool isFolder;
         private bool expanded;
         private bool selected;
@@ -88,9 +89,14 @@ namespace Torderel.Framework.Collections
         }
 
         /// <summary>
-        /// Gets or sets a value indicating whether the item can be executed.
+        /// Gets or sets a value indicating whether the item can be executed; unless set, an entry can and a folder
+        /// cannot.
         /// </summary>
-        public bool Executable { get; set; }
+        public bool Executable
+        {
+            get { return this.executable ?? !this.IsFolder; }
+            set { this.executable = value; }
+        }
 
         /// <summary>
         /// Gets or sets the control shown for the item in place of its presentation, or null.

@@ -4,7 +4,11 @@ using System.Collections.ObjectModel;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
+using Infragistics.Win.UltraWinExplorerBar;
+using Torderel.Framework.EventModel;
 using Torderel.Framework.PlugInModel;
+using Torderel.Framework.Windows.Forms;
+using Torderel.Framework.WorkItemModel;
 
 namespace Torderel.Framework.PresentationModel.ObjectExplorer
 {
@@ -110,14 +114,14 @@ namespace Torderel.Framework.PresentationModel.ObjectExplorer
     }
 
     /// <summary>
-    /// A page: a panel and a button of the bar.
+    /// A page: a group of the explorer bar, whose container holds the page's deck workspace (the workspace of the
+    /// page's key in the host's work item).
     /// </summary>
     public class ObjectExplorerHostPage : IObjectExplorerHostPage
     {
         private readonly ObjectExplorerHost host;
-        private readonly Button button = new Button { Dock = DockStyle.Bottom, Height = 28, TextImageRelation = TextImageRelation.ImageBeforeText };
-        private readonly Panel panel = new Panel { Dock = DockStyle.Fill, Visible = false };
-        private bool visible = true;
+        private readonly UltraExplorerBarGroup group;
+        private readonly DeckWorkspace workspace;
 
         /// <summary>
         /// Initializes a new instance.
@@ -126,8 +130,10 @@ namespace Torderel.Framework.PresentationModel.ObjectExplorer
         {
             this.host = host;
             this.Key = key;
-            this.button.Text = text;
-            this.button.Click += (sender, e) => this.Selected = true;
+            this.workspace = new DeckWorkspace { Name = key, Dock = DockStyle.Fill };
+            var container = new Panel { Dock = DockStyle.Fill, Visible = false };
+            container.Controls.Add(this.workspace);
+            this.group = new UltraExplorerBarGroup(key, text) { Container = container };
         }
 
         /// <inheritdoc />
@@ -136,42 +142,26 @@ namespace Torderel.Framework.PresentationModel.ObjectExplorer
         /// <inheritdoc />
         public string Text
         {
-            get { return this.button.Text; }
-            set { this.button.Text = value; }
+            get { return this.group.Text; }
+            set { this.group.Text = value; }
         }
 
         /// <inheritdoc />
         public bool Visible
         {
-            get
-            {
-                return this.visible;
-            }
-
-            set
-            {
-                this.visible = value;
-                this.button.Visible = value;
-                if (!value && this.Selected)
-                {
-                    this.panel.Visible = false;
-                }
-            }
+            get { return this.group.Visible; }
+            set { this.group.Visible = value; }
         }
 
         /// <inheritdoc />
         public bool Selected
         {
-            get { return this.panel.Visible; }
+            get { return this.group.Selected; }
             set { this.host.Select(value ? this : null); }
         }
 
         /// <inheritdoc />
-        public Image SmallImage
-        {
-            get { return this.button.Image; }
-            set { this.button.Image = value; }
-        }
+        public Image SmallImage { get; set; }
 
         /// <inheritdoc />
         public Image LargeImage { get; set; }
@@ -179,7 +169,7 @@ namespace Torderel.Framework.PresentationModel.ObjectExplorer
         /// <inheritdoc />
         public object PlatformObject
         {
-            get { return this.panel; }
+            get { return this.group; }
         }
 
         /// <inheritdoc />
@@ -188,31 +178,36 @@ namespace Torderel.Framework.PresentationModel.ObjectExplorer
             get { return this.host; }
         }
 
-        internal Button Button
+        internal UltraExplorerBarGroup Group
         {
-            get { return this.button; }
+            get { return this.group; }
         }
 
-        internal Panel Panel
+        internal DeckWorkspace Workspace
         {
-            get { return this.panel; }
+            get { return this.workspace; }
         }
     }
 
     /// <summary>
-    /// A navigation bar on a panel.
+    /// A navigation bar (an explorer bar): a page is selected by its button, and each selection is published on
+    /// "topic://PresentationModel/ObjectExplorer/PageSelected" from the host's work item.
     /// </summary>
-    public class ObjectExplorerHost : IObjectExplorerHost
+    public class ObjectExplorerHost : IObjectExplorerHost, Torderel.Framework.Collections.IKeyedObject
     {
+        private const string PageSelectedTopic = "topic://PresentationModel/ObjectExplorer/PageSelected";
         private readonly List<ObjectExplorerHostPage> pages = new List<ObjectExplorerHostPage>();
-        private readonly Panel bar = new Panel { Dock = DockStyle.Fill };
+        private readonly UltraExplorerBar bar = new UltraExplorerBar { Dock = DockStyle.Fill };
+        private readonly WorkItem workItem;
 
         /// <summary>
-        /// Initializes a new instance.
+        /// Initializes a new instance whose pages' workspaces belong to the work item.
         /// </summary>
-        public ObjectExplorerHost(string key)
+        public ObjectExplorerHost(string key, WorkItem workItem)
         {
             this.Key = key;
+            this.workItem = workItem;
+            this.bar.SelectedGroupChanged += (sender, e) => this.OnPageSelected();
         }
 
         /// <summary>Raised when another page was selected.</summary>
@@ -246,16 +241,23 @@ namespace Torderel.Framework.PresentationModel.ObjectExplorer
         /// <inheritdoc />
         public IObjectExplorerHostPage AddNewPage(string key, string text, ObjectExplorerHostPageStyle style)
         {
+            return this.AddNewPageAfter(key, text, style, null);
+        }
+
+        /// <summary>
+        /// Adds a page behind the page of <paramref name="predecessorKey"/> (at the end when there is none).
+        /// </summary>
+        public IObjectExplorerHostPage AddNewPageAfter(string key, string text, ObjectExplorerHostPageStyle style, string predecessorKey)
+        {
             var page = new ObjectExplorerHostPage(this, key, text);
-            this.pages.Add(page);
-            this.bar.Controls.Add(page.Panel);
-            this.bar.Controls.Add(page.Button);
-            page.Button.SendToBack();
-            if (this.pages.Count == 1)
+            int index = this.pages.FindIndex(p => p.Key == predecessorKey);
+            this.pages.Insert(index < 0 ? this.pages.Count : index + 1, page);
+            if (this.workItem != null)
             {
-                page.Selected = true;
+                this.workItem.Items.Add(page.Workspace, key);
             }
 
+            this.bar.AddGroup(page.Group, index < 0 ? this.pages.Count - 1 : index + 1);
             return page;
         }
 
@@ -265,22 +267,27 @@ namespace Torderel.Framework.PresentationModel.ObjectExplorer
             var own = page as ObjectExplorerHostPage;
             if (own != null && this.pages.Remove(own))
             {
-                this.bar.Controls.Remove(own.Panel);
-                this.bar.Controls.Remove(own.Button);
+                this.bar.RemoveGroup(own.Group);
             }
         }
 
         internal void Select(ObjectExplorerHostPage selected)
         {
-            foreach (ObjectExplorerHostPage page in this.pages)
-            {
-                page.Panel.Visible = page == selected;
-            }
+            this.bar.SelectedGroup = selected == null ? null : selected.Group;
+        }
 
+        private void OnPageSelected()
+        {
             var handler = this.SelectedPageChanged;
             if (handler != null)
             {
                 handler(this, EventArgs.Empty);
+            }
+
+            ObjectExplorerHostPage page = this.pages.FirstOrDefault(p => p.Group == this.bar.SelectedGroup);
+            if (page != null && this.workItem != null)
+            {
+                this.workItem.EventTopics[PageSelectedTopic].Fire(this, new DataEventArgs<IObjectExplorerHostPage>(page), this.workItem, PublicationScope.Global);
             }
         }
     }
@@ -302,7 +309,7 @@ namespace Torderel.Framework.PresentationModel.ObjectExplorer
         /// <inheritdoc />
         public IObjectExplorerHost AddNewHost(string key, ObjectExplorerHostStyle style, Torderel.Framework.WorkItemModel.WorkItem workItem)
         {
-            var host = new ObjectExplorerHost(key ?? Guid.NewGuid().ToString());
+            var host = new ObjectExplorerHost(key ?? Guid.NewGuid().ToString(), workItem);
             this.hosts.Add(host);
             return host;
         }

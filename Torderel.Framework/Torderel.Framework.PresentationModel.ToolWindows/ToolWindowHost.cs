@@ -17,8 +17,10 @@ namespace Torderel.Framework.PresentationModel.ToolWindows
     {
         private readonly ToolWindowGroup group;
         private readonly TabPage page;
+        private readonly Torderel.Framework.Windows.Forms.DeckWorkspace content;
         private readonly WorkspaceComposer composer;
         private bool visible = true;
+        private bool pinned;
 
         /// <summary>
         /// Initializes a new instance.
@@ -28,14 +30,18 @@ namespace Torderel.Framework.PresentationModel.ToolWindows
             this.group = group;
             this.Key = key;
             this.page = new TabPage(text) { Name = key };
+            this.content = new Torderel.Framework.Windows.Forms.DeckWorkspace { Name = key, Dock = DockStyle.Fill };
+            this.page.Controls.Add(this.content);
             this.EnableCloseCmd = true;
             this.AllowFloating = true;
+            this.AllowUnpinning = true;
+            this.pinned = group.Style == ToolWindowGroupStyle.Pinned;
             this.composer = new WorkspaceComposer(this)
             {
-                OnShow = (control, info) => { control.Dock = DockStyle.Fill; this.page.Controls.Add(control); },
+                OnShow = (control, info) => { control.Dock = DockStyle.Fill; this.content.Controls.Add(control); },
                 OnActivate = control => { control.Visible = true; control.BringToFront(); },
                 OnHide = control => control.Visible = false,
-                OnClose = control => this.page.Controls.Remove(control),
+                OnClose = control => this.content.Controls.Remove(control),
                 OnApplySmartPartInfo = (control, info) => { if (!string.IsNullOrEmpty(info.Title)) { this.page.Text = info.Title; } },
             };
         }
@@ -135,8 +141,23 @@ namespace Torderel.Framework.PresentationModel.ToolWindows
         /// <inheritdoc />
         public bool AllowUnpinning { get; set; }
 
-        /// <inheritdoc />
-        public bool Pinned { get; set; }
+        /// <summary>
+        /// Gets or sets whether the window stays open beside the sheets; an unpinned window is collapsed to the
+        /// edge of its zone. A window of a <see cref="ToolWindowGroupStyle.Pinned"/> group starts pinned.
+        /// </summary>
+        public bool Pinned
+        {
+            get
+            {
+                return this.pinned;
+            }
+
+            set
+            {
+                this.pinned = value;
+                this.group.OwnZone.Collapse(!value);
+            }
+        }
 
         /// <inheritdoc />
         public bool AllowFloating { get; set; }
@@ -235,6 +256,12 @@ namespace Torderel.Framework.PresentationModel.ToolWindows
         {
             this.composer.Show(smartPart, smartPartInfo);
         }
+
+        /// <summary>Gets the deck workspace that fills the tool window.</summary>
+        internal Torderel.Framework.Windows.Forms.DeckWorkspace Content
+        {
+            get { return this.content; }
+        }
     }
 
     /// <summary>
@@ -250,12 +277,16 @@ namespace Torderel.Framework.PresentationModel.ToolWindows
         /// <summary>
         /// Initializes a new instance.
         /// </summary>
-        public ToolWindowGroup(ToolWindowZone zone, string key, string name)
+        public ToolWindowGroup(ToolWindowZone zone, string key, string name, ToolWindowGroupStyle style)
         {
             this.zone = zone;
             this.Key = key;
             this.Name = name;
+            this.Style = style;
         }
+
+        /// <summary>Gets how the windows of the group are arranged.</summary>
+        public ToolWindowGroupStyle Style { get; private set; }
 
         /// <inheritdoc />
         public string Key { get; private set; }
@@ -288,6 +319,11 @@ namespace Torderel.Framework.PresentationModel.ToolWindows
 
         /// <inheritdoc />
         public IToolWindowZone Zone
+        {
+            get { return this.zone; }
+        }
+
+        internal ToolWindowZone OwnZone
         {
             get { return this.zone; }
         }
@@ -350,6 +386,7 @@ namespace Torderel.Framework.PresentationModel.ToolWindows
         private readonly List<ToolWindowGroup> groups = new List<ToolWindowGroup>();
         private readonly Panel panel = new Panel();
         private readonly Splitter splitter = new Splitter();
+        private int expandedSize;
 
         /// <summary>
         /// Initializes a new instance.
@@ -389,6 +426,37 @@ namespace Torderel.Framework.PresentationModel.ToolWindows
             set { this.panel.Height = value; }
         }
 
+        /// <summary>
+        /// Collapses the zone to a narrow strip at its edge, or gives it back the size it had before.
+        /// </summary>
+        internal void Collapse(bool collapse)
+        {
+            const int CollapsedSize = 8;
+            bool across = this.panel.Dock == DockStyle.Left || this.panel.Dock == DockStyle.Right;
+            if (collapse && this.expandedSize == 0)
+            {
+                this.expandedSize = across ? this.panel.Width : this.panel.Height;
+                this.Resize(across, CollapsedSize);
+            }
+            else if (!collapse && this.expandedSize > 0)
+            {
+                this.Resize(across, this.expandedSize);
+                this.expandedSize = 0;
+            }
+        }
+
+        private void Resize(bool across, int size)
+        {
+            if (across)
+            {
+                this.panel.Width = size;
+            }
+            else
+            {
+                this.panel.Height = size;
+            }
+        }
+
         /// <inheritdoc />
         public ReadOnlyCollection<IToolWindow> Windows
         {
@@ -398,7 +466,7 @@ namespace Torderel.Framework.PresentationModel.ToolWindows
         /// <inheritdoc />
         public IToolWindowGroup AddNewGroup(string key, string name, ToolWindowGroupStyle style)
         {
-            var group = new ToolWindowGroup(this, key, name);
+            var group = new ToolWindowGroup(this, key, name, style);
             if (this.groups.Count > 0)
             {
                 group.Control.Dock = this.panel.Dock == DockStyle.Left || this.panel.Dock == DockStyle.Right ? DockStyle.Bottom : DockStyle.Right;
@@ -579,11 +647,14 @@ namespace Torderel.Framework.PresentationModel.ToolWindows
             return this.zones.FirstOrDefault(z => match(z));
         }
 
+        /// <summary>
+        /// The work item's workspace of a tool window (under the window's key) is the deck workspace that fills it.
+        /// </summary>
         internal void RegisterWorkspace(ToolWindow window)
         {
             if (this.workItem != null)
             {
-                this.workItem.Workspaces.Add(window, window.Key);
+                this.workItem.Workspaces.Add(window.Content, window.Key);
             }
         }
     }

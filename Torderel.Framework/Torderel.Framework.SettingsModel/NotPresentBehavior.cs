@@ -20,7 +20,10 @@ namespace Torderel.Framework.SettingsModel
         ReturnNull,
         /// <summary>Null is returned.</summary>
         NullReference,
-        /// <summary>A <see cref="SettingsNotPresentException"/> is thrown.</summary>
+        /// <summary>
+        /// Same as <see cref="CreateNew"/>: its readers (the overview's layouts) start from an empty object on the
+        /// first run.
+        /// </summary>
         Exception,
         /// <summary>A <see cref="SettingsNotPresentException"/> is thrown.</summary>
         AbortOperation

@@ -291,10 +291,10 @@ namespace Torderel.Framework.SettingsModel
                 case NotPresentBehavior.CreateNewSettings:
                 case NotPresentBehavior.Default:
                 case NotPresentBehavior.Defaults:
+                case NotPresentBehavior.Exception:
                     var created = (ISettings)Activator.CreateInstance(settingsType);
                     this.Remember(loadedKey, chain[0].Key, created, autoSave);
                     return created;
-                case NotPresentBehavior.Exception:
                 case NotPresentBehavior.AbortOperation:
                     throw new SettingsNotPresentException(chain[0].Key, settingsKey);
                 default:

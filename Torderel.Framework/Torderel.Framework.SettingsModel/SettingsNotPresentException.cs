@@ -4,7 +4,7 @@ namespace Torderel.Framework.SettingsModel
 {
     /// <summary>
     /// Thrown when a settings object is not stored and the caller asked for
-    /// <see cref="NotPresentBehavior.Exception"/> or <see cref="NotPresentBehavior.AbortOperation"/>.
+    /// <see cref="NotPresentBehavior.AbortOperation"/>.
     /// </summary>
     [Serializable]
     public class SettingsNotPresentException : Exception

@@ -18,7 +18,7 @@ namespace Torderel.Framework.Windows.Controls
         Selection = 0x8,
         /// <summary>SelectedData.</summary>
         SelectedData = 0x10,
-        /// <summary>DataRows.</summary>
+        /// <summary>The selected data rows.</summary>
         DataRows = 0x20,
         /// <summary>BelowFirstSelectedRow.</summary>
         BelowFirstSelectedRow = 0x40,

@@ -237,7 +237,7 @@ namespace Torderel.Framework.Windows.Controls
         internal string GetClipboardText(int bandIndex, ClipboardOperators operators, bool withColumnNames, bool withCaption, bool onlyVisibleRows)
         {
             IList<GridRow> rows;
-            if ((operators & (ClipboardOperators.All | ClipboardOperators.CopyAll | ClipboardOperators.DataRows)) != 0)
+            if ((operators & (ClipboardOperators.All | ClipboardOperators.CopyAll)) != 0)
             {
                 rows = this.GetRows();
             }

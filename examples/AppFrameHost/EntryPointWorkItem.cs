@@ -7,6 +7,7 @@ using Torderel.Framework.ServiceModel;
 using Torderel.Framework.WorkItemModel;
 using Torderel.Irw.Kernel;
 using Torderel.Irw.SystemComponents.AppFrame.Interface;
+using Torderel.Irw.SystemComponents.IrwDruck.Interface;
 using Torderel.Irw.SystemComponents.StandardUI.Interface;
 
 namespace AppFrameHost
@@ -76,6 +77,15 @@ namespace AppFrameHost
             this.browsing.CreateNewDataDelegate = this.CreateNew;
             this.browsing.DeleteDataDelegate = (unused, rows) => KundenListe.Delete(((IEnumerable<object>)rows).OfType<Kunde>());
 
+            // The print list of the grid is IrwDruck's table print (the alternative print list).
+            this.browsing.GridCreated += (sender, e) =>
+            {
+                var druck = (WorkItemBase)workItemManager.GetWorkItem(this, "Torderel.Irw.SystemComponents.IrwDruck.TabDirektDruckWorkItem");
+                ((ITabDirektDruckWorkItem)druck).SetExtendedGrid(e.Data);
+                druck.DefaultWorkspaceKey = this.DefaultWorkspaceKey;
+                druck.Run();
+            };
+
             var setup = new StandardBrowsingSetup { StandardEditSetup = new StandardEditSetup() };
             setup.SetupPresentations.SmartPartInfo = new SmartPartInfo { Title = "Kunden" };
             setup.SetupSettings.StandardSettingsKey = Key;
@@ -85,6 +95,7 @@ namespace AppFrameHost
             setup.SetupListBrowserConfiguration.IncludeAddNewLink = true;
             setup.SetupListBrowserConfiguration.AddNewLinkText = "Neuen Kunden anlegen";
             setup.SetupListBrowserConfiguration.MultiSelect = true;
+            setup.SetupListBrowserConfiguration.AlternativePrintList = true;
             setup.StandardEditSetup.SetupPresentationBehaviour.DetailSmartPartKey = KundeDetailView.Key;
             setup.StandardEditSetup.SetupPresentationBehaviour.SmartPartInfo = new SmartPartInfo { Title = "Kunde bearbeiten" };
             this.browsing.Run(this.Context, this.DefaultWorkspaceKey, setup);

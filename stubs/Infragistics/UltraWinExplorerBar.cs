@@ -31,6 +31,27 @@ namespace Infragistics.Win.UltraWinExplorerBar
         /// <summary>The key of the group.</summary>
         public string Key { get; private set; }
 
+        /// <summary>The text of the group's button.</summary>
+        public string Text
+        {
+            get { return this.button.Text; }
+            set { this.button.Text = value; }
+        }
+
+        /// <summary>Whether the group's button is shown.</summary>
+        public bool Visible
+        {
+            get { return this.button.Visible; }
+            set
+            {
+                this.button.Visible = value;
+                if (!value && this.Selected && this.Container != null)
+                {
+                    this.Container.Visible = false;
+                }
+            }
+        }
+
         /// <summary>The bar the group belongs to.</summary>
         public UltraExplorerBar ExplorerBar { get; internal set; }
 
@@ -119,15 +140,44 @@ namespace Infragistics.Win.UltraWinExplorerBar
             get { return this.groups; }
         }
 
+        /// <summary>Raised when another group was selected.</summary>
+        public event EventHandler SelectedGroupChanged;
+
         /// <summary>Adds a group.</summary>
         public void AddGroup(UltraExplorerBarGroup group)
         {
+            this.AddGroup(group, this.groups.Count);
+        }
+
+        /// <summary>Inserts a group at the index; the first group is selected.</summary>
+        public void AddGroup(UltraExplorerBarGroup group, int index)
+        {
             group.ExplorerBar = this;
-            this.groups.Add(group);
+            this.groups.Insert(index, group);
             this.Controls.Add(group.Button);
+            // Bottom-docked buttons stack from the last control added upwards.
+            this.Controls.SetChildIndex(group.Button, this.groups.Count - 1 - index);
             if (this.selectedGroup == null)
             {
                 this.SelectedGroup = group;
+            }
+        }
+
+        /// <summary>Removes a group.</summary>
+        public void RemoveGroup(UltraExplorerBarGroup group)
+        {
+            if (this.groups.Remove(group))
+            {
+                this.Controls.Remove(group.Button);
+                if (group.Container != null)
+                {
+                    this.Controls.Remove(group.Container);
+                }
+
+                if (this.selectedGroup == group)
+                {
+                    this.SelectedGroup = this.groups.Count > 0 ? this.groups[0] : null;
+                }
             }
         }
 
@@ -153,6 +203,12 @@ namespace Infragistics.Win.UltraWinExplorerBar
                     }
 
                     value.Container.Visible = true;
+                }
+
+                EventHandler handler = this.SelectedGroupChanged;
+                if (handler != null)
+                {
+                    handler(this, EventArgs.Empty);
                 }
             }
         }
