@@ -2,11 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Resources;
 using Torderel.ConfigDB;
 using Torderel.Framework.Environment;
 using Torderel.Framework.Messages;
 using Torderel.Framework.ObjectBuilder;
 using Torderel.Framework.PlugInModel;
+using Torderel.Framework.PresentationModel;
+using Torderel.Framework.ResourceDataModel;
 using Torderel.Framework.ServiceModel;
 using Torderel.Irw.Kernel;
 using Torderel.Irw.SystemComponents.AppFrame.Interface;
@@ -91,10 +94,17 @@ namespace AppFrameHost
         }
 
         /// <summary>
-        /// The program's messages are known before the shell is built.
+        /// The program's title and messages are known before the shell is built.
         /// </summary>
         protected override void OnApplicationStart()
         {
+            // The application's presentation (the shell's title) reads its text from the example's texts.
+            IResourceDataManager resourceDataManager = this.RootWorkItem.Services.Get<IResourceDataManager>();
+            resourceDataManager.ResourceDataHandlers.Add(new ResourceManagerResourceDataHandler(ProfileKey, new ResourceManager("AppFrameHost.Texts", typeof(AppFrameHostLauncher).Assembly)));
+            IPresentation presentation = this.RootWorkItem.Services.Get<IPresentationManager>().AddNewPresentation(ProfileKey, this.RootWorkItem);
+            presentation.ResourceDataHandlerRef = ProfileKey;
+            presentation.Update();
+
             IMessageManager messageManager = this.RootWorkItem.Services.Get<IMessageManager>();
             string messagesFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, MessagesFile);
             if (messageManager != null && File.Exists(messagesFile))
