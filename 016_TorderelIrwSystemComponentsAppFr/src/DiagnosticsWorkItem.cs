@@ -338,7 +338,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
                 {
                     // The unlock file is looked up next to the entry assembly. A null entry
                     // assembly, for example in some hosted contexts, means locked.
-                    var path = Path.GetDirectoryName(entryAssembly.Location) + @"\" + DiagnosticsUnlockFile;
+                    var path = Path.Combine(Path.GetDirectoryName(entryAssembly.Location), DiagnosticsUnlockFile);
                     if (File.Exists(path))
                     {
                         var writeTime = File.GetLastWriteTime(path);

@@ -99,7 +99,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
                     // Unlike the diagnostics file, only the file's existence matters and its
                     // content is never read. Assembly.GetEntryAssembly() may be null, which would
                     // throw here.
-                    string path = System.IO.Path.GetDirectoryName(Assembly.GetEntryAssembly().Location) + @"\EditHelp.unlock";
+                    string path = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(Assembly.GetEntryAssembly().Location), "EditHelp.unlock");
                     if (System.IO.File.Exists(path))
                     {
                         result.Executable = true;

@@ -223,10 +223,10 @@ namespace Torderel.Framework.PresentationModel.Workspaces
             }
         }
 
-        /// <summary>Closes a smart part; the window closes with its last smart part.</summary>
+        /// <summary>Closes a smart part; the window closes with its last smart part, unless it is a main window of sheets.</summary>
         public void Close(object smartPart)
         {
-            if (this.composer.Close(smartPart) && this.composer.SmartParts.Count == 0 && !this.closing && this.form.Visible)
+            if (this.composer.Close(smartPart) && this.composer.SmartParts.Count == 0 && !this.closing && this.form.Visible && !(this is IMdiWorkspace))
             {
                 this.form.Close();
             }

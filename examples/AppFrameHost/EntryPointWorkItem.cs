@@ -89,6 +89,7 @@ namespace AppFrameHost
             var setup = new StandardBrowsingSetup { StandardEditSetup = new StandardEditSetup() };
             setup.SetupPresentations.SmartPartInfo = new SmartPartInfo { Title = "Kunden" };
             setup.SetupSettings.StandardSettingsKey = Key;
+            setup.SetupSettings.UseCaseSettingsKey = Key;
             setup.SetupListBrowserConfiguration.PrimaryKeyColumnName = "Nummer";
             setup.SetupListBrowserConfiguration.SearchColumnKeys = new[] { "Nummer", "Name", "Ort" };
             setup.SetupListBrowserConfiguration.SearchPromptText = "Kunden suchen";
