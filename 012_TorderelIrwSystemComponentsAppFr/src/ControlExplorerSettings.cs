@@ -13,7 +13,6 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Diagnostics
     /// one orphans values already saved.
     /// </summary>
     [Serializable]
-    [XmlSerializerAssembly]
     public sealed class ControlExplorerSettings
     {
         #region Constructors

@@ -9,7 +9,6 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Diagnostics
 	/// Klasse, um die IRW-Diagnostics-Einstellungen zu speichern / von der Platte zu laden.
 	/// </summary>
 	[Serializable()]
-	[XmlSerializerAssembly()]
 	public sealed class DiagnosticsSettings
 	{
 		/// <summary>

@@ -74,7 +74,8 @@ namespace Torderel.Framework.SettingsModel
 
                 using (XmlReader reader = setting.Elements().First().CreateReader())
                 {
-                    var settings = (ISettings)new XmlSerializer(settingsType).Deserialize(reader);
+                    // The overrides constructor builds the serializer from the type itself (see the configuration manager).
+                    var settings = (ISettings)new XmlSerializer(settingsType, new XmlAttributeOverrides()).Deserialize(reader);
                     settings.IsDirty = false;
                     return settings;
                 }
@@ -92,7 +93,7 @@ namespace Torderel.Framework.SettingsModel
                 var content = new XDocument();
                 using (XmlWriter writer = content.CreateWriter())
                 {
-                    new XmlSerializer(settings.GetType()).Serialize(writer, settings);
+                    new XmlSerializer(settings.GetType(), new XmlAttributeOverrides()).Serialize(writer, settings);
                 }
 
                 XDocument document = this.Load();
