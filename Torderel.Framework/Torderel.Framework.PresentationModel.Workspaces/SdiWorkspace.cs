@@ -369,16 +369,33 @@ namespace Torderel.Framework.PresentationModel.Workspaces
 
         /// <summary>
         /// A window that was shown is the active one: where the window system activates no window (an X server
-        /// without a window manager), its first showing publishes the activation, before Shown.
+        /// without a window manager), its first showing publishes the activation, before Shown, and once more when
+        /// the start (the shell's work items) has run and the program is idle, as the window is activated again
+        /// when the start's wait window closes.
         /// </summary>
         private void OnWindowShown(object sender, EventArgs e)
         {
-            if (!this.activated)
+            bool unactivated = !this.activated;
+            if (unactivated)
             {
                 this.OnWindowActivated();
             }
 
             this.Raise(this.ShellWorkspaceShown);
+            if (unactivated)
+            {
+                Application.Idle += this.OnFirstIdle;
+            }
+        }
+
+        private void OnFirstIdle(object sender, EventArgs e)
+        {
+            Application.Idle -= this.OnFirstIdle;
+            if (!this.form.IsDisposed)
+            {
+                // After the other handlers of this idle time (the status updates of the commands).
+                this.form.BeginInvoke(new Action(this.OnWindowActivated));
+            }
         }
 
         private void OnFormClosed(object sender, FormClosedEventArgs e)
