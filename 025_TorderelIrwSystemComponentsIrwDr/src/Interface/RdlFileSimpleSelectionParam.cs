@@ -6,18 +6,14 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Interface
     /// <summary>
     /// Parameterfür Access Dialog
     /// </summary>
-    [Obsolete("Unbenutzt!", true)]
     public class RdlFileSimpleSelectionParam
     {
 
         /// <summary>
-        /// unbenutzt
+        /// Erzeugt die Parameter
         /// </summary>
-        [Obsolete("Unbenutzt!", true)]
         public static RdlFileSimpleSelectionParam CreateParam(string strAnwendung, string strAuswerungstyp, string strDokumententyp, string strNeuLinkText, string strLableText, Char chSelectHerkunft, string strSelectName)
         {
-            // The type and its members are marked Obsolete with error set, so any code that calls
-            // them fails to compile.
             return new RdlFileSimpleSelectionParam()
             {
                 Anwendung = strAnwendung,
@@ -34,11 +30,8 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Interface
          /// <summary>
         /// Infos fürs Debuggen
         /// </summary>
-        [Obsolete("Unbenutzt!", true)]
-        public string ToString()
+        public override string ToString()
         {
-            // A new method hiding object.ToString, so callers through object or string formatting
-            // get the default type name instead.
             return Anwendung + ", " + Auswertungstyp + ", " + Dokumententyp + " '" + SelectHerkunft + "' '" + SelectName + "'";
         }
 
