@@ -315,6 +315,16 @@ namespace Torderel.Irw.SystemComponents.Goal.Business
         internal static bool IsExcelInstalled()
         {
             bool isExcelInstalled = false;
+
+            // Elsewhere than on Windows there is no registry entry of Excel: it counts as installed
+            // where its interop can be created.
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
+            {
+                using (ComObjectReleaser releaser = new ComObjectReleaser())
+                {
+                    return GetExcelApplication(releaser) != null;
+                }
+            }
             
             // Try to find Excel Path in HKLM
             string path = (string)Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\Microsoft\Windows\CurrentVersion\App Paths\Excel.exe\", string.Empty, string.Empty);

@@ -15,6 +15,7 @@ namespace Torderel.Framework.Collections
         private readonly WorkItem owner;
         private readonly Dictionary<Type, object> services = new Dictionary<Type, object>();
         private readonly Dictionary<Type, Type> onDemand = new Dictionary<Type, Type>();
+        private readonly HashSet<object> built = new HashSet<object>();
 
         /// <summary>
         /// Creates the services of <paramref name="owner"/>.
@@ -94,6 +95,7 @@ namespace Torderel.Framework.Collections
             lock (this.services)
             {
                 this.services[registerAs] = service;
+                this.built.Add(service);
             }
 
             return service;
@@ -305,7 +307,7 @@ namespace Torderel.Framework.Collections
             return true;
         }
 
-        /// <summary>Tears down all services of this work item (when it terminates).</summary>
+        /// <summary>Tears down all services of this work item (when it terminates); those it built are disposed.</summary>
         internal void Clear()
         {
             List<object> all;
@@ -321,6 +323,10 @@ namespace Torderel.Framework.Collections
                 if (!(service is WorkItem))
                 {
                     this.owner.Builder.TearDown(this.owner, service);
+                    if (this.built.Remove(service))
+                    {
+                        (service as IDisposable)?.Dispose();
+                    }
                 }
             }
         }

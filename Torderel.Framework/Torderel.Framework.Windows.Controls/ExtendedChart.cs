@@ -120,7 +120,7 @@ namespace Torderel.Framework.Windows.Controls
         [DefaultValue(null)]
         public string Key { get; set; }
 
-        /// <summary>Gets the chart as XML: a Chart element (type, valueFormat) with a Series element per series holding its DataPoints.</summary>
+        /// <summary>Gets the chart as XML: a Chart element (type, valueFormat, titleText, width, height) with its appearance (colours; series mode and value labels of its type) and a Series element per series holding its DataPoints (name: the category; text: the value as shown).</summary>
         [Browsable(false)]
         public string ChartDescription
         {
@@ -131,7 +131,21 @@ namespace Torderel.Framework.Windows.Controls
                 chart.SetAttribute("type", this.ChartType);
                 chart.SetAttribute("valueFormat", this.ValueFormat);
                 chart.SetAttribute("titleText", this.Text ?? string.Empty);
+                chart.SetAttribute("width", this.Width.ToString(CultureInfo.InvariantCulture));
+                chart.SetAttribute("height", this.Height.ToString(CultureInfo.InvariantCulture));
                 document.AppendChild(chart);
+                XmlNode appearance = chart.AppendChild(document.CreateElement("Appearance"));
+                XmlNode common = appearance.AppendChild(document.CreateElement("CommonAppearance"));
+                XmlNode typed = appearance.AppendChild(document.CreateElement(this.ChartType + "Appearance"));
+                typed.AppendChild(document.CreateElement("SeriesMode")).InnerText = this.series.Count > 1 ? "MultiSeries" : "SingleSeries";
+                typed.AppendChild(document.CreateElement("ValueLabelStyle")).InnerText = "ValueOnly";
+                common.AppendChild(document.CreateElement("TitleColor")).InnerText = ColorTranslator.ToHtml(this.ForeColor);
+                common.AppendChild(document.CreateElement("MessageColor")).InnerText = ColorTranslator.ToHtml(this.ForeColor);
+                for (int s = 0; s < this.series.Count; s++)
+                {
+                    common.AppendChild(document.CreateElement("ItemColor")).InnerText = ColorTranslator.ToHtml(this.skinning.SeriesColor(s));
+                }
+
                 foreach (KeyValuePair<string, double[]> item in this.series)
                 {
                     XmlElement seriesElement = document.CreateElement("Series");
@@ -140,7 +154,8 @@ namespace Torderel.Framework.Windows.Controls
                     for (int i = 0; i < item.Value.Length; i++)
                     {
                         XmlElement point = document.CreateElement("DataPoint");
-                        point.SetAttribute("text", this.categories[i]);
+                        point.SetAttribute("name", this.categories[i]);
+                        point.SetAttribute("text", item.Value[i].ToString(this.ValueFormat, CultureInfo.CurrentCulture));
                         point.InnerText = item.Value[i].ToString(CultureInfo.InvariantCulture);
                         seriesElement.AppendChild(point);
                     }

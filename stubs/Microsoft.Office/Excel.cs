@@ -383,11 +383,23 @@ namespace Microsoft.Office.Interop.Excel
         /// <summary>The file the workbook was last saved to.</summary>
         public string FullName { get; private set; }
 
-        /// <summary>Saves the workbook as an Excel 2003 XML spreadsheet.</summary>
+        /// <summary>Saves the workbook as an Excel 2003 XML spreadsheet; a file that cannot be written fails as a COM error.</summary>
         public void SaveAs(object Filename, object FileFormat, object Password, object WriteResPassword, object ReadOnlyRecommended, object CreateBackup, XlSaveAsAccessMode AccessMode, object ConflictResolution, object AddToMru, object TextCodepage, object TextVisualLayout, object Local)
         {
             string path = (string)Filename;
-            SpreadsheetXml.Save((Workbook)this, path);
+            try
+            {
+                SpreadsheetXml.Save((Workbook)this, path);
+            }
+            catch (System.IO.IOException ex)
+            {
+                throw new System.Runtime.InteropServices.COMException(ex.Message);
+            }
+            catch (UnauthorizedAccessException ex)
+            {
+                throw new System.Runtime.InteropServices.COMException(ex.Message);
+            }
+
             this.FullName = path;
             this.Saved = true;
         }

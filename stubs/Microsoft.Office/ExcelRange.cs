@@ -491,7 +491,16 @@ namespace Microsoft.Office.Interop.Excel
                 return;
             }
 
-            this.ForEachCell(c => c.Value = value);
+            this.ForEachCell(c => c.Value = Entered(c.NumberFormat, value));
+        }
+
+        /// <summary>What a cell keeps of a value entered: a text that reads as a number in the current culture becomes
+        /// the number, unless the cell is formatted as text.</summary>
+        private static object Entered(string numberFormat, object value)
+        {
+            double number;
+            string text = value as string;
+            return text != null && numberFormat != "@" && double.TryParse(text, NumberStyles.Float, CultureInfo.CurrentCulture, out number) ? number : value;
         }
     }
 }

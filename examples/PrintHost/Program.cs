@@ -1,0 +1,157 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Torderel.ConfigDB;
+using Torderel.Framework.ActionModel;
+using Torderel.Framework.Environment;
+using Torderel.Framework.ObjectBuilder;
+using Torderel.Framework.PlugInModel;
+using Torderel.Framework.ServiceModel;
+using Torderel.Irw.Kernel;
+using Torderel.Irw.SystemComponents.AppFrame.Interface;
+
+namespace PrintHost
+{
+    /// <summary>
+    /// A program of the product line that prints, previews and exports: the AppFrame's launcher with the
+    /// profile "PrintHost" (App.config), whose start runs <see cref="DruckWorkItem"/> with the job named
+    /// on the command line. Its own plug-in (the namespace PrintHost) brings its environment service
+    /// and, by its setup, the services of Goal, IrwDruck and the reports.
+    /// </summary>
+    public class PrintHostLauncher : ApplicationLauncherBase
+    {
+        /// <summary>The profile of App.config.</summary>
+        public const string ProfileKey = "PrintHost";
+
+        /// <summary>The framework's plug-ins of the user interface (as every shell of the product line loads them).</summary>
+        private static readonly string[] UserInterfacePlugIns =
+        {
+            "Torderel.Framework.ResourceDataModel",
+            "Torderel.Framework.Messages",
+            "Torderel.Framework.Validation",
+            "Torderel.Framework.ActionModel",
+            "Torderel.Framework.PresentationModel"
+        };
+
+        /// <summary>The plug-ins of the data layer, whose services the report server is built with.</summary>
+        private static readonly string[] DataPlugIns =
+        {
+            "Torderel.Framework.Data",
+            "Torderel.Irw.SystemComponents.Data"
+        };
+
+        /// <summary>The job and its arguments from the command line (without the launcher's options).</summary>
+        public static IList<string> Job { get; private set; } = new string[0];
+
+        /// <summary>What the job ended with: 0 when it did what it was asked.</summary>
+        public static int ExitCode { get; set; }
+
+        [STAThread]
+        private static int Main(string[] args)
+        {
+            ApplicationMain(args, new PrintHostLauncher());
+            return ExitCode;
+        }
+
+        /// <summary>The host's profile is the default; arguments without a leading '-' name the job.</summary>
+        protected override void OnAnalyseCommandLineArgs(string[] args)
+        {
+            ApplicationInstance.Profile = ProfileKey;
+            base.OnAnalyseCommandLineArgs(args);
+            Job = Array.FindAll(args, a => !a.StartsWith("-", StringComparison.Ordinal));
+        }
+
+        /// <summary>
+        /// The parts are namespaces of the program's assembly, so its plug-in manager looks there
+        /// as well as in this one.
+        /// </summary>
+        protected override void AddRequiredServices()
+        {
+            base.AddRequiredServices();
+        }
+
+        /// <summary>The framework's user interface services come before the AppFrame's plug-in.</summary>
+        protected override void AddRequiredIrwBasisServices()
+        {
+            this.RootWorkItem.Services.Remove<IPlugInManager>();
+            this.RootWorkItem.Services.Add<IPlugInManager>(new PlugInManager(this.RootWorkItem, typeof(ApplicationLauncherBase).Assembly, typeof(PrintHostLauncher).Assembly));
+            IPlugInManager plugInManager = this.RootWorkItem.Services.Get<IPlugInManager>();
+            foreach (string plugIn in UserInterfacePlugIns)
+            {
+                plugInManager.LoadPlugIn(plugIn);
+            }
+
+            base.AddRequiredIrwBasisServices();
+        }
+
+        /// <summary>The data layer's services, before the host's own plug-in.</summary>
+        protected override void OnRegisterSpecificServicesOfApplicationInstance()
+        {
+            IPlugInManager plugInManager = this.RootWorkItem.Services.Get<IPlugInManager>();
+            foreach (string plugIn in DataPlugIns)
+            {
+                plugInManager.LoadPlugIn(plugIn);
+            }
+        }
+
+        /// <summary>
+        /// The host's application plug-in (its shell work item and environment service) is its own
+        /// namespace, which the shell application loads with its services: no other application's
+        /// package is loaded.
+        /// </summary>
+        protected override void OnLoadApplicationPlugInPackage()
+        {
+            this.RootWorkItem.Services.Get<IPlugInManager>().ActivatePlugIns();
+        }
+
+        /// <summary>The print host is started directly, not through the kernel's program link.</summary>
+        protected override bool OnProgramLinkInitialRegistrations(string[] args)
+        {
+            return true;
+        }
+    }
+
+    /// <summary>
+    /// The shell work item of the print host: its main context is the data folder of its package.
+    /// </summary>
+    [ActionContext("Application")]
+    [Service(typeof(IShellWorkItem))]
+    public class PrintHostMainWorkItem : MainWorkItemBase
+    {
+        protected override void OnRunStarted()
+        {
+            IActionManager actionManager = this.Services.Get<IActionManager>();
+            actionManager.UpdateActionTargetRoutes(this);
+            actionManager.UpdateActionStatusRoutes(this);
+            base.OnRunStarted();
+        }
+
+        protected override void OnInitMainContext()
+        {
+            var environment = this.RootWorkItem.Services.Get<ISpecificEnvironmentService>();
+            var mainContextManager = (IExtendedMainContextManager)this.Services.Get<IMainContextManager>();
+            mainContextManager.InitMainContext(new Context("PrintHost") { Datapath = environment.GetCurrentDataPath() });
+        }
+    }
+
+    /// <summary>
+    /// The environment of the print host: its package in ConfigDB.xml beside the program, whose
+    /// basis component names the configuration folder (Konfig) with the reports.
+    /// </summary>
+    [Service(typeof(ISpecificEnvironmentService), AddOnDemand = true)]
+    public sealed class PrintHostEnvironmentService : EnvironmentSpecificService
+    {
+        [InjectionConstructor]
+        public PrintHostEnvironmentService([ServiceDependency] IConfigDBManager configDBManager, [ServiceDependency] IEnvironmentManager environmentManager)
+            : base(configDBManager, environmentManager)
+        {
+            KnownPackages = new List<Package2ComponentId>
+            {
+                new Package2ComponentId(Package2ComponentId.ComponentType.Any, 0, "PAKDRUCK", "IRWDRUCK", "IRWDRUCK", "IRWDRUCK", Package2ComponentId.LicenseType.Licensed)
+            };
+            PrintServiceMdbName = "DruckLayout.mdb";
+            PrintServiceMdbVersion = "1.0";
+            ReadConfigDb();
+        }
+    }
+}
