@@ -247,8 +247,14 @@ namespace Torderel.Framework.PresentationModel
         }
 
         /// <inheritdoc />
+        /// <remarks>Without a key there is no presentation (null).</remarks>
         public IPresentation GetPresentation(string key, string resourceDataHandlerKey, UIWorkItem workItem)
         {
+            if (key == null)
+            {
+                return null;
+            }
+
             IPresentation presentation = this.AddNewPresentation(key, workItem);
             if (presentation.ResourceDataHandlerRef != resourceDataHandlerKey)
             {

@@ -1,15 +1,20 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using Torderel.Framework.ActionModel;
 using Torderel.Framework.PresentationModel;
 using Torderel.Framework.PresentationModel.Workspaces;
 using Torderel.Framework.Windows.Controls;
+using Torderel.Framework.Windows.Forms;
+using Torderel.Framework.ServiceModel;
 using Torderel.Framework.WorkItemModel;
 using Torderel.Irw.Kernel;
 using Torderel.Irw.SystemComponents.Goal.Interface;
+using Torderel.Irw.SystemComponents.Reports.Interface;
 
 namespace PrintHost
 {
@@ -20,9 +25,15 @@ namespace PrintHost
     [WorkItem("PrintHost.DruckWorkItem")]
     public class DruckWorkItem : WorkItemBase
     {
+        [ServiceDependency]
+        public IWorkItemManager WorkItemManager { get; set; }
+
         protected override void OnRunStarted()
         {
             base.OnRunStarted();
+
+            // The action sources of the views shown below this work item (menus of the print windows).
+            this.Services.Add<IActionSourceHost>(this.Services.Get<IActionManager>().AddNewActionSourceHost(this.ID, this));
             Application.Idle += this.OnFirstIdle;
         }
 
@@ -38,8 +49,11 @@ namespace PrintHost
                     case "goal":
                         this.Goal(job[1], job[2]);
                         return;
+                    case "report":
+                        this.Report(job[1], job[2], (JobTypes)Enum.Parse(typeof(JobTypes), job[3]), job[4]);
+                        return;
                     default:
-                        Console.Error.WriteLine("Usage: PrintHost goal DATA.csv OUTDIR");
+                        Console.Error.WriteLine("Usage: PrintHost goal DATA.csv OUTDIR | report APPLICATION/REPORT DATA.csv JOB OUTDIR");
                         PrintHostLauncher.ExitCode = 2;
                         break;
                 }
@@ -59,7 +73,7 @@ namespace PrintHost
         /// </summary>
         private void Goal(string dataFile, string folder)
         {
-            List<Buchung> buchungen = Buchung.Read(dataFile);
+            DataTable buchungen = Daten.Read(dataFile);
             var grid = new ExtendedGrid { Dock = DockStyle.Fill, DataSource = buchungen };
             var form = new Form { Text = "Buchungen", Width = 500, Height = 300 };
             form.Controls.Add(grid);
@@ -83,9 +97,46 @@ namespace PrintHost
                     form.Close();
                     this.CloseShell();
                 }));
-                gridExporter.Export(buchungen, objectsFile, true);
+                gridExporter.Export(buchungen.DefaultView, objectsFile, true);
             }));
             gridExporter.Export(grid, gridFile, true);
+        }
+
+        /// <summary>
+        /// Jobs 20 and 21: a report of the host's archive (Konfig/APPLICATION/Reports) with the bookings of the
+        /// file as its rows, run through the reports' print helper (print, preview or an export).
+        /// </summary>
+        private void Report(string href, string dataFile, JobTypes job, string folder)
+        {
+            string[] names = href.Split('/');
+            PrintHostLauncher.ExportPath = folder;
+            var helper = (WorkItemBase)this.WorkItemManager.GetWorkItem(this, "Torderel.Irw.SystemComponents.Reports.PrintHelperWorkItem");
+            helper.DefaultWorkspaceKey = this.ShowView();
+            ((IPrintHelperWorkItem)helper).PropertyWorkspace = string.Empty;
+            helper.State["Positionen"] = Daten.Read(dataFile);
+            helper.State["Kunde"] = Path.GetFileNameWithoutExtension(dataFile);
+            helper.Run();
+            var print = (IPrintHelperWorkItem)helper;
+            print.ReportApplication = names[0];
+            print.ReportName = names[1];
+            print.DoJob(job);
+            Console.WriteLine("{0} {1}: {2}", job, href, string.Join(", ", Directory.GetFiles(folder)));
+        }
+
+        /// <summary>
+        /// Shows the host's view in the shell: a deck workspace where the print windows (preview, designer, lists)
+        /// show; returns the workspace's key.
+        /// </summary>
+        private string ShowView()
+        {
+            const string Key = "PrintHost.Ausgabe";
+            var view = new UserControl { Name = Key, Size = new System.Drawing.Size(900, 650) };
+            var deck = new DeckWorkspace { Name = Key, Dock = DockStyle.Fill, WorkspaceManager = this.Services.Get<IWorkspaceManager>() };
+            view.Controls.Add(deck);
+            deck.WorkItem = this;
+            this.SmartParts.Add(view, Key);
+            this.Workspaces["Torderel.Irw.ShellWorkspace"].Show(view);
+            return Key;
         }
 
         private void CloseShell()
@@ -95,24 +146,27 @@ namespace PrintHost
         }
     }
 
-    /// <summary>A booking of the example's data: a line "Konto;Text;Betrag" of its file.</summary>
-    public class Buchung
+    /// <summary>The example's data: a file of lines "A;B;C" whose first line names the columns.</summary>
+    public static class Daten
     {
-        public string Konto { get; set; }
-
-        public string Text { get; set; }
-
-        public decimal Betrag { get; set; }
-
-        /// <summary>The bookings of the file (its first line is the header).</summary>
-        public static List<Buchung> Read(string file)
+        /// <summary>The rows of the file as a table; a column whose values are all numbers holds decimals.</summary>
+        public static DataTable Read(string file)
         {
-            return File.ReadAllLines(file).Skip(1).Where(l => l.Trim().Length > 0).Select(l => l.Split(';')).Select(f => new Buchung
+            string[][] lines = File.ReadAllLines(file).Where(l => l.Trim().Length > 0).Select(l => l.Split(';')).ToArray();
+            var table = new DataTable(Path.GetFileNameWithoutExtension(file));
+            decimal number;
+            for (int c = 0; c < lines[0].Length; c++)
             {
-                Konto = f[0],
-                Text = f[1],
-                Betrag = decimal.Parse(f[2], CultureInfo.InvariantCulture)
-            }).ToList();
+                bool numeric = lines.Skip(1).All(l => decimal.TryParse(l[c], NumberStyles.Number, CultureInfo.InvariantCulture, out number));
+                table.Columns.Add(lines[0][c], numeric ? typeof(decimal) : typeof(string));
+            }
+
+            foreach (string[] line in lines.Skip(1))
+            {
+                table.Rows.Add(line.Select((v, c) => table.Columns[c].DataType == typeof(decimal) ? (object)decimal.Parse(v, CultureInfo.InvariantCulture) : v).ToArray());
+            }
+
+            return table;
         }
     }
 }

@@ -7,8 +7,10 @@ using Torderel.Framework.Environment;
 using Torderel.Framework.ObjectBuilder;
 using Torderel.Framework.PlugInModel;
 using Torderel.Framework.ServiceModel;
+using Torderel.Framework.SettingsModel;
 using Torderel.Irw.Kernel;
 using Torderel.Irw.SystemComponents.AppFrame.Interface;
+using Torderel.Irw.SystemComponents.Reports.Interface;
 
 namespace PrintHost
 {
@@ -42,6 +44,9 @@ namespace PrintHost
 
         /// <summary>The job and its arguments from the command line (without the launcher's options).</summary>
         public static IList<string> Job { get; private set; } = new string[0];
+
+        /// <summary>The folder the job exports to (null: the environment's export folder).</summary>
+        public static string ExportPath { get; set; }
 
         /// <summary>What the job ended with: 0 when it did what it was asked.</summary>
         public static int ExitCode { get; set; }
@@ -152,6 +157,50 @@ namespace PrintHost
             PrintServiceMdbName = "DruckLayout.mdb";
             PrintServiceMdbVersion = "1.0";
             ReadConfigDb();
+        }
+    }
+
+    /// <summary>
+    /// The print host's program settings as the reports read them: the user's settings from the settings manager;
+    /// the host keeps no export packages or document organisation of its own, so those settings stay as the
+    /// caller gave them.
+    /// </summary>
+    [Service(typeof(IProgrammEinstellungenService), AddOnDemand = true)]
+    public sealed class PrintHostEinstellungenService : IProgrammEinstellungenService
+    {
+        [ServiceDependency]
+        public ISettingsManager SettingsManager { get; set; }
+
+        public TSettings GetUserSettings<TSettings>(string settingsKey) where TSettings : ISettings
+        {
+            return this.SettingsManager.ReadSettings<TSettings>(settingsKey);
+        }
+
+        public void GetDokorgSettings(int nDmssystem, int nAuswertungsidAlt, string strGuid, string[] strpDokorgSetting)
+        {
+        }
+
+        public bool GetExportItem(int nExportAuswertungsid, string[] strExportSetting)
+        {
+            return true;
+        }
+    }
+
+    /// <summary>
+    /// The print host's default variables of a report job: today's date, the data folder of the context and the
+    /// export folder (the one the job names, else the environment's).
+    /// </summary>
+    [Service(typeof(IDefaultVariablenService), AddOnDemand = true)]
+    public sealed class PrintHostVariablenService : IDefaultVariablenService
+    {
+        [ServiceDependency]
+        public ISpecificEnvironmentService EnvironmentService { get; set; }
+
+        public void Get(IContext context, IVariablen variablen, object workitem)
+        {
+            variablen["Datum"] = DateTime.Today;
+            variablen["Datenpfad"] = context == null ? null : context.Datapath;
+            variablen["CurrentExportPath"] = PrintHostLauncher.ExportPath ?? this.EnvironmentService.GetCurrentExportPath();
         }
     }
 }

@@ -219,18 +219,20 @@ namespace Aspose.Words
     }
 
     /// <summary>
-    /// The licence of the library. The stand-in has no evaluation mode and no licence of its own, so the licence
-    /// given is neither read nor checked.
+    /// The licence of the library. No licence of the library exists here: the stand-in refuses every licence it is
+    /// given, as the library does with one that is not valid for it.
     /// </summary>
     public class License
     {
-        /// <summary>Takes the licence; see the class remarks.</summary>
+        /// <summary>Refuses the licence; see the class remarks.</summary>
         public void SetLicense(Stream stream)
         {
             if (stream == null)
             {
                 throw new ArgumentNullException("stream");
             }
+
+            throw new InvalidOperationException("The license is not valid for this product.");
         }
     }
 

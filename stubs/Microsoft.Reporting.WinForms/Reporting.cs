@@ -1,6 +1,6 @@
 // Stands in for Microsoft.Reporting.WinForms (the Microsoft report viewer and its LocalReport renderer): a plain
-// stand-in that keeps the report definition, its parameters (read from the RDL) and data sources, and reports that no
-// renderer is present when asked to render.
+// stand-in that keeps the report definition, its parameters (read from the RDL) and data sources, lists its rendering
+// extensions where the caller looks for them (its preview service), and renders the report plainly (Rendering.cs).
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -322,22 +322,40 @@ namespace Microsoft.Reporting.WinForms
             return new ReportPageSettings(new PaperSize("Custom", Hundredths(width), Hundredths(height)), margins, width > height);
         }
 
-        /// <summary>Renders the report; the stand-in has no renderer and says so.</summary>
+        /// <summary>Renders the report into the streams the callback gives (a page a stream for IMAGE).</summary>
         public void Render(string format, string deviceInfo, CreateStreamCallback createStream, out Warning[] warnings)
         {
             warnings = new Warning[0];
-            throw this.NoRenderer(format);
+            if (this.definition == null)
+            {
+                throw new LocalProcessingException("Es ist keine Berichtsdefinition geladen.");
+            }
+
+            new PlainRenderer(this.definition, this.dataSources, this.GetParameters(), this.DisplayName).Render(format, deviceInfo, createStream);
         }
 
-        /// <summary>Renders the report to bytes; the stand-in has no renderer and says so.</summary>
+        /// <summary>Renders the report to bytes (the first page for IMAGE).</summary>
         public byte[] Render(string format, string deviceInfo, out string mimeType, out string encoding, out string fileNameExtension, out string[] streams, out Warning[] warnings)
         {
-            mimeType = null;
+            MemoryStream first = null;
+            string type = null, extension = null;
+            this.Render(format, deviceInfo, (name, ext, enc, mime, seek) =>
+            {
+                var stream = new MemoryStream();
+                if (first == null)
+                {
+                    first = stream;
+                    type = mime;
+                    extension = ext;
+                }
+
+                return stream;
+            }, out warnings);
+            mimeType = type;
             encoding = null;
-            fileNameExtension = null;
+            fileNameExtension = extension;
             streams = new string[0];
-            warnings = new Warning[0];
-            throw this.NoRenderer(format);
+            return first == null ? new byte[0] : first.ToArray();
         }
 
         /// <summary>Drops the processed data, so the next rendering processes the report again.</summary>
@@ -405,9 +423,39 @@ namespace Microsoft.Reporting.WinForms
             return double.TryParse(new string(text.TakeWhile(c => char.IsDigit(c) || c == '.' || c == '-').ToArray()), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out number) ? number * factor : fallbackCentimeters;
         }
 
-        private Exception NoRenderer(string format)
+        /// <summary>The preview service, which lists the rendering extensions (the report's callers hide or show them).</summary>
+        private readonly PreviewService m_previewService = new PreviewService();
+
+        /// <summary>Lists the rendering extensions of the local report.</summary>
+        private sealed class PreviewService
         {
-            return new LocalProcessingException(string.Format(System.Globalization.CultureInfo.CurrentCulture, "Der Bericht \"{0}\" kann nicht als {1} ausgegeben werden: Es ist kein Report-Renderer installiert.", this.DisplayName, format));
+            private readonly List<RenderingExtension> extensions = PlainRenderer.Formats.Select(f => new RenderingExtension(f)).ToList();
+
+            private System.Collections.IList ListRenderingExtensions()
+            {
+                return this.extensions;
+            }
+        }
+    }
+
+    /// <summary>A rendering format of the local report and whether the viewer offers it.</summary>
+    public sealed class RenderingExtension
+    {
+        private bool m_isVisible = true;
+        private bool m_isExposedExternally = true;
+
+        internal RenderingExtension(string name)
+        {
+            this.Name = name;
+        }
+
+        /// <summary>The format's name.</summary>
+        public string Name { get; private set; }
+
+        /// <summary>Whether the viewer's export menu lists the format.</summary>
+        public bool Visible
+        {
+            get { return this.m_isVisible && this.m_isExposedExternally; }
         }
     }
 
