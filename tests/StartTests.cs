@@ -23,9 +23,9 @@ using Xunit;
 namespace Irw.Tests
 {
     /// <summary>
-    /// The start of RWTelemodulPro: the launcher runs the program with its shipped configuration
-    /// (one use case made to carry a licence id); once the welcome screen reports the start, the
-    /// observations are taken on the UI thread and the host's close request ends the run.
+    /// The start of RWTelemodulPro: the launcher runs the program as a user starts it (with its start wait
+    /// form) and its shipped configuration (one use case made to carry a licence id); once the welcome screen
+    /// reports the start, the observations are taken on the UI thread and the host's close request ends the run.
     /// </summary>
     public class StartTests : IClassFixture<StartTests.StartedProgram>
     {
@@ -80,7 +80,7 @@ namespace Irw.Tests
                     try
                     {
                         ProgramThread.MarshalToThisThread();
-                        RWTelemodulProLauncher.ApplicationMain(new[] { "-S" }, new TestLauncher(configurationFile));
+                        RWTelemodulProLauncher.ApplicationMain(new string[0], new TestLauncher(configurationFile));
                     }
                     catch (Exception ex)
                     {

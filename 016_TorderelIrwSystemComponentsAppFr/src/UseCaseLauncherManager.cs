@@ -54,7 +54,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
       /// </summary>
       private IWorkItemManager workItemManager;
 
-      private LicenseManagerService licenseManagerServiceFld;
+      private ILicenseManagerService licenseManagerServiceFld;
 
       /// <summary>
       /// The traceScopeInfoList object of type List representing a collection of TraceScopeInfo items.
@@ -187,7 +187,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
                if (WorkItem.Status != WorkItemStatus.Terminated)
                {
                   licenseManagerServiceFld =
-                     WorkItem.Services.Get<LicenseManagerService>();
+                     WorkItem.Services.Get<ILicenseManagerService>();
                }
             }
             return licenseManagerServiceFld;

@@ -138,6 +138,10 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Interface
                         traceScope.ExtraTrace("After OnProgramLinkInitialRegistrations");
                         this.OnApplyApplicationStyles();
                         traceScope.ExtraTrace("After OnApplyApplicationStyles");
+                        // The program's thread is the user interface thread: its context is made before the wait
+                        // form's thread makes any control (under Mono every WindowsFormsSynchronizationContext
+                        // of the process sends and posts through a control of the thread that made the first).
+                        SynchronizationContext.SetSynchronizationContext(new System.Windows.Forms.WindowsFormsSynchronizationContext());
                         this.ShowStartupWaitForm();
                         traceScope.ExtraTrace("After ShowStartupWaitForm");
                         traceScope.Done();

@@ -125,6 +125,8 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Interface
             // update a visible form.
             this.waitForm.WaitText = this.waitText;
 
+            // This thread's own context, which Stop sends through (see ControlSynchronizationContext).
+            SynchronizationContext.SetSynchronizationContext(new Torderel.Framework.Windows.Forms.ControlSynchronizationContext(this.waitForm));
             this.waitForm.ShowDialog();
         }
 

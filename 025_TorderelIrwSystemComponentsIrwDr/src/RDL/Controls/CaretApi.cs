@@ -337,7 +337,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls
     /// Keeps the wanted visibility, size and location for one window's caret. The system caret is
     /// created only when the caret is first shown, and the stored values are applied then.
     /// </summary>
-    public class Caret : IDisposable
+    public partial class Caret : IDisposable
     {
         #region Constructor
         public Caret(IWin32Window win)
@@ -359,6 +359,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls
                 if (m_Visible != value)
                 {
                     m_Visible = value;
+                    OnVisibleChanged(EventArgs.Empty);
                     if (value)
                     {
                         // The caret is created before it is shown, and the stored location is

@@ -402,6 +402,8 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
                 }
 
                 this.TraceScope.ExtraTrace("OwnThread StartWaitForm");
+                // This thread's own context, which the dialog's setters send through (see ControlSynchronizationContext).
+                SynchronizationContext.SetSynchronizationContext(new Torderel.Framework.Windows.Forms.ControlSynchronizationContext(this.WaitForm));
                 // ShowDialog runs this thread's message loop until the form closes.
                 this.WaitForm.ShowDialog();
             }
