@@ -6,7 +6,8 @@ using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml.Linq;
-using DvDiStrtLib;
+using Torderel.Framework.EventModel;
+using Torderel.Irw.Kernel.ProgramLink;
 using Microsoft.Win32;
 using Torderel.Framework.Windows.Controls;
 using Torderel.Irw.Kernel;
@@ -69,28 +70,32 @@ namespace Irw.Tests
         #region Direct start
 
         [Fact]
-        public void DirectStartClientHandsTheServerItsStartValuesUnderTheProgramLinkIds()
+        public void AClientMadeAsTheLauncherMakesItStartsTheProgramLinkServerWithItsConsultantClientYearAndDataPath()
         {
-            // The client's interface is an embedded COM type the tests cannot name: the server's calls go by reflection.
-            Type clientType = typeof(ProgramLinkConstants).Assembly.GetType("Torderel.Irw.Kernel.SimpleDirectStart.SimpleClient");
-            object client = Activator.CreateInstance(clientType, 4711, 10203, 2026, "/daten/kanzlei");
-            Func<string, object[], object[]> call = (name, args) =>
+            // Where COM would create the server through the program's class factory, the test creates it in-process.
+            string profile = ApplicationInstance.Profile;
+            var server = new InProcessProgramLinkServer(new Torderel.Irw.Kernel.ProgramLink.DirectStartConfigurationElement(
+                "RWTelemodulPro", new Guid(ProgramLinkConstants.ProgramLinkServerClsId), ProgramLinkConstants.ProgramLinkServerProgId));
+            var client = new SimpleClient(4711, 10203, 2026, "/daten/kanzlei") { ActionId = "User.Open" };
+            short defined = ProgramLinkConstants.Undefined;
+            client.SetOBBSTR(ProgramLinkConstants.ApplicationProfile, "RWTelemodulPro", ref defined);
+            ProgramLinkStartEventArgs started = null;
+            EventHandler<DataEventArgs<ProgramLinkStartEventArgs>> handler = (sender, e) => started = e.Data;
+            ProgramLinkActionHandler.TheProgramLinkActionHandler.ProgramLinkStart += handler;
+            try
             {
-                object ret = clientType.GetMethod(name).Invoke(client, args);
-                return new[] { ret }.Concat(args).ToArray();
-            };
+                server.CreateConnection(client, 0, "T" + Guid.NewGuid().ToString("N").Substring(0, 7), string.Empty, string.Empty);
+            }
+            finally
+            {
+                ProgramLinkActionHandler.TheProgramLinkActionHandler.ProgramLinkStart -= handler;
+                ApplicationInstance.Profile = profile;
+            }
 
-            Assert.Equal(new object[] { (short)1, ProgramLinkConstants.Beraternummer, 4711 }, call("GetOBLONG", new object[] { ProgramLinkConstants.Beraternummer, 0 }));
-            Assert.Equal(new object[] { (short)1, ProgramLinkConstants.Mandantennummer, 10203 }, call("GetOBLONG", new object[] { ProgramLinkConstants.Mandantennummer, 0 }));
-            Assert.Equal(new object[] { (short)1, ProgramLinkConstants.DataPath, "/daten/kanzlei" }, call("GetOBBSTR", new object[] { ProgramLinkConstants.DataPath, null }));
-
-            object[] set = call("SetOBBSTR", new object[] { ProgramLinkConstants.ActionId, "User.Open", ProgramLinkConstants.Undefined });
-            Assert.Equal((short)ReturnValues.ReturnOk, set[3]);
-            Assert.Equal("User.Open", clientType.GetProperty("ActionId").GetValue(client, null));
-
-            Assert.Equal((short)ReturnValues.ReturnError, call("GetInfo", new object[] { ProgramLinkConstants.Kennung, null })[0]);
-            Assert.Equal((short)ReturnValues.ReturnError, call("InformClient", new object[] { ProgramLinkConstants.ServerClosed })[0]);
-            ((IDisposable)client).Dispose();
+            Assert.True(server.IsConnected);
+            Assert.Equal(
+                new object[] { 4711, 10203, 2026, "/daten/kanzlei", "User.Open", "RWTelemodulPro" },
+                new object[] { started.Consultant, started.Client, started.Year, started.DataPath, started.ActionId, started.ApplicationProfileKey });
         }
 
         #endregion
@@ -175,6 +180,23 @@ namespace Irw.Tests
             finally
             {
                 File.Delete(file);
+            }
+        }
+
+        /// <summary>
+        /// The program's server; its client here is in this process, no COM object for it to release at shutdown.
+        /// </summary>
+        public class InProcessProgramLinkServer : ProgramLinkServer
+        {
+            /// <summary>Initializes a new instance.</summary>
+            public InProcessProgramLinkServer(Torderel.Irw.Kernel.ProgramLink.DirectStartConfigurationElement serverInfo)
+                : base(serverInfo)
+            {
+            }
+
+            /// <inheritdoc/>
+            protected override void ApplicationInstanceShutdownExecuting(object sender, EventArgs e)
+            {
             }
         }
 

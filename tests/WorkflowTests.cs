@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.Serialization;
 using System.Threading;
 using System.Xml.Linq;
@@ -44,7 +45,11 @@ namespace Irw.Tests
             this.root.Services.AddNew<WorkItemManager, IWorkItemManager>();
             this.root.Services.AddNew<MessagingService, IMessagingService>();
             this.root.Services.AddNew<LocalCrosscutService, ICrosscutService>();
-            this.root.Services.AddNew<XmlWorkflowStore, IWorkflowStore>().Clear();
+
+            // The store keeps its files in the machine's temp folder (the first commit's choice), which other runs
+            // share: the test gives it a folder of its own.
+            typeof(XmlWorkflowStore).GetField("rootDir", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(
+                this.root.Services.AddNew<XmlWorkflowStore, IWorkflowStore>(), Directory.CreateDirectory(Path.Combine(this.directory, "store")));
 
             // The key-value store lies in the "Einstellungen" folder of component IRW20000 in the ConfigDB.
             string configDb = Path.Combine(this.directory, "ConfigDB.xml");
@@ -69,7 +74,6 @@ namespace Irw.Tests
 
         public void Dispose()
         {
-            this.root.Services.Get<IWorkflowStore>().Clear();
             this.root.Dispose();
             Directory.Delete(this.directory, true);
         }
@@ -121,6 +125,25 @@ namespace Irw.Tests
             // Restarting is the one way out of Canceled: the activity runs again and its successor follows.
             this.client.ForceRestartWorkflow(token);
             Assert.True(this.WaitUntil(() => this.client.IsWorkflowCompleted(token)));
+        }
+
+        [Fact]
+        public void AnObserverOfAWorkflowSeesItsActivitiesChangeStateUntilAllAreFinished()
+        {
+            WorkflowBlockingStep.Entered.Reset();
+            WorkflowBlockingStep.Release.Reset();
+            var start = new Activity("Test.Blockieren");
+            start.AddSuccessor(new Activity("Beleg.Buchen"));
+            string token = this.client.EnqueueWorkflow(start);
+            Assert.True(WorkflowBlockingStep.Entered.Wait(TimeSpan.FromSeconds(30)));
+
+            // Activity topics carry the workflow token before the activity's: each update is the workflow read again.
+            var observed = new System.Collections.Concurrent.ConcurrentQueue<Activity>();
+            this.client.SubscribeToWorkflow(token).Subscribe(new WorkflowObserver(observed.Enqueue));
+            WorkflowBlockingStep.Release.Set();
+
+            Assert.True(this.WaitUntil(() => observed.Any(a => a.Flatten().All(x => x.State == StoryboardState.Finished))));
+            Assert.All(observed, a => Assert.Equal(token, a.Workflow));
         }
 
         [Fact]
@@ -182,6 +205,29 @@ namespace Irw.Tests
             string file = Path.Combine(this.directory, "ProcessSetup.config");
             setup.Save(file);
             return file;
+        }
+    }
+
+    public class WorkflowObserver : IObserver<Activity>
+    {
+        private readonly Action<Activity> next;
+
+        public WorkflowObserver(Action<Activity> next)
+        {
+            this.next = next;
+        }
+
+        public void OnNext(Activity value)
+        {
+            this.next(value);
+        }
+
+        public void OnError(Exception error)
+        {
+        }
+
+        public void OnCompleted()
+        {
         }
     }
 

@@ -501,8 +501,9 @@ namespace Torderel.Irw.Workflow.Client
                     return;
                 }
 
-                // The token group holds the last path segment with its leading slash. Example:
-                // "WST:/Torderel/Irw/Workflow/abc-1" gives scope "WST:", first
+                // The token group holds the segment after the workflow prefix with its leading
+                // slash; an activity's topic carries the activity token after it. Example:
+                // "WST:/Torderel/Irw/Workflow/abc-1/def-2" gives scope "WST:", first
                 // "/Torderel/Irw/Workflow" and token group "/abc-1", so "abc-1" is read.
                 var workflowToken = m.Result("${workflowToken}").Substring(1);
                 // Each message starts its own read, so subscribers get results in the order the
@@ -545,7 +546,7 @@ namespace Torderel.Irw.Workflow.Client
 
             private static readonly Regex topicRegex =
                 new Regex(
-                    @"^(?<scope>[a-zA-Z0-9]+:|)(?<first>(/[a-zA-Z0-9\-\.]+)*)(?<workflowToken>(/[a-zA-Z0-9\-\.]+)|(/\*))$",
+                    @"^(?<scope>[a-zA-Z0-9]+:|)(?<first>/Torderel/Irw/Workflow)(?<workflowToken>(/[a-zA-Z0-9\-\.]+)|(/\*))(/[a-zA-Z0-9\-\.]+)?$",
                     RegexOptions.Compiled);
 
             private readonly IWorkflowService parent;

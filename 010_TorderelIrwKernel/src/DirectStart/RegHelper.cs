@@ -25,8 +25,9 @@ namespace Torderel.Irw.Kernel.DirectStart
 			rk1_1.Close();
 			rk1.Close();
 
-			// Step 2: Create the CLSID key
-			RegistryKey rkClsid = rkl.OpenSubKey(Clsid, true);
+			// Step 2: Create the CLSID key (CreateSubKey opens it for writing, or creates it where no class is
+			// registered yet)
+			RegistryKey rkClsid = rkl.CreateSubKey(Clsid);
 			RegistryKey rkClsidProvider = rkClsid.CreateSubKey(clsid);
 			rkClsidProvider.SetValue(null, progid);
 			Assembly g = Assembly.GetEntryAssembly();

@@ -91,7 +91,7 @@ namespace Torderel.Irw.Kernel.SimpleDirectStart
 						Bnr = b;
 						Mnr = m;
 						Year = y;
-						Year_S = (short)((y) / 10000);
+						Year_S = (short)((y) % 10000);
 						Datapath = datapath;
 				}
 
@@ -105,7 +105,7 @@ namespace Torderel.Irw.Kernel.SimpleDirectStart
 				{
 						MdtId = mdtId;
 						Year = y;
-						Year_S = (short)(y / 10000);
+						Year_S = (short)(y % 10000);
 						Datapath = datapath;
 				}
 
