@@ -39,9 +39,7 @@ namespace Irw.Tests
             this.root.InitializeRootWorkItem(new Builder());
             this.root.Services.Add<IConfigurationManager>(new ConfigurationManager(this.WriteProcessSetup()));
             this.root.Services.Add<IPlugInManager>(new PlugInManager(this.root, typeof(WorkflowService).Assembly));
-            var catalog = new TypeCatalog();
-            catalog.Register(typeof(IStoryboardLogger).FullName, typeof(StoryboardLogger));
-            this.root.Services.Add<ITypeCatalog>(catalog);
+            this.root.Services.Add<ITypeCatalog>(new TypeCatalog());
             this.root.Services.AddNew<WorkItemManager, IWorkItemManager>();
             this.root.Services.AddNew<MessagingService, IMessagingService>();
             this.root.Services.AddNew<LocalCrosscutService, ICrosscutService>();
@@ -67,9 +65,9 @@ namespace Irw.Tests
                 Environment.SetEnvironmentVariable("TORDEREL_CONFIGDB", previous);
             }
 
-            this.root.Services.AddNew<StoryboardService, IStoryboardService>();
-            this.root.Services.AddNew<WorkQueueService, IWorkQueueService>();
-            this.client = this.root.Services.AddNew<WorkflowService, IWorkflowService>();
+            // The engine's plug-in as its host loads it (examples/WorkflowHost): its SQL stores are left out.
+            this.root.Services.Get<IPlugInManager>().LoadPlugIn("Torderel.Irw.Workflow");
+            this.client = this.root.Services.Get<IWorkflowService>();
         }
 
         public void Dispose()

@@ -28,7 +28,7 @@ namespace WorkflowHost
     /// plug-ins, work items, messaging, the local service bus), the XML stores, and loads the plug-in
     /// "Torderel.Irw.Workflow" (storyboard, work queue, logger, the client <see cref="IWorkflowService"/>). Through the
     /// client it enqueues a workflow per booking named on the command line, observes them, cancels and restarts one
-    /// more, and asks for an unknown workflow, printing what it sees.
+    /// more, and tries a workflow whose input nothing puts out and an unknown workflow, printing what it sees.
     /// </summary>
     internal static class Program
     {
@@ -87,7 +87,7 @@ namespace WorkflowHost
                     WaitUntil(() => client.HasWorkflowEnded(beleg.Token) || client.GetWorkflow(beleg.Token).State == StoryboardState.Faulted);
                     Activity workflow = client.GetWorkflow(beleg.Token);
                     Print("Beleg {0}: {1}, completed {2}{3}", beleg.Nummer, Describe(workflow), client.IsWorkflowCompleted(beleg.Token),
-                        string.Concat(workflow.Flatten().SelectMany(a => a.Messages).Select(m => " [" + m.Item1 + ": " + m.Item2 + "]")));
+                        string.Concat(workflow.Flatten().SelectMany(a => a.Messages).Select(m => " [" + m.Item1 + ": " + m.Item2.Trim() + "]")));
                 }
 
                 // One more waits for its approval: it is cancelled while it waits, then restarted.
@@ -107,6 +107,18 @@ namespace WorkflowHost
                 client.ForceRestartWorkflow(token);
                 WaitUntil(() => client.IsWorkflowCompleted(token));
                 Print("restarted: {0}, completed {1}", Describe(client.GetWorkflow(token)), client.IsWorkflowCompleted(token));
+
+                try
+                {
+                    // Booking needs a Beleg that no activity before it puts out.
+                    var leer = new Activity("Beleg.Erfassen");
+                    leer.AddSuccessor(new Activity("Beleg.Buchen")).AddInput(typeof(Beleg).AsActivityData());
+                    client.EnqueueWorkflow(leer);
+                }
+                catch (EnqueueWorkflowException ex)
+                {
+                    Print("EnqueueWorkflow refused: {0}", (ex.InnerException ?? ex).Message.Trim());
+                }
 
                 try
                 {
