@@ -42,7 +42,7 @@ namespace WorkflowHost
             { "Beleg.Buchen", typeof(BelegBuchenStep) },
         };
 
-        private static readonly object Console2 = new object();
+        private static readonly object PrintLock = new object();
 
         /// <summary>
         /// Usage: WorkflowHost NUMMER:BETRAG [NUMMER:BETRAG ...], e.g. 4711:119.00 4712:0.
@@ -191,7 +191,7 @@ namespace WorkflowHost
 
         private static void Print(string format, params object[] args)
         {
-            lock (Console2)
+            lock (PrintLock)
             {
                 Console.WriteLine(string.Format(CultureInfo.InvariantCulture, format, args));
             }
