@@ -14,7 +14,9 @@ using Torderel.Framework.ServiceModel;
 using Torderel.Framework.WorkItemModel;
 using Torderel.Irw.Kernel;
 using Torderel.Irw.SystemComponents.Goal.Interface;
+using Torderel.Irw.SystemComponents.IrwDruck.Workflow;
 using Torderel.Irw.SystemComponents.Reports.Interface;
+using Torderel.Irw.SystemComponents.Reports.Kernel;
 
 namespace PrintHost
 {
@@ -48,6 +50,9 @@ namespace PrintHost
                 {
                     case "goal":
                         this.Goal(job[1], job[2]);
+                        return;
+                    case "rdl":
+                        this.Rdl(job[1], job[2], (JobTypes)Enum.Parse(typeof(JobTypes), job[3]), job[4]);
                         return;
                     case "report":
                         this.Report(job[1], job[2], (JobTypes)Enum.Parse(typeof(JobTypes), job[3]), job[4]);
@@ -113,14 +118,49 @@ namespace PrintHost
             var helper = (WorkItemBase)this.WorkItemManager.GetWorkItem(this, "Torderel.Irw.SystemComponents.Reports.PrintHelperWorkItem");
             helper.DefaultWorkspaceKey = this.ShowView();
             ((IPrintHelperWorkItem)helper).PropertyWorkspace = string.Empty;
-            helper.State["Positionen"] = Daten.Read(dataFile);
-            helper.State["Kunde"] = Path.GetFileNameWithoutExtension(dataFile);
+            helper.State["Positionen"] = Daten.Read(dataFile).DefaultView;
             helper.Run();
             var print = (IPrintHelperWorkItem)helper;
             print.ReportApplication = names[0];
             print.ReportName = names[1];
+            print.JobDefinition.Variablen["Kunde"] = Path.GetFileNameWithoutExtension(dataFile);
             print.DoJob(job);
             Console.WriteLine("{0} {1}: {2}", job, href, string.Join(", ", Directory.GetFiles(folder)));
+        }
+
+        /// <summary>
+        /// Job 20: the RDL engine of a report of the host's archive run as the reports' print work item runs an
+        /// engine component: IrwDruck's print work item with the job definition (the report's node, the job, the
+        /// variables, the print manager) and the rows in its state.
+        /// </summary>
+        private void Rdl(string href, string dataFile, JobTypes job, string folder)
+        {
+            string[] names = href.Split('/');
+            PrintHostLauncher.ExportPath = folder;
+            IReportServer reportServer = this.Services.Get<IReportServer>();
+            var definition = new JobDefinition
+            {
+                Application = names[0],
+                Name = names[1],
+                Job = job,
+                Server = reportServer,
+                Variablen = new BaseVariablen(null),
+                Node = reportServer.GetReportNavigable(names[0], names[1]).CreateNavigator().SelectSingleNode("Report"),
+            };
+            this.Services.Get<IDefaultVariablenService>().Get(this.Context, definition.Variablen, this);
+            definition.Variablen["Kunde"] = Path.GetFileNameWithoutExtension(dataFile);
+            definition.PrintManager = this.Services.Get<IPrintManagerFactory>().Create(PrintManagerType.Default, definition);
+
+            var engine = (IrwDruckWorkItem)this.WorkItemManager.GetWorkItem(this, "Torderel.Irw.SystemComponents.IrwDruck.IrwDruckWorkItem");
+            engine.DefaultWorkspaceKey = this.ShowView();
+            engine.JobDefinition = definition;
+            engine.State["Positionen"] = Daten.Read(dataFile).DefaultView;
+            engine.Run();
+            Console.WriteLine("{0} {1}: {2}", job, href, string.Join(", ", Directory.GetFiles(folder)));
+            if (job != JobTypes.View)
+            {
+                this.CloseShell();
+            }
         }
 
         /// <summary>

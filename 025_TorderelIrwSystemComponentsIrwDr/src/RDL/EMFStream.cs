@@ -861,10 +861,14 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL
         public void EnsureStream()
         {
             // A readable, non-empty stream is kept; only an empty one is rebuilt from the cached
-            // Metafile.
+            // Metafile or the temp file.
             if (this.CanRead && this.Length > 0)
                 return;
-            SetNewBasestream(new System.IO.MemoryStream(MetafileToByteArray(m_Metafile)));
+            // A page written to its temp file (ToFile) is read back from there.
+            if (m_Metafile == null && !string.IsNullOrWhiteSpace(m_Tempfilename))
+                SetNewBasestream(new System.IO.MemoryStream(File.ReadAllBytes(m_Tempfilename)));
+            else
+                SetNewBasestream(new System.IO.MemoryStream(MetafileToByteArray(m_Metafile)));
         }
 
         static Int32 FormatRange(System.Windows.Forms.RichTextBox rtb, Graphics gr)

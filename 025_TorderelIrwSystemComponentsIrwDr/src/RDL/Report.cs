@@ -810,12 +810,12 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL
 			EXCELOPENXML = XLSX,
 			/// <summary>EMF pages written into memory streams.</summary>
 			EMFSTREAM = EMF | Memory,
-			/// <summary>EMF pages rendered at 300 dpi.</summary>
-			Metafile300 = EMF | 0x1000,
-			/// <summary>EMF pages rendered at 600 dpi.</summary>
-			Metafile600 = EMF | 0x2000,
-			/// <summary>Flag: the pages may come from the cache of the last rendering.</summary>
-			CachedEmf = 0x4000
+			/// <summary>EMF pages rendered at 300 dpi into memory streams (the pages the callers take up).</summary>
+			Metafile300 = EMFSTREAM | 0x1000,
+			/// <summary>EMF pages rendered at 600 dpi into memory streams.</summary>
+			Metafile600 = EMFSTREAM | 0x2000,
+			/// <summary>Flag: the pages, kept in memory streams, may come from the cache of the last rendering.</summary>
+			CachedEmf = Memory | 0x4000
 		}
 
 		private static string Renderformat(ImageType typ)

@@ -400,8 +400,16 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Presentation
          {
             gr.FillRectangles(Brushes.LightCyan, m_Rectangles);
          }
-         Metafile mf = layoutbuffer.EMFStream.Metafile();
-         gr.DrawImage(mf, dr);
+         // Mono's libgdiplus plays no text of a metafile: there the page's records are drawn themselves.
+         if (Type.GetType("Mono.Runtime") != null)
+         {
+            Torderel.Irw.SystemComponents.IrwDruck.RDL.Converter.GraphicsTarget.Draw(layoutbuffer.EMFStream, gr, dr);
+         }
+         else
+         {
+            Metafile mf = layoutbuffer.EMFStream.Metafile();
+            gr.DrawImage(mf, dr);
+         }
 
          if ((m_PageForegroundImages != null) && (m_PageForegroundImages.Length > 0))
          {

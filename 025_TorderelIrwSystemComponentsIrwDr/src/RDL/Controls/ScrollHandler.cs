@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
 
@@ -82,28 +83,72 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls
         /// </summary>
         protected int m_SmallChange = -1;
 
-        [DllImport("User32", CharSet = CharSet.Auto)]
-        protected static extern bool
-           GetScrollInfo(IntPtr hWnd, int fnBar, ref SCROLLINFO lpsi);
+        /// <summary>
+        /// The scroll bar state of the windows, by window and bar: User32's scroll functions keep their signatures
+        /// and keep the state here, so they also work where there is no User32 (Mono).
+        /// </summary>
+        private static readonly Dictionary<long, SCROLLINFO> s_ScrollInfos = new Dictionary<long, SCROLLINFO>();
 
-        [DllImport("User32", CharSet = CharSet.Auto)]
-        protected static extern int
-          SetScrollInfo(IntPtr hWnd, int fnBar, ref SCROLLINFO lpsi, bool fRedraw);
+        protected static bool GetScrollInfo(IntPtr hWnd, int fnBar, ref SCROLLINFO lpsi)
+        {
+            SCROLLINFO stored;
+            if (!s_ScrollInfos.TryGetValue(((long)hWnd << 2) | (uint)fnBar, out stored))
+            {
+                return false;
+            }
 
-        [DllImport("User32", CharSet = CharSet.Auto)]
-        protected static extern int ShowScrollBar(
-          IntPtr hWnd,
-          int wBar,
-          bool bShow);
+            stored.cbSize = lpsi.cbSize;
+            stored.fMask = lpsi.fMask;
+            lpsi = stored;
+            return true;
+        }
 
-        [DllImport("User32.Dll")]
-        protected static extern int
-            SendMessage(
-            IntPtr hWnd,
-            int Msg,
-            int wParam,
-            int lParam
-            );
+        protected static int SetScrollInfo(IntPtr hWnd, int fnBar, ref SCROLLINFO lpsi, bool fRedraw)
+        {
+            SCROLLINFO info;
+            s_ScrollInfos.TryGetValue(((long)hWnd << 2) | (uint)fnBar, out info);
+            if ((lpsi.fMask & SIF_RANGE) != 0)
+            {
+                info.nMin = lpsi.nMin;
+                info.nMax = lpsi.nMax;
+            }
+
+            if ((lpsi.fMask & SIF_PAGE) != 0)
+            {
+                info.nPage = lpsi.nPage;
+            }
+
+            if ((lpsi.fMask & SIF_POS) != 0)
+            {
+                info.nPos = lpsi.nPos;
+            }
+
+            // As User32 does, the position stays within the range less one page.
+            info.nPos = Math.Max(info.nMin, Math.Min(info.nPos, info.nMax - Math.Max(0, (int)info.nPage - 1)));
+            info.nTrackPos = info.nPos;
+            s_ScrollInfos[((long)hWnd << 2) | (uint)fnBar] = info;
+            return info.nPos;
+        }
+
+        protected static int ShowScrollBar(IntPtr hWnd, int wBar, bool bShow)
+        {
+            return Control.FromHandle(hWnd) == null ? 0 : 1;
+        }
+
+        /// <summary>Hands the message to the window procedure of the control of the window.</summary>
+        protected static int SendMessage(IntPtr hWnd, int Msg, int wParam, int lParam)
+        {
+            Control control = Control.FromHandle(hWnd);
+            if (control == null)
+            {
+                return 0;
+            }
+
+            Message message = Message.Create(hWnd, Msg, (IntPtr)wParam, (IntPtr)lParam);
+            object[] arguments = { message };
+            typeof(Control).GetMethod("WndProc", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(control, arguments);
+            return (int)((Message)arguments[0]).Result;
+        }
 
         /// <summary>
         /// cbSize has to be set before the first GetScrollInfo call. Bar is read here through the
