@@ -98,7 +98,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Diagnostics
         {
             this.InitializeComponent();
 
-            m_TextBoxDirectory.Text = @"c:\";
+            m_TextBoxDirectory.Text = Path.GetPathRoot(Path.GetTempPath());
             m_FileSystemWatcher.NotifyFilter = NotifyFilters.LastWrite;
 
             m_FileSystemWatcher.Changed += new FileSystemEventHandler(this.FileSystemWatcher_Changed);

@@ -54,11 +54,15 @@ namespace PrintHost
                     case "rdl":
                         this.Rdl(job[1], job[2], (JobTypes)Enum.Parse(typeof(JobTypes), job[3]), job[4]);
                         return;
+                    case "diagnose":
+                        // Job 21: the reports' diagnostics window, as the diagnostics cockpit opens it.
+                        ((WorkItemBase)this.WorkItemManager.GetWorkItem(this, "Torderel.Irw.AppFrame.Diagnostics.DiagnosticsReportsWorkItem")).Run();
+                        return;
                     case "report":
                         this.Report(job[1], job[2], (JobTypes)Enum.Parse(typeof(JobTypes), job[3]), job[4]);
                         return;
                     default:
-                        Console.Error.WriteLine("Usage: PrintHost goal DATA.csv OUTDIR | report APPLICATION/REPORT DATA.csv JOB OUTDIR");
+                        Console.Error.WriteLine("Usage: PrintHost goal DATA.csv OUTDIR | rdl|report APPLICATION/REPORT DATA.csv JOB OUTDIR | diagnose");
                         PrintHostLauncher.ExitCode = 2;
                         break;
                 }
