@@ -15,9 +15,9 @@ namespace Irw.Tests
 {
     /// <summary>
     /// IrwDruck (025-027): a report definition (RDL) is loaded into the model, upgraded from the 2008 format,
-    /// given the empty data set, laid out on its page and extended by a table built from a data set; a text block
-    /// is turned into an RDL definition through the Aspose.Words stand-in; a load of something that is not a report
-    /// yields null or fails.
+    /// given the empty data set, laid out on its page and extended by a table built from a data set; a report with
+    /// its rows and parameter is rendered (job 20); the converters stay behind the document library's licence; a
+    /// load of something that is not a report yields null or fails.
     /// </summary>
     public class IrwDruckTests
     {
@@ -67,14 +67,95 @@ namespace Irw.Tests
         }
 
         [Fact]
-        public void TextBlockBecomesAnRdlDefinitionThroughTheDocumentLibrary()
+        public void TheConvertersStayBehindTheDocumentLibrarysLicence()
         {
-            // ConverterBase.StringToRdl takes this path, after applying the vendor licence (not in the first commit).
-            string rdl = new WordConverter("Sehr geehrte Damen und Herren").ConvertToRdl();
+            // The converters are reached through ConverterBase, which applies the library's licence first: the
+            // licence of the sources is a placeholder, and the library refuses any licence it is given.
+            Assert.ThrowsAny<Exception>(() => new ConverterBase(null));
+            Assert.Throws<InvalidOperationException>(() => new Aspose.Words.License().SetLicense(new MemoryStream(new byte[16])));
+        }
 
-            Report report = (Report)XElement.Parse(rdl);
-            Assert.NotNull(report);
-            Assert.Contains("Sehr geehrte Damen und Herren", report.Body.XEle.ToString());
+        private const string Rechnung =
+            "<Report xmlns=\"http://schemas.microsoft.com/sqlserver/reporting/2010/01/reportdefinition\">" +
+            "<DataSets><DataSet Name=\"Positionen\"><Fields><Field Name=\"Artikel\"><DataField>Artikel</DataField></Field>" +
+            "<Field Name=\"Betrag\"><DataField>Betrag</DataField></Field></Fields></DataSet></DataSets>" +
+            "<ReportParameters><ReportParameter Name=\"Kunde\"><DataType>String</DataType></ReportParameter></ReportParameters>" +
+            "<ReportSections><ReportSection><Body><ReportItems>" +
+            "<Textbox Name=\"Kunde\"><Paragraphs><Paragraph><TextRuns><TextRun><Value>=\"Kunde: \" &amp; Parameters!Kunde.Value</Value></TextRun></TextRuns></Paragraph></Paragraphs><Top>0cm</Top><Left>0cm</Left></Textbox>" +
+            "<Tablix Name=\"Tabelle\"><TablixBody><TablixColumns><TablixColumn><Width>6cm</Width></TablixColumn><TablixColumn><Width>3cm</Width></TablixColumn></TablixColumns><TablixRows>" +
+            "<TablixRow><Height>0.6cm</Height><TablixCells><TablixCell><CellContents><Textbox Name=\"A\"><Paragraphs><Paragraph><TextRuns><TextRun><Value>=Fields!Artikel.Value</Value></TextRun></TextRuns></Paragraph></Paragraphs></Textbox></CellContents></TablixCell>" +
+            "<TablixCell><CellContents><Textbox Name=\"B\"><Paragraphs><Paragraph><TextRuns><TextRun><Value>=Fields!Betrag.Value</Value></TextRun></TextRuns></Paragraph></Paragraphs></Textbox></CellContents></TablixCell></TablixCells></TablixRow>" +
+            "</TablixRows></TablixBody><DataSetName>Positionen</DataSetName><Top>1cm</Top><Left>0cm</Left><Height>0.6cm</Height></Tablix>" +
+            "<Textbox Name=\"Summe\"><Paragraphs><Paragraph><TextRuns><TextRun><Value>=\"Summe: \" &amp; Sum(Fields!Betrag.Value, \"Positionen\")</Value></TextRun></TextRuns></Paragraph></Paragraphs><Top>2cm</Top><Left>6cm</Left></Textbox>" +
+            "</ReportItems></Body><Page><PageHeight>29.7cm</PageHeight><PageWidth>21cm</PageWidth></Page></ReportSection></ReportSections></Report>";
+
+        /// <summary>Collects the texts a page's records draw.</summary>
+        private sealed class TextTarget : Torderel.Irw.SystemComponents.IrwDruck.RDL.Converter.ITarget
+        {
+            public readonly System.Collections.Generic.List<string> Texts = new System.Collections.Generic.List<string>();
+
+            public void Record(System.Drawing.Imaging.EmfPlusRecordType record_type, int flags, int data_size, IntPtr data) { }
+
+            public void Draw(System.Collections.Generic.IEnumerable<System.Drawing.RectangleF> rects, System.Drawing.Pen pen, System.Drawing.Brush brush) { }
+
+            public void Draw(System.Collections.Generic.IEnumerable<System.Drawing.PointF> lines, System.Drawing.Pen pen, System.Drawing.Brush brush) { }
+
+            public void Draw(string s, System.Drawing.Font font, System.Drawing.RectangleF rc, System.Drawing.Color textColor, System.Drawing.StringFormat format)
+            {
+                this.Texts.Add(s);
+            }
+
+            public void Draw(System.Drawing.Image image, System.Collections.Generic.IEnumerable<System.Drawing.PointF> pnts) { }
+
+            public void Start(System.Drawing.SizeF deviceSizePixel, System.Drawing.SizeF deviceSizeMM, System.Drawing.RectangleF rcBoundsPixel, System.Drawing.RectangleF rcBoundsmm) { }
+
+            public void End() { }
+        }
+
+        [Fact]
+        public void ReportWithItsRowsAndParameterIsRenderedAsPdfPagesAndWorkbook()
+        {
+            var rows = new System.Data.DataTable();
+            rows.Columns.Add("Artikel", typeof(string));
+            rows.Columns.Add("Betrag", typeof(decimal));
+            rows.Rows.Add("Beratung", 300m);
+            rows.Rows.Add("Jahresabschluss", 1250.5m);
+            var navigable = new XmlDocument();
+            navigable.LoadXml(Rechnung);
+            string pdf = Path.GetTempFileName(), xls = Path.GetTempFileName();
+            try
+            {
+                // As IrwDruck's print work item loads a report: its data sets and parameters, then the output.
+                var report = Torderel.Irw.SystemComponents.IrwDruck.RDL.Report.Create(navigable);
+                report.SetDataSources(new System.Collections.Generic.Dictionary<string, object> { { "Positionen", rows.DefaultView } });
+                report.AddParameter(new System.Collections.Generic.Dictionary<string, object> { { "Kunde", "Muster GmbH" } });
+
+                report.Filename = pdf;
+                report.RenderSync(Torderel.Irw.SystemComponents.IrwDruck.RDL.Report.ImageType.PDF);
+                string text = File.ReadAllText(pdf, Encoding.GetEncoding(28591));
+                Assert.StartsWith("%PDF", text);
+                Assert.Contains("(Kunde: Muster GmbH) Tj", text);
+                Assert.Contains("(Jahresabschluss) Tj", text);
+                Assert.Contains("(Summe: " + 1550.5m + ") Tj", text);
+
+                // The pages as the previews take them up: EMF records that draw the same texts.
+                var target = new TextTarget();
+                var converter = new Torderel.Irw.SystemComponents.IrwDruck.RDL.Converter.EmfConverter { Target = target };
+                foreach (var page in report.Render2Pict(Torderel.Irw.SystemComponents.IrwDruck.RDL.Report.ImageType.EMF))
+                {
+                    converter.Convert(new BinaryReader(page));
+                }
+
+                Assert.Equal(new[] { "Kunde: Muster GmbH", "Beratung", 300m.ToString(), "Jahresabschluss", 1250.5m.ToString(), "Summe: " + 1550.5m }, target.Texts);
+
+                new Torderel.Irw.SystemComponents.IrwDruck.Workflow.RDLDruck(report).Excel(xls);
+                Assert.Contains("<ss:Data ss:Type=\"String\">Beratung</ss:Data>", File.ReadAllText(xls));
+            }
+            finally
+            {
+                File.Delete(pdf);
+                File.Delete(xls);
+            }
         }
 
         [Fact]

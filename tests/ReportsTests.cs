@@ -11,7 +11,7 @@ using Xunit;
 namespace Irw.Tests
 {
     /// <summary>
-    /// Job 21 (reports): the print manager's output settings as the print manager persists them
+    /// Job 21 (reports): the report server finding a report's job in the program's configuration; the print manager's output settings as the print manager persists them
     /// (its own PrintManagerSettings element around the settings' values) and as the decorating
     /// managers save and restore them, and the e-mail address rule the e-mail output checks.
     /// </summary>
@@ -208,6 +208,36 @@ namespace Irw.Tests
 
             Assert.Equal(new[] { "/tmp/kunden.xml", "/tmp/kunden.xsd" }, controller.XmlBinding("Kunden"));
             Assert.Throws<ArgumentException>(() => controller.XmlBinding("Lieferanten"));
+        }
+
+        [Fact]
+        public void ReportServerFindsTheJobOfAReportInItsApplicationsFolderAndRefusesAMissingOne()
+        {
+            // Job 21 as examples/PrintHost runs it: the report server of the program's environment reads the report's
+            // job from the configuration folder (APPLICATION/Reports/NAME.XML) and marks it with its href.
+            DirectoryInfo folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "IrwReportServer" + Guid.NewGuid().ToString("N")));
+            string previous = Environment.GetEnvironmentVariable("TORDEREL_CONFIGDB");
+            try
+            {
+                Directory.CreateDirectory(Path.Combine(folder.FullName, "Konfig", "Druck", "Reports"));
+                File.WriteAllText(Path.Combine(folder.FullName, "Konfig", "Druck", "Reports", "Rechnung.XML"),
+                    "<Report Name=\"Rechnung\"><Engines><Engine JobType=\"Preview,\" /></Engines></Report>");
+                string configDb = Path.Combine(folder.FullName, "ConfigDB.xml");
+                File.WriteAllText(configDb, "<ConfigDB><Package Id=\"PAKTEST\" ComponentId=\"IRWTEST\" Installed=\"true\" />" +
+                    "<Component Id=\"IRWTEST\" ProgPath=\".\" ConfigPath=\"" + Path.Combine(folder.FullName, "Konfig") + "\" Installed=\"true\" /></ConfigDB>");
+                Environment.SetEnvironmentVariable("TORDEREL_CONFIGDB", configDb);
+                var server = new ReportServer(new HostEnvironment(new Torderel.ConfigDB.ConfigDBManager()), null, null, null, null);
+
+                XPathNavigator report = server.GetReportNavigable("Druck", "Rechnung").CreateNavigator().SelectSingleNode("Report");
+                Assert.Equal("Druck/Rechnung", report.GetAttribute("href", string.Empty));
+                Assert.Equal("Preview,", report.SelectSingleNode("Engines/Engine/@JobType").Value);
+                Assert.Throws<ArgumentNullException>(() => server.GetReportNavigable("Druck", "Mahnung"));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TORDEREL_CONFIGDB", previous);
+                folder.Delete(true);
+            }
         }
     }
 }
