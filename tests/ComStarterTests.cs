@@ -10,6 +10,8 @@ using Torderel.Framework.ConfigurationModel;
 using Torderel.Framework.PlugInModel;
 using Torderel.Framework.SettingsModel;
 using Torderel.Irw.Application.RWTelemodulPro.Launcher;
+using Torderel.Irw.Kernel;
+using Torderel.Irw.SystemComponents.AppFrame.Interface;
 using Xunit;
 
 namespace Irw.Tests
@@ -18,7 +20,7 @@ namespace Irw.Tests
     /// Runs alone: the program it starts shares the process-wide launcher state with the other starts.
     /// </summary>
     [CollectionDefinition("ComStarter", DisableParallelization = true)]
-    public class ComStarterCollection
+    public class ComStarterCollection : ICollectionFixture<ComStarterTests.StartedStarter>
     {
     }
 
@@ -29,7 +31,7 @@ namespace Irw.Tests
     /// waits for the start to finish and reaches the welcome work item through <see cref="Events"/>.
     /// </summary>
     [Collection("ComStarter")]
-    public class ComStarterTests : IClassFixture<ComStarterTests.StartedStarter>
+    public class ComStarterTests
     {
         private const string Case =
             "<?xml version=\"1.0\" encoding=\"ISO-8859-1\"?>" +
@@ -65,6 +67,40 @@ namespace Irw.Tests
             string stored = Encoding.GetEncoding("iso-8859-1").GetString(File.ReadAllBytes(Path.ChangeExtension(xml, ".eor")));
             Assert.DoesNotContain("ERKLAERUNGS_UEBERMITTLUNG", stored);
             Assert.DoesNotContain("Müller", stored);
+        }
+
+        /// <summary>
+        /// A name whose case was never stored: the host's call fails with the missing file, and the
+        /// next call, from another of the host's threads, is answered.
+        /// </summary>
+        [Fact]
+        public void ReadingACaseThatIsNotThereFailsAndTheNextCallIsAnswered()
+        {
+            Assert.Null(this.starter.Failure);
+            object read = null;
+
+            Exception failure = Record.Exception(() => this.starter.Telemodul.ReadDomFromFile(Path.Combine(this.starter.Directory, "Fehlt.xml"), ref read));
+            int datenbankModus = -1;
+            Thread host = new Thread(() => datenbankModus = this.starter.Telemodul.IsDatenbankModusAktiv()) { IsBackground = true };
+            host.Start();
+
+            Assert.IsType<FileNotFoundException>(failure.GetBaseException());
+            Assert.True(host.Join(TimeSpan.FromMinutes(1)), "the next call waited for the one that failed");
+            Assert.Equal(0, datenbankModus);
+        }
+
+        /// <summary>
+        /// The host parents its windows on the handle the starter answers: the program's shell window.
+        /// </summary>
+        [Fact]
+        public void TheMainWindowHandleIsTheShellWindows()
+        {
+            Assert.Null(this.starter.Failure);
+            Form shell = (Form)ApplicationInstance.RootWorkItem.Services.Get<IShellManager>().StandardShellWorkspace.MainWindow.PlatformObject;
+
+            IntPtr handle = this.starter.Telemodul.GetMainWindowHandle();
+
+            Assert.Equal(shell.Invoke(new Func<IntPtr>(() => shell.Handle)), handle);
         }
 
         /// <summary>

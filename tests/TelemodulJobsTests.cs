@@ -39,8 +39,6 @@ namespace Irw.Tests
     {
         private const string NotImplemented = "Torderel.Irw.RWTelemodulPro.00001";
 
-        private const string UpdateUrlVariable = "TORDEREL_TM_UPDATE_URL";
-
         private const string StateDataLoaded = "Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.InternalShares.StateDataLoaded";
 
         private const string StateFilename = "Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.InternalShares.Filename";
@@ -154,29 +152,25 @@ namespace Irw.Tests
 
         #region Job 9: update check
 
+        /// <summary>
+        /// The test host's configuration (tests/App.config) names the update server, an address of the reserved .test
+        /// domain; the stand-in on this machine answers as the web proxy that the request goes through.
+        /// </summary>
         [Fact]
         public void UpdateCheckAsksTheServerTheSettingNamesAndReportsTheVersionAsCurrent()
         {
             WelcomeWorkItem welcome = this.NewWelcome();
             string version = this.root.Services.Get<ITmEnvironmentService>().GetCompVersionBasis();
             string metadata = "<UPDATE_METADATA><MINIMUM_VERSION>" + version + "</MINIMUM_VERSION><CURRENT_VERSION>" + version + "</CURRENT_VERSION></UPDATE_METADATA>";
-            int requests = 0;
 
-            using (UpdateServer server = new UpdateServer(metadata, () => requests++))
+            List<string> requested;
+            using (UpdateServer server = new UpdateServer(metadata))
             {
-                string previous = Environment.GetEnvironmentVariable(UpdateUrlVariable);
-                Environment.SetEnvironmentVariable(UpdateUrlVariable, server.Url);
-                try
-                {
-                    this.Execute("Others.CheckForUpdate");
-                }
-                finally
-                {
-                    Environment.SetEnvironmentVariable(UpdateUrlVariable, previous);
-                }
+                this.Execute("Others.CheckForUpdate");
+                requested = server.Requested;
             }
 
-            Assert.Equal(1, requests);
+            Assert.Equal(new[] { "http://updates.test/files/metadata2.xml" }, requested);
             object current = typeof(WelcomeWorkItem).Assembly.GetType("Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow.Resource", true)
                 .GetProperty("WelcomeWorkItem_DoUpdate_Version_aktuell_", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
             Assert.Equal(current, welcome.State["Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.InternalShares.State.TmUpdate"]);
@@ -320,59 +314,62 @@ namespace Irw.Tests
         }
 
         /// <summary>
-        /// The update server on this machine: answers every request with the given metadata.
+        /// The update server on this machine, reached as the web proxy of the requests: answers every request
+        /// with the given metadata and records the addresses asked for.
         /// </summary>
         private sealed class UpdateServer : IDisposable
         {
-            private readonly HttpListener listener = new HttpListener();
+            private readonly System.Net.Sockets.TcpListener listener = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
 
-            private readonly Thread thread;
+            private readonly IWebProxy proxy = WebRequest.DefaultWebProxy;
 
-            public UpdateServer(string metadata, Action requested)
+            public UpdateServer(string metadata)
             {
-                int port = FreePort();
-                this.Url = "http://localhost:" + port + "/files/metadata2.xml";
-                this.listener.Prefixes.Add("http://localhost:" + port + "/");
+                this.Requested = new List<string>();
                 this.listener.Start();
-                this.thread = new Thread(() =>
+                WebRequest.DefaultWebProxy = new WebProxy("http://" + this.listener.LocalEndpoint);
+                var thread = new Thread(() =>
                 {
                     try
                     {
                         while (true)
                         {
-                            HttpListenerContext context = this.listener.GetContext();
-                            requested();
-                            byte[] body = Encoding.ASCII.GetBytes(metadata);
-                            context.Response.ContentType = "text/xml";
-                            context.Response.OutputStream.Write(body, 0, body.Length);
-                            context.Response.Close();
+                            using (var client = this.listener.AcceptTcpClient())
+                            using (var stream = client.GetStream())
+                            {
+                                var reader = new StreamReader(stream, Encoding.ASCII);
+                                string requestLine = reader.ReadLine();
+                                while (!string.IsNullOrEmpty(reader.ReadLine()))
+                                {
+                                }
+
+                                lock (this.Requested)
+                                {
+                                    this.Requested.Add(requestLine.Split(' ')[1]);
+                                }
+
+                                byte[] response = Encoding.ASCII.GetBytes("HTTP/1.0 200 OK\r\nContent-Type: text/xml\r\nContent-Length: " + metadata.Length + "\r\n\r\n" + metadata);
+                                stream.Write(response, 0, response.Length);
+                            }
                         }
                     }
-                    catch (HttpListenerException)
+                    catch (System.Net.Sockets.SocketException)
                     {
                     }
                     catch (ObjectDisposedException)
                     {
                     }
                 });
-                this.thread.IsBackground = true;
-                this.thread.Start();
+                thread.IsBackground = true;
+                thread.Start();
             }
 
-            public string Url { get; private set; }
+            public List<string> Requested { get; private set; }
 
             public void Dispose()
             {
-                this.listener.Close();
-            }
-
-            private static int FreePort()
-            {
-                var probe = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
-                probe.Start();
-                int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-                probe.Stop();
-                return port;
+                WebRequest.DefaultWebProxy = this.proxy;
+                this.listener.Stop();
             }
         }
 

@@ -109,6 +109,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Presentation
 			this.listBoxOptionCategories.Size = new System.Drawing.Size(160, 672);
 			this.listBoxOptionCategories.TabIndex = 0;
 			this.listBoxOptionCategories.SelectedIndexChanged += new System.EventHandler(this.listBox1_SelectedIndexChanged);
+			this.listBoxOptionCategories.DrawItem += new System.Windows.Forms.DrawItemEventHandler(this.listBoxOptionCategories_DrawItem);
 			//
 			// helpButtonOption
 			//

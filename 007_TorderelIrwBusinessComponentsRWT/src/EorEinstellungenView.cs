@@ -282,6 +282,19 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Presentation
 		}
 
 		/// <summary>
+		/// Draws a category of the owner-drawn list: its text on the background, the selected one highlighted.
+		/// </summary>
+		private void listBoxOptionCategories_DrawItem(object sender, DrawItemEventArgs e)
+		{
+			e.DrawBackground();
+			if (e.Index >= 0)
+			{
+				TextRenderer.DrawText(e.Graphics, this.listBoxOptionCategories.Items[e.Index].ToString(), e.Font, e.Bounds, e.ForeColor, TextFormatFlags.Left | TextFormatFlags.VerticalCenter);
+			}
+			e.DrawFocusRectangle();
+		}
+
+		/// <summary>
 		/// Click event for abbrechen button
 		/// </summary>
 		/// <param name="sender">Sending object</param>

@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using Torderel.Framework.ObjectBuilder;
 using Torderel.Framework.PresentationModel.SmartParts;
 using Torderel.Irw.Windows.Forms.ViewBinding;
 
@@ -8,8 +7,8 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Presentation
 {
     /// <summary>
     /// Base of the option pages that edit one settings group as a whole: the group the settings
-    /// dialog holds (through the controller, or else under its Prg or Eor state key) is shown in
-    /// a property grid, and every edit goes straight into that object, which the dialog saves on OK.
+    /// dialog's controller holds is shown in a property grid, and every edit goes straight into
+    /// that object, which the dialog saves on OK.
     /// </summary>
     [UserControlBase(SetDataElementProperties = false)]
     public abstract class OptionenSettingsView : UserControlBase, ISmartPartInfoProvider
@@ -17,7 +16,6 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Presentation
         private readonly SmartPartInfo smartPartInfo1;
         private readonly SmartPartInfoProvider infoProvider;
         private readonly PropertyGrid propertyGrid;
-        private readonly string group;
 
         /// <summary>
         /// Initializes the page of a settings group.
@@ -25,7 +23,6 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Presentation
         /// <param name="group">The group, e.g. "Verfahren" for OptionenVerfahrenUserSettings.</param>
         protected OptionenSettingsView(string group)
         {
-            this.group = group;
             this.smartPartInfo1 = new SmartPartInfo { Title = group, Description = string.Empty };
             this.infoProvider = new SmartPartInfoProvider();
             this.infoProvider.Items.Add(this.smartPartInfo1);
@@ -40,9 +37,9 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Presentation
         public event EventHandler RefreshSmartPartInfo;
 
         /// <summary>
-        /// Gets or sets the controller of the settings dialog.
+        /// Gets or sets the controller of the settings dialog the page lies in (taken when the page
+        /// is shown, as the other pages take it on Load).
         /// </summary>
-        [CreateNew]
         public EinstellungenControllerBase Controller { get; set; }
 
         /// <summary>
@@ -73,15 +70,13 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Presentation
         protected override void OnVisibleChanged(EventArgs e)
         {
             base.OnVisibleChanged(e);
-            if (this.Visible && this.Controller != null)
+            if (this.Visible)
             {
-                object settings = this.ControllerSettings;
-                string key = "Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface.Optionen" + this.group + "UserSettings.";
-                if (settings == null && this.Controller.State != null)
+                this.Controller = EinstellungenControllerBase.GetBaseController(this);
+                if (this.Controller != null)
                 {
-                    settings = this.Controller.State[key + "Prg"] ?? this.Controller.State[key + "Eor"];
+                    this.propertyGrid.SelectedObject = this.ControllerSettings;
                 }
-                this.propertyGrid.SelectedObject = settings;
             }
         }
     }

@@ -271,6 +271,19 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Presentation
         }
 
         /// <summary>
+        /// Draws a category of the owner-drawn list: its text on the background, the selected one highlighted.
+        /// </summary>
+        private void listBoxOptionCategories_DrawItem(object sender, DrawItemEventArgs e)
+        {
+            e.DrawBackground();
+            if (e.Index >= 0)
+            {
+                TextRenderer.DrawText(e.Graphics, this.listBoxOptionCategories.Items[e.Index].ToString(), e.Font, e.Bounds, e.ForeColor, TextFormatFlags.Left | TextFormatFlags.VerticalCenter);
+            }
+            e.DrawFocusRectangle();
+        }
+
+        /// <summary>
         /// Validation is turned off so that a page holding invalid input cannot hold the dialog
         /// open. The button's CausesValidation is false for the same reason.
         /// </summary>

@@ -105,11 +105,11 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Presentation
 						this.smartPartInfo1.Title = this.smartPartInfo1.Description;
 					}
 					// Whenever a job is set, the file-name title overwrites any title taken from
-					// the node. A path without a backslash yields the whole string, and a trailing
-					// backslash yields an empty title.
+					// the node. A path without a separator yields the whole string, and a trailing
+					// separator yields an empty title.
 					string[] array = this.m_JobDefinition.Filename.Split(new char[]
 					{
-						'\\'
+						'\\', '/'
 					});
 					string title = array[array.GetLength(0) - 1];
 					this.smartPartInfo1.Title = title;
@@ -139,7 +139,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Presentation
 				}
 				string[] array = this.m_JobDefinition.Filename.Split(new char[]
 				{
-					'\\'
+					'\\', '/'
 				});
 				string title = array[array.GetLength(0) - 1];
 				// Unlike the JobDefinition setter, this leaves Description unchanged.

@@ -178,31 +178,37 @@ namespace Torderel.Irw.Application.RWTelemodulPro.Launcher
         {
             waitForStart.WaitOne();
             int erg = 0;
-
-            TmXmlTaxData data = new TmXmlTaxData();
-
-            data.Filename = bstrFilename;
-
-            // Handlers are expected to fill data.XmlDocumentTorderel; if they leave it null,
-            // WriteTo below throws.
-            Events.RaiseTmReadDomFromFile(this, new DataEventArgs<TmXmlTaxData>(data));
-
-
-            using (var stringWriter = new System.IO.StringWriter())
-            using (var xmlTextWriter = System.Xml.XmlWriter.Create(stringWriter))
+            try
             {
-                // The document is returned to the COM caller as a serialised string, not as a DOM
-                // object, despite the parameter name.
-                data.XmlDocumentTorderel.WriteTo(xmlTextWriter);
-                xmlTextWriter.Flush();
-                pIXMLDOMDocument2 = stringWriter.ToString();
+                TmXmlTaxData data = new TmXmlTaxData();
+
+                data.Filename = bstrFilename;
+
+                // Handlers are expected to fill data.XmlDocumentTorderel; if they leave it null,
+                // WriteTo below throws.
+                Events.RaiseTmReadDomFromFile(this, new DataEventArgs<TmXmlTaxData>(data));
+
+
+                using (var stringWriter = new System.IO.StringWriter())
+                using (var xmlTextWriter = System.Xml.XmlWriter.Create(stringWriter))
+                {
+                    // The document is returned to the COM caller as a serialised string, not as a DOM
+                    // object, despite the parameter name.
+                    data.XmlDocumentTorderel.WriteTo(xmlTextWriter);
+                    xmlTextWriter.Flush();
+                    pIXMLDOMDocument2 = stringWriter.ToString();
+                }
+
+                // Returns 1 on success; an exception above skips this value and goes to the caller.
+                erg = 1;
+            }
+            finally
+            {
+                // Released also when a handler fails (a case whose file is not there), so that a later
+                // call from another thread does not wait for ever.
+                waitForStart.ReleaseMutex();
             }
 
-            // Returns 1 on success; an exception above skips both this value and the mutex
-            // release.
-            erg = 1;
-
-            waitForStart.ReleaseMutex();
             return erg;
         }
 

@@ -22,9 +22,10 @@ namespace Torderel.Framework.Windows.Forms
         /// </summary>
         public DeckWorkspace()
         {
+            // A card comes in hidden and its activation shows it, so that it sees itself become visible.
             this.composer = new WorkspaceComposer(this)
             {
-                OnShow = (control, info) => { control.Dock = DockStyle.Fill; this.Controls.Add(control); },
+                OnShow = (control, info) => { control.Visible = false; control.Dock = DockStyle.Fill; this.Controls.Add(control); },
                 OnActivate = control => { control.Visible = true; control.BringToFront(); },
                 OnHide = control => control.Visible = false,
                 OnClose = control => this.Controls.Remove(control),

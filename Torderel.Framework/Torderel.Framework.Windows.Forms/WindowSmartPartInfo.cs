@@ -99,14 +99,16 @@ namespace Torderel.Framework.Windows.Forms
             form.HelpButton = this.HelpButton;
             form.StartPosition = this.StartPosition;
             form.FormBorderStyle = this.BorderStyle;
-            form.MinimumSize = this.MinimumSize;
-            form.MaximumSize = this.MaximumSize;
-            form.AcceptButton = this.AcceptButton;
-            form.CancelButton = this.CancelButton;
             if (this.Size.HasValue && !this.Size.Value.IsEmpty)
             {
                 form.Size = this.Size.Value;
             }
+
+            // Set after the size, which they bound (Mono does not bound a size set later).
+            form.MinimumSize = this.MinimumSize;
+            form.MaximumSize = this.MaximumSize;
+            form.AcceptButton = this.AcceptButton;
+            form.CancelButton = this.CancelButton;
         }
     }
 }

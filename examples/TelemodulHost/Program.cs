@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Runtime.InteropServices;
 using System.Threading;
 using System.Xml;
 using Torderel.Irw.Application.RWTelemodulPro.Launcher;
@@ -11,25 +13,34 @@ namespace TelemodulHost
     /// starts the program in this process as a COM server start would (the program's Main with
     /// "-Embedding" on an STA thread), takes the starter <see cref="RWTelemodulServer"/> through
     /// <see cref="IRWTelemodul"/> and hands it an XML case: WriteDom2File, ReadDomFromFile on the same
-    /// name, IsDatenbankModusAktiv, SendFile and CloseTM, printing each result.
+    /// name, IsDatenbankModusAktiv, GetMainWindowHandle, SendFile and CloseTM, printing each result.
+    /// Given the client's numbers, it writes and sends as the DÜ Formulare do (WriteDom2FileDUEFormulare,
+    /// SendFileDUEFormulare); given an XML file that is not there, it only reads the stored case back.
     /// </summary>
     internal static class Program
     {
         /// <summary>
-        /// Usage: TelemodulHost XMLFILE [FILENAME]. XMLFILE is the case handed over; FILENAME is the
-        /// name it is stored under (default: XMLFILE; a ".xml" name is stored as ".eor" beside it).
+        /// Usage: TelemodulHost XMLFILE [FILENAME] [MDTID BERATER MANDANT WJBEGIN]. XMLFILE is the case
+        /// handed over; FILENAME is the name it is stored under (default: XMLFILE; a ".xml" name is
+        /// stored as ".eor" beside it); the four numbers are the client's (WJBEGIN as JJJJMMTT).
         /// </summary>
         private static int Main(string[] args)
         {
-            if (args.Length < 1)
+            if (!new[] { 1, 2, 5, 6 }.Contains(args.Length))
             {
-                Console.Error.WriteLine("Usage: TelemodulHost XMLFILE [FILENAME]");
+                Console.Error.WriteLine("Usage: TelemodulHost XMLFILE [FILENAME] [MDTID BERATER MANDANT WJBEGIN]");
                 return 2;
             }
 
-            XmlDocument document = new XmlDocument();
-            document.Load(args[0]);
-            string filename = Path.GetFullPath(args.Length > 1 ? args[1] : args[0]);
+            XmlDocument document = null;
+            if (File.Exists(args[0]))
+            {
+                document = new XmlDocument();
+                document.Load(args[0]);
+            }
+
+            string filename = Path.GetFullPath(args.Length % 2 == 0 ? args[1] : args[0]);
+            int[] client = args.Length < 5 ? null : args.Skip(args.Length - 4).Select(int.Parse).ToArray();
 
             IRWTelemodul telemodul = null;
             Exception failure = null;
@@ -63,17 +74,45 @@ namespace TelemodulHost
                 return 1;
             }
 
-            Console.WriteLine("WriteDom2File({0}) = {1}", filename, telemodul.WriteDom2File(filename, document.OuterXml));
+            if (document != null && client == null)
+            {
+                Console.WriteLine("WriteDom2File({0}) = {1}", filename, telemodul.WriteDom2File(filename, document.OuterXml));
+            }
+            else if (document != null)
+            {
+                Console.WriteLine("WriteDom2FileDUEFormulare({0}, {1}) = {2}", filename, string.Join(", ", client),
+                    telemodul.WriteDom2FileDUEFormulare(filename, document.OuterXml, client[0], client[1], client[2], client[3]));
+            }
 
             object read = null;
-            int readResult = telemodul.ReadDomFromFile(filename, ref read);
-            Console.WriteLine("ReadDomFromFile({0}) = {1}", filename, readResult);
+            int readResult;
+            try
+            {
+                readResult = telemodul.ReadDomFromFile(filename, ref read);
+            }
+            catch (Exception ex)
+            {
+                // COM hands a call that failed to its caller as the HRESULT of the exception.
+                readResult = Marshal.GetHRForException(ex.GetBaseException());
+                read = ex.GetBaseException().Message;
+            }
+
+            Console.WriteLine("ReadDomFromFile({0}) = {1}", filename, readResult < 0 ? "0x" + readResult.ToString("x8") : readResult.ToString());
             Console.WriteLine(read);
 
             Console.WriteLine("IsDatenbankModusAktiv() = {0}", telemodul.IsDatenbankModusAktiv());
+            Console.WriteLine("GetMainWindowHandle() = 0x{0:x}", telemodul.GetMainWindowHandle().ToInt64());
 
-            telemodul.SendFile(filename);
-            Console.WriteLine("SendFile({0}) done", filename);
+            if (document != null && client == null)
+            {
+                telemodul.SendFile(filename);
+                Console.WriteLine("SendFile({0}) done", filename);
+            }
+            else if (document != null)
+            {
+                telemodul.SendFileDUEFormulare(filename, client[0], client[1], client[2], client[3]);
+                Console.WriteLine("SendFileDUEFormulare({0}, {1}) done", filename, string.Join(", ", client));
+            }
 
             Console.WriteLine("CloseTM() = {0}", telemodul.CloseTM());
             if (!program.Join(TimeSpan.FromMinutes(1)))

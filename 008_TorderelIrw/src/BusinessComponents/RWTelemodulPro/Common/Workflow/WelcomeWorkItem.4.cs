@@ -497,6 +497,11 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
         {
             // Look for html shell open command
             RegistryKey htmlPath = Registry.ClassesRoot.OpenSubKey(@"htmlfile\shell\open\command", false);
+            if (htmlPath == null)
+            {
+                // None registered (Mono's registry holds no such command): the desktop's opener opens the page.
+                return "xdg-open";
+            }
 
             // get default browser path, something like ""E:\Program\Opera6.0a\Opera.exe" -nosplash %1 -nosession
             string browserPath = ((string)htmlPath.GetValue(null, null)).Split('"')[1];

@@ -664,12 +664,13 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
 		[EventSubscription("topic://Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface.EventConstants.TmRaiseGetMainWindowHandle")]
 		public void RaiseTmRaiseGetMainWindowHandle(object sender, DataEventArgs<bool> e)
 		{
-			// Minus one is passed on when no process object is available.
+			// Minus one is passed on when there is no shell window; its handle is the main window's (Mono
+			// answers the process's MainWindowHandle with 0).
 			IntPtr mwindowHandle = new IntPtr(-1);
-			Process currentProcess = Process.GetCurrentProcess();
-			if (currentProcess != null)
+			Form shell = Services.Get<IShellManager>().StandardShellWorkspace.MainWindow.PlatformObject as Form;
+			if (shell != null)
 			{
-				mwindowHandle = currentProcess.MainWindowHandle;
+				mwindowHandle = shell.Handle;
 			}
 			Torderel.Irw.Application.RWTelemodulPro.Launcher.Events.GetMainWindowHandle = mwindowHandle;
 		}

@@ -625,8 +625,8 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
             StringBuilder myStringBuilder = new StringBuilder();
             byte[] myBufferRead = new byte[8192];
 
-            // The environment variable TORDEREL_TM_UPDATE_URL names the update server; without it the vendor's is asked.
-            var myHttpWebRequest = (HttpWebRequest)WebRequest.Create(System.Environment.GetEnvironmentVariable("TORDEREL_TM_UPDATE_URL") ?? "http://downloads.example/files/pub/download/metadata2.xml");
+            // The application setting TorderelTmUpdateUrl names the update server; without it the vendor's is asked.
+            var myHttpWebRequest = (HttpWebRequest)WebRequest.Create(System.Configuration.ConfigurationManager.AppSettings["TorderelTmUpdateUrl"] ?? "http://downloads.example/files/pub/download/metadata2.xml");
 
             if (myParOptionenAlle != null && myParOptionenAlle.OptionenProxy != null && myParOptionenAlle.OptionenProxy.StrProxyAdresse != string.Empty && myParOptionenAlle.OptionenProxy.StrProxyPort != string.Empty)
             {
@@ -690,6 +690,9 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                         }
                     }
                     while (myBytesRead > 0);
+
+                    // Frees the connection for the next check (Mono keeps it busy until the response is closed).
+                    myHttpWebResponse.Close();
                 }
             }
             catch (WebException)
