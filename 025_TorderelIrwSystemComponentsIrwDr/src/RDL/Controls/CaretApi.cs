@@ -359,7 +359,6 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls
                 if (m_Visible != value)
                 {
                     m_Visible = value;
-                    OnVisibleChanged(EventArgs.Empty);
                     if (value)
                     {
                         // The caret is created before it is shown, and the stored location is
@@ -377,6 +376,8 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls
                         if (m_bCreated)
                             CaretApi.HideCaret(m_Win.Handle);
                     }
+
+                    OnVisibleChanged(EventArgs.Empty);
                 }
             }
         }
