@@ -89,6 +89,12 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Presentation
             {
                 this.gridCases.DataSource = this.controller.TmCaseList;
             }
+
+            // A case loaded, sent or reset changes what the file actions may do: their menu and toolbar items ask again.
+            if (this.ActionManager != null)
+            {
+                this.ActionManager.QueryStatus(this);
+            }
         }
 
         #region Menu actions
@@ -156,7 +162,16 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Presentation
         {
             if (e.RowIndex >= 0 && this.controller != null && e.RowIndex < this.controller.TmCaseList.Count)
             {
-                this.controller.BroadcastFallLoaded(this.controller.TmCaseList[e.RowIndex]);
+                // A case read from a file (Id -1) is loaded from its file, a case of the database through its row.
+                var tmCase = this.controller.TmCaseList[e.RowIndex];
+                if (tmCase.Id == -1)
+                {
+                    this.controller.BroadcastFileLoaded(tmCase.FilenameFull);
+                }
+                else
+                {
+                    this.controller.BroadcastFallLoaded(tmCase);
+                }
             }
         }
 

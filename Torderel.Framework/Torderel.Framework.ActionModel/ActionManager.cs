@@ -341,7 +341,10 @@ namespace Torderel.Framework.ActionModel
             {
                 if (targets)
                 {
-                    var executer = (CommandExecuter)Delegate.CreateDelegate(typeof(CommandExecuter), item, entry.Value, false);
+                    // A target may also take the event handler form (sender, EventArgs): it gets the target object and no data.
+                    var handler = (EventHandler)Delegate.CreateDelegate(typeof(EventHandler), item, entry.Value, false);
+                    var executer = (CommandExecuter)Delegate.CreateDelegate(typeof(CommandExecuter), item, entry.Value, false)
+                        ?? (handler != null ? () => handler(item, EventArgs.Empty) : (CommandExecuter)null);
                     if (executer != null && !context.ActionTargets.Any(t => t.ActionKey == entry.Key && t.Name == entry.Value.Name))
                     {
                         context.AddNewActionTarget(entry.Key, entry.Value.Name, item).AddNewCommand(executer);

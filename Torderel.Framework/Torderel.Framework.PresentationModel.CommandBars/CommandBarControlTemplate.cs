@@ -370,7 +370,17 @@ namespace Torderel.Framework.PresentationModel.CommandBars
         {
             item.Text = this.text;
             item.Enabled = this.enabled;
-            item.Available = this.visible;
+            if (item.Available != this.visible)
+            {
+                item.Available = this.visible;
+
+                // Mono does not lay the strip out again when an item becomes available: it would stay hidden.
+                if (item.Owner != null)
+                {
+                    item.Owner.PerformLayout();
+                }
+            }
+
             item.ToolTipText = this.toolTipText;
             if (this.isDefault && !item.Font.Bold)
             {

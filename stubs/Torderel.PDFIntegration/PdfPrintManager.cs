@@ -1,9 +1,11 @@
 // Stands in for Torderel.PDFIntegration.PDFPrintmanager (the maker's PDF print manager): a plain stand-in that
 // collects the PDF files of a print job, checks each (present, a PDF, not password-protected unless a password dialog
 // may ask), counts their pages, and "prints to file" by writing the PDF data to the file for a PDF-capable printer.
-// There is no PDF rasteriser here, so printing straight to a printer is refused.
+// There is no PDF rasteriser here: a printer gets the text the documents show, printed through System.Drawing.
 using System;
 using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Printing;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -112,10 +114,51 @@ namespace Torderel.PDFIntegration.PDFPrintmanager
             return 0;
         }
 
-        /// <summary>Prints the job on the printer; no PDF rasteriser is here, so this is refused.</summary>
+        /// <summary>
+        /// Prints the text the job's documents show (each as often as it has copies) on the printer, the job copies
+        /// times; refused where no printer is installed.
+        /// </summary>
         public void ExecutePrint(string printerName, int copies)
         {
-            throw new InvalidOperationException("PDF-Dokumente können hier nicht direkt gedruckt werden: Es ist kein PDF-Druckprogramm installiert. Drucker: " + printerName);
+            if (PrinterSettings.InstalledPrinters.Count == 0)
+            {
+                throw new InvalidOperationException("Es ist kein Drucker installiert; der Druckauftrag '" + this.JobName + "' kann nicht gedruckt werden.");
+            }
+
+            var lines = new List<string>();
+            foreach (IPDFPrintDocumentData document in this.documents)
+            {
+                string content = Encoding.GetEncoding(28591).GetString(File.ReadAllBytes(document.PdfFileName));
+                for (int i = 0; i < Math.Max(1, document.Copies); i++)
+                {
+                    // Each string a text operator (Tj or ') shows is a line; \, \( and \) are its escapes.
+                    lines.AddRange(Regex.Matches(content, @"\(((?:\\.|[^\\)])*)\)\s*(?:Tj|')").Cast<Match>().Select(m => Regex.Replace(m.Groups[1].Value, @"\\(.)", "$1")));
+                }
+            }
+
+            int next = 0;
+            using (var print = new PrintDocument())
+            {
+                print.DocumentName = this.JobName;
+                print.PrinterSettings.PrinterName = printerName;
+                print.PrinterSettings.Copies = (short)Math.Max(1, copies);
+                print.DefaultPageSettings.Landscape = this.PaperOrientation;
+                print.PrintPage += (sender, e) =>
+                {
+                    using (var font = new Font(FontFamily.GenericSansSerif, 10f))
+                    {
+                        float y = e.MarginBounds.Top;
+                        while (next < lines.Count && y + font.Height <= e.MarginBounds.Bottom)
+                        {
+                            e.Graphics.DrawString(lines[next++], font, Brushes.Black, e.MarginBounds.Left, y);
+                            y += font.Height;
+                        }
+                    }
+
+                    e.HasMorePages = next < lines.Count;
+                };
+                print.Print();
+            }
         }
 
         /// <summary>Writes the job's PDF data, each document as often as it has copies, to the file for a PDF-capable printer.</summary>

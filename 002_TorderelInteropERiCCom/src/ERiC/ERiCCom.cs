@@ -3,7 +3,7 @@
 // server a checker that tests the Elster XML it is given against the rules below and answers with a real receipt
 // (transfer ticket, receipt time, server answer) or with the list of rule violations. Settings, certificates (soft
 // tokens: an RSA key pair whose private key the PIN protects), public key and error texts behave as the library's do;
-// there is no Finanzamt directory.
+// the Finanzamt directory holds a few real tax offices (number and name) per federal state.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -276,10 +276,12 @@ namespace Torderel.Interop.ERiCCom
 
             if ((bearbeitungsFlags & FlagSende) != 0)
             {
-                if (cryptoParameter.zertfikatHandle != (IntPtr)(-1) && !this.zertifikate.ContainsKey(cryptoParameter.zertfikatHandle))
+                XElement token;
+                int signatur = cryptoParameter.zertfikatHandle == (IntPtr)(-1) ? Ok : this.Oeffne(cryptoParameter, out token);
+                if (signatur != Ok)
                 {
-                    rueckgabe = Fehlerliste(new[] { new Verstoss("Zertifikat", "Signatur", "Das Zertifikat zum Signieren ist nicht geöffnet.") });
-                    return this.Ende(ref fehler, ZertifikatNichtGefunden);
+                    rueckgabe = Fehlerliste(new[] { new Verstoss("Zertifikat", "Signatur", Texte[signatur]) });
+                    return this.Ende(ref fehler, signatur);
                 }
 
                 rueckgabe = Quittung(document);
@@ -324,8 +326,8 @@ namespace Torderel.Interop.ERiCCom
                 new XElement(
                     "SoftwareZertifikat",
                     new XElement("Inhaber", "CN=" + (string.IsNullOrEmpty(zertifikatParameter.name) ? "ERiC Software-Zertifikat" : zertifikatParameter.name) + (string.IsNullOrEmpty(zertifikatParameter.land) ? string.Empty : ", C=" + zertifikatParameter.land)),
-                    new XElement("AusgestelltAm", DateTime.Today.ToString("dd.MM.yyyy", CultureInfo.InvariantCulture)),
-                    new XElement("GueltigBis", DateTime.Today.AddYears(3).ToString("dd.MM.yyyy", CultureInfo.InvariantCulture)),
+                    new XElement("AusgestelltAm", DateTime.UtcNow.ToString("yyyyMMddHHmmss'Z'", CultureInfo.InvariantCulture)),
+                    new XElement("GueltigBis", DateTime.UtcNow.AddYears(3).ToString("yyyyMMddHHmmss'Z'", CultureInfo.InvariantCulture)),
                     new XElement("Seriennummer", Guid.NewGuid().ToString("N").Substring(0, 16).ToUpperInvariant()),
                     new XElement("OeffentlicherSchluessel", key.ToXmlString(false)),
                     new XElement("Salz", Convert.ToBase64String(salt)),
@@ -359,6 +361,27 @@ namespace Torderel.Interop.ERiCCom
         /// <summary>The properties of the opened certificate, read with the PIN.</summary>
         public int EricHoleZertifikatEigenschaften(ref tm_verschluesselungs_parameter_t cryptoParameter, ref string xmlEigenschaften)
         {
+            XElement token;
+            int kode = this.Oeffne(cryptoParameter, out token);
+            if (kode == Ok)
+            {
+                xmlEigenschaften = new XElement(
+                    "EricHoleZertifikatEigenschaften",
+                    new XElement(
+                        "Signaturzertifikateigenschaften",
+                        new XElement("AusgestelltAm", (string)token.Element("AusgestelltAm")),
+                        new XElement("GueltigBis", (string)token.Element("GueltigBis")),
+                        new XElement("Inhaber", (string)token.Element("Inhaber")),
+                        new XElement("Seriennummer", (string)token.Element("Seriennummer")))).ToString(SaveOptions.DisableFormatting);
+            }
+
+            return kode;
+        }
+
+        /// <summary>Opens the private key of the certificate behind the handle with the PIN.</summary>
+        private int Oeffne(tm_verschluesselungs_parameter_t cryptoParameter, out XElement token)
+        {
+            token = null;
             string file;
             if (!this.zertifikate.TryGetValue(cryptoParameter.zertfikatHandle, out file))
             {
@@ -367,7 +390,7 @@ namespace Torderel.Interop.ERiCCom
 
             try
             {
-                XElement token = XDocument.Load(file).Root;
+                token = XDocument.Load(file).Root;
                 byte[] salt = Convert.FromBase64String((string)token.Element("Salz"));
                 byte[] secret = Convert.FromBase64String((string)token.Element("PrivaterSchluessel"));
                 using (var aes = Aes.Create())
@@ -381,23 +404,14 @@ namespace Torderel.Interop.ERiCCom
                         key.FromXmlString(Encoding.UTF8.GetString(decryptor.TransformFinalBlock(secret, 0, secret.Length)));
                     }
                 }
-
-                xmlEigenschaften = new XElement(
-                    "EricHoleZertifikatEigenschaften",
-                    new XElement(
-                        "Signaturzertifikateigenschaften",
-                        new XElement("AusgestelltAm", (string)token.Element("AusgestelltAm")),
-                        new XElement("GueltigBis", (string)token.Element("GueltigBis")),
-                        new XElement("Inhaber", (string)token.Element("Inhaber")),
-                        new XElement("Seriennummer", (string)token.Element("Seriennummer")))).ToString(SaveOptions.DisableFormatting);
             }
-            catch (CryptographicException)
-            {
-                return PinFalsch;
-            }
-            catch (System.Xml.XmlException)
+            catch (System.Xml.XmlException) when (token == null)
             {
                 return ZertifikatNichtGefunden;
+            }
+            catch (Exception ex) when (ex is CryptographicException || ex is System.Xml.XmlException)
+            {
+                return PinFalsch;
             }
 
             return Ok;
@@ -412,31 +426,72 @@ namespace Torderel.Interop.ERiCCom
         }
 
         /// <summary>
-        /// The Länder and their tax office number prefixes ("L"); a Land's list of tax offices is no part of this
-        /// stand-in, so for a Land it answers that no data is there.
+        /// The Länder with the numbers that begin their tax offices' numbers ("L"), or the tax offices of a Land.
         /// </summary>
         public int EricGetFinanzamt(string land, ref string xml)
         {
-            if (land != "L")
+            if (land == "L")
+            {
+                xml = new XElement("EricHoleFinanzamtLandNummern", Laender.Select(l => new XElement("FinanzamtLand", new XElement("FinanzamtLandNummer", l.Key), new XElement("Name", l.Value)))).ToString(SaveOptions.DisableFormatting);
+                return Ok;
+            }
+
+            var aemter = Finanzaemter.Where(f => land != null && Laender.ContainsKey(land) && f.Key.StartsWith(land, StringComparison.Ordinal)).ToList();
+            if (aemter.Count == 0)
             {
                 return KeineDaten;
             }
 
-            xml = new XElement("EricHoleFinanzamtLandNummern", Laender.Select(l => new XElement("FinanzamtLand", new XElement("FinanzamtLandNummer", l.Key), new XElement("Name", l.Value)))).ToString(SaveOptions.DisableFormatting);
+            xml = new XElement("EricHoleFinanzaemter", aemter.Select(f => new XElement("Finanzamt", new XElement("BuFaNummer", f.Key), new XElement("Name", "Finanzamt " + f.Value)))).ToString(SaveOptions.DisableFormatting);
             return Ok;
         }
 
-        /// <summary>The data of a tax office; no tax office directory is part of this stand-in.</summary>
+        /// <summary>The number and name of a tax office of the directory.</summary>
         public int EricFinanzamtsdatenLesen(string bufaNr, ref TMFinanzamtsdatenstruktur_V2 finanzamtsdaten)
         {
-            return string.IsNullOrEmpty(bufaNr) ? ParameterFehler : KeineDaten;
+            string name;
+            if (string.IsNullOrEmpty(bufaNr) || !Finanzaemter.TryGetValue(bufaNr, out name))
+            {
+                return string.IsNullOrEmpty(bufaNr) ? ParameterFehler : KeineDaten;
+            }
+
+            finanzamtsdaten.BUFA_NR = bufaNr;
+            finanzamtsdaten.Finanzamtsname = "Finanzamt " + name;
+            return Ok;
         }
 
+        /// <summary>The Länder as ERiC numbers them (Bavaria and North Rhine-Westphalia by their regions).</summary>
         internal static readonly Dictionary<string, string> Laender = new Dictionary<string, string>
         {
-            { "28", "Baden-Württemberg" }, { "9", "Bayern" }, { "11", "Berlin" }, { "30", "Brandenburg" }, { "24", "Bremen" }, { "22", "Hamburg" },
-            { "26", "Hessen" }, { "40", "Mecklenburg-Vorpommern" }, { "23", "Niedersachsen" }, { "5", "Nordrhein-Westfalen" }, { "27", "Rheinland-Pfalz" },
-            { "10", "Saarland" }, { "32", "Sachsen" }, { "31", "Sachsen-Anhalt" }, { "21", "Schleswig-Holstein" }, { "41", "Thüringen" }
+            { "28", "Baden-Württemberg" }, { "91", "Bayern (Zuständigkeit LfSt - München)" }, { "92", "Bayern (Zuständigkeit LfSt - Nürnberg)" },
+            { "11", "Berlin" }, { "30", "Brandenburg" }, { "24", "Bremen" }, { "22", "Hamburg" }, { "26", "Hessen" }, { "40", "Mecklenburg-Vorpommern" },
+            { "23", "Niedersachsen" }, { "51", "Nordrhein-Westfalen (Zuständigkeit Düsseldorf)" }, { "52", "Nordrhein-Westfalen (Zuständigkeit Köln)" },
+            { "53", "Nordrhein-Westfalen (Zuständigkeit Münster)" }, { "27", "Rheinland-Pfalz" }, { "10", "Saarland" }, { "32", "Sachsen" },
+            { "31", "Sachsen-Anhalt" }, { "21", "Schleswig-Holstein" }, { "41", "Thüringen" }
+        };
+
+        /// <summary>A few tax offices of each Land: the public four-digit number and the name.</summary>
+        internal static readonly Dictionary<string, string> Finanzaemter = new Dictionary<string, string>
+        {
+            { "2832", "Heidelberg" }, { "2835", "Karlsruhe-Stadt" }, { "2838", "Mannheim-Stadt" },
+            { "9103", "Augsburg-Stadt" }, { "9124", "Ingolstadt" }, { "9143", "München" },
+            { "9238", "Nürnberg-Nord" }, { "9241", "Nürnberg-Zentral" }, { "9244", "Regensburg" },
+            { "1113", "Charlottenburg" }, { "1114", "Kreuzberg" },
+            { "3046", "Potsdam" }, { "3056", "Cottbus" }, { "3061", "Frankfurt (Oder)" },
+            { "2457", "Bremen" }, { "2475", "Bremerhaven" },
+            { "2241", "Hamburg-Altona" }, { "2251", "Hamburg-Wandsbek" },
+            { "2607", "Darmstadt" },
+            { "4079", "Rostock" },
+            { "2313", "Braunschweig-Altewiekring" }, { "2314", "Braunschweig-Wilhelmstraße" },
+            { "5103", "Düsseldorf-Altstadt" }, { "5105", "Düsseldorf-Nord" }, { "5106", "Düsseldorf-Süd" },
+            { "5205", "Bonn-Innenstadt" }, { "5214", "Köln-Altstadt" }, { "5215", "Köln-Mitte" },
+            { "5336", "Münster-Außenstadt" }, { "5337", "Münster-Innenstadt" },
+            { "2722", "Koblenz" }, { "2741", "Trier" },
+            { "1010", "Saarbrücken Am Stadtgraben" }, { "1020", "Homburg" },
+            { "3202", "Dresden-Nord" }, { "3203", "Dresden-Süd" }, { "3231", "Leipzig I" },
+            { "3110", "Halle (Saale)" },
+            { "2116", "Flensburg" },
+            { "4151", "Erfurt" }
         };
 
         internal static bool IsSteuernummer(string steuernummer)

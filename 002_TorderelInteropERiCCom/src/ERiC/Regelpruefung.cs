@@ -90,7 +90,8 @@ namespace Torderel.Interop.ERiCCom
             Pflicht(anmeldung, "Jahr", v => Regex.IsMatch(v, "^[0-9]{4}$") && int.Parse(v, CultureInfo.InvariantCulture) >= 2000 && int.Parse(v, CultureInfo.InvariantCulture) <= DateTime.Now.Year + 1, "Das Jahr muss vierstellig und zwischen 2000 und dem nächsten Jahr liegen.", verstoesse);
             Pflicht(anmeldung, "Zeitraum", v => Regex.IsMatch(v, "^(0[1-9]|1[0-2]|4[1-4])$"), "Der Zeitraum muss ein Monat (01-12) oder ein Quartal (41-44) sein.", verstoesse);
             Pflicht(anmeldung, "Steuernummer", ERiCClassClass.IsSteuernummer, "Die Steuernummer muss 13-stellig im bundeseinheitlichen Format sein.", verstoesse);
-            foreach (XElement kennzahl in anmeldung.Descendants().Where(e => Regex.IsMatch(e.Name.LocalName, "^Kz[0-9]{2}$")))
+            // Kz09 is no amount: it carries the adviser's and client's details as text.
+            foreach (XElement kennzahl in anmeldung.Descendants().Where(e => Regex.IsMatch(e.Name.LocalName, "^Kz[0-9]{2}$") && e.Name.LocalName != "Kz09"))
             {
                 if (!Regex.IsMatch(kennzahl.Value.Trim(), @"^-?[0-9]+([.,][0-9]{1,2})?$"))
                 {

@@ -48,9 +48,9 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business
         #region Public Methods...
 
         /// <summary>
-        /// Writes the document encrypted to the file; an existing file is overwritten.
+        /// Writes the document encrypted to the file (an «.xml» file gets it plain); an existing file is overwritten.
         /// </summary>
-        /// <param name="filename">The «.eor» file to write.</param>
+        /// <param name="filename">The «.eor» (or «.xml») file to write.</param>
         /// <param name="document">The case document.</param>
         public void WriteDom2File(string filename, IXPathNavigable document)
         {
@@ -75,6 +75,13 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business
                     }
                 }
                 plain = xmlStream.ToArray();
+            }
+
+            // A case kept as an .xml file (a decrypted one) stays plain XML; every other case file is encrypted.
+            if (string.Equals(Path.GetExtension(filename), ".xml", StringComparison.OrdinalIgnoreCase))
+            {
+                File.WriteAllBytes(filename, plain);
+                return;
             }
 
             using (Rijndael aes = this.CreateAlgorithm(PaddingMode.PKCS7))

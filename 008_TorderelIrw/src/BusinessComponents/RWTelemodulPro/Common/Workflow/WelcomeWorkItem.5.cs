@@ -340,8 +340,10 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                     // The result of TryParseExact is ignored. A missing or unparsable GueltigBis
                     // gives DateTime.MinValue, which also triggers the warning below.
                     DateTime.TryParseExact(result1, "yyyyMMddHHmmss'Z'", (IFormatProvider)invariantCulture, DateTimeStyles.None, out result2);
-                    TimeZoneInfo timeZoneInfo1 = TimeZoneInfo.FindSystemTimeZoneById("GMT Standard Time");
-                    TimeZoneInfo timeZoneInfo2 = TimeZoneInfo.FindSystemTimeZoneById("Central European Standard Time");
+                    // Windows names the zones by their standard names, other systems by the IANA names.
+                    bool windowsZones = Environment.OSVersion.Platform == PlatformID.Win32NT;
+                    TimeZoneInfo timeZoneInfo1 = TimeZoneInfo.FindSystemTimeZoneById(windowsZones ? "GMT Standard Time" : "Europe/London");
+                    TimeZoneInfo timeZoneInfo2 = TimeZoneInfo.FindSystemTimeZoneById(windowsZones ? "Central European Standard Time" : "Europe/Berlin");
                     // GueltigBis ends in 'Z', so it is converted from the GMT zone into German
                     // time for display. For example, 20251231230000Z becomes 01.01.2026 00:00:00,
                     // because CET is UTC+1 in winter.

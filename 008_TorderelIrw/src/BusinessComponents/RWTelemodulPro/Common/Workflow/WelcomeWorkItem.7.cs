@@ -206,7 +206,8 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                                                                 IPdfView pdfView = ((IWindow)smartPart).PlatformObject as IPdfView;
                                                                 IJobDefinition jobDefinition = new JobDefinition();
                                                                 jobDefinition.Filename = pdfname;
-                                                                jobDefinition.Job = JobTypes.Print;
+                                                                // The PDF view opens the protocol of a transmission job (Uebermittlung).
+                                                                jobDefinition.Job = JobTypes.Uebermittlung;
                                                                 if (pdfView != null)
                                                                 {
                                                                     pdfView.JobDefinition = jobDefinition;
