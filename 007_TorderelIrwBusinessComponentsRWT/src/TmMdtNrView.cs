@@ -120,7 +120,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Presentation
                 this.labelJahr, this.textBoxJahr, this.labelMeldung, this.buttonOk, this.buttonAbbrechen
             });
             this.Name = "TmMdtNrView";
-            this.Size = new Size(210, 150);
+            this.Size = new Size(320, 150);
             this.ResumeLayout(false);
             this.PerformLayout();
         }

@@ -309,12 +309,14 @@ namespace Torderel.Framework.PresentationModel.Workspaces
                 this.content.BringToFront();
             }
 
+            // The window takes the size the smart part had before it fills the window.
+            Size size = control.Size;
             control.Dock = DockStyle.Fill;
             control.Visible = true;
             this.content.Controls.Add(control);
-            if (this.content.Controls.Count == 1 && control.Width > 0 && control.Height > 0)
+            if (this.content.Controls.Count == 1 && size.Width > 0 && size.Height > 0)
             {
-                this.form.ClientSize = new Size(control.Width, control.Height + this.content.Top);
+                this.form.ClientSize = new Size(size.Width, size.Height + this.content.Top);
             }
 
             this.ApplyInfo(control, info);

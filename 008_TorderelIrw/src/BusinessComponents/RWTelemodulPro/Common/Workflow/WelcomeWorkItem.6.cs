@@ -256,14 +256,12 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                     case Torderel.Irw.Application.RWTelemodulPro.Launcher.TmXmlTaxData.Anmeldungstyp.TM_UST111:
                     case Torderel.Irw.Application.RWTelemodulPro.Launcher.TmXmlTaxData.Anmeldungstyp.TM_DAUERFRISTVERLAENGERUNG:
                         {
-                            filename += strKonfigDir;
-                            filename += Resource.WelcomeWorkItem_PrintElsterFormat__ustva_rtf_xslt;
+                            filename = Path.Combine(strKonfigDir, Resource.WelcomeWorkItem_PrintElsterFormat__ustva_rtf_xslt);
                             break;
                         }
                     case Torderel.Irw.Application.RWTelemodulPro.Launcher.TmXmlTaxData.Anmeldungstyp.TM_LOHNSTEUER:
                         {
-                            filename += strKonfigDir;
-                            filename += Resource.WelcomeWorkItem_PrintElsterFormat__lsta_rtf_xslt;
+                            filename = Path.Combine(strKonfigDir, Resource.WelcomeWorkItem_PrintElsterFormat__lsta_rtf_xslt);
                             break;
                         }
                     // Any other return type leaves filename empty. The existence check below then

@@ -284,7 +284,8 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
 
                                                                     IJobDefinition jobDefinition = new JobDefinition();
                                                                     jobDefinition.Filename = filenameOut;
-                                                                    jobDefinition.Job = JobTypes.Print;
+                                                                    // The RTF view shows the file of a preview job (Vorschau).
+                                                                    jobDefinition.Job = JobTypes.Vorschau;
                                                                     jobDefinition.PrintManager = this.printManager; ;
                                                                     jobDefinition.MeldungenAusgeben = this.MeldungenAusgeben(ref myOptionenAlle);
                                                                     jobDefinition.Handle = control.Handle;

@@ -280,8 +280,9 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                 try
                 {
                     // An existing plaintext file with that name is overwritten, and it is written
-                    // in the system ANSI code page.
-                    StreamWriter sw = new StreamWriter(filename, false, Encoding.Default);
+                    // in the encoding the document declares (XML's UTF-8 where it declares none).
+                    XmlDeclaration declaration = myTaxData.XmlDocumentTorderel.FirstChild as XmlDeclaration;
+                    StreamWriter sw = new StreamWriter(filename, false, declaration != null && declaration.Encoding.Length > 0 ? Encoding.GetEncoding(declaration.Encoding) : new UTF8Encoding(false));
                     try
                     {
                         // InnerXml writes the document as a single string. Setting sw to null
