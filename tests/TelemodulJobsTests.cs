@@ -35,7 +35,7 @@ namespace Irw.Tests
     /// The shell's window is left out (a shell work item without it stands in, and sets the main context as
     /// the shell does); the use-case launcher, which needs that window, records what it is asked to run.
     /// </summary>
-    public class TelemodulJobsTests : IDisposable
+    public partial class TelemodulJobsTests : IDisposable
     {
         private const string NotImplemented = "Torderel.Irw.RWTelemodulPro.00001";
 
