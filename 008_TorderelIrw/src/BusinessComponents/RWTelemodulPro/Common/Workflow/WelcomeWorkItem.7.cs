@@ -206,7 +206,8 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                                                                 IPdfView pdfView = ((IWindow)smartPart).PlatformObject as IPdfView;
                                                                 IJobDefinition jobDefinition = new JobDefinition();
                                                                 jobDefinition.Filename = pdfname;
-                                                                jobDefinition.Job = JobTypes.Print;
+                                                                // The PDF view opens the protocol of a transmission job (Uebermittlung).
+                                                                jobDefinition.Job = JobTypes.Uebermittlung;
                                                                 if (pdfView != null)
                                                                 {
                                                                     pdfView.JobDefinition = jobDefinition;
@@ -283,7 +284,8 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
 
                                                                     IJobDefinition jobDefinition = new JobDefinition();
                                                                     jobDefinition.Filename = filenameOut;
-                                                                    jobDefinition.Job = JobTypes.Print;
+                                                                    // The RTF view shows the file of a preview job (Vorschau).
+                                                                    jobDefinition.Job = JobTypes.Vorschau;
                                                                     jobDefinition.PrintManager = this.printManager; ;
                                                                     jobDefinition.MeldungenAusgeben = this.MeldungenAusgeben(ref myOptionenAlle);
                                                                     jobDefinition.Handle = control.Handle;
