@@ -174,6 +174,8 @@ namespace Irw.Tests
             object current = typeof(WelcomeWorkItem).Assembly.GetType("Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow.Resource", true)
                 .GetProperty("WelcomeWorkItem_DoUpdate_Version_aktuell_", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
             Assert.Equal(current, welcome.State["Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.InternalShares.State.TmUpdate"]);
+            WelcomeView view = welcome.Items.OfType<object>().Select(i => i is KeyValuePair<string, object> ? ((KeyValuePair<string, object>)i).Value : i).OfType<WelcomeView>().Single();
+            Assert.Equal(current, view.Controls["labelUpdate"].Text);
             Assert.Empty(this.messages.Messages);
         }
 

@@ -10,7 +10,8 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Presentation
 {
     /// <summary>
     /// The welcome screen of the WelcomeWorkItem: the cases handed over (<see cref="WelcomeController.TmCaseList"/>)
-    /// and the file loaded (<see cref="WelcomeController.Filename"/>). Choosing a case tells the work
+    /// and the file loaded (<see cref="WelcomeController.Filename"/>), below them the update check's answer
+    /// (<see cref="WelcomeController.TmUpdate"/>). Choosing a case tells the work
     /// item through the controller; sending, checking and the preview are the menu's actions.
     /// </summary>
     [SmartPart("Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.InternalShares.WelcomeSmartPart"), ActionContext("View")]
@@ -22,6 +23,8 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Presentation
         private SmartPartInfoProvider infoProvider;
 
         private Label labelFilename;
+
+        private Label labelUpdate;
 
         private DataGridView gridCases;
 
@@ -85,6 +88,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Presentation
             }
 
             this.labelFilename.Text = this.controller.Filename ?? string.Empty;
+            this.labelUpdate.Text = this.controller.TmUpdate ?? string.Empty;
             if (!ReferenceEquals(this.gridCases.DataSource, this.controller.TmCaseList))
             {
                 this.gridCases.DataSource = this.controller.TmCaseList;
@@ -190,6 +194,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Presentation
             this.smartPartInfo1 = new SmartPartInfo();
             this.infoProvider = new SmartPartInfoProvider();
             this.labelFilename = new Label();
+            this.labelUpdate = new Label();
             this.gridCases = new DataGridView();
             ((ISupportInitialize)this.gridCases).BeginInit();
             this.SuspendLayout();
@@ -200,6 +205,10 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Presentation
             this.labelFilename.Name = "labelFilename";
             this.labelFilename.Height = 24;
             this.labelFilename.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
+            this.labelUpdate.Dock = DockStyle.Bottom;
+            this.labelUpdate.Name = "labelUpdate";
+            this.labelUpdate.Height = 24;
+            this.labelUpdate.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             this.gridCases.Dock = DockStyle.Fill;
             this.gridCases.Name = "gridCases";
             this.gridCases.ReadOnly = true;
@@ -209,6 +218,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Presentation
             this.gridCases.CellDoubleClick += this.OnCaseDoubleClick;
             this.Controls.Add(this.gridCases);
             this.Controls.Add(this.labelFilename);
+            this.Controls.Add(this.labelUpdate);
             this.Name = "WelcomeView";
             this.Size = new System.Drawing.Size(640, 480);
             ((ISupportInitialize)this.gridCases).EndInit();
