@@ -199,8 +199,9 @@ namespace Torderel.Framework.Data
 
     /// <summary>
     /// The standard connection manager. The database of a file is the database named after the
-    /// file on the server that the application setting "TorderelSqlServer" names (the local default
-    /// instance when the setting is missing); with no password Windows authentication is used.
+    /// file on the server that the environment variable TORDEREL_SQLSERVER or else the application
+    /// setting "TorderelSqlServer" names (the local default instance when neither is set); with no
+    /// password Windows authentication is used.
     /// </summary>
     [Torderel.Framework.PlugInModel.Service(typeof(IConnectionManager))]
     public class ConnectionManager : IConnectionManager
@@ -215,7 +216,7 @@ namespace Torderel.Framework.Data
         {
             SqlConnectionStringBuilder builder = new SqlConnectionStringBuilder
             {
-                DataSource = ConfigurationManager.AppSettings[ServerSetting] ?? "(local)",
+                DataSource = System.Environment.GetEnvironmentVariable("TORDEREL_SQLSERVER") ?? ConfigurationManager.AppSettings[ServerSetting] ?? "(local)",
                 InitialCatalog = Path.GetFileNameWithoutExtension(databasePathName ?? string.Empty),
                 ApplicationName = "RWTelemodulPro"
             };

@@ -170,9 +170,14 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
             return CreateIdentifier<T>(dbInfo, MdtId, WJ, 1);
         }
 
+        /// <summary>
+        /// Draws n identifiers of the list type for the client and fiscal year from the number pool
+        /// "IRW_Data" (subpool: the list type's name, as p_p_dzs_SeqNum_StockUp raises it) and returns the first.
+        /// </summary>
         public int CreateIdentifier<T>(IDatabaseInfo dbInfo, int MdtId, int WJ, int n) where T : IBaseList
         {
-            throw new NotSupportedException("CreateIdentifier: the identifier pool (table or stored procedure handing out ids per list type, client and fiscal year) is not part of the data layer.");
+            return this.SqlDataAccessService.ExecuteStoredProcedure(dbInfo, "TORDEREL.p_p_dzs_SeqNum_Next",
+                "MdtId", MdtId, "WJ", WJ, "Pool", "IRW_Data", "SubPool", typeof(T).Name, "Count", n);
         }
 
         public Task<int> CreateIdentifierAsync<T>(IDatabaseInfo dbInfo, int mdtId, int fiscalYear, CancellationToken cancellationToken) where T : IBaseList
@@ -185,9 +190,17 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
             return Run(() => CreateIdentifier<T>(dbInfo, mdtId, fiscalYear, n), cancellationToken);
         }
 
+        /// <summary>
+        /// The client id of the consultant and client number (and recycler number) from the clients of
+        /// the accounting program; 0 when there is no such client.
+        /// </summary>
         public int GetMdtId(IDatabaseInfo dbInfo, int bnr, int mnr, int recyclerNum)
         {
-            throw new NotSupportedException("GetMdtId: no statement or stored procedure that maps consultant/client numbers to a client id exists in the data layer.");
+            SqlCommand command = this.SqlDataAccessService.CreateCommand(
+                "SELECT MIN(MdtId) FROM TORDEREL.v_irw_VerwaltMdtBereich WHERE BerNr = @bnr AND MandNr = @mnr AND RecyclerNr = @recyclerNr", CommandType.Text);
+            this.SqlDataAccessService.CreateParameter(command, "@bnr", bnr, "@mnr", mnr, "@recyclerNr", recyclerNum);
+            object mdtId = this.SqlDataAccessService.ExecuteScalar(dbInfo, command);
+            return mdtId is DBNull || mdtId == null ? 0 : (int)mdtId;
         }
 
         public int GetAnlagWjId(IDatabaseInfo dbInfo, int mdtid, int wj)
