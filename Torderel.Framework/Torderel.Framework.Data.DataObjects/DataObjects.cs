@@ -5,6 +5,7 @@ using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Data;
 using System.Linq;
+using Torderel.Irw.SystemComponents.Data.MetaData.Interface;
 
 namespace Torderel.Framework.Data.DataObjects
 {
@@ -59,7 +60,8 @@ namespace Torderel.Framework.Data.DataObjects
     }
 
     /// <summary>
-    /// The standard context: the tables are registered by type name.
+    /// The standard context: the tables are registered by type name; a type not registered gets
+    /// the table its database object's metadata describes (its columns in position order).
     /// </summary>
     public class DataObjectsContext : IDataObjectsContext
     {
@@ -99,12 +101,48 @@ namespace Torderel.Framework.Data.DataObjects
 
         private DataTable Table(string typeName)
         {
-            if (!tables.Tables.Contains(typeName))
+            lock (tables)
             {
-                throw new ArgumentException("No table is registered for the type " + typeName + ".", "typeName");
-            }
+                IDbObjectMetadata metadata;
+                if (!tables.Tables.Contains(typeName) && MetadataProvider != null && MetadataProvider.GetMetadata().TryGetValue(typeName, out metadata))
+                {
+                    DataTable table = new DataTable(typeName);
+                    foreach (IColumnMetadata column in metadata.SortedColumns)
+                    {
+                        table.Columns.Add(column.ColumnName, ClrType(column));
+                    }
 
-            return tables.Tables[typeName];
+                    tables.Tables.Add(table);
+                }
+
+                if (!tables.Tables.Contains(typeName))
+                {
+                    throw new ArgumentException("No table is registered for the type " + typeName + ".", "typeName");
+                }
+
+                return tables.Tables[typeName];
+            }
+        }
+
+        /// <summary>The type of a column's values: SQL Server's types as SqlClient reads them, char(1) as a character.</summary>
+        private static Type ClrType(IColumnMetadata column)
+        {
+            switch (column.SqlType)
+            {
+                case "int": return typeof(int);
+                case "bigint": return typeof(long);
+                case "smallint": return typeof(short);
+                case "tinyint": return typeof(byte);
+                case "bit": return typeof(bool);
+                case "decimal": case "numeric": case "money": case "smallmoney": return typeof(decimal);
+                case "float": return typeof(double);
+                case "real": return typeof(float);
+                case "date": case "datetime": case "datetime2": case "smalldatetime": return typeof(DateTime);
+                case "uniqueidentifier": return typeof(Guid);
+                case "binary": case "varbinary": case "image": case "timestamp": return typeof(byte[]);
+                case "char": case "nchar": return column.CharLength == 1 ? typeof(char) : typeof(string);
+                default: return typeof(string);
+            }
         }
     }
 
