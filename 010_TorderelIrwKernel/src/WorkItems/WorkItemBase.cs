@@ -246,13 +246,14 @@ namespace Torderel.Irw.Kernel
         }
 
         /// <summary>
-        /// Registers a smart part that saves its own settings under the key.
+        /// Registers a smart part that saves its own settings under the key (an adapter by the
+        /// control it stands for, which is what the views look for).
         /// </summary>
         /// <param name="smartPart">The smart part.</param>
         /// <param name="settingsKey">Key of its settings.</param>
         public void RegisterSettingsResponsibleSmartPart(object smartPart, string settingsKey)
         {
-            this.settingsResponsibleSmartParts[smartPart] = settingsKey;
+            this.settingsResponsibleSmartParts[PlatformObject(smartPart)] = settingsKey;
         }
 
         /// <summary>
@@ -261,7 +262,13 @@ namespace Torderel.Irw.Kernel
         /// <param name="smartPart">The smart part.</param>
         public void UnregisterSettingsResponsibleSmartPart(object smartPart)
         {
-            this.settingsResponsibleSmartParts.Remove(smartPart);
+            this.settingsResponsibleSmartParts.Remove(PlatformObject(smartPart));
+        }
+
+        private static object PlatformObject(object smartPart)
+        {
+            ISmartPart adapter = smartPart as ISmartPart;
+            return adapter != null && adapter.IsAdapter ? adapter.PlatformObject : smartPart;
         }
 
         /// <summary>

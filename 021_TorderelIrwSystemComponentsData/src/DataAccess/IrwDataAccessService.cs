@@ -589,7 +589,7 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
 
         public T ReadSmartList<T>(IContext context, IFilter filter, ICancelManager cancelManager) where T : IBaseList
         {
-            return Read<T>(context, FilterParam(filter, ListType.SmartList), cancelManager);
+            return ReadSmart<T>(context.DatabaseInfo, ListCommand<T>(context, FilterParam(filter, ListType.SmartList), StandardVersionInfo, true), cancelManager);
         }
 
         public Task<T> ReadSmartListAsync<T>(IContext context, IFilter filter, CancellationToken cancellationToken) where T : IBaseList
@@ -604,7 +604,7 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
 
         public T ReadSmartList<T>(IContext context, ISelectStatement statement, ICancelManager cancelManager) where T : IBaseList
         {
-            return ReadList<T>(context.DatabaseInfo, ListCommand<T>(context, StatementParam(statement, ListType.SmartList), StandardVersionInfo, true), cancelManager);
+            return ReadSmart<T>(context.DatabaseInfo, ListCommand<T>(context, StatementParam(statement, ListType.SmartList), StandardVersionInfo, true), cancelManager);
         }
 
         public Task<T> ReadSmartListAsync<T>(IContext context, ISelectStatement statement, CancellationToken cancellationToken) where T : IBaseList
@@ -619,7 +619,7 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
 
         public T ReadSmartList<T>(IDatabaseInfo dbInfo, ISelectStatement statement, ICancelManager cancelManager) where T : IBaseList
         {
-            return ReadList<T>(dbInfo, Command(statement), cancelManager);
+            return ReadSmart<T>(dbInfo, Command(statement), cancelManager);
         }
 
         public Task<T> ReadSmartListAsync<T>(IDatabaseInfo dbInfo, ISelectStatement statement, CancellationToken cancellationToken) where T : IBaseList
@@ -1145,6 +1145,23 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
             DataTable table = new DataTable();
             this.SqlDataAccessService.ReadData(dbInfo, table, command, cancelManager);
             return this.DataTableToListService.TableToList<T>(MetaData(dbInfo).DataObjectsContext, table);
+        }
+
+        /// <summary>A smart list of the list type with an item per row the command reads (properties by column name).</summary>
+        private T ReadSmart<T>(IDatabaseInfo dbInfo, SqlCommand command, ICancelManager cancelManager) where T : IBaseList
+        {
+            T list = SmartDataObjectListFactory.Create<T>();
+            using (IDataReader reader = this.SqlDataAccessService.ExecuteReader(dbInfo, command, cancelManager))
+            {
+                while (reader.Read())
+                {
+                    SmartDataObject item = (SmartDataObject)list.NewRow();
+                    item.Init(reader);
+                    list.Add(item);
+                }
+            }
+
+            return list;
         }
 
         private ServiceResultValueBase<T> ReadVersion<T>(Context context, ReadParam param, DataAccessVersionInfo versionInfo, ICancelManager cancelManager) where T : IBaseList

@@ -238,7 +238,9 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
 
         #region Datenbankspezifische Anpassungen
         string cryptedIrwServerPassword = "<IRW_SERVER_PASSWORD>";
-        this.Context.DatabaseInfo = new DatabaseInfo(tmEnvironmentService.GetCurrentIrwDataPath(), cryptedIrwServerPassword);
+        // The sources hide the string given here; the database's service component is the one the
+        // welcome work item's database info names (the context was cloned from it above).
+        this.Context.DatabaseInfo = new DatabaseInfo(tmEnvironmentService.GetCurrentIrwDataPath(), this.Context.DatabaseInfo.SpecificServiceComponentName);
         // DatabaseInfo and Datapath are set from the same data path, so the metadata service and
         // later service calls in this context point at the same store.
         this.Context.Datapath = tmEnvironmentService.GetCurrentIrwDataPath();
