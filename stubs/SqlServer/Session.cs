@@ -218,6 +218,11 @@ namespace SqlServerStandIn
             catch (Exception ex)
             {
                 SqlError error = SqlError.From(ex);
+                if (Server.Trace)
+                {
+                    Console.Error.WriteLine("[" + database + "] error " + error.Number + ": " + error.Message);
+                }
+
                 reply.WriteMessage(error.Number, 1, error.Severity, error.Message, null, error.Line);
                 return false;
             }

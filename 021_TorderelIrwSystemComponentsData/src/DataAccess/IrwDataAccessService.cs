@@ -1142,6 +1142,15 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
 
         private T ReadList<T>(IDatabaseInfo dbInfo, SqlCommand command, ICancelManager cancelManager) where T : IBaseList
         {
+            if (cancelManager == null)
+            {
+                // Reading needs a cancel manager; without the caller's one the read waits as long as it takes.
+                using (TimeoutCancelManager infinite = TimeoutCancelManager.Infinite)
+                {
+                    return ReadList<T>(dbInfo, command, infinite);
+                }
+            }
+
             DataTable table = new DataTable();
             this.SqlDataAccessService.ReadData(dbInfo, table, command, cancelManager);
             return this.DataTableToListService.TableToList<T>(MetaData(dbInfo).DataObjectsContext, table);

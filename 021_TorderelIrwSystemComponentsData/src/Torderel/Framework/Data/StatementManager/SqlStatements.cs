@@ -148,8 +148,10 @@ namespace Torderel.Framework.Data.StatementManager
 
             if (Where != null && Where.Count > 0)
             {
+                // Over a single table the columns are named without their table, so a filter built
+                // on another type's fields (the same key columns) applies too.
                 builder.Append(" WHERE ");
-                Where.BuildSqlStatement(builder, false);
+                Where.BuildSqlStatement(builder, From is ITable);
             }
 
             if (GroupFields.Count > 0)
