@@ -67,7 +67,7 @@ namespace Torderel.Irw.Kernel
         /// <param name="creator">Creates a new list in the given context (null: the type's own).</param>
         protected static void AddCreator<TInterface>(Func<IDataObjectsContext, IBaseList> creator)
         {
-            SmartDataObjectListFactory.Register(typeof(TInterface), () => creator(null));
+            SmartDataObjectListFactory.RegisterFallback(typeof(TInterface), () => creator(null));
             MappedDataObjectListFactory.Register(typeof(TInterface), creator);
         }
 

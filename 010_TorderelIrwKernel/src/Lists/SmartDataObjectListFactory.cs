@@ -13,6 +13,8 @@ namespace Torderel.Irw.Kernel
     {
         private static readonly Dictionary<Type, Func<IBaseList>> creators = new Dictionary<Type, Func<IBaseList>>();
 
+        private static readonly HashSet<Type> fallbacks = new HashSet<Type>();
+
         private static Func<IBaseList> Lookup(Type type)
         {
             Func<IBaseList> creator;
@@ -43,6 +45,23 @@ namespace Torderel.Irw.Kernel
             lock (creators)
             {
                 creators[listInterface] = creator;
+                fallbacks.Remove(listInterface);
+            }
+        }
+
+        /// <summary>
+        /// Registers a mapped list as the list of the interface type where no smart list of the type
+        /// registers (a smart list registered before or after takes precedence).
+        /// </summary>
+        internal static void RegisterFallback(Type listInterface, Func<IBaseList> creator)
+        {
+            lock (creators)
+            {
+                if (!creators.ContainsKey(listInterface))
+                {
+                    creators[listInterface] = creator;
+                    fallbacks.Add(listInterface);
+                }
             }
         }
 
@@ -59,7 +78,13 @@ namespace Torderel.Irw.Kernel
                 return (TList)Activator.CreateInstance(type);
             }
             Func<IBaseList> creator = Lookup(type);
-            if (creator == null)
+            bool fallback;
+            lock (creators)
+            {
+                fallback = fallbacks.Contains(type);
+            }
+
+            if (creator == null || fallback)
             {
                 RunRegistrations(type);
                 creator = Lookup(type);
