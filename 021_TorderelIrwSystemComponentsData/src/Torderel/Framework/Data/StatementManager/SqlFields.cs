@@ -38,9 +38,22 @@ namespace Torderel.Framework.Data.StatementManager
             get { return Alias.Length > 0 ? Alias : NameInDatabase; }
         }
 
-        /// <summary>Writes the column without output alias: alias.name (name alone when suppressed).</summary>
+        /// <summary>The only table of the statement whose conditions are being written, if it has one.</summary>
+        [ThreadStatic]
+        internal static ITable SingleTable;
+
+        /// <summary>
+        /// Writes the column without output alias: alias.name (name alone when suppressed, or when the
+        /// statement reads a single other table).
+        /// </summary>
         public void ForCompare(IStatementBuilder builder, bool suppressTableAlias)
         {
+            ITable single = SingleTable;
+            if (single != null && DataSource != null && !string.Equals((string)single.Alias, (string)DataSource.Alias, StringComparison.OrdinalIgnoreCase))
+            {
+                suppressTableAlias = true;
+            }
+
             if (!suppressTableAlias && DataSource != null)
             {
                 if (DataSource.Alias.Length > 0)

@@ -148,10 +148,19 @@ namespace Torderel.Framework.Data.StatementManager
 
             if (Where != null && Where.Count > 0)
             {
-                // Over a single table the columns are named without their table, so a filter built
-                // on another type's fields (the same key columns) applies too.
+                // Over a single table, a column of another table (a filter built on another type's
+                // fields, the same key columns) is named without its table.
                 builder.Append(" WHERE ");
-                Where.BuildSqlStatement(builder, From is ITable);
+                ITable outer = SqlField.SingleTable;
+                SqlField.SingleTable = From as ITable;
+                try
+                {
+                    Where.BuildSqlStatement(builder, false);
+                }
+                finally
+                {
+                    SqlField.SingleTable = outer;
+                }
             }
 
             if (GroupFields.Count > 0)
