@@ -206,7 +206,7 @@ namespace Irw.Tests
         /// The program's launcher, reading the program's configuration instead of the test host's
         /// and finding its plug-ins in the program's assembly.
         /// </summary>
-        internal sealed class HostedLauncher : RWTelemodulProLauncher
+        private sealed class HostedLauncher : RWTelemodulProLauncher
         {
             private readonly string configurationFile;
 

@@ -4,19 +4,16 @@ using System.Data.SqlClient;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Threading;
-using System.Xml;
 using System.Xml.Linq;
 using Torderel.Framework.Data;
 using Torderel.Framework.Data.DataObjects;
-using Torderel.Irw.Application.RWTelemodulPro.Launcher;
 using Torderel.Irw.SystemComponents.Data.MetaData.Interface;
 using Xunit;
 
 namespace Irw.Tests
 {
     /// <summary>
-    /// Runs alone: it starts the program in this process and points the process at its SQL server.
+    /// Runs alone: it points the process (and the programs it starts) at its SQL server.
     /// </summary>
     [CollectionDefinition("DatabaseMode", DisableParallelization = true)]
     public class DatabaseModeCollection
@@ -27,7 +24,7 @@ namespace Irw.Tests
     /// The Telemodul in database mode (the office's settings choose the database) against the SQL
     /// Server stand-in (stubs/SqlServer), which the fixture starts on a free port with the program's
     /// schema; the accounting program's client 12/345 has the fiscal year 2026. The accounting
-    /// program's part is played through the COM starter, as in <see cref="ComStarterTests"/>.
+    /// program's part is played by the COM example (examples/TelemodulHost) in a process of its own.
     /// </summary>
     [Collection("DatabaseMode")]
     public class DatabaseModeTests : IClassFixture<DatabaseModeTests.StartedInDatabaseMode>
@@ -52,22 +49,15 @@ namespace Irw.Tests
         [Fact]
         public void ACaseHandedOverIsStoredAsARowOfItsClientAndReadBack()
         {
-            Assert.Null(this.started.Failure);
-            string xml = Path.Combine(this.started.Directory, "UStVA-11.xml");
+            string output = this.started.RunHost("UStVA-11.xml", "1234");
 
-            int written = this.started.Telemodul.WriteDom2File(xml, string.Format(Case, "1234"));
-            object read = null;
-            int readResult = this.started.Telemodul.ReadDomFromFile(xml, ref read);
-
-            Assert.Equal(0, written);
+            Assert.Contains("UStVA-11.xml) = 0", output);
+            Assert.Contains("IsDatenbankModusAktiv() = 1", output);
+            Assert.Contains("ReadDomFromFile(" + Path.Combine(this.started.Directory, "UStVA-11.xml") + ") = 1", output);
+            Assert.Contains("<KUNDENINFO>12/345/2026</KUNDENINFO>", output);
             object[] row = Assert.Single(this.started.Query("SELECT MdtId, WJ, DelVersion, Berater, Mandant, LfdNr FROM TORDEREL.u_tm_Verwaltung WHERE Dateiname = 'UStVA-11.eor'"));
             Assert.Equal(new object[] { 2, 20260101, int.MaxValue, 12, 345 }, row.Take(5));
             Assert.Equal(row[5], this.started.Query("SELECT [Top] FROM TORDEREL.u_dzs_SeqNum WHERE MdtId = 2 AND WJ = 20260101").Single()[0]);
-            Assert.Equal(1, readResult);
-            XmlDocument actual = new XmlDocument();
-            actual.LoadXml(Assert.IsType<string>(read));
-            Assert.Equal("12/345/2026", actual.SelectSingleNode("//KUNDENINFO").InnerText);
-            Assert.Equal(1, this.started.Telemodul.IsDatenbankModusAktiv());
         }
 
         /// <summary>
@@ -78,11 +68,8 @@ namespace Irw.Tests
         [Fact]
         public void ACaseHandedOverAgainClosesTheStoredVersionUnderItsTransactionNumber()
         {
-            Assert.Null(this.started.Failure);
-            string xml = Path.Combine(this.started.Directory, "UStVA-Korrektur.xml");
-
-            Assert.Equal(0, this.started.Telemodul.WriteDom2File(xml, string.Format(Case, "10")));
-            Assert.Equal(0, this.started.Telemodul.WriteDom2File(xml, string.Format(Case, "20")));
+            Assert.Contains("UStVA-Korrektur.xml) = 0", this.started.RunHost("UStVA-Korrektur.xml", "10"));
+            Assert.Contains("UStVA-Korrektur.xml) = 0", this.started.RunHost("UStVA-Korrektur.xml", "20"));
 
             List<object[]> versions = this.started.Query(
                 "SELECT v.LfdNr, v.InsVersion, v.DelVersion, v.Betrag, t.Status FROM TORDEREL.u_tm_Verwaltung v"
@@ -121,12 +108,12 @@ namespace Irw.Tests
         }
 
         /// <summary>
-        /// The program in database mode with the stand-in, started once for the tests of the class.
+        /// The stand-in with the program's schema and the client 12/345, and the office's settings
+        /// (KanzleiRWT in the HOME of the host runs) choosing the database.
         /// </summary>
         public sealed class StartedInDatabaseMode : IDisposable
         {
             private readonly Process server;
-            private readonly Thread program;
             private readonly Dictionary<string, string> environment = new Dictionary<string, string>();
 
             public StartedInDatabaseMode()
@@ -156,48 +143,39 @@ namespace Irw.Tests
                 this.Query("INSERT INTO TORDEREL.u_dzs_MdtIdTab (MdtId, BerNr, MandNr, RecyclerNr, Name) VALUES (2, 12, 345, 0, N'Bäckerei Huber');"
                     + " INSERT INTO TORDEREL.u_dzs_MdtWJ (MdtId, WJ, WjBeg, WjEnd) VALUES (2, 20260101, 20260101, 20261231)");
 
-                string configurationFile = this.WriteConfiguration(baseDirectory);
-                ManualResetEvent created = new ManualResetEvent(false);
-                ManualResetEvent startFinished = new ManualResetEvent(false);
-                EventHandler onStarted = (sender, e) => startFinished.Set();
-                Events.StartAppFinished += onStarted;
-                this.program = new Thread(() =>
-                {
-                    try
-                    {
-                        ProgramThread.MarshalToThisThread();
-                        this.Telemodul = new RWTelemodulServer();
-                        created.Set();
-                        RWTelemodulProLauncher.ApplicationMain(new[] { "-Embedding" }, new ComStarterTests.HostedLauncher(configurationFile));
-                    }
-                    catch (Exception ex)
-                    {
-                        this.Failure = ex;
-                    }
-                    finally
-                    {
-                        created.Set();
-                    }
-                });
-                this.program.SetApartmentState(ApartmentState.STA);
-                this.program.IsBackground = true;
-                this.program.Start();
-                created.WaitOne();
-                this.Started = startFinished.WaitOne(TimeSpan.FromMinutes(2));
-                Events.StartAppFinished -= onStarted;
-                if (!this.Started && this.Failure == null)
-                {
-                    this.Failure = new TimeoutException("the welcome screen did not report the start");
-                }
+                string settings = Path.Combine(this.Directory, "home", ".config", "TORDEREL", "Settings");
+                System.IO.Directory.CreateDirectory(settings);
+                const string Allgemein = "Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface.OptionenAllgemein";
+                new XDocument(new XElement("Settings", new XAttribute("context", "KanzleiRWT"),
+                    new XElement("Setting", new XAttribute("key", Allgemein + "UserSettings.Eor"), new XAttribute("type", Allgemein + "EorSettings"),
+                        new XElement("OptionenAllgemeinEorSettings", new XElement("CheckDatenuebergabeDatenbank", "true"))))).Save(Path.Combine(settings, "KanzleiRWT.config"));
             }
 
-            public bool Started { get; private set; }
-
-            public IRWTelemodul Telemodul { get; private set; }
-
-            public Exception Failure { get; private set; }
-
             public string Directory { get; private set; }
+
+            /// <summary>
+            /// Runs the COM example (examples/TelemodulHost), which starts the program as the
+            /// accounting program does and hands it the case; returns what it printed.
+            /// </summary>
+            public string RunHost(string name, string amount)
+            {
+                string xml = Path.Combine(this.Directory, name);
+                File.WriteAllText(xml, string.Format(Case, amount), System.Text.Encoding.GetEncoding("iso-8859-1"));
+                var info = new ProcessStartInfo("mono", "\"" + Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory,
+                    "../../../../examples/TelemodulHost/bin/Debug/net48/TelemodulHost.exe")) + "\" \"" + xml + "\"")
+                {
+                    UseShellExecute = false,
+                    RedirectStandardOutput = true
+                };
+                info.EnvironmentVariables["HOME"] = Path.Combine(this.Directory, "home");
+                using (Process host = Process.Start(info))
+                {
+                    string output = host.StandardOutput.ReadToEnd();
+                    Assert.True(host.WaitForExit(180000), "the host did not end");
+                    Assert.True(host.ExitCode == 0, output);
+                    return output;
+                }
+            }
 
             /// <summary>The rows of a statement on the database Irw, as the program would read them.</summary>
             public List<object[]> Query(string sql)
@@ -223,12 +201,6 @@ namespace Irw.Tests
 
             public void Dispose()
             {
-                if (this.Started && this.program.IsAlive)
-                {
-                    this.Telemodul.CloseTM();
-                    this.program.Join(TimeSpan.FromMinutes(1));
-                }
-
                 SqlConnection.ClearAllPools();
                 this.server.StandardInput.Close();
                 this.server.WaitForExit(60000);
@@ -244,31 +216,6 @@ namespace Irw.Tests
             {
                 this.environment[name] = Environment.GetEnvironmentVariable(name);
                 Environment.SetEnvironmentVariable(name, value);
-            }
-
-            /// <summary>
-            /// The program's configuration with the files it names taken from the program's folder,
-            /// the office's settings (KanzleiRWT) in a file of the test that chooses the database.
-            /// </summary>
-            private string WriteConfiguration(string baseDirectory)
-            {
-                XDocument configuration = XDocument.Load(Path.Combine(baseDirectory, "RWTelemodulPro.exe.config"));
-                foreach (XElement parameter in configuration.Descendants("param"))
-                {
-                    parameter.SetAttributeValue("value", Path.Combine(baseDirectory, (string)parameter.Attribute("value")));
-                }
-
-                string settings = Path.Combine(this.Directory, "KanzleiRWT.config");
-                const string Allgemein = "Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface.OptionenAllgemein";
-                new XDocument(new XElement("Settings", new XAttribute("context", "KanzleiRWT"),
-                    new XElement("Setting", new XAttribute("key", Allgemein + "UserSettings.Eor"), new XAttribute("type", Allgemein + "EorSettings"),
-                        new XElement("OptionenAllgemeinEorSettings", new XElement("CheckDatenuebergabeDatenbank", "true"))))).Save(settings);
-                configuration.Descendants("SettingsContext").Single(c => (string)c.Attribute("Key") == "KanzleiRWT")
-                    .Add(new XElement("Parameter", new XAttribute("Name", "location"), new XAttribute("Value", settings)));
-
-                string configurationFile = Path.Combine(this.Directory, "RWTelemodulPro.exe.config");
-                configuration.Save(configurationFile);
-                return configurationFile;
             }
         }
     }

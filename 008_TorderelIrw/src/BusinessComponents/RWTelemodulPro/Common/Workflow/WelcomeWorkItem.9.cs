@@ -657,7 +657,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
 
                                     // The output name is the case's Fall name in the chosen
                                     // folder. An existing file with that name is overwritten.
-                                    string result1 = folderPath + "\\" + faellen.Fall;
+                                    string result1 = Path.Combine(folderPath, faellen.Fall);
 
                                     // überschreibt in memory die kundeninfo, wenn nicht im xml kodiert
                                     bool validKundeninfo = !(ValidKundeninfo(myTaxData));
