@@ -1,0 +1,216 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Torderel.Framework.ActionModel;
+using Torderel.Framework.PresentationModel;
+using Torderel.Framework.PresentationModel.Workspaces;
+using Torderel.Framework.Windows.Controls;
+using Torderel.Framework.Windows.Forms;
+using Torderel.Framework.ServiceModel;
+using Torderel.Framework.WorkItemModel;
+using Torderel.Irw.Kernel;
+using Torderel.Irw.SystemComponents.Goal.Interface;
+using Torderel.Irw.SystemComponents.IrwDruck.Workflow;
+using Torderel.Irw.SystemComponents.Reports.Interface;
+using Torderel.Irw.SystemComponents.Reports.Kernel;
+
+namespace PrintHost
+{
+    /// <summary>
+    /// The print host's work item, started by the profile: once the shell runs, it does the job of the
+    /// command line through the parts' work items and services, prints what it did and closes the shell.
+    /// </summary>
+    [WorkItem("PrintHost.DruckWorkItem")]
+    public class DruckWorkItem : WorkItemBase
+    {
+        [ServiceDependency]
+        public IWorkItemManager WorkItemManager { get; set; }
+
+        protected override void OnRunStarted()
+        {
+            base.OnRunStarted();
+
+            // The action sources of the views shown below this work item (menus of the print windows).
+            this.Services.Add<IActionSourceHost>(this.Services.Get<IActionManager>().AddNewActionSourceHost(this.ID, this));
+            Application.Idle += this.OnFirstIdle;
+        }
+
+        /// <summary>The job runs once the shell's message loop runs.</summary>
+        private void OnFirstIdle(object sender, EventArgs e)
+        {
+            Application.Idle -= this.OnFirstIdle;
+            IList<string> job = PrintHostLauncher.Job;
+            try
+            {
+                switch (job.Count > 0 ? job[0] : string.Empty)
+                {
+                    case "goal":
+                        this.Goal(job[1], job[2]);
+                        return;
+                    case "rdl":
+                        this.Rdl(job[1], job[2], (JobTypes)Enum.Parse(typeof(JobTypes), job[3]), job[4]);
+                        return;
+                    case "diagnose":
+                        // Job 21: the reports' diagnostics window, as the diagnostics cockpit opens it.
+                        ((WorkItemBase)this.WorkItemManager.GetWorkItem(this, "Torderel.Irw.AppFrame.Diagnostics.DiagnosticsReportsWorkItem")).Run();
+                        return;
+                    case "report":
+                        this.Report(job[1], job[2], (JobTypes)Enum.Parse(typeof(JobTypes), job[3]), job[4]);
+                        return;
+                    default:
+                        Console.Error.WriteLine("Usage: PrintHost goal DATA.csv OUTDIR | rdl|report APPLICATION/REPORT DATA.csv JOB OUTDIR | diagnose");
+                        PrintHostLauncher.ExitCode = 2;
+                        break;
+                }
+            }
+            catch (Exception ex)
+            {
+                Console.Error.WriteLine("Failed: " + ex);
+                PrintHostLauncher.ExitCode = 1;
+            }
+
+            this.CloseShell();
+        }
+
+        /// <summary>
+        /// Job 19: the bookings of the file in a grid, the grid, the bookings as business objects and a
+        /// chart of them exported to Excel workbooks in the folder (Goal's export services).
+        /// </summary>
+        private void Goal(string dataFile, string folder)
+        {
+            DataTable buchungen = Daten.Read(dataFile);
+            var grid = new ExtendedGrid { Dock = DockStyle.Fill, DataSource = buchungen };
+            var form = new Form { Text = "Buchungen", Width = 500, Height = 300 };
+            form.Controls.Add(grid);
+            form.Show();
+
+            IExtendedGridExporter gridExporter = this.Services.Get<IExtendedGridExportService>().CreateExporter();
+            Console.WriteLine("Grid exporter can export: {0}", gridExporter.CanExport());
+            string gridFile = Path.Combine(folder, "Buchungen-Grid.xls");
+            string objectsFile = Path.Combine(folder, "Buchungen-Objekte.xls");
+            // The exporter's queue reports when it ran empty: the business objects follow the grid.
+            gridExporter.Finished = () => form.BeginInvoke(new Action(() =>
+            {
+                Console.WriteLine("Grid exported: {0} ({1})", gridFile, File.Exists(gridFile));
+                gridExporter.Finished = () => form.BeginInvoke(new Action(() =>
+                {
+                    Console.WriteLine("Business objects exported: {0} ({1})", objectsFile, File.Exists(objectsFile));
+                    var chart = new ExtendedChart { Text = "Buchungen", ChartType = "ColumnChart", DataSource = buchungen };
+                    IExtendedChartExporter chartExporter = this.Services.Get<IExtendedChartExportService>().CreateExporter();
+                    string chartFile = Path.Combine(folder, "Buchungen-Diagramm.xls");
+                    Console.WriteLine("Chart exported: {0} = {1}", chartFile, chartExporter.Export(chart, chartFile, true, "Buchungen"));
+                    form.Close();
+                    this.CloseShell();
+                }));
+                gridExporter.Export(buchungen.DefaultView, objectsFile, true);
+            }));
+            gridExporter.Export(grid, gridFile, true);
+        }
+
+        /// <summary>
+        /// Jobs 20 and 21: a report of the host's archive (Konfig/APPLICATION/Reports) with the bookings of the
+        /// file as its rows, run through the reports' print helper (print, preview or an export).
+        /// </summary>
+        private void Report(string href, string dataFile, JobTypes job, string folder)
+        {
+            string[] names = href.Split('/');
+            PrintHostLauncher.ExportPath = folder;
+            var helper = (WorkItemBase)this.WorkItemManager.GetWorkItem(this, "Torderel.Irw.SystemComponents.Reports.PrintHelperWorkItem");
+            helper.DefaultWorkspaceKey = this.ShowView();
+            ((IPrintHelperWorkItem)helper).PropertyWorkspace = string.Empty;
+            helper.State["Positionen"] = Daten.Read(dataFile).DefaultView;
+            helper.Run();
+            var print = (IPrintHelperWorkItem)helper;
+            print.ReportApplication = names[0];
+            print.ReportName = names[1];
+            print.JobDefinition.Variablen["Kunde"] = Path.GetFileNameWithoutExtension(dataFile);
+            print.DoJob(job);
+            Console.WriteLine("{0} {1}: {2}", job, href, string.Join(", ", Directory.GetFiles(folder)));
+        }
+
+        /// <summary>
+        /// Job 20: the RDL engine of a report of the host's archive run as the reports' print work item runs an
+        /// engine component: IrwDruck's print work item with the job definition (the report's node, the job, the
+        /// variables, the print manager) and the rows in its state.
+        /// </summary>
+        private void Rdl(string href, string dataFile, JobTypes job, string folder)
+        {
+            string[] names = href.Split('/');
+            PrintHostLauncher.ExportPath = folder;
+            IReportServer reportServer = this.Services.Get<IReportServer>();
+            var definition = new JobDefinition
+            {
+                Application = names[0],
+                Name = names[1],
+                Job = job,
+                Server = reportServer,
+                Variablen = new BaseVariablen(null),
+                Node = reportServer.GetReportNavigable(names[0], names[1]).CreateNavigator().SelectSingleNode("Report"),
+            };
+            this.Services.Get<IDefaultVariablenService>().Get(this.Context, definition.Variablen, this);
+            definition.Variablen["Kunde"] = Path.GetFileNameWithoutExtension(dataFile);
+            definition.PrintManager = this.Services.Get<IPrintManagerFactory>().Create(PrintManagerType.Default, definition);
+
+            var engine = (IrwDruckWorkItem)this.WorkItemManager.GetWorkItem(this, "Torderel.Irw.SystemComponents.IrwDruck.IrwDruckWorkItem");
+            engine.DefaultWorkspaceKey = this.ShowView();
+            engine.JobDefinition = definition;
+            engine.State["Positionen"] = Daten.Read(dataFile).DefaultView;
+            engine.Run();
+            Console.WriteLine("{0} {1}: {2}", job, href, string.Join(", ", Directory.GetFiles(folder)));
+            if (job != JobTypes.View)
+            {
+                this.CloseShell();
+            }
+        }
+
+        /// <summary>
+        /// Shows the host's view in the shell: a deck workspace where the print windows (preview, designer, lists)
+        /// show; returns the workspace's key.
+        /// </summary>
+        private string ShowView()
+        {
+            const string Key = "PrintHost.Ausgabe";
+            var view = new UserControl { Name = Key, Size = new System.Drawing.Size(900, 650) };
+            var deck = new DeckWorkspace { Name = Key, Dock = DockStyle.Fill, WorkspaceManager = this.Services.Get<IWorkspaceManager>() };
+            view.Controls.Add(deck);
+            deck.WorkItem = this;
+            this.SmartParts.Add(view, Key);
+            this.Workspaces["Torderel.Irw.ShellWorkspace"].Show(view);
+            return Key;
+        }
+
+        private void CloseShell()
+        {
+            var shellWorkspace = this.Workspaces["Torderel.Irw.ShellWorkspace"] as IShellWorkspace;
+            this.Services.Get<IPresentationManager>().CloseShell(shellWorkspace);
+        }
+    }
+
+    /// <summary>The example's data: a file of lines "A;B;C" whose first line names the columns.</summary>
+    public static class Daten
+    {
+        /// <summary>The rows of the file as a table; a column whose values are all numbers holds decimals.</summary>
+        public static DataTable Read(string file)
+        {
+            string[][] lines = File.ReadAllLines(file).Where(l => l.Trim().Length > 0).Select(l => l.Split(';')).ToArray();
+            var table = new DataTable(Path.GetFileNameWithoutExtension(file));
+            decimal number;
+            for (int c = 0; c < lines[0].Length; c++)
+            {
+                bool numeric = lines.Skip(1).All(l => decimal.TryParse(l[c], NumberStyles.Number, CultureInfo.InvariantCulture, out number));
+                table.Columns.Add(lines[0][c], numeric ? typeof(decimal) : typeof(string));
+            }
+
+            foreach (string[] line in lines.Skip(1))
+            {
+                table.Rows.Add(line.Select((v, c) => table.Columns[c].DataType == typeof(decimal) ? (object)decimal.Parse(v, CultureInfo.InvariantCulture) : v).ToArray());
+            }
+
+            return table;
+        }
+    }
+}
