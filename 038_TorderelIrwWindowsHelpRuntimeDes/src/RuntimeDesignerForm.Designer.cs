@@ -488,6 +488,9 @@ namespace Torderel.Irw.Windows.Help.RuntimeDesigner
             this.imageListTree.ColorDepth = ColorDepth.Depth32Bit;
             this.imageListButtons.ColorDepth = ColorDepth.Depth32Bit;
             this.imageListGrid.ColorDepth = ColorDepth.Depth32Bit;
+            var resources = new System.Resources.ResourceManager(typeof(RuntimeDesignerForm));
+            this.imageListTree.ImageStream = (ImageListStreamer)resources.GetObject("imageListTree.ImageStream");
+            this.imageListGrid.ImageStream = (ImageListStreamer)resources.GetObject("imageListGrid.ImageStream");
             this.textBoxHelpLinkStateValue.TextChanged += this.TextBoxHelpLinkStateValueTextChanged;
             this.buttonRefresh.Click += this.ButtonRefreshClick;
             this.buttonPin.Click += this.ButtonPinClick;

@@ -1102,6 +1102,7 @@ namespace Torderel.Framework.Windows.Controls
             bool keepLayout = (this.DataSourceChangedOption & (DataSourceChangedOptions.KeepLayout | DataSourceChangedOptions.RetainLayout | DataSourceChangedOptions.KeepSettings)) != 0;
             GridSettings layout = keepLayout && this.grid.Columns.Count > 0 ? (GridSettings)this.SaveSettings(this) : this.loadedSettings;
             bool hadCheckBoxColumn = this.ShowCheckBoxColumn;
+            bool hadSelection = this.CollectSelectedRows().Count > 0;
 
             this.raiseSelectionChanged = false;
             try
@@ -1110,8 +1111,20 @@ namespace Torderel.Framework.Windows.Controls
                 this.gridColumns.Clear();
                 this.grid.DataSource = null;
                 this.grid.Columns.Clear();
-                this.grid.DataMember = this.DataMember ?? string.Empty;
+                // A data set without a member shows its first table, as the first band. The member is set after the
+                // source: Mono's grid binds no member that was set before its source.
+                System.Data.DataSet dataSet = this.dataSource as System.Data.DataSet;
+                this.grid.DataMember = string.Empty;
                 this.grid.DataSource = this.dataSource;
+                this.grid.DataMember = string.IsNullOrEmpty(this.DataMember) && dataSet != null && dataSet.Tables.Count > 0 ? dataSet.Tables[0].TableName : this.DataMember ?? string.Empty;
+                foreach (DataGridViewColumn column in this.grid.Columns.Cast<DataGridViewColumn>().Where(c => typeof(Image).IsAssignableFrom(c.ValueType) && !(c is DataGridViewImageColumn)).ToList())
+                {
+                    // Mono's grid generates a text column, showing the type's name, for a field of images.
+                    int index = column.Index;
+                    this.grid.Columns.Remove(column);
+                    this.grid.Columns.Insert(index, new DataGridViewImageColumn { Name = column.Name, DataPropertyName = column.DataPropertyName, HeaderText = column.HeaderText });
+                }
+
                 if (hadCheckBoxColumn)
                 {
                     this.ShowCheckBoxColumn = true;
@@ -1150,7 +1163,11 @@ namespace Torderel.Framework.Windows.Controls
                 this.grid.ClearSelection();
             }
 
-            this.OnGridSelectionChanged(this, EventArgs.Empty);
+            // The selection changed unless it was empty and stays empty (a handler may then rebind the grid).
+            if (hadSelection || this.CollectSelectedRows().Count > 0)
+            {
+                this.OnGridSelectionChanged(this, EventArgs.Empty);
+            }
         }
 
         private void ApplySettings(GridSettings settings)

@@ -1773,7 +1773,7 @@ namespace Torderel.Irw.Windows.Help.RuntimeDesigner.Properties {
         }
         
         /// <summary>
-        ///   Sucht eine lokalisierte Zeichenfolge, die Control ähnelt.
+        ///   Sucht eine lokalisierte Zeichenfolge, die StateLinkRefObject ähnelt.
         /// </summary>
         internal static string StateLinkRefObject {
             get {

@@ -326,39 +326,47 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
             base.OnWaitFormShown(sender, e);
 
             // With no StartWork handler, nothing starts the work and nothing closes the dialog
-            // here, so the caller must close it.
+            // here, so the caller must close it. The work starts from the dialog's message loop,
+            // where Shown comes from on Windows (Mono raises it before the loop of ShowDialog runs,
+            // which then fails on the form the work has closed).
             if (this.go != null)
             {
-                try
+                this.WaitForm.BeginInvoke(new Action(this.DoStartWork));
+            }
+        }
+
+        /// <summary>Runs the work of <see cref="StartWork"/> and closes the dialog.</summary>
+        private void DoStartWork()
+        {
+            try
+            {
+                using (var traceScope2 = this.TraceScope)
                 {
-                    using (var traceScope2 = this.TraceScope)
+                    traceScope2.ExtraTrace("SameThread OnWaitFormShown: Before StartWork");
+                    // The work runs synchronously on the UI thread while the modal form is
+                    // showing.
+                    this.go(this, new StartWorkEventArgs(this.parameterStartWork));
+
+                    if (this.parentForm != null)
                     {
-                        traceScope2.ExtraTrace("SameThread OnWaitFormShown: Before StartWork");
-                        // The work runs synchronously on the UI thread while the modal form is
-                        // showing.
-                        this.go(this, new StartWorkEventArgs(this.parameterStartWork));
+                        // The MDI child is captured after the work so that Show can restore it
+                        // once the modal loop has ended.
+                        this.activeMdiForm = this.parentForm.ActiveMdiChild;
+                    }
 
-                        if (this.parentForm != null)
-                        {
-                            // The MDI child is captured after the work so that Show can restore it
-                            // once the modal loop has ended.
-                            this.activeMdiForm = this.parentForm.ActiveMdiChild;
-                        }
-
-                        using (var traceScope3 = this.TraceScope)
-                        {
-                            traceScope3.ExtraTrace("SameThread OnWaitFormShown: After StartWork");
-                        }
+                    using (var traceScope3 = this.TraceScope)
+                    {
+                        traceScope3.ExtraTrace("SameThread OnWaitFormShown: After StartWork");
                     }
                 }
-                finally
-                {
-                    this.TraceScope.ExtraTrace("SameThread OnWaitFormShown: Finally close");
+            }
+            finally
+            {
+                this.TraceScope.ExtraTrace("SameThread OnWaitFormShown: Finally close");
 
-                    // Close runs in finally, so a throwing handler still ends the modal loop and
-                    // the exception passes on to the caller.
-                    this.Close();
-                }
+                // Close runs in finally, so a throwing handler still ends the modal loop and
+                // the exception passes on to the message loop.
+                this.Close();
             }
         }
         #endregion
