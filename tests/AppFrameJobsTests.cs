@@ -58,13 +58,19 @@ namespace Irw.Tests
             Assert.True(this.run.CockpitOpened);
         }
 
-        /// <summary>Job 15: the list browser of the example shows the rows handed in, with its grid's context menu.</summary>
+        /// <summary>
+        /// Job 15: the list browser of the example shows the rows handed in, with its grid's context menu; its edit
+        /// form refuses a row without a name (the form stays, with the example's message) and saves the row named.
+        /// </summary>
         [Fact]
-        public void TheListBrowserShowsTheRowsHandedIn()
+        public void TheListBrowserShowsTheRowsHandedInAndItsEditFormSavesOnlyANamedRow()
         {
             Assert.Null(this.run.Failure);
             Assert.Equal(new[] { "Alpha GmbH", "Beta KG", "Gamma AG" }, this.run.GridNames);
             Assert.True(this.run.GridHasContextMenu);
+            Assert.True(this.run.EditRefusedEmptyName);
+            Assert.Equal(new[] { "Der Name des Kunden fehlt." }, this.run.Messages);
+            Assert.Equal("10002;Beta Bau KG;Bamberg", this.run.SavedRow);
         }
 
         /// <summary>Job 16: the list browser's copy action puts the selected row under the columns' captions.</summary>
@@ -140,6 +146,7 @@ namespace Irw.Tests
                 var probe = (ExampleProbe)this.domain.CreateInstanceFromAndUnwrap(typeof(ExampleProbe).Assembly.Location, typeof(ExampleProbe).FullName);
                 var thread = new Thread(() => probe.Run(Path.Combine(this.directory, "AppFrameHost.exe"), rows));
                 thread.SetApartmentState(ApartmentState.STA);
+                thread.IsBackground = true;
                 thread.Start();
                 bool finished = thread.Join(TimeSpan.FromMinutes(3));
                 this.Run = probe.Result;
@@ -150,7 +157,12 @@ namespace Irw.Tests
 
             public void Dispose()
             {
-                AppDomain.Unload(this.domain);
+                // A run that did not end keeps its domain (unloading would wait for its thread); the tests then fail.
+                if (this.Run.Finished)
+                {
+                    AppDomain.Unload(this.domain);
+                }
+
                 Directory.Delete(this.directory, true);
             }
 
@@ -184,6 +196,9 @@ namespace Irw.Tests
         public string[] GridNames;
         public bool GridHasContextMenu;
         public string CopiedText;
+        public bool EditRefusedEmptyName;
+        public string[] Messages;
+        public string SavedRow;
         public bool CalculatorRan;
         public int SheetsAfterCloseAll = -1;
         public bool CockpitOpened;
@@ -207,6 +222,8 @@ namespace Irw.Tests
 
         private IActionManager actionManager;
 
+        private ListMessageListener messages;
+
         public ExampleRun Result
         {
             get { return this.result; }
@@ -222,6 +239,18 @@ namespace Irw.Tests
                 this.steps.Enqueue(() => this.result.HelpDesignerShown = Controls(this.shell).Any(c => c.GetType().Name == "RuntimeDesignerSupportControl"));
                 this.steps.Enqueue(() => this.Execute("AppFrameHost.Kunden"));
                 this.steps.Enqueue(this.ListBrowser);
+
+                // The edit form is modal: it opens after the tick (a timer does not tick within its own tick), and the
+                // steps after it run in its message loop.
+                this.steps.Enqueue(() => this.shell.BeginInvoke((Action)(() => this.Execute("Torderel.Irw.SystemComponents.StandardUI.StandardBrowsing.ModifySelected"))));
+                this.steps.Enqueue(() => this.Edit(string.Empty));
+                this.steps.Enqueue(() => this.result.EditRefusedEmptyName = EditForm() != null && File.ReadAllLines(rows)[2] == "10002;Beta KG;Bamberg");
+                this.steps.Enqueue(() => this.Edit("Beta Bau KG"));
+                this.steps.Enqueue(() =>
+                {
+                    this.result.Messages = this.messages.Messages.Select(m => m.TextWithReplacedParameters).ToArray();
+                    this.result.SavedRow = EditForm() == null ? File.ReadAllLines(rows)[2] : null;
+                });
                 this.steps.Enqueue(() => this.Execute("Others.Calculator"));
                 this.steps.Enqueue(() => this.result.CalculatorRan = Descendants().Any(w => w.GetType().Name == "CalculatorWorkItem"));
                 this.steps.Enqueue(() => this.Execute("Window.CloseAllSheets"));
@@ -279,7 +308,8 @@ namespace Irw.Tests
                 this.shell = form;
                 this.actionManager = root.Services.Get<IActionManager>();
                 var messageManager = root.Services.Get<IMessageManager>();
-                messageManager.MessageListeners[MessageManager.MessageBoxListenerKey] = new ListMessageListener(MessageManager.MessageBoxListenerKey, root, null);
+                this.messages = new ListMessageListener(MessageManager.MessageBoxListenerKey, root, null);
+                messageManager.MessageListeners[MessageManager.MessageBoxListenerKey] = this.messages;
             }
 
             try
@@ -297,6 +327,19 @@ namespace Irw.Tests
                 this.timer.Stop();
                 this.shell.Close();
             }
+        }
+
+        private static Form EditForm()
+        {
+            return Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && Controls(f).Any(c => c.GetType().Name == "KundeDetailView"));
+        }
+
+        /// <summary>Enters the name in the open edit form and presses its OK.</summary>
+        private void Edit(string name)
+        {
+            Form form = EditForm();
+            Controls(form).OfType<TextBox>().Single(t => t.Name == "name").Text = name;
+            Controls(form).OfType<Button>().First(b => b.Text == "OK").PerformClick();
         }
 
         private void Execute(string action)

@@ -25,12 +25,15 @@ namespace AppFrameHost
 
         public KundeDetailView()
         {
-            var table = new TableLayoutPanel { Dock = DockStyle.Fill, ColumnCount = 2, RowCount = 3, Padding = new Padding(8) };
+            var table = new TableLayoutPanel { Dock = DockStyle.Fill, ColumnCount = 2, RowCount = 4, Padding = new Padding(8) };
             table.ColumnStyles.Add(new ColumnStyle(SizeType.Absolute, 90));
             table.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100));
             AddRow(table, "Nummer:", this.nummer);
             AddRow(table, "Name:", this.name);
             AddRow(table, "Ort:", this.ort);
+
+            // The rest of the height stays below the rows (Mono stretches the last auto-sized row).
+            table.RowStyles.Add(new RowStyle(SizeType.Percent, 100));
             this.Controls.Add(table);
             this.Size = new Size(360, 120);
         }
