@@ -144,11 +144,14 @@ namespace Irw.Tests
                 var setup = new AppDomainSetup { ApplicationBase = this.directory, ConfigurationFile = Path.Combine(this.directory, "AppFrameHost.exe.config") };
                 this.domain = AppDomain.CreateDomain("AppFrameHost", null, setup);
                 var probe = (ExampleProbe)this.domain.CreateInstanceFromAndUnwrap(typeof(ExampleProbe).Assembly.Location, typeof(ExampleProbe).FullName);
+                // The program makes its folder the process's current directory: the tests after it keep theirs.
+                string current = Environment.CurrentDirectory;
                 var thread = new Thread(() => probe.Run(Path.Combine(this.directory, "AppFrameHost.exe"), rows));
                 thread.SetApartmentState(ApartmentState.STA);
                 thread.IsBackground = true;
                 thread.Start();
                 bool finished = thread.Join(TimeSpan.FromMinutes(3));
+                Environment.CurrentDirectory = current;
                 this.Run = probe.Result;
                 this.Run.Finished = finished;
             }
