@@ -130,8 +130,6 @@ namespace Irw.Tests
         {
             private readonly string directory = Path.Combine(Path.GetTempPath(), "AppFrameJobsTests-" + Guid.NewGuid().ToString("N"));
 
-            private readonly AppDomain domain;
-
             public StartedExample()
             {
                 string example = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "examples", "AppFrameHost", "bin", "Debug", "net48"));
@@ -142,8 +140,8 @@ namespace Irw.Tests
                 File.WriteAllText(rows, "Nummer;Name;Ort\n10001;Alpha GmbH;Ansbach\n10002;Beta KG;Bamberg\n10003;Gamma AG;Coburg\n");
 
                 var setup = new AppDomainSetup { ApplicationBase = this.directory, ConfigurationFile = Path.Combine(this.directory, "AppFrameHost.exe.config") };
-                this.domain = AppDomain.CreateDomain("AppFrameHost", null, setup);
-                var probe = (ExampleProbe)this.domain.CreateInstanceFromAndUnwrap(typeof(ExampleProbe).Assembly.Location, typeof(ExampleProbe).FullName);
+                AppDomain domain = AppDomain.CreateDomain("AppFrameHost", null, setup);
+                var probe = (ExampleProbe)domain.CreateInstanceFromAndUnwrap(typeof(ExampleProbe).Assembly.Location, typeof(ExampleProbe).FullName);
                 // The program makes its folder the process's current directory: the tests after it keep theirs.
                 string current = Environment.CurrentDirectory;
                 var thread = new Thread(() => probe.Run(Path.Combine(this.directory, "AppFrameHost.exe"), rows));
@@ -160,12 +158,7 @@ namespace Irw.Tests
 
             public void Dispose()
             {
-                // A run that did not end keeps its domain (unloading would wait for its thread); the tests then fail.
-                if (this.Run.Finished)
-                {
-                    AppDomain.Unload(this.domain);
-                }
-
+                // The example's domain stays loaded, as the exception tool's test leaves its own (no unloading under Mono).
                 Directory.Delete(this.directory, true);
             }
 
