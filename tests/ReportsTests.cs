@@ -93,19 +93,21 @@ namespace Irw.Tests
         [Fact]
         public void EveryJobIsFormattedUnderThePrintManagersName()
         {
-            // The workflow sets jobs under the names of its actions (PDF, PassToWord, JobPreview,
+            // The workflow sets jobs under the names of its actions (PDF, PassToWord, JobPreview, View,
             // ...), the print managers compare them with their own names (Export_PDF, PassTo_Word,
             // Preview, ...): the same values. The engine lookup contains(@JobType, job) and the job
-            // files format the job, so each value must come out under the first name it was
-            // declared with, whichever alias set it.
-            foreach (FieldInfo field in typeof(JobTypes).GetFields(BindingFlags.Public | BindingFlags.Static))
+            // files format the job, so each value must come out under the print managers' name, which
+            // is declared last of the value's names, whichever alias set it.
+            FieldInfo[] fields = typeof(JobTypes).GetFields(BindingFlags.Public | BindingFlags.Static);
+            foreach (FieldInfo field in fields)
             {
                 JobTypes job = (JobTypes)field.GetValue(null);
-                string first = typeof(JobTypes).GetFields(BindingFlags.Public | BindingFlags.Static)
-                    .First(f => (JobTypes)f.GetValue(null) == job).Name;
-                Assert.Equal(first, job.ToString());
+                string own = fields.Last(f => (JobTypes)f.GetValue(null) == job).Name;
+                Assert.Equal(own, job.ToString());
             }
 
+            Assert.Equal("Preview", JobTypes.View.ToString());
+            Assert.Equal("Preview", JobTypes.PrintOrPreview.ToString());
             Assert.Equal(JobTypes.Export_PDF, JobTypes.PDF);
             Assert.Equal("Export_PDF, Execute_Job", (JobTypes.PDF | JobTypes.ExecuteZusatz).ToString());
             Assert.Equal(JobTypes.PassTo_Writer, (JobTypes)Enum.Parse(typeof(JobTypes), JobTypes.PassToSw.ToString()));

@@ -109,6 +109,20 @@ namespace PrintHost
             this.RootWorkItem.Services.Get<IPlugInManager>().ActivatePlugIns();
         }
 
+        /// <summary>
+        /// Debug builds switch on the check for cross-thread calls. Mono's X11 driver handles the events of every
+        /// thread's windows on the thread that reads them, so under Mono the check trips over the driver itself once a
+        /// window runs on a thread of its own (the reports' wait dialog of a print job), and that thread ends: the print
+        /// host leaves the check off where Mono runs.
+        /// </summary>
+        protected override void OnDetermineEnableCheckForIllegalCrossThreadCalls()
+        {
+            if (Type.GetType("Mono.Runtime") == null)
+            {
+                base.OnDetermineEnableCheckForIllegalCrossThreadCalls();
+            }
+        }
+
         /// <summary>The print host is started directly, not through the kernel's program link.</summary>
         protected override bool OnProgramLinkInitialRegistrations(string[] args)
         {
@@ -161,9 +175,10 @@ namespace PrintHost
     }
 
     /// <summary>
-    /// The print host's program settings as the reports read them: the user's settings from the settings manager;
-    /// the host keeps no export packages or document organisation of its own, so those settings stay as the
-    /// caller gave them.
+    /// The print host's program settings as the reports read them: the user's settings from the settings manager; every
+    /// group of reports exports into the active export path (the job's variable CurrentExportPath) under the name the
+    /// reports build, with no folder or name expression of its own; the host keeps no document organisation, so those
+    /// settings stay as the caller gave them.
     /// </summary>
     [Service(typeof(IProgrammEinstellungenService), AddOnDemand = true)]
     public sealed class PrintHostEinstellungenService : IProgrammEinstellungenService
@@ -180,15 +195,23 @@ namespace PrintHost
         {
         }
 
+        /// <summary>The export settings of a group: [0] the path ("Aktiver Datenpfad"), [2] the folder and [4] the name
+        /// expression (none).</summary>
         public bool GetExportItem(int nExportAuswertungsid, string[] strExportSetting)
         {
+            for (int i = 0; i < strExportSetting.Length; i++)
+            {
+                strExportSetting[i] = i == 0 ? "Aktiver Datenpfad" : string.Empty;
+            }
+
             return true;
         }
     }
 
     /// <summary>
-    /// The print host's default variables of a report job: today's date, the data folder of the context and the
-    /// export folder (the one the job names, else the environment's).
+    /// The print host's default variables of a report job: today's date, the data folder, consultant, client and year of
+    /// the context (as the reports' export sets them) and the export folder (the one the job names, else the
+    /// environment's).
     /// </summary>
     [Service(typeof(IDefaultVariablenService), AddOnDemand = true)]
     public sealed class PrintHostVariablenService : IDefaultVariablenService
@@ -200,6 +223,9 @@ namespace PrintHost
         {
             variablen["Datum"] = DateTime.Today;
             variablen["Datenpfad"] = context == null ? null : context.Datapath;
+            variablen["Consult"] = context == null ? 0 : context.Consult;
+            variablen["Client"] = context == null ? 0 : context.Client;
+            variablen["Year"] = context == null ? 0 : context.CalendarYearOfWjBegin;
             variablen["CurrentExportPath"] = PrintHostLauncher.ExportPath ?? this.EnvironmentService.GetCurrentExportPath();
         }
     }

@@ -1,6 +1,8 @@
 // Stands in for the ADO type library interop (interop.adodb.dll): the record set and field interfaces,
-// the enums and the record set event delegates that part 029's Crystal record sets implement and name.
+// the enums and the record set event delegates that part 029's Crystal record sets implement and name; the members
+// are those the Crystal stand-in reads a record set's rows with.
 using System.Collections;
+using System.Runtime.InteropServices;
 
 namespace interop.adodb.dll
 {
@@ -9,9 +11,16 @@ namespace interop.adodb.dll
     {
     }
 
-    /// <summary>ADO 1.5 record set.</summary>
+    /// <summary>ADO 1.5 record set: the rows as the Crystal stand-in reads them.</summary>
     public interface Recordset15 : _ADO
     {
+        bool EOF { get; }
+
+        Fields Fields { get; }
+
+        void MoveFirst();
+
+        void MoveNext();
     }
 
     /// <summary>ADO 2.0 record set.</summary>
@@ -47,6 +56,9 @@ namespace interop.adodb.dll
     /// <summary>ADO 1.5 field collection.</summary>
     public interface Fields15 : _Collection
     {
+        int Count { get; }
+
+        Field this[object Index] { get; }
     }
 
     /// <summary>ADO 2.0 field collection.</summary>
@@ -62,6 +74,9 @@ namespace interop.adodb.dll
     /// <summary>ADO 2.0 field.</summary>
     public interface Field20 : _ADO
     {
+        string Name { get; }
+
+        object Value { get; }
     }
 
     /// <summary>A field of a record set.</summary>
@@ -75,10 +90,51 @@ namespace interop.adodb.dll
     }
 
     /// <summary>
-    /// The record set co-class: a new record set, not opened on any source.
+    /// The record set co-class: a new record set, not opened on any source: it has no fields and no rows, and moving in
+    /// it fails as in a closed record set.
     /// </summary>
-    public class RecordsetClass : Recordset
+    public class RecordsetClass : Recordset, Fields
     {
+        public bool EOF
+        {
+            get { return true; }
+        }
+
+        public Fields Fields
+        {
+            get { return this; }
+        }
+
+        public int Count
+        {
+            get { return 0; }
+        }
+
+        /// <summary>No field: ADO's "item not found in the collection".</summary>
+        public Field this[object Index]
+        {
+            get { throw new COMException("Das Objekt ist in der Auflistung, die dem angeforderten Namen oder der Ordinalzahl entspricht, nicht vorhanden.", unchecked((int)0x800A0CC1)); }
+        }
+
+        public void MoveFirst()
+        {
+            throw Closed();
+        }
+
+        public void MoveNext()
+        {
+            throw Closed();
+        }
+
+        public IEnumerator GetEnumerator()
+        {
+            return new Field[0].GetEnumerator();
+        }
+
+        private static COMException Closed()
+        {
+            return new COMException("Der Vorgang ist für ein geschlossenes Objekt nicht zulässig.", unchecked((int)0x800A0E78));
+        }
     }
 
     /// <summary>Absolute page or position, or one of the special positions.</summary>

@@ -208,7 +208,7 @@ namespace TORDEREL.Crystal.Interop.CRAXDRT11
     }
 
     /// <summary>A report object of the model.</summary>
-    public class ReportObject : IReportObject, IFieldObject, ICROleObject, IBlobFieldObject
+    public partial class ReportObject : IReportObject, IFieldObject, ICROleObject, IBlobFieldObject
     {
         private readonly FieldFont font = new FieldFont();
 
@@ -296,7 +296,7 @@ namespace TORDEREL.Crystal.Interop.CRAXDRT11
     }
 
     /// <summary>A section of a report.</summary>
-    public class Section : ISection
+    public partial class Section : ISection
     {
         private readonly ReportObjects reportObjects = new ReportObjects();
 
@@ -572,7 +572,7 @@ namespace TORDEREL.Crystal.Interop.CRAXDRT11
     }
 
     /// <summary>A table the report reads.</summary>
-    public class DatabaseTable
+    public partial class DatabaseTable
     {
         private readonly ConnectionProperties connectionProperties = new ConnectionProperties();
 
@@ -736,7 +736,7 @@ namespace TORDEREL.Crystal.Interop.CRAXDRT11
     }
 
     /// <summary>A report of the model.</summary>
-    public class ReportClass : Report
+    public partial class ReportClass : Report
     {
         private readonly Sections sections = new Sections();
         private readonly Database database = new Database();

@@ -12,6 +12,8 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Printing;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows.Forms;
@@ -230,8 +232,8 @@ namespace TORDEREL.DruckService.Interop.DVBSPrintSrv
         public object[] DuplicateTextList { get; set; }
     }
 
-    /// <summary>The general printer.</summary>
-    public class PSOleStructGeneralPrinter
+    /// <summary>The general printer (a dispatch object of its own type as well, see Printer.cs).</summary>
+    public class PSOleStructGeneralPrinter : MarshalByRefObject
     {
         public string strPrinterName { get; set; }
     }
@@ -464,6 +466,12 @@ namespace TORDEREL.DruckService.Interop.DVBSPrintSrv
     /// <summary>The print service co-class: keeps the documents, the tool selection and the output unit.</summary>
     public class OlePrintServiceClass : OlePrintService
     {
+        /// <summary>The document class of Crystal reports.</summary>
+        internal const int CrystalDocClass = 3;
+
+        /// <summary>The tool ID of the Crystal Reports runtime.</summary>
+        internal const int CrystalToolID = 45;
+
         /// <summary>The tools every document class offers: display/print, PDF and RTF (Word).</summary>
         private static readonly PSOleStructToolInfo[] s_Tools =
         {
@@ -473,6 +481,7 @@ namespace TORDEREL.DruckService.Interop.DVBSPrintSrv
         };
 
         private readonly List<OlePrintDocClass> m_Docs = new List<OlePrintDocClass>();
+        private readonly OlePrinterClass m_Printer = new OlePrinterClass();
         private readonly Dictionary<long, PSOleStructToolInfo> m_ExecutionTools = new Dictionary<long, PSOleStructToolInfo>();
         private readonly List<IPSOleStructExportData> m_ExportDataList = new List<IPSOleStructExportData>();
         private int m_Options;
@@ -512,11 +521,16 @@ namespace TORDEREL.DruckService.Interop.DVBSPrintSrv
             m_OutputUnit = 0;
         }
 
-        /// <summary>No printer object is given out: part 005 declares its own IOlePrinter, which no class here can
-        /// implement, so callers get null (and read an empty printer name).</summary>
+        /// <summary>The service's printer (a dispatch object, see Printer.cs).</summary>
         public object GetPrinterClass()
         {
-            return null;
+            return DispatchProxy.Create(m_Printer);
+        }
+
+        /// <summary>The service's printer.</summary>
+        internal OlePrinterClass Printer
+        {
+            get { return m_Printer; }
         }
 
         /// <summary>Adds a document of the given type at the end of the list.</summary>
@@ -556,10 +570,19 @@ namespace TORDEREL.DruckService.Interop.DVBSPrintSrv
             return index >= 0 && index < m_Docs.Count ? m_Docs[index] : null;
         }
 
-        /// <summary>The installed tools (the same for every document class).</summary>
+        /// <summary>The tools installed for a document class: the Crystal Reports runtime for Crystal documents, the page
+        /// tool for documents of EMF pages, display/print, PDF and RTF (Word) for every other class.</summary>
         public object GetInstalledToolObjects(int toolType)
         {
-            return (PSOleStructToolInfo[])s_Tools.Clone();
+            switch (toolType)
+            {
+                case CrystalDocClass:
+                    return new[] { new PSOleStructToolInfo { ToolID = CrystalToolID, strTool = "Crystal Reports Runtime XI" } };
+                case (int)TT.TT_NEXTGEN_XGRID:
+                    return new[] { new PSOleStructToolInfo { ToolID = (int)TOOL.OP_XGRID_PRINTING, strTool = "EMF-Seiten" } };
+                default:
+                    return (PSOleStructToolInfo[])s_Tools.Clone();
+            }
         }
 
         /// <summary>Selects the tool a document class uses for an action.</summary>
@@ -763,6 +786,7 @@ namespace TORDEREL.DruckService.Interop.DVBSPrintSrv
         private PSOleStructExportDataClass m_ExportData = new PSOleStructExportDataClass();
         private object m_ToolInterface;
         private object m_ToolInterface2;
+        private string m_ReportFile;
         private object m_ZoomLevel;
         private int m_Options;
         private int m_PageCount;
@@ -815,8 +839,9 @@ namespace TORDEREL.DruckService.Interop.DVBSPrintSrv
         }
 
         /// <summary>Runs an output: with a window, the preview in it; otherwise by action (<see cref="EX"/> codes): show
-        /// in a window of its own, print, PDF to the PDF data's file, RTF (or PDF, if the PDF tool is selected for
-        /// export) to the export data's file, or export by the export data's type. False when there is nothing to do.</summary>
+        /// in a window of its own, print, PDF to the PDF data's file, export to the export data's file (a text document as
+        /// RTF, or PDF if the PDF tool is selected for export; the pages of a report or of EMF pages by the export data's
+        /// type: RTF, Excel or text), or export by the export data's type. False when there is nothing to do.</summary>
         public bool Execute(int action, object window, object sync)
         {
             IntPtr handle = WindowOf(window);
@@ -837,6 +862,10 @@ namespace TORDEREL.DruckService.Interop.DVBSPrintSrv
                 case (int)EX.EX_DEFAULT_EXPORT_PDF:
                     return WriteFile(m_PdfData.strFileName, true);
                 case (int)EX.EX_EXPORT_RTF:
+                    if (IsPageDocument)
+                    {
+                        return ExportPages();
+                    }
                     PSOleStructToolInfo tool = m_Service.GetExecutionTool((int)RTFDocTypes.RTF_TYPE_RICH_TEXT, (int)RTFActionTypes.RTF_ACTION_SELECT_EXPORT);
                     return WriteFile(m_ExportData.strFileName, tool != null && tool.ToolID == (int)ToolID.Rtf2PdfToolGUID);
                 case (int)ExportActionTypes.EXPORT_ACTION_EXPORT:
@@ -890,9 +919,17 @@ namespace TORDEREL.DruckService.Interop.DVBSPrintSrv
             return m_DocType;
         }
 
-        /// <summary>The report tool's interfaces set by SetToolInterfaces (none otherwise).</summary>
+        /// <summary>The report tool's interfaces set by SetToolInterfaces; else, where the Crystal tool is selected for
+        /// Crystal documents and the layout names a report file, the second is the Crystal report the tool opens from it.</summary>
         public void GetToolInterfaces(out object toolInterface, out object toolInterface2)
         {
+            string reportFile = m_Layout.GetToolFile();
+            PSOleStructToolInfo tool = m_Service.GetExecutionTool(OlePrintServiceClass.CrystalDocClass, (int)EX.EX_DEFAULT_SHOW);
+            if (!string.IsNullOrEmpty(reportFile) && reportFile != m_ReportFile && tool != null && tool.ToolID == OlePrintServiceClass.CrystalToolID)
+            {
+                m_ToolInterface2 = TORDEREL.Crystal.Interop.CRAXDRT11.ReportClass.Open(reportFile);
+                m_ReportFile = reportFile;
+            }
             toolInterface = m_ToolInterface;
             toolInterface2 = m_ToolInterface2;
         }
@@ -1014,37 +1051,30 @@ namespace TORDEREL.DruckService.Interop.DVBSPrintSrv
             }
         }
 
-        /// <summary>Prints the document's text on the layout's printer (the default printer when it names none), in as
-        /// many originals as the layout asks for.</summary>
+        /// <summary>Prints the document's pages on the layout's printer (the general printer while it is activated, the
+        /// default printer when the layout names none), in as many originals as the layout asks for.</summary>
         public void PrintOut(bool showDialog)
         {
             if (!m_Service.PrintersAvailable())
             {
                 throw new COMException("Es ist kein Drucker installiert.", unchecked((int)0x80040154));
             }
-            string[] lines = PrintOutput.Lines(m_Name, ReadText());
+            List<OutputPage> pages = Pages();
             int next = 0;
             using (PrintDocument document = new PrintDocument())
             {
                 document.DocumentName = m_Name;
+                document.PrinterSettings.PrinterName = m_Service.Printer.Resolve(m_Layout.PrinterName);
                 PSOleStructDuplicate duplicate = (PSOleStructDuplicate)m_Layout.GetDuplicateObject();
                 document.PrinterSettings.Copies = (short)Math.Max(1, (int)duplicate.nOriginal);
                 document.PrintPage += (sender, e) =>
                 {
-                    using (Font font = new Font(FontFamily.GenericMonospace, 10f))
-                    {
-                        float y = e.MarginBounds.Top;
-                        while (next < lines.Length && y + font.Height <= e.MarginBounds.Bottom)
-                        {
-                            e.Graphics.DrawString(lines[next++], font, Brushes.Black, e.MarginBounds.Left, y);
-                            y += font.Height;
-                        }
-                    }
-                    e.HasMorePages = next < lines.Length;
+                    PrintOutput.Draw(e.Graphics, pages[next++]);
+                    e.HasMorePages = next < pages.Count;
                 };
                 document.Print();
             }
-            Done(PrintOutput.PageCount(lines.Length));
+            Done(pages.Count);
         }
 
         /// <summary>The handle a window argument carries (an IntPtr, an int, or nothing).</summary>
@@ -1074,38 +1104,122 @@ namespace TORDEREL.DruckService.Interop.DVBSPrintSrv
             return source.Length > 0 && File.Exists(source) ? File.ReadAllText(source, Encoding.Default) : source;
         }
 
+        /// <summary>Whether the document shows pages of its own: a Crystal report of its tool, or a folder of EMF pages.</summary>
+        private bool IsPageDocument
+        {
+            get
+            {
+                object tool, report;
+                GetToolInterfaces(out tool, out report);
+                string source = Convert.ToString(FirstDataSource());
+                return report is TORDEREL.Crystal.Interop.CRAXDRT11.ReportClass || (!string.IsNullOrEmpty(source) && Directory.Exists(source));
+            }
+        }
+
+        /// <summary>The document's pages: those of its Crystal report, of its folder of EMF pages, or of its text.</summary>
+        private List<OutputPage> Pages()
+        {
+            object tool, report;
+            GetToolInterfaces(out tool, out report);
+            string source = Convert.ToString(FirstDataSource());
+            if (report is TORDEREL.Crystal.Interop.CRAXDRT11.ReportClass)
+            {
+                return ((TORDEREL.Crystal.Interop.CRAXDRT11.ReportClass)report).Render();
+            }
+            return !string.IsNullOrEmpty(source) && Directory.Exists(source) ? PrintOutput.EmfPages(source) : PrintOutput.TextPages(m_Name, ReadText());
+        }
+
+        /// <summary>Shows the document in a rich text box in the window: a text document's text (RTF as RTF), the lines
+        /// of another document's pages.</summary>
         private bool ShowPreview(Control parent)
         {
             ClosePreview();
-            m_Preview = new RichTextBox { ReadOnly = true, Size = parent.ClientSize, Visible = !m_Hidden };
-            string text = ReadText();
-            if (PrintOutput.IsRtf(text))
+            m_Preview = new RichTextBox { ReadOnly = true, Size = parent.ClientSize, Visible = !m_Hidden, WordWrap = false };
+            int pages;
+            if (IsPageDocument)
             {
-                m_Preview.Rtf = text;
+                List<OutputPage> output = Pages();
+                m_Preview.Font = new Font(FontFamily.GenericMonospace, 9f);
+                m_Preview.Lines = PrintOutput.TextLines(output, 12).Select(l => l == "\f" ? new string('-', 80) : l).ToArray();
+                pages = output.Count;
             }
             else
             {
-                m_Preview.Text = text;
+                string text = ReadText();
+                if (PrintOutput.IsRtf(text))
+                {
+                    m_Preview.Rtf = text;
+                }
+                else
+                {
+                    m_Preview.Text = text;
+                }
+                pages = PrintOutput.TextPages(m_Name, text).Count;
             }
             parent.Controls.Add(m_Preview);
             if (m_ZoomLevel != null)
             {
                 m_Preview.ZoomFactor = Convert.ToSingle(m_ZoomLevel) / 100f;
             }
-            Done(PrintOutput.PageCount(m_Preview.Lines.Length));
+            Done(pages);
             return true;
         }
 
-        /// <summary>Writes the document as a PDF or RTF file; false when no file is given.</summary>
+        /// <summary>Writes the document as a PDF or RTF file (a text document's RTF source as it is); false when no file
+        /// is given.</summary>
         private bool WriteFile(string fileName, bool pdf)
         {
             if (string.IsNullOrEmpty(fileName))
             {
                 return false;
             }
-            string text = ReadText();
-            Done(pdf ? PrintOutput.WritePdf(fileName, m_Name, text) : PrintOutput.WriteRtf(fileName, m_Name, text));
+            if (pdf)
+            {
+                Done(PrintOutput.WritePdf(fileName, Pages()));
+            }
+            else if (!IsPageDocument && PrintOutput.IsRtf(ReadText()))
+            {
+                File.WriteAllText(fileName, ReadText(), Encoding.Default);
+                Done(PrintOutput.TextPages(m_Name, ReadText()).Count);
+            }
+            else
+            {
+                List<OutputPage> pages = Pages();
+                PrintOutput.WriteRtf(fileName, PrintOutput.TextLines(pages, 12));
+                Done(pages.Count);
+            }
             return true;
+        }
+
+        /// <summary>Exports a report's or EMF document's pages to the export data's file by its type: RTF, an Excel
+        /// workbook, or text at the report's characters per inch (10 by default); false for other types or no file.</summary>
+        private bool ExportPages()
+        {
+            string fileName = m_ExportData.strFileName;
+            if (string.IsNullOrEmpty(fileName))
+            {
+                return false;
+            }
+            List<OutputPage> pages = Pages();
+            object tool, report;
+            GetToolInterfaces(out tool, out report);
+            TORDEREL.Crystal.Interop.CRAXDRT11.ReportClass crystal = report as TORDEREL.Crystal.Interop.CRAXDRT11.ReportClass;
+            switch (m_ExportData.nExportType)
+            {
+                case (int)ET.ET_RTF:
+                    Done(pages.Count);
+                    PrintOutput.WriteRtf(fileName, PrintOutput.TextLines(pages, 12));
+                    return true;
+                case (int)ET.ET_XLS:
+                    Done(PrintOutput.WriteXls(fileName, pages));
+                    return true;
+                case (int)ET.ET_TEXT_DELIMITER:
+                    bool own = crystal != null && !crystal.ExportOptions.UseDefaultCharactersPerInch && crystal.ExportOptions.UserDefinedCharactersPerInch > 0;
+                    Done(PrintOutput.WriteText(fileName, pages, own ? crystal.ExportOptions.UserDefinedCharactersPerInch : 10));
+                    return true;
+                default:
+                    return false;
+            }
         }
 
         /// <summary>Exports by the export data's type: 0 the data source file itself, 1 a PDF; other types have no tool.</summary>
@@ -1146,16 +1260,16 @@ namespace TORDEREL.DruckService.Interop.DVBSPrintSrv
         public string Caption { get; set; }
     }
 
-    /// <summary>The layout of a print document: printer, margin, format and duplex structures as set, the duplicate
-    /// counts, the report tool file and the layout's extended attributes.</summary>
+    /// <summary>The layout of a print document: its printer, margin, format, duplex and head-and-foot structures (got and
+    /// set by value, see Printer.cs), the duplicate counts, the report tool file and the layout's extended attributes.</summary>
     public class OlePrintLayoutClass : IOlePrintLayout
     {
         private readonly Dictionary<string, string> m_Attributes = new Dictionary<string, string>();
-        private object m_Printer;
-        private object m_Margins;
-        private object m_DuplexForm;
-        private object m_HeadAndFoot;
-        private object m_Format;
+        private PSOleStructPrinter m_Printer = new PSOleStructPrinter();
+        private PSOleStructMargins m_Margins = new PSOleStructMargins();
+        private PSOleStructDuplexForm m_DuplexForm = new PSOleStructDuplexForm();
+        private PSOleStructHeadAndFoot m_HeadAndFoot = new PSOleStructHeadAndFoot();
+        private PSOleStructFormat m_Format = new PSOleStructFormat();
         private PSOleStructDuplicate m_Duplicate = new PSOleStructDuplicate { nOriginal = 1 };
         private int m_DuplexPrint;
         private bool m_Changed;
@@ -1163,51 +1277,63 @@ namespace TORDEREL.DruckService.Interop.DVBSPrintSrv
 
         public object GetPSPrinterObject()
         {
-            return m_Printer;
+            return DispatchProxy.Create(Copy(m_Printer));
         }
 
         public object GetMarginsObject()
         {
-            return m_Margins;
+            return DispatchProxy.Create(Copy(m_Margins));
         }
 
         public object GetDuplexFormObject()
         {
-            return m_DuplexForm;
+            return DispatchProxy.Create(Copy(m_DuplexForm));
         }
 
         public object GetHeadAndFootObject()
         {
-            return m_HeadAndFoot;
+            return DispatchProxy.Create(Copy(m_HeadAndFoot));
         }
 
         public object GetFormatObject()
         {
-            return m_Format;
+            return DispatchProxy.Create(Copy(m_Format));
         }
 
         public void SetMarginsObject(object margins)
         {
-            m_Margins = margins;
+            m_Margins = Copy((PSOleStructMargins)DispatchProxy.TargetOf(margins));
             m_Changed = true;
         }
 
         public void SetDuplexFormObject(object duplexForm)
         {
-            m_DuplexForm = duplexForm;
+            m_DuplexForm = Copy((PSOleStructDuplexForm)DispatchProxy.TargetOf(duplexForm));
             m_Changed = true;
         }
 
         public void SetHeadAndFootObject(object headAndFoot)
         {
-            m_HeadAndFoot = headAndFoot;
+            m_HeadAndFoot = Copy((PSOleStructHeadAndFoot)DispatchProxy.TargetOf(headAndFoot));
             m_Changed = true;
         }
 
         public void SetFormatObject(object format)
         {
-            m_Format = format;
+            m_Format = Copy((PSOleStructFormat)DispatchProxy.TargetOf(format));
             m_Changed = true;
+        }
+
+        /// <summary>The printer the layout names (empty: the default printer).</summary>
+        internal string PrinterName
+        {
+            get { return m_Printer.strPrinterName; }
+        }
+
+        /// <summary>A copy of a structure.</summary>
+        private static T Copy<T>(T structure)
+        {
+            return (T)typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(structure, null);
         }
 
         public object GetDuplicateObject()
@@ -1316,11 +1442,11 @@ namespace TORDEREL.DruckService.Interop.DVBSPrintSrv
         public void Copy(IOlePrintLayout source)
         {
             OlePrintLayoutClass layout = (OlePrintLayoutClass)source;
-            m_Printer = layout.m_Printer;
-            m_Margins = layout.m_Margins;
-            m_DuplexForm = layout.m_DuplexForm;
-            m_HeadAndFoot = layout.m_HeadAndFoot;
-            m_Format = layout.m_Format;
+            m_Printer = Copy(layout.m_Printer);
+            m_Margins = Copy(layout.m_Margins);
+            m_DuplexForm = Copy(layout.m_DuplexForm);
+            m_HeadAndFoot = Copy(layout.m_HeadAndFoot);
+            m_Format = Copy(layout.m_Format);
             m_Duplicate = new PSOleStructDuplicate { nOriginal = layout.m_Duplicate.nOriginal, nDuplicate = layout.m_Duplicate.nDuplicate, DuplicateTextList = layout.m_Duplicate.DuplicateTextList };
             m_DuplexPrint = layout.m_DuplexPrint;
             m_ToolFile = layout.m_ToolFile;

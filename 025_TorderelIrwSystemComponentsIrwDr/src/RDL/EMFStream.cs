@@ -27,6 +27,10 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL
         internal const Int32 EM_FORMATRANGE = 0x0439;
 
         Metafile m_Metafile = null;
+
+        /// <summary>The records each page's metafile was read from: GDI's metafile functions are missing where Mono
+        /// runs (see MetafileToByteArray).</summary>
+        static readonly System.Runtime.CompilerServices.ConditionalWeakTable<Metafile, byte[]> s_Records = new System.Runtime.CompilerServices.ConditionalWeakTable<Metafile, byte[]>();
         string m_Tempfilename;               // MetaFilename for optimization in worker thread of undirect, because stream to emf doesn't work there
 
 #region external function and structures
@@ -600,14 +604,14 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL
                     }
                 }
                 else
-                    m_Metafile = new Metafile(this);
+                    m_Metafile = Read(this);
                 return m_Metafile;
             }
             else
             {
                 if (m_Metafile == null)
                 {
-                    m_Metafile = new Metafile(m_Tempfilename);
+                    m_Metafile = Read(new MemoryStream(File.ReadAllBytes(m_Tempfilename)));
                 }
                 return m_Metafile;
             }
@@ -835,8 +839,21 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL
             return mf;
         }
 
+        /// <summary>A metafile read from a stream, whose records are kept for MetafileToByteArray.</summary>
+        static Metafile Read(Stream stream)
+        {
+            var records = new MemoryStream();
+            stream.CopyTo(records);
+            var mf = new Metafile(new MemoryStream(records.ToArray()));
+            s_Records.Add(mf, records.ToArray());
+            return mf;
+        }
+
         public static byte[] MetafileToByteArray(Metafile mf)
         {
+            byte[] records;
+            if (Environment.OSVersion.Platform != PlatformID.Win32NT && s_Records.TryGetValue(mf, out records))
+                return records;
             // The clone is used because taking the EMF handle from a Metafile makes that Metafile
             // unusable; the caller's object stays intact.
             var mf1 = (Metafile)mf.Clone();

@@ -2707,10 +2707,8 @@ namespace Torderel.Irw.SystemComponents.Reports.PrintManager
                     if (!ExportFileDialog(jobDefinition, strDefaultExt, strFilter, overwrite, showSaveAs, ref strCurPath))
                         return false;
 
-                    // Takes the folder part of the chosen path. A path without a backslash would
-                    // make the index -1 and throw.
-                    int i = strCurPath.LastIndexOf("\\");
-                    string str = strCurPath.Substring(0, i);
+                    // Takes the folder part of the chosen path.
+                    string str = Path.GetDirectoryName(strCurPath);
 
                     // Wenn der Ordner im SaveDialog geändert wurde übernehmen wir dies
                     if (str != strExportPathSetting)
