@@ -35,7 +35,7 @@ namespace Irw.Tests
     /// The shell's window is left out (a shell work item without it stands in, and sets the main context as
     /// the shell does); the use-case launcher, which needs that window, records what it is asked to run.
     /// </summary>
-    public class TelemodulJobsTests : IDisposable
+    public partial class TelemodulJobsTests : IDisposable
     {
         private const string NotImplemented = "Torderel.Irw.RWTelemodulPro.00001";
 
@@ -174,6 +174,8 @@ namespace Irw.Tests
             object current = typeof(WelcomeWorkItem).Assembly.GetType("Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow.Resource", true)
                 .GetProperty("WelcomeWorkItem_DoUpdate_Version_aktuell_", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
             Assert.Equal(current, welcome.State["Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.InternalShares.State.TmUpdate"]);
+            WelcomeView view = welcome.Items.OfType<object>().Select(i => i is KeyValuePair<string, object> ? ((KeyValuePair<string, object>)i).Value : i).OfType<WelcomeView>().Single();
+            Assert.Equal(current, view.Controls["labelUpdate"].Text);
             Assert.Empty(this.messages.Messages);
         }
 

@@ -1,0 +1,222 @@
+using System;
+using System.Collections.Generic;
+using System.Data.SqlClient;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using Torderel.Framework.Data;
+using Torderel.Framework.Data.DataObjects;
+using Torderel.Irw.SystemComponents.Data.MetaData.Interface;
+using Xunit;
+
+namespace Irw.Tests
+{
+    /// <summary>
+    /// Runs alone: it points the process (and the programs it starts) at its SQL server.
+    /// </summary>
+    [CollectionDefinition("DatabaseMode", DisableParallelization = true)]
+    public class DatabaseModeCollection
+    {
+    }
+
+    /// <summary>
+    /// The Telemodul in database mode (the office's settings choose the database) against the SQL
+    /// Server stand-in (stubs/SqlServer), which the fixture starts on a free port with the program's
+    /// schema; the accounting program's client 12/345 has the fiscal year 2026. The accounting
+    /// program's part is played by the COM example (examples/TelemodulHost) in a process of its own.
+    /// </summary>
+    [Collection("DatabaseMode")]
+    public class DatabaseModeTests : IClassFixture<DatabaseModeTests.StartedInDatabaseMode>
+    {
+        private const string Case =
+            "<?xml version=\"1.0\" encoding=\"ISO-8859-1\"?><ERKLAERUNGS_UEBERMITTLUNG><VORSATZ><DATUM_ERSTELLUNG>2026-12-01</DATUM_ERSTELLUNG>"
+            + "<UHRZEIT_ERSTELLUNG>10:15:00</UHRZEIT_ERSTELLUNG></VORSATZ><INFO_DATEN><ANMELDUNGSTYP>Umsatzsteuer-Voranmeldung</ANMELDUNGSTYP>"
+            + "<KUNDENINFO>12/345/2026</KUNDENINFO><BETRAG>{0}</BETRAG></INFO_DATEN><DATENSATZSTAT><VA_ZEITRAUM><JAHR>26</JAHR>"
+            + "<ZEITRAUM>11</ZEITRAUM></VA_ZEITRAUM></DATENSATZSTAT></ERKLAERUNGS_UEBERMITTLUNG>";
+
+        private readonly StartedInDatabaseMode started;
+
+        public DatabaseModeTests(StartedInDatabaseMode started)
+        {
+            this.started = started;
+        }
+
+        /// <summary>
+        /// The case is stored as a row of its client and fiscal year (drawn from the accounting
+        /// program's clients) with the next number of the pool, and read back from the database.
+        /// </summary>
+        [Fact]
+        public void ACaseHandedOverIsStoredAsARowOfItsClientAndReadBack()
+        {
+            string output = this.started.RunHost("UStVA-11.xml", "1234");
+
+            Assert.Contains("UStVA-11.xml) = 0", output);
+            Assert.Contains("IsDatenbankModusAktiv() = 1", output);
+            Assert.Contains("ReadDomFromFile(" + Path.Combine(this.started.Directory, "UStVA-11.xml") + ") = 1", output);
+            Assert.Contains("<KUNDENINFO>12/345/2026</KUNDENINFO>", output);
+            object[] row = Assert.Single(this.started.Query("SELECT MdtId, WJ, DelVersion, Berater, Mandant, LfdNr FROM TORDEREL.u_tm_Verwaltung WHERE Dateiname = 'UStVA-11.eor'"));
+            Assert.Equal(new object[] { 2, 20260101, int.MaxValue, 12, 345 }, row.Take(5));
+            Assert.Equal(row[5], this.started.Query("SELECT [Top] FROM TORDEREL.u_dzs_SeqNum WHERE MdtId = 2 AND WJ = 20260101").Single()[0]);
+        }
+
+        /// <summary>
+        /// Handing over a stored case again closes its current version with the number of the
+        /// delete's transaction and inserts the new version under a later transaction; both
+        /// transactions are finished as committed.
+        /// </summary>
+        [Fact]
+        public void ACaseHandedOverAgainClosesTheStoredVersionUnderItsTransactionNumber()
+        {
+            Assert.Contains("UStVA-Korrektur.xml) = 0", this.started.RunHost("UStVA-Korrektur.xml", "10"));
+            Assert.Contains("UStVA-Korrektur.xml) = 0", this.started.RunHost("UStVA-Korrektur.xml", "20"));
+
+            List<object[]> versions = this.started.Query(
+                "SELECT v.LfdNr, v.InsVersion, v.DelVersion, v.Betrag, t.Status FROM TORDEREL.u_tm_Verwaltung v"
+                + " JOIN TORDEREL.u_irw_Transactions t ON t.TransNo = v.InsVersion WHERE v.Dateiname = 'UStVA-Korrektur.eor' ORDER BY v.InsVersion");
+            Assert.Equal(2, versions.Count);
+            Assert.Equal(versions[0][0], versions[1][0]);
+            Assert.Equal(10m, versions[0][3]);
+            Assert.Equal(20m, versions[1][3]);
+            Assert.Equal(int.MaxValue, versions[1][2]);
+            int closedBy = (int)versions[0][2];
+            Assert.InRange(closedBy, (int)versions[0][1] + 1, (int)versions[1][1] - 1);
+            Assert.All(versions, v => Assert.Equal(1, v[4]));
+            Assert.Equal(1, this.started.Query("SELECT Status FROM TORDEREL.u_irw_Transactions WHERE TransNo = " + closedBy).Single()[0]);
+        }
+
+        /// <summary>
+        /// The metadata of the tables comes from the server's catalog views: alias, key, types
+        /// (tinyint, a one-character nchar, the decimal's scale) and the version columns.
+        /// </summary>
+        [Fact]
+        public void TheMetadataOfATableIsReadFromTheCatalogUnderItsAlias()
+        {
+            var provider = new SqlMetadataProvider(ConnectionManager.BuildConnectionString("Irw.mdf", null, null), new[] { "u_" });
+
+            IDbObjectMetadata table;
+            Assert.True(provider.GetMetadata().TryGetValue("TmVerwaltung", out table));
+
+            Assert.Equal("u_tm_Verwaltung", table.Name);
+            Assert.True(table.HasVersion && table.HasMdtId && table.HasWJ);
+            Assert.Equal(new[] { "LfdNr" }, table.PrimaryKeyFields.Select(f => f.Name).Where(n => n == "LfdNr"));
+            Func<string, IColumnMetadata> column = name => table.SortedColumns.Single(c => c.ColumnName == name);
+            Assert.Equal("tinyint", column("Berichtigungskennzeichen").SqlType);
+            Assert.Equal(1, column("Festschreibestatus").CharLength);
+            Assert.Equal(2, column("Betrag").NumericScale);
+            Assert.False(column("LfdNr").IsNullable);
+        }
+
+        /// <summary>
+        /// The stand-in with the program's schema and the client 12/345, and the office's settings
+        /// (KanzleiRWT in the HOME of the host runs) choosing the database.
+        /// </summary>
+        public sealed class StartedInDatabaseMode : IDisposable
+        {
+            private readonly Process server;
+            private readonly Dictionary<string, string> environment = new Dictionary<string, string>();
+
+            public StartedInDatabaseMode()
+            {
+                this.Directory = Path.Combine(Path.GetTempPath(), "DatabaseModeTests-" + Guid.NewGuid().ToString("N"));
+                System.IO.Directory.CreateDirectory(this.Directory);
+                string baseDirectory = AppDomain.CurrentDomain.BaseDirectory;
+                this.server = Process.Start(new ProcessStartInfo("dotnet")
+                {
+                    Arguments = string.Format("\"{0}\" --data \"{1}\" --port 0 --schema \"{2}\" --stop-on-eof",
+                        Path.GetFullPath(Path.Combine(baseDirectory, "../../../../stubs/SqlServer/bin/Debug/net10.0/SqlServer.dll")),
+                        Path.Combine(this.Directory, "server"), Path.Combine(baseDirectory, "Datenbank")),
+                    UseShellExecute = false,
+                    RedirectStandardInput = true,
+                    RedirectStandardOutput = true
+                });
+                string listening = this.server.StandardOutput.ReadLine() ?? string.Empty;
+                Assert.StartsWith("listening on ", listening);
+                this.SetEnvironment("TORDEREL_SQLSERVER", "tcp:" + listening.Substring("listening on ".Length));
+                if (Environment.GetEnvironmentVariable("NTLM_USER_FILE") == null)
+                {
+                    // Windows authentication (the program passes no password) through gss-ntlmssp.
+                    File.WriteAllText(Path.Combine(this.Directory, "ntlm"), "TORDEREL:" + Environment.UserName + ":standin\n");
+                    this.SetEnvironment("NTLM_USER_FILE", Path.Combine(this.Directory, "ntlm"));
+                }
+
+                this.Query("INSERT INTO TORDEREL.u_dzs_MdtIdTab (MdtId, BerNr, MandNr, RecyclerNr, Name) VALUES (2, 12, 345, 0, N'Bäckerei Huber');"
+                    + " INSERT INTO TORDEREL.u_dzs_MdtWJ (MdtId, WJ, WjBeg, WjEnd) VALUES (2, 20260101, 20260101, 20261231)");
+
+                string settings = Path.Combine(this.Directory, "home", ".config", "TORDEREL", "Settings");
+                System.IO.Directory.CreateDirectory(settings);
+                const string Allgemein = "Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface.OptionenAllgemein";
+                new XDocument(new XElement("Settings", new XAttribute("context", "KanzleiRWT"),
+                    new XElement("Setting", new XAttribute("key", Allgemein + "UserSettings.Eor"), new XAttribute("type", Allgemein + "EorSettings"),
+                        new XElement("OptionenAllgemeinEorSettings", new XElement("CheckDatenuebergabeDatenbank", "true"))))).Save(Path.Combine(settings, "KanzleiRWT.config"));
+            }
+
+            public string Directory { get; private set; }
+
+            /// <summary>
+            /// Runs the COM example (examples/TelemodulHost), which starts the program as the
+            /// accounting program does and hands it the case; returns what it printed.
+            /// </summary>
+            public string RunHost(string name, string amount)
+            {
+                string xml = Path.Combine(this.Directory, name);
+                File.WriteAllText(xml, string.Format(Case, amount), System.Text.Encoding.GetEncoding("iso-8859-1"));
+                var info = new ProcessStartInfo("mono", "\"" + Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory,
+                    "../../../../examples/TelemodulHost/bin/Debug/net48/TelemodulHost.exe")) + "\" \"" + xml + "\"")
+                {
+                    UseShellExecute = false,
+                    RedirectStandardOutput = true
+                };
+                info.EnvironmentVariables["HOME"] = Path.Combine(this.Directory, "home");
+                using (Process host = Process.Start(info))
+                {
+                    string output = host.StandardOutput.ReadToEnd();
+                    Assert.True(host.WaitForExit(180000), "the host did not end");
+                    Assert.True(host.ExitCode == 0, output);
+                    return output;
+                }
+            }
+
+            /// <summary>The rows of a statement on the database Irw, as the program would read them.</summary>
+            public List<object[]> Query(string sql)
+            {
+                var rows = new List<object[]>();
+                using (var connection = new SqlConnection(ConnectionManager.BuildConnectionString("Irw.mdf", null, null)))
+                using (var command = new SqlCommand(sql, connection))
+                {
+                    connection.Open();
+                    using (SqlDataReader reader = command.ExecuteReader())
+                    {
+                        while (reader.Read())
+                        {
+                            var row = new object[reader.FieldCount];
+                            reader.GetValues(row);
+                            rows.Add(row);
+                        }
+                    }
+                }
+
+                return rows;
+            }
+
+            public void Dispose()
+            {
+                SqlConnection.ClearAllPools();
+                this.server.StandardInput.Close();
+                this.server.WaitForExit(60000);
+                foreach (KeyValuePair<string, string> variable in this.environment)
+                {
+                    Environment.SetEnvironmentVariable(variable.Key, variable.Value);
+                }
+
+                System.IO.Directory.Delete(this.Directory, true);
+            }
+
+            private void SetEnvironment(string name, string value)
+            {
+                this.environment[name] = Environment.GetEnvironmentVariable(name);
+                Environment.SetEnvironmentVariable(name, value);
+            }
+        }
+    }
+}
