@@ -9,7 +9,9 @@ using Torderel.Framework.PlugInModel;
 using Torderel.Framework.ServiceModel;
 using Torderel.Framework.SettingsModel;
 using Torderel.Irw.Kernel;
+using Torderel.Framework.WorkItemModel;
 using Torderel.Irw.SystemComponents.AppFrame.Interface;
+using Torderel.Irw.SystemComponents.Data.MetaData.Interface;
 using Torderel.Irw.SystemComponents.Reports.Interface;
 
 namespace PrintHost
@@ -227,6 +229,23 @@ namespace PrintHost
             variablen["Client"] = context == null ? 0 : context.Client;
             variablen["Year"] = context == null ? 0 : context.CalendarYearOfWjBegin;
             variablen["CurrentExportPath"] = PrintHostLauncher.ExportPath ?? this.EnvironmentService.GetCurrentExportPath();
+        }
+    }
+
+    /// <summary>
+    /// The metadata of the print host's database, the accounting program's Irw (the reports' engines and IrwDruck's
+    /// services read their tables through it): read from the server's catalog when the data layer first needs it.
+    /// </summary>
+    [Service(typeof(IMetaDataSpecificService), AddOnDemand = true)]
+    public sealed class PrintHostMetaDataService : MetaDataServiceBase
+    {
+        /// <summary>The service component of the database Irw.</summary>
+        public const string Component = "(Irw){87007A7A-8811-4269-8048-2C28CF7B6C3E}";
+
+        [InjectionConstructor]
+        public PrintHostMetaDataService([ServiceDependency] WorkItem workItem)
+            : base(workItem, Component)
+        {
         }
     }
 }

@@ -311,11 +311,11 @@ namespace TORDEREL.Crystal.Interop.CRAXDRT11
             }
         }
 
-        /// <summary>The rows of a record set, each a field's value by its name.</summary>
+        /// <summary>The rows of a record set from its first on, each a field's value by its name.</summary>
         private static List<Dictionary<string, object>> Read(interop.adodb.dll.Recordset records)
         {
             var rows = new List<Dictionary<string, object>>();
-            if (records == null || records.EOF)
+            if (records == null)
             {
                 return rows;
             }

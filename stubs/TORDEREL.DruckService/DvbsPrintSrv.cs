@@ -1134,7 +1134,7 @@ namespace TORDEREL.DruckService.Interop.DVBSPrintSrv
         private bool ShowPreview(Control parent)
         {
             ClosePreview();
-            m_Preview = new RichTextBox { ReadOnly = true, Size = parent.ClientSize, Visible = !m_Hidden, WordWrap = false };
+            m_Preview = new RichTextBox { ReadOnly = true, BackColor = Color.White, Size = parent.ClientSize, Visible = !m_Hidden, WordWrap = false };
             int pages;
             if (IsPageDocument)
             {

@@ -222,10 +222,10 @@ namespace TORDEREL.DruckService.Interop.DVBSPrintSrv
             return pages;
         }
 
-        /// <summary>Writes the pages as text at the characters per inch; returns their number.</summary>
+        /// <summary>Writes the pages as Latin-1 text at the characters per inch; returns their number.</summary>
         public static int WriteText(string fileName, List<OutputPage> pages, int charactersPerInch)
         {
-            File.WriteAllLines(fileName, TextLines(pages, charactersPerInch), Encoding.Default);
+            File.WriteAllLines(fileName, TextLines(pages, charactersPerInch), s_Latin1);
             return pages.Count;
         }
 

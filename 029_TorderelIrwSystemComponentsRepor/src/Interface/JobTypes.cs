@@ -15,8 +15,8 @@ namespace Torderel.Irw.SystemComponents.Reports.Interface
 		// (e.g. Export_PDF, which they test). Mono keeps names declared by value in that order (it sorts them, not
 		// stably, only when they are not), and Enum.ToString gives the last of a value's names: the print managers'
 		// one, which the engine lookup contains(@JobType, job) and the job files rely on. The values after Fax are
-		// jobs of their own, compared as whole values, and single bits (Header, Main, ReportLayoutAndPrinterManagement,
-		// Standard) with the mask DataOutput of the counted values. Check with ReportsTests before moving a line.
+		// jobs of their own, compared as whole values, and single bits (Header, Main, Standard) with the mask
+		// DataOutput of the counted values. Check with ReportsTests before moving a line.
 		None                    = 0x0000,
 		JobPrint                = Print,
 		PRINT                   = Print,
@@ -28,6 +28,11 @@ namespace Torderel.Irw.SystemComponents.Reports.Interface
 		PrintOrPreview          = Preview,
 		/// <summary>IrwDruck's preview of a report: the preview job of the print helper.</summary>
 		View                    = Preview,
+		/// <summary>
+		/// The preview with the report's layout and printer management (the print helper's preview
+		/// with its output settings), tested alone or together with Print.
+		/// </summary>
+		ReportLayoutAndPrinterManagement = Preview,
 		Preview                 = 0x0002,
 		RTF                     = Export_RTF,
 		JobExportRTF            = Export_RTF,
@@ -132,10 +137,6 @@ namespace Torderel.Irw.SystemComponents.Reports.Interface
 		DataOutput              = 0x00ff,
 		Header                  = 0x0100,
 		Main                    = 0x0200,
-		/// <summary>
-		/// Single bit: report layout and printer management, tested alone or together with Print.
-		/// </summary>
-		ReportLayoutAndPrinterManagement = 0x0400,
 		/// <summary>
 		/// Single bit that a job file never keeps: it is cleared when a job is written and read.
 		/// </summary>

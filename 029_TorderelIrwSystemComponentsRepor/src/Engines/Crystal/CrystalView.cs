@@ -1446,7 +1446,9 @@ namespace Torderel.Irw.SystemComponents.Reports.Engines.Crystal
 				return;
 			}
 
-			if (m.Msg == 0x0002/*WM_DESTROY*/ )
+			// Not while the view is being disposed: Mono destroys the handle inside Dispose and sends
+			// WM_DESTROY at once, so disposing again would recurse.
+			if (m.Msg == 0x0002/*WM_DESTROY*/ && !this.Disposing)
 			{
 				base.Dispose();
 			}
@@ -1603,6 +1605,15 @@ namespace Torderel.Irw.SystemComponents.Reports.Engines.Crystal
 
 		private void CrystalView_Enter(object sender, EventArgs e)
 		{
+			// Mono has no user32: there the preview control that the print service put into this view
+			// gets the focus.
+			if (Environment.OSVersion.Platform != PlatformID.Win32NT)
+			{
+				if (this.Controls.Count > 0)
+					this.Controls[this.Controls.Count - 1].Focus();
+				return;
+			}
+
 			// Walks the last child chain of the hosted window to reach the inner preview control
 			// for keyboard focus.
 			IntPtr childHwnd = GetWindow(this.Handle,(int)GWCmd.GW_HWNDLAST);
