@@ -196,7 +196,7 @@ namespace TORDEREL.DruckService.Interop.DVBSPrintSrv
         /// <summary>The printer's name where it is installed, else the default printer's.</summary>
         public string GetPrinterName(string printer, object defaultValue)
         {
-            return Settings(printer).IsValid ? printer : GetDefaultPrinterName();
+            return !string.IsNullOrEmpty(printer) && Settings(printer).IsValid ? printer : GetDefaultPrinterName();
         }
 
         /// <summary>The printer's duplex setting (1 simplex, 2 vertical, 3 horizontal), as its default page settings give it.</summary>
