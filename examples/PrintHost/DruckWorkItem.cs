@@ -113,23 +113,39 @@ namespace PrintHost
 
         /// <summary>
         /// Jobs 20 and 21: a report of the host's archive (Konfig/APPLICATION/Reports) with the bookings of the
-        /// file as its rows, run through the reports' print helper (print, preview or an export).
+        /// file as its rows, run through the reports' print helper (print, preview or an export) with the reports'
+        /// validation: a booking without an amount is a condition of the report that stops its output. The shell
+        /// closes after a job that is not a preview.
         /// </summary>
         private void Report(string href, string dataFile, JobTypes job, string folder)
         {
             string[] names = href.Split('/');
             PrintHostLauncher.ExportPath = folder;
+            DataTable buchungen = Daten.Read(dataFile);
             var helper = (WorkItemBase)this.WorkItemManager.GetWorkItem(this, "Torderel.Irw.SystemComponents.Reports.PrintHelperWorkItem");
             helper.DefaultWorkspaceKey = this.ShowView();
             ((IPrintHelperWorkItem)helper).PropertyWorkspace = string.Empty;
-            helper.State["Positionen"] = Daten.Read(dataFile).DefaultView;
+            helper.State["Positionen"] = buchungen.DefaultView;
             helper.Run();
             var print = (IPrintHelperWorkItem)helper;
             print.ReportApplication = names[0];
             print.ReportName = names[1];
             print.JobDefinition.Variablen["Kunde"] = Path.GetFileNameWithoutExtension(dataFile);
+            print.JobSub |= JobSubTypes.Validieren;
+            int ohneBetrag = buchungen.Columns.Contains("Betrag") ? buchungen.Rows.Cast<DataRow>().Count(r => string.IsNullOrWhiteSpace(Convert.ToString(r["Betrag"], CultureInfo.InvariantCulture))) : 0;
+            if (ohneBetrag > 0)
+            {
+                print.JobDefinition.Node.CreateNavigator().AppendChild(string.Format(CultureInfo.InvariantCulture,
+                    "<Conditions><Condition><Value>Error</Value><Reason>{0} Buchung(en) ohne Betrag</Reason></Condition></Conditions>", ohneBetrag));
+            }
+
             print.DoJob(job);
             Console.WriteLine("{0} {1}: {2}", job, href, string.Join(", ", Directory.GetFiles(folder)));
+
+            if (job != JobTypes.Preview)
+            {
+                this.CloseShell();
+            }
         }
 
         /// <summary>
