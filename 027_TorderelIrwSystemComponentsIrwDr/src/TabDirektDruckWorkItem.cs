@@ -851,9 +851,10 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Workflow
 			using (TimerHelper timerHelper = new TimerHelper("TabDirektDruck - DoOneJob"))
 			{
 				// Text measurement uses the default printer's graphics, so the column widths
-				// depend on that printer.
+				// depend on that printer. Mono makes no measurement graphics of a printer: there
+				// the screen's measures the texts.
 				PrinterSettings printerSettings = new PrinterSettings();
-				using (System.Drawing.Graphics graphics = printerSettings.CreateMeasurementGraphics())
+				using (System.Drawing.Graphics graphics = Environment.OSVersion.Platform == PlatformID.Win32NT ? printerSettings.CreateMeasurementGraphics() : System.Drawing.Graphics.FromHwnd(IntPtr.Zero))
 				{
 					// Liste kopieren
 					System.Collections.IList listCopy = GetDataSource();

@@ -14,6 +14,7 @@ using Torderel.Framework.ServiceModel;
 using Torderel.Framework.WorkItemModel;
 using Torderel.Irw.Kernel;
 using Torderel.Irw.SystemComponents.Goal.Interface;
+using Torderel.Irw.SystemComponents.IrwDruck.Interface;
 using Torderel.Irw.SystemComponents.IrwDruck.Workflow;
 using Torderel.Irw.SystemComponents.Reports.Interface;
 using Torderel.Irw.SystemComponents.Reports.Kernel;
@@ -61,8 +62,11 @@ namespace PrintHost
                     case "report":
                         this.Report(job[1], job[2], (JobTypes)Enum.Parse(typeof(JobTypes), job[3]), job[4]);
                         return;
+                    case "tabelle":
+                        this.Tabelle(job[1], job[2]);
+                        return;
                     default:
-                        Console.Error.WriteLine("Usage: PrintHost goal DATA.csv OUTDIR | rdl|report APPLICATION/REPORT DATA.csv JOB OUTDIR | diagnose");
+                        Console.Error.WriteLine("Usage: PrintHost goal DATA.csv OUTDIR | rdl|report APPLICATION/REPORT DATA.csv JOB OUTDIR | tabelle DATA.csv OUTDIR | diagnose");
                         PrintHostLauncher.ExitCode = 2;
                         break;
                 }
@@ -178,6 +182,31 @@ namespace PrintHost
             engine.Run();
             Console.WriteLine("{0} {1}: {2}", job, href, string.Join(", ", Directory.GetFiles(folder)));
             if (job != JobTypes.View)
+            {
+                this.CloseShell();
+            }
+        }
+
+        /// <summary>
+        /// Job 20: the direct print of a grid, as a list's "print list" starts it: the bookings of the file in a grid
+        /// of the host's view, IrwDruck's direct print work item (the report Common/TabellenDirektDruck) with the grid,
+        /// run by the action PrintTable; its dialog chooses print, preview or export. The shell closes after a choice
+        /// that is not the preview.
+        /// </summary>
+        private void Tabelle(string dataFile, string folder)
+        {
+            PrintHostLauncher.ExportPath = folder;
+            string key = this.ShowView();
+            var grid = new ExtendedGrid { Key = "PrintHost.Buchungen", Dock = DockStyle.Fill, DataSource = Daten.Read(dataFile).DefaultView };
+            this.Workspaces[key].Show(grid);
+            var direktDruck = (WorkItemBase)this.WorkItemManager.GetWorkItem(this, "Torderel.Irw.SystemComponents.IrwDruck.TabDirektDruckWorkItem");
+            direktDruck.DefaultWorkspaceKey = key;
+            ((ITabDirektDruckWorkItem)direktDruck).SetExtendedGrid(grid);
+            direktDruck.Run();
+            this.Services.Get<IActionManager>().GetAction("Torderel.Irw.Common.PrintTable").Execute();
+            object chosen = direktDruck.State["TabellenDirektDruckSettingsButton"];
+            Console.WriteLine("Tabelle {0}: {1}", chosen, string.Join(", ", Directory.GetFiles(folder)));
+            if (!(chosen is JobTypes) || (JobTypes)chosen != JobTypes.Preview)
             {
                 this.CloseShell();
             }

@@ -1,12 +1,14 @@
 // Stands in for the parts of TORDEREL.DruckService.Interop.DVBSPrintSrv (the maker's print service, a COM server)
 // that part 005 does not embed. Not the maker's render engine, but a plain service that lets the callers' print jobs
 // run: documents are kept in a list (AddDoc/GetDoc/MoveDoc/RemoveDoc), each with its layout, data sources, PDF and
-// export data; the installed tools are a display, a PDF and an RTF tool, and the tool selected per class and action is
-// kept; output units are begun, joined and ended. Executing a document shows its text in a rich text box inside the
-// caller's window (preview), writes a minimal PDF or an RTF file at the path of its PDF or export data (the document's
-// name and the text of its data source), or prints that text on an installed printer. Interfaces that part 005 embeds
-// itself (IOlePrinter, the IPSOleStruct* structures, the PDF parameter manager) can't be implemented here: the service
-// gives out no printer object and has no PDF parameter manager.
+// export data; the installed tools are those of an installed machine by document class (display, PDF and RTF; the
+// Crystal tool for Crystal reports; the tool for documents of EMF pages), and the tool selected per class and action is
+// kept; output units are begun, joined and ended. A document's pages are a Crystal report's pages (the Crystal
+// stand-in renders them from its model and data), the EMF pages of its data source folder, or the text of its data
+// source. Executing a document shows its pages inside the caller's window (preview), writes a PDF or an RTF file at
+// the path of its PDF or export data, exports them by the export data's type, or prints them on an installed printer.
+// The printer object, the layout's structures (Printer.cs) and the PDF parameter manager (PdfParamManager.cs) are
+// handed out as dispatch objects, since part 005 embeds their interfaces itself.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -645,11 +647,10 @@ namespace TORDEREL.DruckService.Interop.DVBSPrintSrv
             m_OutputUnitCopies = copies;
         }
 
-        /// <summary>No PDF parameter manager is installed (its interface is part 005's own).</summary>
+        /// <summary>The PDF parameter manager (PdfParamManager.cs), a dispatch object.</summary>
         public object GetPDFParamManager()
         {
-            // REGDB_E_CLASSNOTREG: the COM class of the PDF parameter manager is not registered.
-            throw new COMException("Der PDF-Parametermanager ist auf diesem Rechner nicht installiert.", unchecked((int)0x80040154));
+            return PdfParamManager.Dispatch;
         }
 
         /// <summary>Whether any printer is installed.</summary>

@@ -251,15 +251,21 @@ namespace TORDEREL.DruckService.Interop.DVBSPrintSrv
             return pages.Count;
         }
 
-        /// <summary>Draws a page's texts on a printer's or a control's graphics.</summary>
+        /// <summary>Draws a page's texts on a printer's graphics (Mono's printer graphics, a PostScript surface, draw in
+        /// points whatever their page unit is).</summary>
         public static void Draw(Graphics graphics, OutputPage page)
         {
-            graphics.PageUnit = GraphicsUnit.Millimeter;
+            bool points = Type.GetType("Mono.Runtime") != null;
+            float scale = points ? 72f / 25.4f : 1f;
+            if (!points)
+            {
+                graphics.PageUnit = GraphicsUnit.Millimeter;
+            }
             foreach (OutputText text in page.Texts)
             {
                 using (Font font = new Font("Arial", text.Size, text.Bold ? FontStyle.Bold : FontStyle.Regular, GraphicsUnit.Point))
                 {
-                    graphics.DrawString(text.Text, font, Brushes.Black, text.X, text.Y);
+                    graphics.DrawString(text.Text, font, Brushes.Black, text.X * scale, text.Y * scale);
                 }
             }
         }

@@ -60,13 +60,28 @@ namespace TORDEREL.DruckService.Interop.DVBSPrintSrv
             }
             try
             {
-                object result = method.Invoke(m_Target, args);
-                return new ReturnMessage(result, args, args.Length, call.LogicalCallContext, call);
+                ParameterInfo[] parameters = method.GetParameters();
+                object[] values = args.Select((a, i) => Convert(a, parameters[i].ParameterType.IsByRef ? parameters[i].ParameterType.GetElementType() : parameters[i].ParameterType)).ToArray();
+                object result = method.Invoke(m_Target, values);
+                Type returnType = ((MethodInfo)call.MethodBase).ReturnType;
+                return new ReturnMessage(Convert(result, returnType), values, values.Length, call.LogicalCallContext, call);
             }
             catch (TargetInvocationException ex)
             {
                 return new ReturnMessage(ex.InnerException, call);
             }
+        }
+
+        /// <summary>An enumeration's value as its number or a number as the enumeration (the caller's and the object's
+        /// types of a dispatch member may differ so, as a dispatch call's variants do not).</summary>
+        private static object Convert(object value, Type type)
+        {
+            if (value == null || type == typeof(void) || type.IsInstanceOfType(value) || !(value is Enum || value.GetType().IsPrimitive))
+            {
+                return value;
+            }
+
+            return type.IsEnum ? Enum.ToObject(type, value) : System.Convert.ChangeType(value, type);
         }
 
         private MethodInfo Find(string name, int arguments)
@@ -164,11 +179,11 @@ namespace TORDEREL.DruckService.Interop.DVBSPrintSrv
             devMode = null;
         }
 
-        /// <summary>Whether the printer can print on both sides.</summary>
+        /// <summary>Whether the printer (an installed one, or the default printer for none) can print on both sides.</summary>
         public bool IsDuplexPrinter(string printer)
         {
             PrinterSettings settings = Settings(printer);
-            return settings.IsValid && settings.CanDuplex;
+            return settings != null && settings.IsValid && settings.CanDuplex;
         }
 
         public bool IsGeneralPrinterActivated()
@@ -193,17 +208,18 @@ namespace TORDEREL.DruckService.Interop.DVBSPrintSrv
             m_GeneralPrinterActivated = activate;
         }
 
-        /// <summary>The printer's name where it is installed, else the default printer's.</summary>
+        /// <summary>The printer's name where it is installed, else the default printer's (so for the setting
+        /// "Standarddrucker").</summary>
         public string GetPrinterName(string printer, object defaultValue)
         {
-            return !string.IsNullOrEmpty(printer) && Settings(printer).IsValid ? printer : GetDefaultPrinterName();
+            return Installed(printer) ? printer : GetDefaultPrinterName();
         }
 
         /// <summary>The printer's duplex setting (1 simplex, 2 vertical, 3 horizontal), as its default page settings give it.</summary>
         public int GetDuplex(string printer)
         {
             PrinterSettings settings = Settings(printer);
-            return settings.IsValid ? (int)settings.Duplex : (int)Duplex.Simplex;
+            return settings != null && settings.IsValid ? (int)settings.Duplex : (int)Duplex.Simplex;
         }
 
         /// <summary>The names of the installed printers.</summary>
@@ -212,10 +228,11 @@ namespace TORDEREL.DruckService.Interop.DVBSPrintSrv
             list = PrinterSettings.InstalledPrinters.Cast<string>().Cast<object>().ToArray();
         }
 
-        /// <summary>No PDF printer: the print service's PDF parameter manager is not installed (see GetPDFParamManager).</summary>
+        /// <summary>No PDF printer: no PDF printer driver is installed (the PDF parameter manager's tool is none; the
+        /// service writes PDFs with its own tool).</summary>
         public void GetPDFPrinterData(ref int paramSetId, ref string printer, ref string driver, ref string port, ref object devMode, ref int type)
         {
-            throw new System.Runtime.InteropServices.COMException("Der PDF-Parametermanager ist auf diesem Rechner nicht installiert.", unchecked((int)0x80040154));
+            throw new System.Runtime.InteropServices.COMException("Es ist kein PDF-Drucker installiert.", unchecked((int)0x80040154));
         }
 
         /// <summary>The printer a document prints on, as GetPSPrinterData resolves it.</summary>
@@ -228,14 +245,20 @@ namespace TORDEREL.DruckService.Interop.DVBSPrintSrv
             return printer;
         }
 
+        private static bool Installed(string printer)
+        {
+            return !string.IsNullOrEmpty(printer) && PrinterSettings.InstalledPrinters.Cast<string>().Contains(printer);
+        }
+
+        /// <summary>The settings of an installed printer, of the default printer for none, null for another name.</summary>
         private static PrinterSettings Settings(string printer)
         {
             PrinterSettings settings = new PrinterSettings();
-            if (!string.IsNullOrEmpty(printer))
+            if (Installed(printer))
             {
                 settings.PrinterName = printer;
             }
-            return settings;
+            return string.IsNullOrEmpty(printer) || Installed(printer) ? settings : null;
         }
     }
 }

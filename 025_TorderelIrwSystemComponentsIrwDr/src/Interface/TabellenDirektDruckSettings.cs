@@ -11,8 +11,9 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Interface
     /// stores a new value sets IsDirty and raises PropertyChanged. Setting the same value again
     /// does neither.
     /// </summary>
+    // No [XmlSerializerAssembly]: it names a serializer generated into this assembly when it is built, which this
+    // build does not generate, so the XmlSerializer generates it when it is first used.
     [Serializable]
-    [XmlSerializerAssembly]
     [XmlRoot("tabellenDirektDruckSettings")]
     public class TabellenDirektDruckSettings : INotifyPropertyChanged, ISettings
     {

@@ -282,7 +282,16 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
           t = m_Liste.GetType().GetElementType();
         }
 
-        AddToPDC(TypeDescriptor.GetProperties(t));
+        // Items that describe themselves (ICustomTypeDescriptor, e.g. the records of a grid's direct print) have
+        // their columns on the instance only: the type's reflected properties would not name them.
+        if (typeof(ICustomTypeDescriptor).IsAssignableFrom(t) && m_IList.Count > 0)
+        {
+          AddToPDC(TypeDescriptor.GetProperties(m_IList[0]));
+        }
+        else
+        {
+          AddToPDC(TypeDescriptor.GetProperties(t));
+        }
       }
       else if (m_ibindinglist != null)
       {
