@@ -222,8 +222,12 @@ namespace Torderel.Irw.SystemComponents.Reports.Presentation
         // once leaves exactly one subscription, however many times activation ran before.
         System.Windows.Forms.Application.Idle -= new EventHandler( this.Application_IdleQueryStatus );   //zweimal vorsorglich, vorher immer doppelt
         System.Windows.Forms.Application.Idle += new EventHandler( this.Application_IdleQueryStatus );
+        this.m_IdleThread = System.Threading.Thread.CurrentThread;
       }
     }
+
+    /// <summary>The thread whose idle the view waits for (the one that activated it).</summary>
+    private System.Threading.Thread m_IdleThread;
 
     void ActivateContentInternal()
     {
@@ -264,6 +268,10 @@ namespace Torderel.Irw.SystemComponents.Reports.Presentation
     /// </summary>
     void Application_IdleQueryStatus( object sender, EventArgs e ) //IdleHandler - OnActivate hat nicht funktioniert
     {
+      // Mono raises Application.Idle on every thread that runs a message loop (also a wait dialog's own thread):
+      // the view waits for the idle of its own thread.
+      if( this.m_IdleThread != System.Threading.Thread.CurrentThread )
+        return;
       System.Windows.Forms.Application.Idle -= new EventHandler( this.Application_IdleQueryStatus );
       try
       {
