@@ -8,7 +8,9 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessIndependent.Interface
 	/// <summary>
 	/// Defines the <see cref="OptionenExportAuswertungenUserSettings" />
 	/// </summary>
-	[Serializable, XmlSerializerAssembly]
+	// No [XmlSerializerAssembly]: it names a serializer generated into this assembly when it is built, which this
+	// build does not generate, so the XmlSerializer generates it when it is first used.
+	[Serializable]
 	public class OptionenExportAuswertungenUserSettings : ICloneable, Torderel.Framework.SettingsModel.ISettings
 	{
 		/// <summary>
