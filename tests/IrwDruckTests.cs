@@ -17,7 +17,7 @@ namespace Irw.Tests
     /// IrwDruck (025-027): a report definition (RDL) is loaded into the model, upgraded from the 2008 format,
     /// given the empty data set, laid out on its page and extended by a table built from a data set; a report with
     /// its rows and parameter is rendered (job 20); the converters stay behind the document library's licence; a
-    /// load of something that is not a report yields null or fails.
+    /// load of something that is not a report yields null or fails; examples/PrintHost exports the invoice as PDF.
     /// </summary>
     public class IrwDruckTests
     {
@@ -247,6 +247,28 @@ namespace Irw.Tests
             RendererObject root = Assert.Single(container);
             Assert.Same(container, root.Parent);
             Assert.Equal(2, Assert.IsType<RendererVertical>(root).Count);
+        }
+
+        [Fact]
+        public void PrintHostExportsTheInvoiceAsPdfThroughThePrintHelperAndIrwDrucksPrintWorkItem()
+        {
+            // Job 20 from examples/PrintHost's start: the report Druck/Rechnung, whose RDL engine (IrwDruckWorkItem)
+            // the reports' print helper runs with the rows of the file and the customer (the file's name).
+            using (var host = new PrintHostRun())
+            {
+                string data = host.Write("Muster.csv", "Artikel;Menge;Betrag", "Beratung;2;300.00", "Jahresabschluss;1;1250.50");
+                string folder = Path.Combine(host.Directory, "Ausgabe");
+
+                Tuple<int, string> run = host.Run("report", "Druck/Rechnung", data, "Export_PDF", folder);
+
+                Assert.True(run.Item1 == 0, run.Item2);
+                string pdf = File.ReadAllText(Path.Combine(folder, "Druck_Rechnung_0_0_0.pdf"), Encoding.GetEncoding(28591));
+                Assert.StartsWith("%PDF", pdf);
+                foreach (string text in new[] { "Kunde: Muster", "Beratung", "300.00", "Jahresabschluss", "1250.50", "Summe: 1550.50" })
+                {
+                    Assert.Contains("(" + text + ") Tj", pdf);
+                }
+            }
         }
     }
 }

@@ -11,7 +11,7 @@ using Xunit;
 namespace Irw.Tests
 {
     /// <summary>
-    /// Job 21 (reports): the report server finding a report's job in the program's configuration; the print manager's output settings as the print manager persists them
+    /// Job 21 (reports): examples/PrintHost's text export of a Crystal list through the print helper; the report server finding a report's job in the program's configuration; the print manager's output settings as the print manager persists them
     /// (its own PrintManagerSettings element around the settings' values) and as the decorating
     /// managers save and restore them, and the e-mail address rule the e-mail output checks.
     /// </summary>
@@ -239,6 +239,35 @@ namespace Irw.Tests
             {
                 Environment.SetEnvironmentVariable("TORDEREL_CONFIGDB", previous);
                 folder.Delete(true);
+            }
+        }
+
+        [Fact]
+        public void PrintHostExportsTheCrystalListAsTextThroughThePrintHelperAndStopsAtAMissingReport()
+        {
+            // Job 21 from examples/PrintHost's start: the reports' print helper runs the Crystal engine on the report
+            // Druck/Buchungen with the rows of the file and exports its text; a report the configuration lacks ends
+            // the job before any output.
+            using (var host = new PrintHostRun())
+            {
+                string data = host.Write("Lager.csv", "Artikel;Menge;Betrag", "Schrauben;100;12.50", "Muttern;50;7.25", "Duebel;20;3.10");
+                string folder = Path.Combine(host.Directory, "Ausgabe");
+
+                Tuple<int, string> run = host.Run("report", "Druck/Buchungen", data, "Export_TXT", folder);
+
+                Assert.True(run.Item1 == 0, run.Item2);
+                string[] lines = File.ReadAllLines(Path.Combine(folder, "Buchungen.txt"), System.Text.Encoding.GetEncoding(28591))
+                    .Select(l => string.Join(" ", l.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))).ToArray();
+                Assert.Contains("Buchungsliste", lines);
+                Assert.Contains("Schrauben 100.00 12.50", lines);
+                Assert.Contains("Duebel 20.00 3.10", lines);
+                Assert.Contains("Summe 22.85", lines);
+
+                Tuple<int, string> missing = host.Run("report", "Druck/Mahnung", data, "Export_TXT", Path.Combine(host.Directory, "Fehlt"));
+
+                Assert.Equal(1, missing.Item1);
+                Assert.Contains("xpathdoc", missing.Item2);
+                Assert.False(Directory.Exists(Path.Combine(host.Directory, "Fehlt")));
             }
         }
     }
