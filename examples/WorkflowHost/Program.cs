@@ -8,6 +8,7 @@ using System.Threading;
 using System.Xml.Linq;
 using Torderel.ConfigDB;
 using Torderel.Framework.Collections;
+using Torderel.Framework.Data;
 using Torderel.Framework.ConfigurationModel;
 using Torderel.Framework.ObjectBuilder;
 using Torderel.Framework.PlugInModel;
@@ -45,14 +46,17 @@ namespace WorkflowHost
         private static readonly object PrintLock = new object();
 
         /// <summary>
-        /// Usage: WorkflowHost NUMMER:BETRAG [NUMMER:BETRAG ...], e.g. 4711:119.00 4712:0.
+        /// Usage: WorkflowHost [--sql] NUMMER:BETRAG [NUMMER:BETRAG ...], e.g. 4711:119.00 4712:0; with --sql the
+        /// engine keeps its workflows and values in the SQL stores (database RWMisc on the server that the app
+        /// setting TorderelSqlServer or TORDEREL_SQLSERVER names).
         /// </summary>
         private static int Main(string[] args)
         {
+            bool sql = args.FirstOrDefault() == "--sql";
             List<Beleg> belege;
             try
             {
-                belege = args.Select(Beleg.Parse).ToList();
+                belege = args.Skip(sql ? 1 : 0).Select(Beleg.Parse).ToList();
             }
             catch (FormatException)
             {
@@ -61,11 +65,11 @@ namespace WorkflowHost
 
             if (belege == null || belege.Count == 0)
             {
-                Console.Error.WriteLine("Usage: WorkflowHost NUMMER:BETRAG [NUMMER:BETRAG ...]");
+                Console.Error.WriteLine("Usage: WorkflowHost [--sql] NUMMER:BETRAG [NUMMER:BETRAG ...]");
                 return 2;
             }
 
-            using (WorkItem root = StartEngine())
+            using (WorkItem root = StartEngine(sql))
             {
                 IWorkflowService client = root.Services.Get<IWorkflowService>();
                 client.SubscribeToWorkflowCreation().Subscribe(new Observer("alle"));
@@ -138,9 +142,10 @@ namespace WorkflowHost
         /// <summary>
         /// The engine in a root work item of its own. Its processes are the engine's
         /// (Torderel.Irw.Workflow.ProcessSetup.config beside the program) and the host's; its configuration database
-        /// is WorkflowHost.ConfigDB.xml unless TORDEREL_CONFIGDB names another.
+        /// is WorkflowHost.ConfigDB.xml unless TORDEREL_CONFIGDB names another. Its stores are the XML stores, or
+        /// with <paramref name="sql"/> the plug-in's SQL stores on the connection manager and SQL admin of the host.
         /// </summary>
-        private static WorkItem StartEngine()
+        private static WorkItem StartEngine(bool sql)
         {
             string folder = AppDomain.CurrentDomain.BaseDirectory;
             if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable(ConfigDBFactory.FileVariable)))
@@ -169,9 +174,19 @@ namespace WorkflowHost
             root.Services.AddNew<MessagingService, IMessagingService>();
             root.Services.AddNew<LocalCrosscutService, ICrosscutService>();
 
-            // The XML stores before the plug-in, whose SQL stores are then left out.
-            root.Services.AddNew<XmlWorkflowStore, IWorkflowStore>();
-            root.Services.AddNew<XmlKeyValueStore, IPersistentKeyValueStore>();
+            if (sql)
+            {
+                root.Services.AddNew<ConnectionManager, IConnectionManager>();
+                root.Services.AddNew<SqlAdmin, ISqlAdmin>();
+            }
+            else
+            {
+                // The XML stores before the plug-in, whose SQL stores are then left out.
+                root.Services.AddNew<XmlWorkflowStore, IWorkflowStore>();
+                root.Services.AddNew<XmlKeyValueStore, IPersistentKeyValueStore>();
+            }
+
+
             root.Services.Get<IPlugInManager>().LoadPlugIn("Torderel.Irw.Workflow");
             return root;
         }
