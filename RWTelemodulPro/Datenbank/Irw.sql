@@ -187,3 +187,29 @@ CREATE FUNCTION TORDEREL.p_p_dzs_SeqNum_Next(MdtId integer, WJ integer, Pool tex
     INSERT INTO TORDEREL.u_dzs_SeqNum AS s (MdtId, WJ, Pool, SubPool, Top) VALUES ($1, $2, $3, $4, $5)
     ON CONFLICT (MdtId, WJ, Pool, SubPool) DO UPDATE SET Top = s.Top + EXCLUDED.Top
     RETURNING Top - $5 + 1$$;
+
+-- The data browser TallaRen (042) reads these views: the clients' fiscal years, the columns of the tables the
+-- metadata names (from the catalog), and the data services (Bestandsdienste) with the tables they select. The
+-- table of the data services is inferred; it holds the service of the Telemodul's transmissions.
+CREATE VIEW TORDEREL.v_irw_DzsView_VerwaltBmj AS
+    SELECT m.MdtId, m.BerNr, m.MandNr, w.WJ, w.WJ AS WjId, w.WjBeg, w.WjEnd, m.Name
+    FROM TORDEREL.u_dzs_MdtIdTab m JOIN TORDEREL.u_dzs_MdtWJ w ON w.MdtId = m.MdtId;
+
+CREATE VIEW TORDEREL.v_dly_Metadata_TableInfo AS
+    SELECT m.AliasName, m.Name AS TableName, tsql.orig(a.attname) AS ColumnName, a.attnum::integer AS FieldPosition
+    FROM TORDEREL.u_dly_Meta_DbObjects m
+    JOIN pg_class c ON c.relname = lower(m.Name) AND c.relnamespace = 'torderel'::regnamespace
+    JOIN pg_attribute a ON a.attrelid = c.oid AND a.attnum > 0 AND NOT a.attisdropped
+    WHERE m.ValidTo >= '9999-01-01';
+
+CREATE TABLE TORDEREL.u_irw_DzsBestandsdienste (
+    Context varchar(100) NOT NULL,
+    SelectionList varchar(100) NOT NULL,
+    Selection varchar(128) NOT NULL,
+    ContextType varchar(20) NOT NULL,
+    PRIMARY KEY (Context, SelectionList, Selection));
+INSERT INTO TORDEREL.u_irw_DzsBestandsdienste (Context, SelectionList, Selection, ContextType) VALUES
+    ('Telemodul', 'Übermittlungen', 'TmVerwaltung', 'StandardJu');
+
+CREATE VIEW TORDEREL.v_irw_DzsView_Bestandsdienste_Meta AS
+    SELECT Context, SelectionList, Selection, ContextType FROM TORDEREL.u_irw_DzsBestandsdienste;

@@ -146,3 +146,14 @@ CREATE VIEW sys.default_constraints AS
         d.adnum::integer AS parent_column_id, ('(' || pg_get_expr(d.adbin, d.adrelid) || ')')::text AS definition
     FROM pg_attrdef d JOIN pg_class c ON c.oid = d.adrelid JOIN pg_attribute a ON a.attrelid = d.adrelid AND a.attnum = d.adnum;
 CREATE VIEW sys.databases AS SELECT tsql.orig(datname) AS name, oid::integer AS database_id FROM pg_database WHERE NOT datistemplate;
+
+-- INFORMATION_SCHEMA in T-SQL's form (the translator reads it here): the tables and views of the database.
+CREATE SCHEMA information_schema_tsql;
+CREATE VIEW information_schema_tsql.tables AS
+    SELECT tsql.db_name() AS table_catalog, tsql.orig(n.nspname) AS table_schema, tsql.orig(c.relname) AS table_name,
+        (CASE c.relkind WHEN 'v' THEN 'VIEW' ELSE 'BASE TABLE' END)::varchar(10) AS table_type
+    FROM pg_class c JOIN pg_namespace n ON n.oid = c.relnamespace
+    WHERE c.relkind IN ('r', 'v', 'p') AND n.nspname NOT IN ('pg_catalog', 'information_schema', 'information_schema_tsql', 'tsql', 'sys')
+        AND n.nspname NOT LIKE 'pg\_%';
+INSERT INTO tsql.names VALUES ('table_catalog', 'TABLE_CATALOG'), ('table_schema', 'TABLE_SCHEMA'), ('table_name', 'TABLE_NAME'),
+    ('table_type', 'TABLE_TYPE');
