@@ -213,3 +213,56 @@ INSERT INTO TORDEREL.u_irw_DzsBestandsdienste (Context, SelectionList, Selection
 
 CREATE VIEW TORDEREL.v_irw_DzsView_Bestandsdienste_Meta AS
     SELECT Context, SelectionList, Selection, ContextType FROM TORDEREL.u_irw_DzsBestandsdienste;
+
+-- The reports' packages (029 ReportServer: the edited reports of a client's year, or of all clients with MdtId and
+-- WJ 0), versioned like the cases. The key and types are inferred from the report server's reads (by client, year,
+-- user, application, name, cost system and version) and from IReportPackage.
+CREATE TABLE TORDEREL.u_irw_ReportPackage (
+    MdtId integer NOT NULL,
+    WJ integer NOT NULL,
+    InsVersion integer NOT NULL,
+    DelVersion integer NOT NULL,
+    Username varchar(100) NOT NULL DEFAULT '',
+    Application varchar(100) NOT NULL,
+    Name varchar(260) NOT NULL,
+    Guid uuid NOT NULL,
+    Version integer NOT NULL DEFAULT 0,
+    DateChanged timestamp NOT NULL,
+    Data text,
+    KostSystemNr integer NOT NULL DEFAULT 0,
+    PRIMARY KEY (MdtId, WJ, Username, Application, Name, KostSystemNr, Version, InsVersion));
+INSERT INTO TORDEREL.u_dly_Meta_DbObjects (Name, AliasName) VALUES ('u_irw_ReportPackage', 'ReportPackage');
+
+-- The clients of the accounting program by consultant and client number, as the reports' diagnostics pages join them.
+CREATE VIEW TORDEREL.v_irw_VerwaltBM AS
+    SELECT MdtId, BerNr, MandNr, Name, RecyclerNr FROM TORDEREL.u_dzs_MdtIdTab;
+
+-- The cover sheets and attestations (Deckblätter und Testate) of the cost accounting, which the reports' diagnostics
+-- page lists: the columns that page reads; their types are inferred (the layout's XML as bytes, flags as bit).
+CREATE TABLE TORDEREL.u_krw_6050 (
+    MdtId integer NOT NULL,
+    WJ integer NOT NULL,
+    InsVersion integer NOT NULL,
+    DelVersion integer NOT NULL,
+    nr integer NOT NULL,
+    Bezeichnung varchar(255),
+    Name varchar(255),
+    TabTyp integer,
+    Herkunft varchar(100),
+    SprachId integer,
+    FileVersion integer,
+    VersZaehler integer,
+    AendDatumUhrzeit timestamp,
+    NummerVers integer,
+    BasisSprache integer,
+    Basis integer,
+    BasisBasis integer,
+    BasisBezeichnung varchar(255),
+    Kategorie integer,
+    Kopierschutz tsql.bit,
+    TestatEinschrVorh tsql.bit,
+    LayoutVarianteAktiv tsql.bit,
+    GrossSchreibung tsql.bit,
+    AnzahlSeiten integer,
+    XmlDaten bytea,
+    PRIMARY KEY (MdtId, WJ, nr, InsVersion));

@@ -58,11 +58,16 @@ namespace PrintHost
                         // Job 21: the reports' diagnostics window, as the diagnostics cockpit opens it.
                         ((WorkItemBase)this.WorkItemManager.GetWorkItem(this, "Torderel.Irw.AppFrame.Diagnostics.DiagnosticsReportsWorkItem")).Run();
                         return;
+                    case "archiv":
+                        var diagnose = (WorkItemBase)this.WorkItemManager.GetWorkItem(this, "Torderel.Irw.AppFrame.Diagnostics.DiagnosticsReportsWorkItem");
+                        diagnose.Context = Archiv.Run(this, job[1], job[2], job[3], job[4]);
+                        diagnose.Run();
+                        return;
                     case "report":
                         this.Report(job[1], job[2], (JobTypes)Enum.Parse(typeof(JobTypes), job[3]), job[4]);
                         return;
                     default:
-                        Console.Error.WriteLine("Usage: PrintHost goal DATA.csv OUTDIR | rdl|report APPLICATION/REPORT DATA.csv JOB OUTDIR | diagnose");
+                        Console.Error.WriteLine("Usage: PrintHost goal DATA.csv OUTDIR | rdl|report APPLICATION/REPORT DATA.csv JOB OUTDIR | diagnose | archiv APPLICATION/REPORT BERATER MANDANT WJ");
                         PrintHostLauncher.ExitCode = 2;
                         break;
                 }

@@ -195,6 +195,12 @@ namespace SqlServerStandIn
                 {
                     Append(node.LastTokenIndex, () => " AS \"?column?\"");
                 }
+                else if (((ColumnReferenceExpression)node.Expression).MultiPartIdentifier != null)
+                {
+                    // The result column is named as the select list spells it (not as ORDER BY or WHERE do).
+                    Identifier column = ((ColumnReferenceExpression)node.Expression).MultiPartIdentifier.Identifiers.Last();
+                    Names[column.Value.ToLowerInvariant()] = column.Value;
+                }
 
                 return;
             }

@@ -71,13 +71,40 @@ namespace Torderel.Irw.Kernel
             MappedDataObjectListFactory.Register(typeof(TInterface), creator);
         }
 
-        /// <summary>A new item whose row was added to the table; the item is added to the list.</summary>
+        /// <summary>A new item of a new row of the table; neither is added until the caller adds the item (<see cref="Add"/>, <see cref="Insert"/>).</summary>
         public new T NewObject()
         {
-            int index = this.Count;
-            T item = (T)base.NewObject();
+            return (T)this.CreateTypedDataObject(this.DataContainer.NewRow(), this.TypeName);
+        }
+
+        /// <summary>Adds the item; a new row of the table (<see cref="NewObject"/>) is added to the table.</summary>
+        public new void Add(IDataObject item)
+        {
+            this.AddRowOf(item);
+            base.Add(item);
+        }
+
+        /// <summary>Inserts the item at the index; a new row of the table (<see cref="NewObject"/>) is added to the table.</summary>
+        public new void Insert(int index, IDataObject item)
+        {
+            this.AddRowOf(item);
+            base.Insert(index, item);
             this.OnListChanged(new ListChangedEventArgs(ListChangedType.ItemAdded, index));
-            return item;
+        }
+
+        /// <summary>Removes the item at the index; its row is marked deleted for the write.</summary>
+        public new void RemoveAt(int index)
+        {
+            ((IExtendedMappedDataObjectList)this).Remove(this[index]);
+        }
+
+        private void AddRowOf(IDataObject item)
+        {
+            DataRow row = item == null ? null : item.DataContainer;
+            if (row != null && row.RowState == DataRowState.Detached && row.Table == this.DataContainer)
+            {
+                this.DataContainer.Rows.Add(row);
+            }
         }
 
         /// <summary>A new item; it is not added.</summary>
@@ -97,11 +124,6 @@ namespace Torderel.Irw.Kernel
             {
                 throw new ArgumentNullException("value");
             }
-            DataRow row = value.DataContainer;
-            if (row != null && row.RowState == DataRowState.Detached && row.Table == this.DataContainer)
-            {
-                this.DataContainer.Rows.Add(row);
-            }
             this.Add(value);
             int index = this.Count - 1;
             this.OnListChanged(new ListChangedEventArgs(ListChangedType.ItemAdded, index));
@@ -115,7 +137,7 @@ namespace Torderel.Irw.Kernel
             {
                 return;
             }
-            this.RemoveAt(index);
+            base.RemoveAt(index);
             DataRow row = value.DataContainer;
             if (row != null && row.Table == this.DataContainer && row.RowState != DataRowState.Deleted && row.RowState != DataRowState.Detached)
             {

@@ -383,6 +383,28 @@ namespace Torderel.Framework.Data.StatementManager
                 throw new ArgumentNullException("condition");
             }
 
+            if (connector == " OR " && conditions.Count > 0)
+            {
+                // What stands so far becomes one operand of the OR, so the conditions of the collection stay joined
+                // by AND and keep their meaning when they are taken one by one (a filter's copy adds them so).
+                SqlOrCondition or = new OrGroup();
+                if (conditions.Count == 1)
+                {
+                    or.Add(conditions[0]);
+                }
+                else
+                {
+                    SqlAndCondition and = new SqlAndCondition();
+                    conditions.ForEach(and.Add);
+                    or.Add(and);
+                }
+
+                or.Add(condition);
+                Clear();
+                condition = or;
+                connector = " AND ";
+            }
+
             conditions.Add(condition);
             connectors.Add(connector);
         }
@@ -501,6 +523,23 @@ namespace Torderel.Framework.Data.StatementManager
         public new IConditionCollection Clone()
         {
             return CopyAs<IConditionCollection>();
+        }
+
+        /// <summary>Conditions joined by OR in parentheses: the operand that an Or.Add makes of a collection.</summary>
+        [Serializable]
+        private sealed class OrGroup : SqlOrCondition
+        {
+            public override void BuildSqlStatement(IStatementBuilder builder, bool suppressTableAlias)
+            {
+                builder.Append("(");
+                base.BuildSqlStatement(builder, suppressTableAlias);
+                builder.Append(")");
+            }
+
+            protected override object CloneWith(IDataSourceCloneHelper cloneHelper)
+            {
+                return CopyInto(new OrGroup(), cloneHelper);
+            }
         }
 
         /// <summary>

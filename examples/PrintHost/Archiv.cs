@@ -1,0 +1,71 @@
+using System;
+using System.Globalization;
+using Torderel.Framework.ObjectBuilder;
+using Torderel.Framework.ServiceModel;
+using Torderel.Framework.WorkItemModel;
+using Torderel.Irw.Kernel;
+using Torderel.Irw.SystemComponents.AppFrame.Interface;
+using Torderel.Irw.SystemComponents.Data.DataAccess;
+using Torderel.Irw.SystemComponents.Data.Interface;
+using Torderel.Irw.SystemComponents.Data.MetaData.Interface;
+using Torderel.Irw.SystemComponents.Reports.Interface;
+
+namespace PrintHost
+{
+    /// <summary>
+    /// Job 21's archive: the report packages of a client kept in the accounting program's database (u_irw_ReportPackage
+    /// of Irw on the server that TorderelSqlServer or TORDEREL_SQLSERVER names) through the report server, as a program
+    /// of the product line keeps its edited reports: the host registers its data components (metadata, data access,
+    /// environment) under its name as every program of the product line does for its database, saves the report of its
+    /// archive for the client's year, loads it back, and opens the reports' diagnostics window, whose package page
+    /// lists the packages of the database.
+    /// </summary>
+    public static class Archiv
+    {
+        /// <summary>The name the host's data components are registered under (the specific service component of its contexts).</summary>
+        public const string Component = "PrintHost";
+
+        /// <summary>Saves and loads the report's package of the client (consultant, client, fiscal year begin); returns the client's context.</summary>
+        public static Context Run(WorkItem workItem, string href, string berater, string mandant, string wj)
+        {
+            var manager = workItem.RootWorkItem.Services.Get<ISpecificImplementationManager>();
+            if (!manager.ExistsInstance(new SpecificImplementationIdentifier(Component, typeof(IMetaDataSpecificService))))
+            {
+                manager.RegisterInstance(new SpecificImplementationIdentifier(Component, typeof(ISpecificEnvironmentService)), workItem.RootWorkItem.Services.Get<ISpecificEnvironmentService>());
+                manager.RegisterInstance(new SpecificImplementationIdentifier(Component, typeof(IMetaDataSpecificService)), workItem.RootWorkItem.Items.AddNew<PrintHostMetaDataService>());
+                manager.RegisterInstance(new SpecificImplementationIdentifier(Component, typeof(IDataAccessSpecificService)), workItem.RootWorkItem.Items.AddNew<DataAccessSpecificBase>());
+            }
+
+            string[] names = href.Split('/');
+            var context = new Context(Component)
+            {
+                Datapath = workItem.RootWorkItem.Services.Get<ISpecificEnvironmentService>().GetCurrentDataPath(),
+                Consult = int.Parse(berater, CultureInfo.InvariantCulture),
+                Client = int.Parse(mandant, CultureInfo.InvariantCulture),
+                WjBegin = int.Parse(wj, CultureInfo.InvariantCulture)
+            };
+            context.MdtId = workItem.Services.Get<IDataAccessService>().GetMdtId(context.DatabaseInfo, context.Consult, context.Client, 0);
+            IReportServer reportServer = workItem.Services.Get<IReportServer>();
+            const BestandsContext Bestand = BestandsContext.Mandant | BestandsContext.Jahr;
+            Console.WriteLine("SaveReports({0}, {1}/{2}/{3}) = {4}", href, berater, mandant, wj,
+                reportServer.SaveReports(context, names[0], names[1], reportServer.GetReportNavigable(names[0], names[1]), Bestand)?.Value);
+            foreach (IReportPackage package in reportServer.LoadReports(context, names[0], names[1], Bestand).Value)
+            {
+                Console.WriteLine("  Paket {0}/{1}: MdtId {2}, WJ {3}, Version {4}-{5}, {6:yyyy-MM-dd HH:mm}, {7} Zeichen", package.Application, package.Name,
+                    package.MdtId, package.WJ, package.InsVersion, package.DelVersion, package.DateChanged, package.Data.Length);
+            }
+
+            return context;
+        }
+    }
+
+    /// <summary>The metadata of the host's database, read from its catalog.</summary>
+    public sealed class PrintHostMetaDataService : MetaDataServiceBase
+    {
+        [InjectionConstructor]
+        public PrintHostMetaDataService([ServiceDependency] WorkItem workItem)
+            : base(workItem, Archiv.Component)
+        {
+        }
+    }
+}
