@@ -137,11 +137,14 @@ namespace Irw.Tests
             ItemList list = new ItemList(context);
             List<ListChangedType> changes = new List<ListChangedType>();
             list.ListChanged += (sender, e) => changes.Add(e.ListChangedType);
+            IExtendedMappedDataObjectList mapped = list;
             Item stored = list.NewObject();
             stored.SetPropertyValue(0, "stored");
+            mapped.Add(stored);
             list.DataContainer.AcceptChanges();
             Item added = list.NewObject();
-            IExtendedMappedDataObjectList mapped = list;
+            Assert.Equal(DataRowState.Detached, added.DataContainer.RowState);
+            mapped.Add(added);
 
             mapped.Remove(stored);
             mapped.Remove(added);
