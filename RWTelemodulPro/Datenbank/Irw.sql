@@ -266,3 +266,237 @@ CREATE TABLE TORDEREL.u_krw_6050 (
     AnzahlSeiten integer,
     XmlDaten bytea,
     PRIMARY KEY (MdtId, WJ, nr, InsVersion));
+
+-- Access permits (017 AccessManager): a program registers a connection (its database session), then takes access
+-- rights on lock objects under the permit's id and key; a right conflicts with one of another connection on the same
+-- object whose rejected access meets the access taken, or whose access taken meets the access rejected. A
+-- connection's registration stays when its session ends without unregistering (an orphaned process) until the
+-- cleanup removes it. Tables, the conflict rule and the cleanup's limits (a connection active within five minutes is
+-- not ended) are inferred from the callers; the session is the stand-in's backend and its start.
+CREATE TABLE TORDEREL.u_irw_AccessConnections (
+    connection_id uuid PRIMARY KEY DEFAULT gen_random_uuid(),
+    session_id integer NOT NULL,
+    session_start timestamptz NOT NULL,
+    computer_name varchar(256),
+    user_name varchar(256),
+    nukouser varchar(25),
+    login_time timestamp NOT NULL DEFAULT localtimestamp);
+
+CREATE TABLE TORDEREL.u_irw_AccessRights (
+    connection_id uuid NOT NULL REFERENCES TORDEREL.u_irw_AccessConnections ON DELETE CASCADE,
+    id integer NOT NULL,
+    "key" smallint NOT NULL,
+    "object" varchar(256) NOT NULL,
+    access tsql.tinyint NOT NULL,
+    reject tsql.tinyint NOT NULL,
+    "time" timestamp NOT NULL DEFAULT localtimestamp);
+
+-- The calling session's registered connection, and whether a connection's session still runs.
+CREATE FUNCTION TORDEREL.f_irw_AccessConnection() RETURNS uuid LANGUAGE sql STABLE AS $$
+    SELECT c.connection_id FROM TORDEREL.u_irw_AccessConnections c JOIN pg_stat_activity a
+        ON a.pid = c.session_id AND a.backend_start = c.session_start WHERE a.pid = pg_backend_pid()$$;
+
+CREATE FUNCTION TORDEREL.p_irw_AccessManager_Register(computername text, username text, nukouser text)
+    RETURNS integer LANGUAGE sql AS $$
+    DELETE FROM TORDEREL.u_irw_AccessConnections WHERE connection_id = TORDEREL.f_irw_AccessConnection();
+    INSERT INTO TORDEREL.u_irw_AccessConnections (session_id, session_start, computer_name, user_name, nukouser)
+        SELECT pid, backend_start, $1, $2, $3 FROM pg_stat_activity WHERE pid = pg_backend_pid();
+    SELECT 0$$;
+
+CREATE FUNCTION TORDEREL.p_irw_AccessManager_Unregister() RETURNS integer LANGUAGE sql AS $$
+    DELETE FROM TORDEREL.u_irw_AccessConnections WHERE connection_id = TORDEREL.f_irw_AccessConnection();
+    SELECT 0$$;
+
+CREATE FUNCTION TORDEREL.p_irw_AccessRights_Insert(id integer, "key" integer,
+    obj0 text DEFAULT NULL, acc0 integer DEFAULT 0, rej0 integer DEFAULT 0, obj1 text DEFAULT NULL, acc1 integer DEFAULT 0, rej1 integer DEFAULT 0,
+    obj2 text DEFAULT NULL, acc2 integer DEFAULT 0, rej2 integer DEFAULT 0, obj3 text DEFAULT NULL, acc3 integer DEFAULT 0, rej3 integer DEFAULT 0,
+    obj4 text DEFAULT NULL, acc4 integer DEFAULT 0, rej4 integer DEFAULT 0, obj5 text DEFAULT NULL, acc5 integer DEFAULT 0, rej5 integer DEFAULT 0,
+    obj6 text DEFAULT NULL, acc6 integer DEFAULT 0, rej6 integer DEFAULT 0, obj7 text DEFAULT NULL, acc7 integer DEFAULT 0, rej7 integer DEFAULT 0)
+    RETURNS integer LANGUAGE plpgsql AS $$
+DECLARE
+    me uuid := TORDEREL.f_irw_AccessConnection();
+    objs text[] := ARRAY[obj0, obj1, obj2, obj3, obj4, obj5, obj6, obj7];
+    accs integer[] := ARRAY[acc0, acc1, acc2, acc3, acc4, acc5, acc6, acc7];
+    rejs integer[] := ARRAY[rej0, rej1, rej2, rej3, rej4, rej5, rej6, rej7];
+    holder record;
+BEGIN
+    IF me IS NULL THEN
+        RAISE EXCEPTION 'NOT_REGISTERED';
+    END IF;
+    FOR i IN 1..8 LOOP
+        CONTINUE WHEN objs[i] IS NULL;
+        SELECT c.connection_id, c.computer_name, c.user_name, c.nukouser INTO holder
+            FROM TORDEREL.u_irw_AccessRights r JOIN TORDEREL.u_irw_AccessConnections c ON c.connection_id = r.connection_id
+            WHERE r."object" = objs[i] AND r.connection_id <> me AND ((r.reject & accs[i]) <> 0 OR (rejs[i] & r.access) <> 0) LIMIT 1;
+        IF FOUND THEN
+            RAISE EXCEPTION 'CONFLICT(connection_id=%, computer=%, user=%, nuko=%)', holder.connection_id, holder.computer_name, holder.user_name, holder.nukouser;
+        END IF;
+    END LOOP;
+    INSERT INTO TORDEREL.u_irw_AccessRights (connection_id, id, "key", "object", access, reject)
+        SELECT me, $1, $2, objs[i], accs[i], rejs[i] FROM generate_series(1, 8) i WHERE objs[i] IS NOT NULL;
+    RETURN 0;
+END$$;
+
+CREATE FUNCTION TORDEREL.p_irw_AccessRights_Delete(id integer) RETURNS integer LANGUAGE sql AS $$
+    DELETE FROM TORDEREL.u_irw_AccessRights WHERE connection_id = TORDEREL.f_irw_AccessConnection() AND id = $1;
+    SELECT 0$$;
+
+-- The access rights held, with their connections (the consultant and client of a lock are not recorded: null).
+CREATE FUNCTION TORDEREL.f_irw_Access_SnapshotEx()
+    RETURNS TABLE (BerNr integer, MdtNr integer, connection_id uuid, session_id integer, computer_name varchar(256), user_name varchar(256),
+        nukouser varchar(25), group_id smallint, "key" smallint, "object" varchar(256), access tsql.tinyint, reject tsql.tinyint, "time" timestamp)
+    LANGUAGE sql STABLE AS $$
+    SELECT NULL::integer, NULL::integer, c.connection_id, c.session_id, c.computer_name, c.user_name, c.nukouser, 0::smallint,
+        r."key", r."object", r.access, r.reject, r."time"
+    FROM TORDEREL.u_irw_AccessRights r JOIN TORDEREL.u_irw_AccessConnections c ON c.connection_id = r.connection_id$$;
+
+-- Ends the connection holding access rights (its session, when it still runs) and removes its registration.
+CREATE FUNCTION TORDEREL.p_irw_OrphanedProcess_Cleanup(user_name text, connection_id text) RETURNS integer LANGUAGE plpgsql AS $$
+DECLARE
+    holder TORDEREL.u_irw_AccessConnections;
+    holder_session record;
+BEGIN
+    SELECT * INTO holder FROM TORDEREL.u_irw_AccessConnections c WHERE c.connection_id = $2::uuid;
+    IF NOT FOUND OR NOT EXISTS (SELECT 1 FROM TORDEREL.u_irw_AccessRights r WHERE r.connection_id = holder.connection_id) THEN
+        RAISE EXCEPTION 'CONNECTION_MUST_HOLD_ACCESS_RIGHT';
+    END IF;
+    SELECT pid, state, state_change INTO holder_session FROM pg_stat_activity WHERE pid = holder.session_id AND backend_start = holder.session_start;
+    IF FOUND THEN
+        IF holder_session.pid = pg_backend_pid() THEN
+            RAISE EXCEPTION 'MUST_NOT_KILL_OWN_PROCESS';
+        ELSIF holder_session.state = 'active' THEN
+            RAISE EXCEPTION 'MUST_NOT_KILL_RUNNING_PROCESS';
+        ELSIF holder_session.state_change > now() - interval '5 minutes' THEN
+            RAISE EXCEPTION 'MUST_NOT_KILL_RECENTLY_ACTIVE_PROCESS';
+        END IF;
+        PERFORM pg_terminate_backend(holder_session.pid);
+    END IF;
+    DELETE FROM TORDEREL.u_irw_AccessConnections c WHERE c.connection_id = holder.connection_id;
+    RETURN 0;
+END$$;
+
+-- Posting sessions (017 BuchenSession) of a client's fiscal year: the first to enter starts the session under a new
+-- transaction number (its InsVersion), later ones join it; the last to leave ends it (DelVersion: the transaction
+-- number that ends it). A session left aborted, or one whose participant's database session ended without leaving,
+-- is crashed: it can only be entered for cleanup, and a cleaner committing as the last to leave clears it. Each area
+-- (Bereich) gets the next processing mark (Vkz) once per session. Tables and rules are inferred from the callers.
+CREATE TABLE TORDEREL.u_irw_BuchenSession (
+    MdtId integer NOT NULL,
+    WJ integer NOT NULL,
+    InsVersion integer NOT NULL,
+    Aborted tsql.bit NOT NULL DEFAULT 0,
+    Started timestamp NOT NULL DEFAULT localtimestamp,
+    PRIMARY KEY (MdtId, WJ));
+
+CREATE TABLE TORDEREL.u_irw_BuchenSessionUser (
+    MdtId integer NOT NULL,
+    WJ integer NOT NULL,
+    session_id integer NOT NULL,
+    session_start timestamptz NOT NULL,
+    Cleanup tsql.bit NOT NULL,
+    TransName varchar(32),
+    computername varchar(256),
+    username varchar(256),
+    nukouser varchar(25),
+    Entered timestamp NOT NULL DEFAULT localtimestamp,
+    PRIMARY KEY (MdtId, WJ, session_id, session_start));
+
+CREATE TABLE TORDEREL.u_irw_BuchenSessionVkz (
+    MdtId integer NOT NULL,
+    WJ integer NOT NULL,
+    Bereich integer NOT NULL,
+    Vkz smallint NOT NULL,
+    InsVersion integer NOT NULL,
+    PRIMARY KEY (MdtId, WJ, Bereich, Vkz));
+
+-- Removes the participants whose database session ended and marks their session crashed.
+CREATE FUNCTION TORDEREL.f_irw_BuchenSession_RemoveDead(mdtid integer, wj integer) RETURNS void LANGUAGE sql AS $$
+    WITH dead AS (DELETE FROM TORDEREL.u_irw_BuchenSessionUser u WHERE u.MdtId = $1 AND u.WJ = $2 AND NOT EXISTS
+        (SELECT 1 FROM pg_stat_activity a WHERE a.pid = u.session_id AND a.backend_start = u.session_start) RETURNING 1)
+    UPDATE TORDEREL.u_irw_BuchenSession s SET Aborted = 1 WHERE s.MdtId = $1 AND s.WJ = $2 AND EXISTS (SELECT 1 FROM dead)$$;
+
+CREATE FUNCTION TORDEREL.p_irw_BuchenSession_Enter(MdtId integer, WJ integer, ENTER_FOR_CLEANUP integer, TransName text,
+    computername text, username text, nukouser text, OUT InsVersion integer, OUT IsNewSession integer, OUT return_status integer)
+    LANGUAGE plpgsql AS $$
+DECLARE
+    s TORDEREL.u_irw_BuchenSession;
+BEGIN
+    InsVersion := 0;
+    IsNewSession := 0;
+    return_status := 0;
+    PERFORM TORDEREL.f_irw_BuchenSession_RemoveDead($1, $2);
+    SELECT * INTO s FROM TORDEREL.u_irw_BuchenSession b WHERE b.MdtId = $1 AND b.WJ = $2 FOR UPDATE;
+    IF NOT FOUND THEN
+        INSERT INTO TORDEREL.u_irw_Transactions (MdtId, WJ, TaName, WsName, UserName) VALUES ($1, $2, $4, $5, $6)
+            RETURNING TransNo INTO InsVersion;
+        INSERT INTO TORDEREL.u_irw_BuchenSession (MdtId, WJ, InsVersion) VALUES ($1, $2, InsVersion);
+        IsNewSession := 1;
+    ELSIF s.Aborted = 1 AND $3 = 0 THEN
+        return_status := 1;
+        RETURN;
+    ELSE
+        InsVersion := s.InsVersion;
+    END IF;
+    INSERT INTO TORDEREL.u_irw_BuchenSessionUser (MdtId, WJ, session_id, session_start, Cleanup, TransName, computername, username, nukouser)
+        SELECT $1, $2, pid, backend_start, $3, $4, $5, $6, $7 FROM pg_stat_activity WHERE pid = pg_backend_pid()
+        ON CONFLICT DO NOTHING;
+END$$;
+
+CREATE FUNCTION TORDEREL.p_irw_BuchenSession_Leave(MdtId integer, WJ integer, MarkAsAborted integer,
+    OUT DelVersion integer, OUT IsLastInSession integer, OUT return_status integer) LANGUAGE plpgsql AS $$
+DECLARE
+    me TORDEREL.u_irw_BuchenSessionUser;
+    s TORDEREL.u_irw_BuchenSession;
+BEGIN
+    DelVersion := 0;
+    IsLastInSession := 0;
+    return_status := 0;
+    DELETE FROM TORDEREL.u_irw_BuchenSessionUser u USING pg_stat_activity a
+        WHERE u.MdtId = $1 AND u.WJ = $2 AND a.pid = pg_backend_pid() AND u.session_id = a.pid AND u.session_start = a.backend_start
+        RETURNING u.* INTO me;
+    IF NOT FOUND THEN
+        return_status := 1;
+        RETURN;
+    END IF;
+    UPDATE TORDEREL.u_irw_BuchenSession b SET Aborted = 1 WHERE b.MdtId = $1 AND b.WJ = $2 AND $3 = 1;
+    PERFORM TORDEREL.f_irw_BuchenSession_RemoveDead($1, $2);
+    SELECT * INTO s FROM TORDEREL.u_irw_BuchenSession b WHERE b.MdtId = $1 AND b.WJ = $2;
+    IF NOT EXISTS (SELECT 1 FROM TORDEREL.u_irw_BuchenSessionUser u WHERE u.MdtId = $1 AND u.WJ = $2) THEN
+        IsLastInSession := 1;
+        INSERT INTO TORDEREL.u_irw_Transactions (MdtId, WJ, TaName, Finished, Status) VALUES ($1, $2, me.TransName, localtimestamp, 1)
+            RETURNING TransNo INTO DelVersion;
+        UPDATE TORDEREL.u_irw_Transactions SET Finished = localtimestamp, Status = CASE WHEN s.Aborted = 1 THEN 2 ELSE 1 END
+            WHERE TransNo = s.InsVersion;
+        IF s.Aborted = 0 OR ($3 = 0 AND me.Cleanup = 1) THEN
+            DELETE FROM TORDEREL.u_irw_BuchenSession b WHERE b.MdtId = $1 AND b.WJ = $2;
+        END IF;
+    END IF;
+END$$;
+
+CREATE FUNCTION TORDEREL.p_irw_BuchenSession_CheckAbort(MdtId integer, WJ integer, OUT isAborted integer) LANGUAGE plpgsql AS $$
+BEGIN
+    PERFORM TORDEREL.f_irw_BuchenSession_RemoveDead($1, $2);
+    isAborted := CASE WHEN EXISTS (SELECT 1 FROM TORDEREL.u_irw_BuchenSession b WHERE b.MdtId = $1 AND b.WJ = $2 AND b.Aborted = 1) THEN 1 ELSE 0 END;
+END$$;
+
+CREATE FUNCTION TORDEREL.p_irw_BuchenSession_Vkz(MdtId integer, WJ integer, Bereich integer, OUT Vkz smallint, OUT InsVerVkz integer,
+    OUT return_status integer) LANGUAGE plpgsql AS $$
+DECLARE
+    session_version integer;
+BEGIN
+    return_status := 0;
+    SELECT b.InsVersion INTO session_version FROM TORDEREL.u_irw_BuchenSession b JOIN TORDEREL.u_irw_BuchenSessionUser u ON u.MdtId = b.MdtId AND u.WJ = b.WJ
+        JOIN pg_stat_activity a ON a.pid = u.session_id AND a.backend_start = u.session_start
+        WHERE b.MdtId = $1 AND b.WJ = $2 AND a.pid = pg_backend_pid();
+    IF NOT FOUND THEN
+        return_status := 1;
+        RETURN;
+    END IF;
+    SELECT v.Vkz, v.InsVersion INTO Vkz, InsVerVkz FROM TORDEREL.u_irw_BuchenSessionVkz v
+        WHERE v.MdtId = $1 AND v.WJ = $2 AND v.Bereich = $3 AND v.InsVersion = session_version;
+    IF NOT FOUND THEN
+        INSERT INTO TORDEREL.u_irw_BuchenSessionVkz (MdtId, WJ, Bereich, Vkz, InsVersion)
+            SELECT $1, $2, $3, COALESCE(MAX(v.Vkz), 0) + 1, session_version FROM TORDEREL.u_irw_BuchenSessionVkz v WHERE v.MdtId = $1 AND v.WJ = $2 AND v.Bereich = $3
+            RETURNING u_irw_BuchenSessionVkz.Vkz, u_irw_BuchenSessionVkz.InsVersion INTO Vkz, InsVerVkz;
+    END IF;
+END$$;

@@ -61,7 +61,8 @@ namespace Torderel.Framework.Data.DataObjects
 
     /// <summary>
     /// The standard context: the tables are registered by type name; a type not registered gets
-    /// the table its database object's metadata describes (its columns in position order).
+    /// the table its database object's metadata describes (its columns in position order), or an
+    /// empty one when no database object stands for it.
     /// </summary>
     public class DataObjectsContext : IDataObjectsContext
     {
@@ -113,6 +114,13 @@ namespace Torderel.Framework.Data.DataObjects
                     }
 
                     tables.Tables.Add(table);
+                }
+
+                if (!tables.Tables.Contains(typeName) && MetadataProvider != null)
+                {
+                    // A type that no database object stands for (a computed result, such as the portions of a virtual
+                    // list) has a table without columns: its list takes the columns of the table read into it.
+                    tables.Tables.Add(new DataTable(typeName));
                 }
 
                 if (!tables.Tables.Contains(typeName))

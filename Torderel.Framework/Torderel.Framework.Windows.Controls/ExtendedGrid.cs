@@ -158,9 +158,27 @@ namespace Torderel.Framework.Windows.Controls
                     return;
                 }
 
+                // A binding source whose own data source changes later (a list read after the grid was bound) binds again.
+                BindingSource oldSource = this.dataSource as BindingSource;
+                if (oldSource != null)
+                {
+                    oldSource.DataSourceChanged -= this.OnBindingSourceDataSourceChanged;
+                }
+
                 this.dataSource = value;
+                BindingSource newSource = value as BindingSource;
+                if (newSource != null)
+                {
+                    newSource.DataSourceChanged += this.OnBindingSourceDataSourceChanged;
+                }
+
                 this.Rebind();
             }
+        }
+
+        private void OnBindingSourceDataSourceChanged(object sender, EventArgs e)
+        {
+            this.Rebind();
         }
 
         /// <summary>Gets or sets the table or list of the data source that is bound.</summary>

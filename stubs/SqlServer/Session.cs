@@ -82,6 +82,9 @@ namespace SqlServerStandIn
                             SkipHeaders(r);
                             reply.WriteDone(TokenWriter.Done, Guarded(() => TransactionRequest(r)) ? (ushort)0 : TokenWriter.DoneError, 0, 0);
                             break;
+                        case BulkLoad:
+                            reply.WriteDone(TokenWriter.Done, Guarded(() => BulkRows(r)) ? TokenWriter.DoneCount : TokenWriter.DoneError, 0, rowCount);
+                            break;
                         case TdsStream.Attention:
                             reply.WriteDone(TokenWriter.Done, TokenWriter.DoneAttention, 0, 0);
                             break;
@@ -461,6 +464,12 @@ namespace SqlServerStandIn
                     Open(use.DatabaseName.Value);
                     reply.WriteEnvChange(1, use.DatabaseName.Value, database);
                     return true;
+                case PredicateSetStatement set when (set.Options & SetOptions.FmtOnly) != 0:
+                    fmtOnly = set.IsOn;
+                    return true;
+                case InsertBulkStatement bulk:
+                    bulkTarget = bulk;
+                    return true;
                 case SetOnOffStatement _:
                 case SetCommandStatement _:
                 case SetTransactionIsolationLevelStatement _:
@@ -757,6 +766,12 @@ namespace SqlServerStandIn
                         {
                             for (int c = 0; c < r.FieldCount; c++)
                             {
+                                // A procedure with output parameters gives its return status as the OUT parameter return_status.
+                                if (r.GetName(c) == "return_status" && !r.IsDBNull(c))
+                                {
+                                    status = r.GetInt32(c);
+                                }
+
                                 Argument a = args.FirstOrDefault(x => x.Output && x.Name != null && x.Name.TrimStart('@').Equals(r.GetName(c), StringComparison.OrdinalIgnoreCase));
                                 if (a != null)
                                 {
@@ -823,7 +838,7 @@ namespace SqlServerStandIn
         private void WriteResult(NpgsqlDataReader r, IDictionary<string, string> textNames)
         {
             var rows = new List<object[]>();
-            while (r.Read())
+            while (!fmtOnly && r.Read())
             {
                 var row = new object[r.FieldCount];
                 for (int i = 0; i < row.Length; i++)
@@ -900,6 +915,69 @@ namespace SqlServerStandIn
             {
                 cmd.ExecuteNonQuery();
             }
+        }
+
+        #endregion
+
+        #region Bulk copy
+
+        /// <summary>TDS message type of the rows of a bulk copy (after its INSERT BULK statement).</summary>
+        private const byte BulkLoad = 7;
+
+        /// <summary>Whether result sets go out without rows (SET FMTONLY ON, as a bulk copy reads its target's columns).</summary>
+        private bool fmtOnly;
+
+        /// <summary>The INSERT BULK statement whose rows the next bulk load message brings.</summary>
+        private InsertBulkStatement bulkTarget;
+
+        /// <summary>Inserts the rows of a bulk load message (COLMETADATA, ROWs, DONE) into the table of the INSERT BULK before it.</summary>
+        private void BulkRows(BinaryReader r)
+        {
+            if (bulkTarget == null || r.ReadByte() != 0x81)
+            {
+                throw new SqlError(4819, "Cannot bulk load: no INSERT BULK statement precedes the rows.");
+            }
+
+            var columns = new List<Tuple<string, TdsType>>();
+            for (int count = r.ReadUInt16(), i = 0; i < count; i++)
+            {
+                r.ReadUInt32();
+                r.ReadUInt16();
+                TdsType type = TdsType.Read(r);
+                if (type.Code == TdsType.Text || type.Code == TdsType.NText || type.Code == TdsType.Image)
+                {
+                    for (int parts = r.ReadByte(); parts > 0; parts--)
+                    {
+                        r.ReadChars(r.ReadUInt16());
+                    }
+                }
+
+                columns.Add(Tuple.Create(new string(r.ReadChars(r.ReadByte())), type));
+            }
+
+            var names = new Dictionary<string, string>();
+            string table = Translator.Translate(bulkTarget.To, new List<string>(), names);
+            var used = columns.Select((c, i) => "@c" + i).ToList();
+            string insert = "INSERT INTO " + table + " (" + string.Join(", ", columns.Select(c => Translator.Quote(c.Item1))) + ") VALUES ("
+                + string.Join(", ", used.Select((u, i) => "$" + (i + 1))) + ")";
+            bulkTarget = null;
+            int rows = 0;
+            for (byte token = r.ReadByte(); token == 0xD1; token = r.ReadByte())
+            {
+                for (int i = 0; i < columns.Count; i++)
+                {
+                    variables[used[i]] = Value.FromTds(columns[i].Item2.ReadValue(r), columns[i].Item2);
+                }
+
+                using (NpgsqlCommand cmd = Command(insert, used))
+                {
+                    cmd.ExecuteNonQuery();
+                }
+
+                rows++;
+            }
+
+            rowCount = rows;
         }
 
         #endregion

@@ -252,7 +252,8 @@ namespace SqlServerStandIn
 
         public override void Visit(CreateTableStatement node)
         {
-            if (node.SchemaObjectName.BaseIdentifier.Value.StartsWith("#", StringComparison.Ordinal))
+            // A global temporary table (##) is a table every session sees; it lasts until it is dropped.
+            if (node.SchemaObjectName.BaseIdentifier.Value.StartsWith("#", StringComparison.Ordinal) && !node.SchemaObjectName.BaseIdentifier.Value.StartsWith("##", StringComparison.Ordinal))
             {
                 Append(node.FirstTokenIndex, () => " TEMP");
             }

@@ -157,3 +157,11 @@ CREATE VIEW information_schema_tsql.tables AS
         AND n.nspname NOT LIKE 'pg\_%';
 INSERT INTO tsql.names VALUES ('table_catalog', 'TABLE_CATALOG'), ('table_schema', 'TABLE_SCHEMA'), ('table_name', 'TABLE_NAME'),
     ('table_type', 'TABLE_TYPE');
+
+-- The columns of a table and their collations, as a bulk copy reads them (EXEC tempdb..sp_tablecollations_100 N'name';
+-- the stand-in keeps no collation: none is named).
+CREATE FUNCTION public.sp_tablecollations_100(object text)
+    RETURNS TABLE (colid integer, name text, tds_collation bytea, collation_name text) LANGUAGE sql STABLE AS $$
+    SELECT a.attnum::integer, tsql.orig(a.attname)::text, NULL::bytea, NULL::text FROM pg_attribute a
+    WHERE a.attrelid = to_regclass(tsql.pg_name(CASE WHEN $1 LIKE '.%' THEN substr($1, 2) ELSE $1 END)) AND a.attnum > 0 AND NOT a.attisdropped
+    ORDER BY a.attnum$$;

@@ -133,17 +133,34 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
         public ITempTable CreateTemporary<T>(Context context, string name, SmartDataObjectList<T> source) where T : SmartDataObject, new()
         {
             ITableData metaData = MetaData(context.DatabaseInfo).Table(source.TypeName);
-            return new SmartListTempTable<T>(context, TransactionConnection(context), source, metaData, name, false);
+            return Filled(new SmartListTempTable<T>(context, this.TempTableConnection(context), source, metaData, name, true));
         }
 
         public ITempTable CreateTemporary(Context context, string name, IList<int> source)
         {
-            return new IntListTempTable(TransactionConnection(context), source, name, false);
+            return Filled(new IntListTempTable(this.TempTableConnection(context), source, name, true));
         }
 
         public ITempTable CreateTemporary(Context context, string name, IList<string> source)
         {
-            return new StringListTempTable(TransactionConnection(context), source, name, false);
+            return Filled(new StringListTempTable(this.TempTableConnection(context), source, name, true));
+        }
+
+        /// <summary>
+        /// A temporary table lives on a connection of its own, which it opens and keeps until it is disposed, and is
+        /// filled there by a bulk copy in a transaction of its own; it is global, so the statements of the context read
+        /// it on their connections.
+        /// </summary>
+        private SqlConnection TempTableConnection(Context context)
+        {
+            return this.SqlDataAccessService.GetSqlConnection(context.DatabaseInfo);
+        }
+
+        private static TempTableBase Filled(TempTableBase table)
+        {
+            table.CreateTable();
+            table.CopyData();
+            return table;
         }
 
         public Task<ITempTable> CreateTemporaryAsync<T>(Context context, string name, SmartDataObjectList<T> source, CancellationToken cancellationToken) where T : SmartDataObject, new()
@@ -1101,12 +1118,6 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
             return ta;
         }
 
-        /// <summary>The open connection of the context's transaction; a temporary table lives on it.</summary>
-        private static SqlConnection TransactionConnection(Context context)
-        {
-            return ActiveTransaction(context).GetTransaction().Connection;
-        }
-
         private static ServiceResultValueRefreshInfoBase<int> Result(int count)
         {
             return new ServiceResultValueRefreshInfoBase<int> { Value = count };
@@ -1159,6 +1170,14 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
         /// <summary>A smart list of the list type with an item per row the command reads (properties by column name).</summary>
         private T ReadSmart<T>(IDatabaseInfo dbInfo, SqlCommand command, ICancelManager cancelManager) where T : IBaseList
         {
+            if (cancelManager == null)
+            {
+                using (TimeoutCancelManager infinite = TimeoutCancelManager.Infinite)
+                {
+                    return ReadSmart<T>(dbInfo, command, infinite);
+                }
+            }
+
             T list = SmartDataObjectListFactory.Create<T>();
             using (IDataReader reader = this.SqlDataAccessService.ExecuteReader(dbInfo, command, cancelManager))
             {
