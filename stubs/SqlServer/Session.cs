@@ -4,7 +4,8 @@
 // The control flow of a batch (IF/ELSE, WHILE, BEGIN/END, DECLARE, SET, EXEC, RETURN, @@ROWCOUNT) runs
 // here; every statement and expression is handed on to PostgreSQL, which does the work. Stored
 // procedures are PostgreSQL functions of the same name: a function returning a set gives a result set,
-// OUT parameters give output parameters, an integer result is the return status.
+// OUT parameters give output parameters (the OUT parameter return_status the return status), an integer
+// result is the return status. Bulk copies (INSERT BULK and the bulk load message after it) insert their rows.
 using System;
 using System.Collections.Generic;
 using System.Data;

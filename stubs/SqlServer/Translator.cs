@@ -2,7 +2,8 @@
 // into PostgreSQL text. Only the forms that differ are rewritten: identifiers ([x], "x", x) become quoted
 // lower-case names, variables become $n parameters, data types, CONVERT, ISNULL, DATEPART and friends,
 // ROUND(x, n, 1), TOP, table hints, OPTION (...), COLLATE, three-part names, "SELECT alias = expr",
-// "SELECT @v = expr", "DELETE t" and "INSERT t" without FROM/INTO, temporary tables and ON [PRIMARY].
+// "SELECT @v = expr", "DELETE t" and "INSERT t" without FROM/INTO, temporary tables (## global ones as plain
+// tables) and ON [PRIMARY], PIVOT over a derived table, INFORMATION_SCHEMA (compat.sql's information_schema_tsql).
 // Functions that PostgreSQL lacks live in compat.sql (schema tsql, first on the search path).
 using System;
 using System.Collections.Generic;
