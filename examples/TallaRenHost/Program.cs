@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.Data.SqlClient;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using TallaRen;
 
@@ -85,6 +86,8 @@ namespace TallaRenHost
             Print(all);
 
             // The filter is kept as a view of the table (its client and year) and read back as another session would.
+            // The library keeps its settings in the folder its caller gives (and saves nothing where there is none).
+            Directory.CreateDirectory(args[5]);
             var settings = new Init(args[5]);
             int view = settings.AddDynamicView(builder.DataSource, builder.InitialCatalog, (int)mdtId, (int)wj, rows.TableName, 0, filter, "Gefiltert", -1);
             settings.Save();
