@@ -32,7 +32,7 @@ namespace PrintHost
             if (!manager.ExistsInstance(new SpecificImplementationIdentifier(Component, typeof(IMetaDataSpecificService))))
             {
                 manager.RegisterInstance(new SpecificImplementationIdentifier(Component, typeof(ISpecificEnvironmentService)), workItem.RootWorkItem.Services.Get<ISpecificEnvironmentService>());
-                manager.RegisterInstance(new SpecificImplementationIdentifier(Component, typeof(IMetaDataSpecificService)), workItem.RootWorkItem.Items.AddNew<PrintHostMetaDataService>());
+                manager.RegisterInstance(new SpecificImplementationIdentifier(Component, typeof(IMetaDataSpecificService)), workItem.RootWorkItem.Items.AddNew<ArchivMetaDataService>());
                 manager.RegisterInstance(new SpecificImplementationIdentifier(Component, typeof(IDataAccessSpecificService)), workItem.RootWorkItem.Items.AddNew<DataAccessSpecificBase>());
             }
 
@@ -60,10 +60,10 @@ namespace PrintHost
     }
 
     /// <summary>The metadata of the host's database, read from its catalog.</summary>
-    public sealed class PrintHostMetaDataService : MetaDataServiceBase
+    public sealed class ArchivMetaDataService : MetaDataServiceBase
     {
         [InjectionConstructor]
-        public PrintHostMetaDataService([ServiceDependency] WorkItem workItem)
+        public ArchivMetaDataService([ServiceDependency] WorkItem workItem)
             : base(workItem, Archiv.Component)
         {
         }
