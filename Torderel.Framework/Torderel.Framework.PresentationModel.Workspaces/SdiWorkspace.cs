@@ -54,6 +54,7 @@ namespace Torderel.Framework.PresentationModel.Workspaces
             this.form.Activated += (sender, e) => this.OnWindowActivated();
             this.form.Deactivate += (sender, e) => this.Raise(this.ShellWorkspaceDeactivated);
             this.form.Shown += this.OnWindowShown;
+            this.form.EnabledChanged += this.OnWindowEnabledChanged;
             this.form.HandleCreated += (sender, e) => this.Raise(this.ShellWorkspaceCreated);
 
             this.composer = new WorkspaceComposer(this)
@@ -161,7 +162,7 @@ namespace Torderel.Framework.PresentationModel.Workspaces
             {
                 if (this.actionSourceHost == null && this.ActionManager != null)
                 {
-                    this.actionSourceHost = this.ActionManager.AddNewActionSourceHost(this.Key, this);
+                    this.actionSourceHost = this.ActionManager.GetActionSourceHost(this.ActionSourceHostKey ?? this.Key, this);
                 }
 
                 return this.actionSourceHost;
@@ -181,6 +182,9 @@ namespace Torderel.Framework.PresentationModel.Workspaces
                 return this.commandBarHost;
             }
         }
+
+        /// <summary>Gets or sets the key of the action source host (the workspace's key when null).</summary>
+        public string ActionSourceHostKey { get; set; }
 
         /// <summary>Gets or sets the key of the command bar host (the workspace's key when null).</summary>
         public string CommandBarHostKey { get; set; }
@@ -309,17 +313,16 @@ namespace Torderel.Framework.PresentationModel.Workspaces
                 this.content.BringToFront();
             }
 
-            // The window takes the size the smart part had before it fills the window.
+            // The window takes the size the smart part had before it fills the window, or the larger size its info gives.
             Size size = control.Size;
             control.Dock = DockStyle.Fill;
             control.Visible = true;
             this.content.Controls.Add(control);
+            this.ApplyInfo(control, info);
             if (this.content.Controls.Count == 1 && size.Width > 0 && size.Height > 0)
             {
-                this.form.ClientSize = new Size(size.Width, size.Height + this.content.Top);
+                this.form.ClientSize = new Size(Math.Max(size.Width, this.form.ClientSize.Width), Math.Max(size.Height + this.content.Top, this.form.ClientSize.Height));
             }
-
-            this.ApplyInfo(control, info);
         }
 
         private void ApplyInfo(Control control, ISmartPartInfo info)
@@ -383,6 +386,25 @@ namespace Torderel.Framework.PresentationModel.Workspaces
             this.Raise(this.ShellWorkspaceShown);
         }
 
+        /// <summary>
+        /// A modal window disables the others while it is open; where the window system activates no window when
+        /// it closes, the window enabled again publishes its activation.
+        /// </summary>
+        private void OnWindowEnabledChanged(object sender, EventArgs e)
+        {
+            this.activated = this.activated && this.form.Enabled;
+            if (this.form.Enabled && this.form.Visible)
+            {
+                this.form.BeginInvoke(new Action(() =>
+                {
+                    if (!this.activated && this.form.Enabled)
+                    {
+                        this.OnWindowActivated();
+                    }
+                }));
+            }
+        }
+
         private void OnFormClosed(object sender, FormClosedEventArgs e)
         {
             this.Raise(this.ShellWorkspaceClosed);
@@ -409,6 +431,9 @@ namespace Torderel.Framework.PresentationModel.Workspaces
         /// <summary>The key of the shell's command bar host.</summary>
         public const string StandardCommandBarHostKey = "Torderel.Irw.StandardCommandBarHost";
 
+        /// <summary>The key of the action source host that the standard menus and toolbars bind to (the configuration manager's).</summary>
+        public const string DefaultActionSourceHostKey = "defaultActionSourceHostKey";
+
         /// <summary>
         /// Initializes a new instance with a new main window.
         /// </summary>
@@ -426,6 +451,7 @@ namespace Torderel.Framework.PresentationModel.Workspaces
             this.Modal = false;
             this.Key = ShellWorkspaceKey;
             this.CommandBarHostKey = StandardCommandBarHostKey;
+            this.ActionSourceHostKey = DefaultActionSourceHostKey;
         }
 
         /// <summary>
