@@ -339,6 +339,25 @@ namespace Torderel.Framework.PresentationModel.Workspaces
             }
         }
 
+        /// <summary>
+        /// A modal window disables the others while it is open; where the window system activates no window when
+        /// it closes, the window enabled again publishes its activation.
+        /// </summary>
+        private void OnWindowEnabledChanged(object sender, EventArgs e)
+        {
+            this.activated = this.activated && this.form.Enabled;
+            if (this.form.Enabled && this.form.Visible)
+            {
+                this.form.BeginInvoke(new Action(() =>
+                {
+                    if (!this.activated && this.form.Enabled)
+                    {
+                        this.OnWindowActivated();
+                    }
+                }));
+            }
+        }
+
         private void OnFormClosing(object sender, FormClosingEventArgs e)
         {
             var args = new WorkspaceCancelEventArgs(this);
@@ -384,25 +403,6 @@ namespace Torderel.Framework.PresentationModel.Workspaces
             }
 
             this.Raise(this.ShellWorkspaceShown);
-        }
-
-        /// <summary>
-        /// A modal window disables the others while it is open; where the window system activates no window when
-        /// it closes, the window enabled again publishes its activation.
-        /// </summary>
-        private void OnWindowEnabledChanged(object sender, EventArgs e)
-        {
-            this.activated = this.activated && this.form.Enabled;
-            if (this.form.Enabled && this.form.Visible)
-            {
-                this.form.BeginInvoke(new Action(() =>
-                {
-                    if (!this.activated && this.form.Enabled)
-                    {
-                        this.OnWindowActivated();
-                    }
-                }));
-            }
         }
 
         private void OnFormClosed(object sender, FormClosedEventArgs e)
