@@ -26,6 +26,7 @@ namespace Torderel.Framework.PresentationModel
         {
             this.SmartParts = new SmartPartCollection();
             this.Workspaces = new KeyedItemCollection<IWorkspace>(() => this.Parent is UIWorkItem ? ((UIWorkItem)this.Parent).Workspaces : null);
+            this.SmartParts.Added += this.OnSmartPartAdded;
         }
 
         /// <summary>Gets the smart parts (the controls) of the work item by key.</summary>
@@ -160,6 +161,24 @@ namespace Torderel.Framework.PresentationModel
                 shell.ShellWorkspaceActivated -= this.OnShellActivatedTerminate;
             }
             this.watchedShells.Clear();
+        }
+
+        /// <summary>
+        /// A smart part that gets the focus activates its work item.
+        /// </summary>
+        private void OnSmartPartAdded(object sender, EventModel.DataEventArgs<ISmartPart> e)
+        {
+            var control = WorkspaceComposer.Unwrap(e.Data) as System.Windows.Forms.Control;
+            if (control != null)
+            {
+                control.Enter += (s, args) =>
+                {
+                    if (this.Status != WorkItemStatus.Terminating && this.Status != WorkItemStatus.Terminated)
+                    {
+                        this.Activate();
+                    }
+                };
+            }
         }
 
         /// <summary>
