@@ -26,6 +26,11 @@ namespace Torderel.Irw.Application.RWTelemodulPro.Launcher
         /// </summary>
         public static IntPtr GetMainWindowHandle = new IntPtr(-1);
 
+        /// <summary>
+        /// Whether the application has reported its start (<see cref="RaiseAppStarted"/>) since the launcher began it.
+        /// </summary>
+        public static bool IsAppStarted;
+
         #endregion
 
         #region Events
@@ -61,6 +66,7 @@ namespace Torderel.Irw.Application.RWTelemodulPro.Launcher
         /// </summary>
         public static void RaiseAppStarted(object sender)
         {
+            IsAppStarted = true;
             Raise(StartAppFinished, sender, EventArgs.Empty);
         }
 

@@ -117,6 +117,7 @@ namespace Torderel.Irw.Application.RWTelemodulPro.Launcher
         protected override void OnApplicationStart()
         {
             Events.CloseApp += this.OnCloseApp;
+            Events.IsAppStarted = false;
             IMessageManager messageManager = this.RootWorkItem.Services.Get<IMessageManager>();
             string messagesFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, MessagesFile);
             if (messageManager != null && File.Exists(messagesFile))

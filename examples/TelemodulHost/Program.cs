@@ -45,6 +45,8 @@ namespace TelemodulHost
             IRWTelemodul telemodul = null;
             Exception failure = null;
             ManualResetEvent created = new ManualResetEvent(false);
+            ManualResetEvent started = new ManualResetEvent(false);
+            Events.StartAppFinished += (sender, e) => started.Set();
             Thread program = new Thread(() =>
             {
                 try
@@ -69,8 +71,16 @@ namespace TelemodulHost
             program.SetApartmentState(ApartmentState.STA);
             program.Start();
             created.WaitOne();
-            if (telemodul == null)
+
+            // COM's activation ends once the program has started, and fails when the program ends before (it
+            // showed its failure to the user).
+            while (!started.WaitOne(100) && program.IsAlive)
             {
+            }
+
+            if (telemodul == null || !started.WaitOne(0))
+            {
+                Console.Error.WriteLine("The program ended before it started.");
                 return 1;
             }
 

@@ -116,6 +116,13 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
             Events.TmRaiseIsDatenbankModusAktiv -= OnTmRaiseIsDatenbankModusAktiv;
             Events.TmRaiseGetMainWindowHandle -= OnTmRaiseGetMainWindowHandle;
 
+            // Started by the host, the program ends when its welcome screen ends before it reported the start (after
+            // the program's message): the host's calls then fail instead of waiting for a start that does not come.
+            if (!Events.IsAppStarted && TeleModulClassFactory.TheStartMode == TeleModulClassFactory.StartMode.Anzeigemodus)
+            {
+                Events.RaiseCloseApp(this);
+            }
+
 			// call base class implementation
 			base.OnTerminated();
 		}
