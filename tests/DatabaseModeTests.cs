@@ -4,8 +4,20 @@ using System.Data.SqlClient;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.ComponentModel;
+using System.Reflection;
+using System.Windows.Forms;
 using System.Xml.Linq;
 using Torderel.Framework.Data;
+using Torderel.Framework.EventModel;
+using Torderel.Framework.PresentationModel;
+using Torderel.Irw.Application.RWTelemodulPro.Launcher;
+using Torderel.Irw.ApplicationComponents.RWTelemodulPro.EntryPoint;
+using Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface;
+using Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Presentation;
+using Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow;
+using Torderel.Irw.BusinessComponents.Telemodul.Common.Interface;
+using Torderel.Irw.Kernel;
 using Torderel.Framework.Data.DataObjects;
 using Torderel.Irw.SystemComponents.Data.MetaData.Interface;
 using Xunit;
@@ -32,7 +44,8 @@ namespace Irw.Tests
         private const string Case =
             "<?xml version=\"1.0\" encoding=\"ISO-8859-1\"?><ERKLAERUNGS_UEBERMITTLUNG><VORSATZ><DATUM_ERSTELLUNG>2026-12-01</DATUM_ERSTELLUNG>"
             + "<UHRZEIT_ERSTELLUNG>10:15:00</UHRZEIT_ERSTELLUNG></VORSATZ><INFO_DATEN><ANMELDUNGSTYP>Umsatzsteuer-Voranmeldung</ANMELDUNGSTYP>"
-            + "<KUNDENINFO>12/345/2026</KUNDENINFO><BETRAG>{0}</BETRAG></INFO_DATEN><DATENSATZSTAT><VA_ZEITRAUM><JAHR>26</JAHR>"
+            + "<KUNDENINFO>12/345/2026</KUNDENINFO><BETRAG>{0}</BETRAG></INFO_DATEN><DATENSATZSTAT><ORDNUNGSNUMMER><FINANZAMTSNUMMER>9181</FINANZAMTSNUMMER>"
+            + "<BEZIRKSNUMMER>0815</BEZIRKSNUMMER><UNTERSCHEIDUNGSNUMMER>0815</UNTERSCHEIDUNGSNUMMER><PRUEFZIFFER>5</PRUEFZIFFER></ORDNUNGSNUMMER><VA_ZEITRAUM><JAHR>26</JAHR>"
             + "<ZEITRAUM>11</ZEITRAUM></VA_ZEITRAUM></DATENSATZSTAT></ERKLAERUNGS_UEBERMITTLUNG>";
 
         private readonly StartedInDatabaseMode started;
@@ -105,6 +118,71 @@ namespace Irw.Tests
             Assert.Equal(1, column("Festschreibestatus").CharLength);
             Assert.Equal(2, column("Betrag").NumericScale);
             Assert.False(column("LfdNr").IsNullable);
+        }
+
+        /// <summary>
+        /// Datei > Öffnen: a case of the database's list (handed over as the list's OK builds it from the row) is
+        /// loaded from its row when it is chosen in the welcome screen's list.
+        /// </summary>
+        [Fact]
+        public void ACaseChosenInTheOpenListIsLoadedFromItsRow()
+        {
+            this.started.RunHost("UStVA-Laden.xml", "40");
+            object[] row = this.started.Query("SELECT LfdNr, MdtId, WJ, Berater, Mandant, Jahr FROM TORDEREL.u_tm_Verwaltung WHERE Dateiname = 'UStVA-Laden.eor'").Single();
+            using (var jobs = new TelemodulJobsTests())
+            {
+                WelcomeWorkItem welcome = NewWelcomeInDatabaseMode(jobs);
+                WelcomeView view = welcome.Items.Select(i => i.Value).OfType<WelcomeView>().Single();
+
+                view.Controller.TmCaseList = new BindingList<TMCase> { new TMCase { Fall = "UStVA-Laden.eor", Id = (int)row[0], MdtId = (int)row[1], WjBegin = (int)row[2], Berater = (int)row[3], Mandant = (int)row[4], Jahr = (int)row[5] } };
+                typeof(DataGridView).GetMethod("OnCellDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(view.Controls.OfType<DataGridView>().Single(), new object[] { new DataGridViewCellEventArgs(0, 0) });
+
+                Assert.Equal("UStVA-Laden.eor", welcome.State["Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.InternalShares.Filename"]);
+                var loaded = (TmXmlTaxData)welcome.State["Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.InternalShares.StateDataLoaded"];
+                Assert.Equal("40", loaded.GetBetrag());
+            }
+        }
+
+        /// <summary>
+        /// Deleting a case in Datei > Öffnen's list deletes it through the data layer: its stored version is closed
+        /// under a committed transaction, its blob goes with it, and the list is read again without it.
+        /// </summary>
+        [Fact]
+        public void ACaseDeletedInTheOpenListIsClosedUnderACommittedTransaction()
+        {
+            this.started.RunHost("UStVA-Loeschen.xml", "50");
+            object[] row = this.started.Query("SELECT LfdNr, MdtId, WJ FROM TORDEREL.u_tm_Verwaltung WHERE Dateiname = 'UStVA-Loeschen.eor'").Single();
+            using (var jobs = new TelemodulJobsTests())
+            {
+                var selection = NewWelcomeInDatabaseMode(jobs).WorkItems.AddNew<TmSelectionWorkitem>();
+                selection.WelcomeWorkitem = (WelcomeWorkItem)selection.Parent;
+
+                selection.OnLoeschenClicked(selection, new DataEventArgs<ICollection<TMCase>>(new[] { new TMCase { Id = (int)row[0], MdtId = (int)row[1], WjBegin = (int)row[2] } }));
+
+                var listed = (IEnumerable<ITmVerwaltung>)selection.State["Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.InternalShares.State.NichtGesendetList"];
+                Assert.DoesNotContain(listed, c => c.Dateiname == "UStVA-Loeschen.eor");
+            }
+
+            object[] closed = this.started.Query("SELECT v.DelVersion, t.Status FROM TORDEREL.u_tm_Verwaltung v JOIN TORDEREL.u_irw_Transactions t ON t.TransNo = v.DelVersion WHERE v.Dateiname = 'UStVA-Loeschen.eor'").Single();
+            Assert.Equal(1, closed[1]);
+            Assert.Empty(this.started.Query("SELECT 1 FROM TORDEREL.u_tm_Verwaltung_Blob WHERE LfdNr = " + row[0] + " AND MdtId = " + row[1] + " AND DelVersion = " + int.MaxValue));
+        }
+
+        /// <summary>
+        /// The welcome work item of the program's services (those of <see cref="TelemodulJobsTests"/>) with its
+        /// view, in the database of the accounting program as its start leaves it.
+        /// </summary>
+        private static WelcomeWorkItem NewWelcomeInDatabaseMode(TelemodulJobsTests jobs)
+        {
+            var root = (UIWorkItem)typeof(TelemodulJobsTests).GetField("root", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(jobs);
+            WelcomeWorkItem welcome = root.WorkItems.AddNew<RWTelemodulProEntryPointWorkItem>().WorkItems.AddNew<WelcomeWorkItem>();
+            welcome.Items.AddNew<WelcomeView>();
+            // The program's main work item registers them once per process; here once per root.
+            Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface.IrwSpecificImplementationManager.IsAlreadyRegistered = false;
+            root.Services.Get<IIrwSpecificImplementationManager>().RegisterInstances();
+            welcome.Context.DatabaseInfo = new DatabaseInfo(root.Services.Get<ITmEnvironmentService>().GetCurrentIrwDataPath(), "(RwT){CDCEB9C6-A42D-44C5-A3EA-DE3EBA1B3340}");
+            root.Services.Get<ITmMetaDataService>().InitNow(welcome.Context.DatabaseInfo, true, new[] { "TmVerwaltung", "TmVerwaltung_PW", "TmVerwaltung_Blob" });
+            return welcome;
         }
 
         /// <summary>
