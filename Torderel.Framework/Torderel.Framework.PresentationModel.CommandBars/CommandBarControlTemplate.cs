@@ -301,6 +301,11 @@ namespace Torderel.Framework.PresentationModel.CommandBars
             {
                 handler(this, EventArgs.Empty);
             }
+            else
+            {
+                // A tool that no binding handles fires the action of its key (the view's action source of that key).
+                this.host.ExecuteAction(this.Key);
+            }
 
             this.host.RaiseHostEvent(CommandBarHostEventType.ToolClick, this);
         }

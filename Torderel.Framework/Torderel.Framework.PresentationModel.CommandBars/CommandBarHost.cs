@@ -404,6 +404,21 @@ namespace Torderel.Framework.PresentationModel.CommandBars
             }
         }
 
+        /// <summary>Gets or sets the action manager of the host's work item (the actions its tools fire by key).</summary>
+        internal ActionModel.IActionManager ActionManager { get; set; }
+
+        /// <summary>
+        /// Fires the action of a tool's key when a target handles it.
+        /// </summary>
+        internal void ExecuteAction(string key)
+        {
+            var action = this.ActionManager == null ? null : this.ActionManager.GetAction(key);
+            if (action != null && action.Target != null)
+            {
+                action.Execute();
+            }
+        }
+
         internal void RaiseHostEvent(CommandBarHostEventType eventType, ICommandBarControlTemplate template)
         {
             var handler = this.CommandBarHostEvent;
@@ -449,6 +464,7 @@ namespace Torderel.Framework.PresentationModel.CommandBars
         public ICommandBarHost AddNewHost(string key = null, UIWorkItem workItem = null, object contextData = null)
         {
             var host = new CommandBarHost(key ?? Guid.NewGuid().ToString());
+            host.ActionManager = workItem == null ? null : workItem.Services.Get<ActionModel.IActionManager>();
             this.hosts.Add(host);
             return host;
         }

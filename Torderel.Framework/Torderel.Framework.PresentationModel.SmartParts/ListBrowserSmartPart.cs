@@ -142,6 +142,23 @@ namespace Torderel.Framework.PresentationModel.SmartParts
         [ServiceDependency(Required = false)]
         public IActionManager ActionManager { get; set; }
 
+        /// <summary>
+        /// Sets the work item: it owns the grid, whose context menus get a command bar host of its command bar manager.
+        /// </summary>
+        [ServiceDependency(Type = typeof(UIWorkItem), Required = false)]
+        public UIWorkItem WorkItem
+        {
+            set
+            {
+                this.grid.OwnerWorkItem = this.grid.OwnerWorkItem ?? value;
+                var manager = value == null ? null : value.Services.Get<ICommandBarManager>();
+                if (manager != null && this.grid.CommandBarHost == null)
+                {
+                    this.grid.CommandBarHost = manager.AddNewHost(workItem: value);
+                }
+            }
+        }
+
         /// <inheritdoc />
         public string Key
         {

@@ -62,6 +62,12 @@ namespace Torderel.Framework.PresentationModel.Workspaces
             var shell = workspace as ShellWorkspace;
             if (shell != null && shell.Key == ShellWorkspace.ShellWorkspaceKey)
             {
+                // The views of the work items below bind their actions to the main window's action source host.
+                if (!workItem.Services.ContainsLocal(typeof(ActionModel.IActionSourceHost)) && shell.ActionSourceHost != null)
+                {
+                    workItem.Services.Add<ActionModel.IActionSourceHost>(shell.ActionSourceHost);
+                }
+
                 IShellWorkItem shellWorkItem = workItem.Services.Get<IShellWorkItem>();
                 if (shellWorkItem != null)
                 {

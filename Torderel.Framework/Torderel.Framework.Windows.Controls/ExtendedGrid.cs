@@ -22,6 +22,7 @@ namespace Torderel.Framework.Windows.Controls
         private readonly Dictionary<DataGridViewColumn, GridColumn> gridColumns = new Dictionary<DataGridViewColumn, GridColumn>();
         private object dataSource;
         private int updateCount;
+        private string bodyContextMenuKey;
         private bool multiSelect = true;
         private bool readOnly;
         private string valueMember;
@@ -498,7 +499,23 @@ namespace Torderel.Framework.Windows.Controls
 
         /// <summary>Gets or sets the command bar key of the context menu of the rows.</summary>
         [DefaultValue(null)]
-        public string BodyContextMenuKey { get; set; }
+        public string BodyContextMenuKey
+        {
+            get
+            {
+                return this.bodyContextMenuKey;
+            }
+
+            set
+            {
+                // The rows offer the popup of that key of the grid's command bar host.
+                this.bodyContextMenuKey = value;
+                if (value != null && this.CommandBarHost != null)
+                {
+                    this.CommandBarHost.AttachContextMenu(this.grid, value);
+                }
+            }
+        }
 
         /// <summary>Gets or sets the command bar key of the context menu of the column headers.</summary>
         [DefaultValue(null)]
