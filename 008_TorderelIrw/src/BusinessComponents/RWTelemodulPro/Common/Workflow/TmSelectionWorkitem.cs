@@ -392,7 +392,8 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
 
                 try
                 {
-                  System.Text.Encoding ecdFile = System.Text.Encoding.Default;
+                  // The ANSI code page of the program's Windows (Mono's default, UTF-8, writes a BOM and byte pairs).
+                  System.Text.Encoding ecdFile = System.Text.Encoding.GetEncoding(1252);
                   using (StreamWriter file = new StreamWriter(filename, false, ecdFile))
                   {
                     // Each byte is widened to a char and written through the ANSI encoding. Binary
@@ -454,7 +455,8 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
 
                 try
                 {
-                  System.Text.Encoding ecdFile = System.Text.Encoding.Default;
+                  // The ANSI code page of the program's Windows (Mono's default, UTF-8, writes a BOM and byte pairs).
+                  System.Text.Encoding ecdFile = System.Text.Encoding.GetEncoding(1252);
                   using (StreamWriter file = new StreamWriter(filename, false, ecdFile))
                   {
                     char[] Buffer = new char[tmXmlTaxDocument.RtfBlob.Length];
