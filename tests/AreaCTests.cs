@@ -170,6 +170,35 @@ namespace Irw.Tests
             }
         }
 
+        /// <summary>
+        /// A list browser's grid offers the popup its row menu key names, from the command bar host its work item
+        /// gives it; a tool that no binding handles fires the action of its key (as Datei > Öffnen's delete).
+        /// </summary>
+        [Fact]
+        public void ListBrowserRowMenuToolFiresTheActionOfItsKey()
+        {
+            var workItem = new UIWorkItem();
+            var manager = new ActionManager();
+            workItem.Services.Add<IActionManager>(manager);
+            workItem.Services.Add<ICommandBarManager>(new CommandBarManager());
+            var entry = new EntryPointTargets { Allowed = true };
+            manager.UpdateActionTargetRoutes(entry);
+            var browser = workItem.Items.AddNew<ListBrowserSmartPart>();
+            var grid = (Torderel.Framework.Windows.Controls.ExtendedGrid)browser.PlatformGrid;
+
+            ICommandBarHost host = browser.GridCommandBarHost;
+            ICommandBarControlTemplate popup = host.AddNewControlTemplate("Rows", "Rows", CommandBarControlTemplateStyle.PopupMenu);
+            popup.AddControlTemplate(host.AddNewControlTemplate(Open, "Öffnen", CommandBarControlTemplateStyle.PushButton));
+            grid.BodyContextMenuKey = "Rows";
+
+            ContextMenuStrip menu = grid.Controls.OfType<DataGridView>().Single().ContextMenuStrip;
+            typeof(ToolStripDropDown).GetMethod("OnOpening", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(menu, new object[] { new System.ComponentModel.CancelEventArgs() });
+            ToolStripItem item = menu.Items.Cast<ToolStripItem>().Single();
+            Assert.Equal("Öffnen", item.Text);
+            item.PerformClick();
+            Assert.Equal(new[] { "entry" }, entry.Calls);
+        }
+
         [Fact]
         public void TabWorkspaceShowsActivatesAndClosesSmartParts()
         {
