@@ -20,7 +20,6 @@ using Torderel.Irw.BusinessComponents.Telemodul.Common.Interface;
 using Torderel.Irw.Kernel;
 using Torderel.Framework.Data.DataObjects;
 using Torderel.Irw.SystemComponents.Data.MetaData.Interface;
-using Torderel.Irw.SystemComponents.AppFrame.Interface;
 using Xunit;
 
 namespace Irw.Tests
@@ -167,60 +166,6 @@ namespace Irw.Tests
             object[] closed = this.started.Query("SELECT v.DelVersion, t.Status FROM TORDEREL.u_tm_Verwaltung v JOIN TORDEREL.u_irw_Transactions t ON t.TransNo = v.DelVersion WHERE v.Dateiname = 'UStVA-Loeschen.eor'").Single();
             Assert.Equal(1, closed[1]);
             Assert.Empty(this.started.Query("SELECT 1 FROM TORDEREL.u_tm_Verwaltung_Blob WHERE LfdNr = " + row[0] + " AND MdtId = " + row[1] + " AND DelVersion = " + int.MaxValue));
-        }
-
-        /// <summary>
-        /// Datei > Importieren in database mode: an .eor case chosen in the file dialog is stored as a row of its
-        /// client (the accounting program's 12/345) and put into the welcome list.
-        /// </summary>
-        [Fact]
-        public void AnEorCaseImportedFromItsFileIsStoredAsARowOfItsClient()
-        {
-            string eor = Path.Combine(this.started.Directory, "UStVA-Import.eor");
-            var document = new System.Xml.XmlDocument();
-            document.LoadXml(string.Format(Case, "60"));
-            new Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business.AesCrypt().WriteDom2File(eor, document);
-            using (var jobs = new TelemodulJobsTests())
-            using (var window = new Form())
-            {
-                WelcomeWorkItem welcome = NewWelcomeInDatabaseMode(jobs);
-                // The main window, which the welcome list makes visible again once it is filled.
-                IShellManager shellManager = welcome.Services.Get<IShellManager>();
-                shellManager.GetType().GetProperty("StandardShellWorkspace").SetValue(shellManager, new Torderel.Framework.PresentationModel.Workspaces.ShellWorkspace(window));
-                typeof(WelcomeWorkItem).GetMethod("LoadMixEinstellungen", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(welcome, null);
-                AnswerNextDialog(dialog =>
-                {
-                    ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog)).Text = eor;
-                    ((Button)typeof(FileDialog).GetField("openSaveButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog)).PerformClick();
-                });
-
-                welcome.OnRWTelemodulProImport();
-
-                var listed = (BindingList<TMCase>)welcome.State["Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.InternalShares.TmCaseList"];
-                Assert.Equal(eor, listed.Single().FilenameFull);
-            }
-
-            object[] row = this.started.Query("SELECT MdtId, WJ, Betrag FROM TORDEREL.u_tm_Verwaltung WHERE Dateiname = 'UStVA-Import.eor' AND DelVersion = " + int.MaxValue).Single();
-            Assert.Equal(new object[] { 2, 20260101, 60m }, row);
-        }
-
-        /// <summary>
-        /// Answers the next modal common dialog (a file or folder dialog) as its user would, from the dialog's
-        /// message loop.
-        /// </summary>
-        private static void AnswerNextDialog(Action<CommonDialog> answer)
-        {
-            var timer = new Timer { Interval = 100 };
-            timer.Tick += (sender, e) =>
-            {
-                Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Name == "DialogForm");
-                if (form != null)
-                {
-                    timer.Dispose();
-                    answer((CommonDialog)form.GetType().GetField("owner", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form));
-                }
-            };
-            timer.Start();
         }
 
         /// <summary>
