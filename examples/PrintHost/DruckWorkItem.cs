@@ -155,7 +155,7 @@ namespace PrintHost
         /// <summary>
         /// Job 20: the RDL engine of a report of the host's archive run as the reports' print work item runs an
         /// engine component: IrwDruck's print work item with the job definition (the report's node, the job, the
-        /// variables, the print manager) and the rows in its state.
+        /// variables, the print manager) and the rows in its state, inside the print manager's job for the report.
         /// </summary>
         private void Rdl(string href, string dataFile, JobTypes job, string folder)
         {
@@ -179,7 +179,20 @@ namespace PrintHost
             engine.DefaultWorkspaceKey = this.ShowView();
             engine.JobDefinition = definition;
             engine.State["Positionen"] = Daten.Read(dataFile).DefaultView;
+            // The print manager's job around the engine, as the reports' print helper frames it: print and PDF output
+            // go into the job's document.
+            IPrintManager printManager = definition.PrintManager;
+            printManager.ActivWindowForExportFileDialog = Helper.GetActiveTopWindow(this.Workspaces[engine.DefaultWorkspaceKey]);
+            printManager.AddDoc(definition.Node.CreateNavigator());
+            printManager.StartJob(definition);
+            printManager.StartOriginalDuplicate(definition, 0);
+            printManager.StartPackage(definition);
+            printManager.StartReport(definition);
             engine.Run();
+            printManager.EndReport(definition);
+            printManager.EndPackage(definition);
+            printManager.EndOriginalDuplicate(definition, 0);
+            printManager.EndJob(definition);
             Console.WriteLine("{0} {1}: {2}", job, href, string.Join(", ", Directory.GetFiles(folder)));
             if (job != JobTypes.View)
             {
