@@ -19,6 +19,7 @@ namespace Irw.Tests
     /// its rows and parameter is rendered (job 20); the converters stay behind the document library's licence; a
     /// load of something that is not a report yields null or fails; examples/PrintHost exports the invoice as PDF.
     /// </summary>
+    [Collection(PrintHostRun.Collection)]
     public class IrwDruckTests
     {
         private const string Rdl2008 =

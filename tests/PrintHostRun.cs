@@ -6,11 +6,14 @@ using Xunit;
 namespace Irw.Tests
 {
     /// <summary>
-    /// examples/PrintHost as its user starts it: its own process under the tests' display, with a folder and a HOME of
+    /// examples/PrintHost as its user starts it: its own process on an X server of its own, with a folder and a HOME of
     /// its own, whose export settings (the reports' "OptionSettingExport") save into the job's folder without asking.
     /// </summary>
     internal sealed class PrintHostRun : IDisposable
     {
+        /// <summary>The tests that run the print host, one after the other (each starts an X server with xvfb-run -a).</summary>
+        public const string Collection = "PrintHost";
+
         public PrintHostRun()
         {
             this.Directory = System.IO.Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "IrwPrintHost" + Guid.NewGuid().ToString("N"))).FullName;
@@ -35,7 +38,8 @@ namespace Irw.Tests
         /// <summary>Runs the example with the job's arguments; returns its exit code and what it printed.</summary>
         public Tuple<int, string> Run(params string[] job)
         {
-            var info = new ProcessStartInfo("mono", "\"" + Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory,
+            // Its own X server, so that its windows do not meet those of the tests in this process.
+            var info = new ProcessStartInfo("xvfb-run", "-a -s \"-screen 0 1280x1024x24\" mono \"" + Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory,
                 "../../../../examples/PrintHost/bin/Debug/net48/PrintHost.exe")) + "\" -S \"" + string.Join("\" \"", job) + "\"")
             {
                 UseShellExecute = false,

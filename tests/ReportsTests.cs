@@ -15,6 +15,7 @@ namespace Irw.Tests
     /// (its own PrintManagerSettings element around the settings' values) and as the decorating
     /// managers save and restore them, and the e-mail address rule the e-mail output checks.
     /// </summary>
+    [Collection(PrintHostRun.Collection)]
     public class ReportsTests
     {
         private static string Write(PrintManagerSettings settings)
