@@ -5,13 +5,19 @@ using Xunit;
 
 namespace Irw.Tests
 {
+    /// <summary>The tests that run the print host run by themselves, after the others: a host is a whole program.</summary>
+    [CollectionDefinition(PrintHostRun.Collection, DisableParallelization = true)]
+    public class PrintHostCollection
+    {
+    }
+
     /// <summary>
     /// examples/PrintHost as its user starts it: its own process on an X server of its own, with a folder and a HOME of
     /// its own, whose export settings (the reports' "OptionSettingExport") save into the job's folder without asking.
     /// </summary>
     internal sealed class PrintHostRun : IDisposable
     {
-        /// <summary>The tests that run the print host, one after the other (each starts an X server with xvfb-run -a).</summary>
+        /// <summary>The collection of the tests that run the print host (each starts an X server with xvfb-run -a).</summary>
         public const string Collection = "PrintHost";
 
         public PrintHostRun()
