@@ -65,8 +65,15 @@ namespace Irw.Tests
 
             bool refusedInTheDialog = false, ended = false, closedHere = false;
             Form dialog = null;
+            Thread dialogThread = null;
             EventHandler drive = (sender, e) =>
             {
+                // Mono raises Idle on every thread with a message loop: only the dialog's own thread drives it.
+                if (Thread.CurrentThread != dialogThread)
+                {
+                    return;
+                }
+
                 dialog = dialog ?? Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == "Passworteingabe");
                 TextBox password = dialog == null ? null : Descendants(dialog).OfType<TextBox>().FirstOrDefault();
                 Button button = dialog == null ? null : Descendants(dialog).OfType<Button>().FirstOrDefault();
@@ -101,6 +108,7 @@ namespace Irw.Tests
             Exception failure = null;
             var thread = new Thread(() =>
             {
+                dialogThread = Thread.CurrentThread;
                 Application.Idle += drive;
                 try
                 {

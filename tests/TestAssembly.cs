@@ -1,4 +1,23 @@
+using System;
+using System.IO;
+using System.Reflection;
 using Xunit;
+using Xunit.Sdk;
 
 // WinForms and GDI+ under Mono are not safe to use from several test classes at once: run the classes one by one.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// The programs started in this process make their folders the process's current directory, and the Telemodul deletes
+// its working folder when it ends: each test starts in the tests' own folder, as a program started alone would.
+[assembly: Irw.Tests.StartsInTheTestFolder]
+
+namespace Irw.Tests
+{
+    public sealed class StartsInTheTestFolderAttribute : BeforeAfterTestAttribute
+    {
+        public override void Before(MethodInfo methodUnderTest)
+        {
+            Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
+        }
+    }
+}
