@@ -11,8 +11,10 @@ using Torderel.Framework.PlugInModel;
 using Torderel.Framework.PresentationModel;
 using Torderel.Framework.ResourceDataModel;
 using Torderel.Framework.ServiceModel;
+using Torderel.Framework.SettingsModel;
 using Torderel.Irw.Kernel;
 using Torderel.Irw.SystemComponents.AppFrame.Interface;
+using Torderel.Irw.SystemComponents.Reports.Interface;
 
 namespace AppFrameHost
 {
@@ -65,6 +67,19 @@ namespace AppFrameHost
             base.OnAnalyseCommandLineArgs(args);
             string rows = args.FirstOrDefault(a => !a.StartsWith("-", StringComparison.Ordinal));
             KundenListe.Load(Path.GetFullPath(rows ?? Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Kunden.csv")));
+        }
+
+        /// <summary>
+        /// Debug builds switch on the check for cross-thread calls, which under Mono trips over its X11 driver once a window
+        /// runs on a thread of its own (the reports' wait dialog of a list's direct print) and ends that thread: the
+        /// example leaves the check off where Mono runs, as the print example does.
+        /// </summary>
+        protected override void OnDetermineEnableCheckForIllegalCrossThreadCalls()
+        {
+            if (Type.GetType("Mono.Runtime") == null)
+            {
+                base.OnDetermineEnableCheckForIllegalCrossThreadCalls();
+            }
         }
 
         /// <summary>
@@ -134,6 +149,59 @@ namespace AppFrameHost
                     Package2ComponentId.LicenseType.Licensed)
             };
             ReadConfigDb();
+        }
+    }
+
+    /// <summary>
+    /// The example's program settings as the reports read them (a list's direct print): the user's settings from the
+    /// settings manager; every group of reports exports into the active export path, with no folder or name expression
+    /// of its own; the example keeps no document organisation, so those settings stay as the caller gave them.
+    /// </summary>
+    [Service(typeof(IProgrammEinstellungenService), AddOnDemand = true)]
+    public sealed class AppFrameHostEinstellungenService : IProgrammEinstellungenService
+    {
+        [ServiceDependency]
+        public ISettingsManager SettingsManager { get; set; }
+
+        public TSettings GetUserSettings<TSettings>(string settingsKey) where TSettings : ISettings
+        {
+            return this.SettingsManager.ReadSettings<TSettings>(settingsKey);
+        }
+
+        public void GetDokorgSettings(int nDmssystem, int nAuswertungsidAlt, string strGuid, string[] strpDokorgSetting)
+        {
+        }
+
+        /// <summary>The export settings of a group: [0] the path ("Aktiver Datenpfad"), the others empty.</summary>
+        public bool GetExportItem(int nExportAuswertungsid, string[] strExportSetting)
+        {
+            for (int i = 0; i < strExportSetting.Length; i++)
+            {
+                strExportSetting[i] = i == 0 ? "Aktiver Datenpfad" : string.Empty;
+            }
+
+            return true;
+        }
+    }
+
+    /// <summary>
+    /// The example's default variables of a report job: today's date, the data folder, consultant, client and year of
+    /// the context and the environment's export folder.
+    /// </summary>
+    [Service(typeof(IDefaultVariablenService), AddOnDemand = true)]
+    public sealed class AppFrameHostVariablenService : IDefaultVariablenService
+    {
+        [ServiceDependency]
+        public ISpecificEnvironmentService EnvironmentService { get; set; }
+
+        public void Get(IContext context, IVariablen variablen, object workitem)
+        {
+            variablen["Datum"] = DateTime.Today;
+            variablen["Datenpfad"] = context == null ? null : context.Datapath;
+            variablen["Consult"] = context == null ? 0 : context.Consult;
+            variablen["Client"] = context == null ? 0 : context.Client;
+            variablen["Year"] = context == null ? 0 : context.CalendarYearOfWjBegin;
+            variablen["CurrentExportPath"] = this.EnvironmentService.GetCurrentExportPath();
         }
     }
 }
