@@ -4,12 +4,14 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using System.Xml;
 using Torderel.Framework.ActionModel;
 using Torderel.Interop.ERiCCom;
 using Torderel.Irw.Application.RWTelemodulPro.Launcher;
 using Torderel.Irw.BusinessComponents.RWTelemodulPro.Auswertungen;
+using Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface;
 using Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Presentation;
 using Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow;
 using Torderel.Irw.Kernel;
@@ -19,10 +21,13 @@ namespace Irw.Tests
 {
     /// <summary>
     /// The Telemodul's cases (JOBS.md 3-7, 10) as the welcome screen hands them to its work item: a case chosen in the
-    /// list is loaded, and the file actions run through the action manager against the ERiC stand-in.
+    /// list is loaded, the file actions run through the action manager against the ERiC stand-in, and the dialogs
+    /// they open (PIN, tax number, client info) are answered in their windows.
     /// </summary>
     public partial class TelemodulJobsTests
     {
+        private const string Transfer = "Torderel.Irw.RWTelemodulPro.User.Transfer";
+
         private static readonly Encoding Latin1 = Encoding.GetEncoding(28591);
 
         [Fact]
@@ -57,17 +62,19 @@ namespace Irw.Tests
         }
 
         [Fact]
-        public void DeCryptActionWritesTheCaseInTheEncodingItDeclares()
+        public void CryptActionStoresTheCaseEncryptedAndDeCryptWritesItInTheEncodingItDeclares()
         {
             WelcomeWorkItem welcome = this.NewWelcome();
             string xml = this.WriteCase("Fall.xml", "9181");
             this.Choose(welcome, xml);
             this.Execute("Torderel.Irw.RWTelemodulPro.User.Crypt");
             File.Delete(xml);
-            this.Choose(welcome, Path.ChangeExtension(xml, ".eor"));
+            string eor = Path.ChangeExtension(xml, ".eor");
+            this.Choose(welcome, eor);
 
             this.Execute("Torderel.Irw.RWTelemodulPro.User.DeCrypt");
 
+            Assert.DoesNotContain("Finanzamt", File.ReadAllText(eor, Latin1));
             byte[] written = File.ReadAllBytes(xml);
             Assert.Equal((byte)'<', written[0]);
             Assert.Contains("<NAME>Finanzamt München</NAME>", Latin1.GetString(written));
@@ -84,49 +91,80 @@ namespace Irw.Tests
         }
 
         [Fact]
-        public void TaxOfficesOfAFederalStateComeFromTheEricDirectoryForTheTaxNumberDialog()
+        public void TransferActionSendsTheListedCaseWithThePinTypedAndSavesTicketDateAndProtocolBesideIt()
         {
+            string certificate = Path.Combine(this.directory, "zertifikat.pfx");
+            var holder = new tm_zertifikat_parameter_t { name = "Kanzlei" };
+            new ERiCClassClass().EricCreateKey("1234", certificate, ref holder);
+            this.SaveSettings<OptionenVerfahrenUserSettings>("OptionenVerfahrenUserSettings.Prg", "UserRWT", s =>
+            {
+                s.RadioUebermittlungsVerfahrenNeu = 2;
+                s.RadioUebermittlungsProtokollNeu = 1;
+                s.StrAuthentifizierungsartDatei = certificate;
+            });
+            this.SaveSettings<OptionenAusgabeUserSettings>("OptionenAusgabeUserSettings.Prg", "UserRWT", s => s.RadioElsterProtokoll = 1);
+            this.SaveSettings<OptionenAllgemeinEorSettings>("OptionenAllgemeinUserSettings.Eor", "KanzleiRWT", s => s.CheckBeiJederUebermittlungNachUpdatesSuchen = false);
             WelcomeWorkItem welcome = this.NewWelcome();
+            string file = this.WriteCase("Fall.xml", "9181");
+            this.Choose(welcome, file);
 
-            welcome.OnTmGetBundesland(welcome, new Torderel.Framework.EventModel.DataEventArgs<string>(string.Empty));
-            welcome.OnTmGetFinanzamt(welcome, new Torderel.Framework.EventModel.DataEventArgs<string>("92"));
-            welcome.OnTmGetSteuernummer(welcome, new Torderel.Framework.EventModel.DataEventArgs<string>("9241081508150"));
+            AnswerWhile(view => Fill(view, "4321"), () => this.Execute(Transfer));
+            string refused = File.ReadAllText(file, Latin1);
+            AnswerWhile(view => Fill(view, "1234"), () => this.Execute(Transfer));
 
-            Assert.Contains("Bayern (Zuständigkeit LfSt - Nürnberg) (92)", (string[])welcome.State["Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.InternalShares.State.Bundesland"]);
-            Assert.Equal(new[] { "Nürnberg-Nord (238)", "Nürnberg-Zentral (241)", "Regensburg (244)" }, (string[])welcome.State["Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.InternalShares.State.Finanzamt"]);
-            Assert.True((bool)welcome.State["Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.InternalShares.State.Steuernummer"]);
+            string sent = File.ReadAllText(file, Latin1);
+            Assert.Contains("<VERSANDSTATUS>610201015 Die PIN ist falsch.</VERSANDSTATUS>", refused);
+            Assert.Matches("<VERSANDSTATUS>Transferticket: [0-9a-f]{20}</VERSANDSTATUS>\\s*<DATUM_VERSAND type=\"datum\">[0-9-]{10}</DATUM_VERSAND>", sent);
+            Assert.StartsWith("%PDF", File.ReadAllText(Path.Combine(this.directory, "Fall_gesendet.pdf")));
         }
 
         [Fact]
-        public void SendingThroughEricOpensTheCertificateWithThePinAndTakesKz09AsText()
+        public void ResetTakesTheTicketBackAndTheTaxNumberOfAnOfficeOfTheDirectoryAndTheClientInfoChangeTheCase()
         {
-            var eric = new ERiCClassClass();
-            string certificate = Path.Combine(this.directory, "zertifikat.pfx");
-            var holder = new tm_zertifikat_parameter_t { name = "Kanzlei" };
-            eric.EricCreateKey("1234", certificate, ref holder);
-            int pinRequired = 0;
-            IntPtr handle = IntPtr.Zero;
-            eric.EricGetHandleToCertificate(certificate, ref pinRequired, ref handle);
-            string elster = "<Elster xmlns='http://www.elster.de/2002/XMLSchema'><TransferHeader><Verfahren>ElsterAnmeldung</Verfahren><DatenArt>UStVA</DatenArt>" +
-                "<Vorgang>send-Auth</Vorgang><HerstellerID>00000</HerstellerID><DatenLieferant>Kanzlei</DatenLieferant></TransferHeader><DatenTeil><Nutzdatenblock>" +
-                "<NutzdatenHeader><Empfaenger>9181</Empfaenger></NutzdatenHeader><Nutzdaten><Anmeldungssteuern><Steuerfall><Umsatzsteuervoranmeldung><Jahr>2026</Jahr>" +
-                "<Zeitraum>11</Zeitraum><Steuernummer>9181081508155</Steuernummer><Kz09>00555*Huber*Steuerberater</Kz09><Kz81>100</Kz81></Umsatzsteuervoranmeldung>" +
-                "</Steuerfall></Anmeldungssteuern></Nutzdaten></Nutzdatenblock></DatenTeil></Elster>";
+            WelcomeWorkItem welcome = this.NewWelcome();
+            string file = this.WriteCase("Fall.xml", "9181");
+            File.WriteAllText(file, Regex.Replace(File.ReadAllText(file, Latin1), "<(KUNDENINFO|FINANZAMTSNUMMER|BEZIRKSNUMMER|UNTERSCHEIDUNGSNUMMER|PRUEFZIFFER)>[^<]*</\\1>", string.Empty)
+                .Replace("<VERSANDSTATUS>", "<VERSANDSTATUS>Transferticket: 4711"), Latin1);
+            AnswerWhile(view => view.Controls.OfType<Button>().Single(b => b.Text == "Abbrechen").PerformClick(), () => this.Choose(welcome, file));
+            string[] offices = null;
 
-            string wrong = this.Send(eric, elster, handle, "4321");
-            string right = this.Send(eric, elster, handle, "1234");
+            AnswerWhile(
+                view =>
+                {
+                    ComboBox[] lists = view.Controls.OfType<ComboBox>().OrderBy(c => c.TabIndex).ToArray();
+                    if (lists.Length == 2)
+                    {
+                        lists[0].SelectedItem = "Bayern (Zuständigkeit LfSt - Nürnberg) (92)";
+                        offices = lists[1].Items.Cast<string>().ToArray();
+                        lists[1].SelectedItem = "Nürnberg-Zentral (241)";
+                    }
 
-            Assert.Contains("Die PIN ist falsch.", wrong);
-            Assert.Contains("<TransferTicket>", right);
+                    Fill(view, lists.Length == 2 ? new[] { "241/815/08150" } : new[] { "12", "346", "2026" });
+                },
+                () =>
+                {
+                    this.Execute("Torderel.Irw.RWTelemodulPro.User.Reset");
+                    this.Execute("Edit.Steuernummer");
+                    this.Execute("Edit.Kundeninfo");
+                });
+
+            string saved = File.ReadAllText(file, Latin1);
+            Assert.Equal(new[] { "Nürnberg-Nord (238)", "Nürnberg-Zentral (241)", "Regensburg (244)" }, offices);
+            Assert.DoesNotContain("VERSANDSTATUS", saved);
+            Assert.Contains("<FINANZAMTSNUMMER>9241</FINANZAMTSNUMMER>", saved);
+            Assert.Contains("<KUNDENINFO>12/346/2026</KUNDENINFO>", saved);
         }
 
         #region Helpers
 
-        /// <summary>A double click on the case in the welcome screen's list; returns the list.</summary>
+        /// <summary>
+        /// The case handed to the welcome work item as the file selection hands it over, then a double click on it in
+        /// the welcome screen's list; returns the list.
+        /// </summary>
         private BindingList<TMCase> Choose(WelcomeWorkItem welcome, string file)
         {
             WelcomeView view = welcome.Items.OfType<object>().Select(i => i is System.Collections.Generic.KeyValuePair<string, object> ? ((System.Collections.Generic.KeyValuePair<string, object>)i).Value : i).OfType<WelcomeView>().Single();
-            view.Controller.TmCaseList = new BindingList<TMCase> { new TMCase { Id = -1, FilenameFull = file, Fall = Path.GetFileName(file) } };
+            welcome.State["Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.InternalShares.TmCaseList"] = new BindingList<TMCase> { new TMCase { Id = -1, FilenameFull = file, Fall = Path.GetFileName(file) } };
             DataGridView grid = view.Controls.OfType<DataGridView>().Single();
             typeof(DataGridView).GetMethod("OnCellDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grid, new object[] { new DataGridViewCellEventArgs(0, 0) });
             return view.Controller.TmCaseList;
@@ -141,14 +179,44 @@ namespace Irw.Tests
             return file;
         }
 
-        private string Send(ERiCClassClass eric, string elster, IntPtr handle, string pin)
+        /// <summary>Saves a settings group as the settings dialogs save it: the user's level "UserRWT", the office's "KanzleiRWT".</summary>
+        private void SaveSettings<T>(string key, string level, Action<T> change)
+            where T : Torderel.Framework.SettingsModel.ISettings
         {
-            string answer = null;
-            var print = new tm_druck_parameter_t();
-            var crypto = new tm_verschluesselungs_parameter_t { zertfikatHandle = handle, pin = pin };
-            var error = new tm_fehler_t();
-            eric.EricBearbeiteVorgang(elster, "UStVA_2026", ERiCClassClass.FlagValidiere | ERiCClassClass.FlagSende, ref answer, ref print, ref crypto, ref error);
-            return answer;
+            var service = this.root.Services.Get<ITmProgrammEinstellungenService>();
+            key = "Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface." + key;
+            T settings = service.GetUserSettings<T>(key, level);
+            change(settings);
+            service.PutUserSettings(settings, key, level);
+        }
+
+        /// <summary>Runs the action while answering the dialogs it opens: the view of each dialog window goes to the answer.</summary>
+        private static void AnswerWhile(Action<Control> answer, Action action)
+        {
+            using (var timer = new Timer { Interval = 100 })
+            {
+                timer.Tick += (sender, e) =>
+                {
+                    foreach (Control view in Application.OpenForms.Cast<Form>().Where(f => f.Modal).SelectMany(f => f.Controls.OfType<Panel>()).SelectMany(p => p.Controls.Cast<Control>()).ToList())
+                    {
+                        answer(view);
+                    }
+                };
+                timer.Start();
+                action();
+            }
+        }
+
+        /// <summary>Types the texts into the dialog's text boxes in their tab order and confirms it.</summary>
+        private static void Fill(Control view, params string[] texts)
+        {
+            TextBox[] boxes = view.Controls.OfType<TextBox>().OrderBy(t => t.TabIndex).ToArray();
+            for (int i = 0; i < texts.Length; i++)
+            {
+                boxes[i].Text = texts[i];
+            }
+
+            view.Controls.OfType<Button>().Single(b => b.Text == "OK").PerformClick();
         }
 
         /// <summary>Runs the action while closing the message boxes it opens; returns their texts.</summary>

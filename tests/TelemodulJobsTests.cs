@@ -32,8 +32,9 @@ namespace Irw.Tests
     /// The Telemodul's jobs from their action handlers (JOBS.md 3-10): the entry point work item and the
     /// welcome work item are built in a root work item that holds the services the program's plug-ins
     /// register; actions are executed through the action manager; messages go to a list instead of a box.
-    /// The shell's window is left out (a shell work item without it stands in, and sets the main context as
-    /// the shell does); the use-case launcher, which needs that window, records what it is asked to run.
+    /// The shell work item is left out (one without the start's menus stands in, and sets the main context as the
+    /// shell does); the shell's window opens empty, as the start opens it, and the shell manager takes it as the
+    /// standard shell; the use-case launcher records what it is asked to run.
     /// </summary>
     public partial class TelemodulJobsTests : IDisposable
     {
@@ -51,6 +52,8 @@ namespace Irw.Tests
 
         private readonly List<string> launched = new List<string>();
 
+        private IShellWorkspace shell;
+
         public TelemodulJobsTests()
         {
             Directory.CreateDirectory(this.directory);
@@ -60,6 +63,7 @@ namespace Irw.Tests
         public void Dispose()
         {
             this.root.Terminate();
+            this.shell.CloseShell();
             Directory.Delete(this.directory, true);
         }
 
@@ -125,31 +129,6 @@ namespace Irw.Tests
 
         #endregion
 
-        #region Job 6: encrypt and decrypt
-
-        [Fact]
-        public void CryptActionStoresTheLoadedXmlCaseAsEorFileAndDeCryptWritesItBackAsXml()
-        {
-            WelcomeWorkItem welcome = this.NewWelcome();
-            var document = new System.Xml.XmlDocument();
-            document.LoadXml("<ERKLAERUNGS_UEBERMITTLUNG><INFO_DATEN><KUNDENINFO>Müller</KUNDENINFO></INFO_DATEN></ERKLAERUNGS_UEBERMITTLUNG>");
-            welcome.State[StateDataLoaded] = new TmXmlTaxData { XmlDocumentTorderel = document };
-            welcome.State[StateFilename] = Path.Combine(this.directory, "Fall.xml");
-
-            this.Execute("Torderel.Irw.RWTelemodulPro.User.Crypt");
-            string eor = Path.Combine(this.directory, "Fall.eor");
-            var read = (System.Xml.XmlDocument)new Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business.TmTaxDataService().GetTmXmlTaxDataTorderel(null, eor);
-            welcome.State[StateFilename] = eor;
-            this.Execute("Torderel.Irw.RWTelemodulPro.User.DeCrypt");
-
-            Assert.DoesNotContain("KUNDENINFO", File.ReadAllText(eor));
-            Assert.Equal("Müller", read.SelectSingleNode("//KUNDENINFO").InnerText);
-            Assert.Equal(document.InnerXml, File.ReadAllText(Path.Combine(this.directory, "Fall.xml"), Encoding.Default));
-            Assert.Empty(this.messages.Messages);
-        }
-
-        #endregion
-
         #region Job 9: update check
 
         /// <summary>
@@ -204,13 +183,14 @@ namespace Irw.Tests
         }
 
         /// <summary>
-        /// The welcome work item under the entry point, with its view (whose menu actions it answers), not run.
+        /// The welcome work item under the entry point, run in the shell's window as the use-case launcher runs it.
         /// </summary>
         private WelcomeWorkItem NewWelcome()
         {
             RWTelemodulProEntryPointWorkItem entry = this.root.WorkItems.AddNew<RWTelemodulProEntryPointWorkItem>();
             WelcomeWorkItem welcome = entry.WorkItems.AddNew<WelcomeWorkItem>();
-            welcome.Items.AddNew<WelcomeView>();
+            welcome.DefaultWorkspaceKey = "Torderel.Irw.ShellWorkspace";
+            welcome.Run();
             return welcome;
         }
 
@@ -256,6 +236,15 @@ namespace Irw.Tests
             }
 
             workItem.Services.Add<IShellWorkItem>(workItem.WorkItems.AddNew<ShellWithoutWindow>());
+            // The shell's window, which the welcome screen shows in and whose window the shell manager hands out.
+            IShellManager shellManager = workItem.Services.Get<IShellManager>();
+            this.shell = (IShellWorkspace)workItem.Services.Get<IWorkspaceManager>().AddNewWorkspace("Torderel.Irw.ShellWorkspace", typeof(ISdiWorkspace), workItem);
+            ((System.Windows.Forms.Form)this.shell.MainWindow.PlatformObject).Show();
+            while (shellManager.StandardShellWorkspace == null)
+            {
+                System.Windows.Forms.Application.DoEvents();
+            }
+
             ((IExtendedMainContextManager)workItem.Services.Get<IMainContextManager>()).InitMainContext(
                 new Context("(RwT){CDCEB9C6-A42D-44C5-A3EA-DE3EBA1B3340}") { Datapath = workItem.Services.Get<ITmEnvironmentService>().GetCurrentIrwDataPath() });
             workItem.Services.Remove<IUseCaseLauncherManager>();
@@ -269,7 +258,8 @@ namespace Irw.Tests
         }
 
         /// <summary>
-        /// The shell work item without its window (the start builds that); the main context is set as the shell sets it.
+        /// The shell work item without what it builds in the window (menus, toolbars, title); the main context is set as
+        /// the shell sets it.
         /// </summary>
         private sealed class ShellWithoutWindow : UIWorkItem, IShellWorkItem
         {
