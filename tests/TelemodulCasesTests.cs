@@ -123,6 +123,7 @@ namespace Irw.Tests
         {
             WelcomeWorkItem welcome = this.NewWelcome();
             string file = this.WriteCase("Fall.xml", "9181");
+            // A sent case without tax number and client info; the questions its loading asks are cancelled.
             File.WriteAllText(file, Regex.Replace(File.ReadAllText(file, Latin1), "<(KUNDENINFO|FINANZAMTSNUMMER|BEZIRKSNUMMER|UNTERSCHEIDUNGSNUMMER|PRUEFZIFFER)>[^<]*</\\1>", string.Empty)
                 .Replace("<VERSANDSTATUS>", "<VERSANDSTATUS>Transferticket: 4711"), Latin1);
             AnswerWhile(view => view.Controls.OfType<Button>().Single(b => b.Text == "Abbrechen").PerformClick(), () => this.Choose(welcome, file));
@@ -190,14 +191,17 @@ namespace Irw.Tests
             service.PutUserSettings(settings, key, level);
         }
 
-        /// <summary>Runs the action while answering the dialogs it opens: the view of each dialog window goes to the answer.</summary>
+        /// <summary>
+        /// Runs the action while answering the dialogs it opens: the view of each dialog window of this thread (other
+        /// tests run beside it) goes to the answer.
+        /// </summary>
         private static void AnswerWhile(Action<Control> answer, Action action)
         {
             using (var timer = new Timer { Interval = 100 })
             {
                 timer.Tick += (sender, e) =>
                 {
-                    foreach (Control view in Application.OpenForms.Cast<Form>().Where(f => f.Modal).SelectMany(f => f.Controls.OfType<Panel>()).SelectMany(p => p.Controls.Cast<Control>()).ToList())
+                    foreach (Control view in Application.OpenForms.Cast<Form>().Where(f => f.Modal && !f.InvokeRequired).SelectMany(f => f.Controls.OfType<Panel>()).SelectMany(p => p.Controls.Cast<Control>()).ToList())
                     {
                         answer(view);
                     }
@@ -219,7 +223,7 @@ namespace Irw.Tests
             view.Controls.OfType<Button>().Single(b => b.Text == "OK").PerformClick();
         }
 
-        /// <summary>Runs the action while closing the message boxes it opens; returns their texts.</summary>
+        /// <summary>Runs the action while closing the message boxes it opens on this thread; returns their texts.</summary>
         private static string CloseMessageBoxesWhile(Action action)
         {
             var texts = new StringBuilder();
@@ -227,7 +231,7 @@ namespace Irw.Tests
             {
                 timer.Tick += (sender, e) =>
                 {
-                    foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+                    foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm" && !f.InvokeRequired).ToList())
                     {
                         texts.AppendLine((string)box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box));
                         box.Close();

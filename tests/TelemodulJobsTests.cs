@@ -33,8 +33,7 @@ namespace Irw.Tests
     /// welcome work item are built in a root work item that holds the services the program's plug-ins
     /// register; actions are executed through the action manager; messages go to a list instead of a box.
     /// The shell work item is left out (one without the start's menus stands in, and sets the main context as the
-    /// shell does); the shell's window opens empty, as the start opens it, and the shell manager takes it as the
-    /// standard shell; the use-case launcher records what it is asked to run.
+    /// shell does); the use-case launcher records what it is asked to run.
     /// </summary>
     public partial class TelemodulJobsTests : IDisposable
     {
@@ -63,7 +62,10 @@ namespace Irw.Tests
         public void Dispose()
         {
             this.root.Terminate();
-            this.shell.CloseShell();
+            if (this.shell != null)
+            {
+                ((System.Windows.Forms.Form)this.shell.MainWindow.PlatformObject).Dispose();
+            }
             Directory.Delete(this.directory, true);
         }
 
@@ -183,10 +185,17 @@ namespace Irw.Tests
         }
 
         /// <summary>
-        /// The welcome work item under the entry point, run in the shell's window as the use-case launcher runs it.
+        /// The welcome work item under the entry point, run in the shell's window as the use-case launcher runs it (the
+        /// shell manager is made on the test's thread, which its user interface handlers are then called on).
         /// </summary>
         private WelcomeWorkItem NewWelcome()
         {
+            // The shell's window, which the welcome screen shows in: the shell manager takes it as the standard shell
+            // when the window system activates it. It is activated without being shown, so that no window of this test
+            // takes the user interface calls of the tests that run beside it.
+            this.root.Services.Get<IShellManager>();
+            this.shell = (IShellWorkspace)this.root.Services.Get<IWorkspaceManager>().AddNewWorkspace("Torderel.Irw.ShellWorkspace", typeof(ISdiWorkspace), this.root);
+            this.root.EventTopics[SdiWorkspace.TopicPrefix + "Activated"].Fire(this.shell, new WorkspaceEventArgs(this.shell), this.root, Torderel.Framework.EventModel.PublicationScope.Global);
             RWTelemodulProEntryPointWorkItem entry = this.root.WorkItems.AddNew<RWTelemodulProEntryPointWorkItem>();
             WelcomeWorkItem welcome = entry.WorkItems.AddNew<WelcomeWorkItem>();
             welcome.DefaultWorkspaceKey = "Torderel.Irw.ShellWorkspace";
@@ -236,15 +245,6 @@ namespace Irw.Tests
             }
 
             workItem.Services.Add<IShellWorkItem>(workItem.WorkItems.AddNew<ShellWithoutWindow>());
-            // The shell's window, which the welcome screen shows in and whose window the shell manager hands out.
-            IShellManager shellManager = workItem.Services.Get<IShellManager>();
-            this.shell = (IShellWorkspace)workItem.Services.Get<IWorkspaceManager>().AddNewWorkspace("Torderel.Irw.ShellWorkspace", typeof(ISdiWorkspace), workItem);
-            ((System.Windows.Forms.Form)this.shell.MainWindow.PlatformObject).Show();
-            while (shellManager.StandardShellWorkspace == null)
-            {
-                System.Windows.Forms.Application.DoEvents();
-            }
-
             ((IExtendedMainContextManager)workItem.Services.Get<IMainContextManager>()).InitMainContext(
                 new Context("(RwT){CDCEB9C6-A42D-44C5-A3EA-DE3EBA1B3340}") { Datapath = workItem.Services.Get<ITmEnvironmentService>().GetCurrentIrwDataPath() });
             workItem.Services.Remove<IUseCaseLauncherManager>();

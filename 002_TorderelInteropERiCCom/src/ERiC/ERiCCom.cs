@@ -474,9 +474,9 @@ namespace Torderel.Interop.ERiCCom
         internal static readonly Dictionary<string, string> Finanzaemter = new Dictionary<string, string>
         {
             { "2832", "Heidelberg" }, { "2835", "Karlsruhe-Stadt" }, { "2838", "Mannheim-Stadt" },
-            { "9103", "Augsburg-Stadt" }, { "9124", "Ingolstadt" }, { "9143", "München" },
+            { "9103", "Augsburg-Stadt" }, { "9124", "Ingolstadt" },
             { "9238", "Nürnberg-Nord" }, { "9241", "Nürnberg-Zentral" }, { "9244", "Regensburg" },
-            { "1113", "Charlottenburg" }, { "1114", "Kreuzberg" },
+            { "1113", "Charlottenburg" },
             { "3046", "Potsdam" }, { "3056", "Cottbus" }, { "3061", "Frankfurt (Oder)" },
             { "2457", "Bremen" }, { "2475", "Bremerhaven" },
             { "2241", "Hamburg-Altona" }, { "2251", "Hamburg-Wandsbek" },
