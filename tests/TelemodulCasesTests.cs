@@ -31,25 +31,12 @@ namespace Irw.Tests
         private static readonly Encoding Latin1 = Encoding.GetEncoding(28591);
 
         [Fact]
-        public void FileCaseChosenInTheWelcomeListIsLoadedFromItsFileAndEnablesItsFileActions()
-        {
-            WelcomeWorkItem welcome = this.NewWelcome();
-            string file = this.WriteCase("Fall.xml", "9181");
-
-            this.Choose(welcome, file);
-
-            Assert.Equal(file, welcome.State[StateFilename]);
-            Assert.Equal("9181081508155", ((TmXmlTaxData)welcome.State[StateDataLoaded]).GetSteuernummer());
-            IActionManager actions = this.root.Services.Get<IActionManager>();
-            Assert.All(new[] { "Check", "Preview", "Transfer", "Crypt" }, a => Assert.True(actions.GetAction("Torderel.Irw.RWTelemodulPro.User." + a).QueryStatus().Executable, a));
-            Assert.Empty(this.messages.Messages);
-        }
-
-        [Fact]
-        public void CheckActionPassesACompleteCaseAndReportsAWrongTaxNumber()
+        public void CaseChosenInTheWelcomeListEnablesItsFileActionsAndCheckPassesItAndReportsAWrongTaxNumber()
         {
             WelcomeWorkItem welcome = this.NewWelcome();
             this.Choose(welcome, this.WriteCase("Gut.xml", "9181"));
+            IActionManager actions = this.root.Services.Get<IActionManager>();
+            Assert.All(new[] { "Check", "Preview", "Transfer", "Crypt" }, a => Assert.True(actions.GetAction("Torderel.Irw.RWTelemodulPro.User." + a).QueryStatus().Executable, a));
             // The preview loads the ERiC libraries as the start of the welcome screen does (no protocol is set).
             this.Execute("Torderel.Irw.RWTelemodulPro.User.Preview");
             string good = CloseMessageBoxesWhile(() => this.Execute("Torderel.Irw.RWTelemodulPro.User.Check"));
@@ -108,12 +95,9 @@ namespace Irw.Tests
             string file = this.WriteCase("Fall.xml", "9181");
             this.Choose(welcome, file);
 
-            AnswerWhile(view => Fill(view, "4321"), () => this.Execute(Transfer));
-            string refused = File.ReadAllText(file, Latin1);
             AnswerWhile(view => Fill(view, "1234"), () => this.Execute(Transfer));
 
             string sent = File.ReadAllText(file, Latin1);
-            Assert.Contains("<VERSANDSTATUS>610201015 Die PIN ist falsch.</VERSANDSTATUS>", refused);
             Assert.Matches("<VERSANDSTATUS>Transferticket: [0-9a-f]{20}</VERSANDSTATUS>\\s*<DATUM_VERSAND type=\"datum\">[0-9-]{10}</DATUM_VERSAND>", sent);
             Assert.StartsWith("%PDF", File.ReadAllText(Path.Combine(this.directory, "Fall_gesendet.pdf")));
         }

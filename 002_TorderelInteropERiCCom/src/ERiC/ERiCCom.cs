@@ -123,11 +123,11 @@ namespace Torderel.Interop.ERiCCom
         /// <summary>The requested data is not available.</summary>
         public const int KeineDaten = 610001037;
 
-        /// <summary>The certificate file was not found.</summary>
-        public const int ZertifikatNichtGefunden = 610201016;
+        /// <summary>The certificate file was not found (the program's ERIC_CRYPT_E_PSE_PATH).</summary>
+        public const int ZertifikatNichtGefunden = 610201105;
 
-        /// <summary>The PIN does not open the certificate.</summary>
-        public const int PinFalsch = 610201015;
+        /// <summary>The PIN does not open the certificate (the program's ERIC_CRYPT_E_PIN_WRONG).</summary>
+        public const int PinFalsch = 610201106;
 
         /// <summary>Processing flag: check the data.</summary>
         public const int FlagValidiere = 2;
