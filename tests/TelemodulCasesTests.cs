@@ -31,12 +31,25 @@ namespace Irw.Tests
         private static readonly Encoding Latin1 = Encoding.GetEncoding(28591);
 
         [Fact]
-        public void CaseChosenInTheWelcomeListEnablesItsFileActionsAndCheckPassesItAndReportsAWrongTaxNumber()
+        public void FileCaseChosenInTheWelcomeListIsLoadedFromItsFileAndEnablesItsFileActions()
+        {
+            WelcomeWorkItem welcome = this.NewWelcome();
+            string file = this.WriteCase("Fall.xml", "9181");
+
+            this.Choose(welcome, file);
+
+            Assert.Equal(file, welcome.State[StateFilename]);
+            Assert.Equal("9181081508155", ((TmXmlTaxData)welcome.State[StateDataLoaded]).GetSteuernummer());
+            IActionManager actions = this.root.Services.Get<IActionManager>();
+            Assert.All(new[] { "Check", "Preview", "Transfer", "Crypt" }, a => Assert.True(actions.GetAction("Torderel.Irw.RWTelemodulPro.User." + a).QueryStatus().Executable, a));
+            Assert.Empty(this.messages.Messages);
+        }
+
+        [Fact]
+        public void CheckActionPassesACompleteCaseAndReportsAWrongTaxNumber()
         {
             WelcomeWorkItem welcome = this.NewWelcome();
             this.Choose(welcome, this.WriteCase("Gut.xml", "9181"));
-            IActionManager actions = this.root.Services.Get<IActionManager>();
-            Assert.All(new[] { "Check", "Preview", "Transfer", "Crypt" }, a => Assert.True(actions.GetAction("Torderel.Irw.RWTelemodulPro.User." + a).QueryStatus().Executable, a));
             // The preview loads the ERiC libraries as the start of the welcome screen does (no protocol is set).
             this.Execute("Torderel.Irw.RWTelemodulPro.User.Preview");
             string good = CloseMessageBoxesWhile(() => this.Execute("Torderel.Irw.RWTelemodulPro.User.Check"));

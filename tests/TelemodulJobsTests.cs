@@ -39,6 +39,10 @@ namespace Irw.Tests
     {
         private const string NotImplemented = "Torderel.Irw.RWTelemodulPro.00001";
 
+        private const string StateDataLoaded = "Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.InternalShares.StateDataLoaded";
+
+        private const string StateFilename = "Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.InternalShares.Filename";
+
         private readonly string directory = Path.Combine(Path.GetTempPath(), "TelemodulJobsTests-" + Guid.NewGuid().ToString("N"));
 
         private readonly UIWorkItem root;

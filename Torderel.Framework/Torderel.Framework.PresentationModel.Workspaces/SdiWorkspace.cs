@@ -393,9 +393,10 @@ namespace Torderel.Framework.PresentationModel.Workspaces
         private void OnFirstIdle(object sender, EventArgs e)
         {
             Application.Idle -= this.OnFirstIdle;
-            if (!this.form.IsDisposed)
+            if (!this.form.IsDisposed && this.form.IsHandleCreated)
             {
-                // After the other handlers of this idle time (the status updates of the commands).
+                // After the other handlers of this idle time (the status updates of the commands); a dialog closed
+                // before the idle time has no window left to take the call.
                 this.form.BeginInvoke(new Action(this.OnWindowActivated));
             }
         }
