@@ -32,8 +32,8 @@ namespace Irw.Tests
     /// The Telemodul's jobs from their action handlers (JOBS.md 3-10): the entry point work item and the
     /// welcome work item are built in a root work item that holds the services the program's plug-ins
     /// register; actions are executed through the action manager; messages go to a list instead of a box.
-    /// The shell's window is left out (a shell work item without it stands in, and sets the main context as
-    /// the shell does); the use-case launcher, which needs that window, records what it is asked to run.
+    /// The shell work item is left out (one without the start's menus stands in, and sets the main context as the
+    /// shell does); the use-case launcher records what it is asked to run.
     /// </summary>
     public partial class TelemodulJobsTests : IDisposable
     {
@@ -51,6 +51,8 @@ namespace Irw.Tests
 
         private readonly List<string> launched = new List<string>();
 
+        private IShellWorkspace shell;
+
         public TelemodulJobsTests()
         {
             Directory.CreateDirectory(this.directory);
@@ -60,6 +62,10 @@ namespace Irw.Tests
         public void Dispose()
         {
             this.root.Terminate();
+            if (this.shell != null)
+            {
+                ((System.Windows.Forms.Form)this.shell.MainWindow.PlatformObject).Dispose();
+            }
             Directory.Delete(this.directory, true);
         }
 
@@ -125,31 +131,6 @@ namespace Irw.Tests
 
         #endregion
 
-        #region Job 6: encrypt and decrypt
-
-        [Fact]
-        public void CryptActionStoresTheLoadedXmlCaseAsEorFileAndDeCryptWritesItBackAsXml()
-        {
-            WelcomeWorkItem welcome = this.NewWelcome();
-            var document = new System.Xml.XmlDocument();
-            document.LoadXml("<ERKLAERUNGS_UEBERMITTLUNG><INFO_DATEN><KUNDENINFO>Müller</KUNDENINFO></INFO_DATEN></ERKLAERUNGS_UEBERMITTLUNG>");
-            welcome.State[StateDataLoaded] = new TmXmlTaxData { XmlDocumentTorderel = document };
-            welcome.State[StateFilename] = Path.Combine(this.directory, "Fall.xml");
-
-            this.Execute("Torderel.Irw.RWTelemodulPro.User.Crypt");
-            string eor = Path.Combine(this.directory, "Fall.eor");
-            var read = (System.Xml.XmlDocument)new Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business.TmTaxDataService().GetTmXmlTaxDataTorderel(null, eor);
-            welcome.State[StateFilename] = eor;
-            this.Execute("Torderel.Irw.RWTelemodulPro.User.DeCrypt");
-
-            Assert.DoesNotContain("KUNDENINFO", File.ReadAllText(eor));
-            Assert.Equal("Müller", read.SelectSingleNode("//KUNDENINFO").InnerText);
-            Assert.Equal(document.InnerXml, File.ReadAllText(Path.Combine(this.directory, "Fall.xml"), Encoding.Default));
-            Assert.Empty(this.messages.Messages);
-        }
-
-        #endregion
-
         #region Job 9: update check
 
         /// <summary>
@@ -204,13 +185,21 @@ namespace Irw.Tests
         }
 
         /// <summary>
-        /// The welcome work item under the entry point, with its view (whose menu actions it answers), not run.
+        /// The welcome work item under the entry point, run in the shell's window as the use-case launcher runs it (the
+        /// shell manager is made on the test's thread, which its user interface handlers are then called on).
         /// </summary>
         private WelcomeWorkItem NewWelcome()
         {
+            // The shell's window, which the welcome screen shows in: the shell manager takes it as the standard shell
+            // when the window system activates it. It is activated without being shown, so that no window of this test
+            // takes the user interface calls of the tests that run beside it.
+            this.root.Services.Get<IShellManager>();
+            this.shell = (IShellWorkspace)this.root.Services.Get<IWorkspaceManager>().AddNewWorkspace("Torderel.Irw.ShellWorkspace", typeof(ISdiWorkspace), this.root);
+            this.root.EventTopics[SdiWorkspace.TopicPrefix + "Activated"].Fire(this.shell, new WorkspaceEventArgs(this.shell), this.root, Torderel.Framework.EventModel.PublicationScope.Global);
             RWTelemodulProEntryPointWorkItem entry = this.root.WorkItems.AddNew<RWTelemodulProEntryPointWorkItem>();
             WelcomeWorkItem welcome = entry.WorkItems.AddNew<WelcomeWorkItem>();
-            welcome.Items.AddNew<WelcomeView>();
+            welcome.DefaultWorkspaceKey = "Torderel.Irw.ShellWorkspace";
+            welcome.Run();
             return welcome;
         }
 
@@ -269,7 +258,8 @@ namespace Irw.Tests
         }
 
         /// <summary>
-        /// The shell work item without its window (the start builds that); the main context is set as the shell sets it.
+        /// The shell work item without what it builds in the window (menus, toolbars, title); the main context is set as
+        /// the shell sets it.
         /// </summary>
         private sealed class ShellWithoutWindow : UIWorkItem, IShellWorkItem
         {

@@ -123,11 +123,11 @@ namespace Torderel.Interop.ERiCCom
         /// <summary>The requested data is not available.</summary>
         public const int KeineDaten = 610001037;
 
-        /// <summary>The certificate file was not found.</summary>
-        public const int ZertifikatNichtGefunden = 610201016;
+        /// <summary>The certificate file was not found (the program's ERIC_CRYPT_E_PSE_PATH).</summary>
+        public const int ZertifikatNichtGefunden = 610201105;
 
-        /// <summary>The PIN does not open the certificate.</summary>
-        public const int PinFalsch = 610201015;
+        /// <summary>The PIN does not open the certificate (the program's ERIC_CRYPT_E_PIN_WRONG).</summary>
+        public const int PinFalsch = 610201106;
 
         /// <summary>Processing flag: check the data.</summary>
         public const int FlagValidiere = 2;
@@ -474,9 +474,9 @@ namespace Torderel.Interop.ERiCCom
         internal static readonly Dictionary<string, string> Finanzaemter = new Dictionary<string, string>
         {
             { "2832", "Heidelberg" }, { "2835", "Karlsruhe-Stadt" }, { "2838", "Mannheim-Stadt" },
-            { "9103", "Augsburg-Stadt" }, { "9124", "Ingolstadt" }, { "9143", "München" },
+            { "9103", "Augsburg-Stadt" }, { "9124", "Ingolstadt" },
             { "9238", "Nürnberg-Nord" }, { "9241", "Nürnberg-Zentral" }, { "9244", "Regensburg" },
-            { "1113", "Charlottenburg" }, { "1114", "Kreuzberg" },
+            { "1113", "Charlottenburg" },
             { "3046", "Potsdam" }, { "3056", "Cottbus" }, { "3061", "Frankfurt (Oder)" },
             { "2457", "Bremen" }, { "2475", "Bremerhaven" },
             { "2241", "Hamburg-Altona" }, { "2251", "Hamburg-Wandsbek" },
