@@ -233,6 +233,31 @@ CREATE TABLE TORDEREL.u_irw_ReportPackage (
     PRIMARY KEY (MdtId, WJ, Username, Application, Name, KostSystemNr, Version, InsVersion));
 INSERT INTO TORDEREL.u_dly_Meta_DbObjects (Name, AliasName) VALUES ('u_irw_ReportPackage', 'ReportPackage');
 
+-- The text blocks of the reports (025 RdlBausteinService: the dunning texts and other blocks of an application, per
+-- client and year, origin, categories, name, language and version), with the columns and types of ReportBausteine.
+CREATE TABLE TORDEREL.u_irw_ReportBausteine (
+    MdtId integer NOT NULL,
+    WJ integer NOT NULL,
+    SprachID char(5) NOT NULL,
+    Herkunft char(1) NOT NULL,
+    Anwendung varchar(30) NOT NULL,
+    Kategorie1 varchar(60) NOT NULL,
+    Kategorie2 varchar(60) NOT NULL,
+    Kategorie3 varchar(60) NOT NULL,
+    Versionsnummer integer NOT NULL,
+    NameIntern varchar(200) NOT NULL,
+    NameOfl varchar(200),
+    GuidBaustein uuid NOT NULL,
+    TypId smallint NOT NULL,
+    AngelegtVon varchar(100),
+    AngelegtAm timestamp,
+    GeaendertVon varchar(100),
+    GeaendertAm timestamp,
+    Beschreibung varchar(1024),
+    Rdl text,
+    PRIMARY KEY (MdtId, WJ, GuidBaustein, SprachID, Versionsnummer));
+INSERT INTO TORDEREL.u_dly_Meta_DbObjects (Name, AliasName) VALUES ('u_irw_ReportBausteine', 'ReportBausteine');
+
 -- The clients of the accounting program by consultant and client number, as the reports' diagnostics pages join them.
 CREATE VIEW TORDEREL.v_irw_VerwaltBM AS
     SELECT MdtId, BerNr, MandNr, Name, RecyclerNr FROM TORDEREL.u_dzs_MdtIdTab;

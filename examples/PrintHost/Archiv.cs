@@ -28,23 +28,8 @@ namespace PrintHost
         /// <summary>Saves and loads the report's package of the client (consultant, client, fiscal year begin); returns the client's context.</summary>
         public static Context Run(WorkItem workItem, string href, string berater, string mandant, string wj)
         {
-            var manager = workItem.RootWorkItem.Services.Get<ISpecificImplementationManager>();
-            if (!manager.ExistsInstance(new SpecificImplementationIdentifier(Component, typeof(IMetaDataSpecificService))))
-            {
-                manager.RegisterInstance(new SpecificImplementationIdentifier(Component, typeof(ISpecificEnvironmentService)), workItem.RootWorkItem.Services.Get<ISpecificEnvironmentService>());
-                manager.RegisterInstance(new SpecificImplementationIdentifier(Component, typeof(IMetaDataSpecificService)), workItem.RootWorkItem.Items.AddNew<ArchivMetaDataService>());
-                manager.RegisterInstance(new SpecificImplementationIdentifier(Component, typeof(IDataAccessSpecificService)), workItem.RootWorkItem.Items.AddNew<DataAccessSpecificBase>());
-            }
-
+            Context context = Mandant(workItem, berater, mandant, wj);
             string[] names = href.Split('/');
-            var context = new Context(Component)
-            {
-                Datapath = workItem.RootWorkItem.Services.Get<ISpecificEnvironmentService>().GetCurrentDataPath(),
-                Consult = int.Parse(berater, CultureInfo.InvariantCulture),
-                Client = int.Parse(mandant, CultureInfo.InvariantCulture),
-                WjBegin = int.Parse(wj, CultureInfo.InvariantCulture)
-            };
-            context.MdtId = workItem.Services.Get<IDataAccessService>().GetMdtId(context.DatabaseInfo, context.Consult, context.Client, 0);
             IReportServer reportServer = workItem.Services.Get<IReportServer>();
             const BestandsContext Bestand = BestandsContext.Mandant | BestandsContext.Jahr;
             Console.WriteLine("SaveReports({0}, {1}/{2}/{3}) = {4}", href, berater, mandant, wj,
@@ -55,6 +40,31 @@ namespace PrintHost
                     package.MdtId, package.WJ, package.InsVersion, package.DelVersion, package.DateChanged, package.Data.Length);
             }
 
+            return context;
+        }
+
+        /// <summary>
+        /// The context of the client (consultant, client, fiscal year begin) in the host's database: registers the host's data
+        /// components under its name once, as every program of the product line does for its database.
+        /// </summary>
+        public static Context Mandant(WorkItem workItem, string berater, string mandant, string wj)
+        {
+            var manager = workItem.RootWorkItem.Services.Get<ISpecificImplementationManager>();
+            if (!manager.ExistsInstance(new SpecificImplementationIdentifier(Component, typeof(IMetaDataSpecificService))))
+            {
+                manager.RegisterInstance(new SpecificImplementationIdentifier(Component, typeof(ISpecificEnvironmentService)), workItem.RootWorkItem.Services.Get<ISpecificEnvironmentService>());
+                manager.RegisterInstance(new SpecificImplementationIdentifier(Component, typeof(IMetaDataSpecificService)), workItem.RootWorkItem.Items.AddNew<ArchivMetaDataService>());
+                manager.RegisterInstance(new SpecificImplementationIdentifier(Component, typeof(IDataAccessSpecificService)), workItem.RootWorkItem.Items.AddNew<DataAccessSpecificBase>());
+            }
+
+            var context = new Context(Component)
+            {
+                Datapath = workItem.RootWorkItem.Services.Get<ISpecificEnvironmentService>().GetCurrentDataPath(),
+                Consult = int.Parse(berater, CultureInfo.InvariantCulture),
+                Client = int.Parse(mandant, CultureInfo.InvariantCulture),
+                WjBegin = int.Parse(wj, CultureInfo.InvariantCulture)
+            };
+            context.MdtId = workItem.Services.Get<IDataAccessService>().GetMdtId(context.DatabaseInfo, context.Consult, context.Client, 0);
             return context;
         }
     }

@@ -64,6 +64,9 @@ namespace PrintHost
                         diagnose.Context = Archiv.Run(this, job[1], job[2], job[3], job[4]);
                         diagnose.Run();
                         return;
+                    case "bausteine":
+                        Bausteine.Run(this, job[1], job[2], job[3], job[4], job.Skip(5));
+                        break;
                     case "report":
                         this.Report(job[1], job[2], (JobTypes)Enum.Parse(typeof(JobTypes), job[3]), job[4]);
                         return;
@@ -71,7 +74,7 @@ namespace PrintHost
                         this.Tabelle(job[1], job[2]);
                         return;
                     default:
-                        Console.Error.WriteLine("Usage: PrintHost goal DATA.csv OUTDIR | rdl|report APPLICATION/REPORT DATA.csv JOB OUTDIR | tabelle DATA.csv OUTDIR | diagnose | archiv APPLICATION/REPORT BERATER MANDANT WJ");
+                        Console.Error.WriteLine("Usage: PrintHost goal DATA.csv OUTDIR | rdl|report APPLICATION/REPORT DATA.csv JOB OUTDIR | tabelle DATA.csv OUTDIR | diagnose | archiv APPLICATION/REPORT BERATER MANDANT WJ | bausteine APPLICATION BERATER MANDANT WJ NAME=TEXT...");
                         PrintHostLauncher.ExitCode = 2;
                         break;
                 }

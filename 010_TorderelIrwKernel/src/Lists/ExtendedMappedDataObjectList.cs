@@ -182,6 +182,13 @@ namespace Torderel.Irw.Kernel
                 throw new ArgumentNullException("table");
             }
             this.Clear();
+            if (this.DataContainer != null && this.DataContainer.Columns.Count > 0 && this.DataContainer.Rows.Count == 0)
+            {
+                // The rows take the types of the list's own table, as the metadata gives them (char(1) as a character).
+                this.DataContainer.Load(table.CreateDataReader());
+                table = this.DataContainer;
+            }
+
             this.DataContainer = table;
             foreach (DataRow row in table.Rows)
             {

@@ -1,0 +1,57 @@
+using System;
+using System.Collections.Generic;
+using Torderel.Framework.WorkItemModel;
+using Torderel.Irw.Kernel;
+using Torderel.Irw.SystemComponents.IrwDruck.Interface;
+
+namespace PrintHost
+{
+    /// <summary>
+    /// Job 20's dunning text blocks: the text blocks of an application kept for a client's year in the accounting program's
+    /// database (u_irw_ReportBausteine) through IrwDruck's block service, as the block editor (027 IrwDruckBSVWorkItem)
+    /// creates, writes and reads them: each NAME=TEXT becomes an individual dunning text block (origin 'I', category
+    /// "Mahnung") in German; a name that is already there is refused by the service; then the blocks are read back.
+    /// </summary>
+    public static class Bausteine
+    {
+        /// <summary>The category of the dunning texts.</summary>
+        public const string Kategorie = "Mahnung";
+
+        /// <summary>Writes the blocks (NAME=TEXT) of the application for the client and lists the blocks it holds.</summary>
+        public static void Run(WorkItem workItem, string anwendung, string berater, string mandant, string wj, IEnumerable<string> texte)
+        {
+            IContext context = Archiv.Mandant(workItem, berater, mandant, wj);
+            IRdlBausteinService service = workItem.Services.Get<IRdlBausteinService>();
+            foreach (string text in texte)
+            {
+                string[] parts = text.Split(new[] { '=' }, 2);
+                RdlBausteinServiceParam param = service.NewBausteinServiceParam();
+                param.Set(anwendung, Kategorie, string.Empty, string.Empty, 'I', parts[0], parts[0], EnumBausteinTyp.FliestextMahn);
+                try
+                {
+                    RdlBaustein baustein = service.NewBaustein(context, param);
+                    baustein.SetRdl("de-DE", parts.Length > 1 ? parts[1] : string.Empty);
+                    service.WriteBaustein(baustein);
+                    Console.WriteLine("Baustein {0} geschrieben", parts[0]);
+                }
+                catch (Exception ex)
+                {
+                    Console.WriteLine("Baustein {0}: {1}", parts[0], ex.Message);
+                }
+            }
+
+            RdlBausteinServiceParam read = service.NewBausteinServiceParam();
+            read.Anwendung = new[] { anwendung };
+            read.Herkunft = new[] { 'I' };
+            read.Kategorie1 = new[] { Kategorie };
+            read.TypId = new[] { EnumBausteinTyp.FliestextMahn };
+            foreach (RdlBaustein baustein in service.ReadBaustein(context, read))
+            {
+                foreach (string sprache in baustein.GetSprachen())
+                {
+                    Console.WriteLine("  Baustein {0}/{1} ({2}): {3}", baustein.Anwendung, baustein.NameIntern, sprache, baustein.GetRdl(sprache));
+                }
+            }
+        }
+    }
+}
