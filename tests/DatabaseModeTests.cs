@@ -20,6 +20,7 @@ using Torderel.Irw.BusinessComponents.Telemodul.Common.Interface;
 using Torderel.Irw.Kernel;
 using Torderel.Framework.Data.DataObjects;
 using Torderel.Irw.SystemComponents.Data.MetaData.Interface;
+using Torderel.Irw.SystemComponents.AppFrame.Interface;
 using Xunit;
 
 namespace Irw.Tests
@@ -169,6 +170,99 @@ namespace Irw.Tests
         }
 
         /// <summary>
+        /// Datei > Importieren in database mode: an .eor case chosen in the file dialog is stored as a row of its
+        /// client (the accounting program's 12/345) and put into the welcome list.
+        /// </summary>
+        [Fact]
+        public void AnEorCaseImportedFromItsFileIsStoredAsARowOfItsClient()
+        {
+            string eor = Path.Combine(this.started.Directory, "Import", "UStVA-Import.eor");
+            System.IO.Directory.CreateDirectory(Path.GetDirectoryName(eor));
+            var document = new System.Xml.XmlDocument();
+            document.LoadXml(string.Format(Case, "60"));
+            new Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business.AesCrypt().WriteDom2File(eor, document);
+            using (var jobs = new TelemodulJobsTests())
+            using (var window = new Form())
+            using (var timer = new Timer { Interval = 100 })
+            {
+                WelcomeWorkItem welcome = NewWelcomeInDatabaseMode(jobs);
+                // The main window, which the welcome list makes visible again once it is filled.
+                IShellManager shellManager = welcome.Services.Get<IShellManager>();
+                shellManager.GetType().GetProperty("StandardShellWorkspace").SetValue(shellManager, new Torderel.Framework.PresentationModel.Workspaces.ShellWorkspace(window));
+                typeof(WelcomeWorkItem).GetMethod("LoadMixEinstellungen", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(welcome, null);
+                // The file dialog is answered as its user answers it (the file's name typed, then Open), on every tick
+                // of its message loop until it has taken the answer.
+                Func<object, string, object> field = (owner, name) => owner.GetType().BaseType.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
+                timer.Tick += (sender, e) =>
+                {
+                    Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Name == "DialogForm");
+                    var dialog = form == null ? null : form.GetType().GetField("owner", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form) as OpenFileDialog;
+                    if (dialog != null)
+                    {
+                        ((ListView)field(dialog, "mwfFileView")).SelectedItems.Clear();
+                        ((ComboBox)field(dialog, "fileNameComboBox")).Text = eor;
+                        ((Button)field(dialog, "openSaveButton")).PerformClick();
+                    }
+                };
+                timer.Start();
+
+                welcome.OnRWTelemodulProImport();
+
+                var listed = (BindingList<TMCase>)welcome.State["Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.InternalShares.TmCaseList"];
+                Assert.Equal(eor, listed.Single().FilenameFull);
+            }
+
+            object[] row = this.started.Query("SELECT MdtId, WJ, Betrag FROM TORDEREL.u_tm_Verwaltung WHERE Dateiname = 'UStVA-Import.eor' AND DelVersion = " + int.MaxValue).Single();
+            Assert.Equal(new object[] { 2, 20260101, 60m }, row);
+        }
+
+        /// <summary>
+        /// Extras > Programmeinstellungen: "Datenbank" chosen on the page Allgemein and saved with OK; the next start
+        /// of the program (the COM example, with the saved settings) runs in database mode.
+        /// </summary>
+        [Fact]
+        public void DatabaseChosenInTheProgramSettingsIsTheModeOfTheNextStart()
+        {
+            string saved;
+            using (var resources = new ResourceDataTests())
+            {
+                saved = (string)typeof(ResourceDataTests).GetField("directory", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(resources);
+                var root = (UIWorkItem)typeof(ResourceDataTests).GetMethod("NewProgramRoot", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(resources, null);
+                bool offered = false;
+                using (var timer = new Timer { Interval = 100 })
+                {
+                    timer.Tick += (sender, e) =>
+                    {
+                        Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && Descendants(f).OfType<EorEinstellungenView>().Any());
+                        RadioButton database = dialog == null ? null : Descendants(dialog).OfType<RadioButton>().FirstOrDefault(r => r.Name == "radioButtonDatenbankverfahren");
+                        if (database != null)
+                        {
+                            timer.Stop();
+                            offered = database.Enabled;
+                            database.Checked = true;
+                            Descendants(dialog).OfType<Button>().Single(b => b.Name == "ButtonOK").PerformClick();
+                        }
+                    };
+                    timer.Start();
+                    root.WorkItems.AddNew<Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.ProgrammEinstellungen.Workflow.EorEinstellungenWorkItem>().Run();
+                }
+
+                root.Terminate();
+                Assert.True(offered);
+                string home = Path.Combine(this.started.Directory, "home-Einstellungen", ".config", "TORDEREL", "Settings");
+                System.IO.Directory.CreateDirectory(home);
+                File.Copy(Path.Combine(saved, "KanzleiRWT.config"), Path.Combine(home, "KanzleiRWT.config"));
+            }
+
+            Assert.Contains("IsDatenbankModusAktiv() = 1", this.started.RunHost("UStVA-Einstellungen.xml", "70", "home-Einstellungen"));
+        }
+
+        private static IEnumerable<Control> Descendants(Control control)
+        {
+            return control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Descendants(c)));
+        }
+
+        /// <summary>
         /// The welcome work item of the program's services (those of <see cref="TelemodulJobsTests"/>) with its
         /// view, in the database of the accounting program as its start leaves it.
         /// </summary>
@@ -235,7 +329,7 @@ namespace Irw.Tests
             /// Runs the COM example (examples/TelemodulHost), which starts the program as the
             /// accounting program does and hands it the case; returns what it printed.
             /// </summary>
-            public string RunHost(string name, string amount)
+            public string RunHost(string name, string amount, string home = "home")
             {
                 string xml = Path.Combine(this.Directory, name);
                 File.WriteAllText(xml, string.Format(Case, amount), System.Text.Encoding.GetEncoding("iso-8859-1"));
@@ -245,7 +339,7 @@ namespace Irw.Tests
                     UseShellExecute = false,
                     RedirectStandardOutput = true
                 };
-                info.EnvironmentVariables["HOME"] = Path.Combine(this.Directory, "home");
+                info.EnvironmentVariables["HOME"] = Path.Combine(this.Directory, home);
                 using (Process host = Process.Start(info))
                 {
                     string output = host.StandardOutput.ReadToEnd();
