@@ -229,13 +229,15 @@ namespace Irw.Tests
                 saved = (string)typeof(ResourceDataTests).GetField("directory", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(resources);
                 var root = (UIWorkItem)typeof(ResourceDataTests).GetMethod("NewProgramRoot", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(resources, null);
                 bool offered = false;
+                int ticks = 0;
                 using (var timer = new Timer { Interval = 100 })
                 {
                     timer.Tick += (sender, e) =>
                     {
                         Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && Descendants(f).OfType<EorEinstellungenView>().Any());
                         RadioButton database = dialog == null ? null : Descendants(dialog).OfType<RadioButton>().FirstOrDefault(r => r.Name == "radioButtonDatenbankverfahren");
-                        if (database != null)
+                        // Answered once the page offers the choice (or after 20 s, so that a choice never offered fails).
+                        if (database != null && (database.Enabled || ++ticks > 200))
                         {
                             timer.Stop();
                             offered = database.Enabled;
