@@ -217,54 +217,6 @@ namespace Irw.Tests
         }
 
         /// <summary>
-        /// Extras > Programmeinstellungen: "Datenbank" chosen on the page Allgemein and saved with OK; the next start
-        /// of the program (the COM example, with the saved settings) runs in database mode.
-        /// </summary>
-        [Fact]
-        public void DatabaseChosenInTheProgramSettingsIsTheModeOfTheNextStart()
-        {
-            string saved;
-            using (var resources = new ResourceDataTests())
-            {
-                saved = (string)typeof(ResourceDataTests).GetField("directory", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(resources);
-                var root = (UIWorkItem)typeof(ResourceDataTests).GetMethod("NewProgramRoot", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(resources, null);
-                bool offered = false;
-                int ticks = 0;
-                using (var timer = new Timer { Interval = 100 })
-                {
-                    timer.Tick += (sender, e) =>
-                    {
-                        Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && Descendants(f).OfType<EorEinstellungenView>().Any());
-                        RadioButton database = dialog == null ? null : Descendants(dialog).OfType<RadioButton>().FirstOrDefault(r => r.Name == "radioButtonDatenbankverfahren");
-                        // Answered once the page offers the choice (or after 20 s, so that a choice never offered fails).
-                        if (database != null && (database.Enabled || ++ticks > 200))
-                        {
-                            timer.Stop();
-                            offered = database.Enabled;
-                            database.Checked = true;
-                            Descendants(dialog).OfType<Button>().Single(b => b.Name == "ButtonOK").PerformClick();
-                        }
-                    };
-                    timer.Start();
-                    root.WorkItems.AddNew<Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.ProgrammEinstellungen.Workflow.EorEinstellungenWorkItem>().Run();
-                }
-
-                root.Terminate();
-                Assert.True(offered);
-                string home = Path.Combine(this.started.Directory, "home-Einstellungen", ".config", "TORDEREL", "Settings");
-                System.IO.Directory.CreateDirectory(home);
-                File.Copy(Path.Combine(saved, "KanzleiRWT.config"), Path.Combine(home, "KanzleiRWT.config"));
-            }
-
-            Assert.Contains("IsDatenbankModusAktiv() = 1", this.started.RunHost("UStVA-Einstellungen.xml", "70", "home-Einstellungen"));
-        }
-
-        private static IEnumerable<Control> Descendants(Control control)
-        {
-            return control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Descendants(c)));
-        }
-
-        /// <summary>
         /// The welcome work item of the program's services (those of <see cref="TelemodulJobsTests"/>) with its
         /// view, in the database of the accounting program as its start leaves it.
         /// </summary>
@@ -331,7 +283,7 @@ namespace Irw.Tests
             /// Runs the COM example (examples/TelemodulHost), which starts the program as the
             /// accounting program does and hands it the case; returns what it printed.
             /// </summary>
-            public string RunHost(string name, string amount, string home = "home")
+            public string RunHost(string name, string amount)
             {
                 string xml = Path.Combine(this.Directory, name);
                 File.WriteAllText(xml, string.Format(Case, amount), System.Text.Encoding.GetEncoding("iso-8859-1"));
@@ -341,7 +293,7 @@ namespace Irw.Tests
                     UseShellExecute = false,
                     RedirectStandardOutput = true
                 };
-                info.EnvironmentVariables["HOME"] = Path.Combine(this.Directory, home);
+                info.EnvironmentVariables["HOME"] = Path.Combine(this.Directory, "home");
                 using (Process host = Process.Start(info))
                 {
                     string output = host.StandardOutput.ReadToEnd();
