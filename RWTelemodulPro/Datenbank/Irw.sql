@@ -258,6 +258,48 @@ CREATE TABLE TORDEREL.u_irw_ReportBausteine (
     PRIMARY KEY (MdtId, WJ, GuidBaustein, SprachID, Versionsnummer));
 INSERT INTO TORDEREL.u_dly_Meta_DbObjects (Name, AliasName) VALUES ('u_irw_ReportBausteine', 'ReportBausteine');
 
+-- The stored report templates (025 RdlReportObjektService: an application's reports by evaluation type, document
+-- type, origin and name, one row per language and groups), with the columns of ReportObjekte, versioned like the cases.
+CREATE TABLE TORDEREL.u_irw_ReportObjekte (
+    MdtId integer NOT NULL,
+    WJ integer NOT NULL,
+    InsVersion integer NOT NULL,
+    DelVersion integer NOT NULL,
+    ID integer NOT NULL,
+    GUID uuid NOT NULL,
+    HK char(1) NOT NULL,
+    Name varchar(200) NOT NULL,
+    Beschreibung varchar(1024),
+    SprachID char(5) NOT NULL,
+    Anwendung varchar(30) NOT NULL,
+    Auswertungstyp varchar(60) NOT NULL,
+    Dokumententyp varchar(10) NOT NULL,
+    Gruppe1 integer NOT NULL,
+    Gruppe2 integer NOT NULL,
+    Gruppe3 integer NOT NULL,
+    ObjektDaten text,
+    MiniaturBild bytea,
+    AngelegtVon varchar(100),
+    AngelegtAm timestamp,
+    GeaendertVon varchar(100),
+    GeaendertAm timestamp,
+    Schreibschutz smallint NOT NULL,
+    Version varchar(20),
+    Speicherung integer NOT NULL,
+    KBasisName varchar(200),
+    KBasisGUID uuid,
+    KBasisVersion varchar(20),
+    KBasisSpeicherung integer NOT NULL,
+    SBasisName varchar(200),
+    SBasisGUID uuid,
+    SBasisVersion varchar(20),
+    SBasisSpeicherung integer NOT NULL,
+    GueltigVon timestamp,
+    GueltigBis timestamp,
+    Stichworte varchar(400),
+    PRIMARY KEY (MdtId, WJ, GUID, SprachID, Gruppe1, Gruppe2, Gruppe3, InsVersion));
+INSERT INTO TORDEREL.u_dly_Meta_DbObjects (Name, AliasName) VALUES ('u_irw_ReportObjekte', 'ReportObjekte');
+
 -- The clients of the accounting program by consultant and client number, as the reports' diagnostics pages join them.
 CREATE VIEW TORDEREL.v_irw_VerwaltBM AS
     SELECT MdtId, BerNr, MandNr, Name, RecyclerNr FROM TORDEREL.u_dzs_MdtIdTab;

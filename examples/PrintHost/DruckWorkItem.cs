@@ -67,6 +67,9 @@ namespace PrintHost
                     case "bausteine":
                         Bausteine.Run(this, job[1], job[2], job[3], job[4], job.Skip(5));
                         break;
+                    case "vorlagen":
+                        Vorlagen.Run(this, job[1], job[2], job[3], job[4], job[5], job[6], job[7], job[8]);
+                        break;
                     case "report":
                         this.Report(job[1], job[2], (JobTypes)Enum.Parse(typeof(JobTypes), job[3]), job[4]);
                         return;
@@ -74,7 +77,7 @@ namespace PrintHost
                         this.Tabelle(job[1], job[2]);
                         return;
                     default:
-                        Console.Error.WriteLine("Usage: PrintHost goal DATA.csv OUTDIR | rdl|report APPLICATION/REPORT DATA.csv JOB OUTDIR | tabelle DATA.csv OUTDIR | diagnose | archiv APPLICATION/REPORT BERATER MANDANT WJ | bausteine APPLICATION BERATER MANDANT WJ NAME=TEXT...");
+                        Console.Error.WriteLine("Usage: PrintHost goal DATA.csv OUTDIR | rdl|report APPLICATION/REPORT DATA.csv JOB OUTDIR | tabelle DATA.csv OUTDIR | diagnose | archiv APPLICATION/REPORT BERATER MANDANT WJ | bausteine APPLICATION BERATER MANDANT WJ NAME=TEXT... | vorlagen APPLICATION/TYPE BERATER MANDANT WJ REPORT.rdl NAME COPY NEW");
                         PrintHostLauncher.ExitCode = 2;
                         break;
                 }

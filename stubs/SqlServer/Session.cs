@@ -254,7 +254,7 @@ namespace SqlServerStandIn
                     var p = new Parameter { Name = new string(r.ReadChars(r.ReadByte())) };
                     p.Output = (r.ReadByte() & 1) != 0;
                     p.Type = TdsType.Read(r);
-                    p.Value = Value.FromTds(p.Type.ReadValue(r), p.Type);
+                    p.Value = Value.FromTds(p.Type.ReadValue(r, true), p.Type);
                     parameters.Add(p);
                 }
 

@@ -196,8 +196,8 @@ namespace SqlServerStandIn
             return length == 0xFFFF ? -1 : length;
         }
 
-        /// <summary>Reads a value of this type (DBNull for NULL).</summary>
-        public object ReadValue(BinaryReader r)
+        /// <summary>Reads a value of this type (DBNull for NULL); an RPC parameter's text, ntext or image value has no text pointer.</summary>
+        public object ReadValue(BinaryReader r, bool rpc = false)
         {
             int length;
             switch (Code)
@@ -207,6 +207,12 @@ namespace SqlServerStandIn
                 case Int1: case Bit: case Int2: case Int4: case DateTime4: case Flt4: case Money4: case Int8: case Money: case DateTime: case Flt8:
                     return Decode(r.ReadBytes(Length));
                 case Text: case NText: case Image:
+                    if (rpc)
+                    {
+                        length = r.ReadInt32();
+                        return length == -1 ? DBNull.Value : Decode(r.ReadBytes(length));
+                    }
+
                     if (r.ReadByte() == 0)
                     {
                         return DBNull.Value;

@@ -1,0 +1,94 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Torderel.Framework.WorkItemModel;
+using Torderel.Irw.Kernel;
+using Torderel.Irw.SystemComponents.IrwDruck.Interface;
+
+namespace PrintHost
+{
+    /// <summary>
+    /// Job 20's template management: the report templates of an application kept for a client in the accounting program's
+    /// database (u_irw_ReportObjekte) through IrwDruck's report object service, as its callers use it: the designer
+    /// (027 IrwDruckDesignerWorkItem) saves the RDL under NAME (origin 'I', German), the template dialog
+    /// (027 RdlFileWorkItem) copies it to COPY (refused where COPY is there), renames the copy to NEW, lists the
+    /// templates and deletes NEW.
+    /// </summary>
+    public static class Vorlagen
+    {
+        /// <summary>The document type of the templates.</summary>
+        public const string Dokumententyp = "Report";
+
+        /// <summary>Saves, copies, renames, lists and deletes templates of APPLICATION/TYPE for the client.</summary>
+        public static void Run(WorkItem workItem, string href, string berater, string mandant, string wj, string rdlFile, string name, string kopie, string neu)
+        {
+            IContext context = Archiv.Mandant(workItem, berater, mandant, wj);
+            IRdlReportObjektService service = workItem.Services.Get<IRdlReportObjektService>();
+            string[] names = href.Split('/');
+            string anwendung = names[0], typ = names[1];
+
+            // Save (the designer's plain save): one template there gets the new RDL, else a new one is created.
+            RdlReportObjektServiceParam param = Param(service, anwendung, typ, 'I', name);
+            IList<RdlReportObjekt> gelesen = service.Read(context, param, false, true);
+            if (gelesen.Count == 1)
+            {
+                gelesen[0].SetRdl("de-DE", 0, 0, 0, File.ReadAllText(rdlFile));
+                service.Write(gelesen[0]);
+            }
+            else
+            {
+                service.Write(service.CreateReport(context, anwendung, typ, Dokumententyp, name, 'I', "de-DE", 0, 0, 0, File.ReadAllText(rdlFile)));
+            }
+            Console.WriteLine("Vorlage {0} gespeichert", name);
+
+            // Copy (the dialog's ReportDuplizieren): a name that is there is refused.
+            if (service.Exist(context, anwendung, typ, Dokumententyp, 'I', kopie))
+            {
+                Console.WriteLine("Vorlage {0}: bereits vorhanden, nicht kopiert", kopie);
+            }
+            else
+            {
+                RdlReportObjekt quelle = service.ReadOnReport(context, Param(service, anwendung, typ, 'I', name), true, false);
+                service.Write(service.CreateReport(context, quelle, anwendung, typ, Dokumententyp, kopie, 'I'));
+                Console.WriteLine("Vorlage {0} nach {1} kopiert", name, kopie);
+
+                // Rename (the dialog's OnReportObjekteRename).
+                if (!service.Exist(context, anwendung, typ, Dokumententyp, 'I', neu))
+                {
+                    service.Rename(service.ReadOnReport(context, Param(service, anwendung, typ, 'I', kopie), false, false), anwendung, typ, Dokumententyp, neu, 'I');
+                    Console.WriteLine("Vorlage {0} in {1} umbenannt", kopie, neu);
+                }
+            }
+
+            Liste(service, context, anwendung, typ);
+            // Delete (the dialog's OnDeleteReportObjekte).
+            service.Delete(context, Param(service, anwendung, typ, 'I', neu), false);
+            Console.WriteLine("Vorlage {0} gelöscht", neu);
+            Liste(service, context, anwendung, typ);
+        }
+
+        private static RdlReportObjektServiceParam Param(IRdlReportObjektService service, string anwendung, string typ, char herkunft, string name)
+        {
+            RdlReportObjektServiceParam param = service.CreateServiceParam();
+            param.Anwendung = anwendung;
+            param.Auswertungstyp = typ;
+            param.Dokumententyp = Dokumententyp;
+            param.Herkunft = herkunft;
+            param.Name = name;
+            return param;
+        }
+
+        /// <summary>The templates of APPLICATION/TYPE as the dialog lists them (DatenErmitteln).</summary>
+        private static void Liste(IRdlReportObjektService service, IContext context, string anwendung, string typ)
+        {
+            RdlReportObjektServiceParam param = service.CreateServiceParam();
+            param.Anwendung = anwendung;
+            param.Auswertungstyp = typ;
+            param.Dokumententyp = Dokumententyp;
+            foreach (RdlReportObjekt report in service.Read(context, param, true, false))
+            {
+                Console.WriteLine("  Vorlage {0} {1} ({2}): {3} Zeichen RDL", report.Herkunft, report.Name, report.Guid, report.GetRdl("de-DE", 0, 0, 0).Length);
+            }
+        }
+    }
+}
