@@ -15,7 +15,7 @@ namespace Irw.Tests
         public void TemplatesOfAClientAreSavedCopiedRenamedAndDeleted()
         {
             SqlStandIn standIn = SqlStandIn.Shared;
-            string output = standIn.RunUntil("PrintHost", null, "-S", "vorlagen", "Mahn/Rechnung", "12", "346", "0",
+            string output = standIn.RunUntil("PrintHost", "Vorlage Neu gelöscht", "-S", "vorlagen", "Mahn/Rechnung", "12", "346", "0",
                 "Konfig/Druck/Reports/Rechnung.rdl", "Rechnung", "Kopie", "Neu");
 
             Assert.Contains("Vorlage Kopie in Neu umbenannt", output);

@@ -12,15 +12,15 @@ namespace PrintHost
     /// database (u_irw_ReportObjekte) through IrwDruck's report object service, as its callers use it: the designer
     /// (027 IrwDruckDesignerWorkItem) saves the RDL under NAME (origin 'I', German), the template dialog
     /// (027 RdlFileWorkItem) copies it to COPY (refused where COPY is there), renames the copy to NEW, lists the
-    /// templates and deletes NEW.
+    /// templates and deletes NEW; then the template dialog itself (RdlFileWorkItem, "Listbild verwalten") lists them.
     /// </summary>
     public static class Vorlagen
     {
         /// <summary>The document type of the templates.</summary>
         public const string Dokumententyp = "Report";
 
-        /// <summary>Saves, copies, renames, lists and deletes templates of APPLICATION/TYPE for the client.</summary>
-        public static void Run(WorkItem workItem, string href, string berater, string mandant, string wj, string rdlFile, string name, string kopie, string neu)
+        /// <summary>Saves, copies, renames, lists and deletes templates of APPLICATION/TYPE for the client, then opens the dialog.</summary>
+        public static void Run(DruckWorkItem workItem, string href, string berater, string mandant, string wj, string rdlFile, string name, string kopie, string neu)
         {
             IContext context = Archiv.Mandant(workItem, berater, mandant, wj);
             IRdlReportObjektService service = workItem.Services.Get<IRdlReportObjektService>();
@@ -65,6 +65,11 @@ namespace PrintHost
             service.Delete(context, Param(service, anwendung, typ, 'I', neu), false);
             Console.WriteLine("Vorlage {0} gelöscht", neu);
             Liste(service, context, anwendung, typ);
+
+            var dialog = (WorkItemBase)workItem.WorkItemManager.GetWorkItem(workItem, "Torderel.Irw.SystemComponents.IrwDruck.RdlFileWorkItem");
+            dialog.Context = (Context)context;
+            dialog.State["Torderel.Irw.SystemComponents.IrwDruck.Presentation.ReportObjekteDBAccess.RdlFileDilaogParam"] = RdlFileParam.CreateDialogAdministrate(anwendung, typ, Dokumententyp, new[] { 'S', 'K', 'I' });
+            dialog.Run();
         }
 
         private static RdlReportObjektServiceParam Param(IRdlReportObjektService service, string anwendung, string typ, char herkunft, string name)
