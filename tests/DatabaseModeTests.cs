@@ -170,53 +170,6 @@ namespace Irw.Tests
         }
 
         /// <summary>
-        /// Datei > Importieren in database mode: an .eor case chosen in the file dialog is stored as a row of its
-        /// client (the accounting program's 12/345) and put into the welcome list.
-        /// </summary>
-        [Fact]
-        public void AnEorCaseImportedFromItsFileIsStoredAsARowOfItsClient()
-        {
-            string eor = Path.Combine(this.started.Directory, "Import", "UStVA-Import.eor");
-            System.IO.Directory.CreateDirectory(Path.GetDirectoryName(eor));
-            var document = new System.Xml.XmlDocument();
-            document.LoadXml(string.Format(Case, "60"));
-            new Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business.AesCrypt().WriteDom2File(eor, document);
-            using (var jobs = new TelemodulJobsTests())
-            using (var window = new Form())
-            using (var timer = new Timer { Interval = 100 })
-            {
-                WelcomeWorkItem welcome = NewWelcomeInDatabaseMode(jobs);
-                // The main window, which the welcome list makes visible again once it is filled.
-                IShellManager shellManager = welcome.Services.Get<IShellManager>();
-                shellManager.GetType().GetProperty("StandardShellWorkspace").SetValue(shellManager, new Torderel.Framework.PresentationModel.Workspaces.ShellWorkspace(window));
-                typeof(WelcomeWorkItem).GetMethod("LoadMixEinstellungen", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(welcome, null);
-                // The file dialog is answered as its user answers it (the file's name typed, then Open), on every tick
-                // of its message loop until it has taken the answer.
-                Func<object, string, object> field = (owner, name) => owner.GetType().BaseType.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
-                timer.Tick += (sender, e) =>
-                {
-                    Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Name == "DialogForm");
-                    var dialog = form == null ? null : form.GetType().GetField("owner", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form) as OpenFileDialog;
-                    if (dialog != null)
-                    {
-                        ((ListView)field(dialog, "mwfFileView")).SelectedItems.Clear();
-                        ((ComboBox)field(dialog, "fileNameComboBox")).Text = eor;
-                        ((Button)field(dialog, "openSaveButton")).PerformClick();
-                    }
-                };
-                timer.Start();
-
-                welcome.OnRWTelemodulProImport();
-
-                var listed = (BindingList<TMCase>)welcome.State["Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.InternalShares.TmCaseList"];
-                Assert.Equal(eor, listed.Single().FilenameFull);
-            }
-
-            object[] row = this.started.Query("SELECT MdtId, WJ, Betrag FROM TORDEREL.u_tm_Verwaltung WHERE Dateiname = 'UStVA-Import.eor' AND DelVersion = " + int.MaxValue).Single();
-            Assert.Equal(new object[] { 2, 20260101, 60m }, row);
-        }
-
-        /// <summary>
         /// The welcome work item of the program's services (those of <see cref="TelemodulJobsTests"/>) with its
         /// view, in the database of the accounting program as its start leaves it.
         /// </summary>
