@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.Xml;
 using Torderel.Framework.ObjectBuilder;
 using Torderel.Framework.ServiceModel;
 using Torderel.Framework.WorkItemModel;
@@ -32,12 +33,23 @@ namespace PrintHost
             string[] names = href.Split('/');
             IReportServer reportServer = workItem.Services.Get<IReportServer>();
             const BestandsContext Bestand = BestandsContext.Mandant | BestandsContext.Jahr;
+            // The report under a Reports node, as the reports' print work item (031 PrintNowWorkItem) saves an edited report.
+            var reports = new XmlDocument();
+            reports.AppendChild(reports.CreateElement("Reports")).CreateNavigator().AppendChild(reportServer.GetReportNavigable(names[0], names[1]).CreateNavigator().SelectSingleNode("Report"));
             Console.WriteLine("SaveReports({0}, {1}/{2}/{3}) = {4}", href, berater, mandant, wj,
-                reportServer.SaveReports(context, names[0], names[1], reportServer.GetReportNavigable(names[0], names[1]), Bestand)?.Value);
+                reportServer.SaveReports(context, names[0], names[1], reports, Bestand)?.Value);
             foreach (IReportPackage package in reportServer.LoadReports(context, names[0], names[1], Bestand).Value)
             {
                 Console.WriteLine("  Paket {0}/{1}: MdtId {2}, WJ {3}, Version {4}-{5}, {6:yyyy-MM-dd HH:mm}, {7} Zeichen", package.Application, package.Name,
                     package.MdtId, package.WJ, package.InsVersion, package.DelVersion, package.DateChanged, package.Data.Length);
+
+                // Its reports as the print work item reads them back (/Reports/Report, found by their GUID).
+                var data = new XmlDocument();
+                data.LoadXml(package.Data);
+                foreach (XmlElement report in data.SelectNodes("/Reports/Report"))
+                {
+                    Console.WriteLine("    Report {0} ({1})", report.GetAttribute("Name"), report.GetAttribute("GUID"));
+                }
             }
 
             return context;
@@ -45,7 +57,8 @@ namespace PrintHost
 
         /// <summary>
         /// The context of the client (consultant, client, fiscal year begin) in the host's database: registers the host's data
-        /// components under its name once, as every program of the product line does for its database.
+        /// components under its name once, as every program of the product line does for its database. An unknown client
+        /// (MdtId 0) is refused.
         /// </summary>
         public static Context Mandant(WorkItem workItem, string berater, string mandant, string wj)
         {
@@ -65,6 +78,11 @@ namespace PrintHost
                 WjBegin = int.Parse(wj, CultureInfo.InvariantCulture)
             };
             context.MdtId = workItem.Services.Get<IDataAccessService>().GetMdtId(context.DatabaseInfo, context.Consult, context.Client, 0);
+            if (context.MdtId == 0)
+            {
+                throw new FormatException("Mandant " + context.Consult + "/" + context.Client + " unbekannt");
+            }
+
             return context;
         }
     }

@@ -82,6 +82,11 @@ namespace PrintHost
                         break;
                 }
             }
+            catch (FormatException ex)
+            {
+                Console.Error.WriteLine("Usage: PrintHost archiv|bausteine|vorlagen APPLICATION[/NAME] BERATER MANDANT WJ ... ({0})", ex.Message);
+                PrintHostLauncher.ExitCode = 2;
+            }
             catch (Exception ex)
             {
                 Console.Error.WriteLine("Failed: " + ex);
@@ -155,6 +160,7 @@ namespace PrintHost
             }
 
             print.DoJob(job);
+            Directory.CreateDirectory(folder);
             Console.WriteLine("{0} {1}: {2}", job, href, string.Join(", ", Directory.GetFiles(folder)));
 
             if (job != JobTypes.Preview)
@@ -204,6 +210,7 @@ namespace PrintHost
             printManager.EndPackage(definition);
             printManager.EndOriginalDuplicate(definition, 0);
             printManager.EndJob(definition);
+            Directory.CreateDirectory(folder);
             Console.WriteLine("{0} {1}: {2}", job, href, string.Join(", ", Directory.GetFiles(folder)));
             if (job != JobTypes.View)
             {
@@ -229,6 +236,7 @@ namespace PrintHost
             direktDruck.Run();
             this.Services.Get<IActionManager>().GetAction("Torderel.Irw.Common.PrintTable").Execute();
             object chosen = direktDruck.State["TabellenDirektDruckSettingsButton"];
+            Directory.CreateDirectory(folder);
             Console.WriteLine("Tabelle {0}: {1}", chosen, string.Join(", ", Directory.GetFiles(folder)));
             if (!(chosen is JobTypes) || (JobTypes)chosen != JobTypes.Preview)
             {

@@ -1,0 +1,98 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Xml.XPath;
+using Torderel.Irw.SystemComponents.Reports.Kernel;
+using Xunit;
+
+namespace Irw.Tests
+{
+    /// <summary>
+    /// Faults that the runs of the examples showed (issue 29): the print example's archive, report list, previews and
+    /// client check.
+    /// </summary>
+    [Collection("DatabaseMode")]
+    public class ExampleFaultsTests
+    {
+        private static string PrintHostFolder
+        {
+            get { return Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../examples/PrintHost/bin/Debug/net48")); }
+        }
+
+        [Fact]
+        public void TheArchivedPackageHoldsTheReportAndGivesItBack()
+        {
+            SqlStandIn standIn = SqlStandIn.Shared;
+            string output = standIn.RunUntil("PrintHost", "    Report ", "-S", "archiv", "Druck/Rechnung", "12", "346", "20260101");
+
+            Assert.Contains("    Report Rechnung (d7973d09-6572-479c-8f4f-f9241835fda9)", output);
+            List<object[]> rows = standIn.Query("Irw", "SELECT Data FROM TORDEREL.u_irw_ReportPackage WHERE MdtId = 3 AND Name = 'Rechnung' AND DelVersion = 2147483647");
+            Assert.Contains("<Report Name=\"Rechnung\" GUID=\"d7973d09-6572-479c-8f4f-f9241835fda9\"", (string)Assert.Single(rows)[0]);
+        }
+
+        [Fact]
+        public void TheReportListOfTheDiagnosticsTakesInTheExamplesReports()
+        {
+            // As the diagnostics window's "Alle Auswertungen" reads it (DiagnosticsWorkItem.GetDocument: Common/IrwAll).
+            DirectoryInfo folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "IrwAll" + Guid.NewGuid().ToString("N")));
+            string previous = Environment.GetEnvironmentVariable("TORDEREL_CONFIGDB");
+            try
+            {
+                string configDb = Path.Combine(folder.FullName, "ConfigDB.xml");
+                File.WriteAllText(configDb, "<ConfigDB><Package Id=\"PAKTEST\" ComponentId=\"IRWTEST\" Installed=\"true\" />" +
+                    "<Component Id=\"IRWTEST\" ProgPath=\".\" ConfigPath=\"" + Path.Combine(PrintHostFolder, "Konfig") + "\" Installed=\"true\" /></ConfigDB>");
+                Environment.SetEnvironmentVariable("TORDEREL_CONFIGDB", configDb);
+                var server = new ReportServer(new HostEnvironment(new Torderel.ConfigDB.ConfigDBManager()), null, null, null, null);
+
+                XPathNavigator all = server.GetReportNavigable("Common", "IrwAll").CreateNavigator();
+                string[] reports = all.Select("/Reports/Reports[@Name='Druck']/Report[@GUID!='']").Cast<XPathNavigator>()
+                    .Select(r => r.GetAttribute("Name", string.Empty) + ":" + r.SelectSingleNode("Engines/Engine/@Name").Value).ToArray();
+                Assert.Equal(new[] { "Rechnung:IrwDruck", "Buchungen:Crystal" }, reports);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TORDEREL_CONFIGDB", previous);
+                folder.Delete(true);
+            }
+        }
+
+        [Fact]
+        public void APreviewCreatesAMissingOutputFolder()
+        {
+            SqlStandIn standIn = SqlStandIn.Shared;
+            string data = Path.Combine(standIn.Directory, "Lager-" + Guid.NewGuid().ToString("N") + ".csv");
+            File.WriteAllLines(data, new[] { "Artikel;Menge;Betrag", "Schrauben;100;12.50" });
+            string missing = Path.Combine(standIn.Directory, "Fehlt-" + Guid.NewGuid().ToString("N"));
+
+            string output = standIn.RunUntil("PrintHost", "Preview Druck/Rechnung:", "-S", "rdl", "Druck/Rechnung", data, "View", missing);
+
+            Assert.Contains("Preview Druck/Rechnung:", output);
+            Assert.True(Directory.Exists(missing));
+        }
+
+        [Fact]
+        public void AnUnknownClientIsRefused()
+        {
+            SqlStandIn standIn = SqlStandIn.Shared;
+            standIn.ConnectionString("Irw");
+            string previous = Environment.GetEnvironmentVariable("TORDEREL_SQLSERVER");
+            Environment.SetEnvironmentVariable("TORDEREL_SQLSERVER", standIn.Server);
+            try
+            {
+                using (var host = new PrintHostRun())
+                {
+                    Tuple<int, string> run = host.Run("bausteine", "Mahn", "99", "999", "20260101", "Unbekannt=Text");
+
+                    Assert.Equal(2, run.Item1);
+                    Assert.Contains("Mandant 99/999 unbekannt", run.Item2);
+                    Assert.Empty(standIn.Query("Irw", "SELECT MdtId FROM TORDEREL.u_irw_ReportBausteine WHERE NameIntern = 'Unbekannt'"));
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TORDEREL_SQLSERVER", previous);
+            }
+        }
+    }
+}
