@@ -1,7 +1,7 @@
 // Stands in for Microsoft.Office.Interop.Excel (the Excel automation library): an in-process workbook model
 // (workbooks, worksheets, ranges with values, number formats, fonts, fills, borders, column widths, row heights,
 // outline groups, charts with their series) that the project's grid and chart export fills, saved as a real
-// Excel 2003 XML spreadsheet file.
+// Excel 2003 XML spreadsheet file; a workbook Excel would show is written to such a file in $TMPDIR/Excel.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -199,7 +199,14 @@ namespace Microsoft.Office.Interop.Excel
     /// <summary>The Excel application: its workbooks and settings.</summary>
     public class _Application
     {
+        /// <summary>The workbooks shown so far in this process.</summary>
+        private static int shownWorkbooks;
+
         private readonly Workbooks workbooks;
+
+        private bool visible;
+
+        private bool screenUpdating;
 
         /// <summary>Makes the application.</summary>
         public _Application()
@@ -222,11 +229,27 @@ namespace Microsoft.Office.Interop.Excel
             get { return this.workbooks; }
         }
 
-        /// <summary>Whether the application window is shown; there is none here.</summary>
-        public bool Visible { get; set; }
+        /// <summary>Whether the application window is shown; there is none here (see <see cref="Show"/>).</summary>
+        public bool Visible
+        {
+            get { return this.visible; }
+            set
+            {
+                this.visible = value;
+                this.Show();
+            }
+        }
 
-        /// <summary>Whether the screen is redrawn.</summary>
-        public bool ScreenUpdating { get; set; }
+        /// <summary>Whether the screen is redrawn (see <see cref="Show"/>).</summary>
+        public bool ScreenUpdating
+        {
+            get { return this.screenUpdating; }
+            set
+            {
+                this.screenUpdating = value;
+                this.Show();
+            }
+        }
 
         /// <summary>Whether prompts are shown.</summary>
         public bool DisplayAlerts { get; set; }
@@ -250,6 +273,34 @@ namespace Microsoft.Office.Interop.Excel
             }
 
             return this.ActiveChart.ChartItemCoordinate(int.Parse(match.Groups[1].Value, CultureInfo.InvariantCulture), int.Parse(match.Groups[2].Value, CultureInfo.InvariantCulture), match.Groups[3].Value);
+        }
+
+        /// <summary>
+        /// Where Excel would show its workbooks (the application visible, the screen redrawn), each workbook that is not
+        /// saved is written, as it is now, to a file of the folder Excel in the temp folder under the name Excel gives a
+        /// new workbook (Mappe1.xls, Mappe2.xls, ...); the file is named on the console when the workbook is first shown.
+        /// </summary>
+        private void Show()
+        {
+            if (!this.visible || !this.screenUpdating)
+            {
+                return;
+            }
+
+            foreach (Workbook workbook in this.workbooks)
+            {
+                if (!workbook.Saved)
+                {
+                    if (workbook.ShownAs == null)
+                    {
+                        workbook.ShownAs = Path.Combine(Path.GetTempPath(), "Excel", "Mappe" + System.Threading.Interlocked.Increment(ref shownWorkbooks).ToString(CultureInfo.InvariantCulture) + ".xls");
+                        Directory.CreateDirectory(Path.GetDirectoryName(workbook.ShownAs));
+                        Console.WriteLine("Excel: {0}", workbook.ShownAs);
+                    }
+
+                    SpreadsheetXml.Save(workbook, workbook.ShownAs);
+                }
+            }
         }
 
         /// <summary>Closes all workbooks.</summary>
@@ -382,6 +433,9 @@ namespace Microsoft.Office.Interop.Excel
 
         /// <summary>The file the workbook was last saved to.</summary>
         public string FullName { get; private set; }
+
+        /// <summary>The file the workbook is written to where Excel would show it.</summary>
+        internal string ShownAs { get; set; }
 
         /// <summary>Saves the workbook as an Excel 2003 XML spreadsheet; a file that cannot be written fails as a COM error.</summary>
         public void SaveAs(object Filename, object FileFormat, object Password, object WriteResPassword, object ReadOnlyRecommended, object CreateBackup, XlSaveAsAccessMode AccessMode, object ConflictResolution, object AddToMru, object TextCodepage, object TextVisualLayout, object Local)
