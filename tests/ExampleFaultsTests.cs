@@ -10,7 +10,7 @@ namespace Irw.Tests
 {
     /// <summary>
     /// Faults that the runs of the examples showed (issue 29): the print example's archive, report list, previews and
-    /// client check.
+    /// client check, and the designer's plain save of a template (IrwDruck's report object service).
     /// </summary>
     [Collection("DatabaseMode")]
     public class ExampleFaultsTests
@@ -69,6 +69,23 @@ namespace Irw.Tests
 
             Assert.Contains("Preview Druck/Rechnung:", output);
             Assert.True(Directory.Exists(missing));
+        }
+
+        [Fact]
+        public void TheDesignersSaveOfATemplateInAYearFindsItTheSecondTime()
+        {
+            // The designer's plain save as examples/PrintHost's vorlagen calls the service: read independent of the year,
+            // else create; the second save of the same name in a real year replaces the RDL instead of being refused.
+            SqlStandIn standIn = SqlStandIn.Shared;
+            string[] job = { "-S", "vorlagen", "Mahn/Rechnung", "12", "345", "20260101", "Konfig/Druck/Reports/Rechnung.rdl", "Rechnung", "Kopie", "Neu" };
+            standIn.RunUntil("PrintHost", "Vorlage Neu gelöscht", job);
+            string second = standIn.RunUntil("PrintHost", "Vorlage Neu gelöscht", job);
+
+            Assert.Contains("Vorlage Rechnung gespeichert", second);
+            List<object[]> rows = standIn.Query("Irw", "SELECT WJ, GUID FROM TORDEREL.u_irw_ReportObjekte WHERE MdtId = 2 AND Name = 'Rechnung'");
+            Assert.Equal(2, rows.Count);
+            Assert.All(rows, r => Assert.Equal(0, r[0]));
+            Assert.Equal(rows[0][1], rows[1][1]);
         }
 
         [Fact]

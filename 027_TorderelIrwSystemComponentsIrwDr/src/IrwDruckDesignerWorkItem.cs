@@ -769,9 +769,9 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Workflow
       }
       else
       {
-        // This is a plain save of a named variant. It looks up exactly the entry with origin 'I'.
-        // If exactly one hit exists, its RDL is replaced. No hit, or several, creates a fresh
-        // object.
+        // This is a plain save of a named variant. It looks up exactly the entry with origin 'I',
+        // independent of the fiscal year. If exactly one hit exists, its RDL is replaced. No hit, or
+        // several, creates a fresh object in the same year-independent context as the read.
         RdlReportObjektServiceParam p = RdlReportObjektService.CreateServiceParam();
         p.Anwendung = appl;
         p.Auswertungstyp = reportbasis;
@@ -786,8 +786,8 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Workflow
         }
         else
         {
-          RdlReportObjekt obj = RdlReportObjektService.CreateReport(Context, appl, reportbasis, "Report", name, 'I',
-            "de-DE", 0, 0, 0, rdl);
+          RdlReportObjekt obj = RdlReportObjektService.CreateReport(Torderel.Irw.SystemComponents.IrwDruck.Interface.RdlReportObjektService.LeseContext(Context, true),
+            appl, reportbasis, "Report", name, 'I', "de-DE", 0, 0, 0, rdl);
           RdlReportObjektService.Write(obj);
         }
 

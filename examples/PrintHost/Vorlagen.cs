@@ -12,7 +12,8 @@ namespace PrintHost
     /// database (u_irw_ReportObjekte) through IrwDruck's report object service, as its callers use it: the designer
     /// (027 IrwDruckDesignerWorkItem) saves the RDL under NAME (origin 'I', German), the template dialog
     /// (027 RdlFileWorkItem) copies it to COPY (refused where COPY is there), renames the copy to NEW, lists the
-    /// templates and deletes NEW; then the template dialog itself (RdlFileWorkItem, "Listbild verwalten") lists them.
+    /// templates and deletes NEW; then the template dialog itself (RdlFileWorkItem, "Listbild verwalten") lists them. The
+    /// designer keeps its templates independent of the year (WJ 0), where the dialog's steps then work.
     /// </summary>
     public static class Vorlagen
     {
@@ -27,7 +28,10 @@ namespace PrintHost
             string[] names = href.Split('/');
             string anwendung = names[0], typ = names[1];
 
-            // Save (the designer's plain save): one template there gets the new RDL, else a new one is created.
+            // Save (the designer's plain save): one template there, independent of the year, gets the new RDL, else a new
+            // one is created in the year-independent context (WJ 0) of the read.
+            var jahresunabhaengig = (IContext)((ICloneable)context).Clone();
+            jahresunabhaengig.WjBegin = 0;
             RdlReportObjektServiceParam param = Param(service, anwendung, typ, 'I', name);
             IList<RdlReportObjekt> gelesen = service.Read(context, param, false, true);
             if (gelesen.Count == 1)
@@ -37,9 +41,12 @@ namespace PrintHost
             }
             else
             {
-                service.Write(service.CreateReport(context, anwendung, typ, Dokumententyp, name, 'I', "de-DE", 0, 0, 0, File.ReadAllText(rdlFile)));
+                service.Write(service.CreateReport(jahresunabhaengig, anwendung, typ, Dokumententyp, name, 'I', "de-DE", 0, 0, 0, File.ReadAllText(rdlFile)));
             }
             Console.WriteLine("Vorlage {0} gespeichert", name);
+
+            // The dialog's steps on the templates the designer keeps.
+            context = jahresunabhaengig;
 
             // Copy (the dialog's ReportDuplizieren): a name that is there is refused.
             if (service.Exist(context, anwendung, typ, Dokumententyp, 'I', kopie))

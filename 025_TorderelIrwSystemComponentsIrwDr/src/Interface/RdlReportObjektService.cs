@@ -72,8 +72,9 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Interface
 
         /// <summary>
         /// The context to read with: independent of the fiscal year means the rows of WJ 0 (as RdlBausteinService reads).
+        /// The designer's plain save creates a template it did not find there in this context too.
         /// </summary>
-        private static IContext LeseContext(IContext oContext, bool fWJUnabhaengig)
+        internal static IContext LeseContext(IContext oContext, bool fWJUnabhaengig)
         {
             if (!fWJUnabhaengig || 0 == oContext.WjBegin)
             {
