@@ -88,7 +88,7 @@ namespace WorkflowHost
 
                 foreach (Beleg beleg in belege)
                 {
-                    WaitUntil(() => client.HasWorkflowEnded(beleg.Token) || client.GetWorkflow(beleg.Token).State == StoryboardState.Faulted);
+                    WaitUntil(() => client.HasWorkflowEnded(beleg.Token) || client.GetWorkflow(beleg.Token).Flatten().Any(a => a.State == StoryboardState.Faulted));
                     Activity workflow = client.GetWorkflow(beleg.Token);
                     Print("Beleg {0}: {1}, completed {2}{3}", beleg.Nummer, Describe(workflow), client.IsWorkflowCompleted(beleg.Token),
                         string.Concat(workflow.Flatten().SelectMany(a => a.Messages).Select(m => " [" + m.Item1 + ": " + m.Item2.Trim() + "]")));
