@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 using Torderel.Framework.ActionModel;
+using Torderel.Framework.EventModel;
 using Torderel.Framework.ObjectBuilder;
 using Torderel.Framework.PresentationModel.SmartParts;
 using Torderel.Irw.Windows.Forms.ViewBinding;
@@ -12,7 +13,9 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Presentation
     /// The welcome screen of the WelcomeWorkItem: the cases handed over (<see cref="WelcomeController.TmCaseList"/>)
     /// and the file loaded (<see cref="WelcomeController.Filename"/>), below them the update check's answer
     /// (<see cref="WelcomeController.TmUpdate"/>). Choosing a case tells the work
-    /// item through the controller; sending, checking and the preview are the menu's actions.
+    /// item through the controller; sending, checking and the preview are the menu's actions. Its buttons open the
+    /// case selection, the help and close the program (the certificate handles freed first); F1 is the help,
+    /// Ctrl+F12 the hidden test sending.
     /// </summary>
     [SmartPart("Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.InternalShares.WelcomeSmartPart"), ActionContext("View")]
     [UserControlBase(SetDataElementProperties = false)]
@@ -27,6 +30,14 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Presentation
         private Label labelUpdate;
 
         private DataGridView gridCases;
+
+        private FlowLayoutPanel panelButtons;
+
+        private Button buttonOpen;
+
+        private Button buttonHelp;
+
+        private Button buttonClose;
 
         private WelcomeController controller;
 
@@ -56,6 +67,12 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Presentation
                 }
             }
         }
+
+        /// <summary>
+        /// Asks the work item to free the handles of the certificates it opened.
+        /// </summary>
+        [EventPublication("topic://Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface.EventConstants.TmFreeHandles", PublicationScope.WorkItem)]
+        public event EventHandler<DataEventArgs<string>> TmFreeHandles;
 
         public event EventHandler RefreshSmartPartInfo
         {
@@ -162,6 +179,48 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Presentation
 
         #endregion
 
+        /// <summary>
+        /// F1 opens the help, Ctrl+F12 starts the hidden test sending.
+        /// </summary>
+        protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+        {
+            if (this.controller != null && keyData == Keys.F1)
+            {
+                this.controller.BroadcastHelpClicked();
+                return true;
+            }
+
+            if (this.controller != null && keyData == (Keys.Control | Keys.F12))
+            {
+                this.controller.BroadcastCtrlF12Clicked();
+                return true;
+            }
+
+            return base.ProcessCmdKey(ref msg, keyData);
+        }
+
+        private void OnOpenClick(object sender, EventArgs e)
+        {
+            // The selection reads the settings the work item holds: they are loaded first.
+            this.controller.BroadcastGetOptionenMix();
+            this.controller.StartSelectionWorkitem();
+        }
+
+        private void OnHelpClick(object sender, EventArgs e)
+        {
+            this.controller.BroadcastHelpClicked();
+        }
+
+        private void OnCloseClick(object sender, EventArgs e)
+        {
+            if (this.TmFreeHandles != null && this.WorkItem != null)
+            {
+                this.TmFreeHandles(this.WorkItem, new DataEventArgs<string>(string.Empty));
+            }
+
+            this.controller.BroadcastCloseClicked();
+        }
+
         private void OnCaseDoubleClick(object sender, DataGridViewCellEventArgs e)
         {
             if (e.RowIndex >= 0 && this.controller != null && e.RowIndex < this.controller.TmCaseList.Count)
@@ -196,6 +255,10 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Presentation
             this.labelFilename = new Label();
             this.labelUpdate = new Label();
             this.gridCases = new DataGridView();
+            this.panelButtons = new FlowLayoutPanel();
+            this.buttonOpen = new Button();
+            this.buttonHelp = new Button();
+            this.buttonClose = new Button();
             ((ISupportInitialize)this.gridCases).BeginInit();
             this.SuspendLayout();
             this.smartPartInfo1.Description = "Telemodul DÜ Rechnungswesen";
@@ -216,9 +279,29 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Presentation
             this.gridCases.AllowUserToDeleteRows = false;
             this.gridCases.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
             this.gridCases.CellDoubleClick += this.OnCaseDoubleClick;
+            this.buttonOpen.Name = "buttonOpen";
+            this.buttonOpen.Text = "Öffnen...";
+            this.buttonOpen.AutoSize = true;
+            this.buttonOpen.Click += this.OnOpenClick;
+            this.buttonHelp.Name = "buttonHelp";
+            this.buttonHelp.Text = "Hilfe";
+            this.buttonHelp.AutoSize = true;
+            this.buttonHelp.Click += this.OnHelpClick;
+            this.buttonClose.Name = "buttonClose";
+            this.buttonClose.Text = "Schließen";
+            this.buttonClose.AutoSize = true;
+            this.buttonClose.Click += this.OnCloseClick;
+            this.panelButtons.Dock = DockStyle.Bottom;
+            this.panelButtons.Name = "panelButtons";
+            this.panelButtons.Height = 34;
+            this.panelButtons.FlowDirection = FlowDirection.RightToLeft;
+            this.panelButtons.Controls.Add(this.buttonClose);
+            this.panelButtons.Controls.Add(this.buttonHelp);
+            this.panelButtons.Controls.Add(this.buttonOpen);
             this.Controls.Add(this.gridCases);
             this.Controls.Add(this.labelFilename);
             this.Controls.Add(this.labelUpdate);
+            this.Controls.Add(this.panelButtons);
             this.Name = "WelcomeView";
             this.Size = new System.Drawing.Size(640, 480);
             ((ISupportInitialize)this.gridCases).EndInit();

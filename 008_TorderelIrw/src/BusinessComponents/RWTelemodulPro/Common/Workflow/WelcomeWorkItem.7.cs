@@ -596,7 +596,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                         this.State["Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.InternalShares.State.TmTestmerker"] = myOptionenAlle.OptionenVerfahren.StrTestmerker;
 
                         // The test run uses one fixed case file from the data directory.
-                        string dateiName = this.GetDataDir() + "\\919810010184_Df_SoVZ_kompr.eor";
+                        string dateiName = Path.Combine(this.GetDataDir(), "919810010184_Df_SoVZ_kompr.eor");
 
                         string[] files = new string[1] { dateiName.ToString() };
 
