@@ -15,20 +15,30 @@ namespace TelemodulHost
     /// <see cref="IRWTelemodul"/> and hands it an XML case: WriteDom2File, ReadDomFromFile on the same
     /// name, IsDatenbankModusAktiv, GetMainWindowHandle, SendFile and CloseTM, printing each result.
     /// Given the client's numbers, it writes and sends as the DÜ Formulare do (WriteDom2FileDUEFormulare,
-    /// SendFileDUEFormulare); given an XML file that is not there, it only reads the stored case back.
+    /// SendFileDUEFormulare); given a database info string as well (--db DATAPATH), it writes and sends through the
+    /// calls that switch the program's context to that data path first; given an XML file that is not there, it only
+    /// reads the stored case back.
     /// </summary>
     internal static class Program
     {
         /// <summary>
-        /// Usage: TelemodulHost XMLFILE [FILENAME] [MDTID BERATER MANDANT WJBEGIN]. XMLFILE is the case
+        /// Usage: TelemodulHost [--db DATAPATH] XMLFILE [FILENAME] [MDTID BERATER MANDANT WJBEGIN]. XMLFILE is the case
         /// handed over; FILENAME is the name it is stored under (default: XMLFILE; a ".xml" name is
-        /// stored as ".eor" beside it); the four numbers are the client's (WJBEGIN as JJJJMMTT).
+        /// stored as ".eor" beside it); the four numbers are the client's (WJBEGIN as JJJJMMTT); DATAPATH is the
+        /// database info string, the data path of the client's database (it needs the client's numbers).
         /// </summary>
         private static int Main(string[] args)
         {
-            if (!new[] { 1, 2, 5, 6 }.Contains(args.Length))
+            string dataBaseInfo = null;
+            if (args.Length > 1 && args[0] == "--db")
             {
-                Console.Error.WriteLine("Usage: TelemodulHost XMLFILE [FILENAME] [MDTID BERATER MANDANT WJBEGIN]");
+                dataBaseInfo = args[1];
+                args = args.Skip(2).ToArray();
+            }
+
+            if (!new[] { 1, 2, 5, 6 }.Contains(args.Length) || (dataBaseInfo != null && args.Length < 5))
+            {
+                Console.Error.WriteLine("Usage: TelemodulHost [--db DATAPATH] XMLFILE [FILENAME] [MDTID BERATER MANDANT WJBEGIN]");
                 return 2;
             }
 
@@ -88,6 +98,11 @@ namespace TelemodulHost
             {
                 Console.WriteLine("WriteDom2File({0}) = {1}", filename, telemodul.WriteDom2File(filename, document.OuterXml));
             }
+            else if (document != null && dataBaseInfo != null)
+            {
+                Console.WriteLine("WriteDom2File({0}, {1}, {2}) = {3}", filename, dataBaseInfo, string.Join(", ", client),
+                    telemodul.WriteDom2File(filename, document.OuterXml, dataBaseInfo, client[0], client[1], client[2], client[3]));
+            }
             else if (document != null)
             {
                 Console.WriteLine("WriteDom2FileDUEFormulare({0}, {1}) = {2}", filename, string.Join(", ", client),
@@ -117,6 +132,11 @@ namespace TelemodulHost
             {
                 telemodul.SendFile(filename);
                 Console.WriteLine("SendFile({0}) done", filename);
+            }
+            else if (document != null && dataBaseInfo != null)
+            {
+                telemodul.SendFile(filename, dataBaseInfo, client[0], client[1], client[2], client[3]);
+                Console.WriteLine("SendFile({0}, {1}, {2}) done", filename, dataBaseInfo, string.Join(", ", client));
             }
             else if (document != null)
             {

@@ -19,6 +19,7 @@ using Torderel.Framework.WorkItemModel;
 using Torderel.Irw.Workflow;
 using Torderel.Irw.Workflow.ActivityModel;
 using Torderel.Irw.Workflow.Client;
+using Torderel.Irw.Workflow.Management;
 using Torderel.Irw.Workflow.Step;
 
 namespace WorkflowHost
@@ -111,6 +112,43 @@ namespace WorkflowHost
                 client.ForceRestartWorkflow(token);
                 WaitUntil(() => client.IsWorkflowCompleted(token));
                 Print("restarted: {0}, completed {1}", Describe(client.GetWorkflow(token)), client.IsWorkflowCompleted(token));
+
+                // One more is paused while it waits for its approval: its booking stays paused after the approval until
+                // the workflow is continued (the control operation's command Continue, which the client has no call
+                // for); then a note is logged to it and its graph written as DGML.
+                BelegFreigebenStep.Entered.Reset();
+                BelegFreigebenStep.Approved.Reset();
+                var pause = new Beleg { Nummer = belege[0].Nummer + 2000, Betrag = belege[0].Betrag };
+                var pausieren = new Activity("Beleg.Freigeben");
+                pausieren.AddOutput(new ActivityData(pause));
+                pausieren.AddSuccessor(new Activity("Beleg.Buchen")).AddInput(typeof(Beleg).AsActivityData());
+                string paused = client.EnqueueWorkflow(pausieren);
+                Print("enqueued Freigabe of Beleg {0}: workflow {1}", pause.Nummer, paused);
+                BelegFreigebenStep.Entered.Wait(TimeSpan.FromSeconds(30));
+                client.PauseWorkflowAsync(paused).Wait();
+                BelegFreigebenStep.Approved.Set();
+                WaitUntil(() => client.GetWorkflowAsync(paused).Result.Flatten().All(a => a.State == StoryboardState.Finished || a.State == StoryboardState.Paused));
+                Print("paused: {0}", Describe(client.GetWorkflow(paused)));
+                Helper.Check(root.Services.Get<ICrosscutService>().Execute(new ControlWorkflowOperation { Command = Command.Continue, WorkflowToken = paused }));
+                WaitUntil(() => client.IsWorkflowCompleted(paused));
+                Print("continued: {0}, completed {1}", Describe(client.GetWorkflow(paused)), client.IsWorkflowCompleted(paused));
+                client.LogAsync(paused, "Beleg.Freigeben", new ActivityMessage(Status.Information, "freigegeben von " + Environment.UserName)).Wait();
+                Activity logged = client.GetWorkflowAsync(paused).Result;
+                Print("logged: {0}", string.Join(", ", logged.Flatten().SelectMany(a => a.Topics).SelectMany(t => t.Messages.Select(m => t.Key + ": " + m.Item2.Description))));
+                string dgml = Path.Combine(Path.GetTempPath(), "WorkflowHost-" + paused + ".dgml");
+                File.WriteAllText(dgml, logged.ToDGML());
+                Print("graph: {0}", dgml);
+                try
+                {
+                    // The control step's failure on a workflow it does not find is recorded as an exception, which the
+                    // client's check (errors and warnings only) lets pass.
+                    client.PauseWorkflow("unbekannt");
+                    Print("PauseWorkflow(unbekannt): done, nothing paused");
+                }
+                catch (Exception ex)
+                {
+                    Print("PauseWorkflow(unbekannt): {0}", ex.Message.Trim());
+                }
 
                 try
                 {

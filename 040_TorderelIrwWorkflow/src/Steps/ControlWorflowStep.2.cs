@@ -34,5 +34,20 @@ namespace Torderel.Irw.Workflow.Steps
                 WorkQueue.EnqueueActivity(new ActivityOperation(first));
             }
         }
+
+        /// <summary>
+        /// Takes the paused activities of the workflow back to Created and queues those whose predecessor has
+        /// finished (or the paused root); the others follow as their predecessors are committed.
+        /// </summary>
+        /// <param name="workflowToken">Workflow identifier.</param>
+        private void ContinueWorkflow(string workflowToken)
+        {
+            Activity workflow = Storyboard.GetWorkflow(workflowToken);
+            List<Activity> all = workflow.Flatten().ToList();
+            List<Activity> paused = all.Where(a => a.State == StoryboardState.Paused).ToList();
+            paused.Do(a => Storyboard.UpdateStoryboard(workflowToken, a.Token, StoryboardState.Created));
+            paused.Where(a => a == workflow || all.Any(p => p.State == StoryboardState.Finished && p.Successors.Contains(a)))
+                .Do(a => WorkQueue.EnqueueActivity(new ActivityOperation(a)));
+        }
     }
 }

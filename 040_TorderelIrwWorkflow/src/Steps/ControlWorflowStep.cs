@@ -7,7 +7,7 @@ using Torderel.Irw.Workflow.Management;
 namespace Torderel.Irw.Workflow.Steps
 {
     /// <summary>
-    /// This step restarts, pauses or cancels a workflow.
+    /// This step restarts, pauses, continues or cancels a workflow.
     /// </summary>
     [WorkItem("Torderel.Irw.Workflow.Steps.ControlWorflowStep")]
     [BriefDescription("This step commits the work done prior to it")]
@@ -19,7 +19,7 @@ namespace Torderel.Irw.Workflow.Steps
         protected override void ExecuteInternal(Acknowledgement ticket)
         {
             var currentOp = Repository.GetSingularContent<ControlWorkflowOperation>();
-            // Commands other than Restart, Pause and Cancel are ignored without error.
+            // Restart and Continue are handled in this class, Pause and Cancel by the work queue.
             switch (currentOp.Command)
             {
                 case Command.Restart:
@@ -32,6 +32,9 @@ namespace Torderel.Irw.Workflow.Steps
                     break;
                     case Command.Cancel:
                     WorkQueue.CancelWorkflow(currentOp.WorkflowToken);
+                    break;
+                    case Command.Continue:
+                    ContinueWorkflow(currentOp.WorkflowToken);
                     break;
             }
 

@@ -696,7 +696,9 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
 
 			{
 				string benutzerToken = "(RwT){BENUTZER-TOKEN-PLACEHOLDER}";
-				DatabaseInfo dataInfo = new Torderel.Irw.Kernel.DatabaseInfo(newPath, benutzerToken);
+				// The sources hide the string given here; the database's service component is the one the
+				// current database info names.
+				DatabaseInfo dataInfo = new Torderel.Irw.Kernel.DatabaseInfo(newPath, this.Context.DatabaseInfo.SpecificServiceComponentName);
 				this.Context.DatabaseInfo = dataInfo;
 			}
 
