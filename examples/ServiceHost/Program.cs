@@ -135,7 +135,51 @@ namespace ServiceHost
             programLinkServer.CreateConnection(simpleClient, 0, ComponentId, string.Empty, string.Empty);
             Console.WriteLine("connected {0}: {1}", programLinkServer.IsConnected, string.Join(", ",
                 programLinkServer.StartParameters.OrderBy(p => p.Key).Select(p => p.Key.ToString(CultureInfo.InvariantCulture) + "=" + p.Value)));
+            if (programLinkServer.IsConnected)
+            {
+                ControlServer(programLinkServer, simpleClient);
+            }
+
             return programLinkServer.IsConnected;
+        }
+
+        /// <summary>
+        /// The client's calls to the connected server (CtrlServer, GetNextObject) and the server program's answers
+        /// through the ProgramLink action handler's events: the iconic question, a function of the program's own, the
+        /// next object of a type, and a request to switch to an action, which needs the action's id from the client
+        /// (refused before the client holds it).
+        /// </summary>
+        private static void ControlServer(ProgramLinkServer server, SimpleClient simpleClient)
+        {
+            ProgramLinkActionHandler handler = ProgramLinkActionHandler.TheProgramLinkActionHandler;
+            handler.ProgramLinkAction += (sender, e) =>
+            {
+                Console.WriteLine("ProgramLinkAction: {0} ({1})", e.Data.Action, e.Data.CompId);
+                e.Data.Iconic = false;
+            };
+            handler.ProgramLinkCustomCtrlServer += (sender, e) =>
+            {
+                Console.WriteLine("ProgramLinkCustomCtrlServer: {0} ({1})", e.Data.FunctionId, e.Data.CompId);
+                e.Data.RetVal = (short)(e.Data.FunctionId == 150 ? 1 : 0);
+            };
+            handler.ProgramLinkGetNextObject += (sender, e) =>
+            {
+                Console.WriteLine("ProgramLinkGetNextObject: {0} ({1})", e.Data.ObjectId, e.Data.CompId);
+                e.Data.RetVal = e.Data.ObjectId == 5 ? "Buchungsbeleg 1" : null;
+            };
+            handler.ProgramLinkChangeStateRequest += (sender, e) => Console.WriteLine(
+                "ProgramLinkChangeStateRequest: {0} {1} {2} ({3})", e.Data.ChangeStateRequestType, e.Data.ClientGuid, e.Data.RequestId, e.Data.CompId);
+
+            Console.WriteLine("CtrlServer(95) = {0}", server.CtrlServer(95));
+            Console.WriteLine("CtrlServer(150) = {0}", server.CtrlServer(150));
+            Console.WriteLine("CtrlServer(151) = {0}", server.CtrlServer(151));
+            Console.WriteLine("GetNextObject(5) = {0}", server.GetNextObject(5) ?? "(none)");
+            Console.WriteLine("CtrlServer(101) = {0}", server.CtrlServer(101));
+            short defined = ProgramLinkConstants.Undefined;
+            simpleClient.SetOBBSTR(44, Guid.NewGuid().ToString("B"), ref defined);
+            simpleClient.SetOBBSTR(69, "Torderel.Irw.RWTelemodulPro.User.Open", ref defined);
+            Console.WriteLine("CtrlServer(101) = {0}", server.CtrlServer(101));
+            Console.WriteLine("CtrlServer(102) = {0}", server.CtrlServer(102));
         }
     }
 }
