@@ -7,7 +7,7 @@ namespace Irw.Tests
 {
     /// <summary>
     /// Issue 33 (and 29.6): the workflow example (examples/WorkflowHost) as its host runs it: a booking without an
-    /// amount is reported faulted, a workflow paused while it waits keeps its booking paused until the control
+    /// amount is reported faulted (a checked one carries its step logger's note), a workflow paused while it waits keeps its booking paused until the control
     /// operation continues it, a note is logged to it and its graph written as DGML.
     /// </summary>
     public class WorkflowJoinTests : IDisposable
@@ -38,6 +38,7 @@ namespace Irw.Tests
                 Assert.True(host.ExitCode == 0, output);
             }
 
+            Assert.Contains("completed True [Success: Beleg 4711 geprueft]", output);
             Assert.Contains("Beleg 4712: Beleg.Erfassen=Finished Beleg.Pruefen=Faulted", output);
             Assert.Contains("paused: Beleg.Freigeben=Finished Beleg.Buchen=Paused", output);
             Assert.Contains("continued: Beleg.Freigeben=Finished Beleg.Buchen=Finished, completed True", output);

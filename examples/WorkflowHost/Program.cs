@@ -322,7 +322,7 @@ namespace WorkflowHost
     }
 
     /// <summary>
-    /// Checks the booking: one without an amount fails its activity.
+    /// Checks the booking: one without an amount fails its activity; a checked one is logged to it.
     /// </summary>
     public class BelegPruefenStep : ActivityStepBase
     {
@@ -335,6 +335,9 @@ namespace WorkflowHost
             }
 
             Console.WriteLine("    step: Beleg {0} geprueft ({1:0.00})", beleg.Nummer, beleg.Betrag);
+
+            // The step's storyboard logger keeps the check with the activity.
+            this.Logger.Infomation(string.Format(CultureInfo.InvariantCulture, "Beleg {0} geprueft", beleg.Nummer));
         }
     }
 
