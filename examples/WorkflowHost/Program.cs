@@ -19,6 +19,7 @@ using Torderel.Framework.WorkItemModel;
 using Torderel.Irw.Workflow;
 using Torderel.Irw.Workflow.ActivityModel;
 using Torderel.Irw.Workflow.Client;
+using Torderel.Irw.Workflow.Management;
 using Torderel.Irw.Workflow.Step;
 
 namespace WorkflowHost
@@ -88,7 +89,7 @@ namespace WorkflowHost
 
                 foreach (Beleg beleg in belege)
                 {
-                    WaitUntil(() => client.HasWorkflowEnded(beleg.Token) || client.GetWorkflow(beleg.Token).State == StoryboardState.Faulted);
+                    WaitUntil(() => client.HasWorkflowEnded(beleg.Token) || client.GetWorkflow(beleg.Token).Flatten().Any(a => a.State == StoryboardState.Faulted));
                     Activity workflow = client.GetWorkflow(beleg.Token);
                     Print("Beleg {0}: {1}, completed {2}{3}", beleg.Nummer, Describe(workflow), client.IsWorkflowCompleted(beleg.Token),
                         string.Concat(workflow.Flatten().SelectMany(a => a.Messages).Select(m => " [" + m.Item1 + ": " + m.Item2.Trim() + "]")));
@@ -111,6 +112,43 @@ namespace WorkflowHost
                 client.ForceRestartWorkflow(token);
                 WaitUntil(() => client.IsWorkflowCompleted(token));
                 Print("restarted: {0}, completed {1}", Describe(client.GetWorkflow(token)), client.IsWorkflowCompleted(token));
+
+                // One more is paused while it waits for its approval: its booking stays paused after the approval until
+                // the workflow is continued (the control operation's command Continue, which the client has no call
+                // for); then a note is logged to it and its graph written as DGML.
+                BelegFreigebenStep.Entered.Reset();
+                BelegFreigebenStep.Approved.Reset();
+                var pause = new Beleg { Nummer = belege[0].Nummer + 2000, Betrag = belege[0].Betrag };
+                var pausieren = new Activity("Beleg.Freigeben");
+                pausieren.AddOutput(new ActivityData(pause));
+                pausieren.AddSuccessor(new Activity("Beleg.Buchen")).AddInput(typeof(Beleg).AsActivityData());
+                string paused = client.EnqueueWorkflow(pausieren);
+                Print("enqueued Freigabe of Beleg {0}: workflow {1}", pause.Nummer, paused);
+                BelegFreigebenStep.Entered.Wait(TimeSpan.FromSeconds(30));
+                client.PauseWorkflowAsync(paused).Wait();
+                BelegFreigebenStep.Approved.Set();
+                WaitUntil(() => client.GetWorkflowAsync(paused).Result.Flatten().All(a => a.State == StoryboardState.Finished || a.State == StoryboardState.Paused));
+                Print("paused: {0}", Describe(client.GetWorkflow(paused)));
+                Helper.Check(root.Services.Get<ICrosscutService>().Execute(new ControlWorkflowOperation { Command = Command.Continue, WorkflowToken = paused }));
+                WaitUntil(() => client.IsWorkflowCompleted(paused));
+                Print("continued: {0}, completed {1}", Describe(client.GetWorkflow(paused)), client.IsWorkflowCompleted(paused));
+                client.LogAsync(paused, "Beleg.Freigeben", new ActivityMessage(Status.Information, "freigegeben von " + Environment.UserName)).Wait();
+                Activity logged = client.GetWorkflowAsync(paused).Result;
+                Print("logged: {0}", string.Join(", ", logged.Flatten().SelectMany(a => a.Topics).SelectMany(t => t.Messages.Select(m => t.Key + ": " + m.Item2.Description))));
+                string dgml = Path.Combine(Path.GetTempPath(), "WorkflowHost-" + paused + ".dgml");
+                File.WriteAllText(dgml, logged.ToDGML());
+                Print("graph: {0}", dgml);
+                try
+                {
+                    // The control step's failure on a workflow it does not find is recorded as an exception, which the
+                    // client's check (errors and warnings only) lets pass.
+                    client.PauseWorkflow("unbekannt");
+                    Print("PauseWorkflow(unbekannt): done, nothing paused");
+                }
+                catch (Exception ex)
+                {
+                    Print("PauseWorkflow(unbekannt): {0}", ex.Message.Trim());
+                }
 
                 try
                 {
@@ -284,7 +322,7 @@ namespace WorkflowHost
     }
 
     /// <summary>
-    /// Checks the booking: one without an amount fails its activity.
+    /// Checks the booking: one without an amount fails its activity; a checked one is logged to it.
     /// </summary>
     public class BelegPruefenStep : ActivityStepBase
     {
@@ -297,6 +335,9 @@ namespace WorkflowHost
             }
 
             Console.WriteLine("    step: Beleg {0} geprueft ({1:0.00})", beleg.Nummer, beleg.Betrag);
+
+            // The step's storyboard logger keeps the check with the activity.
+            this.Logger.Infomation(string.Format(CultureInfo.InvariantCulture, "Beleg {0} geprueft", beleg.Nummer));
         }
     }
 
