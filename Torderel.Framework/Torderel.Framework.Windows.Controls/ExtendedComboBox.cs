@@ -55,7 +55,10 @@ namespace Torderel.Framework.Windows.Controls
             }
         }
 
-        /// <summary>Gets or sets whether the choice can not be changed.</summary>
+        /// <summary>
+        ///     Gets or sets whether the text can not be typed, only chosen from the entries (the filter editor sets it on
+        ///     the field of its editable rows).
+        /// </summary>
         [DefaultValue(false)]
         public bool ReadOnly
         {
@@ -67,7 +70,7 @@ namespace Torderel.Framework.Windows.Controls
             set
             {
                 this.readOnly = value;
-                this.ComboBox.Enabled = !value;
+                this.ComboBox.DropDownStyle = value || this.dropDownStyle == ExtendedComboBoxStyle.DropDownList ? ComboBoxStyle.DropDownList : ComboBoxStyle.DropDown;
             }
         }
 

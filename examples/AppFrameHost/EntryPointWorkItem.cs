@@ -59,6 +59,9 @@ namespace AppFrameHost
         /// <summary>The message shown when a row has no name.</summary>
         public const string NameFehltMessage = "AppFrameHost.00001";
 
+        /// <summary>The question asked before a row is deleted (Del).</summary>
+        public const string LoeschenMessage = "AppFrameHost.00002";
+
         private IStandardBrowsingWorkItem browsing;
 
         /// <summary>Gets the list browser of the use case.</summary>
@@ -76,6 +79,10 @@ namespace AppFrameHost
             this.browsing.WriteDataDelegate = this.Edit;
             this.browsing.CreateNewDataDelegate = this.CreateNew;
             this.browsing.DeleteDataDelegate = (unused, rows) => KundenListe.Delete(((IEnumerable<object>)rows).OfType<Kunde>());
+
+            // Del asks for each selected row, naming the customer, before it is deleted.
+            this.browsing.MessageKeyDictionary[MessageReason.Delete] = new MessageDefinition(LoeschenMessage, MessageKind.WithTarget);
+            this.browsing.MessageWithTargetOccursDelegate = (unused, message, row) => message.SetTextParams(((Kunde)row).Nummer, ((Kunde)row).Name);
 
             // The print list of the grid is IrwDruck's table print (the alternative print list).
             this.browsing.GridCreated += (sender, e) =>

@@ -231,6 +231,19 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
             return base.ProcessCmdKey(ref msg, keyData);
         }
 
+        /// <summary>
+        /// Shows the rows of the filter the controller was set up with (a new filter: the empty rows), unless a
+        /// filter handed on since has shown them already.
+        /// </summary>
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            if (this.controller != null && this.controller.ConditionList.Count == 0)
+            {
+                this.ShowFilter(this.controller.CurrentReadFilter);
+            }
+        }
+
         private void ControllerNewFilter(object sender, FilterEventArgs<ReadableFilter> e)
         {
             this.ShowFilter(e.Value);

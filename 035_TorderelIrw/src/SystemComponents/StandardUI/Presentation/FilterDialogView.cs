@@ -167,6 +167,9 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
             if (controller.WorkspaceWidth > 0 && controller.WorkspaceHeight > 0)
             {
                 this.filterWorkspace.MinimumSize = new System.Drawing.Size(controller.WorkspaceWidth, controller.WorkspaceHeight);
+
+                // The dialog's window takes the size of the view: the editor's, the name's and the buttons' rows.
+                this.MinimumSize = new System.Drawing.Size(controller.WorkspaceWidth, controller.WorkspaceHeight + this.namePanel.PreferredSize.Height + (2 * this.okButton.Height));
             }
         }
     }

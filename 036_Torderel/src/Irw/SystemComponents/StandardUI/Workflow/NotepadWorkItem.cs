@@ -64,7 +64,8 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Workflow
             Tracer.Information( TraceCategories.Default, "NotePadStartWorkItem: RunNotePadStart" );
 
             System.Diagnostics.ProcessStartInfo info = new System.Diagnostics.ProcessStartInfo();
-            info.FileName = "notepad.exe";
+            // Where there is no Notepad (Mono on Linux), X's plain text editor xedit opens the file.
+            info.FileName = System.IO.Path.DirectorySeparatorChar == '\\' ? "notepad.exe" : "xedit";
             info.Arguments = this.FileName;
             // Process.Start returns the process, which is kept so NotepadHasExited can check it;
             // the work item does not wait for the editor.
