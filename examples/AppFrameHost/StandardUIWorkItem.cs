@@ -1,16 +1,21 @@
 using System;
+using System.ComponentModel;
 using System.Data;
-using System.IO;
+using System.Drawing;
 using System.Linq;
+using System.Windows.Forms;
 using Torderel.Framework.ActionModel;
 using Torderel.Framework.EventModel;
 using Torderel.Framework.FilterModel;
 using Torderel.Framework.Messages;
 using Torderel.Framework.ObjectBuilder;
+using Torderel.Framework.PresentationModel.SmartParts;
 using Torderel.Framework.ServiceModel;
 using Torderel.Framework.WorkItemModel;
 using Torderel.Irw.Kernel;
+using Torderel.Irw.SystemComponents.AppFrame.Interface;
 using Torderel.Irw.SystemComponents.StandardUI.Interface;
+using Torderel.Irw.Windows.Forms.ViewBinding;
 
 namespace AppFrameHost
 {
@@ -18,6 +23,7 @@ namespace AppFrameHost
     /// The example's use of StandardUI's dialogs and tools (menu "StandardUI"): each action runs a work item of StandardUI
     /// on the example's customer rows, as a program of the product line would.
     /// </summary>
+    [EntryPointWorkItem]
     [ActionContext("StandardUI")]
     [WorkItem(Key, GlobalSingleton = true)]
     public sealed class StandardUIWorkItem : WorkItemBase
@@ -34,15 +40,24 @@ namespace AppFrameHost
         /// <summary>The action of the notepad.</summary>
         public const string NotizenAction = "AppFrameHost.StandardUI.Notizen";
 
+        /// <summary>The action of the wizard that adds a customer.</summary>
+        public const string AssistentAction = "AppFrameHost.StandardUI.Assistent";
+
+        /// <summary>The action of the customers' property navigator.</summary>
+        public const string KundenakteAction = "AppFrameHost.StandardUI.Kundenakte";
+
         /// <summary>The message that names what a StandardUI dialog gave back.</summary>
         public const string ErgebnisMessage = "AppFrameHost.00003";
 
         private readonly IWorkItemManager workItemManager;
 
+        private readonly IUseCaseLauncherManager useCaseLauncherManager;
+
         [InjectionConstructor]
-        public StandardUIWorkItem([ServiceDependency] IWorkItemManager workItemManager)
+        public StandardUIWorkItem([ServiceDependency] IWorkItemManager workItemManager, [ServiceDependency] IUseCaseLauncherManager useCaseLauncherManager)
         {
             this.workItemManager = workItemManager;
+            this.useCaseLauncherManager = useCaseLauncherManager;
         }
 
         /// <summary>
@@ -117,10 +132,55 @@ namespace AppFrameHost
             notepad.Run(KundenListe.FileName);
         }
 
+        /// <summary>
+        /// The wizard that adds a customer: name, then town; Fertigstellen without a name is refused with the example's
+        /// message and the wizard stays open.
+        /// </summary>
+        [ActionTarget(AssistentAction)]
+        public void OnAssistent()
+        {
+            var wizard = (IWizardWorkItem)this.workItemManager.GetWorkItem(this, "Torderel.Irw.SystemComponents.StandardUI.WizardWorkItem");
+            var wizardItem = (WorkItemBase)wizard;
+            wizard.WizardPresentationKey = "AppFrameHost.Assistent";
+            wizard.WizardPresentationResourceDataKey = AppFrameHostLauncher.ProfileKey;
+            var name = (KundeSchrittView)wizardItem.SmartPartManager.AddNewSmartPart("Name", KundeSchrittView.Key, wizardItem).PlatformObject;
+            var ort = (KundeSchrittView)wizardItem.SmartPartManager.AddNewSmartPart("Ort", KundeSchrittView.Key, wizardItem).PlatformObject;
+            name.Caption = "Name:";
+            ort.Caption = "Ort:";
+            wizard.AddStep("Name", AppFrameHostLauncher.ProfileKey, "Name des Kunden", AppFrameHostLauncher.ProfileKey, wizardItem.SmartParts.Get("Name"));
+            wizard.AddStep("Ort", AppFrameHostLauncher.ProfileKey, "Ort des Kunden", AppFrameHostLauncher.ProfileKey, wizardItem.SmartParts.Get("Ort"));
+            wizard.WizardFinished += (sender, e) => wizard.CloseWizard();
+            wizard.WizardFinishing += (sender, e) =>
+            {
+                if (string.IsNullOrWhiteSpace(name.Value))
+                {
+                    wizardItem.MessageManager.Show(wizardItem, wizardItem.MessageManager.GetMessageObject(KundenWorkItem.NameFehltMessage));
+                    e.Cancel = true;
+                }
+            };
+            if (wizard.Run())
+            {
+                Kunde kunde = KundenListe.CreateNew();
+                kunde.Name = name.Value.Trim();
+                kunde.Ort = ort.Value.Trim();
+                KundenListe.Save(kunde);
+                this.ShowErgebnis("Assistent", kunde.Nummer + " " + kunde.Name + ", " + kunde.Ort);
+            }
+        }
+
+        /// <summary>The customers' file: the property navigator with a property for each customer.</summary>
+        [ActionTarget(KundenakteAction)]
+        public void OnKundenakte()
+        {
+            this.useCaseLauncherManager.Run(KundenakteWorkItem.Key, this, KundenakteAction);
+        }
+
         /// <summary>The actions of the menu can always be run.</summary>
         [ActionStatus(AuswahlAction)]
         [ActionStatus(FilterAction)]
         [ActionStatus(NotizenAction)]
+        [ActionStatus(AssistentAction)]
+        [ActionStatus(KundenakteAction)]
         public void OnStatus(CommandStatusQueryResult result)
         {
             ActionStatusDefault.SetActive(result);
@@ -131,6 +191,93 @@ namespace AppFrameHost
             IMessageObject message = this.MessageManager.GetMessageObject(ErgebnisMessage);
             message.SetTextParams(dialog, ergebnis);
             this.MessageManager.Show(this, message);
+        }
+    }
+}
+
+namespace AppFrameHost
+{
+    /// <summary>
+    /// The customers' file: StandardUI's property navigator in the example's window, a property for each customer
+    /// (named by its number and name) that shows the customer's data.
+    /// </summary>
+    [WorkItem(Key)]
+    public sealed class KundenakteWorkItem : WorkItemBase
+    {
+        /// <summary>The key of the use case.</summary>
+        public const string Key = "AppFrameHost.KundenakteWorkItem";
+
+        protected override void OnRunStarted()
+        {
+            base.OnRunStarted();
+            var navigator = (IPropertyNavigatorWorkItem)this.Services.Get<IWorkItemManager>(true).GetWorkItem(this, "Torderel.Irw.SystemComponents.StandardUI.PropertyNavigatorWorkItem");
+            navigator.DefaultWorkspaceKey = this.DefaultWorkspaceKey;
+            navigator.UseArrowLinkImages = false;
+            foreach (Kunde kunde in KundenListe.Read())
+            {
+                ISmartPart smartPart = this.SmartPartManager.AddNewSmartPart("Kunde" + kunde.Nummer, KundeView.Key, (WorkItemBase)navigator);
+                ((KundeView)smartPart.PlatformObject).Show(kunde);
+                navigator.AddProperty(kunde.Nummer + " " + kunde.Name, AppFrameHostLauncher.ProfileKey, smartPart);
+            }
+
+            navigator.Run();
+        }
+    }
+
+    /// <summary>
+    /// A customer's data in the customers' file.
+    /// </summary>
+    [SmartPart(Key)]
+    public class KundeView : UserControlBase
+    {
+        /// <summary>The smart part key.</summary>
+        public const string Key = "AppFrameHost.KundeView";
+
+        private readonly Label text = new Label { AutoSize = true, Name = "text", Padding = new Padding(8) };
+
+        public KundeView()
+        {
+            this.Controls.Add(this.text);
+        }
+
+        /// <summary>Shows the customer.</summary>
+        public void Show(Kunde kunde)
+        {
+            this.text.Text = "Nummer: " + kunde.Nummer + "\nName: " + kunde.Name + "\nOrt: " + kunde.Ort;
+        }
+    }
+
+    /// <summary>
+    /// A step of the wizard that adds a customer: one field.
+    /// </summary>
+    [SmartPart(Key)]
+    public class KundeSchrittView : UserControlBase
+    {
+        /// <summary>The smart part key.</summary>
+        public const string Key = "AppFrameHost.KundeSchrittView";
+
+        private readonly Label caption = new Label { AutoSize = true, Location = new Point(8, 12) };
+
+        private readonly TextBox box = new TextBox { Name = "wert", Location = new Point(60, 8), Width = 240 };
+
+        public KundeSchrittView()
+        {
+            this.Controls.Add(this.caption);
+            this.Controls.Add(this.box);
+            this.Size = new Size(320, 80);
+        }
+
+        /// <summary>Gets or sets the caption of the field.</summary>
+        public string Caption
+        {
+            get { return this.caption.Text; }
+            set { this.caption.Text = value; }
+        }
+
+        /// <summary>Gets the value entered.</summary>
+        public string Value
+        {
+            get { return this.box.Text; }
         }
     }
 }

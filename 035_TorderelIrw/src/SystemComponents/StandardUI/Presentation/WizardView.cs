@@ -2,12 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
+using Torderel.Framework.ActionModel;
 using Torderel.Framework.ObjectBuilder;
 using Torderel.Framework.PresentationModel;
 using Torderel.Framework.PresentationModel.SmartParts;
 using Torderel.Framework.ServiceModel;
 using Torderel.Framework.Windows.Forms;
+using Torderel.Irw.Kernel;
 using Torderel.Irw.SystemComponents.AppFrame.Interface;
 using Torderel.Irw.SystemComponents.StandardUI.InternalShares;
 using Torderel.Irw.SystemComponents.StandardUI.Presentation.Properties;
@@ -134,7 +137,7 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
         }
 
         /// <summary>
-        /// Registers the step workspace with the view's work item and shows the steps.
+        /// Registers the step workspace with the view's work item.
         /// </summary>
         public override void OnBuiltUp(string id)
         {
@@ -143,7 +146,15 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
             {
                 this.stepWorkspace.WorkItem = this.WorkItem;
             }
+        }
 
+        /// <summary>
+        /// Shows the steps once the window opens: selecting the first one tells the wizard work item, which takes its
+        /// step workspace from this view only after the view was built.
+        /// </summary>
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
             this.ShowSteps();
         }
 
@@ -199,6 +210,127 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
             }
 
             this.SetButtonStatus();
+        }
+
+        /// <summary>The wizard's cancel action is active while its button is.</summary>
+        public void ActionStatusWizardCancelButton(CommandStatusQueryResult result)
+        {
+            SetStatus(result, this.cancelButton);
+        }
+
+        /// <summary>The wizard's finish action is active while its button is.</summary>
+        public void ActionStatusWizardFinishButton(CommandStatusQueryResult result)
+        {
+            SetStatus(result, this.finishButton);
+        }
+
+        /// <summary>The wizard's next action is active while its button is.</summary>
+        public void ActionStatusWizardNextButton(CommandStatusQueryResult result)
+        {
+            SetStatus(result, this.nextButton);
+        }
+
+        /// <summary>The wizard's previous action is active while its button is.</summary>
+        public void ActionStatusWizardPreviousButton(CommandStatusQueryResult result)
+        {
+            SetStatus(result, this.backButton);
+        }
+
+        /// <summary>The first entry of the finish button's drop-down: hands its resource key to the wizard.</summary>
+        public void ExtendedButtonFinishDrop1()
+        {
+            this.controller.OnWizardDropDownButtonClicked(this.controller.DropDownButtonDrop1ResourceDataKey);
+        }
+
+        /// <summary>The second entry of the finish button's drop-down.</summary>
+        public void ExtendedButtonFinishDrop2()
+        {
+            this.controller.OnWizardDropDownButtonClicked(this.controller.DropDownButtonDrop2ResourceDataKey);
+        }
+
+        /// <summary>The last entry of the finish button's drop-down.</summary>
+        public void ExtendedButtonFinishDrop3()
+        {
+            this.controller.OnWizardDropDownButtonClicked(this.controller.DropDownButtonDrop3ResourceDataKey);
+        }
+
+        /// <summary>Copy is active where the focused field of the step has a selection.</summary>
+        public void OnActionStatusHandlerCopy(CommandStatusQueryResult result)
+        {
+            TextBoxBase box = this.FocusedTextBox();
+            SetStatus(result, box != null && box.SelectionLength > 0);
+        }
+
+        /// <summary>Cut is active where the focused field of the step has a selection it may change.</summary>
+        public void OnActionStatusHandlerCut(CommandStatusQueryResult result)
+        {
+            TextBoxBase box = this.FocusedTextBox();
+            SetStatus(result, box != null && !box.ReadOnly && box.SelectionLength > 0);
+        }
+
+        /// <summary>Paste is active where the focused field of the step may change and the clipboard holds text.</summary>
+        public void OnActionStatusHandlerPaste(CommandStatusQueryResult result)
+        {
+            TextBoxBase box = this.FocusedTextBox();
+            SetStatus(result, box != null && !box.ReadOnly && Clipboard.ContainsText());
+        }
+
+        /// <summary>Copies the selection of the focused field.</summary>
+        public void OnActionTargetCopy()
+        {
+            TextBoxBase box = this.FocusedTextBox();
+            if (box != null)
+            {
+                box.Copy();
+            }
+        }
+
+        /// <summary>Cuts the selection of the focused field.</summary>
+        public void OnActionTargetCut()
+        {
+            TextBoxBase box = this.FocusedTextBox();
+            if (box != null)
+            {
+                box.Cut();
+            }
+        }
+
+        /// <summary>Pastes into the focused field.</summary>
+        public void OnActionTargetPaste()
+        {
+            TextBoxBase box = this.FocusedTextBox();
+            if (box != null)
+            {
+                box.Paste();
+            }
+        }
+
+        private static void SetStatus(CommandStatusQueryResult result, Control button)
+        {
+            SetStatus(result, button.Visible && button.Enabled);
+        }
+
+        private static void SetStatus(CommandStatusQueryResult result, bool active)
+        {
+            if (active)
+            {
+                ActionStatusDefault.SetActive(result);
+            }
+            else
+            {
+                ActionStatusDefault.SetInactive(result);
+            }
+        }
+
+        private TextBoxBase FocusedTextBox()
+        {
+            Control control = this.stepWorkspace;
+            while (control != null && !(control is TextBoxBase))
+            {
+                control = control.Controls.Cast<Control>().FirstOrDefault(child => child.ContainsFocus);
+            }
+
+            return control as TextBoxBase;
         }
 
         private void SetButtonStatus()
