@@ -74,6 +74,24 @@ namespace Irw.Tests
             Assert.Equal("Nummer: 10003\nName: Gamma AG\nOrt: Coburg", this.run.NavigatorShown);
         }
 
+        /// <summary>The customers' details: the details navigator links the customers and shows the one clicked.</summary>
+        [Fact]
+        public void TheDetailsNavigatorShowsTheClickedCustomer()
+        {
+            Assert.Null(this.run.Failure);
+            Assert.Equal(new[] { "10001 Alpha GmbH", "10002 Beta KG", "10003 Gamma AG", "10004 Delta OHG" }, this.run.DetailLinks);
+            Assert.Equal("Nummer: 10002\nName: Beta KG\nOrt: Bamberg", this.run.DetailShown);
+        }
+
+        /// <summary>The password dialog refuses the password (no secret exists) and the example is told so.</summary>
+        [Fact]
+        public void ThePasswordDialogRefusesThePassword()
+        {
+            Assert.Null(this.run.Failure);
+            Assert.True(this.run.PasswordRefusedInTheDialog);
+            Assert.Contains("Passwort: ungültig", this.run.Messages);
+        }
+
         /// <summary>Del asks before a customer is deleted; No keeps the row (issue 29, item 8).</summary>
         [Fact]
         public void DelAsksFirstAndNoKeepsTheCustomer()
@@ -148,6 +166,9 @@ namespace Irw.Tests
         public string[] RowsAfterWizard;
         public string[] NavigatorItems;
         public string NavigatorShown;
+        public string[] DetailLinks;
+        public string DetailShown;
+        public bool PasswordRefusedInTheDialog;
         public string[] RowsAfterDelete;
     }
 
@@ -268,6 +289,28 @@ namespace Irw.Tests
                 });
                 this.steps.Enqueue(() => this.result.NavigatorShown = Controls(this.shell).Where(c => c.GetType().Name == "KundeView" && c.Visible)
                     .OrderBy(c => c.Parent.Controls.GetChildIndex(c)).Select(c => c.Controls["text"].Text).FirstOrDefault());
+
+                // The customers' details: the second customer's link clicked.
+                this.steps.Enqueue(() => this.Execute("AppFrameHost.StandardUI.Kundendetails"));
+                this.steps.Enqueue(() =>
+                {
+                    LinkLabel[] links = Controls(this.shell).Where(c => c.GetType().Name == "DetailsNavigatorView").SelectMany(Controls).OfType<LinkLabel>().ToArray();
+                    this.result.DetailLinks = links.Select(l => l.Text).ToArray();
+                    typeof(LinkLabel).GetMethod("OnLinkClicked", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(links[1], new object[] { new LinkLabelLinkClickedEventArgs(links[1].Links[0]) });
+                });
+                this.steps.Enqueue(() => this.result.DetailShown = Controls(this.shell).Where(c => c.GetType().Name == "DetailsNavigatorView").SelectMany(Controls)
+                    .Where(c => c.GetType().Name == "KundeView" && c.Visible).OrderBy(c => c.Parent.Controls.GetChildIndex(c)).Select(c => c.Controls["text"].Text).FirstOrDefault());
+
+                // The password dialog: a password, refused; then Beenden.
+                this.steps.Enqueue(() => this.Open("AppFrameHost.StandardUI.Passwort"));
+                this.steps.Enqueue(() =>
+                {
+                    Form dialog = Dialog("KrPwdPasswortCheckerView");
+                    Controls(dialog).Single(c => c.Name == "textBox1").Text = "geheim";
+                    Click(dialog, "button1");
+                    this.result.PasswordRefusedInTheDialog = !Controls(dialog).Single(c => c.Name == "textBox1").Enabled && Controls(dialog).Single(c => c.Name == "labelUngueltigMessage").Visible;
+                    Click(dialog, "button1");
+                });
 
                 // Del in the customer list on the second row, answered No.
                 this.steps.Enqueue(() => this.Execute("AppFrameHost.Kunden"));

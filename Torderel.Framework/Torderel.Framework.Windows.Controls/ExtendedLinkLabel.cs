@@ -23,6 +23,9 @@ namespace Torderel.Framework.Windows.Controls
         {
             this.ImageAlign = ContentAlignment.MiddleLeft;
             this.TextAlign = ContentAlignment.MiddleLeft;
+
+            // The link takes the size of its image and text (a navigator sets a height of 10 and lets its row grow).
+            this.AutoSize = true;
         }
 
         /// <summary>Gets or sets the link text.</summary>

@@ -46,6 +46,12 @@ namespace AppFrameHost
         /// <summary>The action of the customers' property navigator.</summary>
         public const string KundenakteAction = "AppFrameHost.StandardUI.Kundenakte";
 
+        /// <summary>The action of the customers' details navigator.</summary>
+        public const string KundendetailsAction = "AppFrameHost.StandardUI.Kundendetails";
+
+        /// <summary>The action of the password dialog.</summary>
+        public const string PasswortAction = "AppFrameHost.StandardUI.Passwort";
+
         /// <summary>The message that names what a StandardUI dialog gave back.</summary>
         public const string ErgebnisMessage = "AppFrameHost.00003";
 
@@ -175,12 +181,30 @@ namespace AppFrameHost
             this.useCaseLauncherManager.Run(KundenakteWorkItem.Key, this, KundenakteAction);
         }
 
+        /// <summary>The customers' details: the details navigator with a detail for each customer.</summary>
+        [ActionTarget(KundendetailsAction)]
+        public void OnKundendetails()
+        {
+            this.useCaseLauncherManager.Run(KundendetailsWorkItem.Key, this, KundendetailsAction);
+        }
+
+        /// <summary>The password dialog; the result names whether the password was taken.</summary>
+        [ActionTarget(PasswortAction)]
+        public void OnPasswort()
+        {
+            var checker = (IKrPwdPasswortCheckerWorkItem)this.workItemManager.GetWorkItem(this, "Torderel.Irw.SystemComponents.StandardUI.KrPwdPasswortCheckerWorkItem");
+            checker.StartKrPwdPasswortChecker();
+            this.ShowErgebnis("Passwort", checker.IsPasswortValid() ? "gültig" : "ungültig");
+        }
+
         /// <summary>The actions of the menu can always be run.</summary>
         [ActionStatus(AuswahlAction)]
         [ActionStatus(FilterAction)]
         [ActionStatus(NotizenAction)]
         [ActionStatus(AssistentAction)]
         [ActionStatus(KundenakteAction)]
+        [ActionStatus(KundendetailsAction)]
+        [ActionStatus(PasswortAction)]
         public void OnStatus(CommandStatusQueryResult result)
         {
             ActionStatusDefault.SetActive(result);
@@ -221,6 +245,37 @@ namespace AppFrameHost
             }
 
             navigator.Run();
+        }
+    }
+
+    /// <summary>
+    /// The customers' details: StandardUI's details navigator in the example's window, a detail for each customer that
+    /// shows the customer's data; without customers it shows its detail of no data.
+    /// </summary>
+    [WorkItem(Key)]
+    public sealed class KundendetailsWorkItem : WorkItemBase
+    {
+        /// <summary>The key of the use case.</summary>
+        public const string Key = "AppFrameHost.KundendetailsWorkItem";
+
+        protected override void OnRunStarted()
+        {
+            base.OnRunStarted();
+            var navigator = (IDetailsNavigatorWorkItem)this.Services.Get<IWorkItemManager>(true).GetWorkItem(this, "Torderel.Irw.SystemComponents.StandardUI.DetailsNavigatorWorkItem");
+            navigator.DefaultWorkspaceKey = this.DefaultWorkspaceKey;
+            var kunden = KundenListe.Read();
+            foreach (Kunde kunde in kunden)
+            {
+                ISmartPart smartPart = this.SmartPartManager.AddNewSmartPart("Kunde" + kunde.Nummer, KundeView.Key, (WorkItemBase)navigator);
+                ((KundeView)smartPart.PlatformObject).Show(kunde);
+                navigator.AddDetail(kunde.Nummer + " " + kunde.Name, AppFrameHostLauncher.ProfileKey, smartPart);
+            }
+
+            navigator.Run();
+            if (kunden.Count == 0)
+            {
+                navigator.ShowNoDataDetail();
+            }
         }
     }
 
