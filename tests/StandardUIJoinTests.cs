@@ -65,6 +65,19 @@ namespace Irw.Tests
             Assert.Contains("10004;Delta OHG;Dachau", this.run.RowsAfterWizard);
         }
 
+        /// <summary>
+        /// The template wizard of the list's template: a step without a value keeps the wizard on it; finished, the
+        /// template holds the steps' values.
+        /// </summary>
+        [Fact]
+        public void TheTemplateWizardKeepsAStepWithoutValueAndWritesTheTemplate()
+        {
+            Assert.Null(this.run.Failure);
+            Assert.Equal("Ort", this.run.TemplateStepAfterEmptyValue);
+            Assert.Contains("Vorlage: Kunden Nord (Coburg)", this.run.Messages);
+            Assert.Contains("<ActivityData name=\"Ort\">Coburg</ActivityData>", this.run.Template);
+        }
+
         /// <summary>The customers' file: the property navigator lists the customers and shows the one chosen.</summary>
         [Fact]
         public void ThePropertyNavigatorShowsTheChosenCustomer()
@@ -164,6 +177,8 @@ namespace Irw.Tests
         public bool FilterStayedOpen;
         public bool WizardStayedOpen;
         public string[] RowsAfterWizard;
+        public string TemplateStepAfterEmptyValue;
+        public string Template;
         public string[] NavigatorItems;
         public string NavigatorShown;
         public string[] DetailLinks;
@@ -278,6 +293,21 @@ namespace Irw.Tests
                     Click(wizard, "finishButton");
                 });
                 this.steps.Enqueue(() => this.result.RowsAfterWizard = File.ReadAllLines(rows));
+
+                // The template wizard: back from the town without a value, then with it, then the title.
+                this.steps.Enqueue(() => this.Open("AppFrameHost.StandardUI.Vorlage"));
+                this.steps.Enqueue(() =>
+                {
+                    Form wizard = Dialog("WizardView");
+                    Click(wizard, "backButton");
+                    this.result.TemplateStepAfterEmptyValue = Controls(wizard).OfType<Torderel.Irw.SystemComponents.StandardUI.Presentation.WizardView>().Single().CurrentStepKey;
+                    WizardField(wizard, "Ort:").Text = "Coburg";
+                    Click(wizard, "backButton");
+                    WizardField(wizard, "Titel:").Text = "Kunden Nord";
+                    Click(wizard, "nextButton");
+                    Click(wizard, "finishButton");
+                });
+                this.steps.Enqueue(() => this.result.Template = File.ReadAllText(Path.Combine(Path.GetDirectoryName(rows), "Vorlage.xml")));
 
                 // The customers' file: the third customer chosen in the property navigator.
                 this.steps.Enqueue(() => this.Execute("AppFrameHost.StandardUI.Kundenakte"));

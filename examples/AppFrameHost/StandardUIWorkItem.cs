@@ -1,7 +1,9 @@
 using System;
 using System.ComponentModel;
 using System.Data;
+using System.Collections.Generic;
 using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Torderel.Framework.ActionModel;
@@ -51,6 +53,9 @@ namespace AppFrameHost
 
         /// <summary>The action of the password dialog.</summary>
         public const string PasswortAction = "AppFrameHost.StandardUI.Passwort";
+
+        /// <summary>The action of the template wizard of the customer list's template.</summary>
+        public const string VorlageAction = "AppFrameHost.StandardUI.Vorlage";
 
         /// <summary>The message that names what a StandardUI dialog gave back.</summary>
         public const string ErgebnisMessage = "AppFrameHost.00003";
@@ -197,6 +202,31 @@ namespace AppFrameHost
             this.ShowErgebnis("Passwort", checker.IsPasswortValid() ? "gültig" : "ungültig");
         }
 
+        /// <summary>
+        /// The template wizard of the customer list's template (title and town, kept in Vorlage.xml beside the rows):
+        /// it starts with the template kept, a step without a value does not let the user move on.
+        /// </summary>
+        [ActionTarget(VorlageAction)]
+        public void OnVorlage()
+        {
+            string file = Path.Combine(Path.GetDirectoryName(KundenListe.FileName), "Vorlage.xml");
+            var wizard = (ITemplateWizardWorkItem)this.workItemManager.GetWorkItem(this, "Torderel.Irw.SystemComponents.StandardUI.TemplateWizardWorkItem");
+            var titel = new VorlageSchritt((WorkItemBase)wizard, "Titel");
+            var ort = new VorlageSchritt((WorkItemBase)wizard, "Ort");
+            var param = new TemplateWizardParam(new ITemplateWizardStep[] { titel, ort })
+            {
+                TitleKey = "AppFrameHost.Vorlage",
+                ResourceDataHandlerKey = AppFrameHostLauncher.ProfileKey,
+                TemplateData = File.Exists(file) ? File.ReadAllText(file) : null
+            };
+            string template = wizard.Run(param);
+            if (template != null)
+            {
+                File.WriteAllText(file, template);
+                this.ShowErgebnis("Vorlage", titel.Value + " (" + ort.Value + ")");
+            }
+        }
+
         /// <summary>The actions of the menu can always be run.</summary>
         [ActionStatus(AuswahlAction)]
         [ActionStatus(FilterAction)]
@@ -205,6 +235,7 @@ namespace AppFrameHost
         [ActionStatus(KundenakteAction)]
         [ActionStatus(KundendetailsAction)]
         [ActionStatus(PasswortAction)]
+        [ActionStatus(VorlageAction)]
         public void OnStatus(CommandStatusQueryResult result)
         {
             ActionStatusDefault.SetActive(result);
@@ -280,6 +311,94 @@ namespace AppFrameHost
     }
 
     /// <summary>
+    /// A step of the customer list's template: one value (its activity keeps it under the step's key); a step without
+    /// a value does not let the wizard move on.
+    /// </summary>
+    public sealed class VorlageSchritt : ITemplateWizardStep
+    {
+        private readonly Lazy<ISmartPart> smartPart;
+
+        public VorlageSchritt(WorkItemBase wizard, string key)
+        {
+            this.WizardStepKey = key;
+            this.WizardStepInfoKey = key + " der Liste";
+            this.WizardStepInfoResourceDataHandlerKey = AppFrameHostLauncher.ProfileKey;
+            this.smartPart = new Lazy<ISmartPart>(() =>
+            {
+                ISmartPart part = wizard.SmartPartManager.AddNewSmartPart("Vorlage" + key, KundeSchrittView.Key, wizard);
+                this.View = (KundeSchrittView)part.PlatformObject;
+                this.View.Caption = key + ":";
+                this.View.Value = this.initialValue;
+                return part;
+            });
+        }
+
+        private string initialValue = string.Empty;
+
+        private KundeSchrittView View { get; set; }
+
+        /// <summary>Gets the value of the step.</summary>
+        public string Value
+        {
+            get { return this.View == null ? this.initialValue : this.View.Value; }
+        }
+
+        public Lazy<ISmartPart> SmartPart
+        {
+            get { return this.smartPart; }
+        }
+
+        public string WizardStepKey { get; private set; }
+
+        public string ResourceDataHandlerKey
+        {
+            get { return AppFrameHostLauncher.ProfileKey; }
+        }
+
+        public string ActivityKey
+        {
+            get { return this.WizardStepKey; }
+        }
+
+        public string WizardStepInfoKey { get; set; }
+
+        public string WizardStepInfoResourceDataHandlerKey { get; set; }
+
+        public TemplateActivity ActivityData
+        {
+            get
+            {
+                return new TemplateActivity(new[] { new ActivityData { Name = this.WizardStepKey, Value = this.Value.Trim() } })
+                {
+                    ActivityKey = this.ActivityKey,
+                    Enabled = true
+                };
+            }
+        }
+
+        public TemplateWizardValidationResult ValidateStep(bool finished)
+        {
+            bool valid = this.Value.Trim().Length > 0;
+            return new TemplateWizardValidationResult { Validated = valid, PreventStepChange = !valid };
+        }
+
+        public void Initialize(IEnumerable<ActivityData> activityData)
+        {
+            this.Update(activityData);
+        }
+
+        public void Update(IEnumerable<ActivityData> activityData)
+        {
+            ActivityData data = activityData.FirstOrDefault(d => d.Name == this.WizardStepKey);
+            this.initialValue = data == null ? string.Empty : data.Value;
+            if (this.View != null)
+            {
+                this.View.Value = this.initialValue;
+            }
+        }
+    }
+
+    /// <summary>
     /// A customer's data in the customers' file.
     /// </summary>
     [SmartPart(Key)]
@@ -329,10 +448,11 @@ namespace AppFrameHost
             set { this.caption.Text = value; }
         }
 
-        /// <summary>Gets the value entered.</summary>
+        /// <summary>Gets or sets the value entered.</summary>
         public string Value
         {
             get { return this.box.Text; }
+            set { this.box.Text = value; }
         }
     }
 }
