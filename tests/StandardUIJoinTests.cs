@@ -85,6 +85,7 @@ namespace Irw.Tests
             Assert.Null(this.run.Failure);
             Assert.Equal(new[] { "10001 Alpha GmbH", "10002 Beta KG", "10003 Gamma AG", "10004 Delta OHG" }, this.run.NavigatorItems);
             Assert.Equal("Nummer: 10003\nName: Gamma AG\nOrt: Coburg", this.run.NavigatorShown);
+            Assert.StartsWith("4 Kunden\n10001  Alpha GmbH, Ansbach", this.run.ToolWindowText);
         }
 
         /// <summary>The customers' details: the details navigator links the customers and shows the one clicked.</summary>
@@ -181,6 +182,7 @@ namespace Irw.Tests
         public string Template;
         public string[] NavigatorItems;
         public string NavigatorShown;
+        public string ToolWindowText;
         public string[] DetailLinks;
         public string DetailShown;
         public bool PasswordRefusedInTheDialog;
@@ -316,6 +318,10 @@ namespace Irw.Tests
                     ListView list = Controls(this.shell).Where(c => c.GetType().Name == "PropertyNavigatorView").SelectMany(Controls).OfType<ListView>().Single();
                     this.result.NavigatorItems = list.Items.Cast<ListViewItem>().Select(i => i.Text).ToArray();
                     list.Items[2].Selected = true;
+
+                    // Beside it, the simple tool window "Alle Kunden" with the customers' panel.
+                    this.result.ToolWindowText = Controls(this.shell).Where(c => c.Text == "Alle Kunden").SelectMany(Controls)
+                        .Where(c => c.GetType().Name == "KundenInfoView").Select(c => c.Controls["text"].Text).FirstOrDefault();
                 });
                 this.steps.Enqueue(() => this.result.NavigatorShown = Controls(this.shell).Where(c => c.GetType().Name == "KundeView" && c.Visible)
                     .OrderBy(c => c.Parent.Controls.GetChildIndex(c)).Select(c => c.Controls["text"].Text).FirstOrDefault());

@@ -12,6 +12,7 @@ using Torderel.Framework.FilterModel;
 using Torderel.Framework.Messages;
 using Torderel.Framework.ObjectBuilder;
 using Torderel.Framework.PresentationModel.SmartParts;
+using Torderel.Framework.PresentationModel.ToolWindows;
 using Torderel.Framework.ServiceModel;
 using Torderel.Framework.WorkItemModel;
 using Torderel.Irw.Kernel;
@@ -276,6 +277,17 @@ namespace AppFrameHost
             }
 
             navigator.Run();
+
+            // Beside the file, StandardUI's simple tool window lists all customers.
+            var toolWindow = (IToolWindowExplorerWorkItem)this.Services.Get<IWorkItemManager>(true).GetWorkItem(this, "Torderel.Irw.SystemComponents.StandardUI.SimpleToolWindowWorkItem");
+            toolWindow.InitialToolWindowZoneLocation = ToolWindowZoneLocation.Right;
+            toolWindow.InitialToolWindowZoneWidth = 220;
+            toolWindow.IsToolWindowInitialPinned = true;
+            toolWindow.CreateToolWindow(navigator.GetPropertySmartPart());
+            toolWindow.ToolWindow.Text = "Alle Kunden";
+            ISmartPart kundenInfo = this.SmartPartManager.AddNewSmartPart("KundenInfo", KundenInfoView.Key, (WorkItemBase)toolWindow);
+            ((KundenInfoView)kundenInfo.PlatformObject).ShowRows();
+            toolWindow.ToolWindow.Show(kundenInfo);
         }
     }
 
