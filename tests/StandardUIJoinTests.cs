@@ -206,6 +206,9 @@ namespace Irw.Tests
 
         private IActionManager actionManager;
 
+        /// <summary>What the next step waits for (checked each tick), or null.</summary>
+        private Func<bool> waitFor;
+
         public StandardUIRun Result
         {
             get { return this.result; }
@@ -235,14 +238,14 @@ namespace Irw.Tests
                 ProgramThread.MarshalToThisThread();
 
                 // The selection dialog: OK without a choice, then with the second customer.
-                this.steps.Enqueue(() => this.Open("AppFrameHost.StandardUI.Auswahl"));
+                this.steps.Enqueue(() => this.Open("AppFrameHost.StandardUI.Auswahl", "StandardSelectionView"));
                 this.steps.Enqueue(() =>
                 {
                     Form dialog = Dialog("StandardSelectionView");
                     this.result.SelectionOptions = Controls(dialog).OfType<RadioButton>().Select(r => r.Text).ToArray();
                     Click(dialog, "okButton");
                 });
-                this.steps.Enqueue(() => this.Open("AppFrameHost.StandardUI.Auswahl"));
+                this.steps.Enqueue(() => this.Open("AppFrameHost.StandardUI.Auswahl", "StandardSelectionView"));
                 this.steps.Enqueue(() =>
                 {
                     Form dialog = Dialog("StandardSelectionView");
@@ -251,7 +254,7 @@ namespace Irw.Tests
                 });
 
                 // The filter dialog: a number condition without its value, then with it.
-                this.steps.Enqueue(() => this.Open("AppFrameHost.StandardUI.Filter"));
+                this.steps.Enqueue(() => this.Open("AppFrameHost.StandardUI.Filter", "FilterDialogView"));
                 this.steps.Enqueue(() =>
                 {
                     Form dialog = Dialog("FilterDialogView");
@@ -273,7 +276,7 @@ namespace Irw.Tests
                 });
 
                 // The wizard: finish without a name, then with name and town.
-                this.steps.Enqueue(() => this.Open("AppFrameHost.StandardUI.Assistent"));
+                this.steps.Enqueue(() => this.Open("AppFrameHost.StandardUI.Assistent", "WizardView"));
                 this.steps.Enqueue(() =>
                 {
                     Form wizard = Dialog("WizardView");
@@ -297,7 +300,7 @@ namespace Irw.Tests
                 this.steps.Enqueue(() => this.result.RowsAfterWizard = File.ReadAllLines(rows));
 
                 // The template wizard: back from the town without a value, then with it, then the title.
-                this.steps.Enqueue(() => this.Open("AppFrameHost.StandardUI.Vorlage"));
+                this.steps.Enqueue(() => this.Open("AppFrameHost.StandardUI.Vorlage", "WizardView"));
                 this.steps.Enqueue(() =>
                 {
                     Form wizard = Dialog("WizardView");
@@ -312,33 +315,36 @@ namespace Irw.Tests
                 this.steps.Enqueue(() => this.result.Template = File.ReadAllText(Path.Combine(Path.GetDirectoryName(rows), "Vorlage.xml")));
 
                 // The customers' file: the third customer chosen in the property navigator.
-                this.steps.Enqueue(() => this.Execute("AppFrameHost.StandardUI.Kundenakte"));
+                this.steps.Enqueue(() => this.Execute("AppFrameHost.StandardUI.Kundenakte", "PropertyNavigatorView"));
                 this.steps.Enqueue(() =>
                 {
                     ListView list = Controls(this.shell).Where(c => c.GetType().Name == "PropertyNavigatorView").SelectMany(Controls).OfType<ListView>().Single();
                     this.result.NavigatorItems = list.Items.Cast<ListViewItem>().Select(i => i.Text).ToArray();
                     list.Items[2].Selected = true;
 
-                    // Beside it, the simple tool window "Alle Kunden" with the customers' panel.
-                    this.result.ToolWindowText = Controls(this.shell).Where(c => c.Text == "Alle Kunden").SelectMany(Controls)
-                        .Where(c => c.GetType().Name == "KundenInfoView").Select(c => c.Controls["text"].Text).FirstOrDefault();
+                    // Beside it, the simple tool window "Alle Kunden" with the customers' panel (attached when it is shown).
+                    this.waitFor = () => (this.ShownCustomer("PropertyNavigatorView") ?? string.Empty).StartsWith("Nummer: 10003", StringComparison.Ordinal)
+                        && this.ToolWindowText() != null;
                 });
-                this.steps.Enqueue(() => this.result.NavigatorShown = Controls(this.shell).Where(c => c.GetType().Name == "KundeView" && c.Visible)
-                    .OrderBy(c => c.Parent.Controls.GetChildIndex(c)).Select(c => c.Controls["text"].Text).FirstOrDefault());
+                this.steps.Enqueue(() =>
+                {
+                    this.result.NavigatorShown = this.ShownCustomer("PropertyNavigatorView");
+                    this.result.ToolWindowText = this.ToolWindowText();
+                });
 
                 // The customers' details: the second customer's link clicked.
-                this.steps.Enqueue(() => this.Execute("AppFrameHost.StandardUI.Kundendetails"));
+                this.steps.Enqueue(() => this.Execute("AppFrameHost.StandardUI.Kundendetails", "DetailsNavigatorView"));
                 this.steps.Enqueue(() =>
                 {
                     LinkLabel[] links = Controls(this.shell).Where(c => c.GetType().Name == "DetailsNavigatorView").SelectMany(Controls).OfType<LinkLabel>().ToArray();
                     this.result.DetailLinks = links.Select(l => l.Text).ToArray();
                     typeof(LinkLabel).GetMethod("OnLinkClicked", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(links[1], new object[] { new LinkLabelLinkClickedEventArgs(links[1].Links[0]) });
+                    this.waitFor = () => (this.ShownCustomer("DetailsNavigatorView") ?? string.Empty).StartsWith("Nummer: 10002", StringComparison.Ordinal);
                 });
-                this.steps.Enqueue(() => this.result.DetailShown = Controls(this.shell).Where(c => c.GetType().Name == "DetailsNavigatorView").SelectMany(Controls)
-                    .Where(c => c.GetType().Name == "KundeView" && c.Visible).OrderBy(c => c.Parent.Controls.GetChildIndex(c)).Select(c => c.Controls["text"].Text).FirstOrDefault());
+                this.steps.Enqueue(() => this.result.DetailShown = this.ShownCustomer("DetailsNavigatorView"));
 
                 // The password dialog: a password, refused; then Beenden.
-                this.steps.Enqueue(() => this.Open("AppFrameHost.StandardUI.Passwort"));
+                this.steps.Enqueue(() => this.Open("AppFrameHost.StandardUI.Passwort", "KrPwdPasswortCheckerView"));
                 this.steps.Enqueue(() =>
                 {
                     Form dialog = Dialog("KrPwdPasswortCheckerView");
@@ -349,7 +355,7 @@ namespace Irw.Tests
                 });
 
                 // Del in the customer list on the second row, answered No.
-                this.steps.Enqueue(() => this.Execute("AppFrameHost.Kunden"));
+                this.steps.Enqueue(() => this.Execute("AppFrameHost.Kunden", "ExtendedGrid"));
                 this.steps.Enqueue(() =>
                 {
                     ExtendedGrid grid = Controls(this.shell).OfType<ExtendedGrid>().Single();
@@ -425,6 +431,12 @@ namespace Irw.Tests
 
             try
             {
+                if (this.waitFor != null && !this.waitFor())
+                {
+                    return;
+                }
+
+                this.waitFor = null;
                 this.steps.Dequeue()();
             }
             catch (Exception ex)
@@ -440,10 +452,35 @@ namespace Irw.Tests
             }
         }
 
-        /// <summary>Runs an action that opens a modal dialog after the tick, so that the next steps run in its loop.</summary>
-        private void Open(string action)
+        /// <summary>
+        /// Runs an action that opens a modal dialog after the tick, so that the next steps run in its loop; the next
+        /// step waits for the dialog's view.
+        /// </summary>
+        private void Open(string action, string viewType)
         {
             this.shell.BeginInvoke((Action)(() => this.Execute(action)));
+            this.waitFor = () => Dialog(viewType) != null;
+        }
+
+        /// <summary>Runs an action; the next step waits for a view of the type named in the main window.</summary>
+        private void Execute(string action, string viewType)
+        {
+            this.Execute(action);
+            this.waitFor = () => Controls(this.shell).Any(c => c.GetType().Name == viewType);
+        }
+
+        /// <summary>The text of the customers' panel in the tool window "Alle Kunden", or null.</summary>
+        private string ToolWindowText()
+        {
+            return Controls(this.shell).Where(c => c.Text == "Alle Kunden").SelectMany(Controls)
+                .Where(c => c.GetType().Name == "KundenInfoView").Select(c => c.Controls["text"].Text).FirstOrDefault();
+        }
+
+        /// <summary>The customer shown in front in the navigator of the type named.</summary>
+        private string ShownCustomer(string navigatorType)
+        {
+            return Controls(this.shell).Where(c => c.GetType().Name == navigatorType).SelectMany(Controls)
+                .Where(c => c.GetType().Name == "KundeView" && c.Visible).OrderBy(c => c.Parent.Controls.GetChildIndex(c)).Select(c => c.Controls["text"].Text).FirstOrDefault();
         }
 
         private void Execute(string action)
