@@ -1,13 +1,11 @@
 using System;
-using System.ComponentModel;
-using System.Data;
 using System.Collections.Generic;
+using System.Data;
 using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Torderel.Framework.ActionModel;
-using Torderel.Framework.EventModel;
 using Torderel.Framework.FilterModel;
 using Torderel.Framework.Messages;
 using Torderel.Framework.ObjectBuilder;
@@ -330,6 +328,8 @@ namespace AppFrameHost
     {
         private readonly Lazy<ISmartPart> smartPart;
 
+        private string initialValue = string.Empty;
+
         public VorlageSchritt(WorkItemBase wizard, string key)
         {
             this.WizardStepKey = key;
@@ -344,8 +344,6 @@ namespace AppFrameHost
                 return part;
             });
         }
-
-        private string initialValue = string.Empty;
 
         private KundeSchrittView View { get; set; }
 
