@@ -100,10 +100,10 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
         /// </summary>
         protected override void OnRunStarted()
         {
-            ((WorkItemBase)this.RootWorkItem).State["ServiceTicketRoutingInfo"] =
+            this.RootWorkItem.State["ServiceTicketRoutingInfo"] =
               this.integrationContextDictionary;
 
-            ((WorkItemBase)this.RootWorkItem).State["ExceptionTicketInformation"] =
+            this.RootWorkItem.State["ExceptionTicketInformation"] =
               this.exceptionTicketDictionary;
 
             // Format with the invariant culture turns a null product name into an empty string.

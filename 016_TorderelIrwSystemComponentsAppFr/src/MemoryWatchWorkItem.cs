@@ -149,6 +149,11 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
                 Torderel.Irw.Kernel.RealTimeTraceHelpers.TraceExpensivePerformanceSnapshot("MemoryWatch");
                 return false;
             }
+            catch (NotImplementedException)
+            {
+                // Mono has no MemoryFailPoint: the memory the system still has available is asked instead.
+                return AvailableMegabytes() >= sizeInMegabytes;
+            }
             finally
             {
                 if (fpm != null)
@@ -158,6 +163,22 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
             }
 
             return true;
+        }
+
+        /// <summary>
+        /// The memory available to new allocations in megabytes, from /proc/meminfo (MemAvailable, in kB).
+        /// </summary>
+        private static long AvailableMegabytes()
+        {
+            foreach (string line in System.IO.File.ReadAllLines("/proc/meminfo"))
+            {
+                if (line.StartsWith("MemAvailable:", StringComparison.Ordinal))
+                {
+                    return long.Parse(line.Substring(13).Trim().Split(' ')[0], System.Globalization.CultureInfo.InvariantCulture) / 1024;
+                }
+            }
+
+            return 0;
         }
         #endregion Methods
     }
