@@ -53,7 +53,8 @@ namespace Torderel.Framework.ResourceDataModel
     /// </summary>
     public class ResourceManagerResourceDataHandler : IResourceDataHandler
     {
-        private readonly ResourceManager resourceManager;
+        /// <summary>The resource manager (the diagnostics cockpit's Resources page reads it under this name).</summary>
+        private readonly ResourceManager internResourceManager;
 
         /// <summary>
         /// Initializes a new instance.
@@ -61,7 +62,7 @@ namespace Torderel.Framework.ResourceDataModel
         public ResourceManagerResourceDataHandler(string key, ResourceManager resourceManager)
         {
             this.Key = key;
-            this.resourceManager = resourceManager;
+            this.internResourceManager = resourceManager;
         }
 
         /// <inheritdoc />
@@ -72,7 +73,7 @@ namespace Torderel.Framework.ResourceDataModel
         {
             try
             {
-                return this.resourceManager.GetObject(id, CultureInfo.CurrentUICulture);
+                return this.internResourceManager.GetObject(id, CultureInfo.CurrentUICulture);
             }
             catch (MissingManifestResourceException)
             {
