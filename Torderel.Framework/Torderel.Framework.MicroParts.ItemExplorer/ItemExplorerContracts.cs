@@ -15,7 +15,10 @@ namespace Torderel.Framework.MicroParts.ItemExplorer
     {
         /// <summary>Nothing more.</summary>
         None = 0,
-        /// <summary>A right-click opens the context menu of the item or folder.</summary>
+        /// <summary>
+        /// The context menu of the item or folder is wanted (a right-click opens it whenever it holds entries,
+        /// also those its owner adds before it shows).
+        /// </summary>
         HasContextMenu = 1,
         /// <summary>The items can be selected for an action.</summary>
         ShowSelectActionColumn = 2,

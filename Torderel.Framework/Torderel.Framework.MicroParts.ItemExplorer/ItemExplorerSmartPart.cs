@@ -245,14 +245,9 @@ namespace Torderel.Framework.MicroParts.ItemExplorer
                 this.treeView.SelectedNode = node;
             }
 
-            if ((this.Options & ItemExplorerOptions.HasContextMenu) == 0)
-            {
-                this.commandBarHost.DetachContextMenu(this.treeView);
-                return;
-            }
-
             // A folder (or the empty area) shows the folder menu, an item the item menu; the host raises
-            // BeforeContextMenuShowing when it opens.
+            // BeforeContextMenuShowing when it opens (where the explorer's owner adds its entries: the overview
+            // leaves the options at None and fills them there), and a menu without entries does not open.
             HierarchicalCollectionItem item = ItemOf(node);
             this.commandBarHost.AttachContextMenu(this.treeView, item == null || item.IsFolder ? this.ExplorerContextMenuKey : this.ExplorerNodeContextMenuKey);
         }

@@ -74,11 +74,27 @@ namespace Torderel.Framework.Windows.Controls
             get { return this.treeView; }
         }
 
-        /// <summary>Gets the top-level nodes.</summary>
+        /// <summary>
+        /// Gets or sets the top-level nodes. Setting a collection of another tree makes copies of its nodes (with their
+        /// children); a binding of the nodes (<c>ExtendedTreeViewBinding</c>) fills the tree itself and sets its own
+        /// collection, which changes nothing (a binding needs a property it can set).
+        /// </summary>
         [Browsable(false)]
         public ExtendedTreeNodesCollection Nodes
         {
-            get { return this.nodes; }
+            get
+            {
+                return this.nodes;
+            }
+
+            set
+            {
+                if (value != null && !ReferenceEquals(value, this.nodes))
+                {
+                    this.treeView.Nodes.Clear();
+                    CopyNodes(value, this.nodes);
+                }
+            }
         }
 
         /// <summary>Gets the selected nodes.</summary>
@@ -172,6 +188,17 @@ namespace Torderel.Framework.Windows.Controls
 
         /// <summary>Raised when the tree shows its bound data again; the binder refills the nodes.</summary>
         internal event EventHandler DataBindingResumed;
+
+        /// <summary>Adds copies of the nodes (key, text, tag and children) to a collection.</summary>
+        private static void CopyNodes(ExtendedTreeNodesCollection from, ExtendedTreeNodesCollection to)
+        {
+            foreach (ExtendedTreeNode node in from.ToList())
+            {
+                ExtendedTreeNode copy = to.Add(node.Key, node.Text);
+                copy.Tag = node.Tag;
+                CopyNodes(node.Nodes, copy.Nodes);
+            }
+        }
 
         /// <summary>
         ///     Adds a node per visible item of a hierarchical collection (its presentation's text, the item as the

@@ -62,7 +62,7 @@ namespace Torderel.Framework.Windows.Forms.Binding
                 }
             }
 
-            // The tree's own node collection stands for the value: the read-only property is not set.
+            // The tree's own node collection stands for the value: setting it back changes nothing.
             cevent.Value = tree == null ? cevent.Value : tree.Nodes;
         }
     }
