@@ -1,0 +1,312 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Torderel.Framework.ActionModel;
+using Torderel.Framework.Messages;
+using Torderel.Framework.PresentationModel.Workspaces;
+using Torderel.Framework.ServiceModel;
+using Torderel.Framework.WorkItemModel;
+using Torderel.Irw.Kernel;
+using Xunit;
+
+namespace Irw.Tests
+{
+    /// <summary>
+    /// The AppFrame parts that the example's profile and configuration join (issue 31): the further startup work
+    /// items (help, service contact, integration context), the diagnostics cockpit's pages Actions, Resources and
+    /// WorkItems, the standard toolbar's toggle and the overview's context menu with its settings entry. The example runs from a copy of
+    /// its folder in an application domain of its own, as <see cref="AppFrameJobsTests"/> runs it; once its start
+    /// page is up, the steps run one by one on the program's thread, and closing the main window ends the run.
+    /// </summary>
+    public class AppFrameJoinTests : IClassFixture<AppFrameJoinTests.StartedExample>
+    {
+        private readonly JoinRun run;
+
+        public AppFrameJoinTests(StartedExample example)
+        {
+            this.run = example.Run;
+        }
+
+        /// <summary>
+        /// The profile's further startup work items run; Hilfe > Hilfethemen finds no help link (none is configured)
+        /// and says so, Hilfe > Service-Kontakt hands the integration context's routing data to the service-contact
+        /// plug-in (its stand-in records it).
+        /// </summary>
+        [Fact]
+        public void TheStartupWorkItemsRunAndHilfeReachesHelpAndServiceContact()
+        {
+            Assert.Null(this.run.Failure);
+            Assert.True(this.run.Finished, "the program did not end when its main window closed");
+            Assert.Empty(new[] { "HelpWorkItem", "SettingsWorkItem", "MdiTabFocusWorkItem", "MemoryWatchWorkItem", "DefaultActionStatusWorkItem", "DataelementExtenderWorkItem", "IntegrationContextWorkItem", "PreloadWorkItem", "ServiceMessagesWorkItem", "ProCheckWorkItem", "BlockShutdownWorkItem", "ToolBarWorkItem" }.Except(this.run.WorkItems));
+            Assert.Equal(new[] { "Zu diesem Thema ist keine Hilfe vorhanden." }, this.run.Messages);
+            Assert.Contains("ProductName=AppFrameHost; ComponentName=AppFrameHost Kundenverwaltung 1.0", this.run.ServiceContact);
+        }
+
+        /// <summary>The cockpit's links Actions, Resources and WorkItems open their forms on the program's data.</summary>
+        [Fact]
+        public void TheCockpitPagesActionsResourcesAndWorkItemsShowTheirData()
+        {
+            Assert.Null(this.run.Failure);
+            Assert.Contains("Actions in ", this.run.ActionsText);
+            Assert.DoesNotContain("0 Actions", this.run.ActionsText);
+            Assert.Matches("^[1-9][0-9]* Resources in ResourceDataManager found", this.run.ResourcesText);
+            Assert.Matches("(^|\n)[1-9][0-9]* State Entries in UIWorkItem found", this.run.WorkItemsText);
+        }
+
+        /// <summary>Ansicht > Standard-Symbolleiste hides the standard toolbar with the example's buttons and shows it again.</summary>
+        [Fact]
+        public void TheStandardToolBarToggles()
+        {
+            Assert.Null(this.run.Failure);
+            Assert.Equal(new[] { true, false, true }, this.run.ToolBarVisible);
+        }
+
+        /// <summary>The context menu of the customisable overview offers its settings dialog.</summary>
+        [Fact]
+        public void TheOverviewsContextMenuOffersItsSettingsDialog()
+        {
+            Assert.Null(this.run.Failure);
+            Assert.Contains("Einstellungen Übersicht", this.run.OverviewMenu);
+        }
+
+        /// <summary>
+        /// Runs the example once for the tests of the class.
+        /// </summary>
+        public sealed class StartedExample : IDisposable
+        {
+            private readonly string directory = Path.Combine(Path.GetTempPath(), "AppFrameJoinTests-" + Guid.NewGuid().ToString("N"));
+
+            public StartedExample()
+            {
+                string example = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "examples", "AppFrameHost", "bin", "Debug", "net48"));
+                Copy(example, this.directory);
+                File.WriteAllText(Path.Combine(this.directory, "Diagnostics.unlock"), "UnlockAllUsers");
+
+                var setup = new AppDomainSetup { ApplicationBase = this.directory, ConfigurationFile = Path.Combine(this.directory, "AppFrameHost.exe.config") };
+                AppDomain domain = AppDomain.CreateDomain("AppFrameJoin", null, setup);
+                var probe = (JoinProbe)domain.CreateInstanceFromAndUnwrap(typeof(JoinProbe).Assembly.Location, typeof(JoinProbe).FullName);
+                string current = Environment.CurrentDirectory;
+                var thread = new Thread(() => probe.Run(Path.Combine(this.directory, "AppFrameHost.exe")));
+                thread.SetApartmentState(ApartmentState.STA);
+                thread.IsBackground = true;
+                thread.Start();
+                bool finished = thread.Join(TimeSpan.FromMinutes(3));
+                Environment.CurrentDirectory = current;
+                this.Run = probe.Result;
+                this.Run.Finished = finished;
+            }
+
+            public JoinRun Run { get; private set; }
+
+            public void Dispose()
+            {
+                Directory.Delete(this.directory, true);
+            }
+
+            private static void Copy(string from, string to)
+            {
+                Directory.CreateDirectory(to);
+                foreach (string file in Directory.GetFiles(from))
+                {
+                    File.Copy(file, Path.Combine(to, Path.GetFileName(file)));
+                }
+
+                foreach (string folder in Directory.GetDirectories(from))
+                {
+                    Copy(folder, Path.Combine(to, Path.GetFileName(folder)));
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// What the run of the example showed (handed back from its application domain).
+    /// </summary>
+    [Serializable]
+    public sealed class JoinRun
+    {
+        public Exception Failure;
+        public bool Finished;
+        public string[] WorkItems;
+        public string[] Messages;
+        public string ServiceContact;
+        public string ActionsText;
+        public string ResourcesText;
+        public string WorkItemsText;
+        public List<bool> ToolBarVisible = new List<bool>();
+        public string[] OverviewMenu;
+    }
+
+    /// <summary>
+    /// Lives in the example's application domain: starts the example's launcher on the calling thread and, once the
+    /// start page is up, runs the steps one by one (a step a tick), then closes the main window.
+    /// </summary>
+    public sealed class JoinProbe : MarshalByRefObject
+    {
+        private readonly JoinRun result = new JoinRun();
+
+        private readonly Queue<Action> steps = new Queue<Action>();
+
+        private System.Windows.Forms.Timer timer;
+
+        private Form shell;
+
+        private IActionManager actionManager;
+
+        private ListMessageListener messages;
+
+        public JoinRun Result
+        {
+            get { return this.result; }
+        }
+
+        public void Run(string program)
+        {
+            try
+            {
+                ProgramThread.MarshalToThisThread();
+                this.steps.Enqueue(() => this.result.WorkItems = Descendants().Select(w => w.GetType().Name).ToArray());
+                this.steps.Enqueue(() => this.Execute("Help.HelpThemes"));
+                this.steps.Enqueue(() => this.Execute("Help.Service"));
+                this.steps.Enqueue(() =>
+                {
+                    this.result.Messages = this.messages.Messages.Select(m => m.TextWithReplacedParameters).ToArray();
+                    string contacts = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Servicekontakte.txt");
+                    this.result.ServiceContact = File.Exists(contacts) ? File.ReadAllText(contacts) : null;
+                });
+
+                this.steps.Enqueue(() => this.result.ToolBarVisible.Add(this.ToolBar().Visible));
+                this.steps.Enqueue(() => this.Execute("View.StandardToolBar"));
+                this.steps.Enqueue(() => this.result.ToolBarVisible.Add(this.ToolBar().Visible));
+                this.steps.Enqueue(() => this.Execute("View.StandardToolBar"));
+                this.steps.Enqueue(() => this.result.ToolBarVisible.Add(this.ToolBar().Visible));
+
+                this.steps.Enqueue(() => this.Execute("Torderel.Irw.Application.DiagnosticsCockpit"));
+                this.steps.Enqueue(() => ClickLink("Actions"));
+                this.steps.Enqueue(() => this.result.ActionsText = FormText("ActionForm"));
+                this.steps.Enqueue(() => ClickLink("Resources"));
+                this.steps.Enqueue(() => this.result.ResourcesText = FormText("ResourcesForm"));
+                this.steps.Enqueue(() => ClickLink("WorkItems"));
+                this.steps.Enqueue(() => this.result.WorkItemsText = FormText("StateForm"));
+
+                this.steps.Enqueue(this.OverviewMenu);
+                this.timer = new System.Windows.Forms.Timer { Interval = 400 };
+                this.timer.Tick += this.OnTick;
+                this.timer.Start();
+                AppDomain.CurrentDomain.ExecuteAssembly(program, new string[0]);
+            }
+            catch (Exception ex)
+            {
+                this.result.Failure = this.result.Failure ?? ex;
+            }
+        }
+
+        private static IEnumerable<WorkItem> Descendants(WorkItem workItem = null)
+        {
+            foreach (KeyValuePair<string, WorkItem> child in (workItem ?? ApplicationInstance.RootWorkItem).WorkItems)
+            {
+                yield return child.Value;
+                foreach (WorkItem descendant in Descendants(child.Value))
+                {
+                    yield return descendant;
+                }
+            }
+        }
+
+        private static IEnumerable<Control> Controls(Control control)
+        {
+            foreach (Control child in control.Controls)
+            {
+                yield return child;
+                foreach (Control descendant in Controls(child))
+                {
+                    yield return descendant;
+                }
+            }
+        }
+
+        private static Form OpenForm(string typeName)
+        {
+            return Application.OpenForms.Cast<Form>().First(f => f.GetType().Name == typeName);
+        }
+
+        /// <summary>The texts of the form's labels, one a line.</summary>
+        private static string FormText(string typeName)
+        {
+            return string.Join("\n", Controls(OpenForm(typeName)).OfType<Label>().Select(l => l.Text).ToArray());
+        }
+
+        /// <summary>Clicks the cockpit's link of the text.</summary>
+        private static void ClickLink(string text)
+        {
+            LinkLabel link = Application.OpenForms.Cast<Form>().SelectMany(Controls).OfType<LinkLabel>().First(l => l.Text == text);
+            typeof(LinkLabel).GetMethod("OnLinkClicked", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(link, new object[] { new LinkLabelLinkClickedEventArgs(link.Links[0]) });
+        }
+
+        private void OnTick(object sender, EventArgs e)
+        {
+            if (this.shell == null)
+            {
+                WorkItem root = ApplicationInstance.RootWorkItem;
+                IShellWorkItem shellWorkItem = root == null ? null : root.Services.Get<IShellWorkItem>(false);
+                var form = shellWorkItem == null || shellWorkItem.Shell == null ? null : shellWorkItem.Shell.MainWindow.PlatformObject as Form;
+                if (form == null || !form.Enabled || !Controls(form).Any(c => c.GetType().Name == "KundenInfoView"))
+                {
+                    return;
+                }
+
+                this.shell = form;
+                this.actionManager = root.Services.Get<IActionManager>();
+                this.messages = new ListMessageListener(MessageManager.MessageBoxListenerKey, root, null);
+                root.Services.Get<IMessageManager>().MessageListeners[MessageManager.MessageBoxListenerKey] = this.messages;
+            }
+
+            try
+            {
+                this.steps.Dequeue()();
+            }
+            catch (Exception ex)
+            {
+                this.result.Failure = ex;
+                this.steps.Clear();
+            }
+
+            if (this.steps.Count == 0)
+            {
+                this.timer.Stop();
+                this.shell.Close();
+            }
+        }
+
+        private void Execute(string action)
+        {
+            this.actionManager.GetAction(action).Execute();
+        }
+
+        /// <summary>The tool bar that holds the example's button of the customer list.</summary>
+        private ToolStrip ToolBar()
+        {
+            return Controls(this.shell).OfType<ToolStrip>().First(s => !(s is MenuStrip) && s.Items.Cast<ToolStripItem>().Any(i => i.Name == "AppFrameHost.Kunden"));
+        }
+
+        /// <summary>A right-click on the overview's customer list opens its context menu.</summary>
+        private void OverviewMenu()
+        {
+            TreeView tree = Controls(this.shell).OfType<TreeView>().First(t => t.Nodes.Count > 0);
+            TreeNode node = tree.Nodes[0].Nodes[0];
+            var location = new System.Drawing.Point(node.Bounds.X + 2, node.Bounds.Y + 2);
+            typeof(Control).GetMethod("OnMouseDown", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(tree, new object[] { new MouseEventArgs(MouseButtons.Right, 1, location.X, location.Y, 0) });
+            ContextMenuStrip menu = tree.ContextMenuStrip;
+            menu.Show(tree, location);
+            this.result.OverviewMenu = menu.Items.Cast<ToolStripItem>().Select(i => i.Text).ToArray();
+            menu.Close();
+
+        }
+    }
+}
