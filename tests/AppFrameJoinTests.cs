@@ -32,7 +32,8 @@ namespace Irw.Tests
         }
 
         /// <summary>
-        /// The profile's further startup work items run; Hilfe > Hilfethemen finds no help link (none is configured)
+        /// The profile's further startup work items run, the preload work item loads the service-contact plug-in after
+        /// the start; Hilfe > Hilfethemen finds no help link (none is configured)
         /// and says so, Hilfe > Service-Kontakt hands the integration context's routing data to the service-contact
         /// plug-in (its stand-in records it).
         /// </summary>
@@ -43,6 +44,7 @@ namespace Irw.Tests
             Assert.True(this.run.Finished, "the program did not end when its main window closed");
             Assert.Empty(new[] { "HelpWorkItem", "SettingsWorkItem", "MdiTabFocusWorkItem", "MemoryWatchWorkItem", "DefaultActionStatusWorkItem", "DataelementExtenderWorkItem", "IntegrationContextWorkItem", "PreloadWorkItem", "ServiceMessagesWorkItem", "ProCheckWorkItem", "BlockShutdownWorkItem", "ToolBarWorkItem" }.Except(this.run.WorkItems));
             Assert.Equal(new[] { "Zu diesem Thema ist keine Hilfe vorhanden." }, this.run.Messages);
+            Assert.True(this.run.ContactPreloaded, "the preload work item did not load the service-contact plug-in");
             Assert.Contains("ProductName=AppFrameHost; ComponentName=AppFrameHost Kundenverwaltung 1.0", this.run.ServiceContact);
         }
 
@@ -134,6 +136,7 @@ namespace Irw.Tests
         public string[] WorkItems;
         public string[] Messages;
         public string ServiceContact;
+        public bool ContactPreloaded;
         public string ActionsText;
         public string ResourcesText;
         public string WorkItemsText;
@@ -171,7 +174,11 @@ namespace Irw.Tests
                 ProgramThread.MarshalToThisThread();
                 this.steps.Enqueue(() => this.result.WorkItems = Descendants().Select(w => w.GetType().Name).ToArray());
                 this.steps.Enqueue(() => this.Execute("Help.HelpThemes"));
-                this.steps.Enqueue(() => this.Execute("Help.Service"));
+                this.steps.Enqueue(() =>
+                {
+                    this.result.ContactPreloaded = ApplicationInstance.RootWorkItem.Services.Get<Torderel.Framework.PlugInModel.IPlugInManager>().IsPlugInLoaded("Torderel.Serviceanwendungen.Kontakt.KontaktAnlage");
+                    this.Execute("Help.Service");
+                });
                 this.steps.Enqueue(() =>
                 {
                     this.result.Messages = this.messages.Messages.Select(m => m.TextWithReplacedParameters).ToArray();
