@@ -15,7 +15,7 @@ namespace Irw.Tests
         public void DunningTextBlocksOfAClientAreWrittenReadAndNotDoubled()
         {
             SqlStandIn standIn = SqlStandIn.Shared;
-            string output = standIn.RunUntil("PrintHost", null, "-S", "bausteine", "Mahn", "12", "346", "20260101",
+            string output = standIn.RunUntil("PrintHost", "Baustein-Editor", "-S", "bausteine", "Mahn", "12", "346", "20260101",
                 "Erinnerung=Bitte begleichen Sie den offenen Betrag.", "Letzte=Letzte Mahnung vor dem Inkasso.", "Erinnerung=Doppelt");
 
             Assert.Contains("Baustein Erinnerung: Baustein existiert bereits. Baustein nicht möglich", output);

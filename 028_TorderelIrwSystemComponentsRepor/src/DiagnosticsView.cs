@@ -7,7 +7,8 @@ namespace Torderel.Irw.SystemComponents.Reports.Diagnostics
 
     /// <summary>
     /// The view of the reports diagnostics window: a tab for each page of the diagnostics (the applications with
-    /// their reports, the report packages, all reports, the cover pages and attestations, the open print jobs, the
+    /// their reports, the report packages, all reports, the report chosen in them (its XML, properties, job, state and
+    /// RTF), the cover pages and attestations, the open print jobs, the
     /// settings, the tools and the update of the archives), each given the diagnostics work item before it is
     /// created.
     /// </summary>
@@ -37,6 +38,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Diagnostics
                 AddPage("Anwendungen", new AnwendungenPage { DiagnosticsWorkItem = m_WorkItem });
                 AddPage("Pakete", new PaketePage { DiagnosticsWorkItem = m_WorkItem });
                 AddPage("Alle Auswertungen", new IRWAllPage { DiagnosticsWorkItem = m_WorkItem });
+                AddPage("Auswertungen", new AuswertungenPage { DiagnosticsWorkItem = m_WorkItem });
                 AddPage("Deckblätter und Testate", new DeckblattTestatePage { DiagnosticsWorkItem = m_WorkItem });
                 AddPage("Druckaufträge", new OpenPWIPage { DiagnosticsWorkItem = m_WorkItem });
                 AddPage("Einstellungen", new SettingsPanel { DiagnosticsWorkItem = m_WorkItem });

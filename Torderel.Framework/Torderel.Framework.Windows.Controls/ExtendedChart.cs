@@ -120,7 +120,7 @@ namespace Torderel.Framework.Windows.Controls
         [DefaultValue(null)]
         public string Key { get; set; }
 
-        /// <summary>Gets the chart as XML: a Chart element (type, valueFormat, titleText, width, height) with its appearance (colours; series mode and value labels of its type) and a Series element per series holding its DataPoints (name: the category; text: the value as shown).</summary>
+        /// <summary>Gets the chart as XML: a Chart element (type, valueFormat, titleText, width, height) with its appearance (colours; series mode and value labels of its type) and a Series element per series holding its DataPoints (index; name: the category; text: the value as shown; highlighted: a broken-out pie slice).</summary>
         [Browsable(false)]
         public string ChartDescription
         {
@@ -154,7 +154,13 @@ namespace Torderel.Framework.Windows.Controls
                     for (int i = 0; i < item.Value.Length; i++)
                     {
                         XmlElement point = document.CreateElement("DataPoint");
+                        point.SetAttribute("index", i.ToString(CultureInfo.InvariantCulture));
                         point.SetAttribute("name", this.categories[i]);
+                        if (this.ChartType == "PieChart" && i < this.slices.Count && this.slices[i].Broken)
+                        {
+                            point.SetAttribute("highlighted", "true");
+                        }
+
                         point.SetAttribute("text", item.Value[i].ToString(this.ValueFormat, CultureInfo.CurrentCulture));
                         point.InnerText = item.Value[i].ToString(CultureInfo.InvariantCulture);
                         seriesElement.AppendChild(point);

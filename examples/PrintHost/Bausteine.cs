@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Torderel.Framework.WorkItemModel;
 using Torderel.Irw.Kernel;
 using Torderel.Irw.SystemComponents.IrwDruck.Interface;
+using Torderel.Irw.SystemComponents.IrwDruck.Kernel.Business.BSV;
 
 namespace PrintHost
 {
@@ -10,7 +11,8 @@ namespace PrintHost
     /// Job 20's dunning text blocks: the text blocks of an application kept for a client's year in the accounting program's
     /// database (u_irw_ReportBausteine) through IrwDruck's block service, as the block editor (027 IrwDruckBSVWorkItem)
     /// creates, writes and reads them: each NAME=TEXT becomes an individual dunning text block (origin 'I', category
-    /// "Mahnung") in German; a name that is already there is refused by the service; then the blocks are read back.
+    /// "Mahnung") in German; a name that is already there is refused by the service; then the blocks are read back and
+    /// the block editor opens on them.
     /// </summary>
     public static class Bausteine
     {
@@ -26,7 +28,7 @@ namespace PrintHost
             {
                 string[] parts = text.Split(new[] { '=' }, 2);
                 RdlBausteinServiceParam param = service.NewBausteinServiceParam();
-                param.Set(anwendung, Kategorie, string.Empty, string.Empty, 'I', parts[0], parts[0], EnumBausteinTyp.FliestextMahn);
+                param.Set(anwendung, Kategorie, string.Empty, string.Empty, 'I', parts[0], parts[0], EnumBausteinTyp.Rdl);
                 try
                 {
                     RdlBaustein baustein = service.NewBaustein(context, param);
@@ -44,7 +46,7 @@ namespace PrintHost
             read.Anwendung = new[] { anwendung };
             read.Herkunft = new[] { 'I' };
             read.Kategorie1 = new[] { Kategorie };
-            read.TypId = new[] { EnumBausteinTyp.FliestextMahn };
+            read.TypId = new[] { EnumBausteinTyp.Rdl };
             foreach (RdlBaustein baustein in service.ReadBaustein(context, read))
             {
                 foreach (string sprache in baustein.GetSprachen())
@@ -52,6 +54,22 @@ namespace PrintHost
                     Console.WriteLine("  Baustein {0}/{1} ({2}): {3}", baustein.Anwendung, baustein.NameIntern, sprache, baustein.GetRdl(sprache));
                 }
             }
+
+            // The block editor (027 IrwDruckBSVWorkItem) on the client's blocks of the application: it reads the client from
+            // the top-level work item of its use case; OK and Übernehmen write the changed blocks; the dialog is modal.
+            ((WorkItemBase)WorkItemBase.GetTopLevelWorkItem(workItem)).Context = (Context)context;
+            var editor = (IIrwDruckBSVWorkItem)workItem.Services.Get<IWorkItemManager>().GetWorkItem(workItem, "Torderel.Irw.SystemComponents.IrwDruck.IrwDruckBSVWorkItem");
+            editor.Application = (BSVApplicationTyp)Enum.Parse(typeof(BSVApplicationTyp), anwendung);
+            editor.Sprache = BSVSprache.deDE;
+            editor.DialogCaption = "Bausteine " + anwendung;
+            // The variables a dunning text may use (the editor's variables window; the text boxes insert them).
+            editor.ApplicationVariables = new List<IVariable>
+            {
+                new Variable { DisplayName = "Kunde", TextConstant = "[Kunde]", ToolTip = "Name des Kunden" },
+                new Variable { DisplayName = "Betrag", TextConstant = "[Betrag]", ToolTip = "Offener Betrag" }
+            };
+            Console.WriteLine("Baustein-Editor {0}", anwendung);
+            ((WorkItem)editor).Run();
         }
     }
 }

@@ -50,7 +50,7 @@ namespace PrintHost
                 switch (job.Count > 0 ? job[0] : string.Empty)
                 {
                     case "goal":
-                        this.Goal(job[1], job[2]);
+                        this.Goal(job[1], job[2], job.Count > 3 ? job[3] : "ColumnChart");
                         return;
                     case "rdl":
                         this.Rdl(job[1], job[2], (JobTypes)Enum.Parse(typeof(JobTypes), job[3]), job[4]);
@@ -77,7 +77,7 @@ namespace PrintHost
                         this.Tabelle(job[1], job[2]);
                         return;
                     default:
-                        Console.Error.WriteLine("Usage: PrintHost goal DATA.csv OUTDIR | rdl|report APPLICATION/REPORT DATA.csv JOB OUTDIR | tabelle DATA.csv OUTDIR | diagnose | archiv APPLICATION/REPORT BERATER MANDANT WJ | bausteine APPLICATION BERATER MANDANT WJ NAME=TEXT... | vorlagen APPLICATION/TYPE BERATER MANDANT WJ REPORT.rdl NAME COPY NEW");
+                        Console.Error.WriteLine("Usage: PrintHost goal DATA.csv OUTDIR [CHARTTYPE] | rdl|report APPLICATION/REPORT DATA.csv JOB OUTDIR | tabelle DATA.csv OUTDIR | diagnose | archiv APPLICATION/REPORT BERATER MANDANT WJ | bausteine APPLICATION BERATER MANDANT WJ NAME=TEXT... | vorlagen APPLICATION/TYPE BERATER MANDANT WJ REPORT.rdl NAME COPY NEW");
                         PrintHostLauncher.ExitCode = 2;
                         break;
                 }
@@ -93,9 +93,10 @@ namespace PrintHost
 
         /// <summary>
         /// Job 19: the bookings of the file in a grid, the grid, the bookings as business objects and a
-        /// chart of them exported to Excel workbooks in the folder (Goal's export services).
+        /// chart of them (ColumnChart, LineChart, PieChart or StepLineChart) exported to Excel workbooks in the folder
+        /// (Goal's export services).
         /// </summary>
-        private void Goal(string dataFile, string folder)
+        private void Goal(string dataFile, string folder, string chartType)
         {
             DataTable buchungen = Daten.Read(dataFile);
             var grid = new ExtendedGrid { Dock = DockStyle.Fill, DataSource = buchungen };
@@ -114,7 +115,7 @@ namespace PrintHost
                 gridExporter.Finished = () => form.BeginInvoke(new Action(() =>
                 {
                     Console.WriteLine("Business objects exported: {0} ({1})", objectsFile, File.Exists(objectsFile));
-                    var chart = new ExtendedChart { Text = "Buchungen", ChartType = "ColumnChart", DataSource = buchungen };
+                    var chart = new ExtendedChart { Text = "Buchungen", ChartType = chartType, DataSource = buchungen };
                     IExtendedChartExporter chartExporter = this.Services.Get<IExtendedChartExportService>().CreateExporter();
                     string chartFile = Path.Combine(folder, "Buchungen-Diagramm.xls");
                     Console.WriteLine("Chart exported: {0} = {1}", chartFile, chartExporter.Export(chart, chartFile, true, "Buchungen"));

@@ -355,10 +355,14 @@ namespace Microsoft.Office.Interop.Excel
         /// <summary>The name.</summary>
         public string Name { get; set; }
 
-        /// <summary>The values: a range or an array; each value is a point.</summary>
+        /// <summary>The values: set as a range or an array (each value is a point), read as the array of the numbers.</summary>
         public object Values
         {
-            get { return this.values; }
+            get
+            {
+                var range = this.values as Range;
+                return range == null ? this.values : range.Cast<Range>().Select(c => (object)_Chart.ToDouble(c.Value)).ToArray();
+            }
             set
             {
                 this.values = value;
@@ -799,19 +803,24 @@ namespace Microsoft.Office.Interop.Excel
 
         private static List<double> SeriesValues(Series series)
         {
-            var range = series.Values as Range;
-            IEnumerable raw = range != null ? (IEnumerable)range.Cast<Range>().Select(c => c.Value) : series.Values as Array;
+            var raw = series.Values as Array;
             var values = new List<double>();
             if (raw != null)
             {
                 foreach (object value in raw)
                 {
-                    double number;
-                    values.Add(value != null && double.TryParse(Convert.ToString(value, CultureInfo.InvariantCulture), NumberStyles.Float, CultureInfo.InvariantCulture, out number) ? number : 0);
+                    values.Add(ToDouble(value));
                 }
             }
 
             return values;
+        }
+
+        /// <summary>A cell's value as a number (0 where it is none).</summary>
+        internal static double ToDouble(object value)
+        {
+            double number;
+            return value != null && double.TryParse(Convert.ToString(value, CultureInfo.InvariantCulture), NumberStyles.Float, CultureInfo.InvariantCulture, out number) ? number : 0;
         }
 
         /// <summary>The chart object holding the chart.</summary>

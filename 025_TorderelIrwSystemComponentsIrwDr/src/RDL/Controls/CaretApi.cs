@@ -14,6 +14,24 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls
     {
         #region Caret
 
+        /// <summary>Mono's WinForms driver, which keeps the caret where there is no user32 (null on Windows).</summary>
+        private static readonly Type MonoDriver = Type.GetType("System.Windows.Forms.XplatUI, System.Windows.Forms, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b77a5c561934e089");
+
+        /// <summary>The window of the caret created last through Mono's driver.</summary>
+        private static IntPtr monoCaretWindow;
+
+        /// <summary>Under Mono, calls the driver's caret function of that name and returns true.</summary>
+        private static bool OnMono(string name, params object[] args)
+        {
+            if (MonoDriver == null)
+            {
+                return false;
+            }
+
+            MonoDriver.GetMethod(name, System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).Invoke(null, args);
+            return true;
+        }
+
         [DllImport("user32.dll", SetLastError = true, EntryPoint = "DestroyCaret")]
         static extern int DestroyCaretApi();
 
@@ -37,6 +55,12 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls
 
         public static void CreateCaretSolid(IntPtr winHandle, int width, int height)
         {
+            if (OnMono("CreateCaret", winHandle, width, height))
+            {
+                monoCaretWindow = winHandle;
+                return;
+            }
+
             int bSuccess = CreateCaretApi(winHandle, IntPtr.Zero, width, height);
 
             if (bSuccess == 0)
@@ -64,6 +88,10 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls
 
         public static void DestroyCaret()
         {
+            if (OnMono("DestroyCaret", monoCaretWindow))
+            {
+                return;
+            }
 
             int bSuccess = DestroyCaretApi();
 
@@ -125,6 +153,10 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls
 
         public static void HideCaret(IntPtr winHandle)
         {
+            if (OnMono("CaretVisible", winHandle, false))
+            {
+                return;
+            }
 
             int bSuccess = HideCaretApi(winHandle);
 
@@ -149,6 +181,11 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls
 
         public static void SetCaretPos(Point p)
         {
+            if (OnMono("SetCaretPos", monoCaretWindow, p.X, p.Y))
+            {
+                return;
+            }
+
             Point ptOld;
             // The current position is read first so an unchanged position causes no SetCaretPos
             // call. The result of this read is not checked.
@@ -189,6 +226,10 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls
 
         public static void ShowCaret(IntPtr winHandle)
         {
+            if (OnMono("CaretVisible", winHandle, true))
+            {
+                return;
+            }
 
             int bSuccess = ShowCaretApi(winHandle);
 

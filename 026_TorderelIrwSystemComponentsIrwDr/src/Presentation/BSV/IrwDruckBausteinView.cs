@@ -128,6 +128,10 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Presentation.BSV
 				DataSource = Controller
 			};
 			bindingSourceBausteinView.CurrentItemChanged += bindingSourceBausteinView_DataSourceChanged;
+			// Mono's BindingList does not pass its item's PropertyChanged on as a change of the current item.
+			if (Type.GetType("Mono.Runtime") != null) {
+				Controller.PropertyChanged += (s, a) => bindingSourceBausteinView_DataSourceChanged(s, a);
+			}
 			var controls = GetControls(panMain);
 			foreach (var ctrl in controls) {
 				this.SkinningManager.ApplySkin(ctrl);
