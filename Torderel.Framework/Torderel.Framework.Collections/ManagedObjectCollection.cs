@@ -11,12 +11,15 @@ namespace Torderel.Framework.Collections
     /// <typeparamref name="TItem"/>. Objects are kept by id; an object added is built up in the
     /// work item (dependencies, events, state), an object removed is torn down.
     /// Enumerating with foreach gives id/object pairs; the non-generic enumerator (used by
-    /// OfType and Cast) gives the objects themselves.
+    /// OfType and Cast) gives the objects themselves. A collection made from another one holds
+    /// only the objects added through it.
     /// </summary>
     public class ManagedObjectCollection<TItem> : IEnumerable<KeyValuePair<string, TItem>>
         where TItem : class
     {
         private readonly WorkItem owner;
+
+        private readonly List<TItem> own;
 
         /// <summary>
         /// Creates the view of <paramref name="owner"/>'s objects of type <typeparamref name="TItem"/>.
@@ -27,11 +30,13 @@ namespace Torderel.Framework.Collections
         }
 
         /// <summary>
-        /// Creates another view of the same work item's objects as <paramref name="source"/>.
+        /// Creates a collection in the same work item as <paramref name="source"/> that holds, and
+        /// removes, only the objects added through it.
         /// </summary>
         public ManagedObjectCollection(ManagedObjectCollection<TItem> source)
             : this(source.owner)
         {
+            this.own = new List<TItem>();
         }
 
         /// <summary>Raised after an object was added.</summary>
@@ -75,6 +80,7 @@ namespace Torderel.Framework.Collections
             }
 
             this.owner.AddItem(item, id);
+            this.Keep(item);
             return item;
         }
 
@@ -109,20 +115,28 @@ namespace Torderel.Framework.Collections
                 throw new ArgumentNullException("typeToBuild");
             }
 
-            return (TItem)this.owner.AddNewItem(typeToBuild, id);
+            object held = id == null ? null : this.owner.GetItem(id);
+            TItem item = (TItem)this.owner.AddNewItem(typeToBuild, id);
+            if (!ReferenceEquals(item, held))
+            {
+                this.Keep(item);
+            }
+
+            return item;
         }
 
         /// <summary>Gets the object with the id, or null.</summary>
         public TItem Get(string id)
         {
-            return this.owner.GetItem(id) as TItem;
+            TItem item = this.owner.GetItem(id) as TItem;
+            return this.Holds(item) ? item : null;
         }
 
         /// <summary>Gets the object with the id as <typeparamref name="TTypeToGet"/>, or null.</summary>
         public TTypeToGet Get<TTypeToGet>(string id)
             where TTypeToGet : TItem
         {
-            object item = this.owner.GetItem(id);
+            object item = this.Get(id);
             return item is TTypeToGet ? (TTypeToGet)item : default(TTypeToGet);
         }
 
@@ -135,7 +149,7 @@ namespace Torderel.Framework.Collections
         /// <summary>Tells whether the object is held.</summary>
         public bool ContainsObject(TItem item)
         {
-            return item != null && this.owner.ContainsItem(item);
+            return item != null && this.Holds(item) && this.owner.ContainsItem(item);
         }
 
         /// <summary>Tells whether the object is held.</summary>
@@ -192,9 +206,10 @@ namespace Torderel.Framework.Collections
         /// <summary>Removes the object from the work item and tears it down.</summary>
         public void Remove(TItem item)
         {
-            if (item != null)
+            if (item != null && this.Holds(item))
             {
                 this.owner.RemoveItem(item);
+                this.Drop(item);
             }
         }
 
@@ -218,13 +233,51 @@ namespace Torderel.Framework.Collections
             foreach (KeyValuePair<string, object> pair in this.owner.ItemsSnapshot())
             {
                 TItem item = pair.Value as TItem;
-                if (item != null)
+                if (item != null && this.Holds(item))
                 {
                     list.Add(new KeyValuePair<string, TItem>(pair.Key, item));
                 }
             }
 
             return list;
+        }
+
+        /// <summary>Tells whether the object belongs to this collection (any of the owner's, unless made from a source).</summary>
+        private bool Holds(TItem item)
+        {
+            if (this.own == null)
+            {
+                return true;
+            }
+
+            lock (this.own)
+            {
+                return this.own.Exists(o => ReferenceEquals(o, item));
+            }
+        }
+
+        /// <summary>Notes an object added through a collection made from a source.</summary>
+        private void Keep(TItem item)
+        {
+            if (this.own != null)
+            {
+                lock (this.own)
+                {
+                    this.own.Add(item);
+                }
+            }
+        }
+
+        /// <summary>Forgets an object removed through a collection made from a source.</summary>
+        private void Drop(TItem item)
+        {
+            if (this.own != null)
+            {
+                lock (this.own)
+                {
+                    this.own.RemoveAll(o => ReferenceEquals(o, item));
+                }
+            }
         }
 
         /// <summary>Raises <see cref="Added"/> when the object belongs to this view.</summary>

@@ -1,0 +1,75 @@
+using System.Windows.Forms;
+using Torderel.Framework.ActionModel;
+using Torderel.Framework.Collections;
+using Torderel.Framework.ObjectBuilder;
+using Torderel.Framework.PresentationModel.SmartParts;
+using Torderel.Framework.ServiceModel;
+using Torderel.Framework.Windows.Forms;
+using Torderel.Framework.WorkItemModel;
+using Torderel.Irw.Kernel;
+using Torderel.Irw.SystemComponents.AppFrame.Interface;
+using Torderel.Irw.SystemComponents.AppFrame.Workflow;
+using Xunit;
+
+namespace Irw.Tests
+{
+    /// <summary>
+    /// The framework's and kernel's joins to the first commit's callers (issue 27): what a caller adds and
+    /// removes through a collection made from a work item's items, and a work item ended by its smart part.
+    /// </summary>
+    public class FrameworkJoinTests
+    {
+        /// <summary>
+        /// The type catalog service (016) injects through a collection made from the work item's items and then
+        /// empties it: only the injected object leaves, the work item's other objects stay (the print of a list
+        /// tore down the program's root objects).
+        /// </summary>
+        [Fact]
+        public void InjectingThroughTheTypeCatalogServiceLeavesTheWorkItemsOtherObjects()
+        {
+            WorkItem root = new WorkItem();
+            root.InitializeRootWorkItem(new Builder());
+            root.Services.AddNew<TypeCatalog, ITypeCatalog>();
+            WorkItem main = root.WorkItems.AddNew<WorkItem>("main");
+            IExtendedTypeCatalogService service = root.Services.AddNew<ExtendedTypeCatalogService, IExtendedTypeCatalogService>();
+            var consumer = new Consumer();
+
+            service.InjectDependencies(consumer);
+
+            Assert.Same(service, consumer.TypeCatalog);
+            Assert.False(root.Items.ContainsObject(consumer));
+            Assert.Same(main, root.WorkItems.Get("main"));
+            Assert.NotEqual(WorkItemStatus.Terminated, main.Status);
+        }
+
+        /// <summary>
+        /// A work item registered as responsible for a smart part (as 008's case list registers its view, an
+        /// adapter of the control) ends when the workspace closes that smart part.
+        /// </summary>
+        [Fact]
+        public void AWorkItemEndsWhenTheWorkspaceClosesItsResponsibleSmartPart()
+        {
+            WorkItem root = new WorkItem();
+            root.InitializeRootWorkItem(new Builder());
+            root.Services.AddNew<ActionManager, IActionManager>();
+            WorkItemBase selection = root.WorkItems.AddNew<WorkItemBase>("selection");
+            using (var deck = new DeckWorkspace())
+            using (var view = new UserControl())
+            {
+                var smartPart = new SmartPartAdapter("TmSelectionSmartPart", view);
+                deck.Show(smartPart);
+                selection.RegisterTerminatingResponsibleItems(deck, smartPart);
+
+                deck.Close(smartPart);
+
+                Assert.Equal(WorkItemStatus.Terminated, selection.Status);
+            }
+        }
+
+        public class Consumer
+        {
+            [ServiceDependency]
+            public IExtendedTypeCatalogService TypeCatalog { get; set; }
+        }
+    }
+}
