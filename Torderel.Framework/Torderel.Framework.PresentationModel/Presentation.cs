@@ -81,7 +81,7 @@ namespace Torderel.Framework.PresentationModel
         /// <see cref="PresentationAdded"/> for a new one only when <paramref name="publishPresentationAdded"/> is true.</summary>
         IPresentation AddNewPresentation(string key, UIWorkItem workItem, bool publishPresentationAdded);
 
-        /// <summary>Gets the presentation for the key; creates it when there is none.</summary>
+        /// <summary>Gets the presentation for the key, or null when there is none.</summary>
         IPresentation GetPresentation(string key, WorkItemModel.WorkItem workItem);
 
         /// <summary>Gets the presentation for the key read from the handler; creates it when there is none.</summary>
@@ -243,7 +243,8 @@ namespace Torderel.Framework.PresentationModel
         /// <inheritdoc />
         public IPresentation GetPresentation(string key, WorkItemModel.WorkItem workItem)
         {
-            return this.AddNewPresentation(key, workItem as UIWorkItem);
+            IPresentation presentation;
+            return key != null && this.presentations.TryGetValue(key, out presentation) ? presentation : null;
         }
 
         /// <inheritdoc />

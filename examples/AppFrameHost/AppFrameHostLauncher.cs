@@ -113,12 +113,9 @@ namespace AppFrameHost
         /// </summary>
         protected override void OnApplicationStart()
         {
-            // The application's presentation (the shell's title) reads its text from the example's texts.
+            // The example's texts (the profile's presentation, the shell's title, reads from them).
             IResourceDataManager resourceDataManager = this.RootWorkItem.Services.Get<IResourceDataManager>();
             resourceDataManager.ResourceDataHandlers.Add(new ResourceManagerResourceDataHandler(ProfileKey, new ResourceManager("AppFrameHost.Texts", typeof(AppFrameHostLauncher).Assembly)));
-            IPresentation presentation = this.RootWorkItem.Services.Get<IPresentationManager>().AddNewPresentation(ProfileKey, this.RootWorkItem);
-            presentation.ResourceDataHandlerRef = ProfileKey;
-            presentation.Update();
 
             IMessageManager messageManager = this.RootWorkItem.Services.Get<IMessageManager>();
             string messagesFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, MessagesFile);

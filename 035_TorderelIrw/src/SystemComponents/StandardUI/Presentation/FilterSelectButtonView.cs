@@ -155,7 +155,7 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
             // The button image is taken from the apply-filter presentation. The first build of the
             // menus runs here, once the control has been created.
             IPresentation presentation = PresentationManager.GetPresentation("Torderel.Irw.Common.Bearbeiten.FilterAnwenden", this.WorkItem);
-            extendedDropDownButton1.Image = presentation.Image;
+            extendedDropDownButton1.Image = presentation != null ? presentation.Image : null;
             UpdateButton();
             base.OnCreateControl();
         }
@@ -242,7 +242,7 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
                             {
                                 ICommandBarControlTemplate manageFilter = commandBar.AddNewControlTemplate("Torderel.Irw.Common.StandardUI.FilterSelection.ManageFilter", "Filter verwalten...", CommandBarControlTemplateStyle.ToolbarButton);
                                 IPresentation presentation = PresentationManager.GetPresentation("Edit.FilterEdit", this.WorkItem);
-                                manageFilter.Image = presentation.Image;
+                                manageFilter.Image = presentation != null ? presentation.Image : null;
                                 parent.AddControlTemplateBefore(manageFilter, sibling);
                             }
                             // Only "no filter", the saved filters and the temp filter are tracked
@@ -323,7 +323,7 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
                         {
                             ICommandBarControlTemplate manageFilter = commandBarHost.AddNewControlTemplate("Torderel.Irw.Common.StandardUI.FilterSelection.ManageFilter", "Filter verwalten...", CommandBarControlTemplateStyle.ToolbarButton);
                             IPresentation presentation = PresentationManager.GetPresentation("Edit.FilterEdit", this.WorkItem);
-                            manageFilter.Image = presentation.Image;
+                            manageFilter.Image = presentation != null ? presentation.Image : null;
                             menu.AddControlTemplate(manageFilter);
                         }
                         string name = "<Kein Filter>";
