@@ -379,7 +379,7 @@ namespace Torderel.Irw.Kernel
         /// <param name="item">The workspace or the smart part.</param>
         public void UnregisterTerminatingResponsibleItems(object item)
         {
-            foreach (var entry in this.terminatingResponsibleItems.Where(e => Equals(e.Key, item) || Equals(e.Value, item)).ToList())
+            foreach (var entry in this.terminatingResponsibleItems.Where(e => Equals(e.Key, item) || Equals(WorkspaceComposer.Unwrap(e.Value), WorkspaceComposer.Unwrap(item))).ToList())
             {
                 entry.Key.SmartPartClosing -= this.OnResponsibleWorkspaceSmartPartClosing;
                 this.terminatingResponsibleItems.Remove(entry.Key);
@@ -705,7 +705,7 @@ namespace Torderel.Irw.Kernel
         {
             IWorkspace workspace = sender as IWorkspace;
             object smartPart;
-            if (workspace != null && e != null && this.terminatingResponsibleItems.TryGetValue(workspace, out smartPart) && Equals(smartPart, e.SmartPart))
+            if (workspace != null && e != null && this.terminatingResponsibleItems.TryGetValue(workspace, out smartPart) && Equals(WorkspaceComposer.Unwrap(smartPart), WorkspaceComposer.Unwrap(e.SmartPart)))
             {
                 this.OnTerminatingResponsibleSmartPartClosing(sender, e);
             }
