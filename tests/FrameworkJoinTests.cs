@@ -66,6 +66,39 @@ namespace Irw.Tests
             }
         }
 
+        /// <summary>
+        /// A work item under a work item of the application frame (the start page under its configuration work
+        /// item, a customer list under the entry point) is a use case of its own: going from the start page to the
+        /// list and back deactivates the one left and activates the start page's use case again (its refresh).
+        /// </summary>
+        [Fact]
+        public void UseCasesUnderTheApplicationFrameTakeTurnsBeingActive()
+        {
+            WorkItem root = new WorkItem();
+            root.InitializeRootWorkItem(new Builder());
+            root.Services.AddNew<ActionManager, IActionManager>();
+            WorkItemBase startPage = root.WorkItems.AddNew<ApplicationWorkItemBase>("startPageConfig").WorkItems.AddNew<WorkItemBase>("startPage");
+            WorkItemBase list = root.WorkItems.AddNew<EntryPoint>("entryPoint").WorkItems.AddNew<WorkItemBase>("list");
+            WorkItemBase edit = list.WorkItems.AddNew<WorkItemBase>("edit");
+            int startPageActivations = 0;
+            startPage.UseCaseActivated += (sender, e) => startPageActivations++;
+
+            startPage.Activate();
+            edit.Activate();
+            startPage.Activate();
+
+            Assert.Equal(2, startPageActivations);
+            Assert.Same(startPage, startPage.TopLevelWorkItem);
+            Assert.Same(list, edit.TopLevelWorkItem);
+            Assert.False(list.IsUseCaseActive);
+            Assert.Same(startPage, WorkItemBase.ActiveTopLevelWorkItem);
+        }
+
+        [EntryPointWorkItem]
+        public class EntryPoint : WorkItemBase
+        {
+        }
+
         public class Consumer
         {
             [ServiceDependency]

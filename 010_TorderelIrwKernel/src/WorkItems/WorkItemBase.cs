@@ -219,18 +219,21 @@ namespace Torderel.Irw.Kernel
         }
 
         /// <summary>
-        /// Whether the work item is the top of its use case: its parent is no <see cref="WorkItemBase"/>.
+        /// Whether the work item is the top of its use case: its parent is no <see cref="WorkItemBase"/>,
+        /// or a work item of the application frame (see <see cref="GetTopLevelWorkItem"/>).
         /// </summary>
         public bool IsTopLevelWorkItem
         {
-            get { return !(this.Parent is WorkItemBase); }
+            get { return !(this.Parent is WorkItemBase) || IsFrameWorkItem(this.Parent); }
         }
         #endregion
 
         #region Methods
         /// <summary>
         /// The top-level work item above (or equal to) the given one: the last
-        /// <see cref="WorkItemBase"/> on the way up, or the given work item when it is none.
+        /// <see cref="WorkItemBase"/> on the way up below a work item of the application frame (an
+        /// <see cref="ApplicationWorkItemBase"/> or an entry point, whose children are use cases of
+        /// their own), or the given work item when it is none.
         /// </summary>
         /// <param name="workItem">The work item to start from.</param>
         public static WorkItem GetTopLevelWorkItem(WorkItem workItem)
@@ -240,9 +243,17 @@ namespace Torderel.Irw.Kernel
             while (current != null)
             {
                 result = current;
-                current = current.Parent as WorkItemBase;
+                current = IsFrameWorkItem(current.Parent) ? null : current.Parent as WorkItemBase;
             }
             return result;
+        }
+
+        /// <summary>Whether the work item belongs to the application frame: an
+        /// <see cref="ApplicationWorkItemBase"/> or an <see cref="EntryPointWorkItemAttribute"/> work item.</summary>
+        private static bool IsFrameWorkItem(WorkItem workItem)
+        {
+            return workItem is ApplicationWorkItemBase
+                || (workItem != null && Attribute.IsDefined(workItem.GetType(), typeof(EntryPointWorkItemAttribute), true));
         }
 
         /// <summary>
@@ -600,7 +611,7 @@ namespace Torderel.Irw.Kernel
 
         /// <summary>
         /// Notes the work item as the last active one of its use case and, when the use case was
-        /// not active, activates the use case.
+        /// not active, deactivates the use case active before and activates this one.
         /// </summary>
         protected override void OnActivated()
         {
@@ -616,9 +627,36 @@ namespace Torderel.Irw.Kernel
             }
             if (!top.IsUseCaseActive)
             {
+                WorkItemBase previous = ActiveTopLevelWorkItem;
+                if (previous != null && previous != top && previous.IsUseCaseActive)
+                {
+                    previous.DeactivateUseCase();
+                }
                 top.IsUseCaseActive = true;
                 ActiveTopLevelWorkItem = top;
                 top.OnUseCaseActivated();
+            }
+        }
+
+        /// <summary>
+        /// Deactivates the use case of this top-level work item and its active work items, so that
+        /// activating one of them again activates the use case again.
+        /// </summary>
+        private void DeactivateUseCase()
+        {
+            for (WorkItem item = this.LastActiveUseCaseWorkItem; item != null && item != this; item = item.Parent)
+            {
+                item.Deactivate();
+            }
+            this.Deactivate();
+            if (this.IsUseCaseActive)
+            {
+                this.IsUseCaseActive = false;
+                if (ActiveTopLevelWorkItem == this)
+                {
+                    ActiveTopLevelWorkItem = null;
+                }
+                this.OnUseCaseDeactivated();
             }
         }
 
