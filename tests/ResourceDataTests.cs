@@ -48,15 +48,18 @@ namespace Irw.Tests
             try
             {
                 PrgEinstellungenWorkItem settings = root.WorkItems.AddNew<PrgEinstellungenWorkItem>();
+                string[] pages = null;
                 using (var timer = new Timer { Interval = 100 })
                 {
-                    // The dialog is modal: it is closed once it is open.
+                    // The dialog is modal: its pages are read once it is open, then it is closed (which ends the work item).
                     timer.Tick += (sender, e) =>
                     {
                         Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => Descendants(f).OfType<PrgEinstellungenView>().Any());
                         if (dialog != null)
                         {
                             timer.Stop();
+                            PrgEinstellungenView view = Descendants(dialog).OfType<PrgEinstellungenView>().Single();
+                            pages = Descendants(view).OfType<ListBox>().Single().Items.Cast<object>().Select(i => i.ToString()).ToArray();
                             dialog.Close();
                         }
                     };
@@ -64,10 +67,7 @@ namespace Irw.Tests
                     settings.Run();
                 }
 
-                PrgEinstellungenView view = settings.Items.FindByType<PrgEinstellungenView>().Single();
-                Assert.Equal(
-                    new[] { "Allgemein", "Verfahren", "Pfade", "Proxy", "Ausgabe", "Berater", "Übermittler" },
-                    Descendants(view).OfType<ListBox>().Single().Items.Cast<object>().Select(i => i.ToString()));
+                Assert.Equal(new[] { "Allgemein", "Verfahren", "Pfade", "Proxy", "Ausgabe", "Berater", "Übermittler" }, pages);
             }
             finally
             {
