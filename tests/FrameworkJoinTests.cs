@@ -1,9 +1,12 @@
+using System.Data;
+using System.Linq;
 using System.Windows.Forms;
 using Torderel.Framework.ActionModel;
 using Torderel.Framework.Collections;
 using Torderel.Framework.ObjectBuilder;
 using Torderel.Framework.PresentationModel.SmartParts;
 using Torderel.Framework.ServiceModel;
+using Torderel.Framework.Windows.Controls;
 using Torderel.Framework.Windows.Forms;
 using Torderel.Framework.WorkItemModel;
 using Torderel.Irw.Kernel;
@@ -92,6 +95,72 @@ namespace Irw.Tests
             Assert.Same(list, edit.TopLevelWorkItem);
             Assert.False(list.IsUseCaseActive);
             Assert.Same(startPage, WorkItemBase.ActiveTopLevelWorkItem);
+        }
+
+        /// <summary>
+        /// The grid of a template dialog (026 RdlFileView): its handler of BeforeExitEditMode ends the editing itself
+        /// (StopEditMode) and makes the grid read-only again; ending the rename raises the handler once (it raised
+        /// itself endlessly, a stack overflow).
+        /// </summary>
+        [Fact]
+        public void AHandlerEndingTheEditingItselfIsRaisedOnce()
+        {
+            using (var form = new Form())
+            {
+                ExtendedGrid grid = ShownGrid(form);
+                int raised = 0;
+                grid.BeforeExitEditMode += (sender, e) =>
+                {
+                    if (++raised == 1)
+                    {
+                        grid.StopEditMode();
+                        grid.ReadOnly = true;
+                    }
+                };
+                grid.ReadOnly = false;
+                grid.StartEditMode(grid.GetRows()[0].GridCells[1]);
+
+                grid.StopEditMode();
+
+                Assert.Equal(1, raised);
+                Assert.False(((DataGridView)grid.PlatformObject).IsCurrentCellInEditMode);
+            }
+        }
+
+        /// <summary>
+        /// The list browser's search hides the current row too (the row at the currency manager's position), and a
+        /// list browser is read-only unless its caller allows editing: its cells do not start editing.
+        /// </summary>
+        [Fact]
+        public void TheSearchHidesTheCurrentRowAndTheListIsReadOnly()
+        {
+            using (var form = new Form())
+            {
+                ExtendedGrid grid = ShownGrid(form);
+                var platform = (DataGridView)grid.PlatformObject;
+                platform.CurrentCell = platform.Rows[0].Cells[1];
+
+                grid.SimpleSearch("See", null);
+
+                Assert.Equal(new[] { "Seebad Ahlbeck" }, grid.GetVisibleRows(0).Select(r => r.GridCells[1].Text).ToArray());
+                platform.CurrentCell = platform.Rows[1].Cells[1];
+                Assert.False(platform.BeginEdit(false));
+            }
+        }
+
+        private static ExtendedGrid ShownGrid(Form form)
+        {
+            var table = new DataTable();
+            table.Columns.Add("Nummer");
+            table.Columns.Add("Name");
+            table.Rows.Add("10001", "Alpha GmbH");
+            table.Rows.Add("10002", "Seebad Ahlbeck");
+            var grid = new ExtendedGrid { Dock = DockStyle.Fill };
+            form.Controls.Add(grid);
+            form.Show();
+            grid.DataSource = table;
+            Application.DoEvents();
+            return grid;
         }
 
         [EntryPointWorkItem]

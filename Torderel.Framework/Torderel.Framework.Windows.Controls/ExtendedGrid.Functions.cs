@@ -112,6 +112,17 @@ namespace Torderel.Framework.Windows.Controls
         private void ApplyFilter(Func<GridRow, bool> predicate)
         {
             CurrencyManager manager = this.grid.DataSource == null ? null : this.BindingContext[this.grid.DataSource, this.grid.DataMember] as CurrencyManager;
+            IList<GridRow> rows = this.GetRows();
+            List<bool> shown = rows.Select(predicate).ToList();
+
+            // The row at the currency manager's position can not be hidden: the position first moves to a row that
+            // stays visible (with none, the row at the position stays).
+            int staying = shown.IndexOf(true);
+            if (manager != null && staying >= 0 && manager.Position >= 0 && manager.Position < rows.Count && !shown[manager.Position])
+            {
+                manager.Position = rows[staying].Index;
+            }
+
             if (manager != null)
             {
                 manager.SuspendBinding();
@@ -120,9 +131,9 @@ namespace Torderel.Framework.Windows.Controls
             try
             {
                 this.grid.CurrentCell = null;
-                foreach (GridRow row in this.GetRows())
+                for (int i = 0; i < rows.Count; i++)
                 {
-                    row.Visible = predicate(row);
+                    rows[i].Visible = shown[i] || (staying < 0 && manager != null && manager.Position == rows[i].Index);
                 }
             }
             finally
@@ -173,7 +184,7 @@ namespace Torderel.Framework.Windows.Controls
 
         private void OnGridKeyPress(object sender, KeyPressEventArgs e)
         {
-            if (char.IsControl(e.KeyChar) || this.grid.IsCurrentCellInEditMode || this.grid.CurrentCell == null || !this.grid.ReadOnly)
+            if (char.IsControl(e.KeyChar) || this.grid.IsCurrentCellInEditMode || this.grid.CurrentCell == null || !this.readOnly)
             {
                 return;
             }

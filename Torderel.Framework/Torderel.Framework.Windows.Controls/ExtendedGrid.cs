@@ -23,7 +23,8 @@ namespace Torderel.Framework.Windows.Controls
         private object dataSource;
         private int updateCount;
         private bool multiSelect = true;
-        private bool readOnly;
+        private bool readOnly = true;
+        private bool exitingEditMode;
         private string valueMember;
         private GridHeaderClickAction headerClickAction;
         private Color rowAlternateBackColor = Color.Empty;
@@ -53,6 +54,7 @@ namespace Torderel.Framework.Windows.Controls
             this.grid.BackgroundColor = SystemColors.Window;
             this.grid.SelectionChanged += this.OnGridSelectionChanged;
             this.grid.CellDoubleClick += this.OnGridCellDoubleClick;
+            this.grid.ColumnAdded += (sender, e) => e.Column.ReadOnly = this.readOnly && e.Column.Name != CheckBoxColumnName;
             this.grid.KeyDown += this.OnGridKeyDown;
             this.grid.KeyPress += this.OnGridKeyPress;
             this.grid.DataBindingComplete += this.OnGridDataBindingComplete;
@@ -329,8 +331,9 @@ namespace Torderel.Framework.Windows.Controls
             }
         }
 
-        /// <summary>Gets or sets whether the cells can not be edited.</summary>
-        [DefaultValue(false)]
+        /// <summary>Gets or sets whether the cells of the data columns can not be edited (the check box column
+        /// stays editable); the callers that edit in place allow it for the time of the editing.</summary>
+        [DefaultValue(true)]
         public bool ReadOnly
         {
             get
@@ -341,7 +344,10 @@ namespace Torderel.Framework.Windows.Controls
             set
             {
                 this.readOnly = value;
-                this.grid.ReadOnly = value;
+                foreach (DataGridViewColumn column in this.grid.Columns)
+                {
+                    column.ReadOnly = value && column.Name != CheckBoxColumnName;
+                }
             }
         }
 
@@ -1395,11 +1401,21 @@ namespace Torderel.Framework.Windows.Controls
 
         private void OnGridCellValidating(object sender, DataGridViewCellValidatingEventArgs e)
         {
+            // A handler that ends the editing itself (StopEditMode) validates again: it is not raised again meanwhile.
             EventHandler<BeforeExitEditModeEventArgs> handler = this.BeforeExitEditMode;
-            if (handler != null && this.grid.IsCurrentCellInEditMode && e.RowIndex >= 0)
+            if (handler != null && !this.exitingEditMode && this.grid.IsCurrentCellInEditMode && e.RowIndex >= 0)
             {
                 var args = new BeforeExitEditModeEventArgs(this.GetGridRow(this.grid.Rows[e.RowIndex]).GridCells[e.ColumnIndex]);
-                handler(this, args);
+                this.exitingEditMode = true;
+                try
+                {
+                    handler(this, args);
+                }
+                finally
+                {
+                    this.exitingEditMode = false;
+                }
+
                 e.Cancel = args.Cancel;
             }
         }
