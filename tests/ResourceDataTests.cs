@@ -49,17 +49,18 @@ namespace Irw.Tests
             {
                 PrgEinstellungenWorkItem settings = root.WorkItems.AddNew<PrgEinstellungenWorkItem>();
                 string[] pages = null;
+
+                // Closing the dialog ends its work item (its responsible smart part): the pages are read before.
+                settings.Terminating += (sender, e) => pages = pages ?? Pages(settings);
                 using (var timer = new Timer { Interval = 100 })
                 {
-                    // The dialog is modal: its pages are read once it is open, then it is closed (which ends the work item).
+                    // The dialog is modal: it is closed once it is open.
                     timer.Tick += (sender, e) =>
                     {
                         Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => Descendants(f).OfType<PrgEinstellungenView>().Any());
                         if (dialog != null)
                         {
                             timer.Stop();
-                            PrgEinstellungenView view = Descendants(dialog).OfType<PrgEinstellungenView>().Single();
-                            pages = Descendants(view).OfType<ListBox>().Single().Items.Cast<object>().Select(i => i.ToString()).ToArray();
                             dialog.Close();
                         }
                     };
@@ -67,12 +68,21 @@ namespace Irw.Tests
                     settings.Run();
                 }
 
-                Assert.Equal(new[] { "Allgemein", "Verfahren", "Pfade", "Proxy", "Ausgabe", "Berater", "Übermittler" }, pages);
+                Assert.Equal(new[] { "Allgemein", "Verfahren", "Pfade", "Proxy", "Ausgabe", "Berater", "Übermittler" }, pages ?? Pages(settings));
             }
             finally
             {
                 root.Terminate();
             }
+        }
+
+        /// <summary>
+        /// The pages the settings dialog's view lists.
+        /// </summary>
+        private static string[] Pages(PrgEinstellungenWorkItem settings)
+        {
+            PrgEinstellungenView view = settings.Items.FindByType<PrgEinstellungenView>().Single();
+            return Descendants(view).OfType<ListBox>().Single().Items.Cast<object>().Select(i => i.ToString()).ToArray();
         }
 
         /// <summary>

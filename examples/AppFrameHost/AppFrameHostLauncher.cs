@@ -8,7 +8,6 @@ using Torderel.Framework.Environment;
 using Torderel.Framework.Messages;
 using Torderel.Framework.ObjectBuilder;
 using Torderel.Framework.PlugInModel;
-using Torderel.Framework.PresentationModel;
 using Torderel.Framework.ResourceDataModel;
 using Torderel.Framework.ServiceModel;
 using Torderel.Framework.SettingsModel;
