@@ -1,9 +1,14 @@
+using System;
+using System.Collections.Generic;
 using System.Data;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Torderel.Framework.ActionModel;
 using Torderel.Framework.Collections;
+using Torderel.Framework.ConfigurationModel;
 using Torderel.Framework.ObjectBuilder;
+using Torderel.Framework.PresentationModel.Help;
 using Torderel.Framework.PresentationModel.SmartParts;
 using Torderel.Framework.ServiceModel;
 using Torderel.Framework.Windows.Controls;
@@ -146,6 +151,47 @@ namespace Irw.Tests
                 platform.CurrentCell = platform.Rows[1].Cells[1];
                 Assert.False(platform.BeginEdit(false));
             }
+        }
+
+        /// <summary>
+        /// The help designer's Speichern (038 HelpDataIssues calls the data handler's SaveConfiguration) keeps the
+        /// help data in the file of the storage provider HelpManagerStorageProvider; the help manager of the next
+        /// start reads them: the control's help info with its link, and the view's adapter by the view's name.
+        /// </summary>
+        [Fact]
+        public void SavedHelpDataAreThereAfterARestart()
+        {
+            string directory = Path.Combine(Path.GetTempPath(), "FrameworkJoinTests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(directory);
+            string config = Path.Combine(directory, "Program.exe.config");
+            File.WriteAllText(config, "<configuration><torderel.configuration><storageProvider key=\"HelpManagerStorageProvider\">"
+                + "<param name=\"FileName\" value=\"" + Path.Combine(directory, "Help.config") + "\" /></storageProvider></torderel.configuration></configuration>");
+            try
+            {
+                IHelpDataHandler handler = StartedHelpManager(config).GetHelpDataHandler();
+                IHelpLink link = handler.AddNewHelpLink("Kunden.Name_1", typeof(HelpLinkUrl), string.Empty, new Dictionary<string, object> { { "url", "http://hilfe.example/kunden" } });
+                handler.AddNewHelpInfo("KundenView.Kunden.Name").AppendNewHelpLinkRef(link, string.Empty, false, true);
+                handler.AddNewHelpObjectAdapter("Kunden", null, new UserControl { Name = "Kunden" }, new Dictionary<string, object> { { "objectHelpId", "KundenView.Kunden" } });
+                handler.GetType().GetMethod("SaveConfiguration").Invoke(handler, null);
+
+                IHelpManager restarted = StartedHelpManager(config);
+
+                IHelpLink read = restarted.GetHelpInfo("KundenView.Kunden.Name").HelpLinkRefs.Single().HelpLink;
+                Assert.Equal("http://hilfe.example/kunden", read.CustomParameters["url"]);
+                Assert.Equal("KundenView.Kunden", restarted.GetHelpObjectAdapter(new UserControl { Name = "Kunden" }).ObjectHelpId);
+            }
+            finally
+            {
+                Directory.Delete(directory, true);
+            }
+        }
+
+        private static IHelpManager StartedHelpManager(string config)
+        {
+            WorkItem root = new WorkItem();
+            root.InitializeRootWorkItem(new Builder());
+            root.Services.Add<IConfigurationManager>(new ConfigurationManager(config));
+            return root.Services.AddNew<HelpManager, IHelpManager>();
         }
 
         private static ExtendedGrid ShownGrid(Form form)

@@ -1,10 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using System.Xml.Linq;
 using Torderel.Framework.ActionModel;
 using Torderel.Framework.Collections;
+using Torderel.Framework.ConfigurationModel;
 using Torderel.Framework.Diagnostics;
 using Torderel.Framework.PlugInModel;
 using Torderel.Framework.PresentationModel.SmartParts;
@@ -292,7 +296,8 @@ namespace Torderel.Framework.PresentationModel.Help
 
     /// <summary>
     /// Help links, infos, states and object adapters held in memory. <see cref="SaveConfiguration"/> keeps their
-    /// present state as the setup that <see cref="ReloadFromSetup"/> puts back.
+    /// present state as the setup that <see cref="ReloadFromSetup"/> puts back, and writes the links, infos and
+    /// adapters to <see cref="FileName"/>, which <see cref="LoadConfiguration"/> reads.
     /// </summary>
     public class HelpDataHandler : IHelpDataHandler
     {
@@ -327,6 +332,9 @@ namespace Torderel.Framework.PresentationModel.Help
 
         /// <summary>Gets or sets the action manager that action links run their actions with.</summary>
         public IActionManager ActionManager { get; set; }
+
+        /// <summary>Gets or sets the file the help data are kept in, or null.</summary>
+        public string FileName { get; set; }
 
         /// <inheritdoc />
         public IHelpLink AddNewHelpLink(string key, Type helpLinkType, string presentationRef, IDictionary<string, object> parameters)
@@ -405,7 +413,19 @@ namespace Torderel.Framework.PresentationModel.Help
         /// <inheritdoc />
         public IHelpObjectAdapter GetHelpObjectAdapter(object adaptedObject)
         {
-            return this.HelpObjectAdapters.Values.FirstOrDefault(a => ReferenceEquals(a.AdaptedObject, adaptedObject));
+            IHelpObjectAdapter adapter = this.HelpObjectAdapters.Values.FirstOrDefault(a => ReferenceEquals(a.AdaptedObject, adaptedObject));
+            var control = adaptedObject as Control;
+            if (adapter == null && control != null)
+            {
+                // An adapter read from the file takes the control of its name when that is first asked for.
+                adapter = this.HelpObjectAdapters.Values.FirstOrDefault(a => a.AdaptedObject == null && a.ObjectId == control.Name);
+                if (adapter != null)
+                {
+                    adapter.AdaptedObject = control;
+                }
+            }
+
+            return adapter;
         }
 
         /// <inheritdoc />
@@ -422,6 +442,92 @@ namespace Torderel.Framework.PresentationModel.Help
         /// </summary>
         public void SaveConfiguration()
         {
+            this.setup = new HelpDataHandler(this.Key);
+            CopyInto(this, this.setup, true);
+            if (string.IsNullOrEmpty(this.FileName))
+            {
+                return;
+            }
+
+            var root = new XElement("helpData", new XAttribute("key", this.Key));
+            foreach (IHelpLink link in this.HelpLinks.Values)
+            {
+                root.Add(new XElement(
+                    "helpLink",
+                    new XAttribute("key", link.Key),
+                    new XAttribute("type", link.HelpLinkType.AssemblyQualifiedName),
+                    new XAttribute("presentationRef", link.PresentationRef ?? string.Empty),
+                    new XAttribute("value", link.Value ?? string.Empty),
+                    link.CustomParameters.Select(p => new XElement("param", new XAttribute("name", p.Key), new XAttribute("value", Convert.ToString(p.Value, CultureInfo.InvariantCulture) ?? string.Empty)))));
+            }
+
+            foreach (IHelpInfo info in this.HelpInfos.Values)
+            {
+                root.Add(new XElement(
+                    "helpInfo",
+                    new XAttribute("key", info.Value),
+                    info.HelpLinkRefs.Select(r => new XElement("helpLinkRef", new XAttribute("link", r.HelpLinkWithoutState.Key), new XAttribute("presentationRef", r.PresentationRef ?? string.Empty)))));
+            }
+
+            foreach (IHelpObjectAdapter adapter in this.HelpObjectAdapters.Values)
+            {
+                root.Add(new XElement(
+                    "helpObjectAdapter",
+                    new XAttribute("objectId", adapter.ObjectId ?? string.Empty),
+                    new XAttribute("objectHelpId", adapter.ObjectHelpId ?? string.Empty),
+                    new XAttribute("normalized", adapter.IsNormalizedHelpObjectAdapter),
+                    adapter.SubObjectHelpInfos.Select(i => new XElement("subObject", new XAttribute("objectId", i.ObjectId ?? string.Empty), new XAttribute("objectHelpId", i.ObjectHelpId ?? string.Empty)))));
+            }
+
+            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(this.FileName)));
+            root.Save(this.FileName);
+        }
+
+        /// <summary>
+        /// Reads the links, infos and adapters that <see cref="SaveConfiguration"/> wrote to <see cref="FileName"/>
+        /// (nothing when there is no file) and keeps them as the setup.
+        /// </summary>
+        public void LoadConfiguration()
+        {
+            if (string.IsNullOrEmpty(this.FileName) || !File.Exists(this.FileName))
+            {
+                return;
+            }
+
+            XElement root = XDocument.Load(this.FileName).Root;
+            foreach (XElement link in root.Elements("helpLink"))
+            {
+                IHelpLink helpLink = this.AddNewHelpLink(
+                    (string)link.Attribute("key"),
+                    Type.GetType((string)link.Attribute("type"), true),
+                    (string)link.Attribute("presentationRef"),
+                    link.Elements("param").ToDictionary(p => (string)p.Attribute("name"), p => (object)(string)p.Attribute("value")));
+                helpLink.Value = (string)link.Attribute("value");
+            }
+
+            foreach (XElement info in root.Elements("helpInfo"))
+            {
+                IHelpInfo helpInfo = this.AddNewHelpInfo((string)info.Attribute("key"));
+                foreach (XElement linkRef in info.Elements("helpLinkRef"))
+                {
+                    IHelpLink helpLink;
+                    if (this.HelpLinks.TryGetValue((string)linkRef.Attribute("link"), out helpLink))
+                    {
+                        helpInfo.AppendNewHelpLinkRef(helpLink, (string)linkRef.Attribute("presentationRef"), false, true);
+                    }
+                }
+            }
+
+            foreach (XElement adapter in root.Elements("helpObjectAdapter"))
+            {
+                var parameters = new Dictionary<string, object>
+                {
+                    { "objectHelpId", (string)adapter.Attribute("objectHelpId") },
+                    { "subObjectHelpInfos", adapter.Elements("subObject").Select(i => (ISubObjectHelpInfo)new SubObjectHelpInfo((string)i.Attribute("objectId"), (string)i.Attribute("objectHelpId"))).ToList() },
+                };
+                this.AddNewHelpObjectAdapter((string)adapter.Attribute("objectId"), null, null, parameters).IsNormalizedHelpObjectAdapter = (bool)adapter.Attribute("normalized");
+            }
+
             this.setup = new HelpDataHandler(this.Key);
             CopyInto(this, this.setup, true);
         }
@@ -463,6 +569,9 @@ namespace Torderel.Framework.PresentationModel.Help
     [Service(typeof(IHelpManager))]
     public class HelpManager : IHelpManager, IHelpProvider
     {
+        /// <summary>The key of the storage provider that names the file of the help data.</summary>
+        public const string StorageProviderKey = "HelpManagerStorageProvider";
+
         private readonly List<IHelpDataHandler> handlers = new List<IHelpDataHandler>();
 
         /// <summary>
@@ -484,6 +593,28 @@ namespace Torderel.Framework.PresentationModel.Help
                 foreach (HelpDataHandler handler in this.handlers.OfType<HelpDataHandler>())
                 {
                     handler.ActionManager = value;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Sets the configuration manager: the data handler keeps its help data in the file of the storage provider
+        /// "HelpManagerStorageProvider" (its FileName, beside the program unless rooted) and reads them from there.
+        /// </summary>
+        [ServiceDependency(Required = false)]
+        public IConfigurationManager ConfigurationManager
+        {
+            set
+            {
+                IKeyedObjectCollection<IStorageProviderSetup> providers = value == null ? null : value.GetStorageProviders(null);
+                object fileName;
+                if (providers != null && providers.Contains(StorageProviderKey) && providers[StorageProviderKey].CustomParameters.TryGetValue("FileName", out fileName) && fileName is string)
+                {
+                    foreach (HelpDataHandler handler in this.handlers.OfType<HelpDataHandler>())
+                    {
+                        handler.FileName = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, (string)fileName);
+                        handler.LoadConfiguration();
+                    }
                 }
             }
         }
