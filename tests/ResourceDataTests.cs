@@ -48,6 +48,10 @@ namespace Irw.Tests
             try
             {
                 PrgEinstellungenWorkItem settings = root.WorkItems.AddNew<PrgEinstellungenWorkItem>();
+                string[] pages = null;
+
+                // Closing the dialog ends its work item (its responsible smart part): the pages are read before.
+                settings.Terminating += (sender, e) => pages = pages ?? Pages(settings);
                 using (var timer = new Timer { Interval = 100 })
                 {
                     // The dialog is modal: it is closed once it is open.
@@ -64,15 +68,21 @@ namespace Irw.Tests
                     settings.Run();
                 }
 
-                PrgEinstellungenView view = settings.Items.FindByType<PrgEinstellungenView>().Single();
-                Assert.Equal(
-                    new[] { "Allgemein", "Verfahren", "Pfade", "Proxy", "Ausgabe", "Berater", "Übermittler" },
-                    Descendants(view).OfType<ListBox>().Single().Items.Cast<object>().Select(i => i.ToString()));
+                Assert.Equal(new[] { "Allgemein", "Verfahren", "Pfade", "Proxy", "Ausgabe", "Berater", "Übermittler" }, pages ?? Pages(settings));
             }
             finally
             {
                 root.Terminate();
             }
+        }
+
+        /// <summary>
+        /// The pages the settings dialog's view lists.
+        /// </summary>
+        private static string[] Pages(PrgEinstellungenWorkItem settings)
+        {
+            PrgEinstellungenView view = settings.Items.FindByType<PrgEinstellungenView>().Single();
+            return Descendants(view).OfType<ListBox>().Single().Items.Cast<object>().Select(i => i.ToString()).ToArray();
         }
 
         /// <summary>
