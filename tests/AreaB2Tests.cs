@@ -128,7 +128,11 @@ namespace Irw.Tests
 
             PlugInSetup appFrame;
             Assert.True(root.Services.Get<IConfigurationManager>().TryRead(out appFrame, "Torderel.IrwBasis.SystemComponents.AppFrame.PlugIn", null));
-            plugInManager.LoadPlugIn(appFrame.PlugIns.Single());
+            foreach (var plugIn in appFrame.PlugIns)
+            {
+                plugInManager.LoadPlugIn(plugIn);
+            }
+
             Assert.True(root.Services.Contains(typeof(IExtendedGridExportService)));
             Assert.True(root.Services.Contains(typeof(IExtendedChartExportService)));
             Assert.NotNull(root.Services.Get<IDataelementManager>());
