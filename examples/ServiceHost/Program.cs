@@ -1,10 +1,14 @@
 using System;
 using System.Configuration;
+using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using Microsoft.Win32;
 using Torderel.Framework.DirectStart;
+using Torderel.Framework.ObjectBuilder;
+using Torderel.Framework.WorkItemModel;
+using Torderel.Irw.Kernel.DirectStart;
 using Torderel.Irw.Kernel.ProgramLink;
 using Torderel.Irw.Kernel.SimpleDirectStart;
 using Torderel.Irw.SystemComponents.ServiceProvider.Interface;
@@ -17,10 +21,11 @@ namespace ServiceHost
     /// Does the callers' part of the service provider loader, DynamicServiceProvider and the ProgramLink start, which
     /// no caller in the program does: registers the in-process service provider client (this program) by its ProgID
     /// in the registry and loads it through the loader; it serves the program's services from a
-    /// DynamicServiceProvider. Then registers the ProgramLink server as the server program does on "-RegServer",
-    /// launches it through IrwLauncher with consultant, client, year and data path, and, where Mono has no COM to
-    /// create the server, does COM's part in this process: the server the program's class factory creates, connected
-    /// to a client made as IrwLauncher makes it. It prints what the server receives.
+    /// DynamicServiceProvider. Then registers the ProgramLink server by starting itself as the server program with
+    /// "-RegServer", launches it through IrwLauncher with consultant, client, year and data path, and, where Mono has
+    /// no COM to create the server, does COM's part: starts the registered server program with "-Embedding" and the
+    /// client's data, which connects the server its class factory creates to a client made as IrwLauncher makes it.
+    /// It prints what the server receives.
     /// </summary>
     internal static class Program
     {
@@ -31,23 +36,128 @@ namespace ServiceHost
 
         /// <summary>
         /// Usage: ServiceHost BERATER MANDANT JAHR DATENPFAD [PROFIL [AKTION]]. Run it in the folder that holds the
-        /// launcher's configuration (Torderel.IrwBasis.Kernel.SimpleDirectStart.dll.config).
+        /// launcher's configuration (Torderel.IrwBasis.Kernel.SimpleDirectStart.dll.config). As the server program:
+        /// ServiceHost -RegServer|-UnregServer, or -Embedding|-Automation and the client's data.
         /// </summary>
         private static int Main(string[] args)
         {
-            int consultant, client, year;
-            if (args.Length < 4 || !int.TryParse(args[0], out consultant) || !int.TryParse(args[1], out client) || !int.TryParse(args[2], out year))
+            bool serverProgram = args.Length > 0 && new[] { "REGSERVER", "UNREGSERVER", "EMBEDDING", "AUTOMATION" }.Contains(args[0].TrimStart('-', '/').ToUpperInvariant());
+            int first = serverProgram ? 1 : 0;
+            int consultant = 0, client = 0, year = 0;
+            if (serverProgram && args.Length == 1)
+            {
+                return RunServerProgram(args, 0, 0, 0, null, null, null);
+            }
+
+            if (args.Length < first + 4 || !int.TryParse(args[first], out consultant) || !int.TryParse(args[first + 1], out client) || !int.TryParse(args[first + 2], out year))
             {
                 Console.Error.WriteLine("Usage: ServiceHost BERATER MANDANT JAHR DATENPFAD [PROFIL [AKTION]]");
+                Console.Error.WriteLine("       ServiceHost -RegServer|-UnregServer");
+                Console.Error.WriteLine("       ServiceHost -Embedding|-Automation BERATER MANDANT JAHR DATENPFAD [PROFIL [AKTION]]");
                 return 2;
             }
 
-            string dataPath = args[3];
-            string profile = args.Length > 4 ? args[4] : "RWTelemodulPro";
-            string action = args.Length > 5 ? args[5] : "Torderel.Irw.RWTelemodulPro.User.Welcome";
+            string dataPath = args[first + 3];
+            string profile = args.Length > first + 4 ? args[first + 4] : "RWTelemodulPro";
+            string action = args.Length > first + 5 ? args[first + 5] : "Torderel.Irw.RWTelemodulPro.User.Welcome";
+            if (serverProgram)
+            {
+                return RunServerProgram(args, consultant, client, year, dataPath, profile, action);
+            }
 
             LoadServiceProvider();
             return StartThroughProgramLink(consultant, client, year, dataPath, profile, action) ? 0 : 1;
+        }
+
+        /// <summary>
+        /// The ProgramLink server program, as the installer (-RegServer, -UnregServer) or COM (-Embedding,
+        /// -Automation) starts it: its launcher's class factory registrations, then the kernel's
+        /// LaunchedAsServerWorkItem, whose start acts on the switch. Started as server, it does COM's part: the
+        /// server its class factory creates, connected to a client made as IrwLauncher makes it from the client's
+        /// data (which COM would hand over).
+        /// </summary>
+        private static int RunServerProgram(string[] args, int consultant, int client, int year, string dataPath, string profile, string action)
+        {
+            ProgramLinkClassFactory.InitialRegistrations(args.Take(1).ToArray());
+            WorkItem root = new WorkItem();
+            root.InitializeRootWorkItem(new Builder());
+            root.Services.AddNew<DirectStartServerManager, IDirectStartServerManager>();
+            LaunchedAsServerWorkItem workItem = root.WorkItems.AddNew<LaunchedAsServerWorkItem>(DirectStartConstants.LaunchedAsServerWorkItem);
+            try
+            {
+                workItem.Run();
+            }
+            catch (InvalidOperationException ex)
+            {
+                Console.WriteLine("server program {0}: {1}", args[0], ex.Message);
+                return 1;
+            }
+
+            Console.WriteLine("server program {0}: {1}", args[0], workItem.LaunchMode);
+            var section = (DirectStartSection)ConfigurationManager.GetSection("directStartConfiguration");
+            if (workItem.LaunchMode == LaunchMode.RunForRegister)
+            {
+                foreach (DirectStartConfigurationElement server in section.DirectStartCollection)
+                {
+                    string clsid = server.ClsidAttrib.ToString("B", CultureInfo.InvariantCulture).ToUpperInvariant();
+                    using (RegistryKey key = Registry.ClassesRoot.OpenSubKey(@"CLSID\" + clsid + @"\LocalServer32"))
+                    using (RegistryKey alternative = Registry.ClassesRoot.OpenSubKey(@"Torderel.Irw.Kernel.ProgramLinkServer\CurVer"))
+                    {
+                        Console.WriteLine("registered {0} {1}: {2}, {3}", server.ProgIdAttrib, clsid,
+                            key == null ? "(missing)" : key.GetValue(null), alternative == null ? "(missing)" : alternative.GetValue(null));
+                    }
+                }
+
+                return 0;
+            }
+
+            if (dataPath == null)
+            {
+                Console.Error.WriteLine("Usage: ServiceHost -Embedding|-Automation BERATER MANDANT JAHR DATENPFAD [PROFIL [AKTION]]");
+                return 2;
+            }
+
+            DirectStartConfigurationElement serverInfo = section.DirectStartCollection.Cast<DirectStartConfigurationElement>().FirstOrDefault(s => s.AppProfileAttrib == profile);
+            if (serverInfo == null)
+            {
+                Console.WriteLine("server program: no server class for the profile {0}", profile);
+                return 1;
+            }
+
+            ProgramLinkActionHandler.TheProgramLinkActionHandler.ProgramLinkStart += (sender, e) => Console.WriteLine(
+                "ProgramLinkStart: Berater {0}, Mandant {1}, Jahr {2}, Datenpfad {3}, Aktion {4}, Profil {5}, Komponente {6}",
+                e.Data.Consultant, e.Data.Client, e.Data.Year, e.Data.DataPath, e.Data.ActionId, e.Data.ApplicationProfileKey, e.Data.CompId);
+            ProgramLinkServer programLinkServer = ProgramLinkServer.GetProgramLinkServer(null, true, serverInfo);
+            var simpleClient = new SimpleClient(consultant, client, year, dataPath) { ActionId = action };
+            short defined = ProgramLinkConstants.Undefined;
+            simpleClient.SetOBBSTR(ProgramLinkConstants.ApplicationProfile, profile, ref defined);
+            programLinkServer.CreateConnection(simpleClient, 0, ComponentId, string.Empty, string.Empty);
+            Console.WriteLine("connected {0}: {1}", programLinkServer.IsConnected, string.Join(", ",
+                programLinkServer.StartParameters.OrderBy(p => p.Key).Select(p => p.Key.ToString(CultureInfo.InvariantCulture) + "=" + p.Value)));
+            if (programLinkServer.IsConnected)
+            {
+                ControlServer(programLinkServer, simpleClient);
+            }
+
+            return programLinkServer.IsConnected ? 0 : 1;
+        }
+
+        /// <summary>
+        /// Starts a program as COM or the installer would (under this process's runtime) and passes its output on.
+        /// </summary>
+        private static int StartProgram(string path, string arguments)
+        {
+            var info = new ProcessStartInfo(Process.GetCurrentProcess().MainModule.FileName, "\"" + path + "\" " + arguments)
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true
+            };
+            using (Process program = Process.Start(info))
+            {
+                Console.Write(program.StandardOutput.ReadToEnd());
+                program.WaitForExit();
+                return program.ExitCode;
+            }
         }
 
         /// <summary>
@@ -87,18 +197,14 @@ namespace ServiceHost
 
         private static bool StartThroughProgramLink(int consultant, int client, int year, string dataPath, string profile, string action)
         {
-            // The server program's registration ("-RegServer"): its ProgID and class, and itself as the local server.
-            ProgramLinkClassFactory.InitialRegistrations2(new[] { "-RegServer" });
-            var section = (DirectStartSection)ConfigurationManager.GetSection("directStartConfiguration");
-            foreach (DirectStartConfigurationElement server in section.DirectStartCollection)
+            // The installer's part: the server program registers itself ("-RegServer").
+            string self = typeof(Program).Assembly.Location;
+            if (StartProgram(self, "-RegServer") != 0)
             {
-                string clsid = server.ClsidAttrib.ToString("B", CultureInfo.InvariantCulture);
-                using (RegistryKey key = Registry.ClassesRoot.OpenSubKey(@"CLSID\" + clsid + @"\LocalServer32"))
-                {
-                    Console.WriteLine("registered {0} {1}: {2}", server.ProgIdAttrib, clsid, key == null ? "(missing)" : key.GetValue(null));
-                }
+                return false;
             }
 
+            var section = (DirectStartSection)ConfigurationManager.GetSection("directStartConfiguration");
             using (var launcher = new IrwLauncher(ComponentId, profile))
             {
                 try
@@ -122,25 +228,15 @@ namespace ServiceHost
                 }
             }
 
-            // COM's part, which Mono lacks: the program registered for the class is started, its class factory creates
-            // the server, and the launcher connects the client it made.
+            // COM's part, which Mono lacks: the program registered for the class is started with "-Embedding"; where
+            // COM would hand it the client, the client's data go on its command line.
             DirectStartConfigurationElement serverInfo = section.DirectStartCollection.Cast<DirectStartConfigurationElement>().First(s => s.AppProfileAttrib == profile);
-            ProgramLinkActionHandler.TheProgramLinkActionHandler.ProgramLinkStart += (sender, e) => Console.WriteLine(
-                "ProgramLinkStart: Berater {0}, Mandant {1}, Jahr {2}, Datenpfad {3}, Aktion {4}, Profil {5}, Komponente {6}",
-                e.Data.Consultant, e.Data.Client, e.Data.Year, e.Data.DataPath, e.Data.ActionId, e.Data.ApplicationProfileKey, e.Data.CompId);
-            ProgramLinkServer programLinkServer = ProgramLinkServer.GetProgramLinkServer(null, true, serverInfo);
-            var simpleClient = new SimpleClient(consultant, client, year, dataPath) { ActionId = action };
-            short defined = ProgramLinkConstants.Undefined;
-            simpleClient.SetOBBSTR(ProgramLinkConstants.ApplicationProfile, profile, ref defined);
-            programLinkServer.CreateConnection(simpleClient, 0, ComponentId, string.Empty, string.Empty);
-            Console.WriteLine("connected {0}: {1}", programLinkServer.IsConnected, string.Join(", ",
-                programLinkServer.StartParameters.OrderBy(p => p.Key).Select(p => p.Key.ToString(CultureInfo.InvariantCulture) + "=" + p.Value)));
-            if (programLinkServer.IsConnected)
+            string clsid = serverInfo.ClsidAttrib.ToString("B", CultureInfo.InvariantCulture).ToUpperInvariant();
+            using (RegistryKey key = Registry.ClassesRoot.OpenSubKey(@"CLSID\" + clsid + @"\LocalServer32"))
             {
-                ControlServer(programLinkServer, simpleClient);
+                return StartProgram((string)key.GetValue(null), string.Format(CultureInfo.InvariantCulture, "-Embedding {0} {1} {2} \"{3}\" {4} {5}",
+                    consultant, client, year, dataPath, profile, action)) == 0;
             }
-
-            return programLinkServer.IsConnected;
         }
 
         /// <summary>

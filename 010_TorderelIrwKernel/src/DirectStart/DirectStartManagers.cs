@@ -23,7 +23,7 @@ namespace Torderel.Irw.Kernel.DirectStart
         public DirectStartHandler(string serverProgId, Guid serverClassId)
         {
             this.parameters["serverProgId"] = serverProgId;
-            this.parameters["serverClassId"] = serverClassId.ToString("B", CultureInfo.InvariantCulture).ToUpperInvariant();
+            this.parameters["serverClassId"] = serverClassId.ToString("D", CultureInfo.InvariantCulture).ToUpperInvariant();
         }
 
         /// <inheritdoc/>

@@ -171,6 +171,15 @@ namespace Torderel.Irw.Kernel.DirectStart
 		#region Programmstart
 
 		/// <summary>
+		/// The server program's start: the switches it was started with decide the launch mode.
+		/// </summary>
+		protected override void OnRunStarted()
+		{
+			base.OnRunStarted();
+			RegisterOnDemand();
+		}
+
+		/// <summary>
 		/// Only the first recognised switch is acted on; the loop stops after it. Switches match in
 		/// any case, with or without a leading '-' or '/'.
 		/// </summary>

@@ -299,9 +299,18 @@ namespace Torderel.Irw.Kernel.ProgramLink
             Guid cls = this.ServerInfo.ClsidAttrib;
             // Flag value 4 is passed as registration flags with context 0, exactly as given;
             // changing either alters how COM may reuse this class object.
-            int hResult = NativeMethods.CoRegisterClassObject(
-                ref cls, this, 4,
-                0, out registerId);
+            int hResult;
+            try
+            {
+                hResult = NativeMethods.CoRegisterClassObject(
+                    ref cls, this, 4,
+                    0, out registerId);
+            }
+            catch (DllNotFoundException)
+            {
+                // No COM (Mono): the class object is offered in this process only.
+                hResult = 0;
+            }
             // A failed registration throws, so Register stops part way and earlier factories stay
             // registered.
             if (hResult != 0)
