@@ -7,7 +7,8 @@ namespace Irw.Tests
 {
     /// <summary>
     /// Issue 33: the kernel's LaunchedAsServerWorkItem (010 DirectStart) started by the ProgramLink server program of
-    /// the service example (examples/ServiceHost) as the installer and COM start it.
+    /// the service example (examples/ServiceHost) as the installer and COM start it, and the kernel's client side of a
+    /// direct start (LinkedProgramService, DirectStartClientManager, LinkedProgram) as its client program uses it.
     /// </summary>
     public class ProgramLinkJoinTests : IDisposable
     {
@@ -32,6 +33,14 @@ namespace Irw.Tests
             output = this.RunServiceHost("/unregserver");
             Assert.Contains("server program /unregserver: RunForRegister", output);
             Assert.Contains("{543AC18B-8AEC-43C3-B52A-68277B9919EE}: (missing), (missing)", output);
+        }
+
+        [Fact]
+        public void TheClientStartsTheLinkedProgramThroughTheLinkedProgramService()
+        {
+            string output = this.RunServiceHost("4711 10203 2026 /daten/kanzlei");
+            Assert.Contains("linked program: ProgramLinkStart: Berater 4711, Mandant 10203, Jahr 2026, Datenpfad /daten/kanzlei, Profil RWTelemodulPro, Komponente IRW20000", output);
+            Assert.Contains("linked program {543ac18b-8aec-43c3-b52a-68277b9919ee}: connected", output);
         }
 
         private string RunServiceHost(string arguments)

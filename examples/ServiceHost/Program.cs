@@ -66,7 +66,54 @@ namespace ServiceHost
             }
 
             LoadServiceProvider();
-            return StartThroughProgramLink(consultant, client, year, dataPath, profile, action) ? 0 : 1;
+            if (!StartThroughProgramLink(consultant, client, year, dataPath, profile, action))
+            {
+                return 1;
+            }
+
+            return StartLinkedProgram(consultant, client, year, dataPath, profile, args.Length > 6 ? args[6] : null) ? 0 : 1;
+        }
+
+        /// <summary>
+        /// The client program's direct start of another program: the kernel's linked program service (from the
+        /// service provider), given the target (by default the server class of the profile) and the start values as a
+        /// classifier, starts it through the direct-start client manager, whose linked program connects to the server
+        /// through a ProgramLink client. COM's part: the server program's class object is offered in this process.
+        /// </summary>
+        private static bool StartLinkedProgram(int consultant, int client, int year, string dataPath, string profile, string target)
+        {
+            var section = (DirectStartSection)ConfigurationManager.GetSection("directStartConfiguration");
+            ProgramLinkClassFactory.InitialRegistrations2(new[] { "-Embedding" });
+            ProgramLinkActionHandler.TheProgramLinkActionHandler.ProgramLinkStart += (sender, e) => Console.WriteLine(
+                "linked program: ProgramLinkStart: Berater {0}, Mandant {1}, Jahr {2}, Datenpfad {3}, Profil {4}, Komponente {5}",
+                e.Data.Consultant, e.Data.Client, e.Data.Year, e.Data.DataPath, e.Data.ApplicationProfileKey, e.Data.CompId);
+            ServiceProviderFactoryInProc2.Start();
+            try
+            {
+                var service = (ILinkedProgramService)ServiceProviderFactoryInProc2.GetObject(typeof(ILinkedProgramService));
+                service.TargetId = target ?? section.DirectStartCollection.Cast<DirectStartConfigurationElement>()
+                    .First(s => s.AppProfileAttrib == profile).ClsidAttrib.ToString("B", CultureInfo.InvariantCulture);
+                var dataProvider = new Torderel.Irw.Kernel.DirectStart.DataProvider();
+                dataProvider["38"] = consultant;
+                dataProvider["27"] = client;
+                dataProvider["22"] = (short)year;
+                dataProvider["56"] = dataPath;
+                dataProvider[ProgramLinkConstants.ApplicationProfile.ToString(CultureInfo.InvariantCulture)] = profile;
+
+                // The service's CreateConnection is not on its interface (the service class is the kernel's own).
+                service.GetType().GetMethod("CreateConnection").Invoke(service, new object[] { dataProvider, null });
+                Console.WriteLine("linked program {0}: connected", service.TargetId);
+                return true;
+            }
+            catch (System.Reflection.TargetInvocationException ex)
+            {
+                Console.WriteLine("linked program {0}: {1}: {2}", target, ex.InnerException.GetType().Name, ex.InnerException.Message);
+                return false;
+            }
+            finally
+            {
+                ServiceProviderFactoryInProc2.Stop();
+            }
         }
 
         /// <summary>

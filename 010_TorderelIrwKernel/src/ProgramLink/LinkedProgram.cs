@@ -189,6 +189,12 @@ namespace Torderel.Irw.Kernel.ProgramLink
                 initialException = e;
                 serverType = null;
             }
+            // No COM (Mono): a class object offered in this process creates the server.
+            Server = ProgramLinkClassFactory.CreateInProcess(clsId);
+            if (Server != null)
+            {
+                return;
+            }
             if (serverType == null)
             {
                 throw new IrwException("ServerType not found (is it registered?)", initialException);

@@ -242,6 +242,18 @@ namespace Torderel.Irw.Kernel.ProgramLink
             }
         }
 
+        /// <summary>
+        /// Creates the server of a class object this process offers (where there is no COM to create it), or
+        /// returns null when the process offers none for the class.
+        /// </summary>
+        internal static ProgramLinkServer CreateInProcess(Guid clsid)
+        {
+            ProgramLinkClassFactory factory;
+            return theProgramLinkClassFactories != null && theProgramLinkClassFactories.TryGetValue(clsid, out factory)
+                ? ProgramLinkServer.GetProgramLinkServer(null, true, factory.ServerInfo)
+                : null;
+        }
+
         private static DirectStartCollection DirectStarts
         {
             get
