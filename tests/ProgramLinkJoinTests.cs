@@ -8,7 +8,8 @@ namespace Irw.Tests
     /// <summary>
     /// Issue 33: the kernel's LaunchedAsServerWorkItem (010 DirectStart) started by the ProgramLink server program of
     /// the service example (examples/ServiceHost) as the installer and COM start it, and the kernel's client side of a
-    /// direct start (LinkedProgramService, DirectStartClientManager, LinkedProgram) as its client program uses it.
+    /// direct start (LinkedProgramService, DirectStartClientManager, LinkedProgram) and IrwLauncher's attach (011
+    /// ConnectToApp, GetServerObject) as its client program uses them.
     /// </summary>
     public class ProgramLinkJoinTests : IDisposable
     {
@@ -36,11 +37,13 @@ namespace Irw.Tests
         }
 
         [Fact]
-        public void TheClientStartsTheLinkedProgramThroughTheLinkedProgramService()
+        public void TheClientStartsTheLinkedProgramThroughTheServiceAndTheLauncherAttachesToIt()
         {
             string output = this.RunServiceHost("4711 10203 2026 /daten/kanzlei");
             Assert.Contains("linked program: ProgramLinkStart: Berater 4711, Mandant 10203, Jahr 2026, Datenpfad /daten/kanzlei, Profil RWTelemodulPro, Komponente IRW20000", output);
             Assert.Contains("linked program {543ac18b-8aec-43c3-b52a-68277b9919ee}: connected", output);
+            Assert.Contains("IrwLauncher.ConnectToAppA (MdtId 10203) = False", output);
+            Assert.Contains("ProgramLinkCompareOB: Mandant 10203, Jahr 2026: True\nIrwLauncher.ConnectToApp = True\nIrwLauncher.GetServerObject: ProgramLinkServer", output.Replace("\r", string.Empty));
         }
 
         private string RunServiceHost(string arguments)

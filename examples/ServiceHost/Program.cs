@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using Microsoft.Win32;
 using Torderel.Framework.DirectStart;
 using Torderel.Framework.ObjectBuilder;
@@ -103,6 +104,7 @@ namespace ServiceHost
                 // The service's CreateConnection is not on its interface (the service class is the kernel's own).
                 service.GetType().GetMethod("CreateConnection").Invoke(service, new object[] { dataProvider, null });
                 Console.WriteLine("linked program {0}: connected", service.TargetId);
+                AttachToRunningProgram(consultant, client, year, dataPath, profile);
                 return true;
             }
             catch (System.Reflection.TargetInvocationException ex)
@@ -113,6 +115,35 @@ namespace ServiceHost
             finally
             {
                 ServiceProviderFactoryInProc2.Stop();
+            }
+        }
+
+        /// <summary>
+        /// IrwLauncher attaches to the program now running (its classifier in the running object table, which this
+        /// process holds where there is no COM) when the program takes the client's data (CompareOB, answered by the
+        /// server program: its client and year); the A variant attaches only, by a client id the program does not take
+        /// (refused). The launcher hands out the server object; then the server program ends.
+        /// </summary>
+        private static void AttachToRunningProgram(int consultant, int client, int year, string dataPath, string profile)
+        {
+            ProgramLinkActionHandler.TheProgramLinkActionHandler.ProgramLinkCompareOB += (sender, e) =>
+            {
+                e.Data.IsEqual = e.Data.Client == client && e.Data.Year == year;
+                Console.WriteLine("ProgramLinkCompareOB: Mandant {0}, Jahr {1}: {2}", e.Data.Client, e.Data.Year, e.Data.IsEqual);
+            };
+            using (var launcher = new IrwLauncher(ComponentId, profile))
+            {
+                Console.WriteLine("IrwLauncher.ConnectToAppA (MdtId {0}) = {1}", client, launcher.ConnectToAppA(client, year, dataPath));
+                Console.WriteLine("IrwLauncher.ConnectToApp = {0}", launcher.ConnectToApp(consultant, client, year, dataPath));
+                IntPtr server = launcher.GetServerObject();
+                Console.WriteLine("IrwLauncher.GetServerObject: {0}", server == IntPtr.Zero ? "(none)" : Marshal.GetObjectForIUnknown(server).GetType().Name);
+                if (server != IntPtr.Zero)
+                {
+                    Marshal.Release(server);
+                }
+
+                // The server program ends: its servers tell their clients.
+                ProgramLinkServer.DisconnectAll();
             }
         }
 
@@ -256,6 +287,8 @@ namespace ServiceHost
             {
                 try
                 {
+                    // A program of the client already running (in the running object table) would be attached to.
+                    Console.WriteLine("IrwLauncher.ConnectToAppA = {0}", launcher.ConnectToAppA(client, year, dataPath));
                     Console.WriteLine("IrwLauncher.LaunchApp = {0}", launcher.LaunchApp(consultant, client, year, dataPath, action));
                     return true;
                 }

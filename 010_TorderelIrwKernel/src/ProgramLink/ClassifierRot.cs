@@ -121,7 +121,10 @@ namespace Torderel.Irw.Kernel.ProgramLink
             }
             // Releases the client reference taken at the cast above, on both the match and the
             // no-match path.
-            Marshal.ReleaseComObject(dsres2Client);
+            if (Marshal.IsComObject(dsres2Client))
+            {
+                Marshal.ReleaseComObject(dsres2Client);
+            }
             return ret;
         }
 
@@ -149,7 +152,15 @@ namespace Torderel.Irw.Kernel.ProgramLink
         {
             Guid rotGuid = serverInfo.TheClassifierRotGuid;
             // we pass the parsed managed class object pointer for activation
-            NativeMethods.RegisterActiveObject(this, ref rotGuid, 0, out registeredId);
+            try
+            {
+                NativeMethods.RegisterActiveObject(this, ref rotGuid, 0, out registeredId);
+            }
+            catch (DllNotFoundException)
+            {
+                // No running object table (Mono): the object is registered in this process.
+                Torderel.Irw.Kernel.SimpleDirectStart.RunningObjectTable.RegisterInProcess(rotGuid, this);
+            }
         }
 
 
@@ -158,7 +169,14 @@ namespace Torderel.Irw.Kernel.ProgramLink
         /// </summary>
         public void Revoke()
         {
-            NativeMethods.RevokeActiveObject(registeredId, null);
+            try
+            {
+                NativeMethods.RevokeActiveObject(registeredId, null);
+            }
+            catch (DllNotFoundException)
+            {
+                Torderel.Irw.Kernel.SimpleDirectStart.RunningObjectTable.RevokeInProcess(this);
+            }
             registeredId = 0;
         }
 

@@ -43,7 +43,7 @@ namespace Torderel.Irw.Kernel.ProgramLink
         [ConfigurationProperty("classifierRot", IsRequired = false)]
         public Guid ClassifierRotAttrib
         {
-            get { return ((Guid)(base["classifierRot"])); }
+            get { return (Guid?)base["classifierRot"] ?? Guid.Empty; }
             set { base["classifierRot"] = value; }
         }
         [ConfigurationProperty("startInfo", IsRequired = false)]

@@ -249,9 +249,16 @@ namespace Torderel.Irw.Kernel.ProgramLink
         internal static ProgramLinkServer CreateInProcess(Guid clsid)
         {
             ProgramLinkClassFactory factory;
-            return theProgramLinkClassFactories != null && theProgramLinkClassFactories.TryGetValue(clsid, out factory)
-                ? ProgramLinkServer.GetProgramLinkServer(null, true, factory.ServerInfo)
-                : null;
+            IntPtr unknown;
+            Guid iidUnknown = new Guid("00000000-0000-0000-C000-000000000046");
+            if (theProgramLinkClassFactories == null || !theProgramLinkClassFactories.TryGetValue(clsid, out factory)
+                || factory.CreateInstance(IntPtr.Zero, ref iidUnknown, out unknown) < 0)
+            {
+                return null;
+            }
+            var server = (ProgramLinkServer)Marshal.GetObjectForIUnknown(unknown);
+            Marshal.Release(unknown);
+            return server;
         }
 
         private static DirectStartCollection DirectStarts

@@ -1179,7 +1179,10 @@ namespace Torderel.Irw.Kernel.ProgramLink
                 // live client.
                 if (this.dvdiStrClient != null)
                 {
-                    Marshal.ReleaseComObject(this.dvdiStrClient);
+                    if (Marshal.IsComObject(this.dvdiStrClient))
+                    {
+                        Marshal.ReleaseComObject(this.dvdiStrClient);
+                    }
                     this.dvdiStrClient = null;
                 }
             }

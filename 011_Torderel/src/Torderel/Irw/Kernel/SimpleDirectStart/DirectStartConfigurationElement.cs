@@ -114,7 +114,7 @@ namespace Torderel.Irw.Kernel.SimpleDirectStart
 				{
 						// An unset attribute reads as Guid.Empty, which TheClassifierRotGuid
 						// treats as "not set".
-						get => (Guid) base["classifierRot"];
+						get => (Guid?) base["classifierRot"] ?? Guid.Empty;
 						set => base["classifierRot"] = value;
 				}
 

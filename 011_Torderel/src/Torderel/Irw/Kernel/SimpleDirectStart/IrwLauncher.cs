@@ -235,7 +235,8 @@ namespace Torderel.Irw.Kernel.SimpleDirectStart {
       DirectStartConfigurationElement el = ConfigFromProfile(this.appProfile);
       if (el != null) {
         Guid rotGuid = el.TheClassifierRotGuid;
-        List<object> ccoList = RunningObjectTable.GetRunningComObjects(rotGuid);
+        // The table gives null where it can't be read (no running object table): nothing runs then.
+        List<object> ccoList = RunningObjectTable.GetRunningComObjects(rotGuid) ?? new List<object>();
         // OfType drops any registered object that does not implement IDvDiStrtOBManager instead of
         // letting a cast fail.
         foreach (IDvDiStrtOBManager ccoItem in ccoList.OfType<IDvDiStrtOBManager>()) {

@@ -22,8 +22,36 @@ namespace Torderel.Irw.Kernel.SimpleDirectStart
 				/// <summary>
 				/// Constructor
 				/// </summary>
+				/// <summary>
+				/// The objects registered in this process where there is no running object table (no ole32, as
+				/// under Mono), by the Guid they are registered under.
+				/// </summary>
+				private static readonly List<KeyValuePair<Guid, object>> inProcess = new List<KeyValuePair<Guid, object>>();
+
 				private RunningObjectTable()
 				{
+				}
+
+				/// <summary>
+				/// Registers an object under the Guid in this process (where there is no running object table).
+				/// </summary>
+				internal static void RegisterInProcess(Guid clsid, object obj)
+				{
+						lock (inProcess)
+						{
+								inProcess.Add(new KeyValuePair<Guid, object>(clsid, obj));
+						}
+				}
+
+				/// <summary>
+				/// Removes an object registered in this process.
+				/// </summary>
+				internal static void RevokeInProcess(object obj)
+				{
+						lock (inProcess)
+						{
+								inProcess.RemoveAll(entry => ReferenceEquals(entry.Value, obj));
+						}
 				}
 
 				/// <summary>
@@ -87,6 +115,13 @@ namespace Torderel.Irw.Kernel.SimpleDirectStart
 								// An empty list means nothing matched, while null means an error
 								// occurred.
 								return objs;
+						}
+						catch (DllNotFoundException)
+						{
+								lock (inProcess)
+								{
+										return inProcess.FindAll(entry => entry.Key == clsid).ConvertAll(entry => entry.Value);
+								}
 						}
 						catch
 						{
