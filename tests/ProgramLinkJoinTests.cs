@@ -9,7 +9,8 @@ namespace Irw.Tests
     /// Issue 33: the kernel's LaunchedAsServerWorkItem (010 DirectStart) started by the ProgramLink server program of
     /// the service example (examples/ServiceHost) as the installer and COM start it, and the kernel's client side of a
     /// direct start (LinkedProgramService, DirectStartClientManager, LinkedProgram) and IrwLauncher's attach (011
-    /// ConnectToApp, GetServerObject) as its client program uses them.
+    /// ConnectToApp, GetServerObject) as its client program uses them, after it loaded the other service provider
+    /// clients (032 ServiceProviderFactory, ServiceProviderFactoryXcut, ServiceProviderFactoryXcutLocal; stand-ins).
     /// </summary>
     public class ProgramLinkJoinTests : IDisposable
     {
@@ -40,6 +41,9 @@ namespace Irw.Tests
         public void TheClientStartsTheLinkedProgramThroughTheServiceAndTheLauncherAttachesToIt()
         {
             string output = this.RunServiceHost("4711 10203 2026 /daten/kanzlei");
+            Assert.Contains("service provider (out of process): direct start server RWTelemodulPro: Torderel.Irw.Kernel.DirectStartServer", output);
+            Assert.Contains("service provider (Xcut): direct start server RWTelemodulPro: Torderel.Irw.Kernel.DirectStartServer", output);
+            Assert.Contains("service provider (Xcut local): direct start server RWTelemodulPro: Torderel.Irw.Kernel.DirectStartServer", output);
             Assert.Contains("linked program: ProgramLinkStart: Berater 4711, Mandant 10203, Jahr 2026, Datenpfad /daten/kanzlei, Profil RWTelemodulPro, Komponente IRW20000", output);
             Assert.Contains("linked program {543ac18b-8aec-43c3-b52a-68277b9919ee}: connected", output);
             Assert.Contains("IrwLauncher.ConnectToAppA (MdtId 10203) = False", output);

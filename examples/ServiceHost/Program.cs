@@ -263,13 +263,37 @@ namespace ServiceHost
             }
 
             ServiceProviderFactoryInProc2.Stop();
-            try
+
+            // The maker's other clients (stand-ins): the out-of-process one and the Xcut one, by their ProgIDs.
+            Register(Constant.ClientNameOutProc, typeof(Torderel.Irw.SystemComponents.ServiceProvider.Client.ClientFactory));
+            Register(Constant.ClientNameXcut, typeof(Torderel.Irw.SystemComponents.ServiceProvider.ClientXcut.ClientFactory));
+            PrintDirectStartServers("out of process", (IDirectStartServerManager)ServiceProviderFactory.GetObject(typeof(IDirectStartServerManager)));
+            PrintDirectStartServers("Xcut", (IDirectStartServerManager)ServiceProviderFactoryXcut.GetObject(typeof(IDirectStartServerManager)));
+            PrintDirectStartServers("Xcut local", (IDirectStartServerManager)ServiceProviderFactoryXcutLocal.GetObject(typeof(IDirectStartServerManager)));
+        }
+
+        /// <summary>
+        /// The installer's part for a service provider client: its ProgID, class and location.
+        /// </summary>
+        private static void Register(string progId, Type factory)
+        {
+            string classId = "{" + factory.GUID.ToString().ToUpperInvariant() + "}";
+            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"Software\Classes\" + progId + @"\CLSID"))
             {
-                ServiceProviderFactory.GetObject(typeof(IServiceMain));
+                key.SetValue(string.Empty, classId);
             }
-            catch (Exception ex)
+
+            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"Software\Classes\CLSID\" + classId + @"\InprocServer32"))
             {
-                Console.WriteLine("service provider (out of process): {0}", ex.Message);
+                key.SetValue("CodeBase", new Uri(factory.Assembly.Location).AbsoluteUri);
+            }
+        }
+
+        private static void PrintDirectStartServers(string client, IDirectStartServerManager manager)
+        {
+            foreach (var handler in manager.DirectStartHandlers)
+            {
+                Console.WriteLine("service provider ({0}): direct start server {1}: {2}", client, handler.Key, handler.Value.Parameters["serverProgId"]);
             }
         }
 
