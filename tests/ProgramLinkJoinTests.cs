@@ -9,7 +9,7 @@ namespace Irw.Tests
     /// Issue 33: the kernel's LaunchedAsServerWorkItem (010 DirectStart) started by the ProgramLink server program of
     /// the service example (examples/ServiceHost) as the installer and COM start it, and the kernel's client side of a
     /// direct start (LinkedProgramService, DirectStartClientManager, LinkedProgram) and IrwLauncher's attach (011
-    /// ConnectToApp, GetServerObject) as its client program uses them, after it loaded the other service provider
+    /// ConnectToApp, GetServerObject, LaunchApp by client id, ServerClosed) as its client program uses them, after it loaded the other service provider
     /// clients (032 ServiceProviderFactory, ServiceProviderFactoryXcut, ServiceProviderFactoryXcutLocal; stand-ins).
     /// </summary>
     public class ProgramLinkJoinTests : IDisposable
@@ -48,6 +48,7 @@ namespace Irw.Tests
             Assert.Contains("linked program {543ac18b-8aec-43c3-b52a-68277b9919ee}: connected", output);
             Assert.Contains("IrwLauncher.ConnectToAppA (MdtId 10203) = False", output);
             Assert.Contains("ProgramLinkCompareOB: Mandant 10203, Jahr 2026: True\nIrwLauncher.ConnectToApp = True\nIrwLauncher.GetServerObject: ProgramLinkServer", output.Replace("\r", string.Empty));
+            Assert.Contains("IrwLauncher.LaunchApp (MdtId 10203) = True\nstarted: 22=2026, 30=10203, 45=RWTelemodulPro, 56=/daten/kanzlei, 69=Torderel.Irw.RWTelemodulPro.User.Open\nIrwLauncher.ServerClosed", output.Replace("\r", string.Empty));
         }
 
         private string RunServiceHost(string arguments)

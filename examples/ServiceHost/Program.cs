@@ -142,6 +142,22 @@ namespace ServiceHost
                     Marshal.Release(server);
                 }
 
+                // That server program ends.
+                ProgramLinkServer.DisconnectAll();
+            }
+
+            // A new server program offers its class object (COM starts one per server), and the launcher starts it for
+            // the client by its id; the server tells the launcher when it closes.
+            ProgramLinkClassFactory.InitialRegistrations2(new[] { "-Embedding" });
+            using (var launcher = new IrwLauncher(ComponentId, profile))
+            {
+                launcher.ServerClosed += (sender, e) => Console.WriteLine("IrwLauncher.ServerClosed");
+                Console.WriteLine("IrwLauncher.LaunchApp (MdtId {0}) = {1}", client, launcher.LaunchApp(client, year, dataPath, "Torderel.Irw.RWTelemodulPro.User.Open"));
+                IntPtr unknown = launcher.GetServerObject();
+                var started = (ProgramLinkServer)Marshal.GetObjectForIUnknown(unknown);
+                Marshal.Release(unknown);
+                Console.WriteLine("started: {0}", string.Join(", ", started.StartParameters.OrderBy(p => p.Key).Select(p => p.Key.ToString(CultureInfo.InvariantCulture) + "=" + p.Value)));
+
                 // The server program ends: its servers tell their clients.
                 ProgramLinkServer.DisconnectAll();
             }

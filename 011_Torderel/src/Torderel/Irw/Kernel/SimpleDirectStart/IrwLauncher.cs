@@ -432,7 +432,11 @@ namespace Torderel.Irw.Kernel.SimpleDirectStart {
         this.serverObject = (IDvDiStrtServer)Activator.CreateInstance(serverType);
       }
       catch (Exception ex) {
-        throw new ServerStartException("CreateInstance failed)", ex);
+        // No COM (Mono): a class object offered in this process creates the server.
+        this.serverObject = Torderel.Irw.Kernel.ProgramLink.ProgramLinkClassFactory.CreateInProcess(clsId);
+        if (this.serverObject == null) {
+          throw new ServerStartException("CreateInstance failed)", ex);
+        }
       }
     }
 
