@@ -242,6 +242,25 @@ namespace Torderel.Irw.Kernel.ProgramLink
             }
         }
 
+        /// <summary>
+        /// Creates the server of a class object this process offers (where there is no COM to create it), or
+        /// returns null when the process offers none for the class.
+        /// </summary>
+        internal static ProgramLinkServer CreateInProcess(Guid clsid)
+        {
+            ProgramLinkClassFactory factory;
+            IntPtr unknown;
+            Guid iidUnknown = new Guid("00000000-0000-0000-C000-000000000046");
+            if (theProgramLinkClassFactories == null || !theProgramLinkClassFactories.TryGetValue(clsid, out factory)
+                || factory.CreateInstance(IntPtr.Zero, ref iidUnknown, out unknown) < 0)
+            {
+                return null;
+            }
+            var server = (ProgramLinkServer)Marshal.GetObjectForIUnknown(unknown);
+            Marshal.Release(unknown);
+            return server;
+        }
+
         private static DirectStartCollection DirectStarts
         {
             get
@@ -299,9 +318,18 @@ namespace Torderel.Irw.Kernel.ProgramLink
             Guid cls = this.ServerInfo.ClsidAttrib;
             // Flag value 4 is passed as registration flags with context 0, exactly as given;
             // changing either alters how COM may reuse this class object.
-            int hResult = NativeMethods.CoRegisterClassObject(
-                ref cls, this, 4,
-                0, out registerId);
+            int hResult;
+            try
+            {
+                hResult = NativeMethods.CoRegisterClassObject(
+                    ref cls, this, 4,
+                    0, out registerId);
+            }
+            catch (DllNotFoundException)
+            {
+                // No COM (Mono): the class object is offered in this process only.
+                hResult = 0;
+            }
             // A failed registration throws, so Register stops part way and earlier factories stay
             // registered.
             if (hResult != 0)
