@@ -102,6 +102,10 @@ CREATE TABLE TORDEREL.u_tm_Verwaltung_PW (
     RijndaelManagedIV bytea,
     PRIMARY KEY (LfdNr, InsVersion));
 
+-- The current cases of a client's fiscal year, by number (a procedure the data access example reads them with).
+CREATE FUNCTION TORDEREL.p_tm_Verwaltung_Aktuell(MdtId integer, WJ integer) RETURNS SETOF TORDEREL.u_tm_Verwaltung LANGUAGE sql STABLE AS $$
+    SELECT * FROM TORDEREL.u_tm_Verwaltung v WHERE v.MdtId = $1 AND v.WJ = $2 AND v.DelVersion = 2147483647 ORDER BY v.LfdNr$$;
+
 -- The metadata of the database objects: their alias names (the names of the data objects) and write options.
 CREATE TABLE TORDEREL.u_dly_Meta_DbObjects (
     Name varchar(128) NOT NULL,

@@ -30,8 +30,11 @@ namespace DataAccessHost
     /// aborted session that only a cleanup may enter.
     /// </summary>
     [WorkItem("DataAccessHost.DatenWorkItem")]
-    public class DatenWorkItem : WorkItemBase
+    public partial class DatenWorkItem : WorkItemBase
     {
+        /// <summary>The jobs of the command line.</summary>
+        private static readonly string[] Jobs = { "liste", "sperren", "buchen", "schreiben" };
+
         [ServiceDependency]
         public IWorkItemManager WorkItemManager { get; set; }
 
@@ -54,7 +57,7 @@ namespace DataAccessHost
             IList<string> job = DataAccessHostLauncher.Job;
             try
             {
-                if (job.Count < 4 || !new[] { "liste", "sperren", "buchen" }.Contains(job[0]))
+                if (job.Count < 4 || !Jobs.Contains(job[0]))
                 {
                     throw new FormatException(string.Join(" ", job));
                 }
@@ -64,6 +67,9 @@ namespace DataAccessHost
                 {
                     case "sperren":
                         this.Sperren(context);
+                        break;
+                    case "schreiben":
+                        this.Schreiben(context);
                         break;
                     case "buchen":
                         this.Buchen(context, job.Skip(4).Select(b => int.Parse(b, CultureInfo.InvariantCulture)).ToArray());
@@ -75,7 +81,7 @@ namespace DataAccessHost
             }
             catch (FormatException ex)
             {
-                Console.Error.WriteLine("Usage: DataAccessHost liste|sperren|buchen BERATER MANDANT WJ [MINDESTBETRAG | BEREICH...] ({0})", ex.Message);
+                Console.Error.WriteLine("Usage: DataAccessHost " + string.Join("|", Jobs) + " BERATER MANDANT WJ [MINDESTBETRAG | BEREICH...] ({0})", ex.Message);
                 DataAccessHostLauncher.ExitCode = 2;
             }
             catch (Exception ex)

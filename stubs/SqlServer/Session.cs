@@ -541,7 +541,8 @@ namespace SqlServerStandIn
                 Value value = Variable(name);
                 string type = BindType(value.Type);
                 var p = new NpgsqlParameter { Value = BindValue(value.Data, type) };
-                if (type != null)
+                // A NULL sent as a string (SqlClient's type for DBNull without a type) takes the type of its column.
+                if (type != null && !(type == "text" && p.Value is DBNull))
                 {
                     p.DataTypeName = type;
                 }

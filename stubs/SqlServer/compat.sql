@@ -158,6 +158,19 @@ CREATE VIEW information_schema_tsql.tables AS
 INSERT INTO tsql.names VALUES ('table_catalog', 'TABLE_CATALOG'), ('table_schema', 'TABLE_SCHEMA'), ('table_name', 'TABLE_NAME'),
     ('table_type', 'TABLE_TYPE');
 
+-- The parameters of the procedures (functions) of the database, in their order, as INFORMATION_SCHEMA.PARAMETERS
+-- names them (with @; the result of a function returning a table is no parameter).
+CREATE VIEW information_schema_tsql.parameters AS
+    SELECT tsql.db_name() AS specific_catalog, tsql.orig(n.nspname) AS specific_schema, tsql.orig(p.proname) AS specific_name,
+        a.i::integer AS ordinal_position, ('@' || tsql.orig(a.name))::citext AS parameter_name,
+        (CASE WHEN p.proargmodes IS NULL OR p.proargmodes[a.i] = 'i' THEN 'IN' ELSE 'INOUT' END)::varchar(10) AS parameter_mode
+    FROM pg_proc p JOIN pg_namespace n ON n.oid = p.pronamespace CROSS JOIN LATERAL unnest(p.proargnames) WITH ORDINALITY AS a(name, i)
+    WHERE n.nspname NOT IN ('pg_catalog', 'information_schema', 'information_schema_tsql', 'tsql', 'sys') AND n.nspname NOT LIKE 'pg\_%'
+        AND (p.proargmodes IS NULL OR p.proargmodes[a.i] IN ('i', 'o', 'b'));
+INSERT INTO tsql.names VALUES ('specific_catalog', 'SPECIFIC_CATALOG'), ('specific_schema', 'SPECIFIC_SCHEMA'),
+    ('specific_name', 'SPECIFIC_NAME'), ('ordinal_position', 'ORDINAL_POSITION'), ('parameter_name', 'PARAMETER_NAME'),
+    ('parameter_mode', 'PARAMETER_MODE');
+
 -- The columns of a table and their collations, as a bulk copy reads them (EXEC tempdb..sp_tablecollations_100 N'name';
 -- the stand-in keeps no collation: none is named).
 CREATE FUNCTION public.sp_tablecollations_100(object text)

@@ -111,9 +111,16 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
             return ((Context)context).CloneWithoutTransaction();
         }
 
+        /// <summary>
+        /// The number of the client's last transaction (u_irw_Transactions, where every write starts one); 0 when the
+        /// client has written nothing yet.
+        /// </summary>
         public int GetTransactionNumber(IDatabaseInfo dbInfo, int mdtId)
         {
-            throw new NotSupportedException("GetTransactionNumber(dbInfo, mdtId): no statement or stored procedure that draws a transaction number for a client exists in the data layer.");
+            SqlCommand command = this.SqlDataAccessService.CreateCommand("SELECT MAX(TransNo) FROM TORDEREL.u_irw_Transactions WHERE MdtId = @mdtId", CommandType.Text);
+            this.SqlDataAccessService.CreateParameter(command, "@mdtId", mdtId);
+            object transNo = this.SqlDataAccessService.ExecuteScalar(dbInfo, command);
+            return transNo is DBNull || transNo == null ? 0 : Convert.ToInt32(transNo, System.Globalization.CultureInfo.InvariantCulture);
         }
 
         public int GetTransactionNumber(IContext context)
@@ -225,9 +232,26 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
             throw new NotSupportedException("GetAnlagWjId: no statement or stored procedure for the fixed-asset fiscal year id exists in the data layer.");
         }
 
+        /// <summary>
+        /// The parameters of a stored procedure (schema.name or name), in their order, as the catalog names them.
+        /// </summary>
         public object[] GetSTPParamsInfo(IDatabaseInfo dbInfo, string spname)
         {
-            throw new NotSupportedException("GetSTPParamsInfo: the data layer has no stored-procedure parameter lookup.");
+            Guard.ArgumentNotNull(spname, nameof(spname));
+            int dot = spname.LastIndexOf('.');
+            SqlCommand command = this.SqlDataAccessService.CreateCommand(
+                "SELECT PARAMETER_NAME FROM INFORMATION_SCHEMA.PARAMETERS WHERE SPECIFIC_NAME = @name AND (@schema = '' OR SPECIFIC_SCHEMA = @schema) ORDER BY ORDINAL_POSITION", CommandType.Text);
+            this.SqlDataAccessService.CreateParameter(command, "@name", spname.Substring(dot + 1), "@schema", dot < 0 ? string.Empty : spname.Substring(0, dot));
+            var names = new List<object>();
+            using (IDataReader reader = this.SqlDataAccessService.ExecuteReader(dbInfo, command))
+            {
+                while (reader.Read())
+                {
+                    names.Add(reader.GetValue(0));
+                }
+            }
+
+            return names.ToArray();
         }
 
         public InternalDataAccessInfo GetInternalDataAccessInfo(IDatabaseInfo dbInfo)
@@ -438,7 +462,16 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
 
         public ServiceResultValueRefreshInfoBase<int> InsertSmartEnumerable<T>(IContext context, IEnumerable<T> source, bool ignoreWjInContext) where T : SmartDataObject, new()
         {
-            throw new NotSupportedException("InsertSmartEnumerable: a smart data object carries no metadata type name, so the target table of a bare enumerable is unknown.");
+            // The smart data object names its data object (the metadata's alias) in its DbInfo attribute.
+            var dbInfo = (DbInfoAttribute)Attribute.GetCustomAttribute(typeof(T), typeof(DbInfoAttribute));
+            if (dbInfo == null)
+            {
+                throw new ArgumentException(typeof(T).Name + " names no data object (DbInfo attribute).", nameof(source));
+            }
+
+            IContext writeContext = WriteContext(context, ignoreWjInContext);
+            ITableData metaTable = MetaData(writeContext.DatabaseInfo).Table(dbInfo.Alias);
+            return Result(InTransaction(writeContext, ta => this.SqlDataAccessService.BulkInsertData(ta, new SmartEnumerableDataReader<T>(writeContext, ta.TransactionNumber, metaTable, source), metaTable)));
         }
 
         public ServiceResultValueRefreshInfoBase<int> InsertSmartEnumerable<T>(IContext context, IEnumerable<T> source) where T : SmartDataObject, new()
@@ -651,7 +684,7 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
 
         public T ReadStP<T>(IDatabaseInfo dbInfo, string spname, ICancelManager cancelManager, params object[] arg) where T : IBaseList
         {
-            DataTable table = this.SqlDataAccessService.ExecuteStoredProcedureDT(dbInfo, spname, cancelManager, arg);
+            DataTable table = cancelManager == null ? this.SqlDataAccessService.ExecuteStoredProcedureDT(dbInfo, spname, arg) : this.SqlDataAccessService.ExecuteStoredProcedureDT(dbInfo, spname, cancelManager, arg);
             return this.DataTableToListService.TableToList<T>(MetaData(dbInfo).DataObjectsContext, table);
         }
 
@@ -1001,7 +1034,8 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
 
         public ISmartEnumerable<T> GetSmartEnumerable<T>(IContext context, ISelectStatement statement, Predicate<T> filter, ICancelManager cancelManager, bool statementParam) where T : SmartDataObject, new()
         {
-            IDataReader reader = this.SqlDataAccessService.ExecuteReader(context.DatabaseInfo, Command(statement), cancelManager);
+            SqlCommand command = Command(statement);
+            IDataReader reader = cancelManager == null ? this.SqlDataAccessService.ExecuteReader(context.DatabaseInfo, command) : this.SqlDataAccessService.ExecuteReader(context.DatabaseInfo, command, cancelManager);
             return new ReaderEnumerable<T>(reader, new SmartDataObjectEnumerable<T>(reader, filter, CancellationToken.None));
         }
 

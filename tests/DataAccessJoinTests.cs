@@ -1,0 +1,43 @@
+using System;
+using System.Globalization;
+using Xunit;
+
+namespace Irw.Tests
+{
+    /// <summary>
+    /// The data layer's purposes (017-022) joined to the data access example (examples/DataAccessHost), a job per group,
+    /// on clients of their own (consultant 34) in the Irw database of the SQL Server stand-in (<see cref="SqlStandIn"/>).
+    /// </summary>
+    [Collection("DatabaseMode")]
+    public class DataAccessJoinTests
+    {
+        [Fact]
+        public void ReadsAndWritesCountEnumerateInsertChangeAndBulkUpdateTheCases()
+        {
+            Mandant(341, 1);
+            string output = SqlStandIn.Shared.Run("DataAccessHost", "-S", "schreiben", "34", "1", "20260101");
+
+            Assert.Contains("Count: 3, ReadAll: 3", output);
+            Assert.Contains("ForEach: 3 Fälle, Summe 1630.50", output);
+            Assert.Contains("ReadStP p_tm_Verwaltung_Aktuell(1, 2, 3): 3 Fälle, Parameter @MdtId, @WJ", output);
+            Assert.Contains("CreateIdentifierAsync (2 Nummern): 4", output);
+            Assert.Contains("WriteList (Betrag + 100): 2", output);
+            Assert.Contains("danach: LfdNr 4: Neu-4.eor, 142.10, /; LfdNr 5: Neu-5.eor, 157.90, /", output);
+            Assert.Contains("UpdateDataBulk: 2", output);
+            Assert.Contains("UpdateDataBulk mit Rückruf: abgelehnt", output);
+            Assert.Contains("danach: 4 Sammelaenderung; 5 Sammelaenderung", output);
+        }
+
+        /// <summary>A client of the accounting program (consultant 34) with the fiscal year 2026 and three cases (80.00, 250.50, 1300.00).</summary>
+        private static void Mandant(int mdtId, int mandant)
+        {
+            string sql = string.Format(CultureInfo.InvariantCulture,
+                "INSERT INTO TORDEREL.u_dzs_MdtIdTab (MdtId, BerNr, MandNr, RecyclerNr, Name) VALUES ({0}, 34, {1}, 0, N'Mandant {1}');"
+                + " INSERT INTO TORDEREL.u_dzs_MdtWJ (MdtId, WJ, WjBeg, WjEnd) VALUES ({0}, 20260101, 20260101, 20261231);"
+                + " INSERT INTO TORDEREL.u_tm_Verwaltung (MdtId, WJ, InsVersion, DelVersion, LfdNr, Dateiname, Betrag, Erstellung, Bearbeitet)"
+                + " VALUES ({0}, 20260101, 1, 2147483647, 1, 'UStVA-10.eor', 80, '2026-11-10', '2026-11-10'), ({0}, 20260101, 1, 2147483647, 2, 'UStVA-11.eor', 250.50, '2026-12-10', '2026-12-10'),"
+                + " ({0}, 20260101, 1, 2147483647, 3, 'UStVA-12.eor', 1300, '2027-01-10', '2027-01-10')", mdtId, mandant);
+            SqlStandIn.Shared.Execute("Irw", sql);
+        }
+    }
+}
