@@ -28,6 +28,24 @@ namespace Irw.Tests
             Assert.Contains("danach: 4 Sammelaenderung; 5 Sammelaenderung", output);
         }
 
+        [Fact]
+        public void VirtualListsArePortionedByDateTextAndAmountAndReadAroundARow()
+        {
+            Mandant(342, 2);
+            string output = SqlStandIn.Shared.Run("DataAccessHost", "-S", "virtuell", "34", "2", "20260101");
+
+            Assert.Contains("Virtuell nach Erstellung absteigend: 3, 2, 1", output);
+            Assert.Contains("Virtuell nach Dateiname absteigend: 3, 2, 1", output);
+            Assert.Contains("Virtuell nach Betrag absteigend: 3, 2, 1", output);
+            Assert.Contains("ReadWithStartingRow ab LfdNr 2: 2, 3", output);
+            Assert.Contains("ReadDataSurroundingRow um LfdNr 2: 1, 2, 3", output);
+            Assert.Contains("ReadBelegKeyRow LfdNr 2: 2", output);
+            Assert.Contains("CreateVirtualListExt (FallListe): 3 Fälle, erster LfdNr 1", output);
+            Assert.Contains("CreateEmptyVirtualList: 0 Fälle", output);
+            Assert.Contains("vorher UStVA-10.eor, danach Umbenannt-1.eor (3 Fälle)", output);
+            Assert.Contains("Sortierfelder neben der Anweisung: abgelehnt", output);
+        }
+
         /// <summary>A client of the accounting program (consultant 34) with the fiscal year 2026 and three cases (80.00, 250.50, 1300.00).</summary>
         private static void Mandant(int mdtId, int mandant)
         {
@@ -35,8 +53,8 @@ namespace Irw.Tests
                 "INSERT INTO TORDEREL.u_dzs_MdtIdTab (MdtId, BerNr, MandNr, RecyclerNr, Name) VALUES ({0}, 34, {1}, 0, N'Mandant {1}');"
                 + " INSERT INTO TORDEREL.u_dzs_MdtWJ (MdtId, WJ, WjBeg, WjEnd) VALUES ({0}, 20260101, 20260101, 20261231);"
                 + " INSERT INTO TORDEREL.u_tm_Verwaltung (MdtId, WJ, InsVersion, DelVersion, LfdNr, Dateiname, Betrag, Erstellung, Bearbeitet)"
-                + " VALUES ({0}, 20260101, 1, 2147483647, 1, 'UStVA-10.eor', 80, '2026-11-10', '2026-11-10'), ({0}, 20260101, 1, 2147483647, 2, 'UStVA-11.eor', 250.50, '2026-12-10', '2026-12-10'),"
-                + " ({0}, 20260101, 1, 2147483647, 3, 'UStVA-12.eor', 1300, '2027-01-10', '2027-01-10')", mdtId, mandant);
+                + " VALUES ({0}, 20260101, 0, 2147483647, 1, 'UStVA-10.eor', 80, '2026-11-10', '2026-11-10'), ({0}, 20260101, 0, 2147483647, 2, 'UStVA-11.eor', 250.50, '2026-12-10', '2026-12-10'),"
+                + " ({0}, 20260101, 0, 2147483647, 3, 'UStVA-12.eor', 1300, '2027-01-10', '2027-01-10')", mdtId, mandant);
             SqlStandIn.Shared.Execute("Irw", sql);
         }
     }

@@ -33,7 +33,7 @@ namespace DataAccessHost
     public partial class DatenWorkItem : WorkItemBase
     {
         /// <summary>The jobs of the command line.</summary>
-        private static readonly string[] Jobs = { "liste", "sperren", "buchen", "schreiben" };
+        private static readonly string[] Jobs = { "liste", "sperren", "buchen", "schreiben", "virtuell" };
 
         [ServiceDependency]
         public IWorkItemManager WorkItemManager { get; set; }
@@ -70,6 +70,9 @@ namespace DataAccessHost
                         break;
                     case "schreiben":
                         this.Schreiben(context);
+                        break;
+                    case "virtuell":
+                        this.Virtuell(context);
                         break;
                     case "buchen":
                         this.Buchen(context, job.Skip(4).Select(b => int.Parse(b, CultureInfo.InvariantCulture)).ToArray());

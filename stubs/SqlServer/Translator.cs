@@ -1,7 +1,7 @@
 // Stand-in for Microsoft SQL Server (see Program.cs): turns one T-SQL statement, as ScriptDom parsed it,
 // into PostgreSQL text. Only the forms that differ are rewritten: identifiers ([x], "x", x) become quoted
 // lower-case names, variables become $n parameters, data types, CONVERT, ISNULL, DATEPART and friends,
-// ROUND(x, n, 1), TOP, table hints, OPTION (...), COLLATE, three-part names, "SELECT alias = expr",
+// ROUND(x, n, 1), a computed number cast to an integer type (truncated), TOP, table hints, OPTION (...), COLLATE, three-part names, "SELECT alias = expr",
 // "SELECT @v = expr", "DELETE t" and "INSERT t" without FROM/INTO, temporary tables (## global ones as plain
 // tables) and ON [PRIMARY], PIVOT over a derived table, INFORMATION_SCHEMA (compat.sql's information_schema_tsql).
 // Functions that PostgreSQL lacks live in compat.sql (schema tsql, first on the search path).
@@ -122,6 +122,17 @@ namespace SqlServerStandIn
         public override void Visit(ConvertCall node)
         {
             Replace(node.FirstTokenIndex, node.LastTokenIndex, () => "CAST(" + Text(node.Parameter) + " AS " + Text(node.DataType) + ")");
+        }
+
+        public override void Visit(CastCall node)
+        {
+            // T-SQL truncates a computed number cast to an integer type; PostgreSQL rounds it.
+            ScalarExpression value = node.Parameter is ParenthesisExpression p ? p.Expression : node.Parameter;
+            string type = TypeName(node.DataType);
+            if (value is BinaryExpression && (type == "integer" || type == "bigint" || type == "smallint" || type == "tsql.tinyint"))
+            {
+                Replace(node.FirstTokenIndex, node.LastTokenIndex, () => "CAST(trunc(" + Text(node.Parameter) + ") AS " + type + ")");
+            }
         }
 
         public override void Visit(DataTypeReference node)

@@ -72,8 +72,8 @@ namespace Torderel.Irw.SystemComponents.Common.Business
         }
 
         /// <summary>
-        /// Reads the rows around the starting row: the rows before it (read backwards, the nearest
-        /// first) followed by the starting row and the rows after it, each side limited by
+        /// Reads the rows around the starting row: the rows before it followed by the starting row and
+        /// the rows after it, each side limited by
         /// CountRowsToRead. Like <see cref="ReadWithStartingRow{T}"/>, a failure is traced and gives default(T).
         /// </summary>
         /// <typeparam name="T">The type of the data object list.</typeparam>
@@ -90,10 +90,13 @@ namespace Torderel.Irw.SystemComponents.Common.Business
 
                 StartingRowReader reader = CreateStartingRowReader();
                 if (reader != null) {
-                    T preceding = reader.ReadWithStartingRow<T>(context, new StartingRowParams(param) { Direction = Direction.Backwards, IncludeStartingRow = false }, null);
+                    // Backwards the reader keeps the statement's order, so the preceding rows come farthest first: all
+                    // of them are read and the nearest CountRowsToRead kept.
+                    T preceding = reader.ReadWithStartingRow<T>(context, new StartingRowParams(param) { Direction = Direction.Backwards, IncludeStartingRow = false, CountRowsToRead = null }, null);
                     read = reader.ReadWithStartingRow<T>(context, new StartingRowParams(param) { Direction = Direction.Forwards, IncludeStartingRow = true }, null);
                     if (preceding != null && read != null) {
-                        for (int i = 0; i < preceding.Count; i++) {
+                        int first = param.CountRowsToRead.HasValue ? Math.Max(0, preceding.Count - param.CountRowsToRead.Value) : 0;
+                        for (int i = preceding.Count - 1; i >= first; i--) {
                             read.Insert(0, ((System.Collections.IList)preceding)[i]);
                         }
                     }
