@@ -46,6 +46,19 @@ namespace Irw.Tests
             Assert.Contains("Sortierfelder neben der Anweisung: abgelehnt", output);
         }
 
+        [Fact]
+        public void AUsersFilterBecomesConditionsOfReadsStatementsAndVirtualLists()
+        {
+            Mandant(343, 3);
+            string output = SqlStandIn.Shared.Run("DataAccessHost", "-S", "filtern", "34", "3", "20260101", "Betrag", "Less", "100", "oder", "Dateiname", "EndsWith", "12.eor");
+
+            Assert.Contains("Filter: ((TmVerwaltung.Betrag Smaller 100) Or (TmVerwaltung.Dateiname EndsWith 12.eor))", output);
+            Assert.Contains("Convert: 1, 3", output);
+            Assert.Contains("MergeFilterToStatement: 1, 3", output);
+            Assert.Contains("Virtuelle Liste aus dem Filter: 1, 3", output);
+            Assert.Contains("Virtuelle Liste des Dienstes (Betrag >= 100): 2, 3", output);
+        }
+
         /// <summary>A client of the accounting program (consultant 34) with the fiscal year 2026 and three cases (80.00, 250.50, 1300.00).</summary>
         private static void Mandant(int mdtId, int mandant)
         {

@@ -185,8 +185,10 @@ namespace Torderel.Framework.FilterModel
                     return order > 0;
                 case "GreaterEqual":
                     return order >= 0;
+                case "Smaller":
                 case "Less":
                     return order < 0;
+                case "SmallerEqual":
                 case "LessEqual":
                     return order <= 0;
                 default:

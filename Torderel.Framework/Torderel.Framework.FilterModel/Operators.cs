@@ -40,10 +40,10 @@ namespace Torderel.Framework.FilterModel
         public static readonly CompareOperator GreaterEqual = new CompareOperator("GreaterEqual", "größer gleich", true);
 
         /// <summary>&lt; value</summary>
-        public static readonly CompareOperator Less = new CompareOperator("Less", "kleiner", true);
+        public static readonly CompareOperator Less = new CompareOperator("Smaller", "kleiner", true);
 
         /// <summary>&lt;= value</summary>
-        public static readonly CompareOperator LessEqual = new CompareOperator("LessEqual", "kleiner gleich", true);
+        public static readonly CompareOperator LessEqual = new CompareOperator("SmallerEqual", "kleiner gleich", true);
 
         /// <summary>matches a pattern with * and ?</summary>
         public static readonly CompareOperator Like = new CompareOperator("Like", "wie", true);

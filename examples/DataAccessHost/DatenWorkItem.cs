@@ -33,7 +33,7 @@ namespace DataAccessHost
     public partial class DatenWorkItem : WorkItemBase
     {
         /// <summary>The jobs of the command line.</summary>
-        private static readonly string[] Jobs = { "liste", "sperren", "buchen", "schreiben", "virtuell" };
+        private static readonly string[] Jobs = { "liste", "sperren", "buchen", "schreiben", "virtuell", "filtern" };
 
         [ServiceDependency]
         public IWorkItemManager WorkItemManager { get; set; }
@@ -70,6 +70,9 @@ namespace DataAccessHost
                         break;
                     case "schreiben":
                         this.Schreiben(context);
+                        break;
+                    case "filtern":
+                        this.Filtern(context, job.Skip(4).ToList());
                         break;
                     case "virtuell":
                         this.Virtuell(context);
