@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.Linq;
 using Xunit;
 
 namespace Irw.Tests
@@ -57,6 +58,21 @@ namespace Irw.Tests
             Assert.Contains("MergeFilterToStatement: 1, 3", output);
             Assert.Contains("Virtuelle Liste aus dem Filter: 1, 3", output);
             Assert.Contains("Virtuelle Liste des Dienstes (Betrag >= 100): 2, 3", output);
+        }
+
+        [Fact]
+        public void OlderVersionsOfARenamedCaseAreRead()
+        {
+            Mandant(344, 4);
+            string output = SqlStandIn.Shared.Run("DataAccessHost", "-S", "versionen", "34", "4", "20260101");
+
+            string[] stand = output.Split('\n').First(l => l.StartsWith("Umbenannt in Transaktion", StringComparison.Ordinal)).Split(' ');
+            int erste = int.Parse(stand[3], CultureInfo.InvariantCulture);
+            Assert.Contains("ReadOlderVersion (Stand 0): UStVA-10.eor", output);
+            Assert.Contains("ReadOlderVersion (Stand " + erste + "): Version-1.eor", output);
+            Assert.Contains("Aktuell: Version-2.eor", output);
+            Assert.Contains("Versiondat (Tabelle 0): in der Transaktion " + stand[5].Trim() + ", danach " + stand[5].Trim(), output);
+            Assert.Contains("Delta ohne Stand der Liste: abgelehnt (VersionOfList is null.", output);
         }
 
         /// <summary>A client of the accounting program (consultant 34) with the fiscal year 2026 and three cases (80.00, 250.50, 1300.00).</summary>

@@ -121,6 +121,8 @@ CREATE TABLE TORDEREL.u_dly_Meta_DbObjects (
 INSERT INTO TORDEREL.u_dly_Meta_DbObjects (Name, AliasName) VALUES
     ('u_tm_Verwaltung', 'TmVerwaltung'), ('u_tm_Verwaltung_Blob', 'TmVerwaltung_Blob'), ('u_tm_Verwaltung_PW', 'TmVerwaltung_PW'),
     ('u_dzs_MdtIdTab', 'MdtIdTab');
+-- The cases are versioned per transaction: reads of an older version see them as they were then.
+UPDATE TORDEREL.u_dly_Meta_DbObjects SET KonsistenzRelevant = 1 WHERE Name = 'u_tm_Verwaltung';
 
 CREATE VIEW TORDEREL.v_irw_Metadata_Tables AS
     SELECT AliasName, Name AS TableName, FileId, KonsistenzRelevant, StartupInfo, WriteViaStP, WriteBulk

@@ -33,7 +33,7 @@ namespace DataAccessHost
     public partial class DatenWorkItem : WorkItemBase
     {
         /// <summary>The jobs of the command line.</summary>
-        private static readonly string[] Jobs = { "liste", "sperren", "buchen", "schreiben", "virtuell", "filtern" };
+        private static readonly string[] Jobs = { "liste", "sperren", "buchen", "schreiben", "virtuell", "filtern", "versionen" };
 
         [ServiceDependency]
         public IWorkItemManager WorkItemManager { get; set; }
@@ -73,6 +73,9 @@ namespace DataAccessHost
                         break;
                     case "filtern":
                         this.Filtern(context, job.Skip(4).ToList());
+                        break;
+                    case "versionen":
+                        this.Versionen(context);
                         break;
                     case "virtuell":
                         this.Virtuell(context);

@@ -724,7 +724,7 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
 
         public ServiceResultValueBase<T> ReadDelta<T>(Context context, DeltaReadingParam deltaParam, IExtendedSelectStatement statement, ICancelManager cancelManager) where T : IBaseList
         {
-            return ReadVersion<T>(context, StatementParam(statement, ListType.DataObjectList), new DataAccessVersionInfo(deltaParam.DeltaType, deltaParam.VersionOfList), cancelManager);
+            return ReadVersion<T>(context, StatementParam(statement, ListType.DataObjectList), DeltaVersion(context, deltaParam), cancelManager);
         }
 
         public ServiceResultValueBase<T> ReadDelta<T>(Context context, DeltaReadingParam deltaParam, IFilter filter) where T : IBaseList
@@ -734,7 +734,17 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
 
         public ServiceResultValueBase<T> ReadDelta<T>(Context context, DeltaReadingParam deltaParam, IFilter filter, ICancelManager cancelManager) where T : IBaseList
         {
-            return ReadVersion<T>(context, FilterParam(filter, ListType.DataObjectList), new DataAccessVersionInfo(deltaParam.DeltaType, deltaParam.VersionOfList), cancelManager);
+            return ReadVersion<T>(context, FilterParam(filter, ListType.DataObjectList), DeltaVersion(context, deltaParam), cancelManager);
+        }
+
+        /// <summary>
+        /// The versions a delta spans: from the version of the list to the client's last transaction (the statement's
+        /// context adder takes a range).
+        /// </summary>
+        private DataAccessVersionInfo DeltaVersion(Context context, DeltaReadingParam deltaParam)
+        {
+            var to = new TemporalDataVersion(GetTransactionNumber(context.DatabaseInfo, context.MdtId));
+            return new DataAccessVersionInfo(deltaParam.DeltaType, new StatementManager.TemporalDataVersionRange(deltaParam.VersionOfList, to));
         }
 
         public Task<ServiceResultValueBase<T>> ReadDeltaAsync<T>(Context context, DeltaReadingParam deltaParam, IExtendedSelectStatement statement, CancellationToken cancellationToken) where T : IBaseList
