@@ -75,6 +75,20 @@ namespace Irw.Tests
             Assert.Contains("Delta ohne Stand der Liste: abgelehnt (VersionOfList is null.", output);
         }
 
+        [Fact]
+        public void CachesKeepTheCasesUntilANewerDataVersionReadsThem()
+        {
+            Mandant(345, 5);
+            string output = SqlStandIn.Shared.Run("DataAccessHost", "-S", "zwischenspeichern", "34", "5", "20260101");
+
+            Assert.Contains("DataCacheManager.GetCache(Faelle): 3 Fälle, derselbe Speicher True, enthalten True", output);
+            Assert.Contains("entfernt: enthalten False", output);
+            Assert.Contains("MemoryCacheService: MemoryCacheService, 20 MB, 2 %, alle 00:00:30", output);
+            Assert.Contains("Sitzung ohne Anweisung: 3 Fälle, mit Filter (Betrag >= 100): 2", output);
+            Assert.Contains("nach neuem Fall 103: zwischengespeichert 3 und 2", output);
+            Assert.Contains("): 3", output.Substring(output.IndexOf("neu gelesen (mit Filter", StringComparison.Ordinal)));
+        }
+
         /// <summary>A client of the accounting program (consultant 34) with the fiscal year 2026 and three cases (80.00, 250.50, 1300.00).</summary>
         private static void Mandant(int mdtId, int mandant)
         {

@@ -33,7 +33,7 @@ namespace DataAccessHost
     public partial class DatenWorkItem : WorkItemBase
     {
         /// <summary>The jobs of the command line.</summary>
-        private static readonly string[] Jobs = { "liste", "sperren", "buchen", "schreiben", "virtuell", "filtern", "versionen" };
+        private static readonly string[] Jobs = { "liste", "sperren", "buchen", "schreiben", "virtuell", "filtern", "versionen", "zwischenspeichern" };
 
         [ServiceDependency]
         public IWorkItemManager WorkItemManager { get; set; }
@@ -76,6 +76,9 @@ namespace DataAccessHost
                         break;
                     case "versionen":
                         this.Versionen(context);
+                        break;
+                    case "zwischenspeichern":
+                        this.Zwischenspeichern(context);
                         break;
                     case "virtuell":
                         this.Virtuell(context);
