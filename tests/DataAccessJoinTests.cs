@@ -89,6 +89,18 @@ namespace Irw.Tests
             Assert.Contains("): 3", output.Substring(output.IndexOf("neu gelesen (mit Filter", StringComparison.Ordinal)));
         }
 
+        [Fact]
+        public void AsynchronousReadsAndABackgroundWorkersCallbackReturnTheCases()
+        {
+            Mandant(346, 6);
+            string output = SqlStandIn.Shared.Run("DataAccessHost", "-S", "asynchron", "34", "6", "20260101");
+
+            Assert.Contains("CountAsync: 3, ReadAsync (Betrag >= 100): 2, 3, ExecuteScalarAsync MAX(Betrag): 1300.00", output);
+            Assert.Contains("AsyncSqlDataAccessService: ExecuteReaderAsync 3 Zeilen, ExecuteStoredProcedureDTAsync 3 Zeilen, ReadStPAsync 1, 2, 3", output);
+            Assert.Contains("ExecuteStoredProcedureAsync mit Rückruf: Nummer 1, Fehler keiner, im Thread der Shell True", output);
+            Assert.Contains("ReadAsync nach Abbruch: TaskCanceledException", output);
+        }
+
         /// <summary>A client of the accounting program (consultant 34) with the fiscal year 2026 and three cases (80.00, 250.50, 1300.00).</summary>
         private static void Mandant(int mdtId, int mandant)
         {

@@ -33,7 +33,7 @@ namespace DataAccessHost
     public partial class DatenWorkItem : WorkItemBase
     {
         /// <summary>The jobs of the command line.</summary>
-        private static readonly string[] Jobs = { "liste", "sperren", "buchen", "schreiben", "virtuell", "filtern", "versionen", "zwischenspeichern" };
+        private static readonly string[] Jobs = { "liste", "sperren", "buchen", "schreiben", "virtuell", "filtern", "versionen", "zwischenspeichern", "asynchron" };
 
         [ServiceDependency]
         public IWorkItemManager WorkItemManager { get; set; }
@@ -79,6 +79,9 @@ namespace DataAccessHost
                         break;
                     case "zwischenspeichern":
                         this.Zwischenspeichern(context);
+                        break;
+                    case "asynchron":
+                        this.Asynchron(context);
                         break;
                     case "virtuell":
                         this.Virtuell(context);

@@ -836,9 +836,13 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
             return this.SqlDataAccessService.ExecuteStoredProcedure(dbInfo, spname, cancelManager, arg);
         }
 
+        /// <summary>
+        /// Starts the procedure and hands its pending result to a data access background worker, which the cancel
+        /// manager may cancel while it waits, and which calls back on the caller's synchronization context.
+        /// </summary>
         public void ExecuteStoredProcedureAsync(IDatabaseInfo dbInfo, string spname, ICancelManager cancelManager, AsyncCallback<int> callback, params object[] arg)
         {
-            Callback(() => ExecuteStoredProcedure(dbInfo, spname, cancelManager, arg), callback);
+            new DataAccessBackgroundWorker<int>(callback, cancelManager).RunWorkerAsync(this.SqlDataAccessService.ExecuteStoredProcedureAsync(dbInfo, spname, arg));
         }
 
         public int ExecuteStoredProcedure(IContext context, string spname, params object[] arg)
