@@ -101,6 +101,21 @@ namespace Irw.Tests
             Assert.Contains("ReadAsync nach Abbruch: TaskCanceledException", output);
         }
 
+        [Fact]
+        public void ExtendedStatementsAndTheMetadataReadTheCases()
+        {
+            Mandant(347, 7);
+            string output = SqlStandIn.Shared.Run("DataAccessHost", "-S", "anweisungen", "34", "7", "20260101");
+
+            Assert.Contains("CreateExtendedUnion (Betrag < 100 oder > 1000): 1, 3", output);
+            Assert.Contains("CreateExtendedCaseWhenThen: 1=erster, 2=weiterer, 3=weiterer", output);
+            Assert.Contains("BuildNotInCondition (1, 3) mit OPTION: 2 (OPTION (FAST 1) gesendet)", output);
+            Assert.Contains("CreateUnsorted: 3 Fälle, ORDER BY keins", output);
+            Assert.Contains("Sortierfeld in unsortierter Anweisung: abgelehnt", output);
+            Assert.Contains("SynchronizeSelectFieldsWithMetadata: 36 Felder", output);
+            Assert.Contains("CreateTableColumnsUsingMetaData: 36 Spalten, SetPrimaryKey: 4 (MdtId, WJ, LfdNr, InsVersion)", output);
+        }
+
         /// <summary>A client of the accounting program (consultant 34) with the fiscal year 2026 and three cases (80.00, 250.50, 1300.00).</summary>
         private static void Mandant(int mdtId, int mandant)
         {

@@ -33,7 +33,7 @@ namespace DataAccessHost
     public partial class DatenWorkItem : WorkItemBase
     {
         /// <summary>The jobs of the command line.</summary>
-        private static readonly string[] Jobs = { "liste", "sperren", "buchen", "schreiben", "virtuell", "filtern", "versionen", "zwischenspeichern", "asynchron" };
+        private static readonly string[] Jobs = { "liste", "sperren", "buchen", "schreiben", "virtuell", "filtern", "versionen", "zwischenspeichern", "asynchron", "anweisungen" };
 
         [ServiceDependency]
         public IWorkItemManager WorkItemManager { get; set; }
@@ -82,6 +82,9 @@ namespace DataAccessHost
                         break;
                     case "asynchron":
                         this.Asynchron(context);
+                        break;
+                    case "anweisungen":
+                        this.Anweisungen(context);
                         break;
                     case "virtuell":
                         this.Virtuell(context);

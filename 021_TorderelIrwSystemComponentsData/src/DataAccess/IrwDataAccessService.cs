@@ -892,7 +892,7 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
 
         public IDataReader ExecuteReader(IDatabaseInfo dbInfo, ISelectStatement statement, ICancelManager cancelManager)
         {
-            return this.SqlDataAccessService.ExecuteReader(dbInfo, Command(statement), cancelManager);
+            return Reader(dbInfo, Command(statement), cancelManager);
         }
 
         public void ExecuteReaderAsync(IDatabaseInfo dbInfo, ISelectStatement statement, ICancelManager cancelManager, AsyncCallback<IDataReader> callback)
@@ -907,7 +907,7 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
 
         public IDataReader ExecuteReader<T>(IContext context, IFilter filter, ICancelManager cancelManager) where T : IBaseList
         {
-            return this.SqlDataAccessService.ExecuteReader(context.DatabaseInfo, ListCommand<T>(context, FilterParam(filter, ListType.DataObjectList), StandardVersionInfo, true), cancelManager);
+            return Reader(context.DatabaseInfo, ListCommand<T>(context, FilterParam(filter, ListType.DataObjectList), StandardVersionInfo, true), cancelManager);
         }
 
         public Task<IDataReader> ExecuteReaderAsync<T>(IContext context, IFilter filter, CancellationToken cancellationToken) where T : IBaseList
@@ -927,7 +927,7 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
 
         public IDataReader ExecuteReader<T>(IContext context, ISelectStatement statement, ICancelManager cancelManager) where T : IBaseList
         {
-            return this.SqlDataAccessService.ExecuteReader(context.DatabaseInfo, ListCommand<T>(context, StatementParam(statement, ListType.DataObjectList), StandardVersionInfo, true), cancelManager);
+            return Reader(context.DatabaseInfo, ListCommand<T>(context, StatementParam(statement, ListType.DataObjectList), StandardVersionInfo, true), cancelManager);
         }
 
         public Task<IDataReader> ExecuteReaderAsync<T>(IContext context, ISelectStatement statement, CancellationToken cancellationToken) where T : IBaseList
@@ -947,7 +947,7 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
 
         public IDataReader ExecuteReaderAll<T>(IContext context, ICancelManager cancelManager) where T : IBaseList
         {
-            return this.SqlDataAccessService.ExecuteReader(context.DatabaseInfo, ListCommand<T>(context, new ReadParam(), StandardVersionInfo, true), cancelManager);
+            return Reader(context.DatabaseInfo, ListCommand<T>(context, new ReadParam(), StandardVersionInfo, true), cancelManager);
         }
 
         public Task<IDataReader> ExecuteReaderAllAsync<T>(IContext context, CancellationToken cancellationToken) where T : IBaseList
@@ -1192,6 +1192,12 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
         private SqlCommand ListCommand<T>(IContext context, ReadParam param, DataAccessVersionInfo versionInfo, bool statementParam) where T : IBaseList
         {
             return Command(this.StatementCreator.CreateStatement<T>(context, param, versionInfo, statementParam));
+        }
+
+        /// <summary>A reader of the command; without the caller's cancel manager, under the command's own timeout.</summary>
+        private IDataReader Reader(IDatabaseInfo dbInfo, SqlCommand command, ICancelManager cancelManager)
+        {
+            return cancelManager == null ? this.SqlDataAccessService.ExecuteReader(dbInfo, command) : this.SqlDataAccessService.ExecuteReader(dbInfo, command, cancelManager);
         }
 
         private IMetaDataSpecificService MetaData(IDatabaseInfo dbInfo)
