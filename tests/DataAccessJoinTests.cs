@@ -116,6 +116,17 @@ namespace Irw.Tests
             Assert.Contains("CreateTableColumnsUsingMetaData: 36 Spalten, SetPrimaryKey: 4 (MdtId, WJ, LfdNr, InsVersion)", output);
         }
 
+        [Fact]
+        public void AnAccessPermitIsTakenByDataPathAsAProgramWithoutAContextTakesIt()
+        {
+            Mandant(348, 8);
+            string output = SqlStandIn.Shared.Run("DataAccessHost", "-S", "fremdzugriff", "34", "8", "20260101");
+
+            Assert.Contains("GetNewAccessPermit(Datenpfad, DataAccessHost, DataAccessHost.Datenpfad, Import): Verbindung", output);
+            Assert.Contains("gesperrt: IRW.DATEN.Import (DataAccessHost.Datenpfad)", output);
+            Assert.Contains("Recht mit Mandant über den Datenpfad: abgelehnt (ArgumentException)", output);
+        }
+
         /// <summary>A client of the accounting program (consultant 34) with the fiscal year 2026 and three cases (80.00, 250.50, 1300.00).</summary>
         private static void Mandant(int mdtId, int mandant)
         {

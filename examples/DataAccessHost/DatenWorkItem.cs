@@ -33,7 +33,7 @@ namespace DataAccessHost
     public partial class DatenWorkItem : WorkItemBase
     {
         /// <summary>The jobs of the command line.</summary>
-        private static readonly string[] Jobs = { "liste", "sperren", "buchen", "schreiben", "virtuell", "filtern", "versionen", "zwischenspeichern", "asynchron", "anweisungen" };
+        private static readonly string[] Jobs = { "liste", "sperren", "buchen", "schreiben", "virtuell", "filtern", "versionen", "zwischenspeichern", "asynchron", "anweisungen", "fremdzugriff" };
 
         [ServiceDependency]
         public IWorkItemManager WorkItemManager { get; set; }
@@ -85,6 +85,9 @@ namespace DataAccessHost
                         break;
                     case "anweisungen":
                         this.Anweisungen(context);
+                        break;
+                    case "fremdzugriff":
+                        this.Fremdzugriff(context);
                         break;
                     case "virtuell":
                         this.Virtuell(context);

@@ -172,12 +172,14 @@ namespace DataAccessHost
     /// <summary>
     /// The host's access permits, by the key of the work item that takes them: its work item edits a client's fiscal
     /// year (takes it for writing and refuses other writers); reading takes it for reading; the main context's permit
-    /// (of the AppFrame's context change) reads the year too.
+    /// (of the AppFrame's context change) reads the year too; a program without a context takes a part of the data path
+    /// (named by its parameter) for writing.
     /// </summary>
     public sealed class Zugriffsrechte : IAccessConfiguration
     {
         public const string Bearbeiten = "DataAccessHost.DatenWorkItem";
         public const string Lesen = "DataAccessHost.Mandant.Lesen";
+        public const string Datenpfad = "DataAccessHost.Datenpfad";
 
         private const string Bestand = "IRW.MDT.%mid%.WJ.%wjb%";
         private const int Lesezugriff = 1;
@@ -188,6 +190,7 @@ namespace DataAccessHost
             new AccessConfigurationEntry(1, Bearbeiten, new[] { new AccessRightDefinition(Bestand, Lesezugriff | Schreibzugriff, Schreibzugriff) }),
             new AccessConfigurationEntry(2, Lesen, new[] { new AccessRightDefinition(Bestand, Lesezugriff, 0) }),
             new AccessConfigurationEntry(3, "Torderel.Irw.SystemComponents.Common.IrwMainContextLock", new[] { new AccessRightDefinition(Bestand, Lesezugriff, 0) }),
+            new AccessConfigurationEntry(4, Datenpfad, new[] { new AccessRightDefinition("IRW.DATEN.%str%", Lesezugriff | Schreibzugriff, Schreibzugriff) }),
         };
 
         public AccessConfigurationEntry this[int key]
