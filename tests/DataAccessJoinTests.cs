@@ -127,6 +127,17 @@ namespace Irw.Tests
             Assert.Contains("Recht mit Mandant über den Datenpfad: abgelehnt (ArgumentException)", output);
         }
 
+        [Fact]
+        public void TheDataPathAndItsDatabasePassTheirChecks()
+        {
+            Mandant(349, 9);
+            string output = SqlStandIn.Shared.Run("DataAccessHost", "-S", "datenpfad", "34", "9", "20260101");
+
+            Assert.Contains("/Daten): True, ClearConnectionPools: True", output);
+            Assert.Contains("CheckDatapathExists: True, CheckDatabaseVersion: True, CheckSnapshotIsolation: True, CheckBroker: True", output);
+            Assert.Contains("/Daten/fehlt): False", output);
+        }
+
         /// <summary>A client of the accounting program (consultant 34) with the fiscal year 2026 and three cases (80.00, 250.50, 1300.00).</summary>
         private static void Mandant(int mdtId, int mandant)
         {

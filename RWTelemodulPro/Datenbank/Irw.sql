@@ -102,6 +102,15 @@ CREATE TABLE TORDEREL.u_tm_Verwaltung_PW (
     RijndaelManagedIV bytea,
     PRIMARY KEY (LfdNr, InsVersion));
 
+-- The version of the database's schema per project, as the data layer checks it (DataAccessSpecificBase: IRW
+-- 20090416/3); a lower version is migrated, a higher one refused.
+CREATE TABLE TORDEREL.u_irw_DbVersion (
+    Projekt varchar(50) PRIMARY KEY,
+    DbVersion varchar(20) NOT NULL,
+    DbUnterVersion varchar(20) NOT NULL,
+    ProgrammVersion varchar(100));
+INSERT INTO TORDEREL.u_irw_DbVersion VALUES ('IRW', '20090416', '3', 'IRW V1.0D (BV372)');
+
 -- The current cases of a client's fiscal year, by number (a procedure the data access example reads them with).
 CREATE FUNCTION TORDEREL.p_tm_Verwaltung_Aktuell(MdtId integer, WJ integer) RETURNS SETOF TORDEREL.u_tm_Verwaltung LANGUAGE sql STABLE AS $$
     SELECT * FROM TORDEREL.u_tm_Verwaltung v WHERE v.MdtId = $1 AND v.WJ = $2 AND v.DelVersion = 2147483647 ORDER BY v.LfdNr$$;

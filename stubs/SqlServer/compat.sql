@@ -145,7 +145,9 @@ CREATE VIEW sys.default_constraints AS
     SELECT d.oid::integer AS object_id, ('DF_' || c.relname || '_' || a.attname)::citext AS name, d.adrelid::integer AS parent_object_id,
         d.adnum::integer AS parent_column_id, ('(' || pg_get_expr(d.adbin, d.adrelid) || ')')::text AS definition
     FROM pg_attrdef d JOIN pg_class c ON c.oid = d.adrelid JOIN pg_attribute a ON a.attrelid = d.adrelid AND a.attnum = d.adnum;
-CREATE VIEW sys.databases AS SELECT tsql.orig(datname) AS name, oid::integer AS database_id FROM pg_database WHERE NOT datistemplate;
+-- PostgreSQL reads committed rows from snapshots: read-committed snapshot isolation is on in every database.
+CREATE VIEW sys.databases AS SELECT tsql.orig(datname) AS name, oid::integer AS database_id, 1::tsql.bit AS is_read_committed_snapshot_on
+    FROM pg_database WHERE NOT datistemplate;
 
 -- INFORMATION_SCHEMA in T-SQL's form (the translator reads it here): the tables and views of the database.
 CREATE SCHEMA information_schema_tsql;
