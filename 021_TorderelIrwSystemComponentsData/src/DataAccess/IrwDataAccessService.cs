@@ -111,9 +111,16 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
             return ((Context)context).CloneWithoutTransaction();
         }
 
+        /// <summary>
+        /// The number of the client's last transaction (u_irw_Transactions, where every write starts one); 0 when the
+        /// client has written nothing yet.
+        /// </summary>
         public int GetTransactionNumber(IDatabaseInfo dbInfo, int mdtId)
         {
-            throw new NotSupportedException("GetTransactionNumber(dbInfo, mdtId): no statement or stored procedure that draws a transaction number for a client exists in the data layer.");
+            SqlCommand command = this.SqlDataAccessService.CreateCommand("SELECT MAX(TransNo) FROM TORDEREL.u_irw_Transactions WHERE MdtId = @mdtId", CommandType.Text);
+            this.SqlDataAccessService.CreateParameter(command, "@mdtId", mdtId);
+            object transNo = this.SqlDataAccessService.ExecuteScalar(dbInfo, command);
+            return transNo is DBNull || transNo == null ? 0 : Convert.ToInt32(transNo, System.Globalization.CultureInfo.InvariantCulture);
         }
 
         public int GetTransactionNumber(IContext context)
@@ -225,9 +232,26 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
             throw new NotSupportedException("GetAnlagWjId: no statement or stored procedure for the fixed-asset fiscal year id exists in the data layer.");
         }
 
+        /// <summary>
+        /// The parameters of a stored procedure (schema.name or name), in their order, as the catalog names them.
+        /// </summary>
         public object[] GetSTPParamsInfo(IDatabaseInfo dbInfo, string spname)
         {
-            throw new NotSupportedException("GetSTPParamsInfo: the data layer has no stored-procedure parameter lookup.");
+            Guard.ArgumentNotNull(spname, nameof(spname));
+            int dot = spname.LastIndexOf('.');
+            SqlCommand command = this.SqlDataAccessService.CreateCommand(
+                "SELECT PARAMETER_NAME FROM INFORMATION_SCHEMA.PARAMETERS WHERE SPECIFIC_NAME = @name AND (@schema = '' OR SPECIFIC_SCHEMA = @schema) ORDER BY ORDINAL_POSITION", CommandType.Text);
+            this.SqlDataAccessService.CreateParameter(command, "@name", spname.Substring(dot + 1), "@schema", dot < 0 ? string.Empty : spname.Substring(0, dot));
+            var names = new List<object>();
+            using (IDataReader reader = this.SqlDataAccessService.ExecuteReader(dbInfo, command))
+            {
+                while (reader.Read())
+                {
+                    names.Add(reader.GetValue(0));
+                }
+            }
+
+            return names.ToArray();
         }
 
         public InternalDataAccessInfo GetInternalDataAccessInfo(IDatabaseInfo dbInfo)
@@ -438,7 +462,16 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
 
         public ServiceResultValueRefreshInfoBase<int> InsertSmartEnumerable<T>(IContext context, IEnumerable<T> source, bool ignoreWjInContext) where T : SmartDataObject, new()
         {
-            throw new NotSupportedException("InsertSmartEnumerable: a smart data object carries no metadata type name, so the target table of a bare enumerable is unknown.");
+            // The smart data object names its data object (the metadata's alias) in its DbInfo attribute.
+            var dbInfo = (DbInfoAttribute)Attribute.GetCustomAttribute(typeof(T), typeof(DbInfoAttribute));
+            if (dbInfo == null)
+            {
+                throw new ArgumentException(typeof(T).Name + " names no data object (DbInfo attribute).", nameof(source));
+            }
+
+            IContext writeContext = WriteContext(context, ignoreWjInContext);
+            ITableData metaTable = MetaData(writeContext.DatabaseInfo).Table(dbInfo.Alias);
+            return Result(InTransaction(writeContext, ta => this.SqlDataAccessService.BulkInsertData(ta, new SmartEnumerableDataReader<T>(writeContext, ta.TransactionNumber, metaTable, source), metaTable)));
         }
 
         public ServiceResultValueRefreshInfoBase<int> InsertSmartEnumerable<T>(IContext context, IEnumerable<T> source) where T : SmartDataObject, new()
@@ -651,7 +684,7 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
 
         public T ReadStP<T>(IDatabaseInfo dbInfo, string spname, ICancelManager cancelManager, params object[] arg) where T : IBaseList
         {
-            DataTable table = this.SqlDataAccessService.ExecuteStoredProcedureDT(dbInfo, spname, cancelManager, arg);
+            DataTable table = cancelManager == null ? this.SqlDataAccessService.ExecuteStoredProcedureDT(dbInfo, spname, arg) : this.SqlDataAccessService.ExecuteStoredProcedureDT(dbInfo, spname, cancelManager, arg);
             return this.DataTableToListService.TableToList<T>(MetaData(dbInfo).DataObjectsContext, table);
         }
 
@@ -691,7 +724,7 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
 
         public ServiceResultValueBase<T> ReadDelta<T>(Context context, DeltaReadingParam deltaParam, IExtendedSelectStatement statement, ICancelManager cancelManager) where T : IBaseList
         {
-            return ReadVersion<T>(context, StatementParam(statement, ListType.DataObjectList), new DataAccessVersionInfo(deltaParam.DeltaType, deltaParam.VersionOfList), cancelManager);
+            return ReadVersion<T>(context, StatementParam(statement, ListType.DataObjectList), DeltaVersion(context, deltaParam), cancelManager);
         }
 
         public ServiceResultValueBase<T> ReadDelta<T>(Context context, DeltaReadingParam deltaParam, IFilter filter) where T : IBaseList
@@ -701,7 +734,17 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
 
         public ServiceResultValueBase<T> ReadDelta<T>(Context context, DeltaReadingParam deltaParam, IFilter filter, ICancelManager cancelManager) where T : IBaseList
         {
-            return ReadVersion<T>(context, FilterParam(filter, ListType.DataObjectList), new DataAccessVersionInfo(deltaParam.DeltaType, deltaParam.VersionOfList), cancelManager);
+            return ReadVersion<T>(context, FilterParam(filter, ListType.DataObjectList), DeltaVersion(context, deltaParam), cancelManager);
+        }
+
+        /// <summary>
+        /// The versions a delta spans: from the version of the list to the client's last transaction (the statement's
+        /// context adder takes a range).
+        /// </summary>
+        private DataAccessVersionInfo DeltaVersion(Context context, DeltaReadingParam deltaParam)
+        {
+            var to = new TemporalDataVersion(GetTransactionNumber(context.DatabaseInfo, context.MdtId));
+            return new DataAccessVersionInfo(deltaParam.DeltaType, new StatementManager.TemporalDataVersionRange(deltaParam.VersionOfList, to));
         }
 
         public Task<ServiceResultValueBase<T>> ReadDeltaAsync<T>(Context context, DeltaReadingParam deltaParam, IExtendedSelectStatement statement, CancellationToken cancellationToken) where T : IBaseList
@@ -793,9 +836,13 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
             return this.SqlDataAccessService.ExecuteStoredProcedure(dbInfo, spname, cancelManager, arg);
         }
 
+        /// <summary>
+        /// Starts the procedure and hands its pending result to a data access background worker, which the cancel
+        /// manager may cancel while it waits, and which calls back on the caller's synchronization context.
+        /// </summary>
         public void ExecuteStoredProcedureAsync(IDatabaseInfo dbInfo, string spname, ICancelManager cancelManager, AsyncCallback<int> callback, params object[] arg)
         {
-            Callback(() => ExecuteStoredProcedure(dbInfo, spname, cancelManager, arg), callback);
+            new DataAccessBackgroundWorker<int>(callback, cancelManager).RunWorkerAsync(this.SqlDataAccessService.ExecuteStoredProcedureAsync(dbInfo, spname, arg));
         }
 
         public int ExecuteStoredProcedure(IContext context, string spname, params object[] arg)
@@ -845,7 +892,7 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
 
         public IDataReader ExecuteReader(IDatabaseInfo dbInfo, ISelectStatement statement, ICancelManager cancelManager)
         {
-            return this.SqlDataAccessService.ExecuteReader(dbInfo, Command(statement), cancelManager);
+            return Reader(dbInfo, Command(statement), cancelManager);
         }
 
         public void ExecuteReaderAsync(IDatabaseInfo dbInfo, ISelectStatement statement, ICancelManager cancelManager, AsyncCallback<IDataReader> callback)
@@ -860,7 +907,7 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
 
         public IDataReader ExecuteReader<T>(IContext context, IFilter filter, ICancelManager cancelManager) where T : IBaseList
         {
-            return this.SqlDataAccessService.ExecuteReader(context.DatabaseInfo, ListCommand<T>(context, FilterParam(filter, ListType.DataObjectList), StandardVersionInfo, true), cancelManager);
+            return Reader(context.DatabaseInfo, ListCommand<T>(context, FilterParam(filter, ListType.DataObjectList), StandardVersionInfo, true), cancelManager);
         }
 
         public Task<IDataReader> ExecuteReaderAsync<T>(IContext context, IFilter filter, CancellationToken cancellationToken) where T : IBaseList
@@ -880,7 +927,7 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
 
         public IDataReader ExecuteReader<T>(IContext context, ISelectStatement statement, ICancelManager cancelManager) where T : IBaseList
         {
-            return this.SqlDataAccessService.ExecuteReader(context.DatabaseInfo, ListCommand<T>(context, StatementParam(statement, ListType.DataObjectList), StandardVersionInfo, true), cancelManager);
+            return Reader(context.DatabaseInfo, ListCommand<T>(context, StatementParam(statement, ListType.DataObjectList), StandardVersionInfo, true), cancelManager);
         }
 
         public Task<IDataReader> ExecuteReaderAsync<T>(IContext context, ISelectStatement statement, CancellationToken cancellationToken) where T : IBaseList
@@ -900,7 +947,7 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
 
         public IDataReader ExecuteReaderAll<T>(IContext context, ICancelManager cancelManager) where T : IBaseList
         {
-            return this.SqlDataAccessService.ExecuteReader(context.DatabaseInfo, ListCommand<T>(context, new ReadParam(), StandardVersionInfo, true), cancelManager);
+            return Reader(context.DatabaseInfo, ListCommand<T>(context, new ReadParam(), StandardVersionInfo, true), cancelManager);
         }
 
         public Task<IDataReader> ExecuteReaderAllAsync<T>(IContext context, CancellationToken cancellationToken) where T : IBaseList
@@ -1001,7 +1048,8 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
 
         public ISmartEnumerable<T> GetSmartEnumerable<T>(IContext context, ISelectStatement statement, Predicate<T> filter, ICancelManager cancelManager, bool statementParam) where T : SmartDataObject, new()
         {
-            IDataReader reader = this.SqlDataAccessService.ExecuteReader(context.DatabaseInfo, Command(statement), cancelManager);
+            SqlCommand command = Command(statement);
+            IDataReader reader = cancelManager == null ? this.SqlDataAccessService.ExecuteReader(context.DatabaseInfo, command) : this.SqlDataAccessService.ExecuteReader(context.DatabaseInfo, command, cancelManager);
             return new ReaderEnumerable<T>(reader, new SmartDataObjectEnumerable<T>(reader, filter, CancellationToken.None));
         }
 
@@ -1144,6 +1192,12 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
         private SqlCommand ListCommand<T>(IContext context, ReadParam param, DataAccessVersionInfo versionInfo, bool statementParam) where T : IBaseList
         {
             return Command(this.StatementCreator.CreateStatement<T>(context, param, versionInfo, statementParam));
+        }
+
+        /// <summary>A reader of the command; without the caller's cancel manager, under the command's own timeout.</summary>
+        private IDataReader Reader(IDatabaseInfo dbInfo, SqlCommand command, ICancelManager cancelManager)
+        {
+            return cancelManager == null ? this.SqlDataAccessService.ExecuteReader(dbInfo, command) : this.SqlDataAccessService.ExecuteReader(dbInfo, command, cancelManager);
         }
 
         private IMetaDataSpecificService MetaData(IDatabaseInfo dbInfo)
