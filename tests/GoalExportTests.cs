@@ -42,7 +42,10 @@ namespace Irw.Tests
             plugInManager.LoadPlugIn("Torderel.Framework.Messages");
             PlugInSetup appFrame;
             this.root.Services.Get<IConfigurationManager>().TryRead(out appFrame, "Torderel.IrwBasis.SystemComponents.AppFrame.PlugIn", null);
-            plugInManager.LoadPlugIn(appFrame.PlugIns.Single());
+            foreach (var plugIn in appFrame.PlugIns)
+            {
+                plugInManager.LoadPlugIn(plugIn);
+            }
         }
 
         public void Dispose()

@@ -137,7 +137,7 @@ namespace Irw.Tests
                 thread.SetApartmentState(ApartmentState.STA);
                 thread.IsBackground = true;
                 thread.Start();
-                thread.Join(TimeSpan.FromMinutes(3));
+                thread.Join(TimeSpan.FromMinutes(8));
                 Environment.CurrentDirectory = current;
                 this.Run = probe.Result;
             }

@@ -21,8 +21,8 @@ namespace Irw.Tests
             Assert.Contains("[Fail: Beleg 4712 hat keinen Betrag]", output);
             Assert.Contains("restarted: Beleg.Freigeben=Finished Beleg.Buchen=Finished, completed True", output);
             var workflows = standIn.Query("RWMisc", "SELECT CAST(id AS nvarchar(40)), state, xmlData FROM TORDEREL.u_irw_ccs_workflow");
-            Assert.Equal(3, workflows.Count);
-            Assert.Equal(new[] { 0, 1, 1 }, workflows.Select(w => System.Convert.ToInt32(w[1])).OrderBy(s => s));
+            Assert.Equal(4, workflows.Count);
+            Assert.Equal(new[] { 0, 1, 1, 1 }, workflows.Select(w => System.Convert.ToInt32(w[1])).OrderBy(s => s));
             Assert.All(workflows, w => Assert.Contains("workflow " + ((string)w[0]).Replace("-", string.Empty), output));
             Assert.All(standIn.Query("RWMisc", "SELECT [key], [value] FROM TORDEREL.u_irw_ccs_workflow_store"),
                 value => Assert.EndsWith("::WorkflowHost.Beleg", (string)value[0]));
