@@ -29,7 +29,8 @@ namespace Torderel.Framework.ActionModel
         /// </summary>
         public const string DefaultActionContextLevel = "WorkItem";
 
-        private static readonly string[] LevelKeys = { "Control", "View", "UseCase", "WorkItem", "EntryPoint", "Application" };
+        /// <summary>The levels from the narrowest to the widest: a use case holds work items, so its defaults come after them.</summary>
+        private static readonly string[] LevelKeys = { "Control", "View", "WorkItem", "UseCase", "EntryPoint", "Application" };
 
         private readonly List<IActionContextLevel> levels = new List<IActionContextLevel>();
         private readonly Dictionary<string, ManagedAction> actions = new Dictionary<string, ManagedAction>();

@@ -204,7 +204,9 @@ namespace Torderel.Framework.PresentationModel.CommandBars
         /// <inheritdoc />
         public void Attach(object platformObject)
         {
-            var control = platformObject as Control;
+            // A window (a shell workspace's MainWindow) is attached through its form.
+            var window = platformObject as IWindow;
+            var control = (window != null ? window.PlatformObject : platformObject) as Control;
             if (control == null || this.container == control)
             {
                 return;

@@ -56,6 +56,9 @@ namespace AppFrameHost
         /// <summary>The action of the template wizard of the customer list's template.</summary>
         public const string VorlageAction = "AppFrameHost.StandardUI.Vorlage";
 
+        /// <summary>The action of the customers' window with StandardUI's window menu and move focus.</summary>
+        public const string FensterAction = "AppFrameHost.StandardUI.Fenster";
+
         /// <summary>The message that names what a StandardUI dialog gave back.</summary>
         public const string ErgebnisMessage = "AppFrameHost.00003";
 
@@ -226,6 +229,13 @@ namespace AppFrameHost
             }
         }
 
+        /// <summary>The customers' window: window menu and move focus among its panels.</summary>
+        [ActionTarget(FensterAction)]
+        public void OnFenster()
+        {
+            this.useCaseLauncherManager.Run(KundenfensterWorkItem.Key, this, FensterAction);
+        }
+
         /// <summary>The actions of the menu can always be run.</summary>
         [ActionStatus(AuswahlAction)]
         [ActionStatus(FilterAction)]
@@ -235,6 +245,7 @@ namespace AppFrameHost
         [ActionStatus(KundendetailsAction)]
         [ActionStatus(PasswortAction)]
         [ActionStatus(VorlageAction)]
+        [ActionStatus(FensterAction)]
         public void OnStatus(CommandStatusQueryResult result)
         {
             ActionStatusDefault.SetActive(result);
