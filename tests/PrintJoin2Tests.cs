@@ -1,0 +1,37 @@
+using System;
+using System.IO;
+using Xunit;
+
+namespace Irw.Tests
+{
+    /// <summary>
+    /// More parts of the reports that the print example (examples/PrintHost) reaches by the report definitions it ships,
+    /// each run through the example as its user runs it.
+    /// </summary>
+    [Collection(PrintHostRun.Collection)]
+    public class PrintJoin2Tests
+    {
+        /// <summary>
+        /// report Druck/Export with Export_XLS runs the reports' text export (031 TextExportWorkItem) that the report's
+        /// engine names: the caption and the columns of its OutputDefintions, with the rows of the file.
+        /// </summary>
+        [Fact]
+        public void TextExportWritesTheColumnsTheReportNames()
+        {
+            using (var host = new PrintHostRun())
+            {
+                string data = host.Write("Buchungen.csv", "Artikel;Menge;Betrag", "Schrauben;10;12.50", "Muttern;20;8.00");
+                string folder = Path.Combine(host.Directory, "out");
+
+                Tuple<int, string> run = host.Run("report", "Druck/Export", data, "Export_XLS", folder);
+
+                Assert.True(run.Item1 == 0, run.Item2);
+                string sheet = File.ReadAllText(Path.Combine(folder, "Export.xls"));
+                Assert.Contains(">Buchungen<", sheet);
+                Assert.Contains(" Betrag <", sheet);
+                Assert.Contains(">Muttern<", sheet);
+                Assert.DoesNotContain(" Menge <", sheet);
+            }
+        }
+    }
+}
