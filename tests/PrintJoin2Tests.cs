@@ -33,5 +33,26 @@ namespace Irw.Tests
                 Assert.DoesNotContain(" Menge <", sheet);
             }
         }
+
+        /// <summary>
+        /// report Druck/Offen runs its data component (031 CalcWorkItem), which calls the host's bookings service named
+        /// by its binding: only the bookings of 10.00 and more reach the text export.
+        /// </summary>
+        [Fact]
+        public void CalcComponentHandsItsResultToTheEngine()
+        {
+            using (var host = new PrintHostRun())
+            {
+                string data = host.Write("Buchungen.csv", "Artikel;Menge;Betrag", "Schrauben;10;12.50", "Muttern;20;8.00");
+                string folder = Path.Combine(host.Directory, "out");
+
+                Tuple<int, string> run = host.Run("report", "Druck/Offen", data, "Export_XLS", folder);
+
+                Assert.True(run.Item1 == 0, run.Item2);
+                string sheet = File.ReadAllText(Path.Combine(folder, "Offen.xls"));
+                Assert.Contains(">Schrauben<", sheet);
+                Assert.DoesNotContain(">Muttern<", sheet);
+            }
+        }
     }
 }

@@ -142,6 +142,7 @@ namespace PrintHost
         {
             string[] names = href.Split('/');
             PrintHostLauncher.ExportPath = folder;
+            BuchungenService.Datei = dataFile;
             DataTable buchungen = Daten.Read(dataFile);
             var helper = (WorkItemBase)this.WorkItemManager.GetWorkItem(this, "Torderel.Irw.SystemComponents.Reports.PrintHelperWorkItem");
             helper.DefaultWorkspaceKey = this.ShowView();

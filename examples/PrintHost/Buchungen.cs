@@ -1,0 +1,35 @@
+using System;
+using System.Data;
+using System.Globalization;
+using Torderel.Framework.Collections;
+using Torderel.Framework.PlugInModel;
+
+namespace PrintHost
+{
+    /// <summary>
+    /// The print host's bookings as a report's data component calls them (031 CalcWorkItem through the binding's
+    /// Source "PrintHost.IBuchungenService.METHOD(...)"): the rows of the data file of the job.
+    /// </summary>
+    public interface IBuchungenService
+    {
+        /// <summary>The bookings of at least the amount given (Betrag); a row without an amount is left out.</summary>
+        DataView Offene(decimal ab);
+    }
+
+    /// <summary>The print host's bookings: the data file that the job names.</summary>
+    [TypeCatalogEntry(typeof(IBuchungenService))]
+    [Service(typeof(IBuchungenService), AddOnDemand = true)]
+    public sealed class BuchungenService : IBuchungenService
+    {
+        /// <summary>The data file of the job (set by the job before the report runs).</summary>
+        public static string Datei { get; set; }
+
+        public DataView Offene(decimal ab)
+        {
+            DataTable buchungen = Daten.Read(Datei);
+            var view = new DataView(buchungen);
+            view.RowFilter = string.Format(CultureInfo.InvariantCulture, "Betrag >= {0}", ab);
+            return view;
+        }
+    }
+}
