@@ -54,5 +54,24 @@ namespace Irw.Tests
                 Assert.DoesNotContain(">Muttern<", sheet);
             }
         }
+
+        /// <summary>
+        /// report Druck/Lieferschein runs IrwDruck's RDL generation (025 IrwDruckGenerateRdlService), which the
+        /// preprocess of its RDL names, before the PDF export of the report.
+        /// </summary>
+        [Fact]
+        public void RdlPreprocessRunsBeforeTheExport()
+        {
+            using (var host = new PrintHostRun())
+            {
+                string data = host.Write("Buchungen.csv", "Artikel;Menge;Betrag", "Schrauben;10;12.50");
+                string folder = Path.Combine(host.Directory, "out");
+
+                Tuple<int, string> run = host.Run("report", "Druck/Lieferschein", data, "Export_PDF", folder);
+
+                Assert.True(run.Item1 == 0, run.Item2);
+                Assert.StartsWith("%PDF", File.ReadAllText(Path.Combine(folder, "Druck_Lieferschein_0_0_0.pdf")));
+            }
+        }
     }
 }
