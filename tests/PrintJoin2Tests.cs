@@ -73,5 +73,26 @@ namespace Irw.Tests
                 Assert.StartsWith("%PDF", File.ReadAllText(Path.Combine(folder, "Druck_Lieferschein_0_0_0.pdf")));
             }
         }
+
+        /// <summary>
+        /// report Druck/Protokoll, a package, runs its data component (031 CalcXmlWorkItem): the settings of its
+        /// single-select descriptions reach the text export, the one suppressed from the protocol does not.
+        /// </summary>
+        [Fact]
+        public void CalcXmlComponentListsTheSelection()
+        {
+            using (var host = new PrintHostRun())
+            {
+                string data = host.Write("Buchungen.csv", "Artikel;Menge;Betrag", "Schrauben;10;12.50");
+                string folder = Path.Combine(host.Directory, "out");
+
+                Tuple<int, string> run = host.Run("report", "Druck/Protokoll", data, "Export_XLS", folder);
+
+                Assert.True(run.Item1 == 0, run.Item2);
+                string sheet = File.ReadAllText(Path.Combine(folder, "Protokoll.xls"));
+                Assert.Contains(">1000-1999<", sheet);
+                Assert.DoesNotContain(">Intern<", sheet);
+            }
+        }
     }
 }
