@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Globalization;
-using Torderel.Framework.Collections;
 using Torderel.Framework.PlugInModel;
 
 namespace PrintHost
@@ -17,7 +16,6 @@ namespace PrintHost
     }
 
     /// <summary>The print host's bookings: the data file that the job names.</summary>
-    [TypeCatalogEntry(typeof(IBuchungenService))]
     [Service(typeof(IBuchungenService), AddOnDemand = true)]
     public sealed class BuchungenService : IBuchungenService
     {
