@@ -33,7 +33,7 @@ namespace DataAccessHost
     public partial class DatenWorkItem : WorkItemBase
     {
         /// <summary>The jobs of the command line.</summary>
-        private static readonly string[] Jobs = { "liste", "sperren", "buchen", "schreiben", "virtuell", "filtern", "versionen", "zwischenspeichern", "asynchron", "anweisungen", "fremdzugriff", "datenpfad" };
+        private static readonly string[] Jobs = { "liste", "sperren", "buchen", "schreiben", "virtuell", "filtern", "versionen", "zwischenspeichern", "asynchron", "anweisungen", "fremdzugriff", "datenpfad", "freigeben" };
 
         [ServiceDependency]
         public IWorkItemManager WorkItemManager { get; set; }
@@ -88,6 +88,9 @@ namespace DataAccessHost
                         break;
                     case "fremdzugriff":
                         this.Fremdzugriff(context);
+                        break;
+                    case "freigeben":
+                        this.Freigeben(context);
                         break;
                     case "datenpfad":
                         this.Datenpfad(context);
