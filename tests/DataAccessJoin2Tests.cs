@@ -23,6 +23,19 @@ namespace Irw.Tests
             Assert.Contains("Zugriffsrecht freigegeben", output);
         }
 
+        [Fact]
+        public void AnOlderDatabaseVersionIsMigratedThroughDimitraUnlessATransformationLockForbidsIt()
+        {
+            Mandant(352, 2);
+            SqlStandIn.Shared.Execute("Irw", "DELETE FROM TORDEREL.u_irw_DbVersion WHERE Projekt = 'DataAccessHost'; INSERT INTO TORDEREL.u_irw_DbVersion VALUES ('DataAccessHost', '20090416', '2', 'DataAccessHost')");
+            string output = SqlStandIn.Shared.Run("DataAccessHost", "-S", "migrieren", "35", "2", "20260101");
+
+            Assert.Contains("DetachDatabasesOnRemovableMedia: True", output);
+            Assert.Contains("ExecuteDimitra(dpsetupdata.xml): False", output);
+            Assert.Contains("CheckDatabaseVersion DataAccessHost 20090416/3: abgelehnt (DimitraTrafoException: DataAccess/Versioning: Problems with DIMITRA-Trafo!)", output);
+            Assert.Contains("mit IrwTrafoSperre.lck: abgelehnt (DimitraTrafoException: DataAccess/Versioning: Datenbank darf nicht trafiert werden (IrwTrafoSperre.lck)!)", output);
+        }
+
         /// <summary>A client of the accounting program (consultant 35) with the fiscal year 2026.</summary>
         private static void Mandant(int mdtId, int mandant)
         {

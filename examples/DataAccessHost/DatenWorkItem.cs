@@ -33,7 +33,7 @@ namespace DataAccessHost
     public partial class DatenWorkItem : WorkItemBase
     {
         /// <summary>The jobs of the command line.</summary>
-        private static readonly string[] Jobs = { "liste", "sperren", "buchen", "schreiben", "virtuell", "filtern", "versionen", "zwischenspeichern", "asynchron", "anweisungen", "fremdzugriff", "datenpfad", "freigeben" };
+        private static readonly string[] Jobs = { "liste", "sperren", "buchen", "schreiben", "virtuell", "filtern", "versionen", "zwischenspeichern", "asynchron", "anweisungen", "fremdzugriff", "datenpfad", "freigeben", "migrieren" };
 
         [ServiceDependency]
         public IWorkItemManager WorkItemManager { get; set; }
@@ -88,6 +88,9 @@ namespace DataAccessHost
                         break;
                     case "fremdzugriff":
                         this.Fremdzugriff(context);
+                        break;
+                    case "migrieren":
+                        this.Migrieren(context);
                         break;
                     case "freigeben":
                         this.Freigeben(context);
