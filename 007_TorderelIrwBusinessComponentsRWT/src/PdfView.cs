@@ -246,7 +246,9 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Presentation
             {
                 return;
             }
-            if (m.Msg == NativeMethods.WM_DESTROY)
+            // Not while the view is being disposed: Mono destroys the handle inside Dispose and
+            // sends WM_DESTROY at once, so disposing again would recurse.
+            if (m.Msg == NativeMethods.WM_DESTROY && !this.Disposing)
             {
                 // WM_DESTROY disposes the control, which also raises IsDisposing and closes the
                 // viewer through PdfView_IsDisposing.

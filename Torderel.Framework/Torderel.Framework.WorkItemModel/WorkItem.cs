@@ -333,8 +333,9 @@ namespace Torderel.Framework.WorkItemModel
 
         /// <summary>
         /// Terminates the work item unless a Terminating handler cancels: the child work items
-        /// are terminated, the items and services torn down, the work item leaves its parent and
-        /// is disposed.
+        /// are terminated, <see cref="OnTerminated"/> runs while the work item still holds its
+        /// items (its status still Terminating), then the items and services are torn down, the
+        /// work item leaves its parent and is disposed.
         /// </summary>
         public void Terminate()
         {
@@ -358,6 +359,7 @@ namespace Torderel.Framework.WorkItemModel
                 child.Value.Terminate();
             }
 
+            this.OnTerminated();
             List<KeyValuePair<string, object>> remaining = this.ItemsSnapshot();
             for (int i = remaining.Count - 1; i >= 0; i--)
             {
@@ -376,7 +378,6 @@ namespace Torderel.Framework.WorkItemModel
             }
 
             this.status = WorkItemStatus.Terminated;
-            this.OnTerminated();
             this.Dispose();
         }
 
