@@ -1,4 +1,6 @@
 using System;
+using System.ComponentModel;
+using System.Linq;
 using System.Windows.Forms;
 using Torderel.Framework.PresentationModel.SmartParts;
 using Torderel.Irw.Windows.Forms.ViewBinding;
@@ -75,7 +77,48 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Presentation
                 this.Controller = EinstellungenControllerBase.GetBaseController(this);
                 if (this.Controller != null)
                 {
-                    this.propertyGrid.SelectedObject = this.ControllerSettings;
+                    object settings = this.ControllerSettings;
+                    if (settings != this.propertyGrid.SelectedObject)
+                    {
+                        TypeDescriptor.AddProvider(new SettingsOnly(settings), settings);
+                    }
+
+                    this.propertyGrid.SelectedObject = settings;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Describes a settings group shown in a page by its settings, without the group's bookkeeping property
+        /// IsDirty (<see cref="Torderel.Framework.SettingsModel.ISettings"/>).
+        /// </summary>
+        private sealed class SettingsOnly : TypeDescriptionProvider
+        {
+            public SettingsOnly(object settings)
+                : base(TypeDescriptor.GetProvider(settings))
+            {
+            }
+
+            public override ICustomTypeDescriptor GetTypeDescriptor(Type objectType, object instance)
+            {
+                return new Descriptor(base.GetTypeDescriptor(objectType, instance));
+            }
+
+            private sealed class Descriptor : CustomTypeDescriptor
+            {
+                public Descriptor(ICustomTypeDescriptor parent)
+                    : base(parent)
+                {
+                }
+
+                public override PropertyDescriptorCollection GetProperties()
+                {
+                    return this.GetProperties(null);
+                }
+
+                public override PropertyDescriptorCollection GetProperties(Attribute[] attributes)
+                {
+                    return new PropertyDescriptorCollection(base.GetProperties(attributes).Cast<PropertyDescriptor>().Where(p => p.Name != "IsDirty").ToArray());
                 }
             }
         }

@@ -10,7 +10,7 @@ namespace Torderel.Irw.Application.RWTelemodulPro.Launcher
     /// <summary>
     /// Registers and unregisters the type library of the starter's interfaces (<see cref="IRWTelemodul"/>),
     /// so that COM clients can bind to them; used with the registry entries of <see cref="RWTelemodulServer"/>
-    /// on "-RegServer" and "-UnregServer".
+    /// on "-RegServer" and "-UnregServer". Off Windows there are no type libraries, and nothing is registered.
     /// </summary>
     internal static class RegistrationHelper
     {
@@ -20,6 +20,11 @@ namespace Torderel.Irw.Application.RWTelemodulPro.Launcher
         /// <param name="typeLibFile">The type library file.</param>
         internal static void RegTlb(string typeLibFile)
         {
+            if (!HasTypeLibraries)
+            {
+                return;
+            }
+
             ITypeLib typeLib;
             Marshal.ThrowExceptionForHR(LoadTypeLibEx(FullPath(typeLibFile), RegKind.Register, out typeLib));
             Marshal.ReleaseComObject(typeLib);
@@ -31,6 +36,11 @@ namespace Torderel.Irw.Application.RWTelemodulPro.Launcher
         /// <param name="typeLibFile">The type library file.</param>
         internal static void UnRegTlb(string typeLibFile)
         {
+            if (!HasTypeLibraries)
+            {
+                return;
+            }
+
             ITypeLib typeLib;
             Marshal.ThrowExceptionForHR(LoadTypeLibEx(FullPath(typeLibFile), RegKind.None, out typeLib));
             IntPtr attributes;
@@ -45,6 +55,14 @@ namespace Torderel.Irw.Application.RWTelemodulPro.Launcher
                 typeLib.ReleaseTLibAttr(attributes);
                 Marshal.ReleaseComObject(typeLib);
             }
+        }
+
+        /// <summary>
+        /// Whether the system has type libraries (oleaut32): only Windows; elsewhere registering one is skipped.
+        /// </summary>
+        private static bool HasTypeLibraries
+        {
+            get { return Environment.OSVersion.Platform == PlatformID.Win32NT; }
         }
 
         private static string FullPath(string typeLibFile)

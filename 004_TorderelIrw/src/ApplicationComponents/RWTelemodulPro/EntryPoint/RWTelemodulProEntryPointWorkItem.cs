@@ -322,19 +322,20 @@ namespace Torderel.Irw.ApplicationComponents.RWTelemodulPro.EntryPoint
         }
 
         // show site
-        // Launch the legal notice page
+        // Launch the legal notice page in IE
         [ActionTarget(ActionConstants.Impressum)]
         public void RunImpressum()
         {
-            // Opens the page in the default browser.
-            Process.Start(@"http://www.vendor.example/impressum-os-eg-at");
+            // Starts the Internet Explorer executable by name, so this depends on it being
+            // resolvable on the machine; Process.Start throws if it cannot be found.
+            Process.Start(Iexplorer, @"http://www.vendor.example/impressum-os-eg-at");
         }
 
         [ActionTarget(ActionConstants.Aktuelles)]
         public void RunAktuelles()
         {
             Tracer.Information(TraceCategories.Default, "CommonEntryPointWorkItem: RunAktuelles");
-            Process.Start(@"http://www.vendor.example/portal/GoTo.do?page=aktuell_krwpro");
+            Process.Start(Iexplorer, @"http://www.vendor.example/portal/GoTo.do?page=aktuell_krwpro");
         }
 
 
@@ -344,6 +345,12 @@ namespace Torderel.Irw.ApplicationComponents.RWTelemodulPro.EntryPoint
         #endregion
 
         #region Fields
+
+        /// <summary>
+        /// Executable name used for both browser pages; off Windows the desktop's opener (xdg-open), as the welcome
+        /// screen's browser lookup answers where no browser is registered.
+        /// </summary>
+        private static readonly string Iexplorer = Environment.OSVersion.Platform == PlatformID.Win32NT ? "IExplore.exe" : "xdg-open";
 
         private readonly IMainContextManager mainContextManager;
 
