@@ -179,8 +179,8 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
 
               foreach (string filename in openFileDialog1.FileNames)
               {
-                // Splits on backslash only, so the last element is the bare file name for Windows
-                // paths; the whole path becomes the case name if no backslash is present.
+                // Splits on backslash and slash, so the last element is the bare file name of a
+                // Windows or a Unix path; a name without either becomes the case name as it is.
                 string[] filenameParts = filename.Split('\\', '/');
                 TMCase tmCase = new TMCase();
                 tmCase.Fall = filenameParts[filenameParts.GetLength(0) - 1];
