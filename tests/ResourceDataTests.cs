@@ -48,20 +48,27 @@ namespace Irw.Tests
             try
             {
                 PrgEinstellungenWorkItem settings = root.WorkItems.AddNew<PrgEinstellungenWorkItem>();
-                using (var timer = new Timer { Interval = 100 })
+                // The dialog is modal: it is closed once it is shown and its message loop waits. Mono raises Idle on
+                // every thread with a message loop, and a window without handle answers InvokeRequired with false on
+                // any thread: only this thread's shown dialog is taken.
+                System.Threading.Thread thread = System.Threading.Thread.CurrentThread;
+                EventHandler idle = (sender, e) =>
                 {
-                    // The dialog is modal: it is closed once it is open.
-                    timer.Tick += (sender, e) =>
+                    Form dialog = System.Threading.Thread.CurrentThread != thread ? null : Application.OpenForms.Cast<Form>()
+                        .LastOrDefault(f => f.IsHandleCreated && f.Visible && !f.InvokeRequired && Descendants(f).OfType<PrgEinstellungenView>().Any());
+                    if (dialog != null)
                     {
-                        Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => Descendants(f).OfType<PrgEinstellungenView>().Any());
-                        if (dialog != null)
-                        {
-                            timer.Stop();
-                            dialog.Close();
-                        }
-                    };
-                    timer.Start();
+                        dialog.Close();
+                    }
+                };
+                Application.Idle += idle;
+                try
+                {
                     settings.Run();
+                }
+                finally
+                {
+                    Application.Idle -= idle;
                 }
 
                 PrgEinstellungenView view = settings.Items.FindByType<PrgEinstellungenView>().Single();

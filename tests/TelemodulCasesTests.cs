@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
+using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
 using Torderel.Framework.ActionModel;
@@ -189,22 +190,47 @@ namespace Irw.Tests
         }
 
         /// <summary>
-        /// Runs the action while answering the dialogs it opens: the view of each dialog window of this thread (other
-        /// tests run beside it) goes to the answer.
+        /// Runs the action while answering the dialogs it opens: once a dialog window of this thread (other tests run
+        /// beside it) is shown and its message loop waits, its view goes to the answer.
         /// </summary>
         private static void AnswerWhile(Action<Control> answer, Action action)
         {
-            using (var timer = new Timer { Interval = 100 })
+            WhileShown(f => f.Modal, dialog =>
             {
-                timer.Tick += (sender, e) =>
+                foreach (Control view in dialog.Controls.OfType<Panel>().SelectMany(p => p.Controls.Cast<Control>()).ToList())
                 {
-                    foreach (Control view in Application.OpenForms.Cast<Form>().Where(f => f.Modal && !f.InvokeRequired).SelectMany(f => f.Controls.OfType<Panel>()).SelectMany(p => p.Controls.Cast<Control>()).ToList())
+                    answer(view);
+                }
+            }, action);
+        }
+
+        /// <summary>
+        /// Runs the action; whenever this thread's message loop (a modal window's too) waits for input, each window that
+        /// this thread shows and that the filter takes goes to the handler. Mono raises Idle on every thread with a
+        /// message loop, and a window whose handle is not made yet answers InvokeRequired with false on any thread: only
+        /// this thread's shown windows are taken.
+        /// </summary>
+        private static void WhileShown(Func<Form, bool> filter, Action<Form> handle, Action action)
+        {
+            Thread thread = Thread.CurrentThread;
+            EventHandler idle = (sender, e) =>
+            {
+                if (Thread.CurrentThread == thread)
+                {
+                    foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.IsHandleCreated && f.Visible && !f.InvokeRequired && filter(f)).ToList())
                     {
-                        answer(view);
+                        handle(form);
                     }
-                };
-                timer.Start();
+                }
+            };
+            Application.Idle += idle;
+            try
+            {
                 action();
+            }
+            finally
+            {
+                Application.Idle -= idle;
             }
         }
 
@@ -224,20 +250,11 @@ namespace Irw.Tests
         private static string CloseMessageBoxesWhile(Action action)
         {
             var texts = new StringBuilder();
-            using (var timer = new Timer { Interval = 100 })
+            WhileShown(f => f.GetType().Name == "MessageBoxForm", box =>
             {
-                timer.Tick += (sender, e) =>
-                {
-                    foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm" && !f.InvokeRequired).ToList())
-                    {
-                        texts.AppendLine((string)box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box));
-                        box.Close();
-                    }
-                };
-                timer.Start();
-                action();
-            }
-
+                texts.AppendLine((string)box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box));
+                box.Close();
+            }, action);
             return texts.ToString();
         }
 
