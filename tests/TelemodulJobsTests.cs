@@ -29,12 +29,23 @@ using Xunit;
 namespace Irw.Tests
 {
     /// <summary>
+    /// Runs alone: the program has one welcome screen per process, and what it keeps process-wide (the current directory
+    /// its working folder is made, the launcher's static events) is shared with the welcome screens of the tests that
+    /// would run beside these.
+    /// </summary>
+    [CollectionDefinition("TelemodulJobs", DisableParallelization = true)]
+    public class TelemodulJobsCollection
+    {
+    }
+
+    /// <summary>
     /// The Telemodul's jobs from their action handlers (JOBS.md 3-10): the entry point work item and the
     /// welcome work item are built in a root work item that holds the services the program's plug-ins
     /// register; actions are executed through the action manager; messages go to a list instead of a box.
     /// The shell work item is left out (one without the start's menus stands in, and sets the main context as the
     /// shell does); the use-case launcher records what it is asked to run.
     /// </summary>
+    [Collection("TelemodulJobs")]
     public partial class TelemodulJobsTests : IDisposable
     {
         private const string NotImplemented = "Torderel.Irw.RWTelemodulPro.00001";
