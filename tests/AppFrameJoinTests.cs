@@ -16,7 +16,7 @@ using Xunit;
 namespace Irw.Tests
 {
     /// <summary>
-    /// The AppFrame parts that the example's profile and configuration join (issue 31): the further startup work
+    /// The AppFrame parts that the example's profile and configuration join: the further startup work
     /// items (help, service contact, integration context), the diagnostics cockpit's pages Actions, Resources and
     /// WorkItems, the standard toolbar's toggle and the overview's context menu with its settings entry. The example runs from a copy of
     /// its folder in an application domain of its own, as <see cref="AppFrameJobsTests"/> runs it; once its start

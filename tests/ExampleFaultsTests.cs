@@ -9,7 +9,7 @@ using Xunit;
 namespace Irw.Tests
 {
     /// <summary>
-    /// Faults that the runs of the examples showed (issue 29): the print example's archive, report list, previews and
+    /// Faults that the runs of the examples showed: the print example's archive, report list, previews and
     /// client check, and the designer's plain save of a template (IrwDruck's report object service).
     /// </summary>
     [Collection("DatabaseMode")]

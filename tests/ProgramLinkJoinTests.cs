@@ -6,7 +6,7 @@ using Xunit;
 namespace Irw.Tests
 {
     /// <summary>
-    /// Issue 33: the kernel's LaunchedAsServerWorkItem (010 DirectStart) started by the ProgramLink server program of
+    /// The kernel's LaunchedAsServerWorkItem (010 DirectStart) started by the ProgramLink server program of
     /// the service example (examples/ServiceHost) as the installer and COM start it, and the kernel's client side of a
     /// direct start (LinkedProgramService, DirectStartClientManager, LinkedProgram) and IrwLauncher's attach (011
     /// ConnectToApp, GetServerObject, LaunchApp by client id, ServerClosed) as its client program uses them, after it loaded the other service provider

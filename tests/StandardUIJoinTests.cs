@@ -106,7 +106,7 @@ namespace Irw.Tests
             Assert.Contains("Passwort: ungültig", this.run.Messages);
         }
 
-        /// <summary>Del asks before a customer is deleted; No keeps the row (issue 29, item 8).</summary>
+        /// <summary>Del asks before a customer is deleted; No keeps the row.</summary>
         [Fact]
         public void DelAsksFirstAndNoKeepsTheCustomer()
         {

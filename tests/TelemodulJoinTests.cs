@@ -11,7 +11,7 @@ using Xunit;
 namespace Irw.Tests
 {
     /// <summary>
-    /// Issue 33: the welcome screen's buttons reach the controller's topics and the program's actions that the
+    /// The welcome screen's buttons reach the controller's topics and the program's actions that the
     /// welcome work item runs (its help, the exit), in the program's root as <see cref="TelemodulJobsTests"/> builds it.
     /// </summary>
     public partial class TelemodulJobsTests
@@ -40,7 +40,7 @@ namespace Irw.Tests
     using System.IO;
 
     /// <summary>
-    /// Issue 33: the COM starter's calls with a database info string (examples/TelemodulHost --db), which switch the
+    /// The COM starter's calls with a database info string (examples/TelemodulHost --db), which switch the
     /// program's context to the data path the host names before they store and send the case.
     /// </summary>
     [Collection("DatabaseMode")]

@@ -6,7 +6,7 @@ using Xunit;
 namespace Irw.Tests
 {
     /// <summary>
-    /// Issue 33 (and 29.6): the workflow example (examples/WorkflowHost) as its host runs it: a booking without an
+    /// The workflow example (examples/WorkflowHost) as its host runs it: a booking without an
     /// amount is reported faulted (a checked one carries its step logger's note), a workflow paused while it waits keeps its booking paused until the control
     /// operation continues it, a note is logged to it and its graph written as DGML.
     /// </summary>
