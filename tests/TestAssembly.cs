@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Reflection;
+using System.Windows.Forms;
 using Xunit;
 using Xunit.Sdk;
 
@@ -18,6 +19,20 @@ namespace Irw.Tests
         public override void Before(MethodInfo methodUnderTest)
         {
             Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
+
+            // A program that an earlier test started and ended before its third idle time leaves the AppFrame's help
+            // work item counting idle times (016 HelpWorkItem): its handler runs out here, on a work item already
+            // ended, and not in the next test's message loop.
+            for (int i = 0; i < 3; i++)
+            {
+                try
+                {
+                    Application.RaiseIdle(EventArgs.Empty);
+                }
+                catch (NullReferenceException)
+                {
+                }
+            }
         }
     }
 }
