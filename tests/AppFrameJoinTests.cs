@@ -67,12 +67,13 @@ namespace Irw.Tests
             Assert.Equal(new[] { true, false, true }, this.run.ToolBarVisible);
         }
 
-        /// <summary>The context menu of the customisable overview offers its settings dialog.</summary>
+        /// <summary>The context menu of the customisable overview offers its settings dialog, which shows the overview's entries.</summary>
         [Fact]
         public void TheOverviewsContextMenuOffersItsSettingsDialog()
         {
             Assert.Null(this.run.Failure);
             Assert.Contains("Einstellungen Übersicht", this.run.OverviewMenu);
+            Assert.Equal(new[] { "Stammdaten", "Kundenliste", "Extras", "Startseite", "Taschenrechner" }, this.run.SettingsDialog);
         }
 
         /// <summary>
@@ -142,6 +143,7 @@ namespace Irw.Tests
         public string WorkItemsText;
         public List<bool> ToolBarVisible = new List<bool>();
         public string[] OverviewMenu;
+        public string[] SettingsDialog;
     }
 
     /// <summary>
@@ -314,6 +316,21 @@ namespace Irw.Tests
             this.result.OverviewMenu = menu.Items.Cast<ToolStripItem>().Select(i => i.Text).ToArray();
             menu.Close();
 
+            // "Einstellungen Übersicht" shows its dialog modally; once it is up (Application.Idle runs in its loop) the
+            // entries of its overview tree are read and Abbrechen closes it.
+            EventHandler idle = null;
+            idle = (sender, e) =>
+            {
+                Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => Controls(f).Any(c => c.GetType().Name == "CustomizeCategoryView"));
+                if (dialog != null)
+                {
+                    Application.Idle -= idle;
+                    this.result.SettingsDialog = Controls(dialog).OfType<TreeView>().SelectMany(t => t.Nodes.Cast<TreeNode>()).SelectMany(n => new[] { n }.Concat(n.Nodes.Cast<TreeNode>())).Select(n => n.Text).ToArray();
+                    Controls(dialog).OfType<Button>().First(b => b.Text == "Abbrechen").PerformClick();
+                }
+            };
+            Application.Idle += idle;
+            menu.Items.Cast<ToolStripItem>().First(i => i.Text == "Einstellungen Übersicht").PerformClick();
         }
     }
 }

@@ -41,13 +41,13 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Presentation
             // The status binding keeps each button's Enabled in sync with the action's Executable
             // state. The target binding lets Click run the action.
             IActionSourceHost service = this.Controller.WorkItem.Services.Get<IActionSourceHost>();
-            this.actionSourceMoveUp = service.GetActionSource("Tree.MoveUp");
+            this.actionSourceMoveUp = service.GetActionSource("Tree.MoveUp") ?? service.AddNewActionSource("Tree.MoveUp");
             this.actionStatusBindingMoveUp = this.actionSourceMoveUp.AddNewActionStatusBinding(this.btnUp, "Enabled", "Executable");
             this.actionTargetBindingMoveUp = this.actionSourceMoveUp.AddNewActionTargetBinding(this.btnUp, "Click");
-            this.actionSourceMoveDown = service.GetActionSource("Tree.MoveDown");
+            this.actionSourceMoveDown = service.GetActionSource("Tree.MoveDown") ?? service.AddNewActionSource("Tree.MoveDown");
             this.actionStatusBindingMoveDown = this.actionSourceMoveDown.AddNewActionStatusBinding(this.btnDown, "Enabled", "Executable");
             this.actionTargetBindingMoveDown = this.actionSourceMoveDown.AddNewActionTargetBinding(this.btnDown, "Click");
-            this.actionSourceDelete = service.GetActionSource("Tree.Delete");
+            this.actionSourceDelete = service.GetActionSource("Tree.Delete") ?? service.AddNewActionSource("Tree.Delete");
             // The delete action is bound to btnLeft. btnRight's Click is wired to the add
             // broadcast instead.
             this.actionStatusBindingDelete = this.actionSourceDelete.AddNewActionStatusBinding(this.btnLeft, "Enabled", "Executable");

@@ -93,6 +93,9 @@ namespace Torderel.Framework.MicroParts.ItemExplorer
         public void Run(IWorkspace workspace)
         {
             this.workspace = workspace;
+
+            // The entries of the explorer's menus fire the actions of their keys through the work item's action manager.
+            ((PresentationModel.CommandBars.CommandBarHost)this.SmartPart.ExplorerCommandBarHost).ActionManager = this.Services.Get<ActionModel.IActionManager>();
             this.Run();
         }
 
