@@ -67,13 +67,17 @@ namespace Irw.Tests
             Assert.Equal(new[] { true, false, true }, this.run.ToolBarVisible);
         }
 
-        /// <summary>The context menu of the customisable overview offers its settings dialog, which shows the overview's entries.</summary>
+        /// <summary>
+        /// The context menu of the customisable overview offers its settings dialog, which shows the overview's entries;
+        /// an entry removed there (its button left) and OK hide it from the overview.
+        /// </summary>
         [Fact]
         public void TheOverviewsContextMenuOffersItsSettingsDialog()
         {
             Assert.Null(this.run.Failure);
             Assert.Contains("Einstellungen Übersicht", this.run.OverviewMenu);
             Assert.Equal(new[] { "Stammdaten", "Kundenliste", "Extras", "Startseite", "Taschenrechner" }, this.run.SettingsDialog);
+            Assert.Equal(new[] { "Stammdaten", "Kundenliste", "Extras", "Startseite" }, this.run.OverviewAfterSettings);
         }
 
         /// <summary>
@@ -82,6 +86,10 @@ namespace Irw.Tests
         public sealed class StartedExample : IDisposable
         {
             private readonly string directory = Path.Combine(Path.GetTempPath(), "AppFrameJoinTests-" + Guid.NewGuid().ToString("N"));
+
+            private static readonly string SettingsFile = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "TORDEREL", "Settings", "UserResettable.config");
+
+            private readonly byte[] settings = File.Exists(SettingsFile) ? File.ReadAllBytes(SettingsFile) : null;
 
             public StartedExample()
             {
@@ -107,6 +115,16 @@ namespace Irw.Tests
 
             public void Dispose()
             {
+                // The overview's settings were saved for the user: the earlier file (or none) comes back.
+                if (this.settings == null)
+                {
+                    File.Delete(SettingsFile);
+                }
+                else
+                {
+                    File.WriteAllBytes(SettingsFile, this.settings);
+                }
+
                 Directory.Delete(this.directory, true);
             }
 
@@ -144,6 +162,7 @@ namespace Irw.Tests
         public List<bool> ToolBarVisible = new List<bool>();
         public string[] OverviewMenu;
         public string[] SettingsDialog;
+        public string[] OverviewAfterSettings;
     }
 
     /// <summary>
@@ -325,12 +344,37 @@ namespace Irw.Tests
                 if (dialog != null)
                 {
                     Application.Idle -= idle;
-                    this.result.SettingsDialog = Controls(dialog).OfType<TreeView>().SelectMany(t => t.Nodes.Cast<TreeNode>()).SelectMany(n => new[] { n }.Concat(n.Nodes.Cast<TreeNode>())).Select(n => n.Text).ToArray();
-                    Controls(dialog).OfType<Button>().First(b => b.Text == "Abbrechen").PerformClick();
+                    this.result.SettingsDialog = Nodes(Controls(dialog).OfType<TreeView>()).Select(n => n.Text).ToArray();
+                    TreeNode node = Nodes(Controls(dialog).OfType<TreeView>()).First(n => n.Text == "Taschenrechner");
+                    node.TreeView.SelectedNode = node;
+                    Button remove = Controls(dialog).OfType<Button>().First(b => b.Name == "btnLeft");
+                    typeof(Control).GetMethod("OnMouseDown", BindingFlags.Instance | BindingFlags.NonPublic)
+                        .Invoke(remove, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 2, 2, 0) });
+                    remove.PerformClick();
+                    Controls(dialog).OfType<Button>().First(b => b.Text == "OK").PerformClick();
                 }
             };
             Application.Idle += idle;
+            this.timer.Stop();
             menu.Items.Cast<ToolStripItem>().First(i => i.Text == "Einstellungen Übersicht").PerformClick();
+            this.timer.Start();
+            this.steps.Enqueue(() => this.OverviewAfterSettings(tree, 50));
+        }
+
+        /// <summary>Reads the overview once it has dropped the removed entry (a tick a try, at most the tries given).</summary>
+        private void OverviewAfterSettings(TreeView tree, int tries)
+        {
+            this.result.OverviewAfterSettings = Nodes(new[] { tree }).Select(n => n.Text).ToArray();
+            if (this.result.OverviewAfterSettings.Contains("Taschenrechner") && tries > 1)
+            {
+                this.steps.Enqueue(() => this.OverviewAfterSettings(tree, tries - 1));
+            }
+        }
+
+        /// <summary>The nodes of the trees and their children, in order.</summary>
+        private static IEnumerable<TreeNode> Nodes(IEnumerable<TreeView> trees)
+        {
+            return trees.SelectMany(t => t.Nodes.Cast<TreeNode>()).SelectMany(n => new[] { n }.Concat(n.Nodes.Cast<TreeNode>()));
         }
     }
 }
