@@ -136,7 +136,7 @@ namespace Irw.Tests
                 for (int i = 0; i < 300 && box == null; i++)
                 {
                     Thread.Sleep(100);
-                    box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == "Telemodul DÜ Rechnungswesen");
+                    box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal && f.Text == "Telemodul DÜ Rechnungswesen");
                 }
 
                 Assert.NotNull(box);
