@@ -14,7 +14,7 @@ namespace Irw.Tests
 {
     /// <summary>
     /// More of StandardUI as the AppFrame example joins it (menu "StandardUI"): the example runs from a copy of its folder
-    /// in an application domain of its own, as <see cref="StandardUIJoinTests"/> starts it; the steps run one after the
+    /// in an application domain of its own, as <see cref="AppFrameJobsTests"/> starts it; the steps run one after the
     /// other on the program's thread, each waiting for what it needs.
     /// </summary>
     public class StandardUIJoin2Tests : IClassFixture<StandardUIJoin2Tests.StartedExample>
