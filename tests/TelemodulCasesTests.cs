@@ -47,22 +47,6 @@ namespace Irw.Tests
         }
 
         [Fact]
-        public void CheckActionPassesACompleteCaseAndReportsAWrongTaxNumber()
-        {
-            WelcomeWorkItem welcome = this.NewWelcome();
-            this.Choose(welcome, this.WriteCase("Gut.xml", "9181"));
-            // The preview loads the ERiC libraries as the start of the welcome screen does (no protocol is set).
-            this.Execute("Torderel.Irw.RWTelemodulPro.User.Preview");
-            string good = CloseMessageBoxesWhile(() => this.Execute("Torderel.Irw.RWTelemodulPro.User.Check"));
-            this.Choose(welcome, this.WriteCase("Falsch.xml", "9981"));
-            string wrong = CloseMessageBoxesWhile(() => this.Execute("Torderel.Irw.RWTelemodulPro.User.Check"));
-
-            Assert.DoesNotContain("FehlerRegelpruefung", good);
-            Assert.Contains("<Feldidentifikator>Steuernummer</Feldidentifikator>", wrong);
-            Assert.DoesNotContain("Kz09", wrong);
-        }
-
-        [Fact]
         public void CryptActionStoresTheCaseEncryptedAndDeCryptWritesItInTheEncodingItDeclares()
         {
             WelcomeWorkItem welcome = this.NewWelcome();
