@@ -21,15 +21,15 @@ namespace Irw.Tests
             Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
 
             // A program that an earlier test started and ended before its third idle time leaves the AppFrame's help
-            // work item counting idle times (016 HelpWorkItem): its handler runs out here, on a work item already
-            // ended, and not in the next test's message loop.
+            // work item counting idle times (016 HelpWorkItem), and other idle handlers: they run out here, on work items
+            // already ended, and not in the next test's message loop; what they throw there is theirs.
             for (int i = 0; i < 3; i++)
             {
                 try
                 {
                     Application.RaiseIdle(EventArgs.Empty);
                 }
-                catch (NullReferenceException)
+                catch (Exception)
                 {
                 }
             }
