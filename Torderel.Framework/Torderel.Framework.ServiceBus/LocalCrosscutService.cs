@@ -44,7 +44,8 @@ namespace Torderel.Framework.ServiceBus
     /// <see cref="ProcessSetup"/>): the process whose Operation is the operation's
     /// <see cref="Operation.OperationSelector"/> when there is one, else the process of its type.
     /// Each step is built as a child work item that shares the request's repository; the first
-    /// step that fails or stops the request ends it.
+    /// step that fails or stops the request ends it. When a step throws, the steps completed before
+    /// it are rolled back in reverse order.
     /// </summary>
     public class LocalCrosscutService : ICrosscutService
     {
@@ -79,27 +80,36 @@ namespace Torderel.Framework.ServiceBus
             var request = new Request(toBeExecuted.Ticket);
             var repository = new Repository();
             repository.Store(toBeExecuted);
-            foreach (string stepName in process.Steps)
+            var completed = new List<BaseProcessStep>();
+            try
             {
-                Type stepType = FindType(stepName);
-                if (stepType == null || !typeof(BaseProcessStep).IsAssignableFrom(stepType))
+                foreach (string stepName in process.Steps)
                 {
-                    request.SetStopped("Unknown process step " + stepName + ".");
-                    break;
-                }
+                    Type stepType = FindType(stepName);
+                    if (stepType == null || !typeof(BaseProcessStep).IsAssignableFrom(stepType))
+                    {
+                        request.SetStopped("Unknown process step " + stepName + ".");
+                        break;
+                    }
 
-                var step = (BaseProcessStep)this.WorkItem.WorkItems.AddNew(stepType);
-                try
-                {
+                    var step = (BaseProcessStep)this.WorkItem.WorkItems.AddNew(stepType);
+                    completed.Add(step);
                     if (!step.Execute(request, repository))
                     {
+                        completed.Remove(step);
+                        step.Terminate();
+                        if (!request.IsStopped)
+                        {
+                            RollBack(completed, request);
+                        }
+
                         break;
                     }
                 }
-                finally
-                {
-                    step.Terminate();
-                }
+            }
+            finally
+            {
+                completed.ForEach(s => s.Terminate());
             }
 
             result.Results.AddRange(request.Result);
@@ -137,6 +147,25 @@ namespace Torderel.Framework.ServiceBus
             }
 
             return task.Result;
+        }
+
+        /// <summary>
+        /// Undoes the completed steps of a request whose step threw, the last first; a rollback that throws is
+        /// recorded as a result and the steps before it are still undone.
+        /// </summary>
+        private static void RollBack(List<BaseProcessStep> completed, Request request)
+        {
+            for (int i = completed.Count - 1; i >= 0; i--)
+            {
+                try
+                {
+                    completed[i].Rollback();
+                }
+                catch (Exception ex)
+                {
+                    request.Result.Add(new Result { ResultType = ResultType.Exception, ResultMessage = ex.Message });
+                }
+            }
         }
 
         private ProcessDefinition FindProcess(Operation operation)

@@ -131,7 +131,8 @@ namespace Torderel.Framework.ServiceBus
     /// <summary>
     /// A step of a service-bus process: a work item that works on the request's repository.
     /// <see cref="Execute"/> runs <see cref="ExecuteInternal"/>; when it throws,
-    /// <see cref="RollbackInternal"/> runs and the exception is recorded as a result.
+    /// <see cref="RollbackInternal"/> runs and the exception is recorded as a result; the service bus
+    /// then calls <see cref="Rollback"/> of the steps completed before it.
     /// </summary>
     public abstract class BaseProcessStep : WorkItem
     {
@@ -162,6 +163,14 @@ namespace Torderel.Framework.ServiceBus
             }
 
             return !request.IsStopped;
+        }
+
+        /// <summary>
+        /// Undoes the work of the completed step after a later step of its request failed.
+        /// </summary>
+        public void Rollback()
+        {
+            this.RollbackInternal(new Acknowledgement(this.CurrentRequest.Ticket));
         }
 
         /// <summary>Does the work of the step.</summary>

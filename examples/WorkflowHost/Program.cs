@@ -35,7 +35,8 @@ namespace WorkflowHost
     internal static class Program
     {
         /// <summary>
-        /// The processes of the host's activities: an activity's key selects its process.
+        /// The processes of the host's activities: an activity's key selects its process (the engine's steps around
+        /// the host's; its rollback step hands a failure on to the error process).
         /// </summary>
         private static readonly Dictionary<string, Type> Steps = new Dictionary<string, Type>
         {
@@ -196,9 +197,14 @@ namespace WorkflowHost
             {
                 setup.Root.Element("section").Element("ProcessSetup").Add(new XElement("Process", new XAttribute("Operation", step.Key),
                     new XElement("Step", "Torderel.Irw.Workflow.Steps.PrepareRepositoryStep"),
+                    new XElement("Step", "Torderel.Irw.Workflow.Steps.RollbackStep"),
                     new XElement("Step", step.Value.FullName),
                     new XElement("Step", "Torderel.Irw.Workflow.Steps.CommitStep")));
             }
+
+            // When a host's step fails, the rollback step puts out an error operation, which is logged to the console.
+            setup.Root.Element("section").Element("ProcessSetup").Add(new XElement("Process", new XAttribute("Operation", typeof(ErrorOperation).FullName),
+                new XElement("Step", "Torderel.Irw.Workflow.Steps.LogToConsoleStep")));
 
             string setupFile = Path.Combine(folder, "WorkflowHost.ProcessSetup.config");
             setup.Save(setupFile);

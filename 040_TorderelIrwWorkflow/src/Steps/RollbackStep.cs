@@ -25,6 +25,7 @@ namespace Torderel.Irw.Workflow.Steps
             var op = Repository.GetSingularContent<BaseWorkflowOperation>();
 
             var errorOp = new ErrorOperation();
+            this.XCut.ExecuteAsync(errorOp);
         }
     }
 }
