@@ -105,6 +105,7 @@ namespace ServiceHost
                 service.GetType().GetMethod("CreateConnection").Invoke(service, new object[] { dataProvider, null });
                 Console.WriteLine("linked program {0}: connected", service.TargetId);
                 AttachToRunningProgram(consultant, client, year, dataPath, profile);
+                StartWithLegacyProvider(section.DirectStartCollection.Cast<DirectStartConfigurationElement>().First(s => s.AppProfileAttrib == profile).ClsidAttrib, consultant, client, year, dataPath);
                 return true;
             }
             catch (System.Reflection.TargetInvocationException ex)
@@ -115,6 +116,33 @@ namespace ServiceHost
             finally
             {
                 ServiceProviderFactoryInProc2.Stop();
+            }
+        }
+
+        /// <summary>
+        /// A client program that hands its data to the linked program through the legacy provider (OBDataProvider):
+        /// the program's server reads them from the client (start broadcast) and hands the client its window handle
+        /// (id 48), which the provider passes on. A client number of 0 the provider does not hand over, so the server
+        /// takes the start as not made by a client and broadcasts none.
+        /// </summary>
+        private static void StartWithLegacyProvider(Guid classId, int consultant, int client, int year, string dataPath)
+        {
+            int starts = 0;
+            ProgramLinkActionHandler.TheProgramLinkActionHandler.ProgramLinkStart += (sender, e) => starts++;
+            foreach (int mandant in new[] { client, 0 })
+            {
+                ProgramLinkClassFactory.InitialRegistrations2(new[] { "-Embedding" });
+#pragma warning disable 618
+                var provider = new OBDataProvider { BeraterNummer = consultant, MandantenNummer = mandant, Jahr = (short)year, Datapath = dataPath };
+#pragma warning restore 618
+                provider.RaiseNewOBValueSet += (sender, e) => Console.WriteLine("OBDataProvider (Mandant {0}): value {1} = {2}", mandant, e.Identifier, e.Data);
+                var program = new LinkedProgram(provider, (sender, e) => Console.WriteLine("OBDataProvider (Mandant {0}): server closed", mandant));
+                program.Clsid = classId;
+                int before = starts;
+                program.CreateConnection();
+                Console.WriteLine("OBDataProvider (Mandant {0}): connected, start {1}", mandant, starts > before);
+                ProgramLinkBroadcastStart.SetClientOBLONG(program.ComponentId, 48, 8000);
+                ProgramLinkServer.DisconnectAll();
             }
         }
 
