@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Torderel.Irw.Kernel;
+using Torderel.Irw.SystemComponents.Common.DataAccessDependent.Business;
 using Torderel.Irw.SystemComponents.Common.DataAccessDependent.Interface;
 using Torderel.Irw.SystemComponents.DataAccessDependent.Interface;
 
@@ -37,6 +38,44 @@ namespace DataAccessHost
             catch (Exception ex)
             {
                 Console.WriteLine("Recht mit Mandant über den Datenpfad: abgelehnt ({0})", ex.GetType().Name);
+            }
+
+            this.Interop(context, accessManager);
+        }
+
+        /// <summary>
+        /// Takes the client's year for editing as a program outside .NET does through the COM class
+        /// <see cref="AccessManagerInterop"/> (its own service provider, configured beside the program), lists the
+        /// rights and releases the permit; a fiscal year given without month and day is refused.
+        /// </summary>
+        private void Interop(Context context, IAccessManager accessManager)
+        {
+            IAccessManagerInterop interop = new AccessManagerInterop();
+            try
+            {
+                IAccessPermitInterop permit;
+                string meldung;
+                int ergebnis = interop.GetNewAccessPermit(context.Consult, context.Client, context.WjBegin, context.DatabaseInfo.Datapath,
+                    DataAccessHostMainWorkItem.Component, Zugriffsrechte.Bearbeiten, null, out permit, out meldung);
+                Console.WriteLine("AccessManagerInterop.GetNewAccessPermit({0}/{1}, {2}): 0x{3:X8} {4}", context.Consult, context.Client, context.WjBegin, ergebnis, meldung);
+                if (permit != null)
+                {
+                    foreach (IAccessRightInfo recht in accessManager.GetCurrentAccessRightInfos(context.DatabaseInfo).Value)
+                    {
+                        Console.WriteLine("  gesperrt: {0} ({1})", recht.LockObject, recht.StringKey);
+                    }
+
+                    permit.Dispose();
+                    Console.WriteLine("  freigegeben: gesperrt {0}", accessManager.GetCurrentAccessRightInfos(context.DatabaseInfo).Value.Count);
+                }
+
+                ergebnis = interop.GetNewAccessPermit(context.Consult, context.Client, context.WjBegin / 10000, context.DatabaseInfo.Datapath,
+                    DataAccessHostMainWorkItem.Component, Zugriffsrechte.Bearbeiten, null, out permit, out meldung);
+                Console.WriteLine("AccessManagerInterop.GetNewAccessPermit({0}/{1}, {2}): 0x{3:X8} {4}", context.Consult, context.Client, context.WjBegin / 10000, ergebnis, meldung);
+            }
+            finally
+            {
+                interop.Dispose();
             }
         }
     }

@@ -129,14 +129,20 @@ namespace DataAccessHost
             base.OnRunStarted();
         }
 
+        /// <summary>Registers the host's environment, metadata, data access checks and access configuration under its name.</summary>
+        public static void RegisterSpecificImplementations(WorkItem rootWorkItem, ISpecificEnvironmentService environment)
+        {
+            var manager = rootWorkItem.Services.Get<ISpecificImplementationManager>();
+            manager.RegisterInstance(new SpecificImplementationIdentifier(Component, typeof(ISpecificEnvironmentService)), environment);
+            manager.RegisterInstance(new SpecificImplementationIdentifier(Component, typeof(IMetaDataSpecificService)), rootWorkItem.Items.AddNew<HostMetaDataService>());
+            manager.RegisterInstance(new SpecificImplementationIdentifier(Component, typeof(IDataAccessSpecificService)), rootWorkItem.Items.AddNew<DataAccessSpecificBase>());
+            manager.RegisterInstance(new SpecificImplementationIdentifier(Component, typeof(IAccessConfiguration)), new Zugriffsrechte());
+        }
+
         protected override void OnInitMainContext()
         {
             var environment = this.RootWorkItem.Services.Get<ISpecificEnvironmentService>();
-            var manager = this.RootWorkItem.Services.Get<ISpecificImplementationManager>();
-            manager.RegisterInstance(new SpecificImplementationIdentifier(Component, typeof(ISpecificEnvironmentService)), environment);
-            manager.RegisterInstance(new SpecificImplementationIdentifier(Component, typeof(IMetaDataSpecificService)), this.RootWorkItem.Items.AddNew<HostMetaDataService>());
-            manager.RegisterInstance(new SpecificImplementationIdentifier(Component, typeof(IDataAccessSpecificService)), this.RootWorkItem.Items.AddNew<DataAccessSpecificBase>());
-            manager.RegisterInstance(new SpecificImplementationIdentifier(Component, typeof(IAccessConfiguration)), new Zugriffsrechte());
+            RegisterSpecificImplementations(this.RootWorkItem, environment);
 
             var mainContextManager = (IExtendedMainContextManager)this.Services.Get<IMainContextManager>();
             mainContextManager.InitMainContext(new Context(Component) { Datapath = environment.GetCurrentDataPath() });

@@ -6,6 +6,8 @@
 // procedures are PostgreSQL functions of the same name: a function returning a set gives a result set,
 // OUT parameters give output parameters (the OUT parameter return_status the return status), an integer
 // result is the return status. Bulk copies (INSERT BULK and the bulk load message after it) insert their rows.
+// CREATE/DROP DATABASE, ALTER DATABASE ... WITH ROLLBACK IMMEDIATE, sp_detach_db and sp_attach_single_file_db go to
+// the server (Program.cs).
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -471,6 +473,30 @@ namespace SqlServerStandIn
                 case InsertBulkStatement bulk:
                     bulkTarget = bulk;
                     return true;
+                case CreateDatabaseStatement create:
+                    var files = create.FileGroups.SelectMany(g => g.FileDeclarations).Select(f => Tuple.Create(f, 0)).Concat(create.LogOn.Select(f => Tuple.Create(f, 1)))
+                        .Select(f => Tuple.Create(f.Item1.Options.OfType<NameFileDeclarationOption>().FirstOrDefault()?.LogicalFileName.Value,
+                            f.Item1.Options.OfType<FileNameFileDeclarationOption>().First().OSFileName.Value, f.Item2)).ToList();
+                    if (create.AttachMode != AttachMode.None && files.Count > 0)
+                    {
+                        server.AttachDatabase(create.DatabaseName.Value, files[0].Item2);
+                    }
+                    else
+                    {
+                        server.CreateDatabase(create.DatabaseName.Value, files);
+                    }
+
+                    return true;
+                case AlterDatabaseSetStatement alter when alter.Termination != null:
+                    server.EndSessions(alter.DatabaseName.Value, pg.ProcessID);
+                    return true;
+                case DropDatabaseStatement drop:
+                    foreach (Identifier name in drop.Databases)
+                    {
+                        server.DropDatabase(name.Value);
+                    }
+
+                    return true;
                 case SetOnOffStatement _:
                 case SetCommandStatement _:
                 case SetTransactionIsolationLevelStatement _:
@@ -702,6 +728,16 @@ namespace SqlServerStandIn
 
                 status = 0;
             }
+            else if (name.BaseIdentifier.Value.Equals("sp_detach_db", StringComparison.OrdinalIgnoreCase))
+            {
+                server.DetachDatabase(ArgumentText(args, "@dbname", 0));
+                status = 0;
+            }
+            else if (name.BaseIdentifier.Value.Equals("sp_attach_single_file_db", StringComparison.OrdinalIgnoreCase))
+            {
+                server.AttachDatabase(ArgumentText(args, "@dbname", 0), ArgumentText(args, "@physname", 1));
+                status = 0;
+            }
             else
             {
                 status = Call(Tuple.Create(name.SchemaIdentifier?.Value, name.BaseIdentifier.Value), args);
@@ -716,6 +752,13 @@ namespace SqlServerStandIn
             {
                 variables[spec.Variable.Name.ToLowerInvariant()] = new Value(status, "integer");
             }
+        }
+
+        /// <summary>The text of the argument of that name, else of that position.</summary>
+        private static string ArgumentText(List<Argument> args, string name, int position)
+        {
+            Argument a = args.FirstOrDefault(x => name.Equals(x.Name, StringComparison.OrdinalIgnoreCase)) ?? (position < args.Count ? args[position] : null);
+            return a == null ? null : System.Convert.ToString(a.Value.Data);
         }
 
         #endregion

@@ -58,6 +58,8 @@ CREATE FUNCTION tsql.charindex(text, text, integer) RETURNS integer LANGUAGE sql
 CREATE FUNCTION tsql.replicate(text, integer) RETURNS text LANGUAGE sql IMMUTABLE AS 'SELECT repeat($1, $2)';
 CREATE FUNCTION tsql.space(integer) RETURNS text LANGUAGE sql IMMUTABLE AS $$SELECT repeat(' ', $1)$$;
 CREATE FUNCTION tsql.quotename(text) RETURNS text LANGUAGE sql IMMUTABLE AS $$SELECT '[' || replace($1, ']', ']]') || ']'$$;
+CREATE FUNCTION tsql.quotename(text, text) RETURNS text LANGUAGE sql IMMUTABLE AS
+    $$SELECT CASE $2 WHEN '[' THEN tsql.quotename($1) ELSE $2 || replace($1, $2, $2 || $2) || $2 END$$;
 CREATE FUNCTION tsql.isnumeric(text) RETURNS integer LANGUAGE sql IMMUTABLE
     AS $$SELECT CASE WHEN $1 ~ '^\s*[-+]?([0-9]+\.?[0-9]*|\.[0-9]+)\s*$' THEN 1 ELSE 0 END$$;
 CREATE FUNCTION tsql.iif(boolean, anycompatible, anycompatible) RETURNS anycompatible LANGUAGE sql IMMUTABLE
@@ -146,8 +148,15 @@ CREATE VIEW sys.default_constraints AS
         d.adnum::integer AS parent_column_id, ('(' || pg_get_expr(d.adbin, d.adrelid) || ')')::text AS definition
     FROM pg_attrdef d JOIN pg_class c ON c.oid = d.adrelid JOIN pg_attribute a ON a.attrelid = d.adrelid AND a.attnum = d.adnum;
 -- PostgreSQL reads committed rows from snapshots: read-committed snapshot isolation is on in every database.
+-- A detached database is kept without connections (datallowconn) until it is attached again: it is not listed.
 CREATE VIEW sys.databases AS SELECT tsql.orig(datname) AS name, oid::integer AS database_id, 1::tsql.bit AS is_read_committed_snapshot_on
-    FROM pg_database WHERE NOT datistemplate;
+    FROM pg_database WHERE NOT datistemplate AND datallowconn;
+-- The files of the databases created with files (CREATE DATABASE ... ON (FILENAME = ...)), held in master's table; the
+-- row of a detached database names the database it is kept as (kept_as) until it is attached again.
+CREATE TABLE tsql.master_files (database_name text NOT NULL, file_id integer NOT NULL, type integer NOT NULL, name text,
+    physical_name text NOT NULL, kept_as text);
+CREATE VIEW sys.master_files AS SELECT d.oid::integer AS database_id, f.file_id, f.type::tsql.tinyint AS type, f.name::citext AS name,
+    f.physical_name::citext AS physical_name FROM tsql.master_files f JOIN pg_database d ON d.datname = lower(f.database_name) WHERE f.kept_as IS NULL;
 
 -- INFORMATION_SCHEMA in T-SQL's form (the translator reads it here): the tables and views of the database.
 CREATE SCHEMA information_schema_tsql;

@@ -1,10 +1,13 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using Torderel.Framework.Collections;
 using Torderel.Framework.ConfigurationModel;
 using Torderel.Framework.ObjectBuilder;
 using Torderel.Framework.PlugInModel;
+using Torderel.Framework.Security;
+using Torderel.Framework.Security.Authorization;
 using Torderel.Framework.WorkItemModel;
 using Torderel.Irw.Kernel;
 
@@ -38,8 +41,9 @@ namespace Torderel.Irw.SystemComponents.ServiceProvider
 
     /// <summary>
     /// A service provider of its own, without a shell: a root work item with the framework's basic services (type
-    /// catalog, assembly loader searching the provider's folder, plug-in manager, work item manager, configuration
-    /// read from the provider's configuration file), the services of the provider's plug-in and the program-specific
+    /// catalog, assembly loader searching the provider's folder, plug-in manager, work item manager, security services, configuration
+    /// read from the provider's configuration file in its folder), the services of the provider's plug-in (loaded and
+    /// activated) and the program-specific
     /// implementations registered by the caller's delegate. The provider itself is a service of its root work item,
     /// so its services reach its <see cref="DatabaseInfo"/>.
     /// </summary>
@@ -63,12 +67,19 @@ namespace Torderel.Irw.SystemComponents.ServiceProvider
         /// <inheritdoc/>
         public DatabaseInfo DatabaseInfo { get; set; }
 
+        /// <summary>The configuration file of a provider that names none, in its folder.</summary>
+        public const string DefaultConfigurationFile = "Torderel.Irw.ComponentConfigForDSP.config";
+
+        /// <summary>The plug-in (package) of a provider that names none.</summary>
+        public const string DefaultPlugIn = "Torderel.Irw.ForDynamicServiceProvider";
+
         /// <summary>
-        /// A provider with the basic services only, configured by the program's own configuration file.
+        /// A provider as a caller without settings of its own gets it (a COM caller): searching the program's folder,
+        /// configured by <see cref="DefaultConfigurationFile"/> there, with the services of <see cref="DefaultPlugIn"/>.
         /// </summary>
         public static IDynamicServiceProvider CreateInstance()
         {
-            return new DynamicServiceProvider(null, null, null, null);
+            return new DynamicServiceProvider(Path.GetDirectoryName(typeof(DynamicServiceProvider).Assembly.Location), DefaultConfigurationFile, DefaultPlugIn, null);
         }
 
         /// <summary>
@@ -106,13 +117,18 @@ namespace Torderel.Irw.SystemComponents.ServiceProvider
             }
 
             root.Services.Add<IAssemblyLoaderService>(this.assemblyLoader);
-            root.Services.Add<IPlugInManager>(new PlugInManager(root, typeof(DynamicServiceProvider).Assembly));
+            // The program the provider runs in brings its plug-ins as namespaces too, when it is a .NET program.
+            root.Services.Add<IPlugInManager>(new PlugInManager(root, new[] { typeof(DynamicServiceProvider).Assembly, Assembly.GetEntryAssembly() }.Where(a => a != null).Distinct().ToArray()));
             root.Services.Add<IWorkItemManager>(new WorkItemManager());
-            root.Services.Add<IConfigurationManager>(string.IsNullOrEmpty(this.configurationFile) ? new ConfigurationManager() : new ConfigurationManager(this.configurationFile));
+            root.Services.Add<IConfigurationManager>(string.IsNullOrEmpty(this.configurationFile) ? new ConfigurationManager()
+                : new ConfigurationManager(Path.Combine(this.path ?? AppDomain.CurrentDomain.BaseDirectory, this.configurationFile)));
+            root.Services.Add<IAuthenticationService>(new AuthenticationService());
+            root.Services.Add<IAuthorizationService>(new AuthorizationService());
+            root.Services.Add<ISecurityManager>(new SecurityManager());
             root.Services.Add<IDynamicServiceProvider>(this);
             if (!string.IsNullOrEmpty(this.plugIn))
             {
-                root.Services.Get<IPlugInManager>().LoadPlugIn(this.plugIn);
+                root.Services.Get<IPlugInManager>().LoadPlugIn(null, this.plugIn, true);
             }
 
             if (this.registerSpecificImplementation != null)
