@@ -4,8 +4,8 @@ using Xunit;
 namespace Irw.Tests
 {
     /// <summary>
-    /// The data layer's purposes joined to the data access example (examples/DataAccessHost) last: databases of a folder
-    /// and access permits through the COM interop, on clients of their own (consultant 36) in the Irw database of the
+    /// The data layer's purposes joined to the data access example (examples/DataAccessHost) last: databases of a folder,
+    /// access permits through the COM interop, APPLY and data elements, the history of a value, on clients of their own (consultant 36) in the Irw database of the
     /// SQL Server stand-in (<see cref="SqlStandIn"/>).
     /// </summary>
     [Collection("DatabaseMode")]
@@ -33,6 +33,33 @@ namespace Irw.Tests
             Assert.Contains("AccessManagerInterop.GetNewAccessPermit(36/2, 20260101): 0x00000000", output);
             Assert.Contains("gesperrt: IRW.MDT.362.WJ.20260101 (DataAccessHost.DatenWorkItem)", output);
             Assert.Contains("AccessManagerInterop.GetNewAccessPermit(36/2, 2026): 0x80004005 wjBeginn must be JJJJMMTT", output);
+        }
+
+        [Fact]
+        public void EachCaseIsAppliedToTheCaseBeforeItAndADataElementNamesItsValue()
+        {
+            Mandant(363, 3);
+            SqlStandIn.Shared.Execute("Irw", "INSERT INTO TORDEREL.u_tm_Verwaltung (MdtId, WJ, InsVersion, DelVersion, LfdNr, Dateiname, Betrag, Erstellung, Bearbeitet)"
+                + " VALUES (363, 20260101, 1, 2147483647, 1, 'UStVA-01.eor', 50, '2026-02-10', '2026-02-10'), (363, 20260101, 1, 2147483647, 2, 'UStVA-02.eor', 500, '2026-03-10', '2026-03-10'),"
+                + " (363, 20260101, 1, 2147483647, 4, 'UStVA-04.eor', 5000, '2026-05-10', '2026-05-10')");
+            string output = SqlStandIn.Shared.Run("DataAccessHost", "-S", "anweisungen", "36", "3", "20260101");
+
+            Assert.Contains("CreateApply CROSS (Vorgänger): 2<-1, 4<-2", output);
+            Assert.Contains("CreateApply ohne angewandte Quelle: abgelehnt (applySource)", output);
+            Assert.Contains("CreateApply OUTER (Vorgänger): 1<-, 2<-1, 4<-2", output);
+            Assert.Contains("GetDataelementSingleValue(4101, 1): Berichtigte Anmeldung, (4101, 7): kein Wert", output);
+        }
+
+        [Fact]
+        public void TheHistoryOfANameMergesItsPeriodsNewestFirst()
+        {
+            Mandant(364, 4);
+            SqlStandIn.Shared.Execute("Irw", "INSERT INTO TORDEREL.u_tm_Verwaltung (MdtId, WJ, InsVersion, DelVersion, LfdNr, Dateiname, Betrag, Erstellung, Bearbeitet)"
+                + " VALUES (364, 20260101, 0, 2147483647, 1, 'UStVA-01.eor', 50, '2026-02-10', '2026-02-10')");
+            string output = SqlStandIn.Shared.Run("DataAccessHost", "-S", "versionen", "36", "4", "20260101");
+
+            Assert.Contains("ValidHistoryService.Get(Namensstände, Dateiname): Version-2.eor 20260701-20261231, Version-1.eor 20260101-20260630", output);
+            Assert.Contains("ValidHistoryService.Get(Namensstände, DatumVon): keine Historie", output);
         }
 
         /// <summary>A client of the accounting program (consultant 36) with the fiscal year 2026.</summary>

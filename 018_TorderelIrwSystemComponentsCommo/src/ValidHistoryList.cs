@@ -125,15 +125,24 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Interface
     [Serializable]
     public sealed class ValidHistoryList : ExtendedMappedDataObjectList<ValidHistoryEntry>, IValidHistoryList
     {
-        /// <summary>An empty history.</summary>
+        /// <summary>An empty history over a table of its own (the type is no table of a database).</summary>
         public ValidHistoryList()
-            : base(ValidHistoryConstants.TypeName, null, true)
+            : base(ValidHistoryConstants.TypeName, null, NewTable())
         {
         }
 
         private ValidHistoryList(DataTable data)
             : base(ValidHistoryConstants.TypeName, null, data)
         {
+        }
+
+        private static DataTable NewTable()
+        {
+            var table = new DataTable(ValidHistoryConstants.TypeName);
+            table.Columns.Add(ValidHistoryConstants.Properties.ValidFrom, typeof(DateTime));
+            table.Columns.Add(ValidHistoryConstants.Properties.ValidTo, typeof(DateTime));
+            table.Columns.Add(ValidHistoryConstants.Properties.Value, typeof(object));
+            return table;
         }
 
         /// <inheritdoc/>

@@ -523,7 +523,49 @@ namespace Torderel.Framework.Dataelements
     [Torderel.Framework.PlugInModel.Service(typeof(IDataelementManager))]
     public class DataelementManager : IDataelementManager
     {
+        /// <summary>The key of the storage provider that names the file of the project inventories.</summary>
+        public const string StorageProviderKey = "DataelementManagerStorage";
+
         private readonly Dictionary<string, IProjectInventory> inventories = new Dictionary<string, IProjectInventory>(StringComparer.Ordinal);
+
+        /// <summary>
+        /// Sets the configuration manager: the project inventories are read from the file of the storage provider
+        /// "DataelementManagerStorage" (its FileName, beside the program unless rooted; an application profile's data
+        /// element configuration names it): each <c>projectInventory</c> (name) with its <c>dataelement</c> entries
+        /// (projectDeid, methodId, name, type) and their values (<c>singleValue</c>: value, text).
+        /// </summary>
+        [Torderel.Framework.ServiceModel.ServiceDependency(Required = false)]
+        public Torderel.Framework.ConfigurationModel.IConfigurationManager ConfigurationManager
+        {
+            set
+            {
+                var providers = value == null ? null : value.GetStorageProviders(null);
+                object fileName;
+                if (providers == null || !providers.Contains(StorageProviderKey) || !providers[StorageProviderKey].CustomParameters.TryGetValue("FileName", out fileName)
+                    || !System.IO.File.Exists(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, (string)fileName)))
+                {
+                    return;
+                }
+
+                var root = System.Xml.Linq.XDocument.Load(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, (string)fileName)).Root;
+                foreach (var inventoryElement in root.Elements("projectInventory"))
+                {
+                    string name = (string)inventoryElement.Attribute("name");
+                    IProjectInventory inventory = ContainsProjectInventory(name) ? GetProjectInventory(name) : AddNewProjectInventory(name);
+                    foreach (var element in inventoryElement.Elements("dataelement"))
+                    {
+                        var dataelement = (Dataelement)inventory.CreateNewDataelement((DataelementTypes)Enum.Parse(typeof(DataelementTypes), (string)element.Attribute("type") ?? "Standard"),
+                            (int)element.Attribute("projectDeid"), (int?)element.Attribute("methodId") ?? 0, (string)element.Attribute("name"));
+                        foreach (var singleValue in element.Elements("singleValue"))
+                        {
+                            dataelement.ValueRangeElements.Add(new SingleValue((string)singleValue.Attribute("value"), (string)singleValue.Attribute("text")));
+                        }
+
+                        inventory.AddDataelement(dataelement);
+                    }
+                }
+            }
+        }
 
         /// <inheritdoc/>
         public IProjectInventory AddNewProjectInventory(string name)

@@ -19,9 +19,11 @@ namespace DataAccessHost
     {
         /// <summary>
         /// Reads the cases through a union, a case-when column, a not-in condition, an option clause and an unsorted
-        /// statement, lists the primary-key fields and the select fields synchronized with the metadata, and asks the
-        /// metadata service for the data path, the inventory key, a table's columns and its
-        /// primary key. A sort field added to an unsorted statement is refused.
+        /// statement, each case with the case before it (CROSS and OUTER APPLY), lists the primary-key fields and the
+        /// select fields synchronized with the metadata, and asks the metadata service for the data path, the inventory
+        /// key, a data element's value, a table's columns and its primary key. A sort field added to an unsorted
+        /// statement and an apply without its applied source are refused; a value outside a data element's range has
+        /// no entry.
         /// </summary>
         private void Anweisungen(Context context)
         {
@@ -60,6 +62,18 @@ namespace DataAccessHost
                 Console.WriteLine("Sortierfeld in unsortierter Anweisung: abgelehnt ({0})", ex.Message);
             }
 
+            Console.WriteLine("CreateApply CROSS (Vorgänger): {0}", string.Join(", ", Zeilen(sql.ExecuteReader(db, this.Vorgaenger(context, "CROSS").BuildSqlCommand())).Select(z => z[0] + "<-" + z[1])));
+            try
+            {
+                this.Statements.CreateApply("CROSS", this.Statements.CreateExtendedDataSource(db, "TmVerwaltung", "TmVerwaltung"), null).BuildSqlStatement();
+            }
+            catch (ArgumentNullException ex)
+            {
+                Console.WriteLine("CreateApply ohne angewandte Quelle: abgelehnt ({0})", ex.ParamName);
+            }
+
+            Console.WriteLine("CreateApply OUTER (Vorgänger): {0}", string.Join(", ", Zeilen(sql.ExecuteReader(db, this.Vorgaenger(context, "OUTER").BuildSqlCommand())).Select(z => z[0] + "<-" + z[1])));
+
             Console.WriteLine("CreatePrimaryKeyFieldCollection: {0}", string.Join(", ", this.Statements.CreatePrimaryKeyFieldCollection(db, "TmVerwaltung").Cast<IField>().Select(f => f.OutputName)));
             IExtendedSelectStatement abgeglichen = this.Statements.CreateExtendedSelectStatement();
             abgeglichen.From = this.Statements.CreateExtendedDataSource(db, "TmVerwaltung", "TmVerwaltung");
@@ -72,7 +86,39 @@ namespace DataAccessHost
             metadaten.CreateTableColumnsUsingMetaData<ITmVerwaltungList>(tabelle);
             int schluessel = metadaten.SetPrimaryKey<ITmVerwaltungList>(tabelle);
             Console.WriteLine("IsInitialDatapath: {0}, GetInventoryKey: {1}", metadaten.IsInitialDatapath((DatabaseInfo)db), metadaten.GetInventoryKey());
+            Console.WriteLine("GetDataelementSingleValue(4101, 1): {0}, (4101, 7): {1}", metadaten.GetDataelementSingleValue(4101, 1)?.DisplayString,
+                metadaten.GetDataelementSingleValue(4101, 7)?.DisplayString ?? "kein Wert");
             Console.WriteLine("CreateTableColumnsUsingMetaData: {0} Spalten, SetPrimaryKey: {1} ({2})", tabelle.Columns.Count, schluessel, string.Join(", ", tabelle.PrimaryKey.Select(c => c.ColumnName)));
+        }
+
+        /// <summary>
+        /// Each current case of the context's year with the number of the case before it: the cases applied (CROSS or
+        /// OUTER APPLY) to the last current case of a lower number (the applied statement names the outer case's columns
+        /// as values: over its single table, a column of another table would be written without its table).
+        /// </summary>
+        private IExtendedSelectStatement Vorgaenger(Context context, string art)
+        {
+            IDatabaseInfo db = context.DatabaseInfo;
+            IExtendedDataSource fall = this.Statements.CreateExtendedDataSource(db, "TmVerwaltung", "TmVerwaltung");
+            IExtendedDataSource vorher = this.Statements.CreateExtendedDataSource(db, "TmVerwaltung", "Vorher");
+            IExtendedSelectStatement davor = this.Statements.CreateExtendedSelectStatement();
+            davor.Top = 1;
+            davor.From = vorher;
+            davor.SelectFields.Add(vorher.CreateFieldFromProperty("LfdNr", "VorherNr"));
+            davor.Where.And.Compare(vorher.CreateFieldFromProperty("MdtId", "MdtId"), this.Statements.CreateValueField("TmVerwaltung.MdtId", string.Empty), CompareType.Equal);
+            davor.Where.And.Compare(vorher.CreateFieldFromProperty("DelVersion", "DelVersion"), int.MaxValue, CompareType.Equal);
+            davor.Where.And.Compare(vorher.CreateFieldFromProperty("LfdNr", "LfdNr"), this.Statements.CreateValueField("TmVerwaltung.LfdNr", string.Empty), CompareType.SmallerThan);
+            davor.SortFields.Add(vorher.CreateFieldFromProperty("LfdNr", "LfdNr"), Torderel.Framework.Data.StatementManager.SortOrder.Descending);
+
+            IExtendedSelectStatement select = this.Statements.CreateExtendedSelectStatement();
+            ISubSelectAsTable davorTabelle = davor.AsTable("Vorher");
+            select.From = this.Statements.CreateApply(art, fall, davorTabelle);
+            select.SelectFields.Add(fall.CreateFieldFromProperty("LfdNr", "LfdNr"));
+            select.SelectFields.Add(this.Statements.CreateField(davorTabelle, "VorherNr", "VorherNr"));
+            select.Where.And.Compare(db, "TmVerwaltung", "MdtId", context.MdtId, CompareType.Equal);
+            select.Where.And.Compare(db, "TmVerwaltung", "DelVersion", int.MaxValue, CompareType.Equal);
+            select.SortFields.Add(fall.CreateFieldFromProperty("LfdNr", "LfdNr"), Torderel.Framework.Data.StatementManager.SortOrder.Ascending);
+            return select;
         }
 
         /// <summary>The current cases of the context's year with a condition on a field: number, file name.</summary>

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using Torderel.Framework.Data.StatementManager;
 using Torderel.Irw.BusinessComponents.Telemodul.Common.Interface;
@@ -18,7 +19,8 @@ namespace DataAccessHost
         /// <summary>
         /// Renames the first case twice, reads it as it was before and after the first renaming (ReadOlderVersion), asks
         /// for the rows changed since (ReadDelta), keeps and reads the table's version (Versiondat) and asks for the
-        /// history of its name (ValidHistoryService). A delta without the version of the list is refused.
+        /// history of its name (ValidHistoryService: the cases have none; the host's own list of a case's names by period
+        /// has, a field without a history has none). A delta without the version of the list is refused.
         /// </summary>
         private void Versionen(Context context)
         {
@@ -70,6 +72,17 @@ namespace DataAccessHost
 
             IValidHistoryList historie = this.Services.Get<IValidHistoryService>().Get(this.DataAccess.Read<ITmVerwaltungList>(context, erster), "Dateiname");
             Console.WriteLine("ValidHistoryService.Get(Dateiname): {0}", historie == null ? "keine Historie" : historie.Count + " Einträge");
+            var staende = new Namensstaende();
+            staende.Add("Version-2.eor", 20261001, 20261231);
+            staende.Add("Version-2.eor", 20260701, 20260930);
+            staende.Add("Version-1.eor", 20260401, 20260630);
+            staende.Add("Version-1.eor", 20260101, 20260331);
+            foreach (string feld in new[] { "Dateiname", "DatumVon" })
+            {
+                historie = this.Services.Get<IValidHistoryService>().Get(staende, feld);
+                Console.WriteLine("ValidHistoryService.Get(Namensstände, {0}): {1}", feld, historie == null ? "keine Historie"
+                    : string.Join(", ", historie.Select(h => string.Format(CultureInfo.InvariantCulture, "{0} {1:yyyyMMdd}-{2:yyyyMMdd}", h.Value, h.ValidFrom, h.ValidTo))));
+            }
 
             try
             {

@@ -3,7 +3,8 @@
 // lower-case names, variables become $n parameters, data types, CONVERT, ISNULL, DATEPART and friends,
 // ROUND(x, n, 1), a computed number cast to an integer type (truncated), TOP, table hints, OPTION (...), COLLATE, three-part names, "SELECT alias = expr",
 // "SELECT @v = expr", "DELETE t" and "INSERT t" without FROM/INTO, temporary tables (## global ones as plain
-// tables) and ON [PRIMARY], PIVOT over a derived table, INFORMATION_SCHEMA (compat.sql's information_schema_tsql).
+// tables) and ON [PRIMARY], PIVOT over a derived table, CROSS/OUTER APPLY (lateral joins), INFORMATION_SCHEMA
+// (compat.sql's information_schema_tsql).
 // Functions that PostgreSQL lacks live in compat.sql (schema tsql, first on the search path).
 using System;
 using System.Collections.Generic;
@@ -279,6 +280,20 @@ namespace SqlServerStandIn
                 }
 
                 Replace(on, node.OnFileGroupOrPartitionScheme.LastTokenIndex, () => string.Empty);
+            }
+        }
+
+        public override void Visit(UnqualifiedJoin node)
+        {
+            // CROSS/OUTER APPLY: a lateral join (the outer one keeps the rows the applied source has none for).
+            bool outer = node.UnqualifiedJoinType == UnqualifiedJoinType.OuterApply;
+            if (outer || node.UnqualifiedJoinType == UnqualifiedJoinType.CrossApply)
+            {
+                Replace(Next(node.FirstTableReference.LastTokenIndex), Previous(node.SecondTableReference.FirstTokenIndex), () => outer ? "LEFT JOIN LATERAL" : "CROSS JOIN LATERAL");
+                if (outer)
+                {
+                    Append(node.SecondTableReference.LastTokenIndex, () => " ON true");
+                }
             }
         }
 

@@ -64,7 +64,8 @@ public class  ValidHistory {
                                 // row's.
                                 if (lastValue == null || !lastValue.Equals(value))
                                 {
-                                	IValidHistory newRow = new ValidHistory() as IValidHistory;
+                                	IValidHistory newRow = ((IValidHistoryList)res).NewValidHistory();
+                                	res.Add((IDataObject)newRow);
                             		// Each data row must have DatumVon and DatumBis columns; a
                             		// missing one throws and the catch below returns whatever
                             		// result was built.
@@ -175,7 +176,7 @@ public class  ValidHistory {
 
 		private static ValidHistoryList NewValidHistoryList(object objRow, string propertyName)
         {
-			return null;
+			return new ValidHistoryList();
 		}
 
         /// <summary>
@@ -201,6 +202,10 @@ public class  ValidHistory {
         private static void SortDesc(IValidHistoryList list)
         {
             ValidHistoryList lstTmp = (ValidHistoryList)list;
+            if (lstTmp != null)
+            {
+                lstTmp.Sort((x, y) => CompareValidFromDesc((IValidHistory)x, (IValidHistory)y));
+            }
         }
     }
     /// <summary>
