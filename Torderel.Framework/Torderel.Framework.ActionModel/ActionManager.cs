@@ -346,7 +346,11 @@ namespace Torderel.Framework.ActionModel
                     var handler = (EventHandler)Delegate.CreateDelegate(typeof(EventHandler), item, entry.Value, false);
                     var executer = (CommandExecuter)Delegate.CreateDelegate(typeof(CommandExecuter), item, entry.Value, false)
                         ?? (handler != null ? () => handler(item, EventArgs.Empty) : (CommandExecuter)null);
-                    if (executer != null && !context.ActionTargets.Any(t => t.ActionKey == entry.Key && t.Name == entry.Value.Name))
+                    // A method of the item a generated provider already registered in a context of its own
+                    // (bound to the item) is not added again: the action would run it twice.
+                    bool registered = level.ActionContexts.SelectMany(c => c.ActionTargets).Any(t => t.ActionKey == entry.Key && ReferenceEquals(t.BoundTarget, item)
+                        && t.Commands.OfType<ManagedCommand>().Any(command => command.Executer.Method.MethodHandle == entry.Value.MethodHandle));
+                    if (executer != null && !registered && !context.ActionTargets.Any(t => t.ActionKey == entry.Key && t.Name == entry.Value.Name))
                     {
                         context.AddNewActionTarget(entry.Key, entry.Value.Name, item).AddNewCommand(executer);
                     }

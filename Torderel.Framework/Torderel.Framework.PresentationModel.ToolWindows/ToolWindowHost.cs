@@ -17,6 +17,7 @@ namespace Torderel.Framework.PresentationModel.ToolWindows
     {
         private readonly ToolWindowGroup group;
         private readonly TabPage page;
+        private readonly Infragistics.Win.UltraWinDock.DockableControlPane pane;
         private readonly Torderel.Framework.Windows.Forms.DeckWorkspace content;
         private readonly WorkspaceComposer composer;
         private bool visible = true;
@@ -30,6 +31,7 @@ namespace Torderel.Framework.PresentationModel.ToolWindows
             this.group = group;
             this.Key = key;
             this.page = new TabPage(text) { Name = key };
+            this.pane = new Infragistics.Win.UltraWinDock.DockableControlPane(key, text, this.page);
             this.content = new Torderel.Framework.Windows.Forms.DeckWorkspace { Name = key, Dock = DockStyle.Fill };
             this.page.Controls.Add(this.content);
             this.EnableCloseCmd = true;
@@ -196,10 +198,16 @@ namespace Torderel.Framework.PresentationModel.ToolWindows
             get { return new SmartPartAdapter(this.Key, this.page); }
         }
 
-        /// <inheritdoc />
+        /// <summary>Gets the dock pane of the window (its control is the window's tab page), as the explorers activate it.</summary>
         public object PlatformObject
         {
-            get { return this.page; }
+            get { return this.pane; }
+        }
+
+        /// <summary>Gets false: the window is no adapter of a smart part.</summary>
+        public bool IsAdapter
+        {
+            get { return false; }
         }
 
         /// <inheritdoc />
@@ -348,7 +356,7 @@ namespace Torderel.Framework.PresentationModel.ToolWindows
             {
                 window = new ToolWindow(this, key, text);
                 this.windows.Add(window);
-                this.tabs.TabPages.Add((TabPage)window.PlatformObject);
+                this.tabs.TabPages.Add((TabPage)((Infragistics.Win.UltraWinDock.DockableControlPane)window.PlatformObject).Control);
                 this.zone.Host.RegisterWorkspace(window);
             }
 

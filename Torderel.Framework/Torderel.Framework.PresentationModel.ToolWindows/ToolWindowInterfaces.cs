@@ -61,9 +61,9 @@ namespace Torderel.Framework.PresentationModel.ToolWindows
     }
 
     /// <summary>
-    /// A docked window that is a workspace for smart parts.
+    /// A docked window that is a workspace for smart parts, and a window (the explorers activate its dock pane).
     /// </summary>
-    public interface IToolWindow : IWorkspace
+    public interface IToolWindow : IWorkspace, IWindow
     {
         /// <summary>Gets or sets the title.</summary>
         string Text { get; set; }
@@ -122,8 +122,8 @@ namespace Torderel.Framework.PresentationModel.ToolWindows
         /// <summary>Gets the container of the window's smart parts.</summary>
         ISmartPart ControlContainer { get; }
 
-        /// <summary>Gets the WinForms tab page.</summary>
-        object PlatformObject { get; }
+        /// <summary>Gets the dock pane of the window.</summary>
+        new object PlatformObject { get; }
 
         /// <summary>Shows the window and brings it to the front of its group.</summary>
         void Show();

@@ -130,11 +130,19 @@ namespace Infragistics.Win.UltraWinDock
             }
         }
 
-        /// <summary>Shows the pane and gives it the focus.</summary>
+        /// <summary>Shows the pane and gives it the focus; a pane whose control is the page of a tab control (not a
+        /// window of a dock manager) selects that page.</summary>
         public void Activate()
         {
             if (this.DockableWindow == null)
             {
+                var tabs = this.Control.Parent as TabControl;
+                if (tabs != null && this.Control is TabPage)
+                {
+                    tabs.SelectedTab = (TabPage)this.Control;
+                    this.Control.Focus();
+                }
+
                 return;
             }
 

@@ -35,6 +35,7 @@ namespace Torderel.Irw.Kernel
         private readonly Dictionary<IWorkspace, object> terminatingResponsibleItems = new Dictionary<IWorkspace, object>();
         private readonly Dictionary<string, object> injectedState = new Dictionary<string, object>();
         private Context context;
+        private bool isUseCaseActive;
         private bool isDisposed;
         private bool firstUseCaseActivationDone;
         private int suspendUseCaseActionsCount;
@@ -142,8 +143,20 @@ namespace Torderel.Irw.Kernel
             get { return GetTopLevelWorkItem(this) as WorkItemBase; }
         }
 
-        /// <summary>Whether the use case of this (top-level) work item is the active one.</summary>
-        public bool IsUseCaseActive { get; private set; }
+        /// <summary>Whether the use case of this work item (that of its top-level work item) is the active one.</summary>
+        public bool IsUseCaseActive
+        {
+            get
+            {
+                WorkItemBase top = this.TopLevelWorkItem;
+                return top != null && top != this ? top.IsUseCaseActive : this.isUseCaseActive;
+            }
+
+            private set
+            {
+                this.isUseCaseActive = value;
+            }
+        }
 
         /// <summary>The top-level work item of the active use case, or null.</summary>
         public static WorkItemBase ActiveTopLevelWorkItem { get; private set; }

@@ -79,7 +79,7 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Workflow
 
             this.toolWindowHost.FindToolWindow(window =>
             {
-                Control panel = window.PlatformObject as Control;
+                Control panel = (window.PlatformObject as Infragistics.Win.UltraWinDock.DockableControlPane)?.Control;
                 if (window.Visible && panel != null)
                 {
                     parts.Add(panel);

@@ -832,17 +832,21 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Workflow
 		{
 			Guard.ArgumentNotNull(smartPart, "smartPart");
 
-			// The first workspace that contains the smart part wins; disposed workspaces are
+			// The first workspace that contains the smart part wins, of this work item's workspaces and
+			// then of its parents' (where the parent smart part is shown); disposed workspaces are
 			// skipped because their lists can no longer be used.
-			foreach (KeyValuePair<string, IWorkspace> kvp in Workspaces)
+			for (var workItem = (WorkItem)this; workItem != null; workItem = workItem.Parent)
 			{
-				Control c = kvp.Value as Control;
-				if (c != null && c.IsDisposed)
-					continue;
-
-				if (kvp.Value.SmartParts.Contains(smartPart.IsAdapter ? ((IWindow)smartPart).PlatformObject : smartPart))
+				foreach (KeyValuePair<string, IWorkspace> kvp in workItem is UIWorkItem ? ((UIWorkItem)workItem).Workspaces : Workspaces)
 				{
-					return kvp.Value;
+					Control c = kvp.Value as Control;
+					if (c != null && c.IsDisposed)
+						continue;
+
+					if (kvp.Value.SmartParts.Contains(smartPart.IsAdapter ? ((IWindow)smartPart).PlatformObject : smartPart))
+					{
+						return kvp.Value;
+					}
 				}
 			}
 			return null;
