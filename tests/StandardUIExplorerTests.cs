@@ -18,7 +18,8 @@ namespace Irw.Tests
 {
     /// <summary>
     /// StandardUI's tool-window explorers as the AppFrame example joins them: menu StandardUI > Kunden-Explorer opens the
-    /// customers with the explorers around them, a customer chosen shows in each. The example runs once, in a process of
+    /// customers with the explorers around them, a customer chosen shows in each; the data quality explorer lists the
+    /// findings of the example's check of the rows. The example runs once, in a process of
     /// its own on an X server of its own (<see cref="StandardUIExplorerProbe"/> drives it from its program thread and writes
     /// what it read to a file); the process is killed by its id when it does not end.
     /// </summary>
@@ -99,6 +100,17 @@ namespace Irw.Tests
             Assert.Equal("aktiv, an|inaktiv", this.Value("Status.Torderel.Irw.View.ShowOrHideContextLinksPanel"));
         }
 
+        /// <summary>
+        /// The data quality explorer lists the finding of the example's check of the rows: the customer without town
+        /// (a row of the test's own) gets its warning.
+        /// </summary>
+        [Fact]
+        public void TheDataQualityExplorerListsTheFindingsOfTheCheck()
+        {
+            Assert.Equal("Warning Kunde Beim Kunden 10005 Ohne Ort GmbH fehlt der Ort.", this.Value("Datenqualität"));
+            Assert.Equal("aktiv, an|inaktiv", this.Value("Status.Torderel.Irw.View.ShowOrHideDataQualityPanel"));
+        }
+
         private string Value(string key)
         {
             Assert.True(this.run.ContainsKey("Ende"), "the example's run did not end: " + string.Join("; ", this.run.Select(p => p.Key + "=" + p.Value)));
@@ -120,6 +132,7 @@ namespace Irw.Tests
                 string example = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "examples", "AppFrameHost", "bin", "Debug", "net48"));
                 string program = Path.Combine(this.directory, "program");
                 Copy(example, program);
+                File.AppendAllText(Path.Combine(program, "Kunden.csv"), "10005;Ohne Ort GmbH;\n", Encoding.UTF8);
                 Directory.CreateDirectory(Path.Combine(this.directory, "home"));
                 File.Copy(Path.Combine(program, "AppFrameHost.exe.config"), Path.Combine(program, "Probe.exe.config"));
                 File.WriteAllText(Path.Combine(this.directory, "Probe.cs"),
@@ -128,7 +141,7 @@ namespace Irw.Tests
                 Execute("mcs", "-out:\"" + Path.Combine(program, "Probe.exe") + "\" \"" + Path.Combine(this.directory, "Probe.cs") + "\"", 60000);
 
                 string result = Path.Combine(this.directory, "result.txt");
-                var info = new ProcessStartInfo("setsid", "xvfb-run -a -s \"-screen 0 1280x1024x24\" mono --debug \"" + Path.Combine(program, "Probe.exe") + "\" \"" +
+                var info = new ProcessStartInfo("setsid", "-w xvfb-run -a -s \"-screen 0 1280x1024x24\" mono --debug \"" + Path.Combine(program, "Probe.exe") + "\" \"" +
                     typeof(StandardUIExplorerProbe).Assembly.Location + "\" \"" + result + "\"")
                 {
                     UseShellExecute = false,
@@ -251,6 +264,9 @@ namespace Irw.Tests
                     Execute("View.HistoryPanel");
                     Write("Historie", string.Join("|", ((ListView)Find<IValidHistoryExplorerWorkItem>("historie")).Items.Cast<ListViewItem>()
                         .Select(i => string.Join(" ", i.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(t => t.Text)))));
+                    Execute("View.DataQualityPanel");
+                    Write("Datenqualität", string.Join("|", ((ListView)Find<IDataQualityExplorerWorkItem>("meldungen")).Items.Cast<ListViewItem>()
+                        .Select(i => string.Join(" ", i.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(t => t.Text)))));
                     Execute("View.ContextualLinksPanel");
                     IEnumerable<LinkLabel> links = Controls(Page(Explorer<IContextLinkExplorerWorkItem>())).OfType<LinkLabel>().Where(l => l.Visible);
                     Write("Aufgaben", string.Join("|", links.Select(l => l.Text + ": " + l.Enabled)));
@@ -292,7 +308,8 @@ namespace Irw.Tests
         private static readonly string[] Panels =
         {
             "Torderel.Irw.View.ShowOrHidePropertyPanel", "Torderel.Irw.View.ShowOrHideDetailsPanel", "Torderel.Irw.View.ShowOrHideStammdatenDetailsPanel",
-            "Torderel.Irw.View.ShowOrHideNotePanel", "Torderel.Irw.View.ShowOrHideValidHistoryPanel", "Torderel.Irw.View.ShowOrHideContextLinksPanel"
+            "Torderel.Irw.View.ShowOrHideNotePanel", "Torderel.Irw.View.ShowOrHideValidHistoryPanel", "Torderel.Irw.View.ShowOrHideContextLinksPanel",
+            "Torderel.Irw.View.ShowOrHideDataQualityPanel"
         };
 
         private static readonly Dictionary<string, string> States = new Dictionary<string, string>();

@@ -10,7 +10,8 @@ using Torderel.Framework.WorkItemModel;
 namespace Torderel.Framework.Messages
 {
     /// <summary>
-    /// Collects the messages shown to it in a list (for a data quality view); gives no answers.
+    /// Collects the messages shown to it in a list (for a data quality view); gives no answers. Given the argument
+    /// "workspaceKeyRef", it shows the list in a <see cref="MessageListView"/> in that workspace of the work item.
     /// </summary>
     public class ListMessageListener : IListMessageListenerPrint
     {
@@ -22,6 +23,16 @@ namespace Torderel.Framework.Messages
             this.Key = key;
             this.Messages = new BindingList<IMessageObject>();
             this.AdditionalPrintItems = new Dictionary<string, string>();
+            object workspaceKey;
+            var uiWorkItem = workItem as PresentationModel.UIWorkItem;
+            if (arguments != null && uiWorkItem != null && arguments.TryGetValue("workspaceKeyRef", out workspaceKey) && workspaceKey is string)
+            {
+                PresentationModel.Workspaces.IWorkspace workspace = uiWorkItem.Workspaces.Get((string)workspaceKey);
+                if (workspace != null)
+                {
+                    workspace.Show(new MessageListView(key, this));
+                }
+            }
         }
 
         /// <inheritdoc />

@@ -7,6 +7,7 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using Torderel.Framework.ActionModel;
+using Torderel.Framework.Messages;
 using Torderel.Framework.ObjectBuilder;
 using Torderel.Framework.PresentationModel.SmartParts;
 using Torderel.Framework.PresentationModel.Workspaces;
@@ -60,14 +61,18 @@ namespace AppFrameHost
     /// <summary>
     /// The customer explorer: the list of the customers in the example's window and, around it, StandardUI's
     /// tool-window explorers on the customer chosen: properties, details, master data, notes, valid history and
-    /// context links. Each explorer is shown and hidden by its own panel action (menu StandardUI > Explorer); without
-    /// a customer chosen the notes, history and master data show their empty page.
+    /// context links; and the data quality explorer with the findings of the example's check of the rows. Each
+    /// explorer is shown and hidden by its own panel action (menu StandardUI > Explorer); without a customer chosen the
+    /// notes, history and master data show their empty page.
     /// </summary>
     [WorkItem(Key)]
     public sealed class KundenexplorerWorkItem : WorkItemBase
     {
         /// <summary>The key of the use case.</summary>
         public const string Key = "AppFrameHost.KundenexplorerWorkItem";
+
+        /// <summary>The message of a customer without town (a finding of the data quality).</summary>
+        public const string OrtFehltMessage = "AppFrameHost.00004";
 
         private readonly Dictionary<int, ISmartPart> stammdaten = new Dictionary<int, ISmartPart>();
 
@@ -87,11 +92,7 @@ namespace AppFrameHost
 
         private IContextLinkExplorerWorkItem contextLinkExplorer;
 
-        /// <summary>Gets the explorers of the use case (for their panel actions), by their work item keys.</summary>
-        public IEnumerable<IToolWindowExplorerWorkItem> Explorers
-        {
-            get { return new IToolWindowExplorerWorkItem[] { this.propertyExplorer, this.detailsExplorer, this.stammdatenExplorer, this.noticeExplorer, this.historyExplorer, this.contextLinkExplorer }; }
-        }
+        private IDataQualityExplorerWorkItem dataQualityExplorer;
 
         protected override void OnRunStarted()
         {
@@ -108,7 +109,7 @@ namespace AppFrameHost
             ((KundenInfoView)alle.PlatformObject).ShowRows();
             this.propertyExplorer.AddProperty("Kunde", AppFrameHostLauncher.ProfileKey, this.kundeProperty);
             this.propertyExplorer.AddProperty("Alle Kunden", AppFrameHostLauncher.ProfileKey, alle);
-            this.propertyExplorer.UseArrowLinkImages = false;
+            this.propertyExplorer.UseArrowLinkImages = false; // as Kundenakte: the example has no active skin with arrow images
             Open(this.propertyExplorer, "Eigenschaften", liste);
 
             // Details: a detail for each customer (added before the explorer runs its navigator); the one chosen is selected.
@@ -142,6 +143,11 @@ namespace AppFrameHost
             Open(this.contextLinkExplorer, "Aufgaben", liste);
             this.AddContextLinks();
 
+            // Data quality: the findings of the example's check of the rows.
+            this.dataQualityExplorer = (IDataQualityExplorerWorkItem)workItemManager.GetWorkItem(this, "Torderel.Irw.SystemComponents.StandardUI.DataQualityExplorerWorkItem");
+            Open(this.dataQualityExplorer, "Datenqualität", liste);
+            this.Pruefe(kunden);
+
             this.view.KundeGewaehlt += (sender, e) => this.Zeige(this.view.Kunde);
             this.view.ShowRows();
             this.Zeige(null);
@@ -163,6 +169,20 @@ namespace AppFrameHost
         private static string DetailKey(Kunde kunde)
         {
             return kunde.Nummer + " " + kunde.Name;
+        }
+
+        /// <summary>Shows the findings of the check of the rows in the data quality explorer: each customer without town.</summary>
+        private void Pruefe(IEnumerable<Kunde> kunden)
+        {
+            IMessageCollection meldungen = this.MessageManager.CreateMessageCollection();
+            foreach (Kunde kunde in kunden.Where(k => string.IsNullOrWhiteSpace(k.Ort)))
+            {
+                IMessageObject meldung = this.MessageManager.GetMessageObject(OrtFehltMessage);
+                meldung.SetTextParams(kunde.Nummer, kunde.Name);
+                meldungen.Add(meldung);
+            }
+
+            this.MessageManager.Show(this, meldungen, this.GetMessageCategoryKey("DataQuality"));
         }
 
         /// <summary>The page "Kunde" with its group of links to the example's actions and the explorers' panels.</summary>
