@@ -153,6 +153,7 @@ namespace PrintHost
             print.ReportApplication = names[0];
             print.ReportName = names[1];
             print.JobDefinition.Variablen["Kunde"] = Path.GetFileNameWithoutExtension(dataFile);
+            Weitergabe.Setzen(print, PrintHostLauncher.Job.Skip(5));
             print.JobSub |= JobSubTypes.Validieren;
             int ohneBetrag = buchungen.Columns.Contains("Betrag") ? buchungen.Rows.Cast<DataRow>().Count(r => string.IsNullOrWhiteSpace(Convert.ToString(r["Betrag"], CultureInfo.InvariantCulture))) : 0;
             if (ohneBetrag > 0)

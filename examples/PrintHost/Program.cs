@@ -125,6 +125,19 @@ namespace PrintHost
             }
         }
 
+        /// <summary>The host's messages (Konfig/PrintHost.Messages.xml: those the reports' output managers show).</summary>
+        protected override void OnApplicationStart()
+        {
+            var messageManager = this.RootWorkItem.Services.Get<Torderel.Framework.Messages.IMessageManager>();
+            string messagesFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Konfig", "PrintHost.Messages.xml");
+            if (messageManager != null && File.Exists(messagesFile))
+            {
+                messageManager.MessageProviders[ProfileKey] = new Torderel.Framework.Messages.XmlFileMessageProvider(ProfileKey, messagesFile);
+            }
+
+            base.OnApplicationStart();
+        }
+
         /// <summary>The print host is started directly, not through the kernel's program link.</summary>
         protected override bool OnProgramLinkInitialRegistrations(string[] args)
         {
@@ -213,7 +226,8 @@ namespace PrintHost
     /// <summary>
     /// The print host's default variables of a report job: today's date, the data folder, consultant, client and year of
     /// the context (as the reports' export sets them) and the export folder (the one the job names, else the
-    /// environment's).
+    /// environment's), and the work item and context of the job (Workitem, Context: the output managers show their dialogs and
+    /// messages there and file under the context's client).
     /// </summary>
     [Service(typeof(IDefaultVariablenService), AddOnDemand = true)]
     public sealed class PrintHostVariablenService : IDefaultVariablenService
@@ -229,6 +243,8 @@ namespace PrintHost
             variablen["Client"] = context == null ? 0 : context.Client;
             variablen["Year"] = context == null ? 0 : context.CalendarYearOfWjBegin;
             variablen["CurrentExportPath"] = PrintHostLauncher.ExportPath ?? this.EnvironmentService.GetCurrentExportPath();
+            variablen["Workitem"] = workitem;
+            variablen["Context"] = context;
         }
     }
 

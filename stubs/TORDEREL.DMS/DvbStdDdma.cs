@@ -1,9 +1,13 @@
 // Stands in for TORDEREL.DMS.Interop.DVBSTDDDMA001 (the document management interface "DDMA" of the maker's document
-// archive, a COM server): a plain stand-in for a machine on which no document archive is installed. It says that
-// it supports no DDMA version and has no archive type, and a document handed to it is not stored but answered
-// as cancelled.
+// archive, a COM server): a plain archive in a folder, ~/Dokumentenarchiv. It supports the DDMA version 5.0 as a
+// personal archive without revisions; a document handed to SaveDokument is kept there as its file under its unique
+// id (ID.ext) with its index data beside it (ID.xml: the area, folder, register and compartment and the document's
+// fields), and answered as stored; GetDokument finds a kept document by its unique id. Checking out and in (revisions)
+// is not supported, as IsFeatureSupported("DOKREV") says.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Xml.Linq;
 
 namespace TORDEREL.DMS.Interop.DVBSTDDDMA001
 {
@@ -212,20 +216,20 @@ namespace TORDEREL.DMS.Interop.DVBSTDDDMA001
             this.Belegdatum = default(DateTime);
         }
 
-        /// <summary>There is no archive to check the document out of.</summary>
+        /// <summary>The archive keeps no revisions: a document cannot be checked out.</summary>
         public string CheckOut(ref EnumErrorCodesCheckoutCheckin status)
         {
             status = EnumErrorCodesCheckoutCheckin.cstErrCheckoutCheckin_NoArchive;
             return null;
         }
 
-        /// <summary>There is no archive to check the document into.</summary>
+        /// <summary>The archive keeps no revisions: a document cannot be checked in.</summary>
         public EnumErrorCodesCheckoutCheckin CheckIn()
         {
             return EnumErrorCodesCheckoutCheckin.cstErrCheckoutCheckin_NoArchive;
         }
 
-        /// <summary>There is no archive to update; the index data stays here.</summary>
+        /// <summary>The archive keeps no revisions: the index data of a kept document is not updated.</summary>
         public void Update()
         {
             this.ST_DlgErg = (int)Dvbstddma_Const_Feedback.CstStdDrag_Err_SaveCancel;
@@ -302,25 +306,31 @@ namespace TORDEREL.DMS.Interop.DVBSTDDDMA001
         object SaveDokument(object document, object bereich, object ordner, object register, object fach, int dialogOptions, string fileName);
     }
 
-    /// <summary>The archive interface of a machine without a document archive.</summary>
+    /// <summary>The archive interface of the folder archive ~/Dokumentenarchiv.</summary>
     public class DvDMSClass : IDvDMS
     {
-        /// <summary>No DDMA is installed, so no version is supported.</summary>
+        /// <summary>The folder of the archive.</summary>
+        public static string Folder
+        {
+            get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "Dokumentenarchiv"); }
+        }
+
+        /// <summary>The archive supports this DDMA version.</summary>
         public int SupportThisVersionOfDDMA()
         {
-            return (int)EnumSupportThisVersionOfDDMAResult.SupportThisVersionOfDDMAResult_False;
+            return (int)EnumSupportThisVersionOfDDMAResult.SupportThisVersionOfDDMAResult_True;
         }
 
-        /// <summary>No archive type.</summary>
+        /// <summary>A personal archive.</summary>
         public EnumDMSType GetTypeEnum()
         {
-            return EnumDMSType.EnumDMSType_None;
+            return EnumDMSType.EnumDMSType_DPPersonal;
         }
 
-        /// <summary>No version: "0.0".</summary>
+        /// <summary>The DDMA version of the archive: 5.0 (document numbers and dates, no accounting fields).</summary>
         public string GetDDMAVersion()
         {
-            return "0.0";
+            return "5.0";
         }
 
         /// <summary>A new document id.</summary>
@@ -329,30 +339,85 @@ namespace TORDEREL.DMS.Interop.DVBSTDDDMA001
             return Guid.NewGuid().ToString("B").ToUpperInvariant();
         }
 
-        /// <summary>No id is used in an archive that does not exist.</summary>
+        /// <summary>Whether a document of the archive has the id.</summary>
         public bool IsUniqueDocIDUsed(string uniqueDocId)
         {
-            return false;
+            return !string.IsNullOrEmpty(uniqueDocId) && File.Exists(Index(uniqueDocId));
         }
 
-        /// <summary>No feature is supported.</summary>
+        /// <summary>The archive keeps no revisions of its documents.</summary>
         public bool IsFeatureSupported(string feature)
         {
             return false;
         }
 
-        /// <summary>No document is found.</summary>
+        /// <summary>The kept document with the unique id of the search document, or null.</summary>
         public object GetDokument(object searchDocument, object bereich, object ordner, object register, object fach, int options)
         {
-            return null;
+            string id = ((IDvDMSDokument)searchDocument).UniqueDokID;
+            if (!this.IsUniqueDocIDUsed(id))
+            {
+                return null;
+            }
+
+            XElement index = XDocument.Load(Index(id)).Root;
+            var dokument = new DvDMSDokumentClass { UniqueDokID = id };
+            foreach (XElement field in index.Elements())
+            {
+                var property = typeof(DvDMSDokumentClass).GetProperty(field.Name.LocalName);
+                if (property != null && property.PropertyType == typeof(string) && property.CanWrite)
+                {
+                    property.SetValue(dokument, field.Value, null);
+                }
+            }
+
+            return dokument;
         }
 
-        /// <summary>The document cannot be stored: it comes back marked as cancelled.</summary>
+        /// <summary>
+        /// Keeps the file in the archive under the document's unique id, with its index data, and answers the document
+        /// as stored; a missing file is answered as cancelled.
+        /// </summary>
         public object SaveDokument(object document, object bereich, object ordner, object register, object fach, int dialogOptions, string fileName)
         {
             var dokument = (DvDMSDokumentClass)document;
-            dokument.ST_DlgErg = (int)Dvbstddma_Const_Feedback.CstStdDrag_Err_SaveCancel;
+            if (string.IsNullOrEmpty(fileName) || !File.Exists(fileName))
+            {
+                dokument.ST_DlgErg = (int)Dvbstddma_Const_Feedback.CstStdDrag_Err_SaveCancel;
+                return dokument;
+            }
+
+            if (string.IsNullOrEmpty(dokument.UniqueDokID))
+            {
+                dokument.UniqueDokID = this.GetUniqueDocID();
+            }
+
+            Directory.CreateDirectory(Folder);
+            File.Copy(fileName, Path.Combine(Folder, dokument.UniqueDokID + Path.GetExtension(fileName)), true);
+            var index = new XElement("Dokument",
+                new XAttribute("Datei", Path.GetFileName(fileName)),
+                new XAttribute("Bereich", ((IDvArchivEbene)bereich).Id),
+                new XAttribute("Ordner", ((IDvArchivEbene)ordner).Id),
+                new XAttribute("Register", ((IDvArchivEbene)register).Id),
+                new XAttribute("Fach", ((IDvArchivEbene)fach).Id));
+            foreach (var property in typeof(DvDMSDokumentClass).GetProperties())
+            {
+                object value = property.PropertyType == typeof(string) || property.PropertyType == typeof(int) || property.PropertyType == typeof(DateTime) ? property.GetValue(dokument, null) : null;
+                if (value != null)
+                {
+                    index.Add(new XElement(property.Name, value));
+                }
+            }
+
+            index.Save(Index(dokument.UniqueDokID));
+            dokument.ST_DlgErg = (int)Dvbstddma_Const_Feedback.CstStdDrag_Right_OK;
             return dokument;
+        }
+
+        /// <summary>The index file of a document.</summary>
+        private static string Index(string uniqueDocId)
+        {
+            return Path.Combine(Folder, uniqueDocId + ".xml");
         }
     }
 }

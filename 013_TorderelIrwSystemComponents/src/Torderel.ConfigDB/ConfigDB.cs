@@ -165,7 +165,15 @@ namespace Torderel.ConfigDB
 
         public int BuildNumber { get { return XmlConfigDB.Number(this.element, "BuildNumber"); } }
 
-        public string ProgPath { get { return XmlConfigDB.Text(this.element, "ProgPath"); } }
+        /// <summary>The folder of the component's programs; a relative path is taken from the program's folder.</summary>
+        public string ProgPath
+        {
+            get
+            {
+                string path = XmlConfigDB.Text(this.element, "ProgPath");
+                return string.IsNullOrEmpty(path) ? path : System.IO.Path.GetFullPath(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, path));
+            }
+        }
 
         /// <summary>The folder of the component and function files; a relative path is taken from the program's folder.</summary>
         public string ConfigPath

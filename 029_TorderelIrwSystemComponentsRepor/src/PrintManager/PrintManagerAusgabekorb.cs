@@ -386,9 +386,9 @@ namespace Torderel.Irw.SystemComponents.Reports.PrintManager
                                 string sName;
                                 // The item name is the file name without folder and is cut at the
                                 // first dot. For "C:\out\Rechnung.A.pdf" this gives "Rechnung". If
-                                // there is no backslash, LastIndexOf returns -1 and Substring(0)
+                                // there is no separator, LastIndexOf returns -1 and Substring(0)
                                 // keeps the whole name.
-                                p = filename.LastIndexOf('\\');
+                                p = filename.LastIndexOf(Path.DirectorySeparatorChar);
                                 sName = filename.Substring(p + 1);
                                 string[] sArrayDocName = sName.Split('.');
                                 Torderel.DocumentOutputContainer.IDocumentItem documentItem = documentContainer.CreateDocumentItem(sArrayDocName[0]);
