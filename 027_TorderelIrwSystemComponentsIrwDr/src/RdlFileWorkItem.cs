@@ -847,7 +847,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Workflow
                     // Only backslashes split the path, so a path that uses forward slashes is
                     // taken whole as the file name. An empty or separator-only path ends the whole
                     // export, including any items still pending, and does not just skip this one.
-                    directoryName = sSend.Split(new char[] {'\\'}, StringSplitOptions.RemoveEmptyEntries);
+                    directoryName = sSend.Split(new char[] {Path.DirectorySeparatorChar}, StringSplitOptions.RemoveEmptyEntries);
                     if (0 == directoryName.Length) return;
                     string sFileonly = directoryName[directoryName.Length - 1];
                     if (sFileonly.ToLower().EndsWith(".rbin"))
@@ -976,7 +976,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Workflow
                     if (File.Exists(o))
                     {
                         string[] directoryName = new string[0];
-                        directoryName = o.Split(new char[] { '\\' }, StringSplitOptions.RemoveEmptyEntries);
+                        directoryName = o.Split(new char[] { Path.DirectorySeparatorChar }, StringSplitOptions.RemoveEmptyEntries);
                         if (0 == directoryName.Length) continue;
                         string sFile = directoryName[directoryName.Length - 1];
                         // The name is the file name up to its last dot, so "a.b.rbin" gives "a.b".
