@@ -132,11 +132,8 @@ namespace Torderel.Framework.PresentationModel.ToolWindows
     /// <summary>
     /// Tool windows arranged together in a zone.
     /// </summary>
-    public interface IToolWindowGroup
+    public interface IToolWindowGroup : Torderel.Framework.Collections.IKeyedObject
     {
-        /// <summary>Gets the key.</summary>
-        string Key { get; }
-
         /// <summary>Gets or sets the name.</summary>
         string Name { get; set; }
 
@@ -156,11 +153,8 @@ namespace Torderel.Framework.PresentationModel.ToolWindows
     /// <summary>
     /// A docked area of a host.
     /// </summary>
-    public interface IToolWindowZone
+    public interface IToolWindowZone : Torderel.Framework.Collections.IKeyedObject
     {
-        /// <summary>Gets the key.</summary>
-        string Key { get; }
-
         /// <summary>Gets the location.</summary>
         ToolWindowZoneLocation Location { get; }
 
@@ -186,11 +180,8 @@ namespace Torderel.Framework.PresentationModel.ToolWindows
     /// <summary>
     /// The zones of tool windows docked in a control.
     /// </summary>
-    public interface IToolWindowHost
+    public interface IToolWindowHost : Torderel.Framework.Collections.IKeyedObject
     {
-        /// <summary>Gets the key.</summary>
-        string Key { get; }
-
         /// <summary>Gets the control the host is attached to, or null.</summary>
         object PlatformObject { get; }
 

@@ -71,13 +71,13 @@ namespace PrintHost
                         Vorlagen.Run(this, job[1], job[2], job[3], job[4], job[5], job[6], job[7], job[8]);
                         break;
                     case "report":
-                        this.Report(job[1], job[2], (JobTypes)Enum.Parse(typeof(JobTypes), job[3]), job[4]);
+                        this.Report(job[1], job[2], (JobTypes)Enum.Parse(typeof(JobTypes), job[3]), job[4], job.Count > 5 ? (JobSubTypes)Enum.Parse(typeof(JobSubTypes), job[5]) : JobSubTypes.None);
                         return;
                     case "tabelle":
                         this.Tabelle(job[1], job[2]);
                         return;
                     default:
-                        Console.Error.WriteLine("Usage: PrintHost goal DATA.csv OUTDIR [CHARTTYPE] | rdl|report APPLICATION/REPORT DATA.csv JOB OUTDIR | tabelle DATA.csv OUTDIR | diagnose | archiv APPLICATION/REPORT BERATER MANDANT WJ | bausteine APPLICATION BERATER MANDANT WJ NAME=TEXT... | vorlagen APPLICATION/TYPE BERATER MANDANT WJ REPORT.rdl NAME COPY NEW");
+                        Console.Error.WriteLine("Usage: PrintHost goal DATA.csv OUTDIR [CHARTTYPE] | rdl|report APPLICATION/REPORT DATA.csv JOB OUTDIR [JOBSUB] | tabelle DATA.csv OUTDIR | diagnose | archiv APPLICATION/REPORT BERATER MANDANT WJ | bausteine APPLICATION BERATER MANDANT WJ NAME=TEXT... | vorlagen APPLICATION/TYPE BERATER MANDANT WJ REPORT.rdl NAME COPY NEW");
                         PrintHostLauncher.ExitCode = 2;
                         break;
                 }
@@ -136,9 +136,9 @@ namespace PrintHost
         /// Jobs 20 and 21: a report of the host's archive (Konfig/APPLICATION/Reports) with the bookings of the
         /// file as its rows, run through the reports' print helper (print, preview or an export) with the reports'
         /// validation: a booking without an amount is a condition of the report that stops its output. The shell
-        /// closes after a job that is not a preview.
+        /// closes after a job that is not a preview. A sub-type (UKU) adds the report's properties window to the preview.
         /// </summary>
-        private void Report(string href, string dataFile, JobTypes job, string folder)
+        private void Report(string href, string dataFile, JobTypes job, string folder, JobSubTypes jobSub)
         {
             string[] names = href.Split('/');
             PrintHostLauncher.ExportPath = folder;
@@ -153,7 +153,7 @@ namespace PrintHost
             print.ReportApplication = names[0];
             print.ReportName = names[1];
             print.JobDefinition.Variablen["Kunde"] = Path.GetFileNameWithoutExtension(dataFile);
-            print.JobSub |= JobSubTypes.Validieren;
+            print.JobSub |= JobSubTypes.Validieren | jobSub;
             int ohneBetrag = buchungen.Columns.Contains("Betrag") ? buchungen.Rows.Cast<DataRow>().Count(r => string.IsNullOrWhiteSpace(Convert.ToString(r["Betrag"], CultureInfo.InvariantCulture))) : 0;
             if (ohneBetrag > 0)
             {

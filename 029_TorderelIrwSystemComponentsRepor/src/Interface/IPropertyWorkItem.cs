@@ -41,7 +41,12 @@ namespace Torderel.Irw.SystemComponents.Reports.Interface
 		skip = 8,
 		center = 16,
 		ReadOnly = 32,
-		UKU = 64,
+		/// <summary>
+		/// The properties window beside a print job's output: it shows the single report's descriptions, as
+		/// <see cref="single"/> does, and its refresh button ("Übernehmen") puts the choice into the output
+		/// (the print job takes the window's changes from nothing else).
+		/// </summary>
+		UKU = 64 | single | WithAktualisieren,
 		DelayedShow = 128,
 		Default = 1024,
 		PrintNewReport = 2048
