@@ -32,5 +32,25 @@ namespace Irw.Tests
                 Assert.DoesNotContain("(Schrauben)", pdf);
             }
         }
+
+        /// <summary>
+        /// umschalter hands the print helper of Druck/Rechnung to the print helper switcher (031
+        /// PrintHelperSwitcherWorkItem), which alone takes the action ExportPDF and has the helper export the PDF.
+        /// </summary>
+        [Fact]
+        public void SwitcherRunsTheHelpersExport()
+        {
+            using (var host = new PrintHostRun())
+            {
+                string data = host.Write("Buchungen.csv", "Artikel;Menge;Betrag", "Schrauben;10;5.50");
+                string folder = Path.Combine(host.Directory, "out");
+
+                Tuple<int, string> run = host.Run("umschalter", "Druck/Rechnung", data, "Torderel.Irw.Common.Report.ExportPDF", folder);
+
+                Assert.True(run.Item1 == 0, run.Item2);
+                Assert.Contains("ExportPDF: aktiv (PrintHelperSwitcherWorkItem)", run.Item2);
+                Assert.Contains("(Schrauben)", File.ReadAllText(Path.Combine(folder, "Druck_Rechnung_0_0_0.pdf")));
+            }
+        }
     }
 }

@@ -26,7 +26,7 @@ namespace PrintHost
     /// command line through the parts' work items and services, prints what it did and closes the shell.
     /// </summary>
     [WorkItem("PrintHost.DruckWorkItem")]
-    public class DruckWorkItem : WorkItemBase
+    public partial class DruckWorkItem : WorkItemBase
     {
         [ServiceDependency]
         public IWorkItemManager WorkItemManager { get; set; }
@@ -73,11 +73,14 @@ namespace PrintHost
                     case "report":
                         this.Report(job[1], job[2], (JobTypes)Enum.Parse(typeof(JobTypes), job[3]), job[4], job.Count > 5 ? (JobSubTypes)Enum.Parse(typeof(JobSubTypes), job[5]) : JobSubTypes.None);
                         return;
+                    case "umschalter":
+                        this.Umschalter(job[1], job[2], job[3], job[4]);
+                        return;
                     case "tabelle":
                         this.Tabelle(job[1], job[2]);
                         return;
                     default:
-                        Console.Error.WriteLine("Usage: PrintHost goal DATA.csv OUTDIR [CHARTTYPE] | rdl|report APPLICATION/REPORT DATA.csv JOB OUTDIR [JOBSUB] | tabelle DATA.csv OUTDIR | diagnose | archiv APPLICATION/REPORT BERATER MANDANT WJ | bausteine APPLICATION BERATER MANDANT WJ NAME=TEXT... | vorlagen APPLICATION/TYPE BERATER MANDANT WJ REPORT.rdl NAME COPY NEW");
+                        Console.Error.WriteLine("Usage: PrintHost goal DATA.csv OUTDIR [CHARTTYPE] | rdl|report APPLICATION/REPORT DATA.csv JOB OUTDIR [JOBSUB] | umschalter APPLICATION/REPORT DATA.csv ACTION OUTDIR | tabelle DATA.csv OUTDIR | diagnose | archiv APPLICATION/REPORT BERATER MANDANT WJ | bausteine APPLICATION BERATER MANDANT WJ NAME=TEXT... | vorlagen APPLICATION/TYPE BERATER MANDANT WJ REPORT.rdl NAME COPY NEW");
                         PrintHostLauncher.ExitCode = 2;
                         break;
                 }
