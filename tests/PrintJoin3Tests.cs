@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using Xunit;
 
@@ -50,6 +51,44 @@ namespace Irw.Tests
                 Assert.True(run.Item1 == 0, run.Item2);
                 Assert.Contains("ExportPDF: aktiv (PrintHelperSwitcherWorkItem)", run.Item2);
                 Assert.Contains("(Schrauben)", File.ReadAllText(Path.Combine(folder, "Druck_Rechnung_0_0_0.pdf")));
+            }
+        }
+
+        /// <summary>
+        /// pdfonline opens the dialog of the PDF online export (031 PdfOnlineDialogWorkitem, 030 PdfOnlineDialogView) on
+        /// the package and the recipient the host hands it; "Nur bereitstellen" (clicked through the X server once the
+        /// dialog shows) keeps the recipient and the subject of the department in the client's settings.
+        /// </summary>
+        [Fact]
+        public void PdfOnlineDialogKeepsTheRecipientOfThePackage()
+        {
+            using (var host = new PrintHostRun())
+            {
+                // The example in the background; once the dialog is seen visible twice (its fields are filled when the
+                // program is first idle after showing it), its button "Nur bereitstellen" (the second from the right, at
+                // the bottom) is clicked.
+                string script = host.Write("klick.sh",
+                    "mono \"" + Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../examples/PrintHost/bin/Debug/net48/PrintHost.exe")) +
+                    "\" -S pdfonline Fibu Jahresabschluss mandant@example.org &",
+                    "for i in $(seq 300); do V=$W; W=$(xdotool search --onlyvisible --name 'online bereitstellen' | head -1); [ -n \"$W\" ] && [ \"$W\" = \"$V\" ] && break; sleep 1; done",
+                    "eval $(xdotool getwindowgeometry --shell $W)",
+                    "xdotool mousemove --window $W $((WIDTH-186)) $((HEIGHT-27)) mousedown 1; sleep 0.15; xdotool mouseup 1",
+                    "wait");
+                var info = new ProcessStartInfo("xvfb-run", "-a -s \"-screen 0 1280x1024x24\" sh \"" + script + "\"")
+                {
+                    UseShellExecute = false,
+                    RedirectStandardOutput = true,
+                    RedirectStandardError = true
+                };
+                info.EnvironmentVariables["HOME"] = Path.Combine(host.Directory, "home");
+                info.EnvironmentVariables["MONO_IOMAP"] = "all";
+                using (Process run = Process.Start(info))
+                {
+                    var output = run.StandardOutput.ReadToEndAsync();
+                    var error = run.StandardError.ReadToEndAsync();
+                    Assert.True(run.WaitForExit(300000), "the print host did not end");
+                    Assert.Contains("PDF online PdfOnlineSettings_Fibu_00: an mandant@example.org", output.Result + error.Result);
+                }
             }
         }
     }

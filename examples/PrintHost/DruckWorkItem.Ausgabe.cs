@@ -1,12 +1,15 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Torderel.Framework.ActionModel;
 using Torderel.Framework.EventModel;
+using Torderel.Framework.SettingsModel;
 using Torderel.Framework.WorkItemModel;
 using Torderel.Irw.Kernel;
 using Torderel.Irw.SystemComponents.Reports.GlobalShares;
 using Torderel.Irw.SystemComponents.Reports.Interface;
+using Torderel.Irw.SystemComponents.Reports.Presentation;
 
 namespace PrintHost
 {
@@ -71,6 +74,29 @@ namespace PrintHost
             {
                 this.CloseShell();
             }
+        }
+        /// <summary>
+        /// Job "pdfonline": the dialog of the PDF online export (031 PdfOnlineDialogWorkitem, key WorkItemConstants:53,
+        /// view 030 PdfOnlineDialogView) for a package of the department (Fibu or Kost, the applications whose print helper
+        /// offers the action ExportPDFOnline) and the client's recipient; what the user confirms (recipient, reply address,
+        /// subject, letter) the dialog keeps in the client's settings of the department, which are printed once it closed.
+        /// </summary>
+        private void PdfOnline(string fachbereich, string paket, string email)
+        {
+            // The dialog opens over the active use case: the host's.
+            this.Activate();
+            var dialog = (IPdfOnlineDialogWorkitem)this.WorkItemManager.GetWorkItem(this, WorkItemConstants.PdfOnlineDialogWorkitem);
+            dialog.WorkItem = this;
+            dialog.Fachbereich = fachbereich;
+            dialog.Paketname = paket;
+            dialog.Email = email;
+            dialog.Auswertungsliste = new List<string> { paket };
+            // The dialog is modal: Run returns when it closed.
+            ((WorkItem)dialog).Run();
+            string key = "PdfOnlineSettings_" + fachbereich + "_" + this.Context.Consult + this.Context.Client;
+            var settings = this.Services.Get<ISettingsManager>().ReadSettings<PdfOnlineSettings>(key);
+            Console.WriteLine("PDF online {0}: an {1}, Antwort an {2}, Betreff {3}", key, settings.EMailEmfaenger, settings.EMailAbsender, settings.Betreff);
+            this.CloseShell();
         }
     }
 }

@@ -416,9 +416,8 @@ namespace Torderel.Irw.SystemComponents.Reports.Presentation
             // address leaves the recipient unchecked, so only the reply box gets an error mark.
             this.canClose = this.EmailCheck(this.txtReply) && this.EmailCheck(this.txtEmailEmpfaenger);
 
-            // The button's DialogResult is Yes, so the form tries to close after this handler.
-            // When canClose is false, onlineDialogForm_Closing cancels that close and the dialog
-            // stays open for correction.
+            // Only checked addresses close the form with Yes (set here, after the check: Mono closes a form on the
+            // button's own DialogResult before the Click handlers run); otherwise the dialog stays open for correction.
             if (this.canClose)
             {
                 this.xmlData = "<PDFOnlineMail>" +
@@ -439,6 +438,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Presentation
                 // arrived on. The values are concatenated unescaped into the markup.
                 this.Tag = this.xmlData;
                 this.SaveSettings();
+                this.onlineDialogForm.DialogResult = DialogResult.Yes;
             }
         }
 
@@ -631,7 +631,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Presentation
             // btnBB
             // 
             this.btnBB.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
-            this.btnBB.DialogResult = DialogResult.Yes;
+            this.btnBB.DialogResult = DialogResult.None;
             this.btnBB.Location = new Point(0, 0);
             this.btnBB.Margin = new Padding(0);
             this.btnBB.Name = "btnBB";

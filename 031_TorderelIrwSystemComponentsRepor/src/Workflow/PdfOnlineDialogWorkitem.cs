@@ -52,6 +52,10 @@ namespace Torderel.Irw.SystemComponents.Reports.Workflow
             // are copied into the state only here, so later changes do not reach the view.
             this.State["PDFOnline.Email"] = email;
             this.State["PDFOnline.PaketName"] = paketName;
+            // The view reads the package name, the department (Typ) and the recipient from its Tag (greeting and
+            // closing empty: the view's own).
+            ((System.Windows.Forms.Control)PdfOnlineSmartpart.PlatformObject).Tag = "<Paketname>" + paketName + "</Paketname><Typ>" + fachbereich +
+                "</Typ><emailTo>" + email + "</emailTo><Anrede></Anrede><Gruss></Gruss>";
 
             PdfOnlineWorkspace.Show(PdfOnlineSmartpart);
 
