@@ -360,12 +360,6 @@ namespace Torderel.Framework.PresentationModel.Workspaces
 
         private void OnFormClosing(object sender, FormClosingEventArgs e)
         {
-            // A close the window's own handlers cancelled (a smart part's form Closing) leaves the smart parts as they are.
-            if (e.Cancel)
-            {
-                return;
-            }
-
             var args = new WorkspaceCancelEventArgs(this);
             var handler = this.ShellWorkspaceClosing;
             if (handler != null)
