@@ -56,39 +56,64 @@ namespace Irw.Tests
 
         /// <summary>
         /// pdfonline opens the dialog of the PDF online export (031 PdfOnlineDialogWorkitem, 030 PdfOnlineDialogView) on
-        /// the package and the recipient the host hands it; "Nur bereitstellen" (clicked through the X server once the
-        /// dialog shows) keeps the recipient and the subject of the department in the client's settings.
+        /// the package and the recipient the host hands it; "Nur bereitstellen" (the second button from the right, at the
+        /// bottom) keeps the recipient and the subject of the department in the client's settings.
         /// </summary>
         [Fact]
         public void PdfOnlineDialogKeepsTheRecipientOfThePackage()
         {
             using (var host = new PrintHostRun())
             {
-                // The example in the background; once the dialog is seen visible twice (its fields are filled when the
-                // program is first idle after showing it), its button "Nur bereitstellen" (the second from the right, at
-                // the bottom) is clicked.
-                string script = host.Write("klick.sh",
-                    "mono \"" + Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../examples/PrintHost/bin/Debug/net48/PrintHost.exe")) +
-                    "\" -S pdfonline Fibu Jahresabschluss mandant@example.org &",
-                    "for i in $(seq 300); do V=$W; W=$(xdotool search --onlyvisible --name 'online bereitstellen' | head -1); [ -n \"$W\" ] && [ \"$W\" = \"$V\" ] && break; sleep 1; done",
-                    "eval $(xdotool getwindowgeometry --shell $W)",
-                    "xdotool mousemove --window $W $((WIDTH-186)) $((HEIGHT-27)) mousedown 1; sleep 0.15; xdotool mouseup 1",
-                    "wait");
-                var info = new ProcessStartInfo("xvfb-run", "-a -s \"-screen 0 1280x1024x24\" sh \"" + script + "\"")
-                {
-                    UseShellExecute = false,
-                    RedirectStandardOutput = true,
-                    RedirectStandardError = true
-                };
-                info.EnvironmentVariables["HOME"] = Path.Combine(host.Directory, "home");
-                info.EnvironmentVariables["MONO_IOMAP"] = "all";
-                using (Process run = Process.Start(info))
-                {
-                    var output = run.StandardOutput.ReadToEndAsync();
-                    var error = run.StandardError.ReadToEndAsync();
-                    Assert.True(run.WaitForExit(300000), "the print host did not end");
-                    Assert.Contains("PDF online PdfOnlineSettings_Fibu_00: an mandant@example.org", output.Result + error.Result);
-                }
+                string output = RunAndClick(host, "online bereitstellen", "$((WIDTH-186)) $((HEIGHT-27))", "pdfonline", "Fibu", "Jahresabschluss", "mandant@example.org");
+
+                Assert.Contains("PDF online PdfOnlineSettings_Fibu_00: an mandant@example.org", output);
+            }
+        }
+
+        /// <summary>
+        /// layoutvarianten opens the layout variants window (031 LayoutVariantenWorkItem, 030 LayoutVariantenView) on the
+        /// reports and layouts of Common/DS_All; Schließen (bottom left) ends it and the job.
+        /// </summary>
+        [Fact]
+        public void LayoutVariantsWindowOpensAndCloses()
+        {
+            using (var host = new PrintHostRun())
+            {
+                string output = RunAndClick(host, "Auswertungseigenschaften", "60 $((HEIGHT-17))", "layoutvarianten");
+
+                Assert.Contains("Layoutvarianten geschlossen", output);
+                Assert.DoesNotContain("Failed", output);
+            }
+        }
+
+        /// <summary>
+        /// Runs the example with the job in the background on an X server of its own; once its window (by name) is seen
+        /// visible twice (the fields of a view are filled when the program is first idle after showing it), clicks at
+        /// the position given relative to the window (shell arithmetic on WIDTH and HEIGHT); returns what it printed.
+        /// </summary>
+        private static string RunAndClick(PrintHostRun host, string window, string position, params string[] job)
+        {
+            string script = host.Write("klick.sh",
+                "mono \"" + Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../examples/PrintHost/bin/Debug/net48/PrintHost.exe")) +
+                "\" -S " + string.Join(" ", job) + " &",
+                "for i in $(seq 300); do V=$W; W=$(xdotool search --onlyvisible --name '" + window + "' | head -1); [ -n \"$W\" ] && [ \"$W\" = \"$V\" ] && break; sleep 1; done",
+                "eval $(xdotool getwindowgeometry --shell $W)",
+                "xdotool mousemove --window $W " + position + " mousedown 1; sleep 0.15; xdotool mouseup 1",
+                "wait");
+            var info = new ProcessStartInfo("xvfb-run", "-a -s \"-screen 0 1280x1024x24\" sh \"" + script + "\"")
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true
+            };
+            info.EnvironmentVariables["HOME"] = Path.Combine(host.Directory, "home");
+            info.EnvironmentVariables["MONO_IOMAP"] = "all";
+            using (Process run = Process.Start(info))
+            {
+                var output = run.StandardOutput.ReadToEndAsync();
+                var error = run.StandardError.ReadToEndAsync();
+                Assert.True(run.WaitForExit(300000), "the print host did not end");
+                return output.Result + error.Result;
             }
         }
     }

@@ -98,5 +98,19 @@ namespace PrintHost
             Console.WriteLine("PDF online {0}: an {1}, Antwort an {2}, Betreff {3}", key, settings.EMailEmfaenger, settings.EMailAbsender, settings.Betreff);
             this.CloseShell();
         }
+        /// <summary>
+        /// Job "layoutvarianten": the layout variants window (031 LayoutVariantenWorkItem, key WorkItemConstants:19, view
+        /// 030 LayoutVariantenView) on the reports and layouts of Common/DS_All; the layouts chosen there go to the print
+        /// service, whose properties dialog "Eigenschaften" opens for them. The window is modal: the shell closes after it.
+        /// </summary>
+        private void LayoutVarianten()
+        {
+            this.Activate();
+            var varianten = (WorkItemBase)this.WorkItemManager.GetWorkItem(this, WorkItemConstants.LayoutVariantenWorkItem);
+            varianten.DefaultWorkspaceKey = this.ShowView();
+            varianten.Run();
+            Console.WriteLine("Layoutvarianten geschlossen");
+            this.CloseShell();
+        }
     }
 }

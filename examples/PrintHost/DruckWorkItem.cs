@@ -79,11 +79,14 @@ namespace PrintHost
                     case "pdfonline":
                         this.PdfOnline(job[1], job[2], job[3]);
                         return;
+                    case "layoutvarianten":
+                        this.LayoutVarianten();
+                        return;
                     case "tabelle":
                         this.Tabelle(job[1], job[2]);
                         return;
                     default:
-                        Console.Error.WriteLine("Usage: PrintHost goal DATA.csv OUTDIR [CHARTTYPE] | rdl|report APPLICATION/REPORT DATA.csv JOB OUTDIR [JOBSUB] | umschalter APPLICATION/REPORT DATA.csv ACTION OUTDIR | pdfonline FACHBEREICH PAKET EMAIL | tabelle DATA.csv OUTDIR | diagnose | archiv APPLICATION/REPORT BERATER MANDANT WJ | bausteine APPLICATION BERATER MANDANT WJ NAME=TEXT... | vorlagen APPLICATION/TYPE BERATER MANDANT WJ REPORT.rdl NAME COPY NEW");
+                        Console.Error.WriteLine("Usage: PrintHost goal DATA.csv OUTDIR [CHARTTYPE] | rdl|report APPLICATION/REPORT DATA.csv JOB OUTDIR [JOBSUB] | umschalter APPLICATION/REPORT DATA.csv ACTION OUTDIR | pdfonline FACHBEREICH PAKET EMAIL | layoutvarianten | tabelle DATA.csv OUTDIR | diagnose | archiv APPLICATION/REPORT BERATER MANDANT WJ | bausteine APPLICATION BERATER MANDANT WJ NAME=TEXT... | vorlagen APPLICATION/TYPE BERATER MANDANT WJ REPORT.rdl NAME COPY NEW");
                         PrintHostLauncher.ExitCode = 2;
                         break;
                 }
