@@ -87,6 +87,44 @@ namespace Irw.Tests
         }
 
         /// <summary>
+        /// report with the job Export_PDF,ExecuteZusatz hands the report to a print process of its own (031 PrintWorkItem,
+        /// PrintJobWorkItem): the job file in OUTDIR, IRW.exe (the example's copy of itself) with the profile PrintProcess
+        /// runs it and exports the PDF into the environment's export folder (Export beside the program).
+        /// </summary>
+        [Fact]
+        public void PrintJobRunsInAProcessOfItsOwn()
+        {
+            using (var host = new PrintHostRun())
+            {
+                string data = host.Write("Buchungen.csv", "Artikel;Menge;Betrag", "Schrauben;10;5.50");
+                string folder = Path.Combine(host.Directory, "out");
+                string bin = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../examples/PrintHost/bin/Debug/net48"));
+                string pdf = Path.Combine(bin, "Export", "Rechnung.pdf.pdf");
+                File.Delete(pdf);
+                string script = host.Write("prozess.sh",
+                    "cd \"" + bin + "\"",
+                    "mono PrintHost.exe -S report Druck/Rechnung \"" + data + "\" Export_PDF,ExecuteZusatz \"" + folder + "\"",
+                    "for i in $(seq 300); do [ -s \"" + pdf + "\" ] && break; sleep 1; done");
+                var info = new ProcessStartInfo("xvfb-run", "-a -s \"-screen 0 1280x1024x24\" sh \"" + script + "\"")
+                {
+                    UseShellExecute = false,
+                    RedirectStandardOutput = true,
+                    RedirectStandardError = true
+                };
+                info.EnvironmentVariables["HOME"] = Path.Combine(host.Directory, "home");
+                info.EnvironmentVariables["MONO_IOMAP"] = "all";
+                using (Process run = Process.Start(info))
+                {
+                    var output = run.StandardOutput.ReadToEndAsync();
+                    var error = run.StandardError.ReadToEndAsync();
+                    Assert.True(run.WaitForExit(400000), "the print host did not end");
+                    Assert.True(File.Exists(Path.Combine(folder, "Druckauftrag.xml")), output.Result + error.Result);
+                    Assert.Contains("(Rechnung)", File.ReadAllText(pdf));
+                }
+            }
+        }
+
+        /// <summary>
         /// Runs the example with the job in the background on an X server of its own; once its window (by name) is seen
         /// visible twice (the fields of a view are filled when the program is first idle after showing it), clicks at
         /// the position given relative to the window (shell arithmetic on WIDTH and HEIGHT); returns what it printed.

@@ -163,6 +163,13 @@ namespace PrintHost
             print.ReportName = names[1];
             print.JobDefinition.Variablen["Kunde"] = Path.GetFileNameWithoutExtension(dataFile);
             print.JobSub |= JobSubTypes.Validieren | jobSub;
+            if ((job & JobTypes.ExecuteZusatz) == JobTypes.ExecuteZusatz)
+            {
+                // A print job of its own process (DruckProzess.cs) reads its job file after this host has ended.
+                Directory.CreateDirectory(folder);
+                print.JobDefinition.Variablen["PrintJobFilename"] = Path.Combine(Path.GetFullPath(folder), "Druckauftrag.xml");
+            }
+
             int ohneBetrag = buchungen.Columns.Contains("Betrag") ? buchungen.Rows.Cast<DataRow>().Count(r => string.IsNullOrWhiteSpace(Convert.ToString(r["Betrag"], CultureInfo.InvariantCulture))) : 0;
             if (ohneBetrag > 0)
             {

@@ -18,6 +18,13 @@ namespace Torderel.Irw.Kernel
 
         #region Constructors
         /// <summary>
+        /// An empty context, as the XML serializer creates it when it reads a context back (a print job file).
+        /// </summary>
+        public Context()
+        {
+        }
+
+        /// <summary>
         /// An empty context on the database of the given specific service component.
         /// </summary>
         /// <param name="specificServiceComponentName">Name of the service component the database belongs to.</param>

@@ -18,6 +18,13 @@ namespace Torderel.Irw.Kernel
         private IDataTransaction transactionInfo;
 
         /// <summary>
+        /// An empty database info, as the XML serializer creates it when it reads a context back.
+        /// </summary>
+        public DatabaseInfo()
+        {
+        }
+
+        /// <summary>
         /// A database of the given service component; the data path is set later.
         /// </summary>
         /// <param name="specificServiceComponentName">Name of the owning service component.</param>
@@ -56,7 +63,8 @@ namespace Torderel.Irw.Kernel
         /// <summary>Checks made when the connection is opened.</summary>
         public DatabaseInfoFlag DatabaseFlags { get; set; }
 
-        /// <summary>The transaction the work on the database runs in, or null.</summary>
+        /// <summary>The transaction the work on the database runs in, or null (not written with the context).</summary>
+        [System.Xml.Serialization.XmlIgnore]
         public IDataTransaction TransactionInfo
         {
             get { return this.transactionInfo; }
