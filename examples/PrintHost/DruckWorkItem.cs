@@ -26,7 +26,7 @@ namespace PrintHost
     /// command line through the parts' work items and services, prints what it did and closes the shell.
     /// </summary>
     [WorkItem("PrintHost.DruckWorkItem")]
-    public class DruckWorkItem : WorkItemBase
+    public partial class DruckWorkItem : WorkItemBase
     {
         [ServiceDependency]
         public IWorkItemManager WorkItemManager { get; set; }
@@ -71,13 +71,22 @@ namespace PrintHost
                         Vorlagen.Run(this, job[1], job[2], job[3], job[4], job[5], job[6], job[7], job[8]);
                         break;
                     case "report":
-                        this.Report(job[1], job[2], (JobTypes)Enum.Parse(typeof(JobTypes), job[3]), job[4]);
+                        this.Report(job[1], job[2], (JobTypes)Enum.Parse(typeof(JobTypes), job[3]), job[4], job.Count > 5 ? (JobSubTypes)Enum.Parse(typeof(JobSubTypes), job[5]) : JobSubTypes.None);
+                        return;
+                    case "umschalter":
+                        this.Umschalter(job[1], job[2], job[3], job[4]);
+                        return;
+                    case "pdfonline":
+                        this.PdfOnline(job[1], job[2], job[3]);
+                        return;
+                    case "layoutvarianten":
+                        this.LayoutVarianten();
                         return;
                     case "tabelle":
                         this.Tabelle(job[1], job[2]);
                         return;
                     default:
-                        Console.Error.WriteLine("Usage: PrintHost goal DATA.csv OUTDIR [CHARTTYPE] | rdl|report APPLICATION/REPORT DATA.csv JOB OUTDIR | tabelle DATA.csv OUTDIR | diagnose | archiv APPLICATION/REPORT BERATER MANDANT WJ | bausteine APPLICATION BERATER MANDANT WJ NAME=TEXT... | vorlagen APPLICATION/TYPE BERATER MANDANT WJ REPORT.rdl NAME COPY NEW");
+                        Console.Error.WriteLine("Usage: PrintHost goal DATA.csv OUTDIR [CHARTTYPE] | rdl|report APPLICATION/REPORT DATA.csv JOB OUTDIR [JOBSUB] | umschalter APPLICATION/REPORT DATA.csv ACTION OUTDIR | pdfonline FACHBEREICH PAKET EMAIL | layoutvarianten | tabelle DATA.csv OUTDIR | diagnose | archiv APPLICATION/REPORT BERATER MANDANT WJ | bausteine APPLICATION BERATER MANDANT WJ NAME=TEXT... | vorlagen APPLICATION/TYPE BERATER MANDANT WJ REPORT.rdl NAME COPY NEW");
                         PrintHostLauncher.ExitCode = 2;
                         break;
                 }
@@ -136,9 +145,9 @@ namespace PrintHost
         /// Jobs 20 and 21: a report of the host's archive (Konfig/APPLICATION/Reports) with the bookings of the
         /// file as its rows, run through the reports' print helper (print, preview or an export) with the reports'
         /// validation: a booking without an amount is a condition of the report that stops its output. The shell
-        /// closes after a job that is not a preview.
+        /// closes after a job that is not a preview. A sub-type (UKU) adds the report's properties window to the preview.
         /// </summary>
-        private void Report(string href, string dataFile, JobTypes job, string folder)
+        private void Report(string href, string dataFile, JobTypes job, string folder, JobSubTypes jobSub)
         {
             string[] names = href.Split('/');
             PrintHostLauncher.ExportPath = folder;
@@ -154,7 +163,14 @@ namespace PrintHost
             print.ReportName = names[1];
             print.JobDefinition.Variablen["Kunde"] = Path.GetFileNameWithoutExtension(dataFile);
             Weitergabe.Setzen(print, PrintHostLauncher.Job.Skip(5));
-            print.JobSub |= JobSubTypes.Validieren;
+            print.JobSub |= JobSubTypes.Validieren | jobSub;
+            if ((job & JobTypes.ExecuteZusatz) == JobTypes.ExecuteZusatz)
+            {
+                // A print job of its own process (DruckProzess.cs) reads its job file after this host has ended.
+                Directory.CreateDirectory(folder);
+                print.JobDefinition.Variablen["PrintJobFilename"] = Path.Combine(Path.GetFullPath(folder), "Druckauftrag.xml");
+            }
+
             int ohneBetrag = buchungen.Columns.Contains("Betrag") ? buchungen.Rows.Cast<DataRow>().Count(r => string.IsNullOrWhiteSpace(Convert.ToString(r["Betrag"], CultureInfo.InvariantCulture))) : 0;
             if (ohneBetrag > 0)
             {
