@@ -73,7 +73,13 @@ namespace Torderel.Framework.PresentationModel.CommandBars
                 {
                     bool stateButton = this.Style == CommandBarControlTemplateStyle.StateButtonWithImageAndText
                         || this.Style == CommandBarControlTemplateStyle.Checkbox || this.Style == CommandBarControlTemplateStyle.ToolbarButtonChecked;
-                    this.tool = stateButton ? (ToolBase)new StateButtonTool(this.Key) : new ButtonTool(this.Key);
+                    this.tool = this.IsPopup ? new PopupMenuTool(this.Key) : stateButton ? (ToolBase)new StateButtonTool(this.Key) : new ButtonTool(this.Key);
+                    if (this.tool is PopupMenuTool)
+                    {
+                        // A menu tool's item holds the menu of the children, as an item made for a bar does.
+                        this.Join(this.tool.Item);
+                    }
+
                     this.ApplyToTool();
                 }
 
@@ -239,6 +245,13 @@ namespace Torderel.Framework.PresentationModel.CommandBars
                 item = new ToolStripMenuItem();
             }
 
+            this.Join(item);
+            return item;
+        }
+
+        /// <summary>Joins a WinForms item to the template: its clicks, its menu of the children and its look.</summary>
+        private void Join(ToolStripItem item)
+        {
             item.Name = this.Key;
             item.Tag = this;
             item.Click += this.OnItemClick;
@@ -253,7 +266,6 @@ namespace Torderel.Framework.PresentationModel.CommandBars
             this.items.Add(item);
             item.Disposed += (sender, e) => this.items.Remove((ToolStripItem)sender);
             this.ApplyTo(item);
-            return item;
         }
 
         /// <summary>

@@ -254,6 +254,31 @@ namespace Torderel.Framework.Windows.Controls
             this.textBox.Text = this.GetDisplayText(this.selectedRow);
         }
 
+        /// <summary>
+        /// A typed text that is not the chosen row's text chooses the row it names; a text that names none is out of the
+        /// range of the rows: nothing is chosen then, the text stays (and <see cref="LastText"/> holds it); then the
+        /// control's validation runs.
+        /// </summary>
+        protected override void OnValidating(CancelEventArgs e)
+        {
+            string typed = this.textBox.Text;
+            if (this.dropDownStyle != ComboBoxStyle.DropDownList && typed != this.GetDisplayText(this.selectedRow))
+            {
+                GridRow named = this.dropDownControl.GetRows().FirstOrDefault(r => r.IsDataRow && this.GetDisplayText(r) == typed);
+                if (named != null)
+                {
+                    this.SelectRow(named, true);
+                }
+                else
+                {
+                    this.LastText = typed;
+                    this.selectedRow = null;
+                }
+            }
+
+            base.OnValidating(e);
+        }
+
         /// <summary>Clears the choice and the text.</summary>
         public void ClearSelection()
         {

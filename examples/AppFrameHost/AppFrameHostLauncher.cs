@@ -53,6 +53,7 @@ namespace AppFrameHost
         [STAThread]
         public static void Main(string[] args)
         {
+            ExampleDriver.Load();
             ApplicationMain(args, new AppFrameHostLauncher());
         }
 

@@ -125,6 +125,25 @@ namespace Infragistics.Win.UltraWinToolbars
         }
     }
 
+    /// <summary>A tool that opens a menu of tools; a drop-down button opens it below itself.</summary>
+    public class PopupMenuTool : ToolBase, Infragistics.Win.Misc.IPopupItem
+    {
+        /// <summary>Makes the tool.</summary>
+        public PopupMenuTool(string key)
+            : base(key, new ToolStripDropDownButton())
+        {
+        }
+
+        /// <summary>Opens the menu at the point of the owner.</summary>
+        public void Open(Control owner, Point location)
+        {
+            // Opened by itself, not below its item (which lies on no tool strip).
+            ToolStripDropDown dropDown = ((ToolStripDropDownItem)this.Item).DropDown;
+            dropDown.OwnerItem = null;
+            dropDown.Show(owner, location);
+        }
+    }
+
     /// <summary>A button tool that stays pressed while checked.</summary>
     public class StateButtonTool : ToolBase
     {

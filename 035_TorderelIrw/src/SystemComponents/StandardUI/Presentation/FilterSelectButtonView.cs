@@ -180,6 +180,17 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
             ICommandBarManager commandBarServices = WorkItem.Services.Get<ICommandBarManager>();
             IActionManager actionManager = WorkItem.Services.Get<IActionManager>();
 
+            // The entries' action (and its source) are made when missing, as the other views do for their templates.
+            if (ActionSourceHost.GetActionSource("Torderel.Irw.Common.StandardUI.FilterSelection.FilterClicked") == null)
+            {
+                ActionSourceHost.AddNewActionSource("Torderel.Irw.Common.StandardUI.FilterSelection.FilterClicked");
+            }
+
+            if (actionManager.GetAction("Torderel.Irw.Common.StandardUI.FilterSelection.FilterClicked") == null)
+            {
+                actionManager.AddNewAction("Torderel.Irw.Common.StandardUI.FilterSelection.FilterClicked");
+            }
+
             if (extendedDropDownButton1.InnerControl != null)
             {
                 try
