@@ -199,9 +199,12 @@ namespace Irw.Tests
                 {
                     var stdout = process.StandardOutput.ReadToEndAsync();
                     var stderr = process.StandardError.ReadToEndAsync();
-                    this.Ended = process.WaitForExit((int)TimeSpan.FromMinutes(8).TotalMilliseconds);
+                    this.Ended = process.WaitForExit((int)TimeSpan.FromMinutes(5).TotalMilliseconds);
                     if (!this.Ended)
                     {
+                        // Mono prints the stacks of its threads on SIGQUIT: they go into the output, then the run is killed.
+                        Process.Start("kill", "-QUIT " + process.Id).WaitForExit();
+                        process.WaitForExit(10000);
                         process.Kill();
                         process.WaitForExit();
                     }
