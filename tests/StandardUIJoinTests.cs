@@ -244,7 +244,10 @@ namespace Irw.Tests
             public void AssertDone(string part)
             {
                 Assert.Null(this.Value(part + ".Fehler"));
-                Assert.True(this.Value(part + ".Fertig") != null, "the part " + part + " did not run to its end:\n" + this.Output);
+                Assert.True(
+                    this.Value(part + ".Fertig") != null,
+                    "the part " + part + " did not run to its end (ended: " + this.Ended + "); last written:\n"
+                    + string.Join("\n", this.results.Skip(Math.Max(0, this.results.Count - 8)).Select(r => r.Key + " " + r.Value)) + "\n" + this.Output);
             }
 
             public void Dispose()
