@@ -230,7 +230,9 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Presentation
                 // WM_CLOSE wird nicht weitergereicht
                 return;
             }
-            if (m.Msg == (int)WinMsg.WM_DESTROY)
+            // Not while the view is being disposed: Mono destroys the handle inside Dispose and
+            // sends WM_DESTROY at once, so disposing again would recurse.
+            if (m.Msg == (int)WinMsg.WM_DESTROY && !this.Disposing)
             {
                 // Disposing on WM_DESTROY releases the control together with its window, and the
                 // message then still reaches the base handler.
