@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
@@ -93,7 +94,7 @@ namespace Irw.Tests
             string file = this.WriteCase("Fall.xml", "9181");
             this.Choose(welcome, file);
 
-            AnswerWhile(view => Fill(view, "1234"), () => this.Execute(Transfer));
+            Assert.Equal(string.Empty, AnswerWhile(view => Fill(view, "1234"), () => this.Execute(Transfer)));
 
             string sent = File.ReadAllText(file, Latin1);
             Assert.Matches("<VERSANDSTATUS>Transferticket: [0-9a-f]{20}</VERSANDSTATUS>\\s*<DATUM_VERSAND type=\"datum\">[0-9-]{10}</DATUM_VERSAND>", sent);
@@ -175,17 +176,28 @@ namespace Irw.Tests
 
         /// <summary>
         /// Runs the action while answering the dialogs it opens: once a dialog window of this thread (other tests run
-        /// beside it) is shown and its message loop waits, its view goes to the answer.
+        /// beside it) is shown and its message loop waits, its view goes to the answer. A modal window without a view
+        /// (a message box) is closed, so that the action ends; returns the texts of those.
         /// </summary>
-        private static void AnswerWhile(Action<Control> answer, Action action)
+        private static string AnswerWhile(Action<Control> answer, Action action)
         {
+            var unanswered = new StringBuilder();
             WhileShown(f => f.Modal, dialog =>
             {
-                foreach (Control view in dialog.Controls.OfType<Panel>().SelectMany(p => p.Controls.Cast<Control>()).ToList())
+                List<Control> views = dialog.Controls.OfType<Panel>().SelectMany(p => p.Controls.Cast<Control>()).ToList();
+                if (views.Count == 0)
+                {
+                    FieldInfo text = dialog.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
+                    unanswered.AppendLine(text == null ? dialog.Text : (string)text.GetValue(dialog));
+                    dialog.Close();
+                }
+
+                foreach (Control view in views)
                 {
                     answer(view);
                 }
             }, action);
+            return unanswered.ToString();
         }
 
         /// <summary>

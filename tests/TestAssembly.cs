@@ -33,6 +33,18 @@ namespace Irw.Tests
                 {
                 }
             }
+
+            // A program whose message loop has ended calls Application.Exit once more (013 ApplicationLauncherBase
+            // .OnShutdownApplicationExit); Mono posts that quit message to the queue of the process's first window
+            // thread, where the next modal loop (a message box, a dialog) takes it and ends at once, unshown. The
+            // messages left in this thread's queue are handled here, up to and with such a quit message.
+            try
+            {
+                Application.DoEvents();
+            }
+            catch (Exception)
+            {
+            }
         }
     }
 }
