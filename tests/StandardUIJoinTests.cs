@@ -184,7 +184,9 @@ namespace Irw.Tests
                 string output = Path.Combine(this.directory, "Ergebnis.txt");
                 Directory.CreateDirectory(Path.Combine(this.directory, "home"));
 
-                var info = new ProcessStartInfo("mono", "AppFrameHost.exe Rows.csv")
+                // An X server of its own (in a process group of its own, setsid): the example does not meet the windows
+                // and the clipboard of the test host's programs on the tests' display.
+                var info = new ProcessStartInfo("setsid", "-w xvfb-run -a -s \"-screen 0 1280x1024x24\" mono AppFrameHost.exe Rows.csv")
                 {
                     WorkingDirectory = this.directory,
                     UseShellExecute = false,
@@ -203,9 +205,9 @@ namespace Irw.Tests
                     if (!this.Ended)
                     {
                         // Mono prints the stacks of its threads on SIGQUIT: they go into the output, then the run is killed.
-                        Process.Start("kill", "-QUIT " + process.Id).WaitForExit();
+                        Process.Start("pkill", "-QUIT -g " + process.Id + " mono").WaitForExit();
                         process.WaitForExit(10000);
-                        process.Kill();
+                        Process.Start("kill", "-9 -- -" + process.Id).WaitForExit();
                         process.WaitForExit();
                     }
 

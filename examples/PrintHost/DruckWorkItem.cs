@@ -71,7 +71,7 @@ namespace PrintHost
                         Vorlagen.Run(this, job[1], job[2], job[3], job[4], job[5], job[6], job[7], job[8]);
                         break;
                     case "report":
-                        this.Report(job[1], job[2], (JobTypes)Enum.Parse(typeof(JobTypes), job[3]), job[4], job.Count > 5 ? (JobSubTypes)Enum.Parse(typeof(JobSubTypes), job[5]) : JobSubTypes.None);
+                        this.Report(job[1], job[2], (JobTypes)Enum.Parse(typeof(JobTypes), job[3]), job[4], job.Count > 5 && !job[5].Contains("=") ? (JobSubTypes)Enum.Parse(typeof(JobSubTypes), job[5]) : JobSubTypes.None);
                         return;
                     case "umschalter":
                         this.Umschalter(job[1], job[2], job[3], job[4]);
