@@ -1,12 +1,19 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
+using Xunit.Abstractions;
 using Xunit.Sdk;
 
 // WinForms and GDI+ under Mono are not safe to use from several test classes at once: run the classes one by one.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// The COM starter's tests run the program for the whole collection; started after other programs of this process had
+// ended, it ended unasked in some full runs on a busy machine (the cause is not found): its collection runs first.
+[assembly: TestCollectionOrderer("Irw.Tests.ComStarterFirst", "Irw.Tests")]
 
 // The programs started in this process make their folders the process's current directory, and the Telemodul deletes
 // its working folder when it ends: each test starts in the tests' own folder, as a program started alone would.
@@ -14,6 +21,14 @@ using Xunit.Sdk;
 
 namespace Irw.Tests
 {
+    public sealed class ComStarterFirst : ITestCollectionOrderer
+    {
+        public IEnumerable<ITestCollection> OrderTestCollections(IEnumerable<ITestCollection> testCollections)
+        {
+            return new DefaultTestCollectionOrderer().OrderTestCollections(testCollections).OrderBy(c => c.DisplayName == "ComStarter" ? 0 : 1);
+        }
+    }
+
     public sealed class StartsInTheTestFolderAttribute : BeforeAfterTestAttribute
     {
         public override void Before(MethodInfo methodUnderTest)
