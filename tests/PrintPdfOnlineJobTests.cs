@@ -1,0 +1,60 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using Xunit;
+
+namespace Irw.Tests
+{
+    /// <summary>
+    /// The job of the PDF online action (JobTypes.PassTo_PDFOnline, 029 PrintManagerPdfOnline), run through the print
+    /// example (examples/PrintHost) as its user runs it.
+    /// </summary>
+    [Collection(PrintHostRun.Collection)]
+    public class PrintPdfOnlineJobTests
+    {
+        /// <summary>
+        /// report Fibu/Monatsauswertung with PassTo_PDFOnline exports each report of the package as PDF and opens the PDF
+        /// online dialog on the package and the job's address; "Nur bereitstellen" (the second button from the right, at
+        /// the bottom) hands the PDFs and the dialog's data to the online provision's stand-in, which keeps them in the
+        /// client's folder of the department.
+        /// </summary>
+        [Fact]
+        public void PdfOnlineJobProvidesThePackagesPdfs()
+        {
+            using (var host = new PrintHostRun())
+            {
+                string data = host.Write("Buchungen.csv", "Artikel;Menge;Betrag", "Schrauben;10;5.50");
+                string script = host.Write("klick.sh",
+                    "mono \"" + Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../examples/PrintHost/bin/Debug/net48/PrintHost.exe")) +
+                    "\" -S report Fibu/Monatsauswertung \"" + data + "\" PassTo_PDFOnline \"" + Path.Combine(host.Directory, "out") + "\" Email=mandant@example.org &",
+                    "for i in $(seq 300); do V=$W; W=$(xdotool search --onlyvisible --name 'online bereitstellen' | head -1); [ -n \"$W\" ] && [ \"$W\" = \"$V\" ] && break; sleep 1; done",
+                    "xdotool windowraise $W; sleep 1; eval $(xdotool getwindowgeometry --shell $W)",
+                    "xdotool mousemove --window $W $((WIDTH-186)) $((HEIGHT-27)) mousedown 1; sleep 0.15; xdotool mouseup 1",
+                    "wait");
+                var info = new ProcessStartInfo("xvfb-run", "-a -s \"-screen 0 1280x1024x24\" sh \"" + script + "\"")
+                {
+                    UseShellExecute = false,
+                    RedirectStandardOutput = true,
+                    RedirectStandardError = true
+                };
+                info.EnvironmentVariables["HOME"] = Path.Combine(host.Directory, "home");
+                info.EnvironmentVariables["MONO_IOMAP"] = "all";
+                using (Process run = Process.Start(info))
+                {
+                    var output = run.StandardOutput.ReadToEndAsync();
+                    var error = run.StandardError.ReadToEndAsync();
+                    Assert.True(run.WaitForExit(300000), "the print host did not end");
+                    Assert.Contains("PassTo_PDFOnline Fibu/Monatsauswertung", output.Result + error.Result);
+                }
+
+                string paket = Path.Combine(host.Directory, "home", "Auswertungspakete_online", "0_0", "Fibu", "Monatsauswertung");
+                Assert.Contains("(Schrauben)", File.ReadAllText(Path.Combine(paket, "Rechnungsausgang.pdf")));
+                Assert.StartsWith("%PDF", File.ReadAllText(Path.Combine(paket, "Lieferungen.pdf")));
+                string mail = File.ReadAllText(Path.Combine(paket, "PDFOnlineMail.xml"));
+                Assert.Contains("<Paketname>Monatsauswertung</Paketname><emailTo>mandant@example.org</emailTo>", mail);
+                Assert.Contains("<Aktion>noMail</Aktion>", mail);
+                Assert.False(File.Exists(Path.Combine(paket, "Benachrichtigung.eml")));
+            }
+        }
+    }
+}
