@@ -11,6 +11,7 @@ using Torderel.Framework.SettingsModel;
 using Torderel.Irw.Kernel;
 using Torderel.Framework.WorkItemModel;
 using Torderel.Irw.SystemComponents.AppFrame.Interface;
+using Torderel.Irw.SystemComponents.Common.DataAccessIndependent.Interface;
 using Torderel.Irw.SystemComponents.Data.MetaData.Interface;
 using Torderel.Irw.SystemComponents.Reports.Interface;
 
@@ -227,13 +228,16 @@ namespace PrintHost
     /// The print host's default variables of a report job: today's date, the data folder, consultant, client and year of
     /// the context (as the reports' export sets them) and the export folder (the one the job names, else the
     /// environment's), and the work item and context of the job (Workitem, Context: the output managers show their dialogs and
-    /// messages there and file under the context's client).
+    /// messages there and file under the context's client), and the user's fax settings for a fax job.
     /// </summary>
     [Service(typeof(IDefaultVariablenService), AddOnDemand = true)]
     public sealed class PrintHostVariablenService : IDefaultVariablenService
     {
         [ServiceDependency]
         public ISpecificEnvironmentService EnvironmentService { get; set; }
+
+        [ServiceDependency]
+        public IProgrammEinstellungenService EinstellungenService { get; set; }
 
         public void Get(IContext context, IVariablen variablen, object workitem)
         {
@@ -245,6 +249,14 @@ namespace PrintHost
             variablen["CurrentExportPath"] = PrintHostLauncher.ExportPath ?? this.EnvironmentService.GetCurrentExportPath();
             variablen["Workitem"] = workitem;
             variablen["Context"] = context;
+
+            // The fax manager's (029 PrintManagerFax) variables from the user's fax settings: the fax software (the
+            // printer whose name holds it), its driver, and whether the fax number is taken from the document (then
+            // no number is handed to the fax program); the recipient (Faxnr, FaxDebitor) is the job's.
+            OptionenTelefaxUserSettings telefax = this.EinstellungenService.GetUserSettings<OptionenTelefaxUserSettings>(OptionSettingConstants.OptionSettingKeyTelefax);
+            variablen["FaxSoftwareName"] = telefax.AktuellNameFaxSoftware;
+            variablen["Faxtreiber"] = telefax.AktuellNameFaxTreiber;
+            variablen["FaxWithPrefix"] = telefax.AktuellCheckFaxnummerAusDokument;
         }
     }
 
