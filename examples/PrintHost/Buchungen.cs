@@ -15,7 +15,7 @@ namespace PrintHost
         DataView Offene(decimal ab);
     }
 
-    /// <summary>The print host's bookings: the data file that the job names.</summary>
+    /// <summary>The print host's bookings: the data file that the job names (each call prints the amount it was asked for).</summary>
     [Service(typeof(IBuchungenService), AddOnDemand = true)]
     public sealed class BuchungenService : IBuchungenService
     {
@@ -27,6 +27,7 @@ namespace PrintHost
             DataTable buchungen = Daten.Read(Datei);
             var view = new DataView(buchungen);
             view.RowFilter = string.Format(CultureInfo.InvariantCulture, "Betrag >= {0}", ab);
+            Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "Buchungen ab {0}: {1}", ab, view.Count));
             return view;
         }
     }
