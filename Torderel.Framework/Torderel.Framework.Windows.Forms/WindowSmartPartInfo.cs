@@ -11,11 +11,11 @@ namespace Torderel.Framework.Windows.Forms
     public class WindowSmartPartInfo : SmartPartInfo
     {
         /// <summary>
-        /// Initializes a new instance: a modal, sizable dialog with minimize and maximize boxes.
+        /// Initializes a new instance: a sizable window with minimize and maximize boxes, not modal (a dialog sets
+        /// <see cref="Modal"/>).
         /// </summary>
         public WindowSmartPartInfo()
         {
-            this.Modal = true;
             this.MaximizeBox = true;
             this.MinimizeBox = true;
             this.ControlBox = true;

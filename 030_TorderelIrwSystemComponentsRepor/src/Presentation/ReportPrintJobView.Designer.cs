@@ -123,8 +123,6 @@ namespace Torderel.Irw.SystemComponents.Reports.Presentation
 			if (m_WindowSmartPartInfo == null)
 			{
 				m_WindowSmartPartInfo = new WindowSmartPartInfo();
-				// Not modal: the print job work item runs its jobs after showing this window, on the same thread.
-				m_WindowSmartPartInfo.Modal = false;
 				m_WindowSmartPartInfo.AllowClose = false;
 				m_WindowSmartPartInfo.BorderStyle = FormBorderStyle.FixedSingle;
 				m_WindowSmartPartInfo.MaximizeBox = false;
