@@ -86,7 +86,7 @@ namespace PrintHost
                         this.Tabelle(job[1], job[2]);
                         return;
                     default:
-                        Console.Error.WriteLine("Usage: PrintHost goal DATA.csv OUTDIR [CHARTTYPE] | rdl|report APPLICATION/REPORT DATA.csv JOB OUTDIR [JOBSUB] | umschalter APPLICATION/REPORT DATA.csv ACTION OUTDIR | pdfonline FACHBEREICH PAKET EMAIL | layoutvarianten | tabelle DATA.csv OUTDIR | diagnose | archiv APPLICATION/REPORT BERATER MANDANT WJ | bausteine APPLICATION BERATER MANDANT WJ NAME=TEXT... | vorlagen APPLICATION/TYPE BERATER MANDANT WJ REPORT.rdl NAME COPY NEW");
+                        Console.Error.WriteLine("Usage: PrintHost goal DATA.csv OUTDIR [CHARTTYPE] | rdl|report APPLICATION/REPORT DATA.csv JOB OUTDIR [JOBSUB] | umschalter APPLICATION/REPORT DATA.csv ACTION OUTDIR | pdfonline FACHBEREICH PAKET EMAIL | layoutvarianten | tabelle DATA.csv OUTDIR [NAME=VALUE...] | diagnose | archiv APPLICATION/REPORT BERATER MANDANT WJ | bausteine APPLICATION BERATER MANDANT WJ NAME=TEXT... | vorlagen APPLICATION/TYPE BERATER MANDANT WJ REPORT.rdl NAME COPY NEW");
                         PrintHostLauncher.ExitCode = 2;
                         break;
                 }
@@ -241,7 +241,7 @@ namespace PrintHost
         /// Job 20: the direct print of a grid, as a list's "print list" starts it: the bookings of the file in a grid
         /// of the host's view, IrwDruck's direct print work item (the report Common/TabellenDirektDruck) with the grid,
         /// run by the action PrintTable; its dialog chooses print, preview or export. The shell closes after a choice
-        /// that is not the preview.
+        /// that is not the preview. Arguments NAME=VALUE after the folder are variables of the job.
         /// </summary>
         private void Tabelle(string dataFile, string folder)
         {
@@ -252,6 +252,12 @@ namespace PrintHost
             var direktDruck = (WorkItemBase)this.WorkItemManager.GetWorkItem(this, "Torderel.Irw.SystemComponents.IrwDruck.TabDirektDruckWorkItem");
             direktDruck.DefaultWorkspaceKey = key;
             ((ITabDirektDruckWorkItem)direktDruck).SetExtendedGrid(grid);
+            // NAME=VALUE after OUTDIR: the job's variables (e.g. Email, Subject, AgsWait of "PDF per E-Mail").
+            foreach (string[] variable in PrintHostLauncher.Job.Skip(3).Select(a => a.Split(new[] { '=' }, 2)).Where(v => v.Length == 2))
+            {
+                ((ITabDirektDruckWorkItem)direktDruck).SetValue(variable[0], variable[1]);
+            }
+
             direktDruck.Run();
             this.Services.Get<IActionManager>().GetAction("Torderel.Irw.Common.PrintTable").Execute();
             object chosen = direktDruck.State["TabellenDirektDruckSettingsButton"];

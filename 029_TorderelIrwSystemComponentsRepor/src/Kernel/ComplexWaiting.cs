@@ -249,7 +249,9 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
 										}
 									}
 								}
-								if (m_ActivatingWorkspace != null)
+								// Not over a modal dialog opened since (disabled under it): Windows keeps the dialog
+								// above its raised owner, Mono without a window manager covers it.
+								if (m_ActivatingWorkspace != null && activatingworkspaceform.Enabled)
 								{
 									activatingworkspaceform.Activate();
 									activatingworkspaceform.BringToFront();
