@@ -1,10 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 using System.Windows.Forms;
+using System.Xml.Serialization;
 using Torderel.Framework.ActionModel;
 using Torderel.Framework.Messages;
 using Torderel.Framework.PresentationModel.Workspaces;
@@ -18,9 +19,11 @@ namespace Irw.Tests
     /// <summary>
     /// The AppFrame parts that the example's profile and configuration join: the further startup work
     /// items (help, service contact, integration context), the diagnostics cockpit's pages Actions, Resources and
-    /// WorkItems, the standard toolbar's toggle and the overview's context menu with its settings entry. The example runs from a copy of
-    /// its folder in an application domain of its own, as <see cref="AppFrameJobsTests"/> runs it; once its start
-    /// page is up, the steps run one by one on the program's thread, and closing the main window ends the run.
+    /// WorkItems, the standard toolbar's toggle and the overview's context menu with its settings entry. The example runs
+    /// once, from a copy of its folder, in a process of its own on an X server of its own with a HOME of its own;
+    /// <see cref="JoinProbe"/>, made in that process before the start (APPFRAMEHOST_DRIVER), runs the steps one by one on
+    /// the program's thread once its start page is up, writes what it saw to a file, and closing the main window ends the
+    /// run. A run that does not end is killed by its process group.
     /// </summary>
     public class AppFrameJoinTests : IClassFixture<AppFrameJoinTests.StartedExample>
     {
@@ -81,33 +84,67 @@ namespace Irw.Tests
         }
 
         /// <summary>
-        /// Runs the example once for the tests of the class.
+        /// Runs the example once for the tests of the class and reads what its probe wrote.
         /// </summary>
         public sealed class StartedExample : IDisposable
         {
             private readonly string directory = Path.Combine(Path.GetTempPath(), "AppFrameJoinTests-" + Guid.NewGuid().ToString("N"));
-
-            private static readonly string SettingsFile = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "TORDEREL", "Settings", "UserResettable.config");
-
-            private readonly byte[] settings = File.Exists(SettingsFile) ? File.ReadAllBytes(SettingsFile) : null;
 
             public StartedExample()
             {
                 string example = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "examples", "AppFrameHost", "bin", "Debug", "net48"));
                 Copy(example, this.directory);
                 File.WriteAllText(Path.Combine(this.directory, "Diagnostics.unlock"), "UnlockAllUsers");
+                // The probe's assembly beside the program, with the xunit assemblies its attributes name.
+                string tests = Path.GetDirectoryName(typeof(JoinProbe).Assembly.Location);
+                foreach (string file in new[] { "Irw.Tests.dll" }.Concat(Directory.GetFiles(tests, "xunit*.dll").Select(Path.GetFileName)))
+                {
+                    File.Copy(Path.Combine(tests, file), Path.Combine(this.directory, file), true);
+                }
 
-                var setup = new AppDomainSetup { ApplicationBase = this.directory, ConfigurationFile = Path.Combine(this.directory, "AppFrameHost.exe.config") };
-                AppDomain domain = AppDomain.CreateDomain("AppFrameJoin", null, setup);
-                var probe = (JoinProbe)domain.CreateInstanceFromAndUnwrap(typeof(JoinProbe).Assembly.Location, typeof(JoinProbe).FullName);
-                string current = Environment.CurrentDirectory;
-                var thread = new Thread(() => probe.Run(Path.Combine(this.directory, "AppFrameHost.exe")));
-                thread.SetApartmentState(ApartmentState.STA);
-                thread.IsBackground = true;
-                thread.Start();
-                bool finished = thread.Join(TimeSpan.FromMinutes(3));
-                Environment.CurrentDirectory = current;
-                this.Run = probe.Result;
+                string output = Path.Combine(this.directory, "JoinRun.xml");
+                Directory.CreateDirectory(Path.Combine(this.directory, "home"));
+
+                // setsid: the example, xvfb-run and its X server form a process group of their own, killed as one.
+                var info = new ProcessStartInfo("setsid", "-w xvfb-run -a -s \"-screen 0 1280x1024x24\" mono AppFrameHost.exe")
+                {
+                    WorkingDirectory = this.directory,
+                    UseShellExecute = false,
+                    RedirectStandardOutput = true,
+                    RedirectStandardError = true
+                };
+                info.EnvironmentVariables["HOME"] = Path.Combine(this.directory, "home");
+                info.EnvironmentVariables["MONO_IOMAP"] = "all";
+                info.EnvironmentVariables["APPFRAMEHOST_DRIVER"] = Path.Combine(this.directory, "Irw.Tests.dll") + "|" + typeof(JoinProbe).FullName;
+                info.EnvironmentVariables[JoinProbe.OutputVariable] = output;
+                bool finished;
+                string printed;
+                using (Process process = Process.Start(info))
+                {
+                    var stdout = process.StandardOutput.ReadToEndAsync();
+                    var stderr = process.StandardError.ReadToEndAsync();
+                    finished = process.WaitForExit((int)TimeSpan.FromMinutes(4).TotalMilliseconds);
+                    using (Process kill = Process.Start(new ProcessStartInfo("kill", "-9 -- -" + process.Id) { UseShellExecute = false, RedirectStandardError = true }))
+                    {
+                        kill.WaitForExit();
+                    }
+
+                    process.WaitForExit();
+                    printed = stdout.Wait(10000) && stderr.Wait(10000) ? stdout.Result + stderr.Result : string.Empty;
+                }
+
+                if (File.Exists(output))
+                {
+                    using (Stream stream = File.OpenRead(output))
+                    {
+                        this.Run = (JoinRun)new XmlSerializer(typeof(JoinRun)).Deserialize(stream);
+                    }
+                }
+                else
+                {
+                    this.Run = new JoinRun { Failure = "the probe wrote nothing; the example printed:\n" + printed };
+                }
+
                 this.Run.Finished = finished;
             }
 
@@ -115,16 +152,6 @@ namespace Irw.Tests
 
             public void Dispose()
             {
-                // The overview's settings were saved for the user: the earlier file (or none) comes back.
-                if (this.settings == null)
-                {
-                    File.Delete(SettingsFile);
-                }
-                else
-                {
-                    File.WriteAllBytes(SettingsFile, this.settings);
-                }
-
                 Directory.Delete(this.directory, true);
             }
 
@@ -145,12 +172,11 @@ namespace Irw.Tests
     }
 
     /// <summary>
-    /// What the run of the example showed (handed back from its application domain).
+    /// What the run of the example showed (written by its probe, the Failure as its text).
     /// </summary>
-    [Serializable]
     public sealed class JoinRun
     {
-        public Exception Failure;
+        public string Failure;
         public bool Finished;
         public string[] WorkItems;
         public string[] Messages;
@@ -166,11 +192,17 @@ namespace Irw.Tests
     }
 
     /// <summary>
-    /// Lives in the example's application domain: starts the example's launcher on the calling thread and, once the
-    /// start page is up, runs the steps one by one (a step a tick), then closes the main window.
+    /// Lives in the example's process, made on its thread before the start: once the start page is up, it runs the steps
+    /// one by one (a step a tick), writing what it saw to the file named by <see cref="OutputVariable"/> after each, then
+    /// closes the main window.
     /// </summary>
-    public sealed class JoinProbe : MarshalByRefObject
+    public sealed class JoinProbe
     {
+        /// <summary>The environment variable that names the file of the results.</summary>
+        public const string OutputVariable = "APPFRAMEJOIN_OUTPUT";
+
+        private readonly string output = Environment.GetEnvironmentVariable(OutputVariable);
+
         private readonly JoinRun result = new JoinRun();
 
         private readonly Queue<Action> steps = new Queue<Action>();
@@ -183,16 +215,10 @@ namespace Irw.Tests
 
         private ListMessageListener messages;
 
-        public JoinRun Result
-        {
-            get { return this.result; }
-        }
-
-        public void Run(string program)
+        public JoinProbe()
         {
             try
             {
-                ProgramThread.MarshalToThisThread();
                 this.steps.Enqueue(() => this.result.WorkItems = Descendants().Select(w => w.GetType().Name).ToArray());
                 this.steps.Enqueue(() => this.Execute("Help.HelpThemes"));
                 this.steps.Enqueue(() =>
@@ -225,11 +251,11 @@ namespace Irw.Tests
                 this.timer = new System.Windows.Forms.Timer { Interval = 400 };
                 this.timer.Tick += this.OnTick;
                 this.timer.Start();
-                AppDomain.CurrentDomain.ExecuteAssembly(program, new string[0]);
             }
             catch (Exception ex)
             {
-                this.result.Failure = this.result.Failure ?? ex;
+                this.result.Failure = ex.ToString();
+                this.Save();
             }
         }
 
@@ -300,14 +326,24 @@ namespace Irw.Tests
             }
             catch (Exception ex)
             {
-                this.result.Failure = ex;
+                this.result.Failure = ex.ToString();
                 this.steps.Clear();
             }
 
+            this.Save();
             if (this.steps.Count == 0)
             {
                 this.timer.Stop();
                 this.shell.Close();
+            }
+        }
+
+        /// <summary>Writes what the run saw so far.</summary>
+        private void Save()
+        {
+            using (Stream stream = File.Create(this.output))
+            {
+                new XmlSerializer(typeof(JoinRun)).Serialize(stream, this.result);
             }
         }
 

@@ -171,6 +171,11 @@ namespace Irw.Tests
                 ManualResetEvent started = new ManualResetEvent(false);
                 EventHandler onStarted = (sender, e) => started.Set();
                 Events.StartAppFinished += onStarted;
+
+                // What earlier programs of the process left runs out here, not in this program's loop; while this one
+                // runs, the tests do not run idle handlers on their own thread (StartsInTheTestFolderAttribute).
+                StartsInTheTestFolderAttribute.RunOutEndedPrograms();
+                StartsInTheTestFolderAttribute.ProgramRunning = true;
                 this.program = new Thread(() =>
                 {
                     try
@@ -216,6 +221,8 @@ namespace Irw.Tests
                     this.Telemodul.CloseTM();
                     this.program.Join(TimeSpan.FromMinutes(1));
                 }
+
+                StartsInTheTestFolderAttribute.ProgramRunning = false;
 
                 System.IO.Directory.Delete(this.Directory, true);
             }

@@ -1,19 +1,12 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
-using Xunit.Abstractions;
 using Xunit.Sdk;
 
 // WinForms and GDI+ under Mono are not safe to use from several test classes at once: run the classes one by one.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
-
-// The COM starter's tests run the program for the whole collection; started after other programs of this process had
-// ended, it ended unasked in some full runs on a busy machine (the cause is not found): its collection runs first.
-[assembly: TestCollectionOrderer("Irw.Tests.ComStarterFirst", "Irw.Tests")]
 
 // The programs started in this process make their folders the process's current directory, and the Telemodul deletes
 // its working folder when it ends: each test starts in the tests' own folder, as a program started alone would.
@@ -21,20 +14,30 @@ using Xunit.Sdk;
 
 namespace Irw.Tests
 {
-    public sealed class ComStarterFirst : ITestCollectionOrderer
-    {
-        public IEnumerable<ITestCollection> OrderTestCollections(IEnumerable<ITestCollection> testCollections)
-        {
-            return new DefaultTestCollectionOrderer().OrderTestCollections(testCollections).OrderBy(c => c.DisplayName == "ComStarter" ? 0 : 1);
-        }
-    }
-
     public sealed class StartsInTheTestFolderAttribute : BeforeAfterTestAttribute
     {
+        /// <summary>
+        /// Gets or sets whether a program runs its message loop on a thread of this process across tests (the COM
+        /// starter's collection). Mono raises Application.Idle for every handler of the process on every thread that
+        /// pumps: the clean-up below would run that program's idle handlers on the test thread, beside its own thread.
+        /// </summary>
+        public static bool ProgramRunning { get; set; }
+
         public override void Before(MethodInfo methodUnderTest)
         {
             Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
+            if (!ProgramRunning)
+            {
+                RunOutEndedPrograms();
+            }
+        }
 
+        /// <summary>
+        /// Runs out on this thread what programs ended earlier in this process left behind, before a test or a program
+        /// that a collection starts for its tests.
+        /// </summary>
+        public static void RunOutEndedPrograms()
+        {
             // A program that an earlier test started and ended before its third idle time leaves the AppFrame's help
             // work item counting idle times (016 HelpWorkItem), and other idle handlers: they run out here, on work items
             // already ended, and not in the next test's message loop; what they throw there is theirs.
