@@ -6,7 +6,7 @@ namespace Torderel.Irw.Kernel
     /// </summary>
     public enum WorkItemResult
     {
-        /// <summary>Still running.</summary>
+        /// <summary>Still running: the caller goes on with it (the value of <see cref="Continue"/>).</summary>
         Active,
 
         /// <summary>Ended successfully.</summary>
@@ -15,11 +15,11 @@ namespace Torderel.Irw.Kernel
         /// <summary>Ended successfully.</summary>
         Ok,
 
-        /// <summary>Ended; the caller goes on with the next step.</summary>
-        Continue,
+        /// <summary>Ended; the caller goes on with the next step: a print that went on is still active.</summary>
+        Continue = Active,
 
         /// <summary>Ended; the caller runs the step again.</summary>
-        Repeat,
+        Repeat = Ok + 1,
 
         /// <summary>Ended; the caller runs the step again.</summary>
         Wiederhole,
