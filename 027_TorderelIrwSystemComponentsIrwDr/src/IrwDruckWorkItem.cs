@@ -400,7 +400,16 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Workflow
                             case JobTypes.ExcelMain:
                             case JobTypes.ExcelMainDLL:
                                 rdldruck.Excel(exportpath);
-                                System.Diagnostics.Process.Start(exportpath);
+                                // Off Windows the desktop's opener starts the program for the file (Mono's shell
+                                // execute of a document answers "Access denied").
+                                if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+                                {
+                                    System.Diagnostics.Process.Start(exportpath);
+                                }
+                                else
+                                {
+                                    System.Diagnostics.Process.Start("xdg-open", "\"" + exportpath + "\"");
+                                }
                                 break;
                             case JobTypes.ExcelDLL:
                                 rdldruck.Excel(exportpath);

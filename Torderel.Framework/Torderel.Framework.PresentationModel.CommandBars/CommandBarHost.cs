@@ -372,15 +372,22 @@ namespace Torderel.Framework.PresentationModel.CommandBars
         public void AttachContextMenu(object control, string controlTemplateKey)
         {
             var target = control as Control;
-            var template = this.GetControlTemplate(controlTemplateKey) as CommandBarControlTemplate;
-            if (target == null || template == null)
+            if (target == null)
             {
                 return;
             }
 
+            // The template is looked up when the menu opens: callers may set the key before they add its template.
             var menu = new ContextMenuStrip();
             menu.Opening += (sender, e) =>
             {
+                var template = this.GetControlTemplate(controlTemplateKey) as CommandBarControlTemplate;
+                if (template == null)
+                {
+                    e.Cancel = true;
+                    return;
+                }
+
                 var handler = this.BeforeContextMenuShowing;
                 if (handler != null)
                 {

@@ -419,6 +419,20 @@ namespace Torderel.Framework.Windows.Controls
                 {
                     using (var dialog = new PrintPreviewDialog { Document = document })
                     {
+                        // Mono's preview has a tool bar whose print button (the first) does not print, and it leaves its
+                        // own preview controller on the document: the button prints here, to the printer.
+                        foreach (ToolBar bar in dialog.Controls.OfType<ToolBar>())
+                        {
+                            bar.ButtonClick += (sender, e) =>
+                            {
+                                if (bar.Buttons.IndexOf(e.Button) == 0)
+                                {
+                                    document.PrintController = new StandardPrintController();
+                                    document.Print();
+                                }
+                            };
+                        }
+
                         dialog.ShowDialog(this.FindForm());
                     }
                 }

@@ -11,6 +11,9 @@ namespace Torderel.Framework.Windows.Controls
     /// </summary>
     internal sealed class GridPrintDocument : PrintDocument
     {
+        /// <summary>Mono's printer graphics clip the text of a layout rectangle away: the text is drawn unclipped.</summary>
+        private const StringFormatFlags NoClip = StringFormatFlags.NoClip;
+
         private readonly ExtendedGrid grid;
         private readonly PrintPageHeaderFooter header;
         private readonly PrintPageHeaderFooter footer;
@@ -50,6 +53,7 @@ namespace Torderel.Framework.Windows.Controls
             Graphics g = e.Graphics;
             using (var font = new Font(this.grid.Font.FontFamily, 8f))
             using (var bold = new Font(font, FontStyle.Bold))
+            using (var cellFormat = new StringFormat(NoClip | StringFormatFlags.NoWrap) { Trimming = StringTrimming.EllipsisCharacter })
             {
                 float lineHeight = font.GetHeight(g) + 4;
                 float top = bounds.Top;
@@ -67,7 +71,7 @@ namespace Torderel.Framework.Windows.Controls
                 foreach (GridColumn column in this.columns)
                 {
                     var cell = new RectangleF(x, top, column.Width * scale, lineHeight);
-                    g.DrawString(column.Caption, bold, Brushes.Black, cell);
+                    g.DrawString(column.Caption, bold, Brushes.Black, cell, cellFormat);
                     x += cell.Width;
                 }
 
@@ -80,7 +84,7 @@ namespace Torderel.Framework.Windows.Controls
                     foreach (GridColumn column in this.columns)
                     {
                         var cell = new RectangleF(x, top, column.Width * scale, lineHeight);
-                        g.DrawString(row.GridCells[column.Index].Text, row.Bold ? bold : font, Brushes.Black, cell);
+                        g.DrawString(row.GridCells[column.Index].Text, row.Bold ? bold : font, Brushes.Black, cell, cellFormat);
                         x += cell.Width;
                     }
 
@@ -104,7 +108,7 @@ namespace Torderel.Framework.Windows.Controls
                 StringAlignment alignment = text.TextAlignment == Alignment.Center || text.TextAlignment == Alignment.MiddleCenter
                     ? StringAlignment.Center
                     : (text.TextAlignment == Alignment.Right || text.TextAlignment == Alignment.MiddleRight || text.TextAlignment == Alignment.TopRight ? StringAlignment.Far : StringAlignment.Near);
-                using (var format = new StringFormat { Alignment = alignment })
+                using (var format = new StringFormat(NoClip) { Alignment = alignment })
                 {
                     g.DrawString(parts[0], font, Brushes.Black, area, format);
                 }
@@ -115,7 +119,7 @@ namespace Torderel.Framework.Windows.Controls
             StringAlignment[] alignments = { StringAlignment.Near, StringAlignment.Center, StringAlignment.Far };
             for (int i = 0; i < parts.Length && i < 3; i++)
             {
-                using (var format = new StringFormat { Alignment = alignments[i] })
+                using (var format = new StringFormat(NoClip) { Alignment = alignments[i] })
                 {
                     g.DrawString(parts[i], font, Brushes.Black, area, format);
                 }

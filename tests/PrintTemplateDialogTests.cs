@@ -1,0 +1,146 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using Xunit;
+
+namespace Irw.Tests
+{
+    /// <summary>
+    /// Issue 32's template dialog and preview as the print example's user drives them (examples/PrintHost on an X server
+    /// of its own, with xdotool): the list print of the template dialog (027 RdlFileWorkItem, "Listendruck" of the
+    /// list's context menu) on a printer of a cupsd of the test's own, and the preview's "Öffnen mit" > Excel, which
+    /// has the desktop open the exported workbook with the program the user's environment names for Excel files.
+    /// </summary>
+    [Collection("DatabaseMode")]
+    public class PrintTemplateDialogTests
+    {
+        /// <summary>The list's context menu opens, its Listendruck previews the list and the preview prints it.</summary>
+        [Fact]
+        public void TheTemplateListIsPrintedFromItsContextMenu()
+        {
+            SqlStandIn standIn = SqlStandIn.Shared;
+            // A short folder: the path of cupsd's socket must stay within the 107 characters of a socket address.
+            string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "IrwLp" + Guid.NewGuid().ToString("N").Substring(0, 8))).FullName;
+            string cups = Path.Combine(folder, "cups");
+            foreach (string sub in new[] { "spool", "tmp", "cache", "state", "out" })
+            {
+                Directory.CreateDirectory(Path.Combine(cups, sub));
+            }
+
+            File.WriteAllText(Path.Combine(cups, "cupsd.conf"), "Listen " + cups + "/cups.sock\nWebInterface No\nBrowsing No\nDefaultAuthType None\n"
+                + "<Location />\n  Order allow,deny\n  Allow all\n</Location>\n<Location /admin>\n  Order allow,deny\n  Allow all\n</Location>\n"
+                + "<Policy default>\n  <Limit All>\n    Order deny,allow\n  </Limit>\n</Policy>\n");
+            File.WriteAllText(Path.Combine(cups, "cups-files.conf"), string.Format("ServerRoot {0}\nRequestRoot {0}/spool\nTempDir {0}/tmp\n"
+                + "CacheDir {0}/cache\nStateDir {0}/state\nErrorLog {0}/error_log\nAccessLog {0}/access_log\nPageLog {0}/page_log\n"
+                + "Printcap {0}/printcap\nFileDevice Yes\nSandboxing Relaxed\n", cups));
+            Run("chmod", "777 \"" + cups + "/out\" \"" + cups + "/tmp\"", null);
+            Process cupsd = Process.Start(new ProcessStartInfo("/usr/sbin/cupsd", "-f -c \"" + cups + "/cupsd.conf\" -s \"" + cups + "/cups-files.conf\"") { UseShellExecute = false });
+            try
+            {
+                string socket = Path.Combine(cups, "cups.sock");
+                for (DateTime deadline = DateTime.Now.AddMinutes(1); !File.Exists(socket); System.Threading.Thread.Sleep(200))
+                {
+                    Assert.True(DateTime.Now < deadline, "cupsd did not start");
+                }
+
+                // A PDF printer whose queue writes into a file, the default printer of the run.
+                Run("lpadmin", "-p Datei -E -v file://" + cups + "/out/liste.pdf -m lsb/usr/cupsfilters/Generic-PDF_Printer-PDF.ppd", socket);
+                Run("lpadmin", "-d Datei", socket);
+
+                // Right click on the list, Listendruck (the menu's last item), then the preview's print button (left of
+                // its Close button); the print is done when the queue holds no job.
+                string script = "mono PrintHost.exe -S vorlagen Bilanz/Liste 12 345 0 Konfig/Druck/Reports/Rechnung.rdl Listendruck Kopie1 Neu1 & P=$!; "
+                    + "trap 'kill $P' EXIT; trap 'exit 1' TERM; until xdotool search --name '^Listbildname:$'; do sleep 1; done; "
+                    + "G=$(xdotool search --name '^deckWorkspace1$'); xdotool mousemove --window $G 240 30 sleep 0.5 mousedown 3 sleep 0.15 mouseup 3 "
+                    + "sleep 1 mousemove_relative 80 85 sleep 0.3 mousedown 1 sleep 0.15 mouseup 1; "
+                    + "until C=$(xdotool search --name '^Close$'); do sleep 1; done; sleep 2; eval $(xdotool getwindowgeometry --shell $C); "
+                    + "xdotool mousemove $((X-378)) $((Y+8)) sleep 0.3 mousedown 1 sleep 0.15 mouseup 1; "
+                    + "until [ -s '" + cups + "/out/liste.pdf' ] && [ -z \"$(lpstat -o)\" ]; do sleep 1; done; "
+                    + "gs -q -sDEVICE=txtwrite -o - '" + cups + "/out/liste.pdf'";
+                var info = new ProcessStartInfo("xvfb-run", "-a -s \"-screen 0 1280x1024x24\" timeout 170 sh -c \"" + script.Replace("\"", "\\\"") + "\"")
+                {
+                    UseShellExecute = false,
+                    RedirectStandardOutput = true,
+                    WorkingDirectory = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../examples/PrintHost/bin/Debug/net48"))
+                };
+                info.EnvironmentVariables["HOME"] = Path.Combine(folder, "home");
+                info.EnvironmentVariables["MONO_IOMAP"] = "all";
+                info.EnvironmentVariables["TORDEREL_SQLSERVER"] = standIn.Server;
+                info.EnvironmentVariables["NTLM_USER_FILE"] = standIn.NtlmUserFile;
+                info.EnvironmentVariables["CUPS_SERVER"] = socket;
+                using (Process run = Process.Start(info))
+                {
+                    string output = run.StandardOutput.ReadToEnd();
+                    Assert.True(run.WaitForExit(180000), "the print host did not end");
+                    Assert.True(run.ExitCode == 0, output);
+                    Assert.Contains("Listbild verwalten", output);
+                    Assert.Matches(@"I\s+Listendruck\s+\d+ KB", output);
+                }
+            }
+            finally
+            {
+                cupsd.Kill();
+                cupsd.WaitForExit();
+                Directory.Delete(folder, true);
+            }
+        }
+
+        private static void Run(string program, string arguments, string cupsServer)
+        {
+            var info = new ProcessStartInfo(program, arguments) { UseShellExecute = false };
+            if (cupsServer != null)
+            {
+                info.EnvironmentVariables["CUPS_SERVER"] = cupsServer;
+            }
+
+            using (Process process = Process.Start(info))
+            {
+                Assert.True(process.WaitForExit(60000), program + " did not end");
+            }
+        }
+    }
+
+    /// <summary>The preview's "Öffnen mit" > Excel hands the invoice's workbook to the program the desktop names for it.</summary>
+    [Collection(PrintHostRun.Collection)]
+    public class PreviewOpenWithExcelTests
+    {
+        [Fact]
+        public void OpenWithExcelHandsTheWorkbookToTheUsersExcel()
+        {
+            using (var host = new PrintHostRun())
+            {
+                string data = host.Write("Schrauben.csv", "Artikel;Menge;Betrag", "Schrauben;10;12.50");
+                string home = Path.Combine(host.Directory, "home");
+                string bin = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../examples/PrintHost/bin/Debug/net48"));
+
+                // The user's environment names the Excel stand-in as the program for Excel files (xdg-open reads it).
+                Directory.CreateDirectory(Path.Combine(home, ".local", "share", "applications"));
+                File.WriteAllText(Path.Combine(home, ".local", "share", "applications", "excel.desktop"), "[Desktop Entry]\nType=Application\nName=Excel\n"
+                    + "Exec=mono " + Path.Combine(bin, "Excel", "EXCEL.exe") + " %f\nMimeType=application/vnd.ms-excel;\n");
+                File.WriteAllText(Path.Combine(home, ".config", "mimeapps.list"), "[Default Applications]\napplication/vnd.ms-excel=excel.desktop\n");
+
+                // The preview's "Öffnen mit" drop-down, its item Excel; tried again until the workbook arrives.
+                string workbook = Path.Combine(home, "Excel", "Rechnung.xls");
+                string script = "mono '" + Path.Combine(bin, "PrintHost.exe") + "' -S report Druck/Rechnung '" + data + "' Preview '" + Path.Combine(host.Directory, "out") + "' > '"
+                    + host.Directory + "/out.txt' & P=$!; trap 'kill $P' EXIT; trap 'exit 1' TERM; until grep -q 'Preview Druck/Rechnung' '" + host.Directory + "/out.txt'; do sleep 1; done; "
+                    + "W=$(xdotool search --name 'ApplicationProfile: PrintHost'); until grep -q 'EXCEL:' '" + host.Directory + "/out.txt'; do "
+                    + "xdotool mousemove --window $W 294 57 sleep 0.3 mousedown 1 sleep 0.15 mouseup 1 sleep 1 mousemove --window $W 329 106 sleep 0.3 mousedown 1 sleep 0.15 mouseup 1; "
+                    + "for i in 1 2 3 4 5 6 7 8 9 10; do grep -q 'EXCEL:' '" + host.Directory + "/out.txt' || sleep 1; done; done; cat '" + host.Directory + "/out.txt'";
+                var info = new ProcessStartInfo("xvfb-run", "-a -s \"-screen 0 1280x1024x24\" timeout 170 sh -c \"" + script.Replace("\"", "\\\"") + "\"")
+                {
+                    UseShellExecute = false,
+                    RedirectStandardOutput = true
+                };
+                info.EnvironmentVariables["HOME"] = home;
+                using (Process run = Process.Start(info))
+                {
+                    string output = run.StandardOutput.ReadToEnd();
+                    Assert.True(run.WaitForExit(180000), "the print host did not end");
+                    Assert.True(run.ExitCode == 0, output);
+                    Assert.Contains("EXCEL: " + workbook, output);
+                    Assert.Contains("<ss:Data ss:Type=\"String\">Schrauben</ss:Data>", File.ReadAllText(workbook));
+                }
+            }
+        }
+    }
+}
