@@ -86,16 +86,16 @@ namespace Irw.Tests
             manager.QueryStatus(Open);
             Assert.True(action.Status.Executable);
 
-            // A view context comes before the entry point: every view target for the key runs, the entry's does not.
+            // A view context comes before the entry point: the action runs its one routed target, the entry's does not.
             manager.UpdateActionTargetRoutes(view);
             action.Execute();
-            Assert.Equal(2, view.Calls);
+            Assert.Equal(1, view.Calls);
             Assert.Single(entry.Calls);
 
             // Deactivated, the view context is passed over.
             action.Target.ActionContext.Deactivate();
             action.Execute();
-            Assert.Equal(2, view.Calls);
+            Assert.Equal(1, view.Calls);
             Assert.Equal(2, entry.Calls.Count);
         }
 

@@ -16,7 +16,7 @@ namespace Irw.Tests
         /// <summary>
         /// report Fibu/Monatsauswertung with Preview shows the package's previews; the preview's Exportieren menu
         /// "Auswertungspakete online" opens the PDF online dialog, whose "Nur bereitstellen" hands the PDFs of both
-        /// reports to the online provision's stand-in.
+        /// reports to the online provision's stand-in, and the dialog does not open again.
         /// </summary>
         [Fact]
         public void PackagePreviewRunsThePdfOnlineJob()
@@ -26,6 +26,7 @@ namespace Irw.Tests
                 string data = host.Write("Buchungen.csv", "Artikel;Menge;Betrag", "Zahnraeder;4;12.40", "Ketten;2;48.00");
                 string log = Path.Combine(host.Directory, "host.log");
                 string paket = Path.Combine(host.Directory, "home", "Auswertungspakete_online", "0_0", "Fibu", "Monatsauswertung");
+                string again = Path.Combine(host.Directory, "again.txt");
                 string script = host.Write("klick.sh",
                     "mono \"" + Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../examples/PrintHost/bin/Debug/net48/PrintHost.exe")) +
                     "\" -S report Fibu/Monatsauswertung \"" + data + "\" Preview \"" + Path.Combine(host.Directory, "out") + "\" > \"" + log + "\" 2>&1 & P=$!",
@@ -37,7 +38,9 @@ namespace Irw.Tests
                     "for i in $(seq 300); do V=$W; W=$(xdotool search --onlyvisible --name 'online bereitstellen' | head -1); [ -n \"$W\" ] && [ \"$W\" = \"$V\" ] && break; sleep 1; done",
                     "xdotool windowraise $W; sleep 1; eval $(xdotool getwindowgeometry --shell $W)",
                     "xdotool mousemove --window $W $((WIDTH-186)) $((HEIGHT-27)) mousedown 1; sleep 0.15; xdotool mouseup 1",
-                    "for i in $(seq 300); do [ -f \"" + Path.Combine(paket, "PDFOnlineMail.xml") + "\" ] && break; sleep 1; done; sleep 1",
+                    "for i in $(seq 300); do [ -f \"" + Path.Combine(paket, "PDFOnlineMail.xml") + "\" ] && break; sleep 1; done",
+                    // The action runs one target: the dialog, closed before the provision, does not open again.
+                    "for i in $(seq 10); do xdotool search --onlyvisible --name 'online bereitstellen' > \"" + again + "\" && break; sleep 1; done",
                     "kill $P; wait");
                 var info = new ProcessStartInfo("xvfb-run", "-a -s \"-screen 0 1280x1024x24\" sh \"" + script + "\"")
                 {
@@ -57,6 +60,7 @@ namespace Irw.Tests
                 Assert.Contains("(Zahnraeder)", File.ReadAllText(Path.Combine(paket, "Rechnungsausgang.pdf")));
                 Assert.StartsWith("%PDF", File.ReadAllText(Path.Combine(paket, "Lieferungen.pdf")));
                 Assert.Contains("<Aktion>noMail</Aktion>", File.ReadAllText(Path.Combine(paket, "PDFOnlineMail.xml")));
+                Assert.Equal(string.Empty, File.ReadAllText(again).Trim());
             }
         }
     }

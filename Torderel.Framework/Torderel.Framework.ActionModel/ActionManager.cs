@@ -13,7 +13,7 @@ namespace Torderel.Framework.ActionModel
     /// <summary>
     /// Routes an action key to the action targets registered for it. The levels are searched from the most
     /// specific ("Control") to the most general ("Application"); the first level whose active contexts hold a
-    /// target for the key gets the action, and every target for the key in that level runs.
+    /// target for the key gets the action, and its first target for the key runs.
     /// </summary>
     [Service(typeof(IActionManager))]
     public class ActionManager : IActionManager, IActionCategory
