@@ -47,7 +47,7 @@ namespace DataAccessHost
             CompletedEventArgs<int> ergebnis = null;
             int thread = Thread.CurrentThread.ManagedThreadId;
             int rueckrufThread = 0;
-            using (TimeoutCancelManager cancelManager = TimeoutCancelManager.StartNew(60))
+            using (TimeoutCancelManager cancelManager = TimeoutCancelManager.StartNew(60000))
             {
                 this.DataAccess.ExecuteStoredProcedureAsync(db, "TORDEREL.p_p_dzs_SeqNum_Next", cancelManager, e => { ergebnis = e; rueckrufThread = Thread.CurrentThread.ManagedThreadId; },
                     "MdtId", context.MdtId, "WJ", context.WjBegin, "Pool", "DataAccessHost", "SubPool", "Asynchron", "Count", 1);
