@@ -395,6 +395,8 @@ namespace Torderel.Irw.SystemComponents.Reports.Diagnostics
       if (retVal == null)
       {
         DeckWorkspace ws = new DeckWorkspace();
+        // The workspace's key is its name: setting the work item adds it to the workspaces under it.
+        ws.Name = key;
         ws.Dock = DockStyle.Fill;
         ws.WorkItem = this;
         ws.WorkspaceManager = WorkspaceManager;

@@ -1139,7 +1139,7 @@ namespace Torderel.Framework.Windows.Controls
                 // source: Mono's grid binds no member that was set before its source.
                 System.Data.DataSet dataSet = this.dataSource as System.Data.DataSet;
                 this.grid.DataMember = string.Empty;
-                this.grid.DataSource = this.dataSource;
+                this.grid.DataSource = this.GetBandRows(this.dataSource);
                 this.grid.DataMember = string.IsNullOrEmpty(this.DataMember) && dataSet != null && dataSet.Tables.Count > 0 ? dataSet.Tables[0].TableName : this.DataMember ?? string.Empty;
                 foreach (DataGridViewColumn column in this.grid.Columns.Cast<DataGridViewColumn>().Where(c => typeof(Image).IsAssignableFrom(c.ValueType) && !(c is DataGridViewImageColumn)).ToList())
                 {

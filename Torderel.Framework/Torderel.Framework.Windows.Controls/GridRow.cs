@@ -70,10 +70,10 @@ namespace Torderel.Framework.Windows.Controls
         /// <summary>Gets or sets whether the row's child rows are shown (a flat list has none: setting it only records it).</summary>
         public bool Expanded { get; set; }
 
-        /// <summary>Gets the band of the row.</summary>
+        /// <summary>Gets the band of the row (its depth in a hierarchical source).</summary>
         public int BandIndex
         {
-            get { return 0; }
+            get { return this.grid.GetBandIndex(this.row.Index); }
         }
 
         /// <summary>Gets the position of the row in the grid.</summary>
