@@ -11,9 +11,6 @@ namespace Torderel.Framework.Windows.Controls
     /// </summary>
     internal sealed class GridPrintDocument : PrintDocument
     {
-        /// <summary>Mono's printer graphics clip the text of a layout rectangle away: the text is drawn unclipped.</summary>
-        private const StringFormatFlags NoClip = StringFormatFlags.NoClip;
-
         private readonly ExtendedGrid grid;
         private readonly PrintPageHeaderFooter header;
         private readonly PrintPageHeaderFooter footer;
@@ -53,7 +50,8 @@ namespace Torderel.Framework.Windows.Controls
             Graphics g = e.Graphics;
             using (var font = new Font(this.grid.Font.FontFamily, 8f))
             using (var bold = new Font(font, FontStyle.Bold))
-            using (var cellFormat = new StringFormat(NoClip | StringFormatFlags.NoWrap) { Trimming = StringTrimming.EllipsisCharacter })
+            // Texts are drawn unclipped: Mono's printer graphics clip the text of a layout rectangle away.
+            using (var cellFormat = new StringFormat(StringFormatFlags.NoClip | StringFormatFlags.NoWrap) { Trimming = StringTrimming.EllipsisCharacter })
             {
                 float lineHeight = font.GetHeight(g) + 4;
                 float top = bounds.Top;
@@ -108,7 +106,7 @@ namespace Torderel.Framework.Windows.Controls
                 StringAlignment alignment = text.TextAlignment == Alignment.Center || text.TextAlignment == Alignment.MiddleCenter
                     ? StringAlignment.Center
                     : (text.TextAlignment == Alignment.Right || text.TextAlignment == Alignment.MiddleRight || text.TextAlignment == Alignment.TopRight ? StringAlignment.Far : StringAlignment.Near);
-                using (var format = new StringFormat(NoClip) { Alignment = alignment })
+                using (var format = new StringFormat(StringFormatFlags.NoClip) { Alignment = alignment })
                 {
                     g.DrawString(parts[0], font, Brushes.Black, area, format);
                 }
@@ -119,7 +117,7 @@ namespace Torderel.Framework.Windows.Controls
             StringAlignment[] alignments = { StringAlignment.Near, StringAlignment.Center, StringAlignment.Far };
             for (int i = 0; i < parts.Length && i < 3; i++)
             {
-                using (var format = new StringFormat(NoClip) { Alignment = alignments[i] })
+                using (var format = new StringFormat(StringFormatFlags.NoClip) { Alignment = alignments[i] })
                 {
                     g.DrawString(parts[i], font, Brushes.Black, area, format);
                 }
