@@ -10,6 +10,8 @@ namespace Torderel.Irw.SystemComponents.Reports.Diagnostics
 		private System.Windows.Forms.TabPage m_TabPageXML;
 		private System.Windows.Forms.TabPage m_TabPageRtf;
 		private System.Windows.Forms.TabPage m_TabPageState;
+		private System.Windows.Forms.TabPage m_TabPagePreview;
+		private System.Windows.Forms.TabPage m_TabPagePreviewState;
 
 		private void InitializeComponent()
 		{
@@ -20,6 +22,8 @@ namespace Torderel.Irw.SystemComponents.Reports.Diagnostics
 			this.m_TabPageXML = new System.Windows.Forms.TabPage();
 			this.m_TabPageRtf = new System.Windows.Forms.TabPage();
 			this.m_TabPageState = new System.Windows.Forms.TabPage();
+			this.m_TabPagePreview = new System.Windows.Forms.TabPage();
+			this.m_TabPagePreviewState = new System.Windows.Forms.TabPage();
 			this.m_TabControl.SuspendLayout();
 			this.SuspendLayout();
 			// 
@@ -31,6 +35,8 @@ namespace Torderel.Irw.SystemComponents.Reports.Diagnostics
 			this.m_TabControl.Controls.Add(this.m_TabPageJobControl);
 			this.m_TabControl.Controls.Add(this.m_TabPageState);
 			this.m_TabControl.Controls.Add(this.m_TabPageRtf);
+			this.m_TabControl.Controls.Add(this.m_TabPagePreview);
+			this.m_TabControl.Controls.Add(this.m_TabPagePreviewState);
 			this.m_TabControl.Dock = System.Windows.Forms.DockStyle.Fill;
 			this.m_TabControl.Location = new System.Drawing.Point(0, 0);
 			this.m_TabControl.Name = "m_TabControl";
@@ -99,6 +105,26 @@ namespace Torderel.Irw.SystemComponents.Reports.Diagnostics
 			this.m_TabPageState.TabIndex = 4;
 			this.m_TabPageState.Text = "State";
 			this.m_TabPageState.UseVisualStyleBackColor = true;
+			// 
+			// m_TabPagePreview
+			// 
+			this.m_TabPagePreview.Location = new System.Drawing.Point(4, 22);
+			this.m_TabPagePreview.Name = "m_TabPagePreview";
+			this.m_TabPagePreview.Padding = new System.Windows.Forms.Padding(3);
+			this.m_TabPagePreview.Size = new System.Drawing.Size(546, 513);
+			this.m_TabPagePreview.TabIndex = 5;
+			this.m_TabPagePreview.Text = "Preview";
+			this.m_TabPagePreview.UseVisualStyleBackColor = true;
+			// 
+			// m_TabPagePreviewState
+			// 
+			this.m_TabPagePreviewState.Location = new System.Drawing.Point(4, 22);
+			this.m_TabPagePreviewState.Name = "m_TabPagePreviewState";
+			this.m_TabPagePreviewState.Padding = new System.Windows.Forms.Padding(3);
+			this.m_TabPagePreviewState.Size = new System.Drawing.Size(546, 513);
+			this.m_TabPagePreviewState.TabIndex = 6;
+			this.m_TabPagePreviewState.Text = "PreviewState";
+			this.m_TabPagePreviewState.UseVisualStyleBackColor = true;
 			// 
 			// AuswertungenPage
 			// 

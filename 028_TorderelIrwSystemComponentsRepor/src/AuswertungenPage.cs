@@ -95,6 +95,14 @@ namespace Torderel.Irw.SystemComponents.Reports.Diagnostics
             {
                 viewPanel = new RtfViewPanel();
             }
+            else if (page == m_TabPagePreview)
+            {
+                viewPanel = new PreviewPanel();
+            }
+            else if (page == m_TabPagePreviewState)
+            {
+                viewPanel = new PreviewStatePanel();
+            }
 
 			if (viewPanel != null)
 			{

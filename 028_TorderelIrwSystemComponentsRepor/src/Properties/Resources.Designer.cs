@@ -4,7 +4,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Diagnostics.Properties
 
     /// <summary>
     ///   A strongly-typed resource class, for looking up localized strings, etc.
-    ///   Images the first commit lacks are not in Resources.resx, so they read as null.
+    ///   The images are blank placeholders: the first commit holds none of them.
     /// </summary>
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "4.0.0.0")]
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]

@@ -1,0 +1,56 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using Xunit;
+
+namespace Irw.Tests
+{
+    /// <summary>
+    /// The preview of the diagnostics window's "Auswertungen" page (028 AuswertungenPage: PreviewPanel), which
+    /// follows the report chosen on "Alle Auswertungen", run through the print example's
+    /// `diagnose` (examples/PrintHost) as its user runs it.
+    /// </summary>
+    [Collection(PrintHostRun.Collection)]
+    public class PrintDiagnosticsPreviewTests
+    {
+        /// <summary>
+        /// Rechnung chosen, Auswertungen > Preview shows its preview in the reports' collective preview.
+        /// </summary>
+        [Fact]
+        public void PreviewTabsShowTheChosenReport()
+        {
+            using (var host = new PrintHostRun())
+            {
+                string preview = Path.Combine(host.Directory, "preview.txt");
+                string script = host.Write("klick.sh",
+                    "mono \"" + Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../examples/PrintHost/bin/Debug/net48/PrintHost.exe")) +
+                    "\" -S diagnose > /dev/null 2>&1 & P=$!",
+                    "klick() { xdotool mousemove $((X+$1)) $((Y+$2)) mousedown 1; sleep 0.15; xdotool mouseup 1; }",
+                    "warte() { for i in $(seq 120); do xdotool search --onlyvisible --name \"$1\" > \"$2\" && break; sleep 1; done; }",
+                    "warte '^Anwendungen$' /dev/null; sleep 2",
+                    "D=$(xdotool search --onlyvisible --name '^Diagnose$' | head -1); xdotool windowraise $D; eval $(xdotool getwindowgeometry --shell $D)",
+                    // "Alle Auswertungen", the row Rechnung, then "Auswertungen" > Preview.
+                    "klick 205 10; warte '^Alle Auswertungen$' /dev/null; sleep 2; klick 36 76; sleep 1",
+                    "klick 312 10; warte '^XML$' /dev/null; sleep 1",
+                    "klick 384 31; warte '^Sammeldruckvorschau$' \"" + preview + "\"",
+                    "kill $P; wait");
+                var info = new ProcessStartInfo("xvfb-run", "-a -s \"-screen 0 1280x1024x24\" sh \"" + script + "\"")
+                {
+                    UseShellExecute = false,
+                    RedirectStandardOutput = true,
+                    RedirectStandardError = true
+                };
+                info.EnvironmentVariables["HOME"] = Path.Combine(host.Directory, "home");
+                info.EnvironmentVariables["MONO_IOMAP"] = "all";
+                using (Process run = Process.Start(info))
+                {
+                    run.StandardOutput.ReadToEndAsync();
+                    run.StandardError.ReadToEndAsync();
+                    Assert.True(run.WaitForExit(600000), "the print host did not end");
+                }
+
+                Assert.NotEqual(string.Empty, File.ReadAllText(preview).Trim());
+            }
+        }
+    }
+}
