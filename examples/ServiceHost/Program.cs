@@ -369,7 +369,7 @@ namespace ServiceHost
                     }
 
                     Console.WriteLine("IrwLauncher.LaunchApp: {0}: {1}{2}", ex.GetType().Name, ex.Message, inner == ex ? string.Empty : " (" + inner.Message + ")");
-                    if (!(inner is DllNotFoundException))
+                    if (!(inner is PlatformNotSupportedException))
                     {
                         return false;
                     }

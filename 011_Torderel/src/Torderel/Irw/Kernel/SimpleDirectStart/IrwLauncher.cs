@@ -429,6 +429,10 @@ namespace Torderel.Irw.Kernel.SimpleDirectStart {
         throw new ServerStartException("ServerType not found (is it registered?)");
       }
       try {
+        // Off Windows there is no COM to create the class (Mono's attempt ends the process).
+        if (Environment.OSVersion.Platform != PlatformID.Win32NT) {
+          throw new PlatformNotSupportedException("COM");
+        }
         this.serverObject = (IDvDiStrtServer)Activator.CreateInstance(serverType);
       }
       catch (Exception ex) {
