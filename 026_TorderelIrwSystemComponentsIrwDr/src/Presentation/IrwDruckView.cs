@@ -326,6 +326,13 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Presentation
 
         private void Application_Idle(object sender, EventArgs e)
         {
+            // Mono raises Idle on every thread with a message loop (also a wait dialog's own thread): the view
+            // renders on its own thread only.
+            if (InvokeRequired)
+            {
+                return;
+            }
+
             // Unsubscribing first makes this run once per burst, even if rendering throws.
             System.Windows.Forms.Application.Idle -= Application_Idle;
             System.Windows.Forms.Application.Idle -= Application_Idle;
