@@ -140,8 +140,8 @@ namespace Irw.Tests
                 }
 
                 Assert.NotNull(box);
-                box.Invoke(new MethodInvoker(box.Close));
-                Assert.True(host.Join(TimeSpan.FromMinutes(1)), "the call did not return after the message");
+                box.BeginInvoke(new MethodInvoker(box.Close));
+                Assert.True(host.Join(TimeSpan.FromMinutes(1)), "the call did not return after the message: " + this.starter.Failure);
             }
             finally
             {
