@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using Xunit;
 
@@ -34,20 +33,7 @@ namespace Irw.Tests
                     "klick 312 10; warte '^XML$' /dev/null; sleep 1",
                     "klick 384 31; warte '^Sammeldruckvorschau$' \"" + preview + "\"",
                     "kill $P; wait");
-                var info = new ProcessStartInfo("xvfb-run", "-a -s \"-screen 0 1280x1024x24\" sh \"" + script + "\"")
-                {
-                    UseShellExecute = false,
-                    RedirectStandardOutput = true,
-                    RedirectStandardError = true
-                };
-                info.EnvironmentVariables["HOME"] = Path.Combine(host.Directory, "home");
-                info.EnvironmentVariables["MONO_IOMAP"] = "all";
-                using (Process run = Process.Start(info))
-                {
-                    run.StandardOutput.ReadToEndAsync();
-                    run.StandardError.ReadToEndAsync();
-                    Assert.True(run.WaitForExit(600000), "the print host did not end");
-                }
+                host.RunScript(script, 600000);
 
                 Assert.NotEqual(string.Empty, File.ReadAllText(preview).Trim());
             }

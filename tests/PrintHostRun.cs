@@ -67,6 +67,29 @@ namespace Irw.Tests
             }
         }
 
+        /// <summary>
+        /// Runs a shell script (which starts the example and drives it with xdotool) on an X server of its own, with the
+        /// folder's HOME; returns what it printed.
+        /// </summary>
+        public string RunScript(string script, int milliseconds)
+        {
+            var info = new ProcessStartInfo("xvfb-run", "-a -s \"-screen 0 1280x1024x24\" sh \"" + script + "\"")
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true
+            };
+            info.EnvironmentVariables["HOME"] = Path.Combine(this.Directory, "home");
+            info.EnvironmentVariables["MONO_IOMAP"] = "all";
+            using (Process run = Process.Start(info))
+            {
+                var output = run.StandardOutput.ReadToEndAsync();
+                var error = run.StandardError.ReadToEndAsync();
+                Assert.True(run.WaitForExit(milliseconds), "the print host did not end");
+                return output.Result + error.Result;
+            }
+        }
+
         public void Dispose()
         {
             System.IO.Directory.Delete(this.Directory, true);

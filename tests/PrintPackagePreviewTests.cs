@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using Xunit;
 
@@ -42,20 +41,7 @@ namespace Irw.Tests
                     // The action runs one target: the dialog, closed before the provision, does not open again.
                     "for i in $(seq 10); do xdotool search --onlyvisible --name 'online bereitstellen' > \"" + again + "\" && break; sleep 1; done",
                     "kill $P; wait");
-                var info = new ProcessStartInfo("xvfb-run", "-a -s \"-screen 0 1280x1024x24\" sh \"" + script + "\"")
-                {
-                    UseShellExecute = false,
-                    RedirectStandardOutput = true,
-                    RedirectStandardError = true
-                };
-                info.EnvironmentVariables["HOME"] = Path.Combine(host.Directory, "home");
-                info.EnvironmentVariables["MONO_IOMAP"] = "all";
-                using (Process run = Process.Start(info))
-                {
-                    run.StandardOutput.ReadToEndAsync();
-                    run.StandardError.ReadToEndAsync();
-                    Assert.True(run.WaitForExit(600000), "the print host did not end");
-                }
+                host.RunScript(script, 600000);
 
                 Assert.Contains("(Zahnraeder)", File.ReadAllText(Path.Combine(paket, "Rechnungsausgang.pdf")));
                 Assert.StartsWith("%PDF", File.ReadAllText(Path.Combine(paket, "Lieferungen.pdf")));
