@@ -105,22 +105,9 @@ namespace Irw.Tests
                     "cd \"" + bin + "\"",
                     "mono PrintHost.exe -S report Druck/Rechnung \"" + data + "\" Export_PDF,ExecuteZusatz \"" + folder + "\"",
                     "for i in $(seq 300); do [ -s \"" + pdf + "\" ] && break; sleep 1; done");
-                var info = new ProcessStartInfo("xvfb-run", "-a -s \"-screen 0 1280x1024x24\" sh \"" + script + "\"")
-                {
-                    UseShellExecute = false,
-                    RedirectStandardOutput = true,
-                    RedirectStandardError = true
-                };
-                info.EnvironmentVariables["HOME"] = Path.Combine(host.Directory, "home");
-                info.EnvironmentVariables["MONO_IOMAP"] = "all";
-                using (Process run = Process.Start(info))
-                {
-                    var output = run.StandardOutput.ReadToEndAsync();
-                    var error = run.StandardError.ReadToEndAsync();
-                    Assert.True(run.WaitForExit(400000), "the print host did not end");
-                    Assert.True(File.Exists(Path.Combine(folder, "Druckauftrag.xml")), output.Result + error.Result);
-                    Assert.Contains("(Rechnung)", File.ReadAllText(pdf));
-                }
+                string output = host.RunScript(script, 400000);
+                Assert.True(File.Exists(Path.Combine(folder, "Druckauftrag.xml")), output);
+                Assert.Contains("(Rechnung)", File.ReadAllText(pdf));
             }
         }
 

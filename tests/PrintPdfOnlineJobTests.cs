@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using Xunit;
 
@@ -31,21 +30,8 @@ namespace Irw.Tests
                     "xdotool windowraise $W; sleep 1; eval $(xdotool getwindowgeometry --shell $W)",
                     "xdotool mousemove --window $W $((WIDTH-186)) $((HEIGHT-27)) mousedown 1; sleep 0.15; xdotool mouseup 1",
                     "wait");
-                var info = new ProcessStartInfo("xvfb-run", "-a -s \"-screen 0 1280x1024x24\" sh \"" + script + "\"")
-                {
-                    UseShellExecute = false,
-                    RedirectStandardOutput = true,
-                    RedirectStandardError = true
-                };
-                info.EnvironmentVariables["HOME"] = Path.Combine(host.Directory, "home");
-                info.EnvironmentVariables["MONO_IOMAP"] = "all";
-                using (Process run = Process.Start(info))
-                {
-                    var output = run.StandardOutput.ReadToEndAsync();
-                    var error = run.StandardError.ReadToEndAsync();
-                    Assert.True(run.WaitForExit(300000), "the print host did not end");
-                    Assert.Contains("PassTo_PDFOnline Fibu/Monatsauswertung", output.Result + error.Result);
-                }
+                string output = host.RunScript(script, 300000);
+                Assert.Contains("PassTo_PDFOnline Fibu/Monatsauswertung", output);
 
                 string paket = Path.Combine(host.Directory, "home", "Auswertungspakete_online", "0_0", "Fibu", "Monatsauswertung");
                 Assert.Contains("(Schrauben)", File.ReadAllText(Path.Combine(paket, "Rechnungsausgang.pdf")));

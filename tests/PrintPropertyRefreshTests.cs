@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using Xunit;
 
@@ -44,23 +43,10 @@ namespace Irw.Tests
                     "done",
                     "kill $P",
                     "cat \"" + log + "\"");
-                var info = new ProcessStartInfo("xvfb-run", "-a -s \"-screen 0 1280x1024x24\" sh \"" + script + "\"")
-                {
-                    UseShellExecute = false,
-                    RedirectStandardOutput = true,
-                    RedirectStandardError = true
-                };
-                info.EnvironmentVariables["HOME"] = Path.Combine(host.Directory, "home");
-                info.EnvironmentVariables["MONO_IOMAP"] = "all";
-                using (Process run = Process.Start(info))
-                {
-                    var output = run.StandardOutput.ReadToEndAsync();
-                    var error = run.StandardError.ReadToEndAsync();
-                    Assert.True(run.WaitForExit(400000), "the print host did not end");
+                string output = host.RunScript(script, 400000);
 
-                    Assert.Contains("Buchungen ab 10: 3", output.Result);
-                    Assert.True(output.Result.Contains("Buchungen ab 100: 2"), output.Result + error.Result);
-                }
+                Assert.Contains("Buchungen ab 10: 3", output);
+                Assert.True(output.Contains("Buchungen ab 100: 2"), output);
             }
         }
     }
