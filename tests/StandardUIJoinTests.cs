@@ -67,14 +67,16 @@ namespace Irw.Tests
         }
 
         /// <summary>
-        /// The template wizard of the list's template: a step without a value keeps the wizard on it; finished, the
-        /// template holds the steps' values.
+        /// The template wizard of the list's template: it opens on its first step, a step without a value keeps the
+        /// wizard on it, Back goes to the step before; finished, the template holds the steps' values.
         /// </summary>
         [Fact]
-        public void TheTemplateWizardKeepsAStepWithoutValueAndWritesTheTemplate()
+        public void TheTemplateWizardOpensOnItsFirstStepKeepsAStepWithoutValueAndWritesTheTemplate()
         {
             this.run.AssertDone("Vorlage");
-            Assert.Equal("Ort", this.run.Value("Vorlage.SchrittOhneWert"));
+            Assert.Equal("Titel", this.run.Value("Vorlage.ErsterSchritt"));
+            Assert.Equal("Titel", this.run.Value("Vorlage.SchrittOhneWert"));
+            Assert.Equal("Titel", this.run.Value("Vorlage.Zurueck"));
             Assert.Contains("Vorlage: Kunden Nord (Coburg)", this.run.Messages);
             Assert.Contains("<ActivityData name=\"Ort\">Coburg</ActivityData>", this.run.Value("Vorlage.Datei"));
         }
@@ -374,17 +376,21 @@ namespace Irw.Tests
                 },
                 () => this.Write("Assistent.Zeilen", File.ReadAllText(this.rows)));
 
-            // The template wizard: back from the town without a value, then with it, then the title.
+            // The template wizard: on from the title without a value, then with it; the town, back and on again.
             this.Part("Vorlage",
                 () => this.Open("AppFrameHost.StandardUI.Vorlage", "WizardView"),
                 () =>
                 {
                     Form wizard = Dialog("WizardView");
-                    Click(wizard, "backButton");
-                    this.Write("Vorlage.SchrittOhneWert", Controls(wizard).OfType<Torderel.Irw.SystemComponents.StandardUI.Presentation.WizardView>().Single().CurrentStepKey);
+                    var view = Controls(wizard).OfType<Torderel.Irw.SystemComponents.StandardUI.Presentation.WizardView>().Single();
+                    this.Write("Vorlage.ErsterSchritt", view.CurrentStepKey);
+                    Click(wizard, "nextButton");
+                    this.Write("Vorlage.SchrittOhneWert", view.CurrentStepKey);
+                    WizardField(wizard, "Titel:").Text = "Kunden Nord";
+                    Click(wizard, "nextButton");
                     WizardField(wizard, "Ort:").Text = "Coburg";
                     Click(wizard, "backButton");
-                    WizardField(wizard, "Titel:").Text = "Kunden Nord";
+                    this.Write("Vorlage.Zurueck", view.CurrentStepKey);
                     Click(wizard, "nextButton");
                     Click(wizard, "finishButton");
                     this.waitFor = () => Dialog("WizardView") == null;

@@ -155,7 +155,7 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
         protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);
-            this.ShowSteps();
+            this.ShowSteps(0);
         }
 
         /// <summary>
@@ -182,7 +182,7 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
             this.backButton.PerformClick();
         }
 
-        private void ShowSteps()
+        private void ShowSteps(int stepToActivate)
         {
             this.stepContainer.RemoveAllSteps();
             this.stepKeys.Clear();
@@ -206,7 +206,7 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
 
             if (this.stepKeys.Count > 0)
             {
-                this.stepContainer.SelectStep(Math.Min(Math.Max(this.controller.StepToActivate, 0), this.stepKeys.Count - 1));
+                this.stepContainer.SelectStep(Math.Min(Math.Max(stepToActivate, 0), this.stepKeys.Count - 1));
             }
 
             this.SetButtonStatus();
@@ -353,7 +353,7 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
         {
             if (e.PropertyName == ChangeStepDictionaryData)
             {
-                this.ShowSteps();
+                this.ShowSteps(this.controller.StepToActivate);
             }
             else if (e.PropertyName == WizardSelectStep && this.stepKeys.Contains(this.controller.SelectStep))
             {
