@@ -13,7 +13,8 @@ namespace Irw.Tests
 {
     /// <summary>
     /// The property-grid pages of Extras > Individuelle Einstellungen (job 8) in the running program (the one the COM
-    /// starter's tests start): they list the settings of their group, not its bookkeeping property IsDirty.
+    /// starter's tests start): they list the settings of their group, not what the settings store leaves out (the
+    /// bookkeeping property IsDirty, the service TmEnvironmentService of Pfade).
     /// </summary>
     [Collection("ComStarter")]
     public class SettingsPagesTests
@@ -26,7 +27,7 @@ namespace Irw.Tests
         }
 
         [Fact]
-        public void PropertyGridPagesListTheSettingsWithoutIsDirty()
+        public void PropertyGridPagesListTheSettingsWithoutIsDirtyOrTheirService()
         {
             Assert.Null(this.starter.Failure);
             Form shell = (Form)ApplicationInstance.RootWorkItem.Services.Get<Torderel.Irw.SystemComponents.AppFrame.Interface.IShellManager>().StandardShellWorkspace.MainWindow.PlatformObject;
@@ -61,6 +62,8 @@ namespace Irw.Tests
             Assert.Equal(5, labels.Count);
             Assert.Contains("RadioUebermittlungsVerfahrenNeu", labels[0]);
             Assert.All(labels, l => Assert.DoesNotContain("IsDirty", l));
+            Assert.Contains(labels, l => l.Contains("StrDatenPfad"));
+            Assert.All(labels, l => Assert.DoesNotContain("TmEnvironmentService", l));
         }
 
         private static IEnumerable<T> Find<T>(Control control)

@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows.Forms;
+using System.Xml.Serialization;
 using Torderel.Framework.PresentationModel.SmartParts;
 using Torderel.Irw.Windows.Forms.ViewBinding;
 
@@ -89,8 +90,9 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Presentation
         }
 
         /// <summary>
-        /// Describes a settings group shown in a page by its settings, without the group's bookkeeping property
-        /// IsDirty (<see cref="Torderel.Framework.SettingsModel.ISettings"/>).
+        /// Describes a settings group shown in a page by its settings, the properties the settings store keeps: without
+        /// what it leaves out ([XmlIgnore]), such as the bookkeeping property IsDirty
+        /// (<see cref="Torderel.Framework.SettingsModel.ISettings"/>) or a service the page's code sets.
         /// </summary>
         private sealed class SettingsOnly : TypeDescriptionProvider
         {
@@ -118,7 +120,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Presentation
 
                 public override PropertyDescriptorCollection GetProperties(Attribute[] attributes)
                 {
-                    return new PropertyDescriptorCollection(base.GetProperties(attributes).Cast<PropertyDescriptor>().Where(p => p.Name != "IsDirty").ToArray());
+                    return new PropertyDescriptorCollection(base.GetProperties(attributes).Cast<PropertyDescriptor>().Where(p => p.Attributes[typeof(XmlIgnoreAttribute)] == null).ToArray());
                 }
             }
         }
