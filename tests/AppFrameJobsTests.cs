@@ -92,6 +92,32 @@ namespace Irw.Tests
         }
 
         /// <summary>
+        /// The overview's settings dialog ("Einstellungen Übersicht"): an entry removed with its second button leaves
+        /// the dialog's own tree, and the entry after it is the one selected then.
+        /// </summary>
+        [Fact]
+        public void AnEntryRemovedInTheOverviewSettingsLeavesTheDialogsTree()
+        {
+            Assert.Null(this.run.Failure);
+            Assert.Equal(new[] { "Stammdaten", "Kundenliste", "Extras", "Taschenrechner" }, this.run.SettingsAfterRemoval);
+            Assert.Equal("Taschenrechner", this.run.SettingsSelectedAfterRemoval);
+        }
+
+        /// <summary>
+        /// The last entry of a folder removed in the overview's settings dialog leaves nothing selected: the button
+        /// pressed again removes nothing (it ended in "Index was out of range") and is then disabled; Abbrechen keeps
+        /// the overview as it was.
+        /// </summary>
+        [Fact]
+        public void TheLastEntryOfAFolderRemovedLeavesNothingSelectedInTheOverviewSettings()
+        {
+            Assert.Null(this.run.Failure);
+            Assert.Equal(new[] { "Stammdaten", "Kundenliste", "Extras" }, this.run.SettingsAfterLastRemoval);
+            Assert.False(this.run.SettingsRemoveEnabledAfterLastRemoval);
+            Assert.Equal(this.run.Overview, this.run.OverviewAfterSettings);
+        }
+
+        /// <summary>
         /// The help designer's grids: a data set without a member shows its first table, a field of images shows
         /// images, and binding rows that select none raises no selection change (the designer's handler clears the
         /// grid on an empty selection, which rebinding must not answer again).
@@ -199,6 +225,11 @@ namespace Irw.Tests
         public int SheetsAfterCloseAll = -1;
         public bool CockpitOpened;
         public bool HelpDesignerShown;
+        public string[] SettingsAfterRemoval;
+        public string SettingsSelectedAfterRemoval;
+        public string[] SettingsAfterLastRemoval;
+        public bool SettingsRemoveEnabledAfterLastRemoval = true;
+        public string[] OverviewAfterSettings;
     }
 
     /// <summary>
@@ -253,6 +284,10 @@ namespace Irw.Tests
                 this.steps.Enqueue(() => this.result.SheetsAfterCloseAll = this.shell.MdiChildren.Length);
                 this.steps.Enqueue(() => this.Execute("Torderel.Irw.Application.DiagnosticsCockpit"));
                 this.steps.Enqueue(() => this.result.CockpitOpened = Descendants().Any(w => w.GetType().Name == "DiagnosticsCockpitWorkItem"));
+
+                // The overview's settings dialog is modal: the steps after its opening run in its message loop.
+                this.steps.Enqueue(() => this.shell.BeginInvoke((Action)(() => this.Execute("Torderel.Irw.AppFrame.CustomizeCategoryConfigDialog"))));
+                this.steps.Enqueue(() => this.OverviewSettings(50));
                 this.timer = new System.Windows.Forms.Timer { Interval = 400 };
                 this.timer.Tick += this.OnTick;
                 this.timer.Start();
@@ -347,8 +382,60 @@ namespace Irw.Tests
         {
             this.result.Title = this.shell.Text;
             this.result.StartPageText = Controls(this.shell).First(c => c.GetType().Name == "KundenInfoView").Controls["text"].Text;
-            this.result.Overview = Controls(this.shell).OfType<TreeView>().SelectMany(t => t.Nodes.Cast<TreeNode>())
+            this.result.Overview = this.OverviewEntries();
+        }
+
+        private string[] OverviewEntries()
+        {
+            return Controls(this.shell).OfType<TreeView>().SelectMany(t => t.Nodes.Cast<TreeNode>())
                 .SelectMany(n => n.Nodes.Cast<TreeNode>().Select(c => n.Text + "/" + c.Text)).ToArray();
+        }
+
+        /// <summary>
+        /// Once the overview's settings dialog is up (a tick a try, at most the tries given), removes Startseite, then
+        /// (a tick later, when its tree is rebuilt) the entry selected after it, the last of its folder, and presses
+        /// the button once more; reads the dialog's tree after each and closes the dialog with Abbrechen; then reads
+        /// the overview.
+        /// </summary>
+        private void OverviewSettings(int tries)
+        {
+            Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && Controls(f).Any(c => c.GetType().Name == "CustomizeCategoryView"));
+            if (dialog == null)
+            {
+                if (tries > 1)
+                {
+                    this.steps.Enqueue(() => this.OverviewSettings(tries - 1));
+                }
+
+                return;
+            }
+
+            TreeView tree = Controls(Controls(dialog).First(c => c.GetType().Name == "ItemExplorerSmartPart")).OfType<TreeView>().Single();
+            Button remove = Controls(dialog).OfType<Button>().Single(b => b.Name == "btnLeft");
+            Func<string[]> nodes = () => Nodes(tree.Nodes).Select(n => n.Text).ToArray();
+            tree.SelectedNode = Nodes(tree.Nodes).First(n => n.Text == "Startseite");
+            remove.PerformClick();
+            this.steps.Enqueue(() =>
+            {
+                this.result.SettingsAfterRemoval = nodes();
+                this.result.SettingsSelectedAfterRemoval = tree.SelectedNode == null ? null : tree.SelectedNode.Text;
+                remove.PerformClick();
+                remove.PerformClick();
+            });
+            this.steps.Enqueue(() =>
+            {
+                this.result.SettingsAfterLastRemoval = nodes();
+                this.result.SettingsRemoveEnabledAfterLastRemoval = remove.Enabled;
+                Controls(dialog).OfType<Button>().Single(b => b.Text == "Abbrechen").PerformClick();
+            });
+
+            // The main window closes after the dialog's message loop has ended.
+            this.steps.Enqueue(() => this.result.OverviewAfterSettings = this.OverviewEntries());
+        }
+
+        private static IEnumerable<TreeNode> Nodes(TreeNodeCollection nodes)
+        {
+            return nodes.Cast<TreeNode>().SelectMany(n => new[] { n }.Concat(Nodes(n.Nodes)));
         }
 
         /// <summary>The grid of the opened list, and its copy action on the second row.</summary>

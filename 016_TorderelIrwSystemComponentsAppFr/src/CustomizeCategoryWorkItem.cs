@@ -950,14 +950,16 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
         {
             if (this.itemExplorerSelected != null)
             {
-                HierarchicalCollection parent = this.itemExplorerSelected.Parent;
+                HierarchicalCollectionItem removed = this.itemExplorerSelected;
+                HierarchicalCollection parent = removed.Parent;
 
                 // The index is taken before removal so that the following sibling, which slides
                 // into the same slot, becomes the selection. When the last child is deleted,
-                // nothing is selected.
-                int index = parent.IndexOf(this.itemExplorerSelected);
+                // nothing is selected: the removed entry is deselected first.
+                int index = parent.IndexOf(removed);
 
-                this.ItemExplorerWorkItem.RemoveItem(this.itemExplorerSelected);
+                removed.Selected = false;
+                this.ItemExplorerWorkItem.RemoveItem(removed);
 
                 if (index < parent.Count)
                 {

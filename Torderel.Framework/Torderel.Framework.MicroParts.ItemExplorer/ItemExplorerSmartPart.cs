@@ -11,8 +11,8 @@ namespace Torderel.Framework.MicroParts.ItemExplorer
 {
     /// <summary>
     ///     The view of the item explorer: an <see cref="ExtendedTree"/> showing the items, a node per visible item
-    ///     (its presentation's text), kept in step with the items: selecting, expanding and executing a node act
-    ///     on its item; dropping a dragged node moves its item.
+    ///     (its presentation's text), kept in step with the items and their children at every depth: selecting,
+    ///     expanding and executing a node act on its item; dropping a dragged node moves its item.
     /// </summary>
     public class ItemExplorerSmartPart : UserControl, IItemExplorerSmartPart
     {
@@ -125,6 +125,7 @@ namespace Torderel.Framework.MicroParts.ItemExplorer
             {
                 this.treeView.Nodes.Clear();
                 ExtendedTree.AddItemNodes(this.treeView.Nodes, this.items);
+                this.Follow(this.items, true);
             }
             finally
             {
@@ -139,6 +140,7 @@ namespace Torderel.Framework.MicroParts.ItemExplorer
             if (disposing)
             {
                 this.items.ListChanged -= this.OnItemsListChanged;
+                this.Follow(this.items, false);
             }
 
             base.Dispose(disposing);
@@ -164,6 +166,21 @@ namespace Torderel.Framework.MicroParts.ItemExplorer
             if (item != null && !this.filling)
             {
                 item.Expanded = expanded;
+            }
+        }
+
+        /// <summary>Follows (or stops following) the changes of the items' children, at every depth.</summary>
+        private void Follow(HierarchicalCollection collection, bool follow)
+        {
+            foreach (HierarchicalCollectionItem item in collection)
+            {
+                item.Children.ListChanged -= this.OnItemsListChanged;
+                if (follow)
+                {
+                    item.Children.ListChanged += this.OnItemsListChanged;
+                }
+
+                this.Follow(item.Children, follow);
             }
         }
 
