@@ -950,16 +950,14 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
         {
             if (this.itemExplorerSelected != null)
             {
-                HierarchicalCollectionItem removed = this.itemExplorerSelected;
-                HierarchicalCollection parent = removed.Parent;
+                HierarchicalCollection parent = this.itemExplorerSelected.Parent;
 
                 // The index is taken before removal so that the following sibling, which slides
                 // into the same slot, becomes the selection. When the last child is deleted,
-                // nothing is selected: the removed entry is deselected first.
-                int index = parent.IndexOf(removed);
+                // nothing is selected.
+                int index = parent.IndexOf(this.itemExplorerSelected);
 
-                removed.Selected = false;
-                this.ItemExplorerWorkItem.RemoveItem(removed);
+                this.ItemExplorerWorkItem.RemoveItem(this.itemExplorerSelected);
 
                 if (index < parent.Count)
                 {

@@ -110,6 +110,8 @@ namespace Torderel.Framework.MicroParts.ItemExplorer
         {
             if (item != null && item.Parent != null)
             {
+                // A removed item is no longer selected, as its node leaves the tree.
+                item.Selected = false;
                 item.Parent.Remove(item);
             }
         }
