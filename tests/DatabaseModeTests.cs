@@ -12,7 +12,6 @@ using Torderel.Framework.Data;
 using Torderel.Framework.EventModel;
 using Torderel.Framework.PresentationModel;
 using Torderel.Irw.Application.RWTelemodulPro.Launcher;
-using Torderel.Irw.ApplicationComponents.RWTelemodulPro.EntryPoint;
 using Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface;
 using Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Presentation;
 using Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow;
@@ -145,6 +144,43 @@ namespace Irw.Tests
         }
 
         /// <summary>
+        /// Übertragen of a case loaded from its row, with the ELSTER protocol kept as PDF (transfer method 2, protocol 1,
+        /// the certificate and its PIN): the row is stored again as a new version with the ticket, the date, the traffic
+        /// light and the PDF protocol.
+        /// </summary>
+        [Fact]
+        public void ACaseLoadedFromItsRowIsSentAndStoredAsANewVersionWithTicketAndPdfProtocol()
+        {
+            string example = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../examples/TelemodulHost/UStVA-2026-11.xml");
+            this.started.RunHost("UStVA-Senden.xml", null, File.ReadAllText(example, System.Text.Encoding.GetEncoding("iso-8859-1")));
+            object[] row = this.started.Query("SELECT LfdNr, MdtId, WJ, Berater, Mandant, Jahr FROM TORDEREL.u_tm_Verwaltung WHERE Dateiname = 'UStVA-Senden.eor'").Single();
+            string certificate = Path.Combine(this.started.Directory, "zertifikat.pfx");
+            var holder = new Torderel.Interop.ERiCCom.tm_zertifikat_parameter_t { name = "Kanzlei" };
+            new Torderel.Interop.ERiCCom.ERiCClassClass().EricCreateKey("1234", certificate, ref holder);
+            using (var jobs = new TelemodulJobsTests())
+            {
+                WelcomeWorkItem welcome = NewWelcomeInDatabaseMode(jobs);
+                var settings = welcome.Services.Get<ITmProgrammEinstellungenService>();
+                const string Key = "Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface.";
+                settings.PutUserSettings(new OptionenAllgemeinEorSettings { CheckDatenuebergabeDatenbank = true, CheckBeiJederUebermittlungNachUpdatesSuchen = false }, Key + "OptionenAllgemeinUserSettings.Eor", "KanzleiRWT");
+                settings.PutUserSettings(new OptionenVerfahrenUserSettings { RadioUebermittlungsVerfahrenNeu = 2, RadioUebermittlungsProtokollNeu = 1, StrAuthentifizierungsartDatei = certificate }, Key + "OptionenVerfahrenUserSettings.Prg", "UserRWT");
+                settings.PutUserSettings(new OptionenAusgabeUserSettings { RadioElsterProtokoll = 1 }, Key + "OptionenAusgabeUserSettings.Prg", "UserRWT");
+                WelcomeView view = welcome.Items.Select(i => i.Value).OfType<WelcomeView>().Single();
+                welcome.State["Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.InternalShares.TmCaseList"] = new BindingList<TMCase> { new TMCase { Fall = "UStVA-Senden.eor", Id = (int)row[0], MdtId = (int)row[1], WjBegin = (int)row[2], Berater = (int)row[3], Mandant = (int)row[4], Jahr = (int)row[5] } };
+                typeof(DataGridView).GetMethod("OnCellDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(view.Controls.OfType<DataGridView>().Single(), new object[] { new DataGridViewCellEventArgs(0, 0) });
+
+                Assert.Equal(string.Empty, TelemodulJobsTests.AnswerWhile(v => TelemodulJobsTests.Fill(v, "1234"), () => welcome.Services.Get<Torderel.Framework.ActionModel.IActionManager>().GetAction("Torderel.Irw.RWTelemodulPro.User.Transfer").Execute()));
+            }
+
+            object[] sent = this.started.Query("SELECT v.VersandstatusAmpel, v.Versandstatus, v.Uebermittelt, b.PdfBlob FROM TORDEREL.u_tm_Verwaltung v JOIN TORDEREL.u_tm_Verwaltung_Blob b ON b.LfdNr = v.LfdNr AND b.MdtId = v.MdtId AND b.DelVersion = v.DelVersion"
+                + " WHERE v.Dateiname = 'UStVA-Senden.eor' AND v.DelVersion = " + int.MaxValue).Single();
+            Assert.Equal(1, Convert.ToInt32(sent[0]));
+            Assert.Matches("Transferticket: [0-9a-f]{20}", (string)sent[1]);
+            Assert.IsType<DateTime>(sent[2]);
+            Assert.StartsWith("%PDF", System.Text.Encoding.ASCII.GetString((byte[])sent[3]));
+        }
+
+        /// <summary>
         /// Deleting a case in Datei > Öffnen's list deletes it through the data layer: its stored version is closed
         /// under a committed transaction, its blob goes with it, and the list is read again without it.
         /// </summary>
@@ -170,14 +206,13 @@ namespace Irw.Tests
         }
 
         /// <summary>
-        /// The welcome work item of the program's services (those of <see cref="TelemodulJobsTests"/>) with its
-        /// view, in the database of the accounting program as its start leaves it.
+        /// The welcome work item of the program's services (those of <see cref="TelemodulJobsTests"/>), run in the
+        /// shell's window, in the database of the accounting program as its start leaves it.
         /// </summary>
         private static WelcomeWorkItem NewWelcomeInDatabaseMode(TelemodulJobsTests jobs)
         {
             var root = (UIWorkItem)typeof(TelemodulJobsTests).GetField("root", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(jobs);
-            WelcomeWorkItem welcome = root.WorkItems.AddNew<RWTelemodulProEntryPointWorkItem>().WorkItems.AddNew<WelcomeWorkItem>();
-            welcome.Items.AddNew<WelcomeView>();
+            WelcomeWorkItem welcome = jobs.NewWelcome();
             // The program's main work item registers them once per process; here once per root.
             Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface.IrwSpecificImplementationManager.IsAlreadyRegistered = false;
             root.Services.Get<IIrwSpecificImplementationManager>().RegisterInstances();
@@ -236,10 +271,10 @@ namespace Irw.Tests
             /// Runs the COM example (examples/TelemodulHost), which starts the program as the
             /// accounting program does and hands it the case; returns what it printed.
             /// </summary>
-            public string RunHost(string name, string amount)
+            public string RunHost(string name, string amount, string text = null)
             {
                 string xml = Path.Combine(this.Directory, name);
-                File.WriteAllText(xml, string.Format(Case, amount), System.Text.Encoding.GetEncoding("iso-8859-1"));
+                File.WriteAllText(xml, text ?? string.Format(Case, amount), System.Text.Encoding.GetEncoding("iso-8859-1"));
                 var info = new ProcessStartInfo("mono", "\"" + Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory,
                     "../../../../examples/TelemodulHost/bin/Debug/net48/TelemodulHost.exe")) + "\" \"" + xml + "\"")
                 {

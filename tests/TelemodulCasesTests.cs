@@ -179,7 +179,7 @@ namespace Irw.Tests
         /// beside it) is shown and its message loop waits, its view goes to the answer. A modal window without a view
         /// (a message box) is closed, so that the action ends; returns the texts of those.
         /// </summary>
-        private static string AnswerWhile(Action<Control> answer, Action action)
+        internal static string AnswerWhile(Action<Control> answer, Action action)
         {
             var unanswered = new StringBuilder();
             WhileShown(f => f.Modal, dialog =>
@@ -231,7 +231,7 @@ namespace Irw.Tests
         }
 
         /// <summary>Types the texts into the dialog's text boxes in their tab order and confirms it.</summary>
-        private static void Fill(Control view, params string[] texts)
+        internal static void Fill(Control view, params string[] texts)
         {
             TextBox[] boxes = view.Controls.OfType<TextBox>().OrderBy(t => t.TabIndex).ToArray();
             for (int i = 0; i < texts.Length; i++)

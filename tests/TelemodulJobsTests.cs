@@ -199,7 +199,7 @@ namespace Irw.Tests
         /// The welcome work item under the entry point, run in the shell's window as the use-case launcher runs it (the
         /// shell manager is made on the test's thread, which its user interface handlers are then called on).
         /// </summary>
-        private WelcomeWorkItem NewWelcome()
+        internal WelcomeWorkItem NewWelcome()
         {
             // The shell's window, which the welcome screen shows in: the shell manager takes it as the standard shell
             // when the window system activates it. It is activated without being shown, so that no window of this test

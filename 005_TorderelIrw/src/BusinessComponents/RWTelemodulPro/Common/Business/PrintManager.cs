@@ -396,7 +396,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business
                         SaveFileDialog dlg = new SaveFileDialog();
                         dlg.Filter = "Adobe PDF-Dateien (*.pdf)|*.pdf";
                         dlg.Title = "Speichern unter";
-                        string[] splitPath = szPDFSendName.Split(new char[] { '\\' });
+                        string[] splitPath = szPDFSendName.Split(new char[] { '\\', '/' });
                         string fileName = splitPath[splitPath.GetLength(0) - 1];
                         string rootPath = szPDFSendName.Substring(0, szPDFSendName.Length - fileName.Length - 1);
                         dlg.FileName = fileName;

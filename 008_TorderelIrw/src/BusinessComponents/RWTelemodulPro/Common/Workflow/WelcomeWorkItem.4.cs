@@ -460,9 +460,15 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
 
                     persistentPdfFile = System.IO.Path.Combine(path, persistentPdfFile + "_gesendet.pdf");
                 }
-                else
+                else if (split.Length > 1)
                 {
                     persistentPdfFile = filename.Substring(0, filename.Length - split[split.GetLength(0) - 1].Length) + persistentPdfFile + "_gesendet.pdf";
+                }
+                else
+                {
+                    // A case loaded from its database row has no folder: its protocol stays the temp
+                    // file, which SaveTaxData stores in the row.
+                    persistentPdfFile = fallBackFilename;
                 }
             }
 
