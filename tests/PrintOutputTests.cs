@@ -51,7 +51,11 @@ namespace Irw.Tests
             }
         }
 
-        /// <summary>Output basket, without its window: the PDF goes into the container used last (the user's own).</summary>
+        /// <summary>
+        /// Output basket, without its window: the PDF goes into the container used last (the user's own). With its window
+        /// (030 AusgabekorbView in the framework's window workspace), Abbrechen (Escape: the window's cancel button) closes
+        /// it and the job ends without putting the PDF into the basket.
+        /// </summary>
         [Fact]
         public void AusgabekorbPutsTheInvoiceIntoTheBasket()
         {
@@ -63,8 +67,25 @@ namespace Irw.Tests
 
                 Assert.True(run.Item1 == 0, run.Item2);
                 string container = Path.Combine(host.Directory, "home", "Ausgabekorb", "Torderel.DocumentOutputContainer.UserDocumentContainer");
-                Assert.StartsWith("%PDF", File.ReadAllText(Path.Combine(container, "Druck_Rechnung_0_0_0.pdf")));
+                string pdf = Path.Combine(container, "Druck_Rechnung_0_0_0.pdf");
+                Assert.StartsWith("%PDF", File.ReadAllText(pdf));
                 Assert.Contains("ClientId", File.ReadAllText(Path.Combine(container, "Druck_Rechnung_0_0_0.xml")));
+
+                File.Delete(pdf);
+                string script = host.Write("abbrechen.sh",
+                    "mono \"" + Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../examples/PrintHost/bin/Debug/net48/PrintHost.exe")) +
+                    "\" -S report Druck/Rechnung \"" + data + "\" Export_Ausgabekorb \"" + Path.Combine(host.Directory, "out") + "\" &",
+                    "P=$!",
+                    "for i in $(seq 300); do V=$W; W=$(xdotool search --onlyvisible --name 'Ausgabekorb' | head -1); [ -n \"$W\" ] && [ \"$W\" = \"$V\" ] && break; sleep 1; done",
+                    "xdotool key --window $W Escape",
+                    "for i in $(seq 60); do kill -0 $P 2>/dev/null || break; sleep 1; done",
+                    "kill -0 $P 2>/dev/null && echo 'Ausgabekorb offen' && kill $P",
+                    "wait $P");
+                string output = host.RunScript(script, 400000);
+
+                Assert.Contains("Export_Ausgabekorb Druck/Rechnung:", output);
+                Assert.DoesNotContain("Ausgabekorb offen", output);
+                Assert.False(File.Exists(pdf));
             }
         }
 

@@ -272,6 +272,7 @@ namespace Torderel.Framework.PresentationModel.Workspaces
             if (this.Modal)
             {
                 this.form.ShowDialog(Form.ActiveForm);
+                this.RemoveClosedSmartParts();
             }
             else
             {
@@ -298,10 +299,27 @@ namespace Torderel.Framework.PresentationModel.Workspaces
             control.Visible = false;
         }
 
-        /// <summary>Takes a smart part out of the window.</summary>
+        /// <summary>
+        /// Takes a smart part out of the window. A modal window that closes keeps it until its dialog has ended
+        /// (<see cref="OpenWindow"/>): Mono closes a modal window as soon as a button sets its dialog result (the
+        /// window's CancelButton), before the button's Click handlers run, and these still find the window as their
+        /// ParentForm, as where the window closes after the click.
+        /// </summary>
         protected virtual void OnCloseSmartPart(Control control)
         {
-            this.content.Controls.Remove(control);
+            if (!this.closing || !this.form.Modal)
+            {
+                this.content.Controls.Remove(control);
+            }
+        }
+
+        /// <summary>Takes the smart parts out of the window that were closed while it closed.</summary>
+        private void RemoveClosedSmartParts()
+        {
+            foreach (Control control in this.content.Controls.Cast<Control>().Where(c => !this.composer.SmartParts.Contains(c)).ToList())
+            {
+                this.content.Controls.Remove(control);
+            }
         }
 
         /// <summary>Puts a smart part into the window.</summary>
@@ -383,6 +401,10 @@ namespace Torderel.Framework.PresentationModel.Workspaces
             }
 
             this.closing = false;
+            if (e.Cancel)
+            {
+                this.RemoveClosedSmartParts();
+            }
         }
 
         private void OnWindowActivated()
