@@ -89,17 +89,18 @@ namespace Irw.Tests
         /// <summary>
         /// report with the job Export_PDF,ExecuteZusatz hands the report to a print process of its own (031 PrintWorkItem,
         /// PrintJobWorkItem): the job file in OUTDIR, IRW.exe (the example's copy of itself) with the profile PrintProcess
-        /// runs it and exports the PDF into the environment's export folder (Export beside the program).
+        /// runs it and exports the PDF into the environment's export folder (Export beside the program), with the rows of
+        /// the data file that the invoice's data component reads through the host's bookings service in that process.
         /// </summary>
         [Fact]
         public void PrintJobRunsInAProcessOfItsOwn()
         {
             using (var host = new PrintHostRun())
             {
-                string data = host.Write("Buchungen.csv", "Artikel;Menge;Betrag", "Schrauben;10;5.50");
+                string data = host.Write("Buchungen.csv", "Artikel;Menge;Betrag", "Schrauben;10;5.50", "Bohrer;1;120.00");
                 string folder = Path.Combine(host.Directory, "out");
                 string bin = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../examples/PrintHost/bin/Debug/net48"));
-                string pdf = Path.Combine(bin, "Export", "Rechnung.pdf.pdf");
+                string pdf = Path.Combine(bin, "Export", "Rechnung.pdf");
                 File.Delete(pdf);
                 string script = host.Write("prozess.sh",
                     "cd \"" + bin + "\"",
@@ -107,7 +108,8 @@ namespace Irw.Tests
                     "for i in $(seq 300); do [ -s \"" + pdf + "\" ] && break; sleep 1; done");
                 string output = host.RunScript(script, 400000);
                 Assert.True(File.Exists(Path.Combine(folder, "Druckauftrag.xml")), output);
-                Assert.Contains("(Rechnung)", File.ReadAllText(pdf));
+                Assert.Contains("(Schrauben)", File.ReadAllText(pdf));
+                Assert.Contains("(Summe: 125.50)", File.ReadAllText(pdf));
             }
         }
 

@@ -166,8 +166,10 @@ namespace PrintHost
             print.JobSub |= JobSubTypes.Validieren | jobSub;
             if ((job & JobTypes.ExecuteZusatz) == JobTypes.ExecuteZusatz)
             {
-                // A print job of its own process (DruckProzess.cs) reads its job file after this host has ended.
+                // A print job of its own process (DruckProzess.cs) reads its job file after this host has ended, and the
+                // data file that this process hands on in its environment.
                 Directory.CreateDirectory(folder);
+                Environment.SetEnvironmentVariable(BuchungenService.DateiVariable, Path.GetFullPath(dataFile));
                 print.JobDefinition.Variablen["PrintJobFilename"] = Path.Combine(Path.GetFullPath(folder), "Druckauftrag.xml");
             }
 
