@@ -9,8 +9,8 @@ using Xunit;
 namespace Irw.Tests
 {
     /// <summary>
-    /// Faults that the runs of the examples showed: the print example's archive, report list, previews and
-    /// client check, and the designer's plain save of a template (IrwDruck's report object service).
+    /// Faults that the runs of the examples showed: the print example's archive, report list, previews, licence stop
+    /// and client check, and the designer's plain save of a template (IrwDruck's report object service).
     /// </summary>
     [Collection("DatabaseMode")]
     public class ExampleFaultsTests
@@ -86,6 +86,22 @@ namespace Irw.Tests
             Assert.Equal(2, rows.Count);
             Assert.All(rows, r => Assert.Equal(0, r[0]));
             Assert.Equal(rows[0][1], rows[1][1]);
+        }
+
+        [Fact]
+        public void TheWordExportsLicenceStopIsNoUsageError()
+        {
+            // rdl with WordDLL stops at the document library's licence (025 ConverterBase): the example says what happened.
+            using (var host = new PrintHostRun())
+            {
+                string data = host.Write("Buchungen.csv", "Artikel;Menge;Betrag", "Schrauben;10;5.50");
+
+                Tuple<int, string> run = host.Run("rdl", "Druck/Rechnung", data, "WordDLL", Path.Combine(host.Directory, "out"));
+
+                Assert.Equal(1, run.Item1);
+                Assert.Contains("Failed: System.FormatException", run.Item2);
+                Assert.DoesNotContain("Usage", run.Item2);
+            }
         }
 
         [Fact]

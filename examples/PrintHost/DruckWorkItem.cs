@@ -91,8 +91,10 @@ namespace PrintHost
                         break;
                 }
             }
-            catch (FormatException ex)
+            catch (FormatException ex) when (job[0] == "archiv" || job[0] == "bausteine" || job[0] == "vorlagen")
             {
+                // A client that the usage's jobs cannot read or find (Archiv.Mandant); another job's FormatException
+                // (the Word export's licence) is what happened.
                 Console.Error.WriteLine("Usage: PrintHost archiv|bausteine|vorlagen APPLICATION[/NAME] BERATER MANDANT WJ ... ({0})", ex.Message);
                 PrintHostLauncher.ExitCode = 2;
             }
