@@ -91,8 +91,10 @@ namespace PrintHost
                         break;
                 }
             }
-            catch (FormatException ex)
+            catch (FormatException ex) when (job[0] == "archiv" || job[0] == "bausteine" || job[0] == "vorlagen")
             {
+                // A client that the usage's jobs cannot read or find (Archiv.Mandant); another job's FormatException
+                // (the Word export's licence) is what happened.
                 Console.Error.WriteLine("Usage: PrintHost archiv|bausteine|vorlagen APPLICATION[/NAME] BERATER MANDANT WJ ... ({0})", ex.Message);
                 PrintHostLauncher.ExitCode = 2;
             }
@@ -166,8 +168,10 @@ namespace PrintHost
             print.JobSub |= JobSubTypes.Validieren | jobSub;
             if ((job & JobTypes.ExecuteZusatz) == JobTypes.ExecuteZusatz)
             {
-                // A print job of its own process (DruckProzess.cs) reads its job file after this host has ended.
+                // A print job of its own process (DruckProzess.cs) reads its job file after this host has ended, and the
+                // data file that this process hands on in its environment.
                 Directory.CreateDirectory(folder);
+                Environment.SetEnvironmentVariable(BuchungenService.DateiVariable, Path.GetFullPath(dataFile));
                 print.JobDefinition.Variablen["PrintJobFilename"] = Path.Combine(Path.GetFullPath(folder), "Druckauftrag.xml");
             }
 
