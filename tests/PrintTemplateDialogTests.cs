@@ -85,6 +85,45 @@ namespace Irw.Tests
             }
         }
 
+        /// <summary>
+        /// The second button renames the chosen template in the list (new name typed, Enter): the database keeps the new
+        /// name, and the third button (Exportieren) writes the renamed template's RDL to the file its save dialog names.
+        /// </summary>
+        [Fact]
+        public void ARenamedTemplateIsStoredUnderItsNewNameAndExported()
+        {
+            SqlStandIn standIn = SqlStandIn.Shared;
+            string folder = Directory.CreateDirectory(Path.Combine(standIn.Directory, "Umbenennen-" + Guid.NewGuid().ToString("N"))).FullName;
+            string export = Path.Combine(folder, "Export.rdl");
+
+            // The job's own application keeps its one template in the list (chosen); the buttons lie right of the list. The
+            // second is clicked until the edit field (a window named after the old name) opens.
+            string script = "mono PrintHost.exe -S vorlagen Opos/Liste 12 346 0 Konfig/Druck/Reports/Rechnung.rdl Alt Kopie Neu & P=$!; "
+                + "trap 'kill $P' EXIT; trap 'exit 1' TERM; until G=$(xdotool search --name '^deckWorkspace1$'); do sleep 1; done; "
+                + "until xdotool search --name '^Alt$'; do xdotool mousemove --window $G 604 271 sleep 0.5 mousedown 1 sleep 0.15 mouseup 1 sleep 1; done; "
+                + "xdotool type --delay 80 Umbenannt; xdotool key Return; xdotool mousemove --window $G 604 302 sleep 0.5 mousedown 1 sleep 0.15 mouseup 1; "
+                + "until xdotool search --name '^Exportieren nach$'; do sleep 1; done; sleep 1; xdotool type --delay 50 '" + export + "'; "
+                + "xdotool key Return; until [ -s '" + export + "' ]; do sleep 1; done";
+            var info = new ProcessStartInfo("xvfb-run", "-a -s \"-screen 0 1280x1024x24\" timeout 170 sh -c \"" + script.Replace("\"", "\\\"") + "\"")
+            {
+                UseShellExecute = false,
+                WorkingDirectory = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../examples/PrintHost/bin/Debug/net48"))
+            };
+            info.EnvironmentVariables["HOME"] = Path.Combine(folder, "home");
+            info.EnvironmentVariables["MONO_IOMAP"] = "all";
+            info.EnvironmentVariables["TORDEREL_SQLSERVER"] = standIn.Server;
+            info.EnvironmentVariables["NTLM_USER_FILE"] = standIn.NtlmUserFile;
+            using (Process run = Process.Start(info))
+            {
+                Assert.True(run.WaitForExit(180000), "the print host did not end");
+                Assert.True(run.ExitCode == 0, "the renamed template was not exported");
+            }
+
+            Assert.Equal(new object[] { "Umbenannt" }, Assert.Single(standIn.Query("Irw", "SELECT Name FROM TORDEREL.u_irw_ReportObjekte"
+                + " WHERE MdtId = 3 AND Anwendung = 'Opos' AND DelVersion = 2147483647")));
+            Assert.Contains("<Report ", File.ReadAllText(export));
+        }
+
         private static void Run(string program, string arguments, string cupsServer)
         {
             var info = new ProcessStartInfo(program, arguments) { UseShellExecute = false };

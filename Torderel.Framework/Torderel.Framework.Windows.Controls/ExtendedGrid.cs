@@ -913,10 +913,13 @@ namespace Torderel.Framework.Windows.Controls
             }
         }
 
-        /// <summary>Ends editing of the active cell, writing its value to the data source.</summary>
+        /// <summary>
+        ///     Ends editing of the active cell, writing its value to the data source; within a BeforeExitEditMode
+        ///     handler, the editing ends (and the value is written) once the handler returned.
+        /// </summary>
         public void StopEditMode()
         {
-            if (this.grid.IsCurrentCellInEditMode)
+            if (this.grid.IsCurrentCellInEditMode && !this.exitingEditMode)
             {
                 this.grid.EndEdit();
             }
@@ -1401,7 +1404,8 @@ namespace Torderel.Framework.Windows.Controls
 
         private void OnGridCellValidating(object sender, DataGridViewCellValidatingEventArgs e)
         {
-            // A handler that ends the editing itself (StopEditMode) validates again: it is not raised again meanwhile.
+            // A handler that ends the editing itself (StopEditMode) leaves that to the grid, after it returned; the data
+            // source keeps the committed value meanwhile. It is not raised again by a validation the handler causes.
             EventHandler<BeforeExitEditModeEventArgs> handler = this.BeforeExitEditMode;
             if (handler != null && !this.exitingEditMode && this.grid.IsCurrentCellInEditMode && e.RowIndex >= 0)
             {

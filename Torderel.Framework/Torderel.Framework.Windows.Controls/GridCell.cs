@@ -43,12 +43,12 @@ namespace Torderel.Framework.Windows.Controls
             set { this.cell.Value = value; }
         }
 
-        /// <summary>Gets the text shown in the cell.</summary>
+        /// <summary>Gets the text shown in the cell (while it is edited, the edited text).</summary>
         public string Text
         {
             get
             {
-                object formatted = this.cell.FormattedValue;
+                object formatted = this.cell.EditedFormattedValue;
                 return formatted == null ? string.Empty : formatted.ToString();
             }
         }
