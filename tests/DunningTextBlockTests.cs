@@ -1,4 +1,9 @@
+using System;
 using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Text;
 using Xunit;
 
 namespace Irw.Tests
@@ -6,7 +11,9 @@ namespace Irw.Tests
     /// <summary>
     /// Job 20's dunning text blocks on the SQL Server stand-in, as the print example (examples/PrintHost) keeps them for a
     /// client's year: IrwDruck's block service (025 RdlBausteinService) creates, writes and reads them in
-    /// u_irw_ReportBausteine; a second block of the same name is refused.
+    /// u_irw_ReportBausteine; a second block of the same name is refused. The block editor then opens on them (on an X
+    /// server of its own, driven with xdotool): a block's text changed and Abbrechen ask whether to save (the question's
+    /// caption and text are the names of the resources of "Torderel.Irw.Basis"), and Yes saves the changed text.
     /// </summary>
     [Collection("DatabaseMode")]
     public class DunningTextBlockTests
@@ -15,16 +22,45 @@ namespace Irw.Tests
         public void DunningTextBlocksOfAClientAreWrittenReadAndNotDoubled()
         {
             SqlStandIn standIn = SqlStandIn.Shared;
-            string output = standIn.RunUntil("PrintHost", "Baustein-Editor", "-S", "bausteine", "Mahn", "12", "346", "20260101",
-                "Erinnerung=Bitte begleichen Sie den offenen Betrag.", "Letzte=Letzte Mahnung vor dem Inkasso.", "Erinnerung=Doppelt");
+            string script = "mono PrintHost.exe -S bausteine Mahn 12 346 20260101 'Erinnerung=Bitte begleichen Sie den offenen Betrag.' "
+                + "'Letzte=Letzte Mahnung vor dem Inkasso.' Erinnerung=Doppelt & P=$!; trap 'kill $P' EXIT; trap 'exit 1' TERM; "
+                + "until W=$(xdotool search --name '^Bausteine verwalten$'); do sleep 1; done; "
+                + "until xdotool search --name '^deckWorkspaceEditBaustein$'; do xdotool mousemove --window $W 75 89 sleep 0.3 mousedown 1 sleep 0.15 mouseup 1 sleep 1; done; "
+                + "xdotool mousemove --window $W 436 146 sleep 0.3 mousedown 1 sleep 0.15 mouseup 1 sleep 0.5 type ' Danke.'; "
+                + "until xdotool search --name '^Yes$'; do kill -0 $P || exit 1; xdotool mousemove --window $W 870 570 sleep 0.3 mousedown 1 sleep 0.15 mouseup 1 sleep 1; done; "
+                + "echo \"Frage: $(xdotool search --name 'Presentation.Save$' getwindowname)\"; "
+                + "while kill -0 $P; do xdotool mousemove --window $W 505 470 sleep 0.3 mousedown 1 sleep 0.15 mouseup 1 sleep 1; done";
+            var info = new ProcessStartInfo("xvfb-run", "-a -s \"-screen 0 1280x1024x24\" timeout 170 sh -c \"" + script.Replace("\"", "\\\"") + "\"")
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+                StandardOutputEncoding = Encoding.UTF8,
+                WorkingDirectory = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../examples/PrintHost/bin/Debug/net48"))
+            };
+            info.EnvironmentVariables["HOME"] = Path.Combine(standIn.Directory, "Bausteine-" + Guid.NewGuid().ToString("N"));
+            info.EnvironmentVariables["MONO_IOMAP"] = "all";
+            info.EnvironmentVariables["TORDEREL_SQLSERVER"] = standIn.Server;
+            info.EnvironmentVariables["NTLM_USER_FILE"] = standIn.NtlmUserFile;
+            string output;
+            using (Process run = Process.Start(info))
+            {
+                output = run.StandardOutput.ReadToEnd();
+                Assert.True(run.WaitForExit(180000), "the print host did not end");
+                Assert.True(run.ExitCode == 0, output);
+            }
 
             Assert.Contains("Baustein Erinnerung: Baustein existiert bereits. Baustein nicht möglich", output);
             Assert.Contains("  Baustein Mahn/Letzte (de-DE): Letzte Mahnung vor dem Inkasso.", output);
+            Assert.Contains("Frage: Torderel.IrwBasis.SystemComponents.IrwDruck.Presentation.Save" + Environment.NewLine, output);
             List<object[]> rows = standIn.Query("Irw", "SELECT MdtId, Herkunft, NameIntern, Rdl FROM TORDEREL.u_irw_ReportBausteine"
                 + " WHERE Anwendung = 'Mahn' AND WJ = 20260101 ORDER BY NameIntern");
             Assert.Equal(2, rows.Count);
-            Assert.Equal(new object[] { 3, "I", "Erinnerung", "Bitte begleichen Sie den offenen Betrag." }, rows[0]);
+            Assert.Equal(new object[] { 3, "I", "Erinnerung" }, rows[0].Take(3));
             Assert.Equal("Letzte", rows[1][2]);
+
+            // The first block of the tree got the changed text.
+            Assert.Single(rows, r => ((string)r[3]).EndsWith(" Danke."));
+            Assert.Equal(new[] { "Bitte begleichen Sie den offenen Betrag.", "Letzte Mahnung vor dem Inkasso." }, rows.Select(r => ((string)r[3]).Replace(" Danke.", "")));
         }
     }
 }
