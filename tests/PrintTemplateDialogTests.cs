@@ -50,8 +50,8 @@ namespace Irw.Tests
                 // Right click on the list, Listendruck (the menu's last item), then the preview's print button (left of
                 // its Close button); the print is done when the queue holds no job.
                 string script = "mono PrintHost.exe -S vorlagen Bilanz/Liste 12 345 0 Konfig/Druck/Reports/Rechnung.rdl Listendruck Kopie1 Neu1 & P=$!; "
-                    + "trap 'kill $P' EXIT; trap 'exit 1' TERM; until xdotool search --name '^Listbildname:$'; do sleep 1; done; "
-                    + "G=$(xdotool search --name '^deckWorkspace1$'); xdotool mousemove --window $G 240 30 sleep 0.5 mousedown 3 sleep 0.15 mouseup 3 "
+                    + "trap 'kill $P' EXIT; trap 'exit 1' TERM; until G=$(xdotool search --name '^deckWorkspace1$'); do sleep 1; done; "
+                    + "xdotool mousemove --window $G 240 30 sleep 0.5 mousedown 3 sleep 0.15 mouseup 3 "
                     + "sleep 1 mousemove_relative 80 85 sleep 0.3 mousedown 1 sleep 0.15 mouseup 1; "
                     + "until C=$(xdotool search --name '^Close$'); do sleep 1; done; sleep 2; eval $(xdotool getwindowgeometry --shell $C); "
                     + "xdotool mousemove $((X-378)) $((Y+8)) sleep 0.3 mousedown 1 sleep 0.15 mouseup 1; "
