@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Text;
 using Xunit;
 
 namespace Irw.Tests
@@ -30,24 +28,9 @@ namespace Irw.Tests
                 + "until xdotool search --name '^Yes$'; do kill -0 $P || exit 1; xdotool mousemove --window $W 870 570 sleep 0.3 mousedown 1 sleep 0.15 mouseup 1 sleep 1; done; "
                 + "echo \"Frage: $(xdotool search --name 'Presentation.Save$' getwindowname)\"; "
                 + "while kill -0 $P; do xdotool mousemove --window $W 505 470 sleep 0.3 mousedown 1 sleep 0.15 mouseup 1 sleep 1; done";
-            var info = new ProcessStartInfo("xvfb-run", "-a -s \"-screen 0 1280x1024x24\" timeout 170 sh -c \"" + script.Replace("\"", "\\\"") + "\"")
-            {
-                UseShellExecute = false,
-                RedirectStandardOutput = true,
-                StandardOutputEncoding = Encoding.UTF8,
-                WorkingDirectory = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../examples/PrintHost/bin/Debug/net48"))
-            };
-            info.EnvironmentVariables["HOME"] = Path.Combine(standIn.Directory, "Bausteine-" + Guid.NewGuid().ToString("N"));
-            info.EnvironmentVariables["MONO_IOMAP"] = "all";
-            info.EnvironmentVariables["TORDEREL_SQLSERVER"] = standIn.Server;
-            info.EnvironmentVariables["NTLM_USER_FILE"] = standIn.NtlmUserFile;
-            string output;
-            using (Process run = Process.Start(info))
-            {
-                output = run.StandardOutput.ReadToEnd();
-                Assert.True(run.WaitForExit(180000), "the print host did not end");
-                Assert.True(run.ExitCode == 0, output);
-            }
+            Tuple<int, string> run = PrintTemplateDialogTests.RunScript(script, Path.Combine(standIn.Directory, "Bausteine-" + Guid.NewGuid().ToString("N")), null);
+            Assert.True(run.Item1 == 0, run.Item2);
+            string output = run.Item2;
 
             Assert.Contains("Baustein Erinnerung: Baustein existiert bereits. Baustein nicht möglich", output);
             Assert.Contains("  Baustein Mahn/Letzte (de-DE): Letzte Mahnung vor dem Inkasso.", output);

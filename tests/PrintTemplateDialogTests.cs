@@ -18,7 +18,6 @@ namespace Irw.Tests
         [Fact]
         public void TheTemplateListIsPrintedFromItsContextMenu()
         {
-            SqlStandIn standIn = SqlStandIn.Shared;
             // A short folder: the path of cupsd's socket must stay within the 107 characters of a socket address.
             string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "IrwLp" + Guid.NewGuid().ToString("N").Substring(0, 8))).FullName;
             string cups = Path.Combine(folder, "cups");
@@ -57,25 +56,10 @@ namespace Irw.Tests
                     + "xdotool mousemove $((X-378)) $((Y+8)) sleep 0.3 mousedown 1 sleep 0.15 mouseup 1; "
                     + "until [ -s '" + cups + "/out/liste.pdf' ] && [ -z \"$(lpstat -o)\" ]; do sleep 1; done; "
                     + "gs -q -sDEVICE=txtwrite -o - '" + cups + "/out/liste.pdf'";
-                var info = new ProcessStartInfo("xvfb-run", "-a -s \"-screen 0 1280x1024x24\" timeout 170 sh -c \"" + script.Replace("\"", "\\\"") + "\"")
-                {
-                    UseShellExecute = false,
-                    RedirectStandardOutput = true,
-                    WorkingDirectory = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../examples/PrintHost/bin/Debug/net48"))
-                };
-                info.EnvironmentVariables["HOME"] = Path.Combine(folder, "home");
-                info.EnvironmentVariables["MONO_IOMAP"] = "all";
-                info.EnvironmentVariables["TORDEREL_SQLSERVER"] = standIn.Server;
-                info.EnvironmentVariables["NTLM_USER_FILE"] = standIn.NtlmUserFile;
-                info.EnvironmentVariables["CUPS_SERVER"] = socket;
-                using (Process run = Process.Start(info))
-                {
-                    string output = run.StandardOutput.ReadToEnd();
-                    Assert.True(run.WaitForExit(180000), "the print host did not end");
-                    Assert.True(run.ExitCode == 0, output);
-                    Assert.Contains("Listbild verwalten", output);
-                    Assert.Matches(@"I\s+Listendruck\s+\d+ KB", output);
-                }
+                Tuple<int, string> run = RunScript(script, Path.Combine(folder, "home"), socket);
+                Assert.True(run.Item1 == 0, run.Item2);
+                Assert.Contains("Listbild verwalten", run.Item2);
+                Assert.Matches(@"I\s+Listendruck\s+\d+ KB", run.Item2);
             }
             finally
             {
@@ -104,24 +88,42 @@ namespace Irw.Tests
                 + "xdotool type --delay 80 Umbenannt; xdotool key Return; xdotool mousemove --window $G 604 302 sleep 0.5 mousedown 1 sleep 0.15 mouseup 1; "
                 + "until xdotool search --name '^Exportieren nach$'; do sleep 1; done; sleep 1; xdotool type --delay 50 '" + export + "'; "
                 + "xdotool key Return; until [ -s '" + export + "' ]; do sleep 1; done";
-            var info = new ProcessStartInfo("xvfb-run", "-a -s \"-screen 0 1280x1024x24\" timeout 170 sh -c \"" + script.Replace("\"", "\\\"") + "\"")
-            {
-                UseShellExecute = false,
-                WorkingDirectory = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../examples/PrintHost/bin/Debug/net48"))
-            };
-            info.EnvironmentVariables["HOME"] = Path.Combine(folder, "home");
-            info.EnvironmentVariables["MONO_IOMAP"] = "all";
-            info.EnvironmentVariables["TORDEREL_SQLSERVER"] = standIn.Server;
-            info.EnvironmentVariables["NTLM_USER_FILE"] = standIn.NtlmUserFile;
-            using (Process run = Process.Start(info))
-            {
-                Assert.True(run.WaitForExit(180000), "the print host did not end");
-                Assert.True(run.ExitCode == 0, "the renamed template was not exported");
-            }
+            Assert.True(RunScript(script, Path.Combine(folder, "home"), null).Item1 == 0, "the renamed template was not exported");
 
             Assert.Equal(new object[] { "Umbenannt" }, Assert.Single(standIn.Query("Irw", "SELECT Name FROM TORDEREL.u_irw_ReportObjekte"
                 + " WHERE MdtId = 3 AND Anwendung = 'Opos' AND DelVersion = 2147483647")));
             Assert.Contains("<Report ", File.ReadAllText(export));
+        }
+
+        /// <summary>
+        /// Runs a shell script in the print example's folder on an X server of its own (for at most 170 s), with the HOME
+        /// given, the SQL Server stand-in and the cupsd given (none: null), as the tests of the example's dialogs drive it;
+        /// returns its exit code and what it printed.
+        /// </summary>
+        internal static Tuple<int, string> RunScript(string script, string home, string cupsServer)
+        {
+            var info = new ProcessStartInfo("xvfb-run", "-a -s \"-screen 0 1280x1024x24\" timeout 170 sh -c \"" + script.Replace("\"", "\\\"") + "\"")
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+                StandardOutputEncoding = System.Text.Encoding.UTF8,
+                WorkingDirectory = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../examples/PrintHost/bin/Debug/net48"))
+            };
+            info.EnvironmentVariables["HOME"] = home;
+            info.EnvironmentVariables["MONO_IOMAP"] = "all";
+            info.EnvironmentVariables["TORDEREL_SQLSERVER"] = SqlStandIn.Shared.Server;
+            info.EnvironmentVariables["NTLM_USER_FILE"] = SqlStandIn.Shared.NtlmUserFile;
+            if (cupsServer != null)
+            {
+                info.EnvironmentVariables["CUPS_SERVER"] = cupsServer;
+            }
+
+            using (Process run = Process.Start(info))
+            {
+                string output = run.StandardOutput.ReadToEnd();
+                Assert.True(run.WaitForExit(180000), "the print host did not end");
+                return Tuple.Create(run.ExitCode, output);
+            }
         }
 
         private static void Run(string program, string arguments, string cupsServer)
