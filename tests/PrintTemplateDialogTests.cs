@@ -46,10 +46,11 @@ namespace Irw.Tests
                 Run("lpadmin", "-p Datei -E -v file://" + cups + "/out/liste.pdf -m lsb/usr/cupsfilters/Generic-PDF_Printer-PDF.ppd", socket);
                 Run("lpadmin", "-d Datei", socket);
 
-                // Right click on the list, Listendruck (the menu's last item), then the preview's print button (left of
-                // its Close button); the print is done when the queue holds no job.
+                // Once the list's window keeps its place: right click on the list, Listendruck (the menu's last item), then the
+                // preview's print button (left of its Close button); the print is done when the queue holds no job.
                 string script = "mono PrintHost.exe -S vorlagen Bilanz/Liste 12 345 0 Konfig/Druck/Reports/Rechnung.rdl Listendruck Kopie1 Neu1 & P=$!; "
-                    + "trap 'kill $P' EXIT; trap 'exit 1' TERM; until G=$(xdotool search --name '^deckWorkspace1$'); do sleep 1; done; "
+                    + "trap 'kill $P' EXIT; trap 'exit 1' TERM; until G=$(xdotool search --onlyvisible --name '^deckWorkspace1$'); do sleep 1; done; "
+                    + "until [ \"$S\" = \"$(xdotool getwindowgeometry $G)\" ]; do S=$(xdotool getwindowgeometry $G); sleep 1; done; "
                     + "xdotool mousemove --window $G 240 30 sleep 0.5 mousedown 3 sleep 0.15 mouseup 3 "
                     + "sleep 1 mousemove_relative 80 85 sleep 0.3 mousedown 1 sleep 0.15 mouseup 1; "
                     + "until C=$(xdotool search --name '^Close$'); do sleep 1; done; sleep 2; eval $(xdotool getwindowgeometry --shell $C); "
@@ -80,13 +81,19 @@ namespace Irw.Tests
             string folder = Directory.CreateDirectory(Path.Combine(standIn.Directory, "Umbenennen-" + Guid.NewGuid().ToString("N"))).FullName;
             string export = Path.Combine(folder, "Export.rdl");
 
-            // The job's own application keeps its one template in the list (chosen); the buttons lie right of the list. The
-            // second is clicked until the edit field (a window named after the old name) opens.
+            // The job's own application keeps its one template in the list (chosen); the buttons lie right of the list. Once
+            // the list's window keeps its place, the second is clicked (again after ten seconds) until the edit field (a
+            // window named after the old name) opens; a click into it gives it the keys. The save dialog's file name field
+            // (a window named after the template) is clicked as well before typing.
             string script = "mono PrintHost.exe -S vorlagen Opos/Liste 12 346 0 Konfig/Druck/Reports/Rechnung.rdl Alt Kopie Neu & P=$!; "
-                + "trap 'kill $P' EXIT; trap 'exit 1' TERM; until G=$(xdotool search --name '^deckWorkspace1$'); do sleep 1; done; "
-                + "until xdotool search --name '^Alt$'; do xdotool mousemove --window $G 604 271 sleep 0.5 mousedown 1 sleep 0.15 mouseup 1 sleep 1; done; "
-                + "xdotool type --delay 80 Umbenannt; xdotool key Return; xdotool mousemove --window $G 604 302 sleep 0.5 mousedown 1 sleep 0.15 mouseup 1; "
-                + "until xdotool search --name '^Exportieren nach$'; do sleep 1; done; sleep 1; xdotool type --delay 50 '" + export + "'; "
+                + "trap 'kill $P' EXIT; trap 'exit 1' TERM; until G=$(xdotool search --onlyvisible --name '^deckWorkspace1$'); do sleep 1; done; "
+                + "until [ \"$S\" = \"$(xdotool getwindowgeometry $G)\" ]; do S=$(xdotool getwindowgeometry $G); sleep 1; done; "
+                + "until A=$(xdotool search --onlyvisible --name '^Alt$'); do xdotool mousemove --window $G 604 271 sleep 0.5 mousedown 1 sleep 0.15 mouseup 1; "
+                + "for i in $(seq 10); do xdotool search --onlyvisible --name '^Alt$' > /dev/null && break; sleep 1; done; done; "
+                + "xdotool mousemove --window $A 10 5 sleep 0.3 mousedown 1 sleep 0.15 mouseup 1 key ctrl+a type --delay 80 Umbenannt; xdotool key Return; "
+                + "xdotool mousemove --window $G 604 302 sleep 0.5 mousedown 1 sleep 0.15 mouseup 1; "
+                + "until D=$(xdotool search --onlyvisible --name '^Exportieren nach$') && xdotool search --onlyvisible --name '^Umbenannt$'; do sleep 1; done; "
+                + "xdotool mousemove --window $D 300 350 sleep 0.3 mousedown 1 sleep 0.15 mouseup 1 key ctrl+a type --delay 50 '" + export + "'; "
                 + "xdotool key Return; until [ -s '" + export + "' ]; do sleep 1; done";
             Assert.True(RunScript(script, Path.Combine(folder, "home"), null).Item1 == 0, "the renamed template was not exported");
 
