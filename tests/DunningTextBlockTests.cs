@@ -27,7 +27,7 @@ namespace Irw.Tests
                 + "xdotool mousemove --window $W 436 146 sleep 0.3 mousedown 1 sleep 0.15 mouseup 1 sleep 0.5 type ' Danke.'; "
                 + "until xdotool search --name '^Yes$'; do kill -0 $P || exit 1; xdotool mousemove --window $W 870 570 sleep 0.3 mousedown 1 sleep 0.15 mouseup 1 sleep 1; done; "
                 + "echo \"Frage: $(xdotool search --name 'Presentation.Save$' getwindowname)\"; "
-                + "while kill -0 $P; do xdotool mousemove --window $W 505 470 sleep 0.3 mousedown 1 sleep 0.15 mouseup 1 sleep 1; done";
+                + "while kill -0 $P; do xdotool mousemove --window $W 505 470 sleep 0.3 mousedown 1 sleep 0.15 mouseup 1 sleep 1; done; wait $P";
             Tuple<int, string> run = PrintTemplateDialogTests.RunScript(script, Path.Combine(standIn.Directory, "Bausteine-" + Guid.NewGuid().ToString("N")), null);
             Assert.True(run.Item1 == 0, run.Item2);
             string output = run.Item2;

@@ -26,12 +26,15 @@ namespace Irw.Tests
                     "\" -S diagnose > /dev/null 2>&1 & P=$!",
                     "klick() { xdotool mousemove $((X+$1)) $((Y+$2)) mousedown 1; sleep 0.15; xdotool mouseup 1; }",
                     "warte() { for i in $(seq 120); do xdotool search --onlyvisible --name \"$1\" > \"$2\" && break; sleep 1; done; }",
-                    "warte '^Anwendungen$' /dev/null; sleep 2",
-                    "D=$(xdotool search --onlyvisible --name '^Diagnose$' | head -1); xdotool windowraise $D; eval $(xdotool getwindowgeometry --shell $D)",
+                    // A tab's click is repeated after ten seconds while the window it opens is not there.
+                    "bis() { for n in 1 2 3 4 5 6; do klick $1 $2; for i in $(seq 10); do xdotool search --onlyvisible --name \"$3\" > \"$4\" && return; sleep 1; done; done; }",
+                    "warte '^Anwendungen$' /dev/null; D=$(xdotool search --onlyvisible --name '^Diagnose$' | head -1); xdotool windowraise $D",
+                    "until [ \"$S\" = \"$(xdotool getwindowgeometry $D)\" ]; do S=$(xdotool getwindowgeometry $D); sleep 1; done; eval $(xdotool getwindowgeometry --shell $D)",
                     // "Alle Auswertungen", the row Rechnung, then "Auswertungen" > Preview.
-                    "klick 205 10; warte '^Alle Auswertungen$' /dev/null; sleep 2; klick 36 76; sleep 1",
-                    "klick 312 10; warte '^XML$' /dev/null; sleep 1",
-                    "klick 384 31; warte '^Sammeldruckvorschau$' \"" + preview + "\"",
+                    // (The list's rows, which have no window of their own, come some seconds after their page on a busy machine.)
+                    "bis 205 10 '^Alle Auswertungen$' /dev/null; sleep 10; klick 36 76; sleep 1",
+                    "bis 312 10 '^XML$' /dev/null; sleep 1",
+                    "bis 384 31 '^Sammeldruckvorschau$' \"" + preview + "\"",
                     "kill $P; wait");
                 host.RunScript(script, 600000);
 

@@ -15,7 +15,8 @@ namespace Irw.Tests
         /// report Fibu/Monatsauswertung with PassTo_PDFOnline exports each report of the package as PDF and opens the PDF
         /// online dialog on the package and the job's address; "Nur bereitstellen" (the second button from the right, at
         /// the bottom) hands the PDFs and the dialog's data to the online provision's stand-in, which keeps them in the
-        /// client's folder of the department.
+        /// client's folder of the department. The dialog is clicked once its window keeps its place, again while it stays
+        /// open (a busy machine).
         /// </summary>
         [Fact]
         public void PdfOnlineJobProvidesThePackagesPdfs()
@@ -26,9 +27,10 @@ namespace Irw.Tests
                 string script = host.Write("klick.sh",
                     "mono \"" + Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../examples/PrintHost/bin/Debug/net48/PrintHost.exe")) +
                     "\" -S report Fibu/Monatsauswertung \"" + data + "\" PassTo_PDFOnline \"" + Path.Combine(host.Directory, "out") + "\" Email=mandant@example.org &",
-                    "for i in $(seq 300); do V=$W; W=$(xdotool search --onlyvisible --name 'online bereitstellen' | head -1); [ -n \"$W\" ] && [ \"$W\" = \"$V\" ] && break; sleep 1; done",
+                    "for i in $(seq 300); do V=$G; W=$(xdotool search --onlyvisible --name 'online bereitstellen' | head -1); G=\"$W $(xdotool getwindowgeometry $W)\"; [ -n \"$W\" ] && [ \"$G\" = \"$V\" ] && break; sleep 1; done",
                     "xdotool windowraise $W; sleep 1; eval $(xdotool getwindowgeometry --shell $W)",
-                    "xdotool mousemove --window $W $((WIDTH-186)) $((HEIGHT-27)) mousedown 1; sleep 0.15; xdotool mouseup 1",
+                    "for n in 1 2 3; do xdotool mousemove --window $W $((WIDTH-186)) $((HEIGHT-27)) mousedown 1; sleep 0.15; xdotool mouseup 1; "
+                    + "for i in $(seq 10); do xdotool search --onlyvisible --name 'online bereitstellen' > /dev/null || break 2; sleep 1; done; done",
                     "wait");
                 string output = host.RunScript(script, 300000);
                 Assert.Contains("PassTo_PDFOnline Fibu/Monatsauswertung", output);
