@@ -51,7 +51,14 @@ namespace Irw.Tests
             Assert.Contains("IrwLauncher.LaunchApp (MdtId 10203) = True\nstarted: 22=2026, 30=10203, 45=RWTelemodulPro, 56=/daten/kanzlei, 69=Torderel.Irw.RWTelemodulPro.User.Open\nIrwLauncher.ServerClosed", output.Replace("\r", string.Empty));
         }
 
-        private string RunServiceHost(string arguments)
+        [Fact]
+        public void ALinkedProgramWhoseTargetNobodyServesEndsInItsRefusal()
+        {
+            string output = this.RunServiceHost("77 30201 2024 /x RWTelemodulPro Torderel.Irw.RWTelemodulPro.User.Open {0badc0de-1111-2222-3333-444455556666}", 1);
+            Assert.Contains("linked program {0badc0de-1111-2222-3333-444455556666}: IrwException: CreateInstance for desired server failed", output);
+        }
+
+        private string RunServiceHost(string arguments, int exitCode = 0)
         {
             string folder = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../examples/ServiceHost"));
             var info = new ProcessStartInfo("mono", "\"" + Path.Combine(folder, "bin/Debug/net48/ServiceHost.exe") + "\" " + arguments)
@@ -65,7 +72,7 @@ namespace Irw.Tests
             {
                 string output = host.StandardOutput.ReadToEnd();
                 Assert.True(host.WaitForExit(120000), "the example did not end");
-                Assert.True(host.ExitCode == 0, output);
+                Assert.True(host.ExitCode == exitCode, output);
                 return output;
             }
         }

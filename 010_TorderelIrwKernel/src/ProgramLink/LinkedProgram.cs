@@ -203,6 +203,11 @@ namespace Torderel.Irw.Kernel.ProgramLink
             // If a type was found, we can pass that type to Activator to instantiate the server.
             try
             {
+                // Off Windows there is no COM to create the class (Mono's attempt ends the process).
+                if (Environment.OSVersion.Platform != PlatformID.Win32NT)
+                {
+                    throw new PlatformNotSupportedException("COM");
+                }
                 Server = (DvDiStrtLib.IDvDiStrtServer) Activator.CreateInstance(serverType);
             }
             catch (Exception e)
