@@ -39,7 +39,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business
             string strOpen = "";
             if (!String.IsNullOrEmpty(strProgId))
             {
-                strOpen = Microsoft.Win32.Registry.GetValue("HKEY_CLASSES_ROOT\\" + strProgId + @"\SHELL\Open\COMMAND", "", " ").ToString();
+                strOpen = Convert.ToString(Microsoft.Win32.Registry.GetValue("HKEY_CLASSES_ROOT\\" + strProgId + @"\SHELL\Open\COMMAND", "", " "));
             }
 
             if (!String.IsNullOrEmpty(strOpen))            
