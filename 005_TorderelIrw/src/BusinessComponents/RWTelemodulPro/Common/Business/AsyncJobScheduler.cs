@@ -57,9 +57,19 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business
 
         internal void CancelAsyncJob(string jobId, bool wait)
         {
+            AsyncJobExecuter jobExecuter = null;
+
             lock (m_SyncRoot)
             {
-                CancelAsyncJobUnlocked(jobId, wait);
+                m_RunningJobExecuters.TryGetValue(jobId, out jobExecuter);
+                CancelAsyncJobUnlocked(jobId, false);
+            }
+
+            // The wait happens after m_SyncRoot is released, because the finishing executer
+            // locks it in jobExecuter_Finished.
+            if (wait && jobExecuter != null)
+            {
+                jobExecuter.WaitForExit();
             }
         }
 
