@@ -94,9 +94,10 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business
         // check if variable should not be returned
         if (s[0] == '~')
         {
-          // A leading '~' skips the format handling. The search below still uses the key with the
+          // A leading '~' skips the format handling. The search below uses the key without the
           // '~'.
           s = s.Substring(1);
+          key = s;
           // this construct returns the whole variable container
           if (string.Compare(s, "AlleVariablen", true) == 0)
           {
@@ -371,6 +372,13 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business
           s = Get(to_eval).ToString();
         }
 
+        g = m.Groups["expression"];
+        if (g != null && g.Success)
+        {
+          object ret = EvalExpression(m_Node.CreateNavigator(), g.Value);
+          s = ret is XPathNodeIterator ? GetXml(g.Value) : Convert.ToString(ret);
+        }
+
         g = m.Groups["xpath"];
         if (g != null && g.Success)
         {
@@ -415,7 +423,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business
     public string Replace(string str)
     {
       //*** handels {}-Variables
-      const string startdelimiter = @"([^\\]\{|^\{)";
+      const string startdelimiter = @"(?<!\\)\{";
       const string enddelimiter = @"\}";
 
       CreateRegex(startdelimiter, enddelimiter, ref s_ReplaceRegex);
