@@ -74,6 +74,22 @@ namespace Irw.Tests
         }
 
         /// <summary>
+        /// A client whose first fiscal year starts late in a month (30 January): its case of February is
+        /// stored as a row of that fiscal year.
+        /// </summary>
+        [Fact]
+        public void ACaseOfAFiscalYearStartingLateInAMonthIsStoredInThatYear()
+        {
+            this.started.Query("INSERT INTO TORDEREL.u_dzs_MdtIdTab (MdtId, BerNr, MandNr, RecyclerNr, Name) VALUES (3, 12, 346, 0, N'Neugründung GmbH');"
+                + " INSERT INTO TORDEREL.u_dzs_MdtWJ (MdtId, WJ, WjBeg, WjEnd) VALUES (3, 20260130, 20260130, 20261231)");
+            string text = string.Format(Case, "850").Replace("12/345/2026", "12/346/2026").Replace("<ZEITRAUM>11</ZEITRAUM>", "<ZEITRAUM>02</ZEITRAUM>");
+
+            Assert.Contains("UStVA-02.xml) = 0", this.started.RunHost("UStVA-02.xml", null, text));
+
+            Assert.Equal(new object[] { 3, 20260130 }, Assert.Single(this.started.Query("SELECT MdtId, WJ FROM TORDEREL.u_tm_Verwaltung WHERE Dateiname = 'UStVA-02.eor'")));
+        }
+
+        /// <summary>
         /// Handing over a stored case again closes its current version with the number of the
         /// delete's transaction and inserts the new version under a later transaction; both
         /// transactions are finished as committed.

@@ -47,7 +47,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business
                             // The loop stops at the first match.
                             for (int day = 1; day < DateTime.DaysInMonth(wj.Value, wjmonat.Value + WjBegDt.Month - 1) && !ret; day++)
                             {
-                                if (WjBegDt.Day <= day && day <= WjEndDt.Day)
+                                if (WjBegDt.Month != WjEndDt.Month || (WjBegDt.Day <= day && day <= WjEndDt.Day))
                                 {
                                     ret = true;
                                 }
@@ -58,11 +58,11 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business
                     // если период квартал
                     if (wjmonat >= 41 && wjmonat <= 44)
                     {
-                        // Quarter codes 41 to 44 become a base of (code - 41) * 3; for example, 43
-                        // gives 6. The calendar months base to base + 2, here 6 to 8, are then
+                        // Quarter codes 41 to 44 become a base of (code - 41) * 3 + 1; for example, 43
+                        // gives 7. The calendar months base to base + 2, here 7 to 9, are then
                         // tested against the start and end months.
                         wjmonat = wjmonat - 41;
-                        wjmonat = wjmonat * 3;
+                        wjmonat = wjmonat * 3 + 1;
 
                         for (int i = 0;  i < 3 && !ret; i++)
                         {
@@ -98,7 +98,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business
                             {
                                 if (wjmonat <= WjEndDt.Month)
                                 {
-                                    for (int day = 1; day < DateTime.DaysInMonth(wj.Value, wjmonat.Value + i) && !ret; day++)
+                                    for (int day = 1; day < DateTime.DaysInMonth(wj.Value, wjmonat.Value) && !ret; day++)
                                     {
                                         if (WjBegDt.Month == WjEndDt.Month)
                                         {
@@ -152,7 +152,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business
                         // This uses the same quarter mapping as above, with the end month shifted
                         // by 12 for the second calendar year.
                         wjmonat = wjmonat - 41;
-                        wjmonat = wjmonat * 3;
+                        wjmonat = wjmonat * 3 + 1;
 
                         for (int i = 0; i < 3 && !ret; i++)
                         {
@@ -160,7 +160,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business
                             {
                                 if ((wjmonat + i) <= WjEndDt.Month + 12)
                                 {
-                                    for (int day = 1; day < DateTime.DaysInMonth(wj.Value, wjmonat.Value + (i % 12) + 1) && !ret; day++)
+                                    for (int day = 1; day < DateTime.DaysInMonth(wj.Value, wjmonat.Value + i) && !ret; day++)
                                     {
                                         if (WjBegDt.Month == WjEndDt.Month)
                                         {
@@ -184,9 +184,9 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business
                             wjmonat = i;
                             if (WjBegDt.Month <= wjmonat)
                             {
-                                if (wjmonat <= WjEndDt.Month)
+                                if (wjmonat <= WjEndDt.Month + 12)
                                 {
-                                    for (int day = 1; day < DateTime.DaysInMonth(wj.Value, wjmonat.Value + (i % 12) + 1) && !ret; day++)
+                                    for (int day = 1; day < DateTime.DaysInMonth(wj.Value, wjmonat.Value) && !ret; day++)
                                     {
                                         if (WjBegDt.Month == WjEndDt.Month)
                                         {
