@@ -201,6 +201,17 @@ namespace Irw.Tests
         }
 
         [Fact]
+        public void OldIniSettingsReadTheirOwnKeyAndNotALongerKeyThatBeginsWithIt()
+        {
+            string ini = Path.Combine(this.directory, "Telemod.ini");
+            File.WriteAllLines(ini, new[] { "[Drucken]", "PDFPfad=/daten/pdf", "Pdf=1", "[Authentisierung]", "Authentisierung2=3" });
+            IniFile file = new IniFile(ini);
+
+            Assert.Equal("1", file.GetString("Drucken", "Pdf", "2", false));
+            Assert.Equal("4", file.GetString("Authentisierung", "Authentisierung", "4", false));
+        }
+
+        [Fact]
         public void IniFileThatCannotBeWrittenNamesTheFileInItsMessage()
         {
             string ini = Path.Combine(this.directory, "Telemod.ini");

@@ -204,11 +204,23 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business
                     continue;
 
                 // Entry found
-                if (line.StartsWith(Entry, StringComparison.OrdinalIgnoreCase))
+                if (IsEntryLine(line, Entry))
                     return ii;
             }
 
             return -1;
+        }
+
+        /// <summary>
+        /// true if the line holds exactly the given entry (followed by '=' or nothing)
+        /// </summary>
+        private static bool IsEntryLine(string line, string Entry)
+        {
+            if (!line.StartsWith(Entry, StringComparison.OrdinalIgnoreCase))
+                return false;
+
+            string rest = line.Substring(Entry.Length).TrimStart();
+            return rest.Length == 0 || rest[0] == '=';
         }
 
         #endregion
@@ -609,7 +621,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business
                     // Only one comment character is removed. "##key=v" leaves "#key=v".
                     string commentEntry = line.Substring(1).Trim();
                     // is it the right entry
-                    if (commentEntry.StartsWith(Entry, StringComparison.OrdinalIgnoreCase))
+                    if (IsEntryLine(commentEntry, Entry))
                     {
                         int pos = commentEntry.IndexOf("=", StringComparison.OrdinalIgnoreCase);
                         // Wert stimmt ebenfalls überein:
@@ -627,7 +639,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business
                     continue;
                 }
                 
-                if (line.StartsWith(Entry, StringComparison.OrdinalIgnoreCase))
+                if (IsEntryLine(line, Entry))
                 {// Entry found -> exit
                     // Replaces the whole line, dropping any trailing comment. When CaseSensitive
                     // is false, the key is written in lower case.
