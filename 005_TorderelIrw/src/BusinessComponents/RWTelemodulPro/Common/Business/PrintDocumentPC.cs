@@ -532,6 +532,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business
 					string fileName = exportNav.GetAttribute("FileNameRunTime","");
 					
 					PdfStruct.strFileName = fileName;
+					printDoc.SetPDFDataObject(PdfStruct);
 				}
 
                 AusgebenPreview(parentWindow, jobdefinition);
@@ -775,6 +776,11 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business
 
                 XPathNavigator nav = jobdefinition.Node.CreateNavigator();
                 XPathNavigator exportnav = nav.SelectSingleNode("./Engines/Engine[contains(@JobType,'" + jobdefinition.Job.ToString() + "')]/Layout/Export");
+                if (exportnav == null)
+                {
+                    Torderel.Framework.Diagnostics.Tracer.Error(Torderel.Framework.Diagnostics.TraceCategories.Default, "ExportCrystal Exportziel nicht gefunden");
+                    return;
+                }
                 string fileName = exportnav.GetAttribute("FileNameRunTime", "");
 		
 				switch (jobdefinition.Job)
@@ -1004,12 +1010,12 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business
                 lOptions &= ~((int)PrintDocumentOptions.psPDO_EnableExport);
                 lOptions &= ~((int)PrintDocumentOptions.psPDO_DisableExport);
                 
-                // A setting of 1 sets both the Enable and the Disable export flags.
+                // A setting of 1 sets the Enable export flag and clears the Disable export flag.
                 if (jobdefinition.PrintManager.Settings.ShowCrystalToolbarExport == 1)
                 {
                     //Enable export under Crystal Reports
                     lOptions |= (int)PrintDocumentOptions.psPDO_EnableExport;
-                    lOptions |= (int)PrintDocumentOptions.psPDO_DisableExport;
+                    lOptions &= ~((int)PrintDocumentOptions.psPDO_DisableExport);
                 }
 
 				// The toolbar attributes and then the diagnostics are applied after the settings
@@ -1021,10 +1027,10 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business
 					string disableprint, disableexportpdf, disableexport;
 					disableprint = navtoolbar.GetAttribute("DisablePrint", "");
 					if (disableprint!="" && disableprint=="1")
-						lOptions &= ~((int)PrintDocumentOptions.psPDO_DisablePrint);
+						lOptions |= (int)PrintDocumentOptions.psPDO_DisablePrint;
 					disableexportpdf = navtoolbar.GetAttribute("DisablePdfExport", "");
 					if (disableexportpdf!="" && disableexportpdf=="1")
-						lOptions &= ~((int)PrintDocumentOptions.psPDO_DisableExportPdf);
+						lOptions |= (int)PrintDocumentOptions.psPDO_DisableExportPdf;
 					disableexport = navtoolbar.GetAttribute("DisableExport", "");
 					if (disableexport!="" && disableexport=="1")
 						lOptions &= ~((int)PrintDocumentOptions.psPDO_EnableExport);
