@@ -165,14 +165,16 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business
             if (myJobDefinition != null && m_PrintService != null)
             {
                 IOlePrintDoc MyPrintDoc = null;
-                // Type 4 adds the payroll tax document and types 1 to 3 add the VAT document. Any
+                // Unless the job is already in the table, type 4 adds the payroll tax document and
+                // types 1 to 3 add the VAT document. Any
                 // other type adds nothing, so the lookup below finds only a document added earlier
                 // for this job.
-                if (iAnmeldungstyp == 4)
+                bool bVorhanden = m_HashtableRGUID.ContainsKey(myJobDefinition.RuntimeGUID);
+                if (!bVorhanden && iAnmeldungstyp == 4)
                 {
                     AddDoc("Lohnsteueranmeldung", "lsta", myJobDefinition);
                 }
-                else if (iAnmeldungstyp == 1 || iAnmeldungstyp == 2 || iAnmeldungstyp == 3)
+                else if (!bVorhanden && (iAnmeldungstyp == 1 || iAnmeldungstyp == 2 || iAnmeldungstyp == 3))
                 {
                     AddDoc("Umsatzsteuervoranmeldung", "ustva", myJobDefinition);
                 }
@@ -401,8 +403,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business
                         string rootPath = szPDFSendName.Substring(0, szPDFSendName.Length - fileName.Length - 1);
                         dlg.FileName = fileName;
                         dlg.InitialDirectory = rootPath;
-                        dlg.ShowDialog();
-                        if (!string.IsNullOrEmpty(dlg.FileName))
+                        if (dlg.ShowDialog() == DialogResult.OK && !string.IsNullOrEmpty(dlg.FileName))
                         {
                             szPDFSendName = dlg.FileName;
                             try
