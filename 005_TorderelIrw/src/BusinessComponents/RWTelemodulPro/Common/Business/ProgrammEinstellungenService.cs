@@ -1706,7 +1706,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business
 			szOutStr = szOutStr.TrimEnd(' ');
 			int i = 0;
 			int n = 0;
-			i = szOutStr.IndexOf("\x08", n, StringComparison.CurrentCulture);
+			i = szOutStr.IndexOf("\x08", n, StringComparison.Ordinal);
 
 			// Each step takes the text up to the next separator and goes on after it. Example:
 			// with szProxyInfo "eor" and szRolle "User", a decrypted "eor<BS>User<BS>abc<BS>"
@@ -1718,7 +1718,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business
 				szInputInfo = szOutStr.Substring(0, n - 1);
 				szOutStr = szOutStr.Substring(n);
 				n = 0;
-				i = szOutStr.IndexOf("\x08", n, StringComparison.CurrentCulture);
+				i = szOutStr.IndexOf("\x08", n, StringComparison.Ordinal);
 			
 				if(i != -1)
 				{
@@ -1726,7 +1726,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business
 					szInputRolle = szOutStr.Substring(0, n - 1);
 					szOutStr = szOutStr.Substring(n);
 					n = 0;
-					i = szOutStr.IndexOf("\x08", n, StringComparison.CurrentCulture);
+					i = szOutStr.IndexOf("\x08", n, StringComparison.Ordinal);
 			
 					// The value needs its own closing separator; a value without one is dropped
 					// even when info and role match.
