@@ -171,6 +171,24 @@ namespace Irw.Tests
             Assert.Empty(this.messages.Messages);
         }
 
+        /// <summary>
+        /// The update check's metadata offers two updates for the program's version: the newer one is offered.
+        /// </summary>
+        [Fact]
+        public void UpdateCheckOffersTheNewestOfTheUpdatesForTheVersion()
+        {
+            ITmEnvironmentService environment = this.root.Services.Get<ITmEnvironmentService>();
+            var metadata = new System.Xml.XmlDocument();
+            metadata.LoadXml("<UPDATE_METADATA><MINIMUM_VERSION>01.00</MINIMUM_VERSION><CURRENT_VERSION>03.00</CURRENT_VERSION>" +
+                "<UPDATE base=\"01.00\"><SIZE>1</SIZE><URL>http://updates.test/files/update-01.exe</URL></UPDATE>" +
+                "<UPDATE base=\"02.00\"><SIZE>2</SIZE><URL>http://updates.test/files/update-02.exe</URL></UPDATE></UPDATE_METADATA>");
+            TMUpdateInfo info = new TMUpdateInfo();
+
+            Assert.Equal(1, environment.GetMatchingUpdate("01.00", metadata, ref info));
+            Assert.Equal("http://updates.test/files/update-02.exe", info.StrUrl);
+            Assert.Equal(2u, info.ISize);
+        }
+
         [Fact]
         public void EricInfoViewListsTheComponentsOfTheEricFolderWithTheirVersions()
         {

@@ -228,7 +228,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business
                         {
                             string strQualifyVersion = string.Empty;
 
-                            nNextVersion = ndUpdate.Attributes.GetNamedItem("base");
+                            nNextVersion = nQualifyUpdate.Attributes.GetNamedItem("base");
                             strQualifyVersion += TrimFormatingChar(nNextVersion.InnerText);
 
                             // Nur das aktuellste Update ist in Frage zu kommen
