@@ -826,8 +826,8 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business
                                 Context tx = null;
                                 context.TransactionDescription = "KontoNotizen";
                                 context2.TransactionDescription = "KontoNotizen";
-                                // Errors from Delete are traced and not rethrown, so result still
-                                // holds the found LfdNr.
+                                // Errors from Delete abort the transaction, are traced and are
+                                // rethrown.
                                 tx = (Context)dataAccessService.StartTransaction(context2);
                                 tx.TransactionDescription = "KontoNotizen";
                                 try
@@ -839,8 +839,10 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business
                                     if (tx != null)
                                     {
                                         dataAccessService.AbortTransaction(tx);
+                                        tx = null;
                                     }
                                     TraceEvent.TraceError(e);
+                                    throw;
                                 }
                                 finally
                                 {
