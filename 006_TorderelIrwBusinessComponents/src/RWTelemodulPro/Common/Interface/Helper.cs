@@ -202,9 +202,18 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface
                         curOldValuePos = 0;
                     }
                     
-                    // The mismatching character is written as is and not retried as the start of a
-                    // new match.
-                    output.Write(charFromStream);
+                    // The mismatching character is retried as the start of a new match and
+                    // otherwise written as is.
+                    if (oldValue != null
+                        && curOldValueLen > 0
+                        && charFromStream == oldValue[0])
+                    {
+                        curOldValuePos = 1;
+                    }
+                    else
+                    {
+                        output.Write(charFromStream);
+                    }
                 }
             }
             // am Ende des Streams noch offene Zeichen schreiben
