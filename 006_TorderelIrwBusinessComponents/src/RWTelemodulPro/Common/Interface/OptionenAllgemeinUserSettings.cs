@@ -32,7 +32,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface
             set
             {
                 this.tmEnvironmentService = value;
-                if ((!this.checkDatenuebergabeDatei && !this.checkDatenuebergabeDatenbank) )
+                if (value != null && (!this.checkDatenuebergabeDatei && !this.checkDatenuebergabeDatenbank) )
                 {
                     string irwDataPath = TmEnvironmentService.GetCurrentIrwDataPath();
                     if (!string.IsNullOrEmpty(irwDataPath))
