@@ -483,6 +483,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface
             if (UserOptionenBerater.RadioAktivierungUebergreifendeVorbelegungGilt)
             {
                 this.radioDatenAusRWProgramm = TorderelOptionenBerater.radioDatenAusRWProgramm;
+                this.radioDatenEinsteuern = TorderelOptionenBerater.radioDatenEinsteuern;
 
                 if (TorderelOptionenBerater.RadioDatenEinsteuern)
                 {
@@ -540,6 +541,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface
             {
                 //respektiere die Benutzereinstellungen
                 this.radioDatenAusRWProgramm = UserOptionenBerater.radioDatenAusRWProgramm;
+                this.radioDatenEinsteuern = UserOptionenBerater.radioDatenEinsteuern;
 
                 // The same copy as above, but from the user's object.
                 if (UserOptionenBerater.RadioDatenEinsteuern)
