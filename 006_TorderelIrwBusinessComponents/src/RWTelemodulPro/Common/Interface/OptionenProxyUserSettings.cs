@@ -196,7 +196,8 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface
             return new OptionenProxyUserSettings
             {               
                 strProxyAdresse = this.strProxyAdresse,
-                strProxyPasswort = this.strProxyPasswort,
+                strProxyPasswort = this.StrProxyPasswort,
+                tmVerwaltungPw = this.tmVerwaltungPw,
                 checkHttpProxyVerwenden = this.checkHttpProxyVerwenden,
                 strProxyUser = this.strProxyUser,
                 strProxyPort = this.strProxyPort,
