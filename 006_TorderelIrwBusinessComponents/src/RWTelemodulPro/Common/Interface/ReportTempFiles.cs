@@ -97,9 +97,10 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface
         {
             if (string.IsNullOrEmpty(filename))
             {
-                // Takes tick count padded to at least 8 digits and keeps the first 8; a negative
-                // count keeps its minus sign.
-                filename = Environment.TickCount.ToString("00000000", CultureInfo.InvariantCulture).Substring(0, 8);
+                // Takes tick count padded to at least 8 digits and keeps the last 8, the
+                // fast-changing ones.
+                string ticks = Environment.TickCount.ToString("00000000", CultureInfo.InvariantCulture);
+                filename = ticks.Substring(ticks.Length - 8);
             }
             if (string.IsNullOrEmpty(extention))
             {
