@@ -890,7 +890,7 @@ public sealed class TmVerwaltungSmart : Torderel.Irw.Kernel.SmartDataObject, ITm
 		
 		public ITmVerwaltung Clone() 
 		{
-			return new TmVerwaltungSmart();
+			return Copy();
 		}
 		
 		/// <summary>
