@@ -56,7 +56,10 @@ namespace Torderel.Irw.BusinessComponents.Telemodul.Common.Interface
 		[GeneratedCode("Cockpit", "")]
 		public ITmVerwaltungList Clone()
 		{
-			return new TmVerwaltungSmartList();
+			TmVerwaltungSmartList list = new TmVerwaltungSmartList();
+			for (int i = 0, count = Count; i < count; ++i)
+				list.Add(this[i]);
+			return list;
 		}
 
 		/// <summary>Returns a deep copy of the current list.</summary>
