@@ -134,8 +134,8 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Presentation
       // Load trusts Controller to be set by now; with NotPresentBehavior.CreateNew the dependency
       // is built when none is registered, so it is expected to be non-null here.
       this.checkBoxDatenEinsteuern.Checked = this.Controller.UserSettingsDataMandant.CheckBoxDatenEinsteuern;
-      // The enabled state of the client fields is not set from this stored value during load,
-      // since its handler is detached; it only changes on a later toggle.
+      // The enabled state of the client fields is applied from this stored value further below,
+      // since its handler is detached while the value is loaded.
       this.checkBoxAktivierungUebergreifendeVorbelegungGilt.Checked = this.Controller.UserSettingsDataMandant.CheckBoxAktivierungUebergreifendeVorbelegungGilt;
       this.textBoxMandantVorname.Text = this.Controller.UserSettingsDataMandant.StrMandantVorname;
       this.textBoxMandantName.Text = this.Controller.UserSettingsDataMandant.StrMandantName;
@@ -145,6 +145,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Presentation
       // Visibility is set explicitly because the handler that normally does it is detached while
       // the stored value is loaded.
       this.SetGroupBoxMandantVisible();
+      this.checkBoxAktivierungUebergreifendeVorbelegungGilt_CheckedChanged(this, EventArgs.Empty);
 
       // Refresh
       #region Hinzugefuegt fuer Update : Auf Änderung warten
