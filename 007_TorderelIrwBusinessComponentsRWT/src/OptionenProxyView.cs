@@ -100,9 +100,17 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Presentation
 
         private void checkBoxHttpProxyVerwenden_CheckedChanged(object sender, EventArgs e)
         {
-            // This runs with the handlers attached, so clearing or refilling the boxes raises
-            // TextChanged and writes those values to the stored settings.
+            // The text handlers are detached while the boxes are cleared or refilled, so that does
+            // not write those values to the stored settings.
+            textBoxProxyAdresse.TextChanged -= textBoxProxyAdresse_TextChanged;
+            textBoxProxyPasswort.TextChanged -= textBoxProxyPasswort_TextChanged;
+            textBoxProxyPort.TextChanged -= textBoxProxyPort_TextChanged;
+            textBoxProxyUser.TextChanged -= textBoxProxyUser_TextChanged;
             SetDependendProxyFields();
+            textBoxProxyAdresse.TextChanged += textBoxProxyAdresse_TextChanged;
+            textBoxProxyPasswort.TextChanged += textBoxProxyPasswort_TextChanged;
+            textBoxProxyPort.TextChanged += textBoxProxyPort_TextChanged;
+            textBoxProxyUser.TextChanged += textBoxProxyUser_TextChanged;
 
             Controller.UserSettingsDataProxy.CheckHttpProxyVerwenden = checkBoxHttpProxyVerwenden.Checked;
         }
