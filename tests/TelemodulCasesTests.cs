@@ -47,6 +47,23 @@ namespace Irw.Tests
             Assert.Empty(this.messages.Messages);
         }
 
+        /// <summary>
+        /// A case file cut off while it was written: loading it leaves the case unloaded (the questions its loading asks
+        /// are cancelled) and the welcome screen goes on.
+        /// </summary>
+        [Fact]
+        public void AnXmlCaseCutOffIsNotLoaded()
+        {
+            WelcomeWorkItem welcome = this.NewWelcome();
+            string file = this.WriteCase("Fall.xml", "9181");
+            File.WriteAllText(file, File.ReadAllText(file, Latin1).Substring(0, 300), Latin1);
+
+            AnswerWhile(view => view.Controls.OfType<Button>().Single(b => b.Text == "Abbrechen").PerformClick(), () => this.Choose(welcome, file));
+
+            Assert.Null(welcome.State[StateFilename]);
+            Assert.Null(welcome.State[StateDataLoaded]);
+        }
+
         [Fact]
         public void CryptActionStoresTheCaseEncryptedAndDeCryptWritesItInTheEncodingItDeclares()
         {

@@ -645,13 +645,13 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                     this.hasSteuernummer = !string.IsNullOrEmpty(myTaxData.GetSteuernummer());
                     this.hasMandantennummer = ValidKundeninfo(myTaxData);
 
+                    this.m_MandantennummerCanceled = this.canceledKundeninfoFiles.Contains(filename);
+
                     // only ask once
                     if (!this.canceledKundeninfoFiles.Contains(filename))
                     {
                         this.canceledKundeninfoFiles.Add(filename);
                     }
-
-                    this.m_MandantennummerCanceled = this.canceledKundeninfoFiles.Contains(filename);
                 }
 
                 if (filename.Contains(".xml"))
@@ -672,6 +672,10 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                         this.m_MandantennummerCanceled = this.canceledKundeninfoFiles.Contains(filename);
                     }
                     catch (System.IO.IOException exc)
+                    {
+                        this.eric_ShowMsgBox(0, exc.Message, Resource.WelcomeWorkItem_DoUpdate_TM_DÜ_Rechnungswesen, 0x0010);
+                    }
+                    catch (XmlException exc)
                     {
                         this.eric_ShowMsgBox(0, exc.Message, Resource.WelcomeWorkItem_DoUpdate_TM_DÜ_Rechnungswesen, 0x0010);
                     }
@@ -833,6 +837,8 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                 catch (System.Runtime.InteropServices.COMException exc)
                 {
                     Console.WriteLine(Resource.WelcomeWorkItem_Validiere_Unexpected_COM_exception__ + exc.Message);
+                    meldung = exc.Message;
+                    numErrors = exc.ErrorCode;
                 }
 
                 if (ericCheck != 0)
