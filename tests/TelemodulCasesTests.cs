@@ -118,6 +118,30 @@ namespace Irw.Tests
             Assert.StartsWith("%PDF", File.ReadAllText(Path.Combine(this.directory, "Fall_gesendet.pdf")));
         }
 
+        /// <summary>
+        /// The ELSTER stick chosen on a machine without its driver: its certificate cannot be opened, so the case is
+        /// not sent.
+        /// </summary>
+        [Fact]
+        public void TransferWithAnElsterStickWhoseDriverIsMissingSendsNothing()
+        {
+            this.SaveSettings<OptionenVerfahrenUserSettings>("OptionenVerfahrenUserSettings.Prg", "UserRWT", s =>
+            {
+                s.RadioUebermittlungsVerfahrenNeu = 2;
+                s.RadioUebermittlungsProtokollNeu = 1;
+                s.RadioAuthentifizierungsart = 1;
+                s.StrAuthentifizierungartElsterStick = "GuDStarSignUSBTokenFuerELSTER";
+            });
+            this.SaveSettings<OptionenAllgemeinEorSettings>("OptionenAllgemeinUserSettings.Eor", "KanzleiRWT", s => s.CheckBeiJederUebermittlungNachUpdatesSuchen = false);
+            WelcomeWorkItem welcome = this.NewWelcome();
+            string file = this.WriteCase("Fall.xml", "9181");
+            this.Choose(welcome, file);
+
+            AnswerWhile(view => Fill(view, "1234"), () => this.Execute(Transfer));
+
+            Assert.DoesNotContain("Transferticket", File.ReadAllText(file, Latin1));
+        }
+
         [Fact]
         public void ResetTakesTheTicketBackAndTheTaxNumberOfAnOfficeOfTheDirectoryAndTheClientInfoChangeTheCase()
         {

@@ -55,8 +55,8 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                     bool flag1 = false;
                     try
                     {
-                        // A thrown exception here leaves eric_ret at 0, so flow goes on as if the
-                        // open had succeeded, with hToken still -1.
+                        // A thrown exception here sets eric_ret to 900000000, so the open is
+                        // treated as failed.
                         eric_ret = this.OnEricGetHandleToCertificate(this.m_PIN, ref hToken, ref iInfo_Pin_Required, ref optionenAlle);
                     }
                     catch (Exception)
@@ -66,6 +66,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                         // instead. The forced variant ignores the "show messages" options, so the
                         // user always gets one of the two.
                         this.eric_ShowMsgBoxForced(900000000L, text, Resource.WelcomeWorkItem_DoUpdate_TM_DÜ_Rechnungswesen, 16);
+                        eric_ret = 900000000;
                     }
                     if (eric_ret == 0)
                     {
@@ -284,12 +285,15 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                         {
                             // Fallback to the installer's last-used source in HKCU. The value
                             // loses its first 4 and last 12 characters. A missing value (null) or
-                            // one shorter than 16 characters throws here.
+                            // one shorter than 16 characters is skipped.
                             string registry = this.ReadRegistry("Software\\Microsoft\\Installer\\Products\\9F319939431FE9E48B97EB76556B9925\\SourceList", "LastUsedSource");
-                            str = registry;
-                            str = str.Substring(4, str.Length - 4);
-                            str = str.Substring(0, str.Length - 12);
-                            path = str + szLibFile;
+                            if (registry != null && registry.Length >= 16)
+                            {
+                                str = registry;
+                                str = str.Substring(4, str.Length - 4);
+                                str = str.Substring(0, str.Length - 12);
+                                path = str + szLibFile;
+                            }
                         }
                         // Last fallback: the DLL folder from an INI file in the program directory.
                         if (!File.Exists(path))
