@@ -485,50 +485,6 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                                 // After this point sw is not disposed in finally. The
                                 // XmlTextWriter is never closed either.
                                 sw = null;
-
-                                Cursor myCursor = Cursor.Current;
-                                // Files are moved or deleted before the batch write happens. A
-                                // failed write afterwards leaves the source file already moved or
-                                // gone.
-                                if (this.myOptionenAlle.OptionenAllgemein.CheckDatenuebergabeDatenbank)
-                                {
-                                    try
-                                    {
-                                        // RadioQuelldateien 1 moves the file to the backup folder.
-                                        // A file with the same name there is deleted first,
-                                        // because File.Move does not overwrite.
-                                        if (this.myOptionenAlle.OptionenPfade.RadioQuelldateien == 1)
-                                        {
-                                            // Verschiebe die Datei in ein anderes Verzeichnis
-                                            string newFileName = this.myOptionenAlle.OptionenPfade.StrSichernNachQuelldateien + "\\" + importierterFall.Dateiname;
-                                            if (File.Exists(newFileName))
-                                            {
-                                                File.Delete(newFileName);
-                                            }
-
-                                            File.Move(filename, newFileName);
-                                        }
-
-                                        // RadioQuelldateien 2 deletes the source file. Any other
-                                        // value leaves it where it is.
-                                        if (this.myOptionenAlle.OptionenPfade.RadioQuelldateien == 2)
-                                        {
-                                            // Loesche die Datei auf der Platte
-                                            File.Delete(filename);
-                                        }
-                                    }
-                                    catch (IOException eIOEx)
-                                    {
-                                        // The cursor saved before the move is restored so the wait
-                                        // cursor does not stay after the error message.
-                                        if (myCursor != null)
-                                        {
-                                            Cursor.Current = myCursor;
-                                        }
-
-                                        eric_ShowMsgBox(0L, eIOEx.Message, Resource.WelcomeWorkItem_DoUpdate_TM_DÜ_Rechnungswesen, 16);
-                                    }
-                                }
                             }
                             finally
                             {
@@ -548,14 +504,63 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                                 // zeige Warnung bei nicht Aendern/Löschen aenderbarer(er) Records an
                                 eric_ShowMsgBoxForced(0L, "Fall konnte nicht importiert werden.", Resource.WelcomeWorkItem_DoUpdate_TM_DÜ_Rechnungswesen, 16416);
                             }
+                            else
+                            {
+                                Cursor myCursor = Cursor.Current;
+                                // Files are moved or deleted only after every case was written.
+                                if (this.myOptionenAlle.OptionenAllgemein.CheckDatenuebergabeDatenbank)
+                                {
+                                    foreach (string filename in listOfImportedFaelle)
+                                    {
+                                        try
+                                        {
+                                            // RadioQuelldateien 1 moves the file to the backup folder.
+                                            // A file with the same name there is deleted first,
+                                            // because File.Move does not overwrite.
+                                            if (this.myOptionenAlle.OptionenPfade.RadioQuelldateien == 1)
+                                            {
+                                                // Verschiebe die Datei in ein anderes Verzeichnis
+                                                string newFileName = this.myOptionenAlle.OptionenPfade.StrSichernNachQuelldateien + "\\" + Path.GetFileName(filename);
+                                                if (File.Exists(newFileName))
+                                                {
+                                                    File.Delete(newFileName);
+                                                }
+
+                                                File.Move(filename, newFileName);
+                                            }
+
+                                            // RadioQuelldateien 2 deletes the source file. Any other
+                                            // value leaves it where it is.
+                                            if (this.myOptionenAlle.OptionenPfade.RadioQuelldateien == 2)
+                                            {
+                                                // Loesche die Datei auf der Platte
+                                                File.Delete(filename);
+                                            }
+                                        }
+                                        catch (IOException eIOEx)
+                                        {
+                                            // The cursor saved before the move is restored so the wait
+                                            // cursor does not stay after the error message.
+                                            if (myCursor != null)
+                                            {
+                                                Cursor.Current = myCursor;
+                                            }
+
+                                            eric_ShowMsgBox(0L, eIOEx.Message, Resource.WelcomeWorkItem_DoUpdate_TM_DÜ_Rechnungswesen, 16);
+                                        }
+                                    }
+                                }
+                            }
                         }
                         catch (DBConcurrencyException DBSSEx)
                         {
                             Tracer.Information(TraceCategories.Default, "SuSaWorkItem.UpdateKontoNotizDB: " + DBSSEx.Message);
+                            eric_ShowMsgBoxForced(0L, "Fall konnte nicht importiert werden. " + DBSSEx.Message, Resource.WelcomeWorkItem_DoUpdate_TM_DÜ_Rechnungswesen, 16416);
                         }
                         catch (UpdateDataIrwException UUEx)
                         {
                             Tracer.Information(TraceCategories.Default, "SuSaWorkItem.UpdateKontoNotizDB: " + UUEx.Message);
+                            eric_ShowMsgBoxForced(0L, "Fall konnte nicht importiert werden. " + UUEx.Message, Resource.WelcomeWorkItem_DoUpdate_TM_DÜ_Rechnungswesen, 16416);
                         }
 
                         // Alle zu aendernden Datensätze in der Liste Anzeigen einfuegen.
