@@ -134,7 +134,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
 
                     myDocument.LoadXml(myXml);
                     myTaxData.XmlDocumentTorderel = myDocument;
-                    filenname = list[index].Dateiname;
+                    filenname = index >= 0 ? list[index].Dateiname : filenname;
 
                     myTaxData.PdfBlob = (byte[])blob[0].PdfBlob;
                     myTaxData.RtfBlob = (byte[])blob[0].RtfBlob;
@@ -143,7 +143,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                 {
                     // Datei ... in Mandant ... beschädigt
 
-                    string myTxt = "Datei/Fall " + list[index].LfdNr + "in Mandant " + list[index].MdtId + "beschädigt. Fehler in Methode TmSelectionFallLoaded";
+                    string myTxt = "Datei/Fall " + (index >= 0 ? (object)list[index].LfdNr : e.Fall) + "in Mandant " + (index >= 0 ? (object)list[index].MdtId : p.MdtId) + "beschädigt. Fehler in Methode TmSelectionFallLoaded";
 
                     var myButton = MessageBoxButtons.OK;
                     var myMessageboxIcon = MessageBoxIcon.Hand;
