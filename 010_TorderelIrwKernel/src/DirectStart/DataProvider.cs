@@ -133,14 +133,11 @@ namespace Torderel.Irw.Kernel.DirectStart
 		{
 			get
 			{
-				// Read as int and then narrowed, so a year must be stored as a boxed int; a boxed
-				// short would fail the unboxing cast.
-				return (short) GetIntVal(22);
+				// The year is a short, as the setter stores it and the server asks for it (GetOBSHORT 22).
+				return GetInt16Classifier(22, DirectStartClassifier);
 			}
 			set
 			{
-				// The setter stores a boxed short, which the int-reading getter cannot unbox, so a
-				// value set here does not read back through Jahr.
 				this[22] = value;
 			}
 		}
