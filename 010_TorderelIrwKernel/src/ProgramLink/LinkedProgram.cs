@@ -243,7 +243,8 @@ namespace Torderel.Irw.Kernel.ProgramLink
         public virtual void OnServerClosed(object sender, EventArgs e)
         {
             // only close this connection if the current client instance caused that event.
-            if (sender == client.ClientHandler)
+            ProgramLinkClient currentClient = client;
+            if (currentClient != null && sender == currentClient.ClientHandler)
             {
                 ReleaseObjects(false);
             }
