@@ -80,7 +80,9 @@ namespace Torderel.Irw.Kernel.ProgramLink
             }
             else
             {
-                hRC = System.Runtime.InteropServices.Marshal.QueryInterface(System.Runtime.InteropServices.Marshal.GetIUnknownForObject(server), ref riid, out ppv);
+                IntPtr pUnknown = System.Runtime.InteropServices.Marshal.GetIUnknownForObject(server);
+                hRC = System.Runtime.InteropServices.Marshal.QueryInterface(pUnknown, ref riid, out ppv);
+                System.Runtime.InteropServices.Marshal.Release(pUnknown);
             }
 
             // Nonnegative HRESULTs are success codes, so S_FALSE-style results also complete the
@@ -299,7 +301,12 @@ namespace Torderel.Irw.Kernel.ProgramLink
         {
             // Clearing the selected factory first makes ClassifierRot return null even if revoking
             // below fails.
+            ProgramLinkClassFactory chosenFactory = theProgramLinkClassFactory;
             theProgramLinkClassFactory = null;
+            if (chosenFactory != null)
+            {
+                chosenFactory.RevokeMe();
+            }
             if (theProgramLinkClassFactories != null)
             {
                 foreach (ProgramLinkClassFactory factory in theProgramLinkClassFactories.Values)
