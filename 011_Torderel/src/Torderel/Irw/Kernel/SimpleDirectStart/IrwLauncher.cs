@@ -243,9 +243,10 @@ namespace Torderel.Irw.Kernel.SimpleDirectStart {
           matchingObj = (IDvDiStrtServer)ccoItem.CompareOB(client, CompId, Version, LogName, out result);
 
           // Stops at the first manager that both reports 1 and returns a server; otherwise
-          // matchingObj holds the last result, which may be null.
+          // matchingObj is reset to null.
           if (result == 1 && matchingObj != null)
             break;
+          matchingObj = null;
         }
       }
       return matchingObj;
