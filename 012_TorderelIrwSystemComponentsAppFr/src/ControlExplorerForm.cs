@@ -689,7 +689,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Diagnostics
         /// </summary>
         private void LinkLabelFindActiveControlLinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            FindAndSelectActiveControl(treeViewControls.TopNode);
+            FindAndSelectActiveControl(treeViewControls.Nodes.Count > 0 ? treeViewControls.Nodes[0] : null);
         }
 
         /// <summary>
