@@ -45,8 +45,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Diagnostics
             extendedGridDerivatLockConditions.RowAlternateBackColor = Color.FromArgb(216, 231, 190);
             extendedGridDerivatLockConditions.SelectionBackColor = Color.FromArgb(165, 200, 130);
 
-            // Resolved once here; later code null-checks it, yet the Load and Refresh handlers
-            // read CurrentDerivat without a check.
+            // Resolved once here; null when no manager is registered, which later code checks.
             useCaseLockingManager =
                 this.parentWorkItem.Services.Get<IUseCaseLockingManager>();
 
@@ -87,7 +86,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Diagnostics
         /// </summary>
         void DerivatLocksFormLoad(object sender, EventArgs e)
         {
-            if (useCaseLockingManager.CurrentDerivat != null)
+            if (useCaseLockingManager != null && useCaseLockingManager.CurrentDerivat != null)
                 textBoxCurrentDerivat.Text = useCaseLockingManager.CurrentDerivat;
             // The grid must be filled before InitWelcomeText, which counts its rows.
             InitExtendedGridDerivatLocks();
@@ -99,7 +98,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Diagnostics
         /// </summary>
         void ButtonRefreshClick(object sender, EventArgs e)
         {
-            if (useCaseLockingManager.CurrentDerivat != null)
+            if (useCaseLockingManager != null && useCaseLockingManager.CurrentDerivat != null)
                 textBoxCurrentDerivat.Text = useCaseLockingManager.CurrentDerivat;
             InitExtendedGridDerivatLocks();
             InitWelcomeText();
@@ -136,7 +135,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Diagnostics
         {
             // An empty text box is ignored, so the current variant can never be set to an empty
             // string.
-            if (!string.IsNullOrEmpty(textBoxCurrentDerivat.Text))
+            if (useCaseLockingManager != null && !string.IsNullOrEmpty(textBoxCurrentDerivat.Text))
             {
                 useCaseLockingManager.CurrentDerivat = textBoxCurrentDerivat.Text;
                 // Reloads with the new variant so both the lock list and the count match it.
