@@ -187,6 +187,23 @@ namespace Irw.Tests
         }
 
         [Fact]
+        public void DiagnosticsSettingsSurviveASave()
+        {
+            string file = DiagnosticsSettings.GetSettingsFile();
+            try
+            {
+                new DiagnosticsSettings { UseRuntimeObjectExplorer = false }.Save();
+                var loaded = new DiagnosticsSettings();
+                loaded.Load();
+                Assert.False(loaded.UseRuntimeObjectExplorer);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
         public void StartPageLayoutsPlaceThePanels()
         {
             Type builderType = typeof(StartPagePanel).Assembly.GetType("Torderel.Irw.SystemComponents.AppFrame.Presentation.StartPage.TableLayoutBuilder", true);

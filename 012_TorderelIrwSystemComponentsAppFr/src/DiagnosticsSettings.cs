@@ -44,6 +44,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Diagnostics
 			: base()
 		{
 			this.Revision = 0;
+			this.Version = CurrentVersion;
 			// These are the defaults that stay in effect when no file exists, the file is
 			// unreadable, or its version does not match.
 			this.UseRuntimeObjectExplorer = true;
@@ -83,6 +84,8 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Diagnostics
 					{
 						// A file that cannot be deserialized is deleted, so later loads fall back
 						// to the defaults.
+						iStream.Close();
+						iStream = null;
 						settingsFile.Delete();
 					}
 				}
