@@ -105,6 +105,11 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Diagnostics
 		/// <param name="e">The <see cref="EventArgs"/> instance containing the event data.</param>
         private void ButtonExportToClipboardClick(object sender, EventArgs e)
         {
+            if (this.loadedPlugIns == null || this.loadedPlugIns.Count == 0)
+            {
+                return;
+            }
+
             var builder = new StringBuilder();
             foreach (var plugIn in this.loadedPlugIns.Keys)
             {
