@@ -44,7 +44,9 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Diagnostics
             // null.
             this.messageManager = this.parentWorkItem.Services.Get<IMessageManager>();
 
-            var messageObject = this.messageManager.GetMessageObject("MyDummyMessageObject");
+            var messageObject = this.messageManager != null
+                ? this.messageManager.GetMessageObject("MyDummyMessageObject")
+                : null;
             if (messageObject != null)
             {
                 var textObject = messageObject.Text;
@@ -351,9 +353,12 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Diagnostics
             this.comboBoxProviders.BeginUpdate();
             this.comboBoxProviders.Items.Clear();
 
-            foreach (string key in this.messageManager.MessageProviders.Keys)
+            if (this.messageManager != null)
             {
-                this.comboBoxProviders.Items.Add(key);
+                foreach (string key in this.messageManager.MessageProviders.Keys)
+                {
+                    this.comboBoxProviders.Items.Add(key);
+                }
             }
 
             this.comboBoxProviders.EndUpdate();
