@@ -341,6 +341,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Diagnostics
                             }
 
                             msg.message = RdwFrame;
+                            Marshal.StructureToPtr(msg, lParam, false);
                         }
                     }
                 }
@@ -362,7 +363,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Diagnostics
                         winScopeDict.Clear();
                     }
 
-                    winScopeDict = null;
+                    winScopeDict = new Dictionary<MsgKey, TraceScope>();
 
                     this.parent = null;
                 }
