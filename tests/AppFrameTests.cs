@@ -204,6 +204,18 @@ namespace Irw.Tests
         }
 
         [Fact]
+        public void PropertyGridFormListsAListHoldingNull()
+        {
+            Type type = typeof(DiagnosticsSettings).Assembly.GetType("Torderel.Irw.SystemComponents.AppFrame.Diagnostics.PropertyGridForm", true);
+            using (var form = (Form)Activator.CreateInstance(type, new Torderel.Framework.WorkItemModel.WorkItem(), new System.Collections.ArrayList { "a", null }))
+            {
+                type.GetMethod("InitForm", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, null);
+                var grid = (Torderel.Framework.Windows.Controls.ExtendedGrid)type.GetField("extendedGrid", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+                Assert.Equal(2, grid.GetRows().Count);
+            }
+        }
+
+        [Fact]
         public void StartPageLayoutsPlaceThePanels()
         {
             Type builderType = typeof(StartPagePanel).Assembly.GetType("Torderel.Irw.SystemComponents.AppFrame.Presentation.StartPage.TableLayoutBuilder", true);

@@ -300,7 +300,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Diagnostics
 				dt.Columns.Add("Type", typeof(string));
 				while (collectionEnumerator.MoveNext())
 				{
-					dt.Rows.Add(collectionEnumerator.Current, collectionEnumerator.Current.GetType().ToString());
+					dt.Rows.Add(collectionEnumerator.Current, collectionEnumerator.Current != null ? collectionEnumerator.Current.GetType().ToString() : String.Empty);
 				}
 				ds.Tables.Add(dt);
 				extendedGrid.DataSource = ds;
