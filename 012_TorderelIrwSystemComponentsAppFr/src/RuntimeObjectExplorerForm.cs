@@ -45,6 +45,11 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Diagnostics
                 propertyGrid = null;
             }
 
+            if (disposing)
+            {
+                parentWorkItem.Terminated -= OnParentWorkItemTerminated;
+            }
+
             if (disposing && (components != null))
             {
                 components.Dispose();
