@@ -222,11 +222,12 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Diagnostics
 
             traceItemContent.AppendLine();
 
-            // Each selected item is written with the details pane text, and the pane shows only
-            // the first selected item. When several items are selected, the same details text is
-            // repeated for each one.
+            // Each selected item is written with its own details text, built in the details pane.
+            // Afterwards the pane shows the first selected item again.
             foreach (ListViewItem lvi in listViewTrace.SelectedItems)
             {
+                ShowDetails(lvi.Tag as TraceItem);
+
                 // Output Selected TraceItem
                 traceItemContent.AppendLine();
                 traceItemContent.AppendLine("Selected TraceItem:");
@@ -243,6 +244,8 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Diagnostics
                 traceItemContent.AppendLine();
                 traceItemContent.AppendLine("------------------------------------------------------------------------------");
             }
+
+            ShowDetails(listViewTrace.SelectedItems.Count > 0 ? listViewTrace.SelectedItems[0].Tag as TraceItem : null);
 
             Clipboard.Clear();
             Clipboard.SetText(traceItemContent.ToString());
