@@ -68,10 +68,10 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Diagnostics {
 
 			if(sizeInMegabytes > 0) {
 				try {
-					// A left shift by 20 multiplies by 1,048,576, so 100 MB becomes 104,857,600
-					// bytes. Inputs of 2048 MB or more overflow int, and the negative capacity
-					// makes the List constructor throw into the catch below.
-					int bytesToEat = sizeInMegabytes << 20;
+					// Multiplying by 1,048,576 (1 << 20) gives the bytes, so 100 MB becomes 104,857,600
+					// bytes. Inputs of 2048 MB or more overflow int, and the checked multiplication
+					// throws into the catch below.
+					int bytesToEat = checked(sizeInMegabytes * (1 << 20));
 	
 					// Only the capacity is reserved and no elements are added; the backing array
 					// is what occupies the memory, and it lives as long as the list stays in
