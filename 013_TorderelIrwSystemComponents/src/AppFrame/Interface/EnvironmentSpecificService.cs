@@ -172,9 +172,9 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Interface
                         MainVersionBasis = cd2.MainVersion;
                         BuildNumberBasis = cd2.BuildNumber;
                         CompVersionBasis = cd2.CompVersion;
-                        // This writes ProductNameDerivat, not ProductNameBasis, so
-                        // GetProductNameBasis keeps whatever was set before. The derivat read
-                        // below overwrites this value when it finds a component.
+                        // This writes ProductNameBasis and also ProductNameDerivat as a default.
+                        // The derivat read below overwrites the derivat value when it finds a component.
+                        ProductNameBasis = cd2.ProductName;
                         ProductNameDerivat = cd2.ProductName;
                         ProductVersionBasis = cd2.ProductVersion;
 
