@@ -381,7 +381,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Interface
 
         protected virtual void OnMdiChildActivated(object sender, EventArgs e)
         {
-            if (this.setup.BugfixMdiChildMemoryLeak)
+            if (this.setup != null && this.setup.BugfixMdiChildMemoryLeak)
             {
                 OnBugfixMdiChildMemoryLeak(this.shellForm);
             }
@@ -664,7 +664,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Interface
             // The startup behavior changes as follows:
             // 1st: ProgramLinkStartEventArgs are being taken from the MainWorkItemBaseSetup
 
-            if (this.setup.UseStartParam && this.setup.StartArgs != null)
+            if (this.setup != null && this.setup.UseStartParam && this.setup.StartArgs != null)
             {
                 // The flag marks that these arguments came from configuration and not from a
                 // ProgramLink connection.
@@ -781,7 +781,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Interface
         {
             if (eventArgs != null && eventArgs.Data != null)
             {
-                if (this.setup.ShowStartParam)
+                if (this.setup != null && this.setup.ShowStartParam)
                 {
                     this.ShowProgramLinkEventArgs(eventArgs.Data, "ProgramLink Start-Args");
                 }
@@ -874,7 +874,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Interface
 
         private void ShowProgramLinkEventArgs(object args, string text)
         {
-            if (this.setup.ShowStartParam && text != null)
+            if (this.setup != null && this.setup.ShowStartParam && text != null)
             {
                 using (var startParamDialog = new PropertyGridForm(args))
                 {
