@@ -172,9 +172,13 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Interface
 
                 if (disposing) {
                     if (this.waitForm != null && this.waitForm.IsHandleCreated) {
-                        // Called on the disposing thread, not through the synchronization context;
-                        // errors of the InvalidOperationException kind end up in the trace.
-                        this.CloseWaitForm(this.waitForm);
+                        // Sent to the form thread through the synchronization context while it is
+                        // alive; errors of the InvalidOperationException kind end up in the trace.
+                        if (this.syncContext != null && this.waitFormThread != null && this.waitFormThread.IsAlive) {
+                            this.syncContext.Send(this.CloseWaitForm, null);
+                        } else {
+                            this.CloseWaitForm(this.waitForm);
+                        }
                     }
                 }
 
