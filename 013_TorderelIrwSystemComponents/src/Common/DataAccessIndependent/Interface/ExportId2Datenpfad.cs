@@ -114,8 +114,14 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessIndependent.Interface
 		/// <returns>The <see cref="int"/>.</returns>
 		public override int GetHashCode()
 		{
-			// This hash is reference-based and does not follow Equals.
-			return base.GetHashCode();
+			// This hash follows Equals by combining the path and the id.
+			unchecked
+			{
+				int hash = 17;
+				hash = (hash * 23) + (this.exportDatenpfad?.GetHashCode() ?? 0);
+				hash = (hash * 23) + (this.exportDatenpfadId?.GetHashCode() ?? 0);
+				return hash;
+			}
 		}
 	}
 }
