@@ -214,8 +214,8 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessIndependent.Interface
 		/// <returns>The <see cref="object"/>.</returns>
 		public object Clone()
 		{
-			// Only the list reference is copied. The clone and the original share one list and the
-			// same ExportId2Datenpfad entries, so adding to one also changes the other.
+			// The list and its entries are copied, so adding, removing or changing paths in one does not
+			// change the other.
 			var clone = new OptionenExportAuswertungenUserSettings()
 			{
 				checkFilenameAdd = this.checkFilenameAdd,
@@ -223,7 +223,7 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessIndependent.Interface
 				checkFileWriteOver = this.checkFileWriteOver,
 				checkAlleExportAuswertungsgruppen = this.checkAlleExportAuswertungsgruppen,
 				versionExportAuswertungenSettings = this.versionExportAuswertungenSettings,
-				listExportAuswertungsDatenpfad = this.listExportAuswertungsDatenpfad,
+				listExportAuswertungsDatenpfad = this.listExportAuswertungsDatenpfad?.Select(e => (ExportId2Datenpfad)e.Clone()).ToList(),
 			};
 
 			return clone;
