@@ -93,7 +93,10 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Presentation
       // The host must exist before the menu template is created and attached to this view.
       this.CreateHost();
       this.CreateContextMenuControl(StartPageView.contextMenuKey);
-      commandBarHost.AttachContextMenu(this, StartPageView.contextMenuKey);
+      if (commandBarHost != null)
+      {
+        commandBarHost.AttachContextMenu(this, StartPageView.contextMenuKey);
+      }
 
       // Panel names become the workspace keys in the WorkItem, so they must stay distinct.
       panelList = new List<StartPagePanel>
