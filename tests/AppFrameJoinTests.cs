@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using System.Xml.Linq;
 using System.Xml.Serialization;
 using Torderel.Framework.ActionModel;
 using Torderel.Framework.Messages;
@@ -84,6 +85,18 @@ namespace Irw.Tests
         }
 
         /// <summary>
+        /// The overview's settings dialog opens again after a change (its category's layout stored by then), and the
+        /// second change is kept in the user's settings as the overview shows it.
+        /// </summary>
+        [Fact]
+        public void ASecondChangeOfTheOverviewIsStoredAsItShows()
+        {
+            Assert.Null(this.run.Failure);
+            Assert.Equal(new[] { "Stammdaten", "Kundenliste", "Extras" }, this.run.OverviewAfterSecondSettings);
+            Assert.Equal(this.run.OverviewAfterSecondSettings, this.run.StoredOverview);
+        }
+
+        /// <summary>
         /// Runs the example once for the tests of the class and reads what its probe wrote.
         /// </summary>
         public sealed class StartedExample : IDisposable
@@ -146,6 +159,11 @@ namespace Irw.Tests
                 }
 
                 this.Run.Finished = finished;
+                string stored = Path.Combine(this.directory, "home", ".config", "TORDEREL", "Settings", "UserResettable.config");
+                this.Run.StoredOverview = File.Exists(stored)
+                    ? XDocument.Load(stored).Descendants("Setting").Where(e => (string)e.Attribute("key") == "Torderel.Irw.SystemComponents.AppFrame.CustomizeCategoryWorkItem")
+                        .Descendants("Text").Select(e => e.Value).ToArray()
+                    : null;
             }
 
             public JoinRun Run { get; private set; }
@@ -189,6 +207,8 @@ namespace Irw.Tests
         public string[] OverviewMenu;
         public string[] SettingsDialog;
         public string[] OverviewAfterSettings;
+        public string[] OverviewAfterSecondSettings;
+        public string[] StoredOverview;
     }
 
     /// <summary>
@@ -247,7 +267,9 @@ namespace Irw.Tests
                 this.steps.Enqueue(() => ClickLink("WorkItems"));
                 this.steps.Enqueue(() => this.result.WorkItemsText = FormText("StateForm"));
 
-                this.steps.Enqueue(this.OverviewMenu);
+                // A second change of the overview: its category's layout is stored by then.
+                this.steps.Enqueue(() => this.OverviewMenu("Taschenrechner", n => this.result.SettingsDialog = n, n => this.result.OverviewAfterSettings = n,
+                    () => this.OverviewMenu("Startseite", n => { }, n => this.result.OverviewAfterSecondSettings = n, null)));
                 this.timer = new System.Windows.Forms.Timer { Interval = 400 };
                 this.timer.Tick += this.OnTick;
                 this.timer.Start();
@@ -358,8 +380,11 @@ namespace Irw.Tests
             return Controls(this.shell).OfType<ToolStrip>().First(s => !(s is MenuStrip) && s.Items.Cast<ToolStripItem>().Any(i => i.Name == "AppFrameHost.Kunden"));
         }
 
-        /// <summary>A right-click on the overview's customer list opens its context menu.</summary>
-        private void OverviewMenu()
+        /// <summary>
+        /// A right-click on the overview's customer list opens its context menu; its settings dialog removes the entry
+        /// given, and the step given follows once the overview has dropped it.
+        /// </summary>
+        private void OverviewMenu(string entry, Action<string[]> dialogRead, Action<string[]> overviewRead, Action then)
         {
             TreeView tree = Controls(this.shell).OfType<TreeView>().First(t => t.Nodes.Count > 0);
             TreeNode node = tree.Nodes[0].Nodes[0];
@@ -380,8 +405,8 @@ namespace Irw.Tests
                 if (dialog != null)
                 {
                     Application.Idle -= idle;
-                    this.result.SettingsDialog = Nodes(Controls(dialog).OfType<TreeView>()).Select(n => n.Text).ToArray();
-                    TreeNode node = Nodes(Controls(dialog).OfType<TreeView>()).First(n => n.Text == "Taschenrechner");
+                    dialogRead(Nodes(Controls(dialog).OfType<TreeView>()).Select(n => n.Text).ToArray());
+                    TreeNode node = Nodes(Controls(dialog).OfType<TreeView>()).First(n => n.Text == entry);
                     node.TreeView.SelectedNode = node;
                     Button remove = Controls(dialog).OfType<Button>().First(b => b.Name == "btnLeft");
                     typeof(Control).GetMethod("OnMouseDown", BindingFlags.Instance | BindingFlags.NonPublic)
@@ -394,16 +419,24 @@ namespace Irw.Tests
             this.timer.Stop();
             menu.Items.Cast<ToolStripItem>().First(i => i.Text == "Einstellungen Übersicht").PerformClick();
             this.timer.Start();
-            this.steps.Enqueue(() => this.OverviewAfterSettings(tree, 50));
+            this.steps.Enqueue(() => this.OverviewAfterSettings(tree, 50, entry, overviewRead, then));
         }
 
-        /// <summary>Reads the overview once it has dropped the removed entry (a tick a try, at most the tries given).</summary>
-        private void OverviewAfterSettings(TreeView tree, int tries)
+        /// <summary>
+        /// Reads the overview once it has dropped the removed entry (a tick a try, at most the tries given), then goes on
+        /// with the step given.
+        /// </summary>
+        private void OverviewAfterSettings(TreeView tree, int tries, string entry, Action<string[]> overviewRead, Action then)
         {
-            this.result.OverviewAfterSettings = Nodes(new[] { tree }).Select(n => n.Text).ToArray();
-            if (this.result.OverviewAfterSettings.Contains("Taschenrechner") && tries > 1)
+            string[] overview = Nodes(new[] { tree }).Select(n => n.Text).ToArray();
+            overviewRead(overview);
+            if (overview.Contains(entry) && tries > 1)
             {
-                this.steps.Enqueue(() => this.OverviewAfterSettings(tree, tries - 1));
+                this.steps.Enqueue(() => this.OverviewAfterSettings(tree, tries - 1, entry, overviewRead, then));
+            }
+            else if (then != null)
+            {
+                this.steps.Enqueue(then);
             }
         }
 

@@ -569,9 +569,10 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
                         // falls aktuelle Kategorie weg, eine andere auswählen!!!
                         if (this.actCategory != null && this.actCategory.Key == key)
                         {
-                            // The dynamic key is passed as the key to skip. Pages whose text or
-                            // key equals it are not chosen, and locked pages are never chosen.
-                            if (!this.SelectFirstHostPage(dynamicKey))
+                            // The key of the page being removed is passed as the key to skip.
+                            // Pages whose text or key equals it are not chosen, and locked pages
+                            // are never chosen.
+                            if (!this.SelectFirstHostPage(key))
                             {
                                 this.actCategory = null;
                             }
@@ -2022,7 +2023,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
                 }
                 else
                 {
-                    item.Collection = null;
+                    item.Collection = new CustomizeSettingsCollection();
                 }
 
                 this.currentSettings.SettingsContext = settingsContext;
@@ -2065,7 +2066,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
                 }
                 else
                 {
-                    item.Collection = null;
+                    item.Collection = new CustomizeSettingsCollection();
                 }
 
                 this.currentSettingsKanzlei.SettingsContext = settingsContext;
