@@ -274,6 +274,11 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
         private IItemExplorerWorkItem GetItemExplorerWorkItemPerKey(string applicationAreaKey, out ApplicationAreaExplorerWorkItem workItem, out ApplicationAreaCategory category)
         {
             workItem = GetCurrentApplicationAreaWorkItem();
+            category = null;
+            if (workItem == null)
+            {
+                return null;
+            }
             // Returns null for an unknown area key, and the caller then gets null as well.
             category = workItem.GetApplicationAreaPerKey(applicationAreaKey);
             if (category == null)
