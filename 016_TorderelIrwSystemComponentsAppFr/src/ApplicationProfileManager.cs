@@ -119,7 +119,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
             {
                 result = applicationProfileDictionary[applicationProfileKey];
             }
-            else
+            else if (setup != null)
             {
                 foreach (ApplicationProfileSetup profileSetup in setup.ApplicationProfiles)
                 {
@@ -237,7 +237,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
             IApplicationProfile appProfile = GetApplicationProfile(applicationProfileKey);
 
             // Any style other than "Sdi", including an empty one, gives an MDI shell workspace.
-            switch (appProfile.ShellWorkspaceStyle)
+            switch (appProfile != null ? appProfile.ShellWorkspaceStyle : null)
             {
                 case "Sdi":
                     workspaceManager.AddNewWorkspace("Torderel.Irw.ShellWorkspace", typeof(ISdiWorkspace), parentWorkItem);
@@ -560,7 +560,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
         /// </summary>
         private void LoadApplicationProfileComponentConfig(string applicationProfileKey)
         {
-            if (!String.IsNullOrEmpty(applicationProfileKey))
+            if (!String.IsNullOrEmpty(applicationProfileKey) && setup != null)
             {
                 ApplicationProfileSetup componentAppliactionProfileSetup =
                     setup.ApplicationProfiles.FirstOrDefault(aps => aps.ProfileKey == applicationProfileKey);
