@@ -208,7 +208,6 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
             {
                 e.Cancel = true;
                 this.isBlocked = true;
-                base.OnFormClosing(e);
                 return;
             }
 
