@@ -313,10 +313,10 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
                 {
                     this.smallOriginalImage = new Bitmap(this.presentation.Image, 16, 16);
                     this.largeOriginalImage = new Bitmap(this.presentation.Image, 32, 32);
-                    // accessDenied is set only when originals are captured; otherwise it stays
-                    // false, and every later Update with AccessDenied true calls UpdateIcon again.
-                    this.accessDenied = true;
                 }
+
+                // accessDenied is set whenever the lock is applied, so a later release restores the icon.
+                this.accessDenied = true;
 
                 if (smallImageAccessDenied == null)
                 {
@@ -428,8 +428,8 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
         {
             // A disposed adapter (template null) or an inactive host is skipped; the pending
             // values stay stored but are not applied.
-            if (this.controlTemplate != null && this.ActionSourceHost != null
-                && this.ActionSourceHost.IsActive)
+            if (this.controlTemplate != null
+                && (this.ActionSourceHost == null || this.ActionSourceHost.IsActive))
             {
                 this.controlTemplate.Enabled = this.delayedStatusExecutable;
                 this.controlTemplate.IsChecked = this.delayedStatusIsChecked;
