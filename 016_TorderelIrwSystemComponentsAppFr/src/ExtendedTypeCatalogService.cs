@@ -121,7 +121,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
         /// <returns>Instance</returns>
         public object CreateInstance(string key, Type typeArgument, params object[] args)
         {
-            Guard.ArgumentMatchesCondition(String.IsNullOrEmpty(key), "key");
+            Guard.ArgumentMatchesCondition(!String.IsNullOrEmpty(key), "key");
 
             Tracer.Information(TraceCategories.Default, "ExtendedTypeCatalogService.CreateInstance<T>(key/args): Called with valid parameters.");
 
