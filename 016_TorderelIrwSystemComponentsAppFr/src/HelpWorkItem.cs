@@ -346,9 +346,9 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
         /// </summary>
         private void UpdateHelpStates()
         {
-            // HelpManager is used without a null check; if the service is missing, the exception
-            // is thrown outside the try block.
-            Help.IHelpDataHandler helpDataHandlerIrw = HelpManager.GetHelpDataHandler(HelpDataHandlerIrw);
+            // HelpManager can be missing until the help plug-in is loaded; the update is then
+            // skipped.
+            Help.IHelpDataHandler helpDataHandlerIrw = HelpManager != null ? HelpManager.GetHelpDataHandler(HelpDataHandlerIrw) : null;
             if (helpDataHandlerIrw != null)
             {
                 try
