@@ -118,9 +118,10 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
                     this.isWaiting = true;
                 }
 
-                // This blocks with no timeout. The event is manual-reset and nothing here resets
-                // it, so once set, later waits on the same name return at once.
+                // This blocks with no timeout. The event is manual-reset, so it is reset once the
+                // wait returns; a later wait then blocks until the next raise.
                 waitHandle.WaitOne();
+                waitHandle.Reset();
             }
         }
 
@@ -167,7 +168,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
                 // anyone waits returns false, and the signal is not kept.
                 waitHandle = EventWaitHandle.OpenExisting(this.eventName);
                 // Manual reset: this releases every waiter on the name, in any process, and the
-                // event stays signaled.
+                // event stays signaled until a released waiter resets it.
                 waitHandle.Set();
                 return true;
             }
