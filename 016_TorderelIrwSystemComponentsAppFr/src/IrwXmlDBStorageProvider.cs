@@ -47,8 +47,8 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
                                            " and UserName = @UserName and (TorderelCompID = @TorderelCompID or @TorderelCompID is null))";
 
         /// <summary>
-        /// The merge matches on TorderelCompID with plain equality, so a null component id never
-        /// matches an existing row and each such write inserts a new row. Keep the match columns in
+        /// The merge matches on TorderelCompID by equality or by both sides being null, so a null
+        /// component id updates the existing null row. Keep the match columns in
         /// line with WhereClause when either changes.
         /// </summary>
         private const string UpdateOrInsertEntrySqlCommand =
@@ -60,7 +60,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
             " and t.MdtId = s.MdtId" +
             " and t.ApplicationKey = s.ApplicationKey" +
             " and t.UserName = s.UserName" +
-            " and t.TorderelCompID = s.TorderelCompID" +
+            " and (t.TorderelCompID = s.TorderelCompID or (t.TorderelCompID is null and s.TorderelCompID is null))" +
             "  when matched then " +
             " update set SectionName = s.SectionName, UserName = s.UserName, MdtId = s.MdtId, TorderelCompID = s.TorderelCompID, ApplicationKey = s.ApplicationKey, ConfigurationKey = s.ConfigurationKey, ConfigurationData = s.ConfigurationData, CompressedData = s.CompressedData, LastModified = sysUtcDateTime(), revision = s.revision, fallbackKey = s.fallbackKey, fallbackRevision = s.fallbackRevision" +
             " when not matched then " +
@@ -76,7 +76,11 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
         private const string SelectConfigurationKeySqlCommand = "select ConfigurationKey from TORDEREL.u_dfl_IrwConfigurations where (SectionName = @SectionName" +
                                                                 " and (ApplicationKey = @ApplicationKey or @ApplicationKey is NULL) and (TorderelCompID = @TorderelCompID or @TorderelCompID is null))";
 
-        private const string DeleteEntrySqlCommand = "delete from TORDEREL.u_dfl_IrwConfigurations" + WhereClause;
+        private const string DeleteEntrySqlCommand = "delete from TORDEREL.u_dfl_IrwConfigurations" +
+                                                     " where (SectionName = @SectionName and (ConfigurationKey = @ConfigurationKey or @ConfigurationKey is null)" +
+                                                     " and MdtId = @MdtId" +
+                                                     " and ApplicationKey = @ApplicationKey" +
+                                                     " and UserName = @UserName and (TorderelCompID = @TorderelCompID or @TorderelCompID is null))";
 
         /// <summary>
         /// If instance of app server hosting settings node.
@@ -168,7 +172,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
         void IStorageManagement.ClearStorage(IStorageProviderSetup setup, IConfigurationContext confContext)
         {
             // ClearStorage uses the configuration context as the section key, then deletes with no
-            // configuration key, so @ConfigurationKey is left out of the command.
+            // configuration key, so @ConfigurationKey is sent as null and matches every key.
             this.Init(confContext, setup);
             this.DeleteEntry();
         }
@@ -589,7 +593,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
             Tracer.Information(TraceCategories.Default, "IrwXmlDBStorageProvider: Getting data by section name {0} and application key {1}.", this.sectionName, this.applicationKey);
 
             using (var cmd = this.CreateSelectAllKeysCommand())
-            using (var reader = cmd.ExecuteReader())
+            using (var reader = this.SqlDataAccess.ExecuteReader(this.dbInfo, cmd))
             {
                 while (reader.Read())
                 {
@@ -637,7 +641,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
         {
             Tracer.Information(TraceCategories.Default, configurationKey == null ? "Deleting all entries" : $"Deleting entry {configurationKey}");
 
-            // An empty key is sent as null, which drops @ConfigurationKey from the command.
+            // An empty key is sent as null, which makes the delete match every configuration key.
             using (var cmd = this.CreateDeleteDataCommand((string.IsNullOrEmpty(configurationKey)) ? null : configurationKey))
             {
                 this.SqlDataAccess.ExecuteNonQuery(this.dbInfo, cmd);
