@@ -1801,6 +1801,12 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
 
             if (autoStatingDictionary.ContainsKey(cbh))
             {
+                var utm = cbh.PlatformObject as UltraToolbarsManager;
+                if (utm != null)
+                {
+                    utm.Disposed -= OnAutoStatingCommandBarHostAsUltraToolbarsManagerDisposed;
+                }
+
                 autoStatingDictionary.Remove(cbh);
                 cbh.CommandBarHostEvent -= OnAutoStatingCommandBarHostEvent;
             }
