@@ -28,12 +28,15 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
 
         /// <summary>
         /// Chains to the three-argument constructor without a token replacer. It then assigns a
-        /// fresh StatusAdapterSetup, replacing whatever that constructor set.
+        /// fresh StatusAdapterSetup only if that constructor left none.
         /// </summary>
         public KonfigurationsManagerSetup(object data)
             : this(data, null, null)
         {
-            StatusAdapterSetup = new StatusAdapterSetupXml();
+            if (StatusAdapterSetup == null)
+            {
+                StatusAdapterSetup = new StatusAdapterSetupXml();
+            }
         }
 
         /// <summary>
@@ -85,8 +88,8 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
                         defaultStatusTree.Visible = xml.DefaultStatusTreeXml.Visible;
                     }
 
-                    // The XML adapter setup is taken only when no earlier instance has set one.
-                    if (StatusAdapterSetup == null)
+                    // The XML adapter setup is taken only when no earlier configuration has been read.
+                    if (xml.StatusAdapterSetupXml != null && !configured)
                     {
                         StatusAdapterSetup = xml.StatusAdapterSetupXml;
                     }
