@@ -69,19 +69,24 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
       // The one-shot timer fires on a thread-pool thread after 10000 ms with no repeat; the dialog
       // is created via CreateWaitDialogInOwnThread, so it does not depend on the busy caller
       // thread.
-      using (var waitDialogTimer = new Timer((status) => { waitDialog = ShowWaitDialog(ownerWorkItem, statusText); }, null, 10000, Timeout.Infinite))
+      try
       {
-        // If the action throws, disposing the timer still runs but the dialog-closing code below
-        // is skipped, so an already-shown dialog stays open.
-        action();
+        using (var waitDialogTimer = new Timer((status) => { waitDialog = ShowWaitDialog(ownerWorkItem, statusText); }, null, 10000, Timeout.Infinite))
+        {
+          // If the action throws, disposing the timer still runs and the dialog-closing code below
+          // still closes an already-shown dialog.
+          action();
+        }
       }
-
-      // Disposing the timer does not wait for a callback already in progress, so a dialog created
-      // right at the ten-second mark may be assigned after this check and not be closed.
-      if (waitDialog != null)
+      finally
       {
-        waitDialog.Close();
-        waitDialog = null;
+        // Disposing the timer does not wait for a callback already in progress, so a dialog created
+        // right at the ten-second mark may be assigned after this check and not be closed.
+        if (waitDialog != null)
+        {
+          waitDialog.Close();
+          waitDialog = null;
+        }
       }
     }
 
@@ -105,15 +110,20 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
       T result;
       // Same ten-second delay and thread-pool callback as the Action overload; the result is
       // captured inside the using so the timer is disposed before the dialog is closed.
-      using (var waitDialogTimer = new Timer((status) => { waitDialog = ShowWaitDialog(ownerWorkItem, statusText); }, null, 10000, Timeout.Infinite))
+      try
       {
-        result = func();
+        using (var waitDialogTimer = new Timer((status) => { waitDialog = ShowWaitDialog(ownerWorkItem, statusText); }, null, 10000, Timeout.Infinite))
+        {
+          result = func();
+        }
       }
-
-      if (waitDialog != null)
+      finally
       {
-        waitDialog.Close();
-        waitDialog = null;
+        if (waitDialog != null)
+        {
+          waitDialog.Close();
+          waitDialog = null;
+        }
       }
 
       return result;
