@@ -204,11 +204,9 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
                     // though the final context equals the current one.
                     Context interimContext = new Context("(Irw){87007A7A-8811-4269-8048-2C28CF7B6C3E}");
                     interimContext.Datapath = this.MainContext.Datapath;
-                    // The results of both Change calls are ignored, so true is returned even if a
-                    // subscriber cancelled either switch.
-                    this.Change(interimContext, true);
-                    this.Change(currentContext, true);
-                    return true;
+                    // True is returned only if no subscriber cancelled either switch.
+                    bool reopened = this.Change(interimContext, true) && this.Change(currentContext, true);
+                    return reopened;
                 }
             }
             catch (Exception ex)
