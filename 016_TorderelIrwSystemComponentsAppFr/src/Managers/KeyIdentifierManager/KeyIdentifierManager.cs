@@ -91,19 +91,22 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow.Managers.KeyIdentifier
       // Null and empty keys never get an identifier and are never stored; callers receive -1.
       if (!string.IsNullOrEmpty(key))
       {
-        if (keyIdentifiers.ContainsKey(key))
+        lock (keyIdentifiers)
         {
-          return keyIdentifiers[key];
-        }
-        else
-        {
-          // Interlocked makes only the increment atomic; the ContainsKey check and the Add on a
-          // plain Dictionary are not synchronized, so concurrent callers with a new key can race.
-          Interlocked.Increment(ref identifierCounter);
-          keyIdentifiers.Add(key, identifierCounter);
-          // Identifiers are never reused or removed; with keys "A", "B", "A" requested in order
-          // the results are 1, 2, 1.
-          return identifierCounter;
+          if (keyIdentifiers.ContainsKey(key))
+          {
+            return keyIdentifiers[key];
+          }
+          else
+          {
+            // The lock on the table serializes the ContainsKey check, the increment and the Add,
+            // so concurrent callers with a new key cannot race.
+            Interlocked.Increment(ref identifierCounter);
+            keyIdentifiers.Add(key, identifierCounter);
+            // Identifiers are never reused or removed; with keys "A", "B", "A" requested in order
+            // the results are 1, 2, 1.
+            return identifierCounter;
+          }
         }
       }
       else
