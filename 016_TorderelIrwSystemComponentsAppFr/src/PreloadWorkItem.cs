@@ -155,6 +155,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow {
             if (!setup.LoadPlugInsOnShellInitCompleted ||
                 (setup.LoadPlugInsOnShellInitCompleted && shellInitCompleted))
             {
+                lock (preloadPlugInIdleList)
                 if (preloadPlugInIdleList.Count > 0) {
                     idlePreloadCounter++;
                     using (
@@ -215,9 +216,10 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow {
                                 Tracer.Error(TraceCategories.Default, ex);
                             }
                         }
-                        // Once the list is empty the handler detaches itself, so idle events stop
-                        // costing anything.
-                        if (preloadPlugInIdleList.Count == 0) {
+                        // Once the list is empty and the worker has finished queuing, the handler
+                        // detaches itself, so idle events stop costing anything.
+                        if (preloadPlugInIdleList.Count == 0 &&
+                            (backgroundPreloader == null || !backgroundPreloader.IsBusy)) {
                             System.Windows.Forms.Application.Idle -= OnApplicationIdle;
                         }
                         scope.Done();
@@ -282,7 +284,8 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow {
                         // and are loaded later by OnApplicationIdle on the UI thread. DLLs are
                         // still handled in the background.
                         if (setup.OnIdlePreloadPlugInCount > 0) {
-                            preloadPlugInIdleList.Add(plugIn);
+                            lock (preloadPlugInIdleList)
+                                preloadPlugInIdleList.Add(plugIn);
                             continue;
                         }
                         if (backgroundPreloader.CancellationPending) {
@@ -412,7 +415,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow {
                             // Force a load of the resource set
                             assemblyResourceManager.GetResourceSet(
                                 Thread.CurrentThread.CurrentCulture,
-                                false, false);
+                                true, false);
                         }
                     }
                     Tracer.Information(TraceCategories.Default,
@@ -738,13 +741,15 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow {
             Enabled = true;
 
             PreloadPackageSetupXml dataXml = data as PreloadPackageSetupXml;
-            // Dlls, profile, derivate and enabled are read only when a plugIns array is present.
-            // Without one, the package keeps its defaults and has no DLLs.
-            if (dataXml != null && dataXml.PlugIns != null) {
+            // Dlls, profile, derivate and enabled are read whether or not a plugIns array is
+            // present.
+            if (dataXml != null) {
                 // PlugIns
-                foreach (var plugIn in dataXml.PlugIns) {
-                    plugIns.Add(new PreloadPlugInSetup(plugIn, tokenReplacer, tokenProviderContext));
-                } 
+                if (dataXml.PlugIns != null) {
+                    foreach (var plugIn in dataXml.PlugIns) {
+                        plugIns.Add(new PreloadPlugInSetup(plugIn, tokenReplacer, tokenProviderContext));
+                    }
+                }
                 // Dlls
                 if (dataXml.Dlls != null) {
                     foreach (var dll in dataXml.Dlls) {
