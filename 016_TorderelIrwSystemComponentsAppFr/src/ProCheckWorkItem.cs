@@ -332,8 +332,8 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
                     }
                     else
                     {
-                        // An already loaded plug-in returns true without fetching the service
-                        // again, so vgsCallingService keeps its earlier value.
+                        // An already loaded plug-in returns true after fetching the service.
+                        this.vgsCallingService = this.Services.Get<IVGSCallingService>();
                         return true;
                     }
                 }
