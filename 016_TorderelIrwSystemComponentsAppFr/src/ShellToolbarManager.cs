@@ -192,9 +192,8 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
             var topLevelWorkItem = WorkItemBase.GetTopLevelWorkItem(parentWorkItem) as WorkItemBase;
             if (!(shellCommandBarHost == null) && !(topLevelWorkItem == null))
             {
-                // Unlike AddToolbar, this unregisters under the given work item, not its top-level
-                // one.
-                RemoveToolbarFromDictionary(parentWorkItem, toolbar);
+                // Like AddToolbar, this unregisters under the top-level work item.
+                RemoveToolbarFromDictionary(topLevelWorkItem, toolbar);
                 //falls Toolbar aus anderen Use Cases noch referenziert wird -> da kann nichts entfernt werden!
                 if (!IsToolbarReferenced(toolbar))
                 {
@@ -220,7 +219,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
                 toolBarDictionary[topLevelWorkItem].CopyTo(commandBarArray, 0);
                 foreach (ICommandBar commandBar in commandBarArray)
                 {
-                    RemoveToolbarFromDictionary(parentWorkItem, commandBar);
+                    RemoveToolbarFromDictionary(topLevelWorkItem, commandBar);
                     //falls Toolbar aus anderen Use Cases noch referenziert wird -> da kann nichts entfernt werden!
                     if (!IsToolbarReferenced(commandBar))
                     {
