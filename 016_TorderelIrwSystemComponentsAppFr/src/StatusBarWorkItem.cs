@@ -30,7 +30,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
     private object progressSender;
     private StatusBarWorkItemSetup setup;
     private IStandardStatusBarWorkItem standardStatusBar;
-    private StatusBarSetup statusBarSetup;
+    private StatusBarSetup statusBarSetup = new StatusBarSetup();
     private WorkItemBase waitSymbolForBackgroundProcessWorkItem;
     private WorkItemBase waitSymbolWorkItem;
     private readonly Dictionary<WorkItemBase, string> useCaseInfoDictionary = new Dictionary<WorkItemBase, string>();
@@ -360,7 +360,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
     public void OnUseCaseActivated(object sender, EventArgs e)
     {
       WorkItemBase useCaseWorkItem = sender as WorkItemBase;
-      if (useCaseWorkItem != null)
+      if (useCaseWorkItem != null && standardStatusBar != null)
       {
         // A task with no stored text blanks the field, so the previous task's text does not remain
         // visible.
@@ -652,8 +652,12 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
       {
         if (sender.Equals(progressSender))
         {          
-          // The stored parent is dropped here without detaching its handler; its later termination
-          // only resets fields that are already null.
+          // The stored parent's handler is detached before it is dropped, so its later termination
+          // cannot affect a new progress owner.
+          if (this.progressParentWorkItem != null)
+          {
+            this.progressParentWorkItem.Terminated -= this.OnProgressParentWorkItemTerminated;
+          }
           this.progressParentWorkItem = null;
           standardStatusBar.StopProgressBar();
           progressSender = null;
@@ -863,8 +867,13 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
     /// <param name="e">Eventargs</param>
     private void OnRegisteredBusinessInfoTextWorkItemTerminated(object sender, EventArgs e)
     {
-      // The owner reference is not cleared here, so the ended item stays the only one accepted by
-      // OnChangeShellStatusBarBusinessInfoText.
+      // The owner reference is cleared here, so another item may set the business info text
+      // afterwards.
+      if (businessInfoTextWorkItem != null)
+      {
+        businessInfoTextWorkItem.Terminated -= OnRegisteredBusinessInfoTextWorkItemTerminated;
+        businessInfoTextWorkItem = null;
+      }
       if (Status != WorkItemStatus.Terminated && standardStatusBar != null)
       {
         standardStatusBar.BusinessInfo = string.Empty;
