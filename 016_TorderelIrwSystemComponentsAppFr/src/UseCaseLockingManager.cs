@@ -126,9 +126,10 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
         private ContextKostDescriptor contextKostDescriptor;
         private ContextWjBeginDescriptor contextWjBeginDescriptor;
         /// <summary>
-        /// These four fields cache the last ConsultClientSystem rights result together with the
-        /// consultant, client and cost system it was computed for.
+        /// These fields cache the last ConsultClientSystem rights result together with the
+        /// consultant, client, cost system and action id it was computed for.
         /// </summary>
+        private string lastContextKostActionId;
         private int lastContextKostClient;
         private int lastContextKostConsult;
         private bool lastContextKostResult;
@@ -194,9 +195,9 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
                 {
                     LockStatus = (conditionSetupXml.LockStatus != LockStatus.Default) ? conditionSetupXml.LockStatus : this.derivatDefaultLockStatus
                 };
-                if (condition.MessageId != UseCaseLockingManager.DefaultMessageIdToken)
+                if (conditionSetupXml.MessageId != UseCaseLockingManager.DefaultMessageIdToken)
                 {
-                    condition.MessageId = condition.MessageId;
+                    condition.MessageId = conditionSetupXml.MessageId;
                 }
                 this.AddDerivatLockCondition(condition);
             }
@@ -581,10 +582,10 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
                     }
                     if ((iamIdSplitted.Length > 2) && String.Compare(iamIdSplitted[2], "ConsultClientSystem", StringComparison.Ordinal) == 0)
                     {
-                        // The role result for this kind is cached per consultant, client and cost
-                        // system. While those three stay the same, IsInRole is not called again,
-                        // even if the action id differs between calls.
-                        if (this.lastContextKostConsult != context.Consult || this.lastContextKostClient != context.Client || this.lastContextKostSystem != context.KostSystemUi)
+                        // The role result for this kind is cached per consultant, client, cost
+                        // system and action id. While those stay the same, IsInRole is not called
+                        // again.
+                        if (this.lastContextKostConsult != context.Consult || this.lastContextKostClient != context.Client || this.lastContextKostSystem != context.KostSystemUi || !String.Equals(this.lastContextKostActionId, actionId, StringComparison.Ordinal))
                         {
                             if (this.contextKostDescriptor == null)
                             {
@@ -603,6 +604,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
                             this.lastContextKostConsult = context.Consult;
                             this.lastContextKostClient = context.Client;
                             this.lastContextKostSystem = context.KostSystemUi;
+                            this.lastContextKostActionId = actionId;
                         }
                         if (!this.lastContextKostResult)
                         {
@@ -831,6 +833,10 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
                     if (this.availableLocks[conditon.ActionKeyIdentifier].Conditions.ContainsKey(conditon.Key))
                     {
                         this.availableLocks[conditon.ActionKeyIdentifier].Conditions.Remove(conditon.Key);
+                        if (this.availableLocks[conditon.ActionKeyIdentifier].ActiveConditionKey == conditon.Key)
+                        {
+                            UseCaseLockingManager.ResetAvailableLock(this.availableLocks[conditon.ActionKeyIdentifier]);
+                        }
                         if (this.availableLocks[conditon.ActionKeyIdentifier].Conditions.Count == 0)
                         {
                             this.availableLocks.Remove(conditon.ActionKeyIdentifier);
@@ -1293,6 +1299,10 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
                 if (this.workItemLocks.ContainsKey(condition.ActionKeyIdentifier) && this.workItemLocks[condition.ActionKeyIdentifier].Conditions.ContainsKey(condition.Key))
                 {
                     this.workItemLocks[condition.ActionKeyIdentifier].Conditions.Remove(condition.Key);
+                    if (this.workItemLocks[condition.ActionKeyIdentifier].ActiveConditionKey == condition.Key)
+                    {
+                        UseCaseLockingManager.ResetWorkItemLock(this.workItemLocks[condition.ActionKeyIdentifier]);
+                    }
                     if (this.workItemLocks[condition.ActionKeyIdentifier].Conditions.Count == 0)
                     {
                         this.workItemLocks.Remove(condition.ActionKeyIdentifier);
