@@ -126,7 +126,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
 
       // A context on the parameter overrides the main context, and the parameter decides whether
       // context and work item locks are ignored.
-      if (useCaseLockingManager.VerifyLock(useCaseActionKey, actionParam.Context??mainContextManager.MainContext, actionParam.IgnoreContextLocks, actionParam.IgnoreWorkItemLocks))
+      if (!useCaseLockingManager.VerifyLock(useCaseActionKey, actionParam.Context??mainContextManager.MainContext, actionParam.IgnoreContextLocks, actionParam.IgnoreWorkItemLocks))
       {
         IAction action = actionManager.GetAction(useCaseActionKey);
 
@@ -138,7 +138,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
             actionParam.ActionExecuter = starterWorkItem as WorkItemBase;
           }
 
-          if (!string.IsNullOrEmpty(actionParam.ActionKey))
+          if (string.IsNullOrEmpty(actionParam.ActionKey))
           {
             actionParam.ActionKey = useCaseActionKey;
           }
