@@ -582,19 +582,19 @@ namespace Torderel.Irw.SystemComponents.Common.Business
             //-----------------
             IPortionizedReaderPortion fittingPortion = null;
             int indexStart = 0;
-            // The counts are added before the bounds check, so indexStart ends up just past the
-            // matching portion rather than at its start.
+            // The bounds are checked before the count is added, so indexStart ends up at the
+            // start of the matching portion.
             foreach (IPortionizedReaderPortion portion in portionList)
             {
-                if (portion.CountRows != null)
-                {
-                    indexStart += portion.CountRows.Value;
-                }
-
                 if (IsItemWithinPortionBounds(value, portion))
                 {
                     fittingPortion = portion;
                     break;
+                }
+
+                if (portion.CountRows != null)
+                {
+                    indexStart += portion.CountRows.Value;
                 }
             }
 
@@ -624,9 +624,9 @@ namespace Torderel.Irw.SystemComponents.Common.Business
                     int index = indexStart;
                     if (portionData.IsComplete)
                     {
-                        // For a portion in memory, the raised index is the row's position inside
-                        // the sorted portion data, not an absolute list index.
-                        index = portionData.Data.IndexOf(value, listInfo.PrimaryKeys(context.DatabaseInfo, portionData.Data), listInfo.SortFields(statementProvider));
+                        // For a portion in memory, the raised index is the portion's start plus the
+                        // row's position inside the sorted portion data.
+                        index = indexStart + portionData.Data.IndexOf(value, listInfo.PrimaryKeys(context.DatabaseInfo, portionData.Data), listInfo.SortFields(statementProvider));
                         
                     }
 
@@ -803,9 +803,9 @@ namespace Torderel.Irw.SystemComponents.Common.Business
                         int portionResult = pd.Data.IndexOf(keyValuePairs, startIndex - result);
                         if (portionResult >= 0)
                         {
-                            // The returned index is one more than the zero-based position: the
-                            // running offset plus the match position plus 1.
-                            result += portionResult + 1;
+                            // The returned index is the zero-based position: the running offset
+                            // plus the match position.
+                            result += portionResult;
                             found = true;
                             break;
                         }
