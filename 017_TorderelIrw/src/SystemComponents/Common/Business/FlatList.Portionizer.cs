@@ -206,9 +206,8 @@ namespace Torderel.Irw.SystemComponents.Common.Business
 
             if (this.countChangedDelegate != null)
             {
-                // The event reports the last index, not the removed one; listeners only learn that
-                // the count dropped by one.
-                var args = new VirtualListCountChangedEventArgs(GetInnerList().Count - 1, 1, VirtualListCountChangedAction.Remove);
+                // The event reports the index of the removed item.
+                var args = new VirtualListCountChangedEventArgs(index, 1, VirtualListCountChangedAction.Remove);
                 this.countChangedDelegate(this, args);
             }
         }
