@@ -6,6 +6,7 @@ using Torderel.Irw.SystemComponents.Common.DataAccessDependent;
 using Torderel.Irw.SystemComponents.Common.DataAccessDependent.Business;
 using Torderel.Irw.SystemComponents.Common.DataAccessDependent.Interface;
 using Torderel.Irw.SystemComponents.Data.Interface;
+using System;
 using System.Collections.Generic;
 using System.Globalization;
 
@@ -199,8 +200,9 @@ namespace Torderel.Irw.SystemComponents.Common.Business
 					var valueTo = long.Parse(strValueTo, NumberFormatInfo.InvariantInfo);
 					// Key span divided by the number of pages the portion needs, e.g. keys 0–99999
 					// with 50000 rows and portion size 500: 99999 / 100 = 999. CountRows smaller
-					// than PortionSize makes the divisor zero.
-					var rangeSizeNew = (valueTo - valueFrom) / (currentPortion.CountRows.Value / virtualReaderSetup.PortionInfo.PortionSize);
+					// than PortionSize makes the divisor zero. The span is taken as its absolute
+					// value, since ValueFrom is the larger bound when sorting descending.
+					var rangeSizeNew = Math.Abs(valueTo - valueFrom) / (currentPortion.CountRows.Value / virtualReaderSetup.PortionInfo.PortionSize);
 					int rangeSizeNewMin = 1;
 					// Rounds down to a power of ten no larger than a tenth of the computed span,
 					// e.g. 999 gives 10, so the new portions are clearly finer.
