@@ -31,36 +31,15 @@ namespace Torderel.Irw.SystemComponents.Common.Business
 
       public void AddCountChangedEventHandler(EventHandler<VirtualListCountChangedEventArgs> countChangedHandler)
       {
-         // The handler is subscribed on the portion data only once, when the first external
-         // handler arrives, so each portion reports to this list a single time.
-         var initial = countChangedDelegate == null;
+         // Each portion reports to this list through the handler attached when it is read, so
+         // only the external handler is kept here.
          countChangedDelegate += countChangedHandler;
-         if (initial)
-         {
-            if (portionList != null)
-            {
-               foreach (var portionizer in portionList.Cast<IPortionizedReaderPortion>()
-                                                      .Where(portion => portion != null && portion.Data != null)
-                                                      .Select(portion => portion.Data)
-                                                      .OfType<IPortionizer>())
-                  portionizer.AddCountChangedEventHandler(OnPortionDataCountChanged);
-            }
-         }
       }
 
       public void RemoveCountChangedEventHandler(EventHandler<VirtualListCountChangedEventArgs> countChangedHandler)
       {
+         // The portions stay subscribed, so their counts are kept without external handlers too.
          countChangedDelegate -= countChangedHandler;
-         // The subscription on the portions is removed only after the last external handler is
-         // gone. This mirrors AddCountChangedEventHandler.
-         if (countChangedDelegate == null)
-         {
-            foreach (var portionizer in portionList.Cast<IPortionizedReaderPortion>()
-                                                      .Where(portion => portion != null && portion.Data != null)
-                                                      .Select(portion => portion.Data)
-                                                      .OfType<IPortionizer>())
-               portionizer.RemoveCountChangedEventHandler(OnPortionDataCountChanged);
-         }
       }
 
       #endregion
@@ -154,10 +133,14 @@ namespace Torderel.Irw.SystemComponents.Common.Business
 
             // The stored row count may be an estimate. When the real count differs, listeners are
             // told through the normal handler before CountRows is overwritten, because that
-            // handler reads CountRows and adds the new rows to it.
+            // handler reads CountRows and changes it by the difference.
             if (portion.CountRows != newPortionizedData.Count)
             {
-               var virtualListChangedEventArgs = new VirtualListCountChangedEventArgs(0, newPortionizedData.Count, VirtualListCountChangedAction.Added);
+               var oldCount = portion.CountRows ?? 0;
+               var difference = newPortionizedData.Count - oldCount;
+               var virtualListChangedEventArgs = difference > 0
+                  ? new VirtualListCountChangedEventArgs(oldCount, difference, VirtualListCountChangedAction.Added)
+                  : new VirtualListCountChangedEventArgs(newPortionizedData.Count, -difference, VirtualListCountChangedAction.Removed);
                OnPortionDataCountChanged(newPortionizedData, virtualListChangedEventArgs);
                portion.CountRows = newPortionizedData.Count;
             }
@@ -262,12 +245,9 @@ namespace Torderel.Irw.SystemComponents.Common.Business
             var portionValue = listhandler.GetPortionValue(value);
 
             var count = portionList.Count;
-            var countRows = 0;
             for (var i = 0; i < count && portionWithStartIndex.PortionizedReaderPortion == null; i++)
             {
                var actualPortion = portionList[i];
-               if (actualPortion.CountRows != null)
-                  countRows += actualPortion.CountRows.Value;
                var compare = listhandler.CompareRowValueToPortionValue(portionValue, actualPortion.ValueFrom, true);
                // The new portion is inserted before the first portion whose ValueFrom sorts after
                // the value. It spans from the value up to just before that portion's start, or
@@ -281,16 +261,15 @@ namespace Torderel.Irw.SystemComponents.Common.Business
                   if (countChangedDelegate != null)
                      if (newPortion.CountRows.Value > 0)
                      {
-                        // countRows already includes the row count of the portion in front of
-                        // which the new portion is inserted.
-                        var virtualListChangedEventArgs = new VirtualListCountChangedEventArgs(countRows - 1, newPortion.CountRows.Value, VirtualListCountChangedAction.Added);
+                        // The new portion starts after the rows of the portions before it.
+                        var virtualListChangedEventArgs = new VirtualListCountChangedEventArgs(portionWithStartIndex.StartIndex, newPortion.CountRows.Value, VirtualListCountChangedAction.Added);
                         countChangedDelegate.Invoke(this, virtualListChangedEventArgs);
                      }
                }
 
-               // The start index keeps growing after the insert too. The loop ends through its
-               // condition once a portion is assigned.
-               if (actualPortion.CountRows != null)
+               // The start index grows only for portions before the insert. The loop ends through
+               // its condition once a portion is assigned.
+               if (actualPortion.CountRows != null && portionWithStartIndex.PortionizedReaderPortion == null)
                   portionWithStartIndex.StartIndex += actualPortion.CountRows.Value;
             }
 
