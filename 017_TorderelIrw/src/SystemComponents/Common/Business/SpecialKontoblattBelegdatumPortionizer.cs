@@ -269,8 +269,8 @@ namespace Torderel.Irw.SystemComponents.Common.Business
             try
             {
                 IPortionizedReaderPortion portion = null;
-                // startIndex sums the row counts of the portions before the matching one. It is
-                // used only for the notification index when the item cannot be located afterwards.
+                // startIndex sums the row counts of the portions before the matching one, so the
+                // notification index is a position in the whole list.
                 int startIndex = 0;
                 foreach (IPortionizedReaderPortion item in this.portionList)
                 {
@@ -315,15 +315,15 @@ namespace Torderel.Irw.SystemComponents.Common.Business
                                     if (portion.CountRows != null)
                                     {
                                         // pourtion wurde nie gelesen
-                                        indexInPortion = startIndex + portion.CountRows.Value - 1;
+                                        indexInPortion = portion.CountRows.Value - 1;
                                     }
                                     else
                                     {
                                         // angegangene Daten wurden nie gelesen
-                                        indexInPortion = startIndex - 1;
+                                        indexInPortion = -1;
                                     }
                                 }
-                                VirtualListCountChangedEventArgs e = new VirtualListCountChangedEventArgs(indexInPortion, 1, VirtualListCountChangedAction.Add);
+                                VirtualListCountChangedEventArgs e = new VirtualListCountChangedEventArgs(startIndex + indexInPortion, 1, VirtualListCountChangedAction.Add);
                                 this.countChangedDelegate(this, e);
                             }
                         }
@@ -463,8 +463,8 @@ namespace Torderel.Irw.SystemComponents.Common.Business
                 if ((from == null) || (HistogrammKontoblattBelegdatum.Compare(from, value) <= 0))
                 {
                     HistogrammKontoblattBelegdatum to = portion.ValueTo as HistogrammKontoblattBelegdatum;
-                    // Here the upper bound is exclusive: Compare(to, value) must be > 0.
-                    if ((to == null) || (HistogrammKontoblattBelegdatum.Compare(to, value) > 0))
+                    // Here the upper bound is inclusive: Compare(to, value) must be >= 0.
+                    if ((to == null) || (HistogrammKontoblattBelegdatum.Compare(to, value) >= 0))
                     {
                         foundPortion = portion;
                         break;
@@ -713,8 +713,8 @@ namespace Torderel.Irw.SystemComponents.Common.Business
 
         /// <summary>
         /// Reads the open last portion if it has not been read yet, because its PortionSize count
-        /// is only an estimate. That read is given StartIndex 0 and index 0. Other unread portions
-        /// contribute their histogram counts.
+        /// is only an estimate. That read is given the portion's real start as StartIndex and
+        /// index. Other unread portions contribute their histogram counts.
         /// </summary>
         public int Count
         {
@@ -731,9 +731,9 @@ namespace Torderel.Irw.SystemComponents.Common.Business
                             PortionWithStartIndex<PortionData> p = new PortionWithStartIndex<PortionData>
                                                                        {
                                                                            PortionizedReaderPortion = portion,
-                                                                           StartIndex = 0
+                                                                           StartIndex = countOfRows
                                                                        };
-                            this.ReadDataOfPortion(p, 0);
+                            this.ReadDataOfPortion(p, countOfRows);
                         }
                     }
                     if (portion.CountRows.HasValue)
