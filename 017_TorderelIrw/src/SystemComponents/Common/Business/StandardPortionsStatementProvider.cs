@@ -406,16 +406,29 @@ namespace Torderel.Irw.SystemComponents.Common.Business
 
         public void RemoveAt(int index)
         {
-            this.InnerList.RemoveAt(index);
+            TList innerList = this.InnerList;
+            if (this.readerType == ToppedReaderType.BottomReader)
+            {
+                index = innerList.Count - index - (innerList.Count <= this.Top ? 1 : 2);
+            }
+
+            innerList.RemoveAt(index);
         }
 
         public int IndexOf(IBaseObject value)
         {
-            return Common.DataAccessDependent.Interface.MappedObjectListHelper.IndexOf(
-                (IBaseList)this.InnerList,
+            TList innerList = this.InnerList;
+            int index = Common.DataAccessDependent.Interface.MappedObjectListHelper.IndexOf(
+                (IBaseList)innerList,
                 value,
                 this.listInfo.PrimaryKeys(this.context.DatabaseInfo),
                 this.listInfo.SortFields(this.statementProvider));
+            if (index >= 0 && this.readerType == ToppedReaderType.BottomReader)
+            {
+                index = innerList.Count - index - (innerList.Count <= this.Top ? 1 : 2);
+            }
+
+            return index;
         }
 
         #region Hilfsmethoden ICustomProperties
