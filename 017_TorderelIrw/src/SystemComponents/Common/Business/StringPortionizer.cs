@@ -284,21 +284,20 @@ namespace Torderel.Irw.SystemComponents.Common.Business
 				}
 				else
 				{
-					// The lower bound is inclusive and the upper bound is exclusive, in sort
-					// direction. When sorting descending the comparisons are mirrored, so
-					// ValueFrom is the exclusive bound and ValueTo the inclusive one.
+					// Both bounds are inclusive, since ValueFrom and ValueTo are the portion's own
+					// first and last value. When sorting descending the comparisons are mirrored.
 					if (portion.ValueFrom != null && portion.ValueTo != null)
 					{
 						if (SortedField.SortOrder == SortOrder.Ascending)
 						{
 							ICompareElement newCompareFrom = StatementService.CreateCompareElement(field, portion.ValueFrom, CompareType.GreaterThanEquals);
 							resultStatement.Where.And.Add(newCompareFrom);
-							ICompareElement newCompareTo = StatementService.CreateCompareElement(field, portion.ValueTo, CompareType.LessThan);
+							ICompareElement newCompareTo = StatementService.CreateCompareElement(field, portion.ValueTo, CompareType.LessEqual);
 							resultStatement.Where.And.Add(newCompareTo);
 						}
 						else
 						{
-							ICompareElement newCompareFrom = StatementService.CreateCompareElement(field, portion.ValueFrom, CompareType.LessThan);
+							ICompareElement newCompareFrom = StatementService.CreateCompareElement(field, portion.ValueFrom, CompareType.LessEqual);
 							resultStatement.Where.And.Add(newCompareFrom);
 							ICompareElement newCompareTo = StatementService.CreateCompareElement(field, portion.ValueTo, CompareType.GreaterThanEquals);
 							resultStatement.Where.And.Add(newCompareTo);
@@ -314,7 +313,7 @@ namespace Torderel.Irw.SystemComponents.Common.Business
 						}
 						else
 						{
-							ICompareElement newCompare = StatementService.CreateCompareElement(field, portion.ValueFrom, CompareType.LessThan);
+							ICompareElement newCompare = StatementService.CreateCompareElement(field, portion.ValueFrom, CompareType.LessEqual);
 							newOr.Add(newCompare);
 						}
 						IIsNullCondition isNull = StatementService.CreateIsNullCondition(field, false);
@@ -326,7 +325,7 @@ namespace Torderel.Irw.SystemComponents.Common.Business
 						IOrCondition newOr = StatementService.CreateOrCondition();
 						if (SortedField.SortOrder == SortOrder.Ascending)
 						{
-							ICompareElement newCompare = StatementService.CreateCompareElement(field, portion.ValueTo, CompareType.LessThan);
+							ICompareElement newCompare = StatementService.CreateCompareElement(field, portion.ValueTo, CompareType.LessEqual);
 							newOr.Add(newCompare);
 						}
 						else
