@@ -48,6 +48,16 @@ namespace Irw.Tests
         }
 
         [Fact]
+        public void AVirtualListByAmountKeepsARefundOfWholeThousands()
+        {
+            Mandant(340, 10);
+            SqlStandIn.Shared.Execute("Irw", "UPDATE TORDEREL.u_tm_Verwaltung SET Betrag = -3000 WHERE MdtId = 340 AND LfdNr = 2");
+            string output = SqlStandIn.Shared.Run("DataAccessHost", "-S", "virtuell", "34", "10", "20260101");
+
+            Assert.Contains("Virtuell nach Betrag absteigend: 3, 1, 2", output);
+        }
+
+        [Fact]
         public void AUsersFilterBecomesConditionsOfReadsStatementsAndVirtualLists()
         {
             Mandant(343, 3);

@@ -162,12 +162,12 @@ namespace Torderel.Irw.SystemComponents.Common.Business
                         {
                             ICompareElement compare1 = StatementService.CreateCompareElement(progressionCol, valueFrom.Value, CompareType.GreaterOrEqual);
                             selStatement.Where.And.Add(compare1);
-                            ICompareElement compare2 = StatementService.CreateCompareElement(progressionCol, valueTo.Value, CompareType.LessThan);
+                            ICompareElement compare2 = StatementService.CreateCompareElement(progressionCol, valueTo.Value, CompareType.LessEqual);
                             selStatement.Where.And.Add(compare2);
                         }
                         else
                         {
-                            ICompareElement compare1 = StatementService.CreateCompareElement(progressionCol, valueFrom.Value, CompareType.LessThan);
+                            ICompareElement compare1 = StatementService.CreateCompareElement(progressionCol, valueFrom.Value, CompareType.LessEqual);
                             selStatement.Where.And.Add(compare1);
                             ICompareElement compare2 = StatementService.CreateCompareElement(progressionCol, valueTo.Value, CompareType.GreaterOrEqual);
                             selStatement.Where.And.Add(compare2);
@@ -184,7 +184,7 @@ namespace Torderel.Irw.SystemComponents.Common.Business
                     }
                     else
                     {
-                        ICompareElement compare = StatementService.CreateCompareElement(progressionCol, valueFrom.Value, CompareType.LessThan);
+                        ICompareElement compare = StatementService.CreateCompareElement(progressionCol, valueFrom.Value, CompareType.LessEqual);
                         orElem.Add(compare);
                     }
                     IIsNullCondition isNullOp = StatementService.CreateIsNullCondition(progressionCol, false);
@@ -198,7 +198,7 @@ namespace Torderel.Irw.SystemComponents.Common.Business
                     orElem.Add(isNullOp);
                     if (this.SortedField.SortOrder == SortOrder.Ascending)
                     {
-                        ICompareElement compare = StatementService.CreateCompareElement(progressionCol, valueTo.Value, CompareType.LessThan);
+                        ICompareElement compare = StatementService.CreateCompareElement(progressionCol, valueTo.Value, CompareType.LessEqual);
                         orElem.Add(compare);
                     }
                     else
