@@ -177,14 +177,14 @@ namespace Torderel.Irw.SystemComponents.Common.Business
           }
           if (portionsBuilt && portionizerFirstCall)
           {
-            // The flag is cleared before the stored build exception is thrown. Only the first
-            // caller sees that exception; later callers get the portionizer back without the
-            // handler registration below.
-            portionizerFirstCall = false;
+            // The flag is cleared only after the stored build exception has been checked, so every
+            // caller sees that exception and none gets the portionizer back without the handler
+            // registration below.
             if (innerBuildException != null)
             {
               throw innerBuildException;
             }
+            portionizerFirstCall = false;
 
             // The custom property and dataelement handlers get the portionizer only here, once its
             // portions exist, so settings made before that point are applied when this runs.
@@ -934,7 +934,7 @@ namespace Torderel.Irw.SystemComponents.Common.Business
       {
         if (this.customDeSupported.CountCustomDeSupported == 0 && this.Portionizer != null)
         {
-          return this.WorkItem;
+          return this.customDeSupported.WorkItem;
         }
         return this.customDeSupported.WorkItem;
       }
