@@ -191,9 +191,17 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Business
 					out insVersion, out isNewSession,
 					context.TransactionDescription ?? string.Empty,
 					Environment.MachineName, Environment.UserName, userName))
+				{
+					sqlConnection.Dispose();
 					return null;
+				}
 
 				return new BuchenSession(context.MdtId, context.WjBegin, insVersion, isNewSession, sqlDataAccessService, sqlConnection, context.TransactionDescription);
+			}
+			catch
+			{
+				sqlConnection.Dispose();
+				throw;
 			}
 			finally
 			{
