@@ -118,7 +118,7 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Business
                 {
                     Guard.ArgumentNotNull(deManager, "deManager");
                     ITypeDescriptorContext context = new DataelementValueTypeDescriptorContext(null, null, propertyDescriptor, deManager);
-                    if (typeConverter.CanConvertFrom(context, propertyType))
+                    if (valueToConvert != null && typeConverter.CanConvertFrom(context, valueToConvert.GetType()))
                     {
                         try
                         {
