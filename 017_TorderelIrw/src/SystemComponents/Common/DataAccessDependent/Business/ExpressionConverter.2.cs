@@ -97,17 +97,9 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Business
                         var condition = this.CompareNodeRightNodeConverter.Convert(context, filterContext, operatorNode.Right, filterField, operatorNode.Operator);
                         if (condition != null && condition.Count > 0)
                         {
-                            // NotEqual conditions on one column are ORed while all others are
-                            // ANDed. The NotEqual grouping is what changes the result when one
-                            // alias field carries several nodes.
-                            if (operatorNode.Operator == CompareOperator.NotEqual)
-                            {
-                                innerCondition.Or.Add(condition);
-                            }
-                            else
-                            {
-                                innerCondition.And.Add(condition);
-                            }
+                            // The conditions on one column are ANDed, NotEqual ones too, so two
+                            // NotEqual nodes exclude both values.
+                            innerCondition.And.Add(condition);
                         }
                     }
                     // An inner field whose nodes all produced empty conditions adds nothing, so it
@@ -170,23 +162,24 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Business
                     foreach (IOperatorNode operatorNode in item.Value.OperatorNodes)
                     {
                         var condition = this.CompareNodeRightNodeConverter.Convert(context, filterContext, operatorNode.Right, excludingFields[index], operatorNode.Operator);
-                        // This block assumes the right-node conversion returned a non-null
+                        // This block runs only when the right-node conversion returned a non-null
                         // condition, because it is cloned into the AND.
-                        if (excludingFields[remainingIndex] != null && excludingAliasField.ExcludeValues.Count > 0)
+                        if (condition != null && excludingFields[remainingIndex] != null && excludingAliasField.ExcludeValues.Count > 0)
                         {
                             Framework.Data.StatementManager.IAndCondition excludeCondition = null;
                             var forSelect = this.FilterFieldConverter.ConvertFilterFieldToForSelect(context, excludingFields[remainingIndex]);
                             if (forSelect != null)
                             {
                                 excludeCondition = this.StatementService.CreateAndCondition();
+                                var excludeValuesCondition = this.StatementService.CreateConditionCollection();
                                 foreach (var excludeValue in excludingAliasField.ExcludeValues)
                                 {
-                                    // The exclude values go into an AND condition, so with several
-                                    // values the other column must equal every one of them at
-                                    // once.
+                                    // The exclude values are ORed, so with several values the
+                                    // other column must equal any one of them.
                                     var compareElement = this.StatementService.CreateCompareElement(forSelect,excludeValue , Framework.Data.StatementManager.CompareType.Equal);
-                                    excludeCondition.Add(compareElement);
+                                    excludeValuesCondition.Or.Add(compareElement);
                                 }
+                                excludeCondition.Add(excludeValuesCondition);
                             }
                             if (excludeCondition != null)
                             {
