@@ -437,11 +437,14 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Business
 				if (dataObjectPropertyDescriptors != null)
 				{
 					PropertyDescriptor descriptor = dataObjectPropertyDescriptors[propertyName];
-					// An explicit display name wins; otherwise the property's own display name is
-					// used.
-					customFilterField.DisplayName = displayName ?? descriptor.DisplayName;
-					customFilterField.DataName = descriptor.DisplayName;
-					customFilterField.PropertyType = descriptor.PropertyType;
+					if (descriptor != null)
+					{
+						// An explicit display name wins; otherwise the property's own display name is
+						// used.
+						customFilterField.DisplayName = displayName ?? descriptor.DisplayName;
+						customFilterField.DataName = descriptor.DisplayName;
+						customFilterField.PropertyType = descriptor.PropertyType;
+					}
 				}
 			}
 			ListBasedDictionary<string, IOperator> supportedOperators = this.GetSupportedOperators(dbInfo, dataObject, propertyName).Value;
