@@ -204,7 +204,10 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Business
 
             IList<IOperatorNode> operatorNodes = new List<IOperatorNode>();
             var converter = new SpecialFieldConverter(this.statementService, this.deManager, null, null);
-            converter.GetOperatorNodes<ICustomFilterField>(param.FilterToConvert.Context, param.FilterToConvert.Expression.Root, operatorNodes);
+            if (param.FilterToConvert.Expression != null)
+            {
+                converter.GetOperatorNodes<ICustomFilterField>(param.FilterToConvert.Context, param.FilterToConvert.Expression.Root, operatorNodes);
+            }
 
             FilterFieldComparisonCollection parameters = new FilterFieldComparisonCollection();
             foreach (IOperatorNode operatorNode in operatorNodes)
