@@ -72,7 +72,12 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Business
             
             Data.Interface.IFilter retval = (Data.Interface.IFilter)baseFilter;
             
-            Data.Interface.IFilter filter = this.filterConverter.Convert(context, param, fieldCreator).Value;
+            var converted = this.filterConverter.Convert(context, param, fieldCreator);
+            if (converted == null)
+            {
+                return null;
+            }
+            Data.Interface.IFilter filter = converted.Value;
 
             // An empty or null converted filter adds nothing, so the base filter is returned
             // unchanged.
@@ -100,7 +105,12 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Business
 
             Data.Interface.IExtendedSelectStatement retval;
 
-            Data.Interface.IFilter filter = this.filterConverter.Convert(context, param).Value;
+            var converted = this.filterConverter.Convert(context, param);
+            if (converted == null)
+            {
+                return null;
+            }
+            Data.Interface.IFilter filter = converted.Value;
 
             if ((filter != null) && (filter.Count > 0))
             {
@@ -145,8 +155,16 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Business
             Framework.Diagnostics.Guard.ArgumentNotNull(baseStatement, "baseStatement");
 
             Data.Interface.IExtendedSelectStatement retval = baseStatement.Clone();
-            Data.Interface.IFilter filter = this.filterConverter.Convert(context, param, fieldCreator).Value;
-            retval.Where.And.Add(filter);
+            var converted = this.filterConverter.Convert(context, param, fieldCreator);
+            if (converted == null)
+            {
+                return null;
+            }
+            Data.Interface.IFilter filter = converted.Value;
+            if ((filter != null) && (filter.Count > 0))
+            {
+                retval.Where.And.Add(filter);
+            }
             return new ServiceResultValueBase<Data.Interface.IExtendedSelectStatement>(retval);
         }
 
