@@ -21,6 +21,7 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Business
         private readonly IServiceBasedPortionsStatementProvider service;
 
         private readonly object lockDictionary = new object();
+        private readonly object lockParams = new object();
         private readonly Dictionary<PortionizerType, IExtendedSelectStatement> statementForPortionsDic =
             new Dictionary<PortionizerType, IExtendedSelectStatement>();
 
@@ -89,6 +90,10 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Business
                     if (statement != null)
                     {
                         this.statementForPortionsDic.Add(portionizerType, statement);
+                        if (createClone)
+                        {
+                            statement = statement.Clone();
+                        }
                     }
                 }
             }
@@ -103,16 +108,19 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Business
         {
             // The shared parameter object is overwritten on every call; a null sort field clears
             // the previous value.
-            if (currentSortField != null)
+            lock (this.lockParams)
             {
-                this.param.SortFieldStatementParameters.CurrentSortField = currentSortField.Field.OutputName;
-            }
-            else
-            {
-                this.param.SortFieldStatementParameters.CurrentSortField = null;
-            }
+                if (currentSortField != null)
+                {
+                    this.param.SortFieldStatementParameters.CurrentSortField = currentSortField.Field.OutputName;
+                }
+                else
+                {
+                    this.param.SortFieldStatementParameters.CurrentSortField = null;
+                }
 
-            return this.service.BuildSortFieldStatement<T>(this.context, this.param.SortFieldStatementParameters, createClone);
+                return this.service.BuildSortFieldStatement<T>(this.context, this.param.SortFieldStatementParameters, createClone);
+            }
         }
 
         public IExtendedSelectStatement BuildToppedStatementForPortions<T>(int top, Direction direction, bool createClone)
@@ -120,10 +128,13 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Business
         {
             // Top and direction are written into shared parameters before the service builds the
             // statement.
-            this.param.ToppedStatementParameters.Top = top;
-            this.param.ToppedStatementParameters.Direction = direction;
+            lock (this.lockParams)
+            {
+                this.param.ToppedStatementParameters.Top = top;
+                this.param.ToppedStatementParameters.Direction = direction;
 
-            return this.service.BuildToppedStatement<T>(this.context, this.param.ToppedStatementParameters, createClone);
+                return this.service.BuildToppedStatement<T>(this.context, this.param.ToppedStatementParameters, createClone);
+            }
         }
     }
 }
