@@ -120,9 +120,9 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Interface
             // Round trip via DateTime so month and year ends roll over. Example: 20071231 plus 1
             // gives 20080101.
             DateTime date = DateTimeFromValidField(validFieldValue);
-            // Adding days to DateTime.MaxValue, which 99991231 maps to, throws
-            // ArgumentOutOfRangeException for any positive daysAdd.
-            date = date.AddDays(daysAdd);
+            // A result beyond DateTime.MaxValue, which 99991231 maps to, stays at
+            // DateTime.MaxValue for any positive daysAdd.
+            date = daysAdd > 0 && (DateTime.MaxValue - date).TotalDays < daysAdd ? DateTime.MaxValue : date.AddDays(daysAdd);
             return ValidValueFromDateTime(date);
         }
 
@@ -595,9 +595,8 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Interface
                     // Fallback for field names with underscores. Example: a field named Datum_Von
                     // is looked up as DatumVon, ignoring case.
                     propName = propName.Replace("_", "");
-                    // Passes only IgnoreCase and GetProperty without Instance or Public, so this
-                    // lookup may find nothing.
-                    propInfo = aType.GetProperty(propName, BindingFlags.IgnoreCase | BindingFlags.GetProperty);
+                    // Looks up public instance properties, ignoring case.
+                    propInfo = aType.GetProperty(propName, BindingFlags.IgnoreCase | BindingFlags.GetProperty | BindingFlags.Instance | BindingFlags.Public);
                 }
                 if (propInfo != null && propInfo.CanWrite)
                 {
