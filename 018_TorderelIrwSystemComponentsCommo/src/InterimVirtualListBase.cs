@@ -902,9 +902,8 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Interface
 		/// </exception>
 		public void SetUseGridConversion(string propertyName, bool useGridConversion)
 		{
-			// The call passes the flag on as the second argument of SetNullValue on the inner
-			// list.
-			this.InnerList.SetNullValue(propertyName, useGridConversion);
+			// The flag is passed on to the inner list.
+			this.InnerList.SetUseGridConversion(propertyName, useGridConversion);
 		}
 		#endregion
 
