@@ -217,7 +217,7 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Interface
 		{
 			try
 			{
-				if (value != null && value != this.nullValue)
+				if (value != null && !Equals(value, this.nullValue))
 				{
 					// Numeric values are compared by their formatted text, so values that print
 					// the same are shown as null text; with format "#0", 0.4 and 0 both give "0".
@@ -267,7 +267,7 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Interface
 				}
 				else
 				{
-					// Null values, and values that are the same reference as the null value, are
+					// Null values, and values that are equal to the null value, are
 					// shown as the null text.
 					return this.nullText;
 				}
