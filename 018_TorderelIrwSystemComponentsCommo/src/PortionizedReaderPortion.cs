@@ -65,7 +65,7 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Interface
 		public PortionizedReaderPortion(IDataObjectsContext context)
 			: this(true, context ?? SpecificDataObjectsContext)
 		{
-			SpecificDataObjectsContext = context;
+			SpecificDataObjectsContext = context ?? SpecificDataObjectsContext;
 		}
 
 		/// <summary>
@@ -94,7 +94,7 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Interface
 		public PortionizedReaderPortion(DataRow row, string typeName, IDataObjectsContext context)
 			: base(row, typeName, context ?? SpecificDataObjectsContext)
 		{
-			SpecificDataObjectsContext = context;
+			SpecificDataObjectsContext = context ?? SpecificDataObjectsContext;
 		}
 
 		/// <summary>
