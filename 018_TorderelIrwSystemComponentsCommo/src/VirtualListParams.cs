@@ -51,9 +51,9 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Interface
             get { return this.filter; }
             set
             {
-                // The guard runs before the assignment and counts only the sources already set, so
-                // the value being assigned is not yet included.
-                this.GuardStatementParams();
+                // The guard runs before the assignment and counts the value being assigned in place
+                // of the current one.
+                this.GuardStatementParams(this.filter, value);
                 this.filter = value;
             }
         }
@@ -96,7 +96,7 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Interface
             set
             {
                 // See the Filter setter: the guard checks the state before this value is stored.
-                this.GuardStatementParams();
+                this.GuardStatementParams(this.statement, value);
                 this.statement = value;
             }
         }
@@ -116,7 +116,7 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Interface
             get { return this.statementProvider; }
             set
             {
-                this.GuardStatementParams();
+                this.GuardStatementParams(this.statementProvider, value);
                 this.statementProvider = value;
             }
         }
@@ -134,17 +134,17 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Interface
             get { return this.statementParams; }
             set
             {
-                this.GuardStatementParams();
+                this.GuardStatementParams(this.statementParams, value);
                 this.statementParams = value;
             }
         }
 
         /// <summary>
-        /// Counts how many of the four data sources are set; more than one throws. Example: Filter
-        /// set, then Statement set succeeds (count 1 before), but setting a third source afterwards
-        /// fails (count 2).
+        /// Counts how many of the four data sources are set once currentValue is replaced by
+        /// newValue; more than one throws. Example: Filter set, then Statement set fails (count 2),
+        /// while resetting the Filter to null succeeds (count 0).
         /// </summary>
-        private void GuardStatementParams()
+        private void GuardStatementParams(object currentValue, object newValue)
         {
             int numStatementParams = 0;
             if (this.filter != null)
@@ -164,8 +164,8 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Interface
                 numStatementParams++;
             }
 
-            // Because the check precedes storing, two sources can end up set at once; the next
-            // guarded assignment then throws, even a reset of an existing one to null.
+            // The value being assigned counts in place of the current one, which the check precedes.
+            numStatementParams += (newValue != null ? 1 : 0) - (currentValue != null ? 1 : 0);
             Guard.ArgumentMatchesCondition(numStatementParams <= 1, "You can set either an IFilter, an ISelectStatement, an IStatementProvider or a ServiceBasedPortionStatementParam-object.");
         }
 
