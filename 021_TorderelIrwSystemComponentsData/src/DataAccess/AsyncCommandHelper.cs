@@ -37,7 +37,8 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
       }
 
       // Each check skips the hint when the keyword appears after the first character; a match at
-      // index 0 is not treated as a reason to skip.
+      // index 0 is not treated as a reason to skip, except for BEGIN, COMMIT, ROLLBACK, CREATE, ALTER
+      // and DROP.
       if(0 < text.IndexOf("SELECT", StringComparison.Ordinal))
       {
         return;
@@ -58,7 +59,7 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
         return;
       }
 
-      if(0 < text.IndexOf("BEGIN", StringComparison.Ordinal))
+      if(0 <= text.IndexOf("BEGIN", StringComparison.Ordinal))
       {
         return;
       }
@@ -73,27 +74,27 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
         return;
       }
 
-      if(0 < text.IndexOf("COMMIT", StringComparison.Ordinal))
+      if(0 <= text.IndexOf("COMMIT", StringComparison.Ordinal))
       {
         return;
       }
 
-      if(0 < text.IndexOf("ROLLBACK", StringComparison.Ordinal))
+      if(0 <= text.IndexOf("ROLLBACK", StringComparison.Ordinal))
       {
         return;
       }
 
-      if(0 < text.IndexOf("CREATE", StringComparison.Ordinal))
+      if(0 <= text.IndexOf("CREATE", StringComparison.Ordinal))
       {
         return;
       }
 
-      if(0 < text.IndexOf("ALTER", StringComparison.Ordinal))
+      if(0 <= text.IndexOf("ALTER", StringComparison.Ordinal))
       {
         return;
       }
 
-      if(0 < text.IndexOf("DROP", StringComparison.Ordinal))
+      if(0 <= text.IndexOf("DROP", StringComparison.Ordinal))
       {
         return;
       }
