@@ -339,7 +339,10 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
       }
 
       // Marks the trace object as disposed.
-      self.SetStateBit(3, true);
+      if(self != null)
+      {
+        self.SetStateBit(3, true);
+      }
       if(Is(State.Started))
       {
         // A still running operation is aborted so that the pending end handler runs and releases
@@ -530,10 +533,10 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
                    if(isTimedOut)
                    {
                      internalState = Set(State.TimedOut);
-                     AbortHandler(this);
-                     // The exception is stored after AbortHandler has already signalled operation,
-                     // so a waiter that wakes early may not see it.
+                     // The exception is stored before AbortHandler signals operation, so every
+                     // waiter sees it.
                      exception = new DataAccessTimeoutException(TIMEOUT);
+                     AbortHandler(this);
                      return;
                    }
                    AbortHandler(this);
