@@ -71,6 +71,7 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
 							sc.SetStateBitOn(2);
 							IMetaDataSpecificService metaDataSpecificService = this.specificImplementationManager.GetInstance(new SpecificImplementationIdentifier(dbInfo.SpecificServiceComponentName, typeof(IMetaDataSpecificService))) as IMetaDataSpecificService;
 							ITableData tableData = metaDataSpecificService.Table(typeName);
+							extendedSelectStatement2.SelectFields.Clear();
 							// Smart lists keep every column in metadata order and put a default
 							// value in place of each unrequested one. This keeps column positions
 							// stable for the generated smart objects.
