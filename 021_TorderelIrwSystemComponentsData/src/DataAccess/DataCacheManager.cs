@@ -79,12 +79,16 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
         public IDataCache GetCache(DatabaseInfo dbInfo, string cacheName)
         {
             IDataCache cache = null;
-            // The lookup and the insert use separate locks. Two threads missing at the same time
-            // both reach Add, and the second throws ArgumentException for the duplicate key.
+            // The lookup and the insert use separate locks, so the insert looks again under the lock
+            // and returns the cache another thread may have added in between.
             if (!this.TryGetCache(cacheName, out cache))
             {
                 lock (this.lockObject)
                 {
+                    if (this.knownCaches.TryGetValue(cacheName, out cache))
+                    {
+                        return cache;
+                    }
                     // Each cache uses the metadata service registered for the database's specific
                     // component. If that service is missing, the cast yields null and the
                     // DataCache constructor fails.
