@@ -888,17 +888,20 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
 					sqlbc.BatchSize = 0; // hope this means 'complete batch'
 					sqlbc.BulkCopyTimeout = 0; // infinite
 					sqlbc.DestinationTableName = destination.FullTableName;
+					long rowsCopied = 0;
+					sqlbc.NotifyAfter = 1;
+					sqlbc.SqlRowsCopied += (sender, e) => rowsCopied = e.RowsCopied;
 					using(TraceScope scope = new TraceScope(DataAccessOPCodes.RecordSet.BulkCopy, tx.GetObjectId(), destination.FullTableName, tx.TransactionNumber))
 					{
 						sqlbc.WriteToServer(source);
 
-						// RecordsAffected comes from the source reader, not from the bulk copy, so
-						// it may not match the number of rows written.
-						scope.SetIntVal1(source.RecordsAffected);
+						// The count comes from the bulk copy's progress notifications, raised
+						// after each row written.
+						scope.SetIntVal1((int)rowsCopied);
 						scope.Done();
 					}
 
-					return source.RecordsAffected;
+					return (int)rowsCopied;
 				}
 
             }
