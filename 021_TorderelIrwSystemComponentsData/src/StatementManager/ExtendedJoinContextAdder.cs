@@ -458,8 +458,20 @@ namespace Torderel.Irw.SystemComponents.Data.StatementManager
                 IExtendedTable table = source as IExtendedTable;
                 if (table != null)
                 {
-                    // Both sides of a full join get their table conditions in On, not in Where.
+                    // Both sides of a full join are preserved: in On the table conditions keep rows
+                    // outside the context from being joined, and in Where they drop those rows, unless
+                    // the table's side of the row is missing (its context field NULL).
                     ExtendedTableContextAdder.AddInternInfo(statementService, join.On.And, table, infos);
+                    IAndCondition tableConditions = statementService.CreateAndCondition();
+                    ExtendedTableContextAdder.AddInternInfo(statementService, tableConditions, table, infos);
+                    ICompareElement first = tableConditions.Count > 0 ? tableConditions[0] as ICompareElement : null;
+                    if (first != null && first.Field1 is IField)
+                    {
+                        IOrCondition conditionsOrMissing = statementService.CreateOrCondition();
+                        conditionsOrMissing.Add(tableConditions);
+                        conditionsOrMissing.Add(statementService.CreateIsNullCondition((IField)first.Field1, false));
+                        statement.Where.And.Add(conditionsOrMissing);
+                    }
                 }
                 else
                 {
