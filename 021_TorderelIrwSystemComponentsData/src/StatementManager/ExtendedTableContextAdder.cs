@@ -220,7 +220,7 @@ namespace Torderel.Irw.SystemComponents.Data.StatementManager
                         // that are still current.
                         ICompareElement compareElementIns = statementService.CreateCompareElementNoParam(insertVersion, DataAccessConstants.MaxDelVersionValue, CompareType.LessEqual);
                         targetAndCondition.Add(compareElementIns);
-                        ICompareElement compareElementDel = statementService.CreateCompareElementNoParam(deleteVersion, DataAccessConstants.MaxDelVersionValue, CompareType.Greater);
+                        ICompareElement compareElementDel = statementService.CreateCompareElementNoParam(deleteVersion, DataAccessConstants.MaxDelVersionValue, CompareType.Equal);
                         targetAndCondition.Add(compareElementDel);
                     }
                 }
@@ -286,7 +286,7 @@ namespace Torderel.Irw.SystemComponents.Data.StatementManager
                     {
                         // Without an upper bound these tables take every row deleted after From
                         // that carries a real delete version below the marker.
-                        ICompareElement compareElementDel = statementService.CreateCompareElementNoParam(deleteVersion, DataAccessConstants.MaxDelVersionValue, CompareType.LessEqual);
+                        ICompareElement compareElementDel = statementService.CreateCompareElementNoParam(deleteVersion, DataAccessConstants.MaxDelVersionValue, CompareType.Less);
                         targetAndCondition.Add(compareElementDel);
                     }
                 }
@@ -302,7 +302,7 @@ namespace Torderel.Irw.SystemComponents.Data.StatementManager
                     }
                     else
                     {
-                        ICompareElement compareElementDel = statementService.CreateCompareElementNoParam(deleteVersion, DataAccessConstants.MaxDelVersionValue, CompareType.LessEqual);
+                        ICompareElement compareElementDel = statementService.CreateCompareElementNoParam(deleteVersion, DataAccessConstants.MaxDelVersionValue, CompareType.Less);
                         targetAndCondition.Add(compareElementDel);
                     }
                 }
