@@ -94,6 +94,7 @@ namespace Torderel.Irw.SystemComponents.Data.Interface
             Size = field.FieldLength;
             ColumnName = field.Name;
             Value = value;
+            Direction = ParameterDirection.Input;
         }
     }
 }
