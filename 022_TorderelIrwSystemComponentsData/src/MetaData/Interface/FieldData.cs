@@ -133,8 +133,8 @@ namespace Torderel.Irw.SystemComponents.Data.MetaData.Interface {
         ///     Position des Datenfelds im Schlüssel
         /// </summary>
         public int KeySegmentNr {
-            // Every key field reports segment 1 regardless of its PKOrder.
-            get { return !this.IsKeyField ? 0 : 1; }
+            // Every key field reports its PKOrder as segment position.
+            get { return !this.IsKeyField ? 0 : this.colData.PKOrder.GetValueOrDefault(); }
         }
 
         /// <summary>
