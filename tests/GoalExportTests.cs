@@ -99,6 +99,28 @@ namespace Irw.Tests
             this.root.Terminate();
             Assert.True(worker.Join(TimeSpan.FromSeconds(10)));
         }
+
+        [Fact]
+        public void AChartOfManySeriesTakesItsColoursFromThePalette()
+        {
+            // Each series takes a palette slot from 17 on, then the title and message colours and the next free slot:
+            // with 38 and 39 series these reach past slot 56, the last of the palette, and wrap back to 17.
+            foreach (int count in new[] { 38, 39 })
+            {
+                var table = new DataTable();
+                table.Columns.Add("Text", typeof(string));
+                for (int i = 1; i <= count; i++)
+                {
+                    table.Columns.Add("Wert" + i, typeof(decimal));
+                }
+
+                table.Rows.Add(new object[] { "Bank" }.Concat(Enumerable.Range(1, count).Select(i => (object)(decimal)i)).ToArray());
+                string file = Path.Combine(this.folder, count + ".xls");
+                var chart = new ExtendedChart { Text = "Buchungen", DataSource = table };
+                Assert.True(this.root.Services.Get<IExtendedChartExportService>().CreateExporter().Export(chart, file, true, "Buchungen"));
+                Assert.Contains("<ss:Data ss:Type=\"Number\">" + count + "</ss:Data>", File.ReadAllText(file));
+            }
+        }
     }
 
     /// <summary>The environment of a program of the product line: its package in the ConfigDB (TORDEREL_CONFIGDB).</summary>

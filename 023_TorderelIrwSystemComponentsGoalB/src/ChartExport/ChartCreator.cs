@@ -99,6 +99,10 @@ namespace Torderel.Irw.SystemComponents.Goal.Business.ChartExport
     /// </summary>
     protected virtual Int32 GetNextFreeColorIndex()
     {
+      if (this.m_NextFreeColorIndex >= 57)
+      {
+        this.m_NextFreeColorIndex = 17;
+      }
       Int32 colorIndex = this.m_NextFreeColorIndex;
       this.m_NextFreeColorIndex++;
 
@@ -552,6 +556,12 @@ namespace Torderel.Irw.SystemComponents.Goal.Business.ChartExport
             i++;
           }
         }
+
+        // Palette slots used by points or series are not handed out again for other colours.
+        if (colorIndex > this.m_NextFreeColorIndex)
+        {
+          this.m_NextFreeColorIndex = colorIndex;
+        }
       }
     }
 
@@ -674,8 +684,16 @@ namespace Torderel.Irw.SystemComponents.Goal.Business.ChartExport
       XmlElement commonAppearanceElem = ((XmlElement)m_ChartDescription.SelectSingleNode("//CommonAppearance"));
       Color titleColor = ColorTranslator.FromHtml(commonAppearanceElem.SelectSingleNode("TitleColor").InnerText);
       Color messageColor = ColorTranslator.FromHtml(commonAppearanceElem.SelectSingleNode("MessageColor").InnerText);
+      if (this.m_NextFreeColorIndex >= 57)
+      {
+        this.m_NextFreeColorIndex = 17;
+      }
       Workbook.Colors[m_NextFreeColorIndex] = Utility.GetRGBValueFromColor(titleColor);
       this.m_NextFreeColorIndex++;
+      if (this.m_NextFreeColorIndex >= 57)
+      {
+        this.m_NextFreeColorIndex = 17;
+      }
       Workbook.Colors[m_NextFreeColorIndex] = Utility.GetRGBValueFromColor(messageColor);
       this.m_NextFreeColorIndex++;
 
@@ -904,6 +922,10 @@ namespace Torderel.Irw.SystemComponents.Goal.Business.ChartExport
           valueAxis.MajorTickMark = Excel.XlTickMark.xlTickMarkNone;
 
           // The hairline colour also takes a palette slot, which moves the next free index on.
+          if (this.m_NextFreeColorIndex >= 57)
+          {
+            this.m_NextFreeColorIndex = 17;
+          }
           this.Workbook.Colors[m_NextFreeColorIndex] = Utility.GetHairlineColor();
           this.m_NextFreeColorIndex++;
 
