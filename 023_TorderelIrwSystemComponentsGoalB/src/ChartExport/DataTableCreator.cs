@@ -107,6 +107,9 @@ namespace Torderel.Irw.SystemComponents.Goal.Business.ChartExport
 		private void CreateHeaderRow ()
 		{
 			XmlElement firstSeries = (XmlElement)m_ChartDescription.SelectSingleNode ("//Series[1]");
+			if (firstSeries == null) {
+				return;
+			}
 
 			using (ComObjectReleaser globalReleaser = new ComObjectReleaser()) {
 				// The range spans ChildNodes, so any non-DataPoint child widens it, and the cast
