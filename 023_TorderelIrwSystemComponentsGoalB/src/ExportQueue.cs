@@ -85,15 +85,21 @@ namespace Torderel.Irw.SystemComponents.Goal.Business
                     // The job runs outside the lock, so callers can keep enqueuing while an export
                     // is in progress.
                     bool result = exportJob.Do();
-                    if (!result)
+                    bool isEmpty;
+                    lock (this.locker)
                     {
-                        // A failed job drops every job still waiting, which ends the current
-                        // batch. This and the count check below touch the queue without holding
-                        // locker.
-                        this.JobQueue.Clear();
+                        if (!result)
+                        {
+                            // A failed job drops every job still waiting, which ends the current
+                            // batch. This and the count check below touch the queue while holding
+                            // locker.
+                            this.JobQueue.Clear();
+                        }
+
+                        isEmpty = this.JobQueue.Count == 0;
                     }
 
-                    if (this.JobQueue.Count == 0 && this.Finished != null)
+                    if (isEmpty && this.Finished != null)
                     {
                         this.Finished();
                     }
