@@ -199,9 +199,9 @@ namespace Torderel.Irw.SystemComponents.Goal.Business.GridExport
                 comObjectReleaser.Add(outlines);
                 outlines.SummaryRow = (XlSummaryRow)(0);
 
-                // Worked number: for 3.5 the whole part is 3, 3 / 10 is 0.3, 3.5 minus 0.3 is 3.2,
-                // and truncation gives row 3; the column is the whole part, 3.
-                int startRow = Convert.ToInt32(Math.Truncate(StartPosSpalteZeile - Math.Truncate(StartPosSpalteZeile) / 10));
+                // Worked number: for 3.5 the whole part is 3, the fraction 0.5 times 10 is 5,
+                // and truncation gives row 5; the column is the whole part, 3.
+                int startRow = Convert.ToInt32(Math.Truncate((StartPosSpalteZeile - Math.Truncate(StartPosSpalteZeile)) * 10));
                 int startColumn = Convert.ToInt32(Math.Truncate(StartPosSpalteZeile));
                 int actualStartRow = startRow;
 
@@ -231,6 +231,10 @@ namespace Torderel.Irw.SystemComponents.Goal.Business.GridExport
                     {
                         BusinessObjectsWriter boWriter = new BusinessObjectsWriter(boItem, dataelementManager, resourceDataManager, SourceCulture);
                         XmlDocument gridDescription = boWriter.GetDescription();
+                        if (gridDescription == null)
+                        {
+                            break;
+                        }
                         int rowCount = 0;
                         int columnCount = 0;
                         ExportGrid(gridDescription, actualStartRow, startColumn, out rowCount, out columnCount);
@@ -761,10 +765,13 @@ namespace Torderel.Irw.SystemComponents.Goal.Business.GridExport
                         Range textRange = GetRange(startRow, mergeStartColumn, 1, mergeEndColumn - mergeStartColumn + 1);
                         comObjectReleaser.Add(textRange);
                         textRange.MergeCells = true;
-                        // A merged range shows only its top-left value, so the value from the end
-                        // of the merge is moved to its start.
-                        rowData[mergeStartColumn - 1] = rowData[mergeEndColumn - 1];
-                        rowData[mergeEndColumn - 1] = null;
+                        // A merged range shows only its top-left value, so the value of the first
+                        // data column is moved to its start where the merge begins left of it.
+                        if (mergeStartColumn < startColumn)
+                        {
+                            rowData[mergeStartColumn - 1] = rowData[startColumn - 1];
+                            rowData[startColumn - 1] = null;
+                        }
                     }
                 }
                 output.Add(rowData);
