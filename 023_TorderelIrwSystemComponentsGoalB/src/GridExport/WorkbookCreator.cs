@@ -163,9 +163,10 @@ namespace Torderel.Irw.SystemComponents.Goal.Business.GridExport
 								excelApplication.Cursor = Excel.XlMousePointer.xlDefault;
 							}
 							// A silent export started its own process, so it is quit here; the
-							// template variant does not close the workbook before quitting.
+							// workbook is closed without saving first, so Quit does not prompt.
 							if (silentExport)
 							{
+								excelWorkbook.Close(false, Type.Missing, Type.Missing);
 								excelApplication.Quit();
 							}
 						}
@@ -580,7 +581,7 @@ namespace Torderel.Irw.SystemComponents.Goal.Business.GridExport
 						if (!forceCreatingNewExcelProcess)
 						{
 							// Can happen, if actual Excel-object is already created
-							return GetExcelWorksheet(silentExport, comObjectReleaser, true);
+							return GetExcelWorksheetVorlage(fileVorlage, silentExport, comObjectReleaser, true);
 						}
 						else
 						{
