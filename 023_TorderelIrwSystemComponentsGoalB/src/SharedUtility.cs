@@ -95,11 +95,11 @@ namespace Torderel.Irw.SystemComponents.Goal.Business
         /// <param name="useWorkbookFileFormat">if set to <c>true</c> [use workbook file format].</param>
         internal static void SaveWorkbook(Excel.Application application, Excel._Workbook workbook, string fileName, bool useWorkbookFileFormat)
         {
+            // Alerts are switched off so that an overwrite prompt cannot block the save; the
+            // previous setting is restored once SaveAs has finished, whether or not it succeeded.
+            bool originalDisplayAlerts = application.DisplayAlerts;
             try
             {
-                // Alerts are switched off so that an overwrite prompt cannot block the save; the
-                // previous setting is restored only after SaveAs succeeds.
-                bool originalDisplayAlerts = application.DisplayAlerts;
                 application.DisplayAlerts = false;
                 
                 // SaveAs(fileName, FileFormat, Password, WriteResPassword, ReadOnlyRecommended, CreateBackup, AccessMode, ConflictResolution, AddToMru, TextCodepage, TextVisualLayout, Local)
@@ -116,8 +116,6 @@ namespace Torderel.Irw.SystemComponents.Goal.Business
                     Type.Missing,
                     Type.Missing,
                     Type.Missing);
-
-                application.DisplayAlerts = originalDisplayAlerts;
             }
             catch (COMException)
             {
@@ -130,6 +128,10 @@ namespace Torderel.Irw.SystemComponents.Goal.Business
                 // Marking the workbook as saved keeps Excel from asking again to save it later,
                 // for example when it is closed.
                 workbook.Saved = true;
+            }
+            finally
+            {
+                application.DisplayAlerts = originalDisplayAlerts;
             }
         }
         
