@@ -64,7 +64,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Business
 
             ServiceResultValueBase<XmlDocument> result = new ServiceResultValueBase<XmlDocument>();
             result.Value = Run(bindingList, navXslLayout, docReport, jobDefinition);
-            return null;
+            return result;
             
         }
         #endregion
