@@ -2829,8 +2829,8 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Interface
 				foreach (KeyValuePair<object, string> item in mCI.ValueList)
 				{
 					string value = "";
-					// Entries with a null key write no iif but still raise count. That adds a
-					// closing parenthesis that has no matching iif.
+					// Entries with a null key write no iif and do not raise count, so every
+					// closing parenthesis matches an iif.
 					if (item.Key != null)
 					{
 						//tausch Bug 11817 replace "Bauten mit "" in der Rdl-Datei zu "\", "" sonst fehler...
@@ -2856,13 +2856,12 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Interface
 							exprPart = string.Format(CultureInfo.InvariantCulture, "iif(CStr(Fields!{0}.Value)=\"{1}\",\"{2}\",", mCI.NameDataField, value, dispValue);
 							exprValueList += exprPart;
 						}
+						count++;
 					}
-
-					count++;
 				}
 				// nehme den letzten Value und packe die Anzahl der Ekammern davon
-				exprPart = string.Format(CultureInfo.InvariantCulture, "Fields!{0}.Value)", mCI.NameDataField);
-				for (int i = 1; i < count; i++)
+				exprPart = string.Format(CultureInfo.InvariantCulture, "Fields!{0}.Value", mCI.NameDataField);
+				for (int i = 0; i < count; i++)
 				{
 					exprPart += ")";
 				}
