@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Globalization;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 using System.Xml.XPath;
@@ -668,7 +669,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Interface
 
                         var newRepeatFixCol = 0;
                         //fill the lastCol if there is place left for it.
-                        if (widthColTotal > m_SettingsTDD.WidthReport)
+                        if (widthColTotal > m_SettingsTDD.WidthReport && sizesADesc > 0)
                         {
                             m_SeitenAnzahlHorizontal++;
                             // sizesADesc counts entries already in m_ColumnsFinal before the
@@ -707,6 +708,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Interface
                                 if (widthColTotal > m_SettingsTDD.WidthReport)
                                 {
                                     maxLen = m_SettingsTDD.WidthReport;
+                                    widthColTotal = m_SettingsTDD.WidthReport;
                                     columnInfo.SizeMax = new SizeF((float) m_SettingsTDD.WidthReport,
                                         columnInfo.SizeMax.Height);
                                 }
@@ -873,12 +875,12 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Interface
                                     {
                                         // Turns a grid formula into an RDL expression: [Field]
                                         // becomes Val(Fields!Field.Value), "if" becomes "iif" and
-                                        // single quotes become double quotes. The replacement also
-                                        // hits "if" inside field names.
+                                        // single quotes become double quotes. Only a standalone
+                                        // "if" followed by an opening bracket is replaced.
                                         formulaCalculate = "=" + summarySetting.Formula;
                                         formulaCalculate = formulaCalculate.Replace("[", "Val(Fields!");
                                         formulaCalculate = formulaCalculate.Replace("]", ".Value)");
-                                        formulaCalculate = formulaCalculate.Replace("if", "iif");
+                                        formulaCalculate = Regex.Replace(formulaCalculate, @"\bif(?=\s*\()", "iif");
                                         formulaCalculate = formulaCalculate.Replace("'", "\"");
                                     }
                                     else
@@ -1072,6 +1074,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Interface
                             var newFont = new Font(m_SettingsTDD.FontFamily, m_SettingsTDD.FontSize);
 
                             sizef = grprinterWork.MeasureString(propText, newFont);
+                            newFont.Dispose();
                             // MeasureString on the printer Graphics returns 1/100 inch; times
                             // 0.254 gives millimetres, then the vertical paddings are added.
                             // Example: 15 units → 3.81 mm + 0.2 + 0.2 = 4.21 mm.
