@@ -510,8 +510,8 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Interface
       }
 
       /// <summary>
-      /// Returns the columns in DisplayIndex order; two columns with the same DisplayIndex make
-      /// SortedList.Add throw.
+      /// Returns the columns in DisplayIndex order; columns with the same DisplayIndex follow in
+      /// key order.
       /// </summary>
       internal IList<SpecificColumnProperties> GetListColumnProperties()
       {
@@ -521,7 +521,10 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Interface
          // erst nach DisplayIndex sortieren
          foreach(SpecificColumnProperties spc in m_ListSpecificColumns.Values)
          {
-            sortDisplayIndex.Add(spc.DisplayIndex, spc);
+            int displayIndex = spc.DisplayIndex;
+            while(sortDisplayIndex.ContainsKey(displayIndex))
+               displayIndex++;
+            sortDisplayIndex.Add(displayIndex, spc);
          }
 
          // jetzt die Reihenfolge Spalten
