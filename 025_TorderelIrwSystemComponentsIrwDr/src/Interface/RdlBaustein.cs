@@ -110,8 +110,8 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Interface
             }
 
             /// <summary>
-            /// Anwendung, the categories, NameIntern and both description fields must be non-null
-            /// here. Only NameOfl may be null.
+            /// Anwendung, the categories and the description host language must be non-null
+            /// here. NameIntern, NameOfl and the description may be null.
             /// </summary>
             public Object Clone()
             {
@@ -123,11 +123,11 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Interface
                     Kategorie2 = (String)Kategorie2.Clone(),
                     Kategorie3 = (String)Kategorie3.Clone(),
                     Versionsnummer = Versionsnummer,
-                    NameIntern = (String)NameIntern.Clone(),
+                    NameIntern = null == NameIntern ? null : (String)NameIntern.Clone(),
                     NameOfl = null == NameOfl ? null : (String)NameOfl.Clone(),
                     GuidBaustein = GuidBaustein,
                     TypId = TypId,
-                    Beschreibung = (string)Beschreibung.Clone(),
+                    Beschreibung = null == Beschreibung ? null : (string)Beschreibung.Clone(),
                     BeschreibungIstInDatensatzMitSprachId = (string)BeschreibungIstInDatensatzMitSprachId.Clone()
                 };
                 return (oMd);
@@ -1227,10 +1227,10 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Interface
             return (
 
                 from  oReportBausteinItem in rgItems1
-                where 0 != oReportBausteinItem.Versionsnummer 
+                where 0 == oReportBausteinItem.Versionsnummer 
 
                 // Alle müssen true liefern
-                select (oItem = GetReportBausteinItemAktiv(oReportBausteinItem.SprachID)) != null?oItem.GeaendertAm.Equals(oReportBausteinItem.GeaendertAm) &&
+                select (oItem = oRdlBaustein.GetReportBausteinItemAktiv(oReportBausteinItem.SprachID)) != null?oItem.GeaendertAm.Equals(oReportBausteinItem.GeaendertAm) &&
                     oItem.AngelegtAm.Equals(oReportBausteinItem.AngelegtAm) &&
                     oItem.Rdl.Equals(oReportBausteinItem.Rdl) &&
                     oItem.GeaendertVon.Equals(oReportBausteinItem.GeaendertVon) &&
