@@ -1504,9 +1504,13 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Interface
             {
                 foreach (Guid o in oParam.GuidBaustein)
                 {
-                    // Categories are indexed without a null check. A supplied Guid together with a
-                    // missing category array throws NullReferenceException here.
-                    if (!CheckGuid(oContext, oParam.ContextModus, o, oParam.Herkunft[0], oParam.Anwendung[0], oParam.Kategorie1[0], oParam.Kategorie2[0], oParam.Kategorie3[0], oParam.NameIntern[0]))
+                    // Missing category arrays are passed as "", matching the values NewBaustein
+                    // stores for them.
+                    if (!CheckGuid(oContext, oParam.ContextModus, o, oParam.Herkunft[0], oParam.Anwendung[0],
+                        oParam.Kategorie1 == null ? "" : oParam.Kategorie1[0],
+                        oParam.Kategorie2 == null ? "" : oParam.Kategorie2[0],
+                        oParam.Kategorie3 == null ? "" : oParam.Kategorie3[0],
+                        oParam.NameIntern[0]))
                     {
                         throw new ArgumentException("Guid bereits vorhanden.");
                     }
