@@ -229,9 +229,8 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Interface
         {
             // Any mode other than Deaktiviert counts as active.
             get { return HerkunftsAutomatikModus != EnumHerkunftsAutomatik.Deaktiviert; }
-            // The assigned value is ignored: setting false still switches to IvorKvorS, and the
-            // only way back is to set HerkunftsAutomatikModus to Deaktiviert.
-            set { HerkunftsAutomatikModus = EnumHerkunftsAutomatik.IvorKvorS; }
+            // Setting true switches to IvorKvorS, setting false switches to Deaktiviert.
+            set { HerkunftsAutomatikModus = value ? EnumHerkunftsAutomatik.IvorKvorS : EnumHerkunftsAutomatik.Deaktiviert; }
         }
         #endregion
 
@@ -389,11 +388,11 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Interface
             var c1 = a1.Count();
             var c2 = a2.Count();
 
-            // With one element on each side the Equals of that element decides; this throws if the
-            // first element of a1 is null.
+            // With one element on each side the Equals of that element decides; null elements are
+            // allowed.
             if (1 == c2 && 1 == c1)
             {
-                return a1.ElementAt(0).Equals(a2.ElementAt(0));
+                return object.Equals(a1.ElementAt(0), a2.ElementAt(0));
             }
 
 
@@ -402,13 +401,12 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Interface
                 return false;
             }
 
-            Hashtable hash = new Hashtable();
+            List<T> hash = new List<T>();
             foreach (T a in a2)
             {
-                // Hashtable.Add throws on a duplicate or null element, so arrays with repeated
-                // values, for example two equal fiscal years, make Equals throw instead of
-                // returning false.
-                hash.Add(a, 0);
+                // A list keeps repeated values and null elements, so each element of a1 is matched
+                // against exactly one element of a2.
+                hash.Add(a);
             }
 
             foreach (T a in a1)
@@ -428,8 +426,21 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Interface
         }
 
         /// <summary>
-        /// Hashes the array references, not their contents, so two instances that are equal by
-        /// content usually get different hash codes; WJ, TypId, NameOfl and HerkunftsAutomatikModus
+        /// Order-independent hash over the elements of a list; null elements count as 0.
+        /// </summary>
+        private static int InhaltsHash<T>(IEnumerable<T> a)
+        {
+            int iHash = 0;
+            foreach (T x in a)
+            {
+                iHash += (x == null) ? 0 : x.GetHashCode();
+            }
+            return iHash;
+        }
+
+        /// <summary>
+        /// Hashes the array contents regardless of order, so two instances that are equal by
+        /// content get the same hash code; WJ, TypId, NameOfl and HerkunftsAutomatikModus
         /// are left out.
         /// </summary>
         public override int GetHashCode()
@@ -440,27 +451,27 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Interface
             {
                 if (machHerkunft != null)
                 {
-                    iHash ^= this.machHerkunft.GetHashCode();
+                    iHash ^= InhaltsHash(this.machHerkunft);
                 }
                 if (maoGuidBaustein != null)
                 {
-                    iHash ^= this.maoGuidBaustein.GetHashCode();
+                    iHash ^= InhaltsHash(this.maoGuidBaustein);
                 }
                 if (mastrAnwendung != null)
                 {
-                    iHash ^= this.mastrAnwendung.GetHashCode();
+                    iHash ^= InhaltsHash(this.mastrAnwendung);
                 }
                 if (mastrKategorie1 != null)
                 {
-                    iHash ^= this.mastrKategorie1.GetHashCode();
+                    iHash ^= InhaltsHash(this.mastrKategorie1);
                 }
                 if (mastrKategorie2 != null)
                 {
-                    iHash ^= this.mastrKategorie2.GetHashCode();
+                    iHash ^= InhaltsHash(this.mastrKategorie2);
                 }
                 if (mastrKategorie3 != null)
                 {
-                    iHash ^= this.mastrKategorie3.GetHashCode();
+                    iHash ^= InhaltsHash(this.mastrKategorie3);
                 }
                 if (VersionsNr != null)
                 {
@@ -468,7 +479,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Interface
                 }
                 if (NameIntern != null)
                 {
-                    iHash ^= this.NameIntern.GetHashCode();
+                    iHash ^= InhaltsHash(this.NameIntern);
                 }
                 // VersionMax is XORed in as the raw number.
                 iHash ^= this.MitRdlDaten.GetHashCode() ^ this.ReadOnly.GetHashCode() ^ this.ContextModus.GetHashCode() ^ VersionMax;
