@@ -146,15 +146,14 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Interface
                 return false;
             }
 
-            // Name, Anwendung, Auswertungstyp, Dokumententyp and SprachID are compared by calling
-            // Equals on this instance's value, so a null in any of them throws
-            // NullReferenceException rather than returning false.
-            if (Name.Equals(instObj.Name)
+            // Name, Anwendung, Auswertungstyp, Dokumententyp and SprachID are compared with the
+            // static string.Equals, so two nulls are equal and a null against a value is not.
+            if (string.Equals(Name, instObj.Name)
                 && Herkunft.Equals(instObj.Herkunft)
-                && Anwendung.Equals(instObj.Anwendung)
-                && Auswertungstyp.Equals(instObj.Auswertungstyp)
-                && Dokumententyp.Equals(instObj.Dokumententyp)
-                && SprachID.Equals(instObj.SprachID)
+                && string.Equals(Anwendung, instObj.Anwendung)
+                && string.Equals(Auswertungstyp, instObj.Auswertungstyp)
+                && string.Equals(Dokumententyp, instObj.Dokumententyp)
+                && string.Equals(SprachID, instObj.SprachID)
                 && MitBildDaten.Equals(instObj.MitBildDaten)
                 && MitRdlDaten.Equals(instObj.MitRdlDaten))
             {
