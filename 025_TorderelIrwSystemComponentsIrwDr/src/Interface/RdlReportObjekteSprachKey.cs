@@ -101,17 +101,43 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Interface
 
         #endregion
 
+        public override bool Equals(object obj)
+        {
+            RdlReportObjekteSprachKey key = obj as RdlReportObjekteSprachKey;
+            if (key == null)
+            {
+                return false;
+            }
+
+            return String.Equals(Sprache, key.Sprache)
+                && Gruppe1 == key.Gruppe1
+                && Gruppe2 == key.Gruppe2
+                && Gruppe3 == key.Gruppe3;
+        }
+
+        public override int GetHashCode()
+        {
+            unchecked
+            {
+                int iHash = Sprache == null ? 0 : Sprache.GetHashCode();
+                iHash = iHash * 31 + Gruppe1;
+                iHash = iHash * 31 + Gruppe2;
+                iHash = iHash * 31 + Gruppe3;
+                return iHash;
+            }
+        }
+
         #region ICloneable Members
         [Guard.ExcludeFromNullCheck("clone arg ex")]
         public object Clone()
         {
-            // Clone throws NullReferenceException when Sprache is null.
+            // Strings are immutable, so the language reference is copied as is.
             return new RdlReportObjekteSprachKey()
             {
                 Gruppe1 = Gruppe1,
                 Gruppe2 = Gruppe2,
                 Gruppe3 = Gruppe3,
-                Sprache = (String)Sprache.Clone()
+                Sprache = Sprache
             };
         }
         #endregion
