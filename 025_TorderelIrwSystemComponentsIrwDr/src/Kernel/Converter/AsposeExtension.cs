@@ -105,7 +105,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter
                 return null;
 
             Type t = instance.GetType();
-            FieldInfo prop = t.GetField(property, BindingFlags.IgnoreCase);
+            FieldInfo prop = t.GetField(property, BindingFlags.IgnoreCase | BindingFlags.Instance | BindingFlags.Public);
 
             if (prop == null)
                 return null;
@@ -640,6 +640,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter
                     select c;
                 if (!cells.Any())
                     break;
+                height += (float) row.RowFormat.Height;
             }
 
             return height;
