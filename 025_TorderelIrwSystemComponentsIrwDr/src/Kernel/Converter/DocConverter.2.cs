@@ -28,9 +28,8 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter
                 var sdtChildNodes = sdt.ChildNodes.ToArray();
                 foreach (Node item in sdtChildNodes)
                 {
-                    // The content is appended at the end of the parent, not at the tag's own
-                    // position.
-                    sdt.ParentNode.AppendChild(item);
+                    // The content is inserted at the tag's own position, keeping its order.
+                    sdt.ParentNode.InsertBefore(item, sdt);
                 }
                 sdt.Remove();
             }
@@ -175,10 +174,14 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter
             //Frames
             foreach (var torderelEntities in wordObjectsDLayoutEnum.DictTorderelEntitiesNodes.Values)
             {
+                if (torderelEntities.Count() < 2)
+                {
+                    continue;
+                }
                 var frames = torderelEntities.Where(x => x.Key.NodeType == NodeType.Paragraph && x.Key.GetAncestor(NodeType.Shape) == null && x.Key.GetAncestor(NodeType.Table) == null).ToList();
                 // Paragraphs whose X equals the left edge of the second entity are treated as
                 // normal body text, not frames; this needs at least two entities on the page,
-                // otherwise ElementAt throws.
+                // so pages with fewer are skipped.
                 var framesnew = frames.Where(n => n.Value.Rectangle.X != torderelEntities.ElementAt(1).Value.Rectangle.Left).ToList();
                 // Paragraphs sharing the same X are merged into one frame text box.
                 var framesgroup = framesnew.GroupBy(n => n.Value.Rectangle.X).ToList();
