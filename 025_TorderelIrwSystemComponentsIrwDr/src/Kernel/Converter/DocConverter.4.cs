@@ -192,7 +192,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter
             newrptPar.SpaceAfter = new RDLSize(0, RDLSize.UnitType.point);
             newrptPar.SpaceBefore = new RDLSize(0, RDLSize.UnitType.point);
 
-            if (run.ParentParagraph.NextSibling != null)
+            if (run.ParentParagraph.NextSibling != null && wordObjectsDLayoutEnum.DictTorderelEntitiesNodes[entity.PageIndex].ContainsKey(run.ParentParagraph.NextSibling))
             {
                 // When this line reaches down to the next paragraph's top minus its space-after
                 // (with a small tolerance), this is the last line and the Word space-after is
