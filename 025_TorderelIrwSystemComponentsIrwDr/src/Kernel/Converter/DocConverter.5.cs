@@ -36,13 +36,13 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter
             Torderel.Irw.SystemComponents.IrwDruck.RDL.Model.Rectangle rect;
             CreateReportRectangle(out rect, entity, node);
             float rowSpanHeight = entity.Rectangle.Height;
+            Node spannedRow = node.ParentRow;
             for (int i = 1; i < node.RowSpan(wordObjectsDLayoutEnum.DictTorderelEntitiesNodes[entity.PageIndex]); i++)
             {
-                // Adds the height of the row after the cell's own row once per extra spanned row.
-                // It is always the same next sibling row, so with a span of 3 the height is own
-                // height plus twice that row's height. The lookup throws if that row has no entity
-                // on the page.
-                rowSpanHeight += wordObjectsDLayoutEnum.DictTorderelEntitiesNodes[entity.PageIndex][node.ParentRow.NextSibling].Rectangle.Height;
+                // Adds the height of each further row covered by the span, one row after the
+                // other. The lookup throws if that row has no entity on the page.
+                spannedRow = spannedRow.NextSibling;
+                rowSpanHeight += wordObjectsDLayoutEnum.DictTorderelEntitiesNodes[entity.PageIndex][spannedRow].Rectangle.Height;
             }
             // Overwrites the entity's height, so later readers of entity.Rectangle see the spanned
             // height. The rectangle created above still keeps the height it had before this loop.
