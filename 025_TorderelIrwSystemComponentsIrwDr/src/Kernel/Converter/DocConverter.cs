@@ -236,9 +236,8 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter
 					string encoding;
 					string filenameExtension;
 
-					// Any rendering or file failure is swallowed and only the report path is
-					// written to the console, so callers get no exception and the target file may
-					// be missing.
+					// On any rendering or file failure the report path is written to the console
+					// and the exception is passed on to the caller.
 					byte[] bytes = report.LocalReport.Render("PDF", null, out mimeType, out encoding, out filenameExtension, out streamids, out warnings);
 					var fs = new FileStream(filepath, FileMode.Create);
 					fs.Write(bytes, 0, bytes.Length);
@@ -248,6 +247,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter
 			catch (Exception)
 			{
 				Console.WriteLine(rdlfile);
+				throw;
 			}
 		}
 
