@@ -223,7 +223,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter
                             if (table.FirstRow != null)
                             {
                                 var x = 0;
-                                for (var c = 0; c < table.FirstRow.Cells.Count; c++)
+                                for (var c = 0; c < Math.Min(table.FirstRow.Cells.Count, _sollSpaltenDerAuswertung); c++)
                                 {
                                     if (IsUnterstreichungsZelle(table.FirstRow, c, Underline.Single))
                                     {
@@ -409,9 +409,8 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter
             if (ueberschrift.ZeichenVon == "rechts")
             {
                 var startIndex = resultString.Length - ueberschrift.ZeichenAnzahl;
-                // Takes the last ZeichenAnzahl characters, or the whole text if it is shorter. The
-                // Substring length is not reduced, so a shorter text throws.
-                resultString = resultString.Substring(startIndex < 0 ? 0 : startIndex, ueberschrift.ZeichenAnzahl);
+                // Takes the last ZeichenAnzahl characters, or the whole text if it is shorter.
+                resultString = resultString.Substring(startIndex < 0 ? 0 : startIndex, Math.Min(ueberschrift.ZeichenAnzahl, resultString.Length));
             }
             else if (ueberschrift.ZeichenVon == "links")
             {
@@ -450,12 +449,14 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter
                 // Neue Spalten einfügen
                 if (_insertColumns > 0)
                 {
-                    // Only one cell is cloned from the last cell, however many columns are marked
-                    // "neu", so RealCol lines up for new columns only when exactly one is
-                    // inserted. The paragraph list above was captured before this, so it still
-                    // holds the old cells.
-                    var cell = (Cell)row.Cells[row.Cells.Count - 1].Clone(true);
-                    row.Cells.Add(cell);
+                    // One cell is cloned from the last cell for each column marked "neu", so
+                    // RealCol lines up for the new columns. The paragraph list above was captured
+                    // before this, so it still holds the old cells.
+                    for (var n = 0; n < _insertColumns; n++)
+                    {
+                        var cell = (Cell)row.Cells[row.Cells.Count - 1].Clone(true);
+                        row.Cells.Add(cell);
+                    }
                 }
 
                 // alle SOLL-Spalten der Auswertung in die Tabellenzeile einarbeiten
