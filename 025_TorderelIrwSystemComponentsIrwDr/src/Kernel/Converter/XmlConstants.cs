@@ -25,7 +25,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter
                                         @"<ReportSections>" +
                                         @"<ReportSection>" +
                                         @"<Body>" +
-                                        @"<Height>29,7cm</Height>" +
+                                        @"<Height>29.7cm</Height>" +
                                         @"<Style></Style>" +
                                         @"</Body>" +
                                         @"<Width>21cm</Width>" +
@@ -48,7 +48,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter
                                         @"<ReportSections>" +
                                         @"<ReportSection>" +
                                         @"<Body>" +
-                                        @"<Height>29,7cm</Height>" +
+                                        @"<Height>29.7cm</Height>" +
                                         @"<Style></Style>" +
                                         @"</Body>" +
                                         @"<Width>21cm</Width>" +
