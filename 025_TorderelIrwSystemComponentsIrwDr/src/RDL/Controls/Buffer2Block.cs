@@ -159,6 +159,8 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls
         {
             if (m_CurrentBlock != null)
             {
+                m_CurrentBlock.Padding = Padding;
+                m_CurrentBlock.HangingIndent = HangingIndent;
                 m_Paragraphs.Add(m_CurrentBlock);
                 m_CurrentBlock = null;
             }
