@@ -133,7 +133,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls
 
             if (m_CurrentRun == null)
             {
-                Font f = new Font(m_FontFamily ?? "Arial", m_FontSize ,
+                Font f = new Font(m_FontFamily ?? "Arial", m_FontSize * 2.8346457f,
                                                       m_FontStyle);
                 m_CurrentRun = new RunBase { Text =text, Font = new RunFont(f) };
                 return;
@@ -162,7 +162,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls
         {
             if (rb == null)
             {
-                Font f = new Font(m_FontFamily ?? "Arial", m_FontSize * 1,
+                Font f = new Font(m_FontFamily ?? "Arial", m_FontSize * 2.8346457f,
                                                       m_FontStyle);
                 rb = new RunBase { Text = "", Font = new RunFont(f) };
             }
