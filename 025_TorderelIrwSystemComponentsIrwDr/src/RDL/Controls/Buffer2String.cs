@@ -100,7 +100,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls
         {
             // Clear empties the text but leaves the indent level unchanged.
             Clear();
-            Append("Begin", "");
+            AppendIn("Begin", "");
         }
 
         public void End()
