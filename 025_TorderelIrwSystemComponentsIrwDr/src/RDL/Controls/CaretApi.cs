@@ -254,7 +254,8 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls
 
             // The font handle made by ToHfont is selected into the context for the measuring. The
             // old font is kept so it can be put back afterwards.
-            IntPtr oldFont = SelectObject(hDC, font.ToHfont());
+            IntPtr hFont = font.ToHfont();
+            IntPtr oldFont = SelectObject(hDC, hFont);
 
             int nLen = str.Length;
             int[] arrOrder = new int[nLen];
@@ -307,6 +308,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls
             }
 
             SelectObject(hDC, oldFont);
+            DeleteObject(hFont);
             gr.ReleaseHdc();
 
             // This holds one caret position per character of the string. An empty string gives an
@@ -368,6 +370,9 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls
 
         [DllImport("gdi32.dll", ExactSpelling = true, SetLastError = true)]
         private static extern IntPtr SelectObject(IntPtr hdc, IntPtr hgdiobj);
+
+        [DllImport("gdi32.dll", SetLastError = true)]
+        private static extern bool DeleteObject(IntPtr hObject);
 
         #endregion // GetCaretPostions
 
@@ -500,6 +505,8 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls
                 // with the correct width.
                 Destroy();
                 CreateCaret();
+                if (m_Visible)
+                    CaretApi.ShowCaret(m_Win.Handle);
             }
             catch (Exception)
             {
