@@ -111,9 +111,10 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls
         public static IEnumerable<Tuple<int, DrawerText>> GetAllDrawerText(DrawerChildren parent)
         {
             int i = 0;
+            int line = 0;
             foreach (var dtls in parent.Children.OfType<DrawerTextLines>())
             {
-                if (i > 0)
+                if (line++ > 0)
                 {
                     // Between lines a synthetic "\n" entry is inserted that takes up one position,
                     // e.g. lines "ab" and "cd" give offsets 0 "ab", 2 "\n", 3 "cd".
@@ -244,6 +245,8 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls
                 tupLine = LineFromPos(parent, pos, out lineStr);
                 lineStart = tupLine.Item3;
                 lineEnd = tupLine.Item4;
+                if (lineStart > lineEnd)
+                    return new Tuple<int, int>(lineStart, lineStart);
             }
 
             // A position on the line break after the current line; a forward search continues on
