@@ -388,7 +388,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls
         /// </summary>
         private SizeF DrawStringInt(string text, Font font, Brush brush, Brush backround, bool fixedText)
         {
-            var len = fixedText ? 1 : text.Length;
+            var len = fixedText ? 1 : (text ?? string.Empty).Length;
 
             // Empty text is measured as a single space so that it still gets a line height, but it
             // uses up no character positions.
