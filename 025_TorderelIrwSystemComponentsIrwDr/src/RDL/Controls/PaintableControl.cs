@@ -269,52 +269,52 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls
 		/// <returns>Returns true when the command is handled, else false.</returns>
 		protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
 		{
-			// Keys are handled here and then still passed to the base class, so the return value
-			// does not mark them as consumed.
+			// Keys that scroll or zoom are consumed here; all other keys go on to the base
+			// class.
 			switch (keyData)
 			{
 				case Keys.Up:
-					if (hasVScroll) m_VScrollBar.DoScroll(ScrollEventType.SmallDecrement);
+					if (hasVScroll) { m_VScrollBar.DoScroll(ScrollEventType.SmallDecrement); return true; }
 					break;
 				case Keys.Down:
-					if (hasVScroll) m_VScrollBar.DoScroll(ScrollEventType.SmallIncrement);
+					if (hasVScroll) { m_VScrollBar.DoScroll(ScrollEventType.SmallIncrement); return true; }
 					break;
 				case Keys.Right:
-					if (hasHScroll) m_HScrollBar.DoScroll(ScrollEventType.SmallIncrement);
+					if (hasHScroll) { m_HScrollBar.DoScroll(ScrollEventType.SmallIncrement); return true; }
 					break;
 				case Keys.Left:
-					if (hasHScroll) m_HScrollBar.DoScroll(ScrollEventType.SmallDecrement);
+					if (hasHScroll) { m_HScrollBar.DoScroll(ScrollEventType.SmallDecrement); return true; }
 					break;
 				case Keys.Prior:
-					if (hasVScroll) m_VScrollBar.DoScroll(ScrollEventType.LargeDecrement);
+					if (hasVScroll) { m_VScrollBar.DoScroll(ScrollEventType.LargeDecrement); return true; }
 					break;
 				case Keys.Next:
-					if (hasVScroll) m_VScrollBar.DoScroll(ScrollEventType.LargeIncrement);
+					if (hasVScroll) { m_VScrollBar.DoScroll(ScrollEventType.LargeIncrement); return true; }
 					break;
 				case Keys.Home:
-					if (hasHScroll) m_HScrollBar.DoScroll(ScrollEventType.First);
+					if (hasHScroll) { m_HScrollBar.DoScroll(ScrollEventType.First); return true; }
 					break;
 				// Home and End alone scroll horizontally; with Ctrl they go to the top or bottom.
 				case Keys.Home | Keys.Control:
-					if (hasVScroll) m_VScrollBar.DoScroll(ScrollEventType.First);
+					if (hasVScroll) { m_VScrollBar.DoScroll(ScrollEventType.First); return true; }
 					break;
 				case Keys.End:
-					if (hasHScroll) m_HScrollBar.DoScroll(ScrollEventType.Last);
+					if (hasHScroll) { m_HScrollBar.DoScroll(ScrollEventType.Last); return true; }
 					break;
 				case Keys.End | Keys.Control:
-					if (hasVScroll) m_VScrollBar.DoScroll(ScrollEventType.Last);
+					if (hasVScroll) { m_VScrollBar.DoScroll(ScrollEventType.Last); return true; }
 					break;
 				case Keys.Add | Keys.Control:
 					IncDecZoom(true);
-					break;
+					return true;
 				case Keys.Subtract | Keys.Control:
 					IncDecZoom(false);
-					break;
+					return true;
 				// Ctrl+0 on both the number row and the numpad resets to 1.0, the actual size.
 				case Keys.NumPad0 | Keys.Control:
 				case Keys.D0 | Keys.Control:
 					Zoom = 1f;
-					break;
+					return true;
 			}
 			return base.ProcessCmdKey(ref msg, keyData);
 		}
