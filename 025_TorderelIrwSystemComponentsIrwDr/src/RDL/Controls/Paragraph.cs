@@ -28,7 +28,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls
         }
 
         /// <param name="rbs"></param>
-        public Paragraph(List<RunBase> rbs)
+        public Paragraph(List<RunBase> rbs) : this()
         {
             m_RBs = rbs;
             CalcTextLength();
@@ -228,7 +228,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls
             ergrc = default(RectangleF);
             RenderTo(rc, (rcr, ascent, runpart) =>
             {
-                if ((charpos >= (runpart.AbsolutePos + runpart.StartPos)) && (charpos < ((runpart.AbsolutePos + runpart.StartPos) + runpart.Length)))
+                if ((charpos >= (runpart.AbsolutePos + runpart.StartPos)) && (charpos <= ((runpart.AbsolutePos + runpart.StartPos) + runpart.Length)))
                 {
                     // GetSize takes a start and an end index inside the run. The end index here is
                     // charpos made relative to the run.
@@ -238,7 +238,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls
                     // A caret rectangle 2 wide at the character's left edge.
                     ergrc.Width = 2;
                     ergrc.Height = runpart.Size.Height;
-                    return true;
+                    return charpos < ((runpart.AbsolutePos + runpart.StartPos) + runpart.Length);
                 }
                 return false;
             }
