@@ -326,7 +326,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls
               || m.Msg == WM_HSCROLL && Bar == SB_HORZ)
             {
                 FillInfo();
-                UInt32 command = (UInt32)(m.WParam.ToInt32() & 0xffff);
+                UInt32 command = (UInt32)(m.WParam.ToInt64() & 0xffff);
                 ScrollEventType type;
                 // oldvalue is the track position from this read, not the previous Value.
                 int oldvalue = m_ScrollInfo.nTrackPos;
