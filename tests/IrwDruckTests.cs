@@ -251,6 +251,17 @@ namespace Irw.Tests
         }
 
         [Fact]
+        public void AVariableWhoseDisplayTextHoldsAnAmpersandStaysOneVariableInTheBlockText()
+        {
+            // The block editor (026 IrwDruckBausteinView) loads a block's text this way.
+            var variable = new Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls.TexteditBox.Variablen4TextboxInt { DisplayText = "Straße & Hausnummer", Name = "[Anschrift]" };
+            string html = Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls.TexteditBox.Variablen2HTML("Sehr geehrte [Anschrift]", new[] { variable });
+
+            var buffer = Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls.TexteditBufferHtmlTagSoup.Create(html);
+            Assert.Equal("Sehr geehrte {Straße & Hausnummer}", new string(buffer.GetPureTextFromWithAlternativeText(0, int.MaxValue).ToArray()));
+        }
+
+        [Fact]
         public void PrintHostExportsTheInvoiceAsPdfThroughThePrintHelperAndIrwDrucksPrintWorkItem()
         {
             // Job 20 from examples/PrintHost's start: the report Druck/Rechnung, whose RDL engine (IrwDruckWorkItem)

@@ -345,8 +345,8 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls
             {
                 c = str[i];
                 // Text before a '<' or '&' is flushed as its own token; the markup start becomes
-                // the new token start.
-                if (c == '<' || c == '&')
+                // the new token start. An '&' inside an open tag stays part of that tag.
+                if (c == '<' || c == '&' && charstack.Peek() != '<')
                 {
                     charstack.Push(c);
                     if (i > ind)
@@ -420,11 +420,11 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls
         {
             MatchCollection matches = m_AttributeRegEx.Matches(val);
 
-            // Only quoted values are kept; an unquoted value such as size=3 yields an empty
-            // string. A repeated attribute name throws.
+            // Quoted and unquoted values are kept, e.g. size=3 yields "3". A repeated attribute
+            // name throws.
             return matches.Cast<Match>().ToDictionary(
                 match => match.Groups["name"].Value,
-                match => match.Groups["singlequotedvalue"].Value + match.Groups["quotedvalue"].Value);
+                match => match.Groups["singlequotedvalue"].Value + match.Groups["quotedvalue"].Value + match.Groups["value"].Value);
         }
 
         /// <summary>
@@ -477,7 +477,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls
             }
 
             // Name present: the whole attribute string is rebuilt from the parsed pairs, so
-            // unquoted values come back empty and trailing space remains.
+            // unquoted values come back quoted and trailing space remains.
             StringBuilder sbld2 = new StringBuilder();
             kv[name] = val;
             foreach (KeyValuePair<string, string> kvff in kv)
