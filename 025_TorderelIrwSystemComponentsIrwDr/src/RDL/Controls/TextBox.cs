@@ -482,14 +482,16 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls
                
             if (m_SelectionInfo.Length == 0)
                 return;
-            m_TexteditBuffer.Delete(m_SelectionInfo.Start, m_SelectionInfo.Length);
-            SetSelection(m_SelectionInfo.Start, m_SelectionInfo.Start);
+            m_TexteditBuffer.Delete(m_SelectionInfo.Left, m_SelectionInfo.Length);
+            SetSelection(m_SelectionInfo.Left, m_SelectionInfo.Left);
             InvalText();
         }
 
         void InsertText(string text)
         {
             int pos = m_SelectionInfo.Start;
+            if (pos < 0)
+                return;
             m_TexteditBuffer.Insert(pos,text);
             // The caret moves forward by one whatever the text length, which matches the single
             // characters from OnKeyPress and Return.
