@@ -80,7 +80,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls
         #endregion
 
         /// <summary>
-        /// Cut only deletes the selection; the text is not put on the clipboard.
+        /// Cut puts the selection on the clipboard and then deletes it.
         /// </summary>
         private void DoCut()
         {
@@ -88,6 +88,8 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls
             {
                 return;
             }
+            System.Windows.Forms.Clipboard.Clear();
+            System.Windows.Forms.Clipboard.SetDataObject(GetSelAsDataObject());
             DeleteSelection();
         }
 
@@ -215,28 +217,27 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls
                 };
                 if (tb != null)
                 {
-                    // For RDL data the length check is made against the current text length, not
-                    // the size of the data, and the added length is measured afterwards as a
-                    // difference.
-                    addlen = m_TexteditBuffer.GetTextLength();
-                    if (!check4MaxText(addlen))
+                    // For RDL data the length check is made against the size of the data, and the
+                    // added length is measured afterwards as a difference.
+                    if (!check4MaxText(TexteditBufferRDL.Create(tb).GetTextLength()))
                     {
                         return;
                     }
                     m_TexteditBuffer.Delete(replace.Left, replace.Length);
+                    addlen = m_TexteditBuffer.GetTextLength();
                     ((TexteditBufferRDL)m_TexteditBuffer).Textbox.InsertTextRuns(replace.Left, tb.Descendants<TextRun>());
                     addlen = m_TexteditBuffer.GetTextLength() - addlen;
                 }
             }
             else if (idataObject.GetDataPresent("xml/html") && (m_TexteditBuffer is TexteditBufferHtmlTagSoup))
             {
-                addlen = m_TexteditBuffer.GetTextLength();
                 var html = (string)(idataObject.GetData("xml/html"));
                 if (!check4MaxText(html.Length))
                 {
                     return;
                 }
                 m_TexteditBuffer.Delete(replace.Left, replace.Length);
+                addlen = m_TexteditBuffer.GetTextLength();
                 ((TexteditBufferHtmlTagSoup)m_TexteditBuffer).InsertPure(replace.Left, html);
                 addlen = m_TexteditBuffer.GetTextLength() - addlen;
             }
