@@ -126,12 +126,27 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls
         public static string Variablen2HTML(string input, IEnumerable<IVariablen4Textbox> vars)
         {
             string res = input;
+            var byName = new Dictionary<string, IVariablen4Textbox>();
             foreach (var ii in vars)
             {
-                // A plain string replace with no word boundaries, so a name that occurs inside
-                // another name or inside other text is replaced there as well.
-                res = res.Replace(ii.Name, string.Format("<var id=\"{0}\" text=\"{1}\" />", ii.Name, ii.DisplayText));
+                if (!string.IsNullOrEmpty(ii.Name) && !byName.ContainsKey(ii.Name))
+                {
+                    byName.Add(ii.Name, ii);
+                }
             }
+            if (byName.Count == 0)
+            {
+                return res;
+            }
+            // One pass over the input, longest names first and bounded at word characters, so a name
+            // inside another name, inside other text or inside an inserted tag is left alone.
+            string pattern = string.Join("|", byName.Keys.OrderByDescending(n => n.Length).Select(n =>
+                (Regex.IsMatch(n, @"^\w") ? @"(?<!\w)" : "") + Regex.Escape(n) + (Regex.IsMatch(n, @"\w$") ? @"(?!\w)" : "")));
+            res = Regex.Replace(res, pattern, m =>
+            {
+                var ii = byName[m.Value];
+                return string.Format("<var id=\"{0}\" text=\"{1}\" />", ii.Name, ii.DisplayText);
+            });
             return res;
         }
         /// <summary>
