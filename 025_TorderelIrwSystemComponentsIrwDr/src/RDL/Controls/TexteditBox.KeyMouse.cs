@@ -17,6 +17,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls
         /// </summary>
         protected override void OnSizeChanged(EventArgs e)
         {
+            base.OnSizeChanged(e);
             if (!this.IsHandleCreated)
             {
                 return;
