@@ -20,7 +20,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls
             rc.Offset(this.m_Offset);
             // SelMode is turned on and off by the break callbacks while drawing, so it starts off
             // for each paint.
-            m_Paragraphs.SelMode = false;
+            if (m_Paragraphs != null) m_Paragraphs.SelMode = false;
             rc = ApplyVertAligment(rc);
             using (Renderer renderer = new Renderer(e.Graphics))
             {
@@ -85,7 +85,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls
 
         /// <summary>
         /// Gives the text block the control's height and moves its top for vertical alignment.
-        /// Example: height 100, text 40 with Center gives Y + 30; with Far, Y is set to 60.
+        /// Example: height 100, text 40 with Center gives Y + 30; with Far, Y + 60.
         /// </summary>
         private RectangleF ApplyVertAligment(RectangleF rc)
         {
@@ -98,7 +98,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls
             else if (this.VerticalAlignment == StringAlignment.Far)
             {
                 float _y = rc.Height - m_ResultRect.Height;
-                rc.Y = _y;
+                rc.Y += _y;
             }
             return rc;
         }
