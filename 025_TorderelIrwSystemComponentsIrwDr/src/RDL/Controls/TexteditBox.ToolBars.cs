@@ -326,7 +326,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls
                         ((ToolStripButton)m_ToolStrip.Items["Underline"]).Checked = (b2f7.FontStyle & FontStyle.Underline) == FontStyle.Underline;
                         ((ToolStripFontNameCombobox)m_ToolStrip.Items["FontFamily"]).SetSel(b2f7.FontFamily);
                         ((ToolStripFontSizeCombobox)m_ToolStrip.Items["FontSize"]).SetSel((float)b2f7.FontSize);
-                        if (m_ToolStrip.Items.Count > 5)
+                        if (m_ToolStrip.Items.ContainsKey("Paragraph/TextAlign/Left"))
                         {
                             ((ToolStripButton)m_ToolStrip.Items["Paragraph/TextAlign/Left"]).Checked = (b2f7.Alignment == TexteditBuffer.TextAlignment.Left);
                             ((ToolStripButton)m_ToolStrip.Items["Paragraph/TextAlign/Right"]).Checked = (b2f7.Alignment == TexteditBuffer.TextAlignment.Right);
