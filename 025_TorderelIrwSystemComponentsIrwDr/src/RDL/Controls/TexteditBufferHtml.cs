@@ -563,6 +563,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls
             // Reached only when pos lies beyond all text; it answers with the last tag and
             // relative offset equal to its length. An empty root has no tags, so last stays null
             // here.
+            if (last == null) return new Tuple<XNode, string, int, int, int>(null, "", prev, 0, 0);
             return new Tuple<XNode, string, int, int, int>(last.Item1, last.Item2, prev, last.Item2.Length, 0);
         }
 
@@ -598,6 +599,13 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls
                 }
                 return;
             }
+
+            if (ele != null && !delete && ele.Name.LocalName.ToLower() == ElementNames.P)
+            {
+                if (val.EndsWith("\n")) ele.Add(new XText(val.Substring(0, val.Length - 1)));
+                else if (val.StartsWith("\n")) ele.AddAfterSelf(new XText(val.Substring(1)));
+                return;
+            }
         }
 
         protected override void InsertText(int pos, string text)
@@ -605,7 +613,8 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls
             if (string.IsNullOrEmpty(text)) return;
 
             var tag = FindTextTag(pos);
-            SetValue(tag.Item1, tag.Item2.Insert(tag.Item4, text), false);
+            if (tag.Item1 == null) m_Doc.Root.Add(new XText(text));
+            else SetValue(tag.Item1, tag.Item2.Insert(tag.Item4, text), false);
             m_Length = -1;
         }
 
@@ -623,8 +632,8 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls
             // Deletes at most what remains in the found tag, starting at the relative offset; the
             // rest is removed by recursing at the same pos, because later text has shifted down.
             int x = Math.Min(tag.Item5 - tag.Item4, len);
-            // A negative remainder means pos lies past the end of the text, so nothing is deleted.
-            if (x < 0) return;
+            // No remainder means pos lies past the end of the text, so nothing is deleted.
+            if (x <= 0) return;
 
             if (x > 0)
             {
@@ -650,9 +659,9 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls
             if (tag.Item1 != null) SetValue(tag.Item1, ss.Item1, false);
 
             XElement x = new XElement(ElementNames.BR);
-            // The br goes directly after the found node, so the node must not be null here; the
-            // break lands exactly at pos.
-            tag.Item1.AddAfterSelf(x);
+            // The br goes directly after the found node, or into the empty root; the break lands
+            // exactly at pos.
+            if (tag.Item1 != null) tag.Item1.AddAfterSelf(x); else m_Doc.Root.Add(x);
 
             x.AddAfterSelf(ss.Item2);
 
