@@ -134,8 +134,9 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Diagnostics
                     catch
                     {
                         // An unreadable file is deleted so later loads start from defaults; the
-                        // stream is still open here, so a delete that fails is reported by the
-                        // outer catch.
+                        // stream is closed first, since an open file cannot be deleted.
+                        fsRead.Close();
+                        fsRead = null;
                         configurationFile.Delete();
                     }
                 }
