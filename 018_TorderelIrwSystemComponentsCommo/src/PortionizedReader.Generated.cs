@@ -25,7 +25,7 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Interface
 		public PortionizedReaderPortionList(IDataObjectsContext context)
             : base("PortionizedReaderPortion", context ?? SpecificDataObjectsContext, true)
 		{
-			PortionizedReaderPortionList.SpecificDataObjectsContext = context;
+			PortionizedReaderPortionList.SpecificDataObjectsContext = context ?? SpecificDataObjectsContext;
 		}
 
 		private PortionizedReaderPortionList(DataTable data)
