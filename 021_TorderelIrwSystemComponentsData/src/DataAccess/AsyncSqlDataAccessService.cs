@@ -116,22 +116,24 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
                 try
                 {
                     SqlTransaction sqlTx = tx.GetTransaction();
+                    long rowsCopied = 0;
                     // bulkcopy timeout is controlled by tx, so no need to set it explicitly    
                     using (SqlBulkCopy bulkCopy = new SqlBulkCopy(sqlTx.Connection, SqlBulkCopyOptions.Default, sqlTx)
                     {
                         BatchSize = 0, // commit at end
                         BulkCopyTimeout = 0, // infinite
                         DestinationTableName = destination.FullTableName,
+                        NotifyAfter = 1,
                     })
                     using (TraceScope traceBulkCopy = new TraceScope(DataAccessOPCodes.RecordSet.BulkCopy, tx.GetObjectId(), destination.FullTableName, tx.TransactionNumber))
                     {
+                        bulkCopy.SqlRowsCopied += (sender, e) => rowsCopied = e.RowsCopied;
                         bulkCopy.WriteToServer(source);
-                        // RecordsAffected comes from the source reader, not from the bulk copy;
-                        // for a plain SELECT reader it is usually -1, so the returned count may
-                        // not be the number of rows copied.
-                        traceBulkCopy.SetIntVal1(source.RecordsAffected);
+                        // The count comes from the bulk copy's progress notifications, raised
+                        // after each row written.
+                        traceBulkCopy.SetIntVal1((int)rowsCopied);
                         traceBulkCopy.Done();
-                        return source.RecordsAffected;
+                        return (int)rowsCopied;
                     }
                 }
                 catch (SqlException ex)
