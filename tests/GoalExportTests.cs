@@ -121,6 +121,18 @@ namespace Irw.Tests
                 Assert.Contains("<ss:Data ss:Type=\"Number\">" + count + "</ss:Data>", File.ReadAllText(file));
             }
         }
+
+        [Fact]
+        public void AChartOfAnEmptyListGivesTheSheetWithoutAChart()
+        {
+            var table = new DataTable();
+            table.Columns.Add("Text", typeof(string));
+            table.Columns.Add("Betrag", typeof(decimal));
+            string file = Path.Combine(this.folder, "leer.xls");
+            var chart = new ExtendedChart { Text = "Buchungen", DataSource = table };
+            Assert.True(this.root.Services.Get<IExtendedChartExportService>().CreateExporter().Export(chart, file, true, "Buchungen"));
+            Assert.Contains("<ss:Data ss:Type=\"String\">Buchungen</ss:Data>", File.ReadAllText(file));
+        }
     }
 
     /// <summary>The environment of a program of the product line: its package in the ConfigDB (TORDEREL_CONFIGDB).</summary>

@@ -150,11 +150,15 @@ namespace Torderel.Irw.SystemComponents.Goal.Business.ChartExport
         }
 
         /// <summary>
-        /// Returns null for an unknown chart type; the table is still written, just without a
-        /// chart.
+        /// Returns null for an unknown chart type or a chart without series; the table is still
+        /// written, just without a chart.
         /// </summary>
         private ChartCreator GetChartCreator (DataTableAccess dataTableAccess,Excel._Worksheet worksheet, ComObjectReleaser globalComObjectReleaser)
         {
+            if (dataTableAccess.ValueRowCount == 0) {
+                return null;
+            }
+
             XmlElement chart = (XmlElement)m_ChartDescription.SelectSingleNode ("//Chart");
             string chartType = chart.GetAttribute ("type");
 
