@@ -174,12 +174,19 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
         /// has been cancelled to exit.</param>
         internal void CancelAsyncJob(string jobId, bool wait)
         {
+            AsyncJobExecuter jobExecuter = null;
+
             lock (m_SyncRoot)
             {
-                // With wait true the executer is waited for while m_SyncRoot is held, so a job
-                // that needs this lock to finish, including its own finished handler, blocks this
-                // call.
-                CancelAsyncJobUnlocked(jobId, wait);
+                m_RunningJobExecuters.TryGetValue(jobId, out jobExecuter);
+                CancelAsyncJobUnlocked(jobId, false);
+            }
+
+            // The wait happens after m_SyncRoot is released, because the finishing executer
+            // locks it in jobExecuter_Finished.
+            if (wait && jobExecuter != null)
+            {
+                jobExecuter.WaitForExit();
             }
         }
 
