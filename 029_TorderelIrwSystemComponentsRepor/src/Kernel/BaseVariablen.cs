@@ -94,6 +94,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
 				if (name[0] == '~')
 				{
 					name = name.Substring(1);
+					key = name;
 					if (String.Compare(name, "AlleVariablen", StringComparison.OrdinalIgnoreCase) == 0)
 					{
 						return m_Hashtable;
@@ -307,6 +308,12 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
 					}
 					ret = Get(s).ToString();
 				}
+				g = m.Groups["expression"];
+				if (g != null && g.Success)
+				{
+					object result = XPathExpressionEx.EvalExpression(m_Node.CreateNavigator() as XPathNavigatorEx, g.Value);
+					ret = result is XPathNodeIterator ? GetXml(g.Value) : Convert.ToString(result);
+				}
 				g = m.Groups["xpath"];
 				if (g != null && g.Success)
 				{
@@ -343,7 +350,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
 			// Der Titel muss dann so aussehen: \{nur eine Klammer\}VV{'StdInt.Titel_Hinzu_Wann'#u}
 			// auf keinen Fall reicht der reine Tausch der StartDelimiter \{ bzw. \} aus, 
 			// da die sonst ausgefilterten Delimiter nicht mehr ausgefiltert werden.
-			string startdelimiter = @"([^\\]\{|^\{)";
+			string startdelimiter = @"(?<!\\)\{";
 			string enddelimiter = @"\}";
 
 			CreateRegex(startdelimiter, enddelimiter, ref s_ReplaceRegex);
