@@ -414,8 +414,8 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter
             }
             else if (ueberschrift.ZeichenVon == "links")
             {
-                // Takes the first ZeichenAnzahl characters and throws if the text is shorter.
-                resultString = resultString.Substring(0, ueberschrift.ZeichenAnzahl);
+                // Takes the first ZeichenAnzahl characters, or the whole text if it is shorter.
+                resultString = resultString.Substring(0, Math.Min(ueberschrift.ZeichenAnzahl, resultString.Length));
             }
             return resultString;
         }
