@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Globalization;
 using System.Linq;
 using System.Net;
 using System.Text;
@@ -59,8 +60,8 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls {
 			// opened implicitly by content. A closing p/div only ends a block when the state is 1
 			// or 2.
 			int lastblockmode = 0;
-			// Saves font size and family when a p, div or span starts. Only a closing span pops
-			// it, so values pushed by p and div stay on the stack until a span close takes them.
+			// Saves font size and family when a p, div or span starts. A closing p, div or span
+			// pops it and restores the saved values.
 			Stack<Tuple<float, string>> sizestack = new Stack<Tuple<float, string>>();
 			
 			FontStyle fontstyle = FontStyle.Regular;
@@ -106,6 +107,11 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls {
 									parserinterface.BlockEnd();
 								}
 								lastblockmode = 0;
+								if (sizestack.Any()) {
+									var val = sizestack.Pop();
+									parserinterface.FontSize = val.Item1;
+									parserinterface.FontFamily = val.Item2;
+								}
 							}
 							else {
 								if (lastblockmode >= 1) {
@@ -139,6 +145,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls {
 									parserinterface.FontSize = val.Item1;
 									parserinterface.FontFamily = val.Item2;
 								}
+								parserinterface.FontStyle = fontstyle;
 							}
 							break;
 
@@ -251,11 +258,10 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls {
 		static float toLength(string s) {
 			s = s.Replace(" ", "");
 			// Collects the leading digits and punctuation, so "12.5pt" yields "12.5".
-			// float.TryParse uses the current culture, so the decimal separator it accepts depends
-			// on that culture.
+			// float.TryParse uses the invariant culture, so a dot is the decimal separator.
 			var str = s.TakeWhile(c => char.IsDigit(c) || char.IsPunctuation(c)).Aggregate("", (sa, c) => sa + c);
 			float val;
-			if (!float.TryParse(str, out val)) {
+			if (!float.TryParse(str, NumberStyles.Float, CultureInfo.InvariantCulture, out val)) {
 				return 0f;
 			}
 			var unit = s.Right(2).ToLowerInvariant();
@@ -496,8 +502,8 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls {
 			string helper = string.Empty;
 			foreach (TagSoupHTMLParser.Token token in TagSoupHTMLParser.TokenizerHTML(deleted)) {
 				// Tags inside the deleted range are kept, which leaves formatting balanced. Only
-				// br and var are removed, because each of those counts as a text character.
-				if (token.IsHTMLTag && token.HTMLTag.StartsWith("<br") == false && token.Elementname != "var") {
+				// br, var and closing p tags are removed, because each of those counts as a text character.
+				if (token.IsHTMLTag && token.HTMLTag.StartsWith("<br") == false && token.Elementname != "var" && !(token.Elementname == "p" && token.IsClosingHTMLTag)) {
 					helper += token.HTMLTag;
 				}
 			}
