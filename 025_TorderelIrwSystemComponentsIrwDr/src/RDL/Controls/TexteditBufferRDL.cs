@@ -166,7 +166,8 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls
                 parserinterface.Padding = pad;
             }
 
-            m_Textbox.Paragraphs.ForAll(p => Parse(p, parserinterface));
+            if (m_Textbox.Paragraphs != null)
+                m_Textbox.Paragraphs.ForAll(p => Parse(p, parserinterface));
             parserinterface.End();
         }
 
@@ -248,16 +249,17 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls
             for (int iTextRun = 0; iTextRun < iTextRuns; iTextRun++)
             {
                 var run = paragraph.TextRuns[iTextRun];
+                string text = run.Text;
 
                 // "\n" am Ende entfernen (letztes TextRun muss entfernt werden, weil der Paragraph selbst mit einem \n beendet wird)
-                if ((iTextRun + 1 == iTextRuns) && run.Text.EndsWith("\n"))
+                if ((iTextRun + 1 == iTextRuns) && text.EndsWith("\n"))
                 {
-                    // The shortened text is written back into the run, so the Textbox itself loses
-                    // the trailing newline, not only this parse.
-                    run.Text = run.Text.SubstringS(0, run.Text.Length - 1);
+                    // The shortened text is only used for this parse; the run itself keeps its
+                    // trailing newline.
+                    text = text.SubstringS(0, text.Length - 1);
                 }
 
-                Parse(run, parserinterface);
+                Parse(run, text, parserinterface);
             }
 
             parserinterface.BlockEnd();
@@ -267,7 +269,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls
         /// Font size reaches the parser in millimetres as points × 0.35277778 mm/pt, so 10 pt gives
         /// about 3.53 mm. Without a style, Arial, 10pt, regular and black are used.
         /// </summary>
-        private void Parse(TextRun r, TexteditBuffer.ParserInterface parserinterface)
+        private void Parse(TextRun r, string text, TexteditBuffer.ParserInterface parserinterface)
         {
             if (r.Style != null)
             {
@@ -288,11 +290,11 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls
             // Expression runs pass both the raw text and the text to display.
             if (r.IsExpression)
             {
-                parserinterface.FixedText(r.Text, r.DisplayText(), 1);
+                parserinterface.FixedText(text, r.DisplayText(), 1);
             }
             else
             {
-                parserinterface.Text(r.Text, 1);
+                parserinterface.Text(text, 1);
             }
         }
 
