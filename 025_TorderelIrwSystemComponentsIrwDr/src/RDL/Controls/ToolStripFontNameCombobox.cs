@@ -36,7 +36,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls
             int i = 0;
             while (i < this.ComboBox.Items.Count)
             {
-                string fontname = this.ComboBox.Items[i].ToString();
+                string fontname = this.ComboBox.Items[i] is FontFamily ? ((FontFamily)this.ComboBox.Items[i]).Name : this.ComboBox.Items[i].ToString();
                 // Case-insensitive match on the family name; an unknown face leaves the selection
                 // unchanged.
                 if (String.Compare(facename, fontname, true) == 0)
