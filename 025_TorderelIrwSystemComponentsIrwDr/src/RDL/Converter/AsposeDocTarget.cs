@@ -70,7 +70,8 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Converter
 
 				if (brush != null)
 				{
-					shape.StrokeColor = ((SolidBrush)brush).Color;
+					shape.FillColor = ((SolidBrush)brush).Color;
+					shape.Filled = true;
 				}
 
 				m_Builder.CurrentSection.Body.FirstParagraph.AppendChild(shape);
