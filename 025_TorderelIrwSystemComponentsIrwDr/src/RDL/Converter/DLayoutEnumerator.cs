@@ -1343,9 +1343,9 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Converter
 
             if (run == null) return;
             var boo = Current;
-            // Appends following siblings until the lengths match. The cast throws if a sibling is
-            // not a Run.
-            while (Text.Length != run.Text.Length && run.NextSibling != null && RunStartsWith(run))
+            // Appends following siblings until the lengths match. Joining stops at a sibling that
+            // is not a Run.
+            while (Text.Length != run.Text.Length && run.NextSibling != null && run.NextSibling is Run && RunStartsWith(run))
             {
                 run.Text += ((Run)run.NextSibling).Text;
 
