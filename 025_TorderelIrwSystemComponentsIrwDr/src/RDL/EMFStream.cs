@@ -872,7 +872,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL
 
         public byte[] ToByteArray()
         {
-            return MetafileToByteArray(m_Metafile);
+            return MetafileToByteArray(Metafile());
         }
 
         public void EnsureStream()
