@@ -334,7 +334,12 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Model
                 // case-insensitively. A name that is not in CustomPropertieNotAllowedFunctions
                 // makes Enum.Parse throw.
                 foreach (string customValue in AllCustomProperties.OfType<string>().Select(customValue => customValue.Split(',')).SelectMany(strCustomPropertiesSplit => strCustomPropertiesSplit))
-                    mCustomPropertieNotAllowedFunctionsCache = (CustomPropertieNotAllowedFunctions)Enum.Parse(typeof(CustomPropertieNotAllowedFunctions), customValue, true);
+                {
+                    CustomPropertieNotAllowedFunctions parsedFunction = (CustomPropertieNotAllowedFunctions)Enum.Parse(typeof(CustomPropertieNotAllowedFunctions), customValue, true);
+                    mCustomPropertieNotAllowedFunctionsCache = mCustomPropertieNotAllowedFunctionsCache.HasValue
+                        ? mCustomPropertieNotAllowedFunctionsCache.Value | parsedFunction
+                        : parsedFunction;
+                }
             }
             else
             {
