@@ -101,15 +101,14 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Model
 		/// <remarks/>
 		public GaugeMember GaugeMemberNested 
 		{
-			// Values are read and written under the key "GaugeMemberNested", which is not the same
-			// string as the element name GaugeMember.
+			// Values are read and written under the element name GaugeMember.
 			get 
 			{
-				return (GaugeMember)GetProperty("GaugeMemberNested", typeof(GaugeMember));
+				return (GaugeMember)GetProperty("GaugeMember", typeof(GaugeMember));
 			}
 			set 
 			{
-				SetProperty<GaugeMember>("GaugeMemberNested", value);
+				SetProperty<GaugeMember>("GaugeMember", value);
 			}
 		}
 
@@ -118,7 +117,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Model
 		/// </summary>
 		public GaugeMember GetGaugeMemberNested()
 		{
-			var value = (GaugeMember)GetProperty("GaugeMemberNested", typeof(GaugeMember));
+			var value = (GaugeMember)GetProperty("GaugeMember", typeof(GaugeMember));
 			if (value != null)
 				return value;
 			if (value == null)
