@@ -78,12 +78,12 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Model
         }
 
         /// <summary>
-        /// Looks up MapMemberNested; when absent it creates an element and passes it to SetProperty
-        /// under the name MapMember.
+        /// Looks up the nested MapMember; when absent it creates an element and passes it to
+        /// SetProperty under the name MapMember.
         /// </summary>
         public MapMember GetMapMemberNested()
         {
-            MapMember member = (MapMember)GetProperty("MapMemberNested", typeof(MapMember));
+            MapMember member = (MapMember)GetProperty("MapMember", typeof(MapMember));
             if (member != null) return member;
             if (member == null)
             {
