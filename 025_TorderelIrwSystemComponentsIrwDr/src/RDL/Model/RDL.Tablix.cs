@@ -984,10 +984,10 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Model
             }
             set
             {
-                // The setter replaces that same first descendant, or appends when the cell is
-                // empty, so a cell keeps at most one item in that slot. The value must not be
+                // The setter replaces the first descendant that is not a ColSpan, or appends when
+                // there is none, so a cell keeps at most one item in that slot. The value must not be
                 // null, because its XEle is read.
-                XElement e = XEle.Descendants().FirstOrDefault();
+                XElement e = XEle.Descendants().FirstOrDefault(x => x.Name.LocalName != "ColSpan");
                 if (e == null)
                 {
                     // An empty CellContents gets the item as its only child.
