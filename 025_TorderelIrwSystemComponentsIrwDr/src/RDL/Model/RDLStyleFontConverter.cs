@@ -58,10 +58,14 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Model
                 return null;
             }
 
+            if (value is Font)
+            {
+                return ModifyStyle(context.Instance as Style, (Font)value);
+            }
+
             if (!(value is string))
             {
-                // A Font value goes to the base TypeConverter, which has no Font conversion of its
-                // own.
+                // Other non-string values go to the base TypeConverter.
                 return base.ConvertFrom(context, culture, value);
             }
 
