@@ -6,6 +6,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Model
     using System.Collections;
     using System.Collections.Generic;
     using System.ComponentModel;
+    using System.Globalization;
     using System.Linq;
     using System.Reflection;
     using System.Xml;
@@ -291,10 +292,10 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Model
                                 {
                                     if (t.IsValueType)
                                     {
-                                        // Convert.ChangeType uses the current culture, so a
-                                        // decimal separator in the XML text may parse differently
-                                        // than XmlConvert would write it in GetStringValue.
-                                        return Convert.ChangeType(e.Value, t);
+                                        // Convert.ChangeType uses the invariant culture, so the
+                                        // text parses the same way as XmlConvert writes it in
+                                        // GetStringValue.
+                                        return Convert.ChangeType(e.Value, t, CultureInfo.InvariantCulture);
                                     }
                                     else
                                     {
@@ -513,9 +514,12 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Model
                     return;
                 }
 
-                // GetOrCreateElement may return null, and the next iteration would then throw on
-                // rb.GetType(). Only after the loop is null checked.
+                // GetOrCreateElement may return null; then nothing is set.
                 rb = rb.GetOrCreateElement(s);
+                if (rb == null)
+                {
+                    return;
+                }
 
                 i++;
             }
