@@ -979,7 +979,7 @@ RegexOptions.Compiled | RegexOptions.ExplicitCapture | RegexOptions.IgnorePatter
 			// element type.
 			if (ele2create.Contains("Textbox") || ele2create.Contains("Textfeld"))
 			{
-				var t = CreateTextbox(CreateUniqueName(report, "Textfeld"), "");
+				var t = CreateTextbox(CreateUniqueName(report, ReportBase.nsRDL + "Textbox", "Textfeld"), "");
 				// The sample text is set as Value after CreateTextbox has already set Text to
 				// empty.
 				t.Paragraphs.First().TextRuns.First().Value = "Beispieltext";
@@ -993,7 +993,7 @@ RegexOptions.Compiled | RegexOptions.ExplicitCapture | RegexOptions.IgnorePatter
 			if (ele2create.Contains("Rechteck"))
 			{
 				Rectangle r = (Rectangle)Rectangle.Create();
-				r.Name = CreateUniqueName(report, "Rechteck");
+				r.Name = CreateUniqueName(report, ReportBase.nsRDL + "Rectangle", "Rechteck");
 
 				// The border is set through GetStyle and GetBorder, which supply the elements when
 				// they are absent.
@@ -1010,7 +1010,7 @@ RegexOptions.Compiled | RegexOptions.ExplicitCapture | RegexOptions.IgnorePatter
 			if (ele2create.Contains("Bild"))
 			{
 				Image img = (Image)Image.Create();
-				img.Name = CreateUniqueName(report, "Bild");
+				img.Name = CreateUniqueName(report, ReportBase.nsRDL + "Image", "Bild");
 				img.Sizing = Image.SizingEnum.FitProportional;
 				return img;
 			}
@@ -1021,7 +1021,7 @@ RegexOptions.Compiled | RegexOptions.ExplicitCapture | RegexOptions.IgnorePatter
 			if (ele2create.Contains("Linie"))
 			{
 				Line l = (Line)Line.Create();
-				l.Name = CreateUniqueName(report, "Linie");
+				l.Name = CreateUniqueName(report, ReportBase.nsRDL + "Line", "Linie");
 
 				l.GetStyle().GetBorder().Width = new RDLSize("0.1mm");
 				l.GetStyle().GetBorder().Style = Border.StyleEnum.Solid;
