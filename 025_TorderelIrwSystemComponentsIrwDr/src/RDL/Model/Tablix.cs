@@ -239,9 +239,9 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Model
         private float GetRowMaxRowHeight(TablixRow row)
         {
             // The effective row height is the larger of the stored height and the tallest cached
-            // content. Max throws if the row has no cells with contents.
+            // content of cells that do not span rows. Max throws if the row has no cells with contents.
             return Math.Max((row.Height ?? new RDLSize()).ToMM(),
-                (from c in row.TablixCells where c.CellContents != null select c.CellContents.CacheRect.Height).Max());
+                (from c in row.TablixCells where c.CellContents != null select c.CellContents.RowSpan > 1 ? 0f : c.CellContents.CacheRect.Height).Max());
         }
 
         public IEnumerable<float> GetBodyRowHeights()
@@ -417,6 +417,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Model
         private void PrepareRowGroup()
         {
             m_RowGroup.Clear();
+            m_RowGroupColumnWidths = new float[] { };
             if (!hasRowGroups)
                 return;
 
@@ -486,6 +487,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Model
         private void PrepareColumnGroup()
         {
             m_ColGroup.Clear();
+            m_ColumnGroupRowHeights = new float[] { };
             if (!hasColumnGroups)
                 return;
 
