@@ -525,7 +525,10 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Model
             // element.
             if (string.IsNullOrWhiteSpace(value))
             {
-                this.Style.RemoveProperty(property);
+                if (this.Style != null)
+                {
+                    this.Style.RemoveProperty(property);
+                }
             }
             else
             {
@@ -1006,7 +1009,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Model
             {
                 // Only AutoSize adjusts the item size. Other sizing modes keep the size the user
                 // set.
-                if (this.Sizing == SizingEnum.AutoSize)
+                if (this.Sizing == SizingEnum.AutoSize && this.Source != SourceEnum.Database)
                 {
                     var img = this.GetImage();
                     if (img != null)
