@@ -362,9 +362,8 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Model
         {
             get
             {
-                // Paragraphs and each TextRuns are read without null checks here, unlike GetText
-                // and Find.
-                return this.Paragraphs
+                // Each TextRuns is read without a null check here, unlike GetText and Find.
+                return this.Paragraphs != null && this.Paragraphs
                     .SelectMany(para => para.TextRuns)
                     .Any(run => run.IsNotEditable);
             }
@@ -573,10 +572,15 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Model
                 return;
             }
 
-            // A negative pos means just past the run, so the text is appended.
+            // A negative pos means the caret ends the previous paragraph right after an
+            // expression, so the text goes into a new run after that expression.
             if (pos < 0)
             {
-                r.Text += text;
+                TextRun prev = this.Find(start - 1, out pos);
+                TextRun newrun = (TextRun)TextRun.Create();
+                newrun.Style = prev.Style;
+                newrun.Text = text;
+                prev.XEle.AddAfterSelf(newrun.XEle);
             }
             else
             {
@@ -1000,8 +1004,9 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Model
             // the runs are inserted there.
             if (start > 0 && pos < 0)
             {
-                // special case: if we're between two paragraphs we need to find the following run manually, otherwise the text gets added end of previous paragraph and not at the beginning of this one.
+                // special case: if we're between two paragraphs we need to find the preceding run manually, so the runs are added at the end of the previous paragraph.
                 r = this.Find(start - 1, out pos);
+                pos = r.Text.Length;
             }
 
             if (r != null)
@@ -1039,6 +1044,11 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Model
 
 
             TextRun r = this.Find(start, out pos);
+            if (r != null && pos < 0)
+            {
+                r = this.Find(start - 1, out pos);
+                pos = r.Text.Length;
+            }
             if (r != null)
             {
                 r.Split(pos);
