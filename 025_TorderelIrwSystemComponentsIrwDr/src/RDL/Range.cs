@@ -127,8 +127,8 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL
             {
                 return null;
             }
-            // The Range constructor takes a length, so pos and End are used here as lengths.
-            return new Tuple<Range, Range>(new Range(Start, pos), new Range(pos + 1, End));
+            // FromStartEnd takes absolute bounds, so pos and End are used here as end positions.
+            return new Tuple<Range, Range>(FromStartEnd(Start, pos), FromStartEnd(pos + 1, End));
         }
 
         public override string ToString()
