@@ -122,15 +122,14 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL
         }
 
         /// <summary>
-        /// The width changes by Right minus Left, so equal margins keep the size and only move the
-        /// location.
+        /// The location moves by Left and Top, and the size shrinks by both margins of each axis.
         /// </summary>
         public static RectangleF Padding(this RectangleF rc, MarginsF margin)
         {
             rc.X += margin.Left;
             rc.Y += margin.Top;
-            rc.Width += -margin.Left + margin.Right;
-            rc.Height += -margin.Top + margin.Bottom;
+            rc.Width -= margin.Left + margin.Right;
+            rc.Height -= margin.Top + margin.Bottom;
             return rc;
         }
 
