@@ -52,12 +52,13 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Renderer
         }
 
         /// <summary>
-        /// Draws the child within the prepared Size rather than the offered maxsize; there is no
-        /// null check on the child here, unlike Prepare.
+        /// Draws the child within the prepared Size rather than the offered maxsize; nothing is
+        /// drawn when there is no child.
         /// </summary>
         public override void Draw(Renderer renderer, PointF location, SizeF maxsize)
         {
-            m_Child.Draw(renderer, location, Size);
+            if(m_Child != null)
+                m_Child.Draw(renderer, location, Size);
         }
 
         private SizeF ConvertSize(Renderer renderer, PointF location, SizeF maxsize)
@@ -121,7 +122,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Renderer
         public override RendererObject DeepClone()
         {
             RendererBlock rob = (RendererBlock)base.DeepClone();
-            rob.m_Child = m_Child.DeepClone();
+            rob.m_Child = m_Child?.DeepClone();
             return rob;
         }
 
