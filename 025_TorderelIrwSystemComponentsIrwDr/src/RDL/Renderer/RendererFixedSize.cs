@@ -48,7 +48,8 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Renderer
 
         public override void Draw(Renderer renderer, PointF location, SizeF maxsize)
         {
-            m_Child.Draw(renderer, location, maxsize);
+            if(m_Child != null)
+                m_Child.Draw(renderer, location, maxsize);
         }
 
         private SizeF ConvertSize(Renderer renderer)
@@ -87,7 +88,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Renderer
         public override RendererObject DeepClone()
         {
             RendererFixedSize rfs = (RendererFixedSize)base.DeepClone();
-            rfs.m_Child = m_Child.DeepClone();
+            rfs.m_Child = m_Child?.DeepClone();
             return rfs;
         }
 
