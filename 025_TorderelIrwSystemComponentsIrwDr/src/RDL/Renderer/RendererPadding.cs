@@ -50,10 +50,12 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Renderer
         }
 
         /// <summary>
-        /// Hit testing passes the unpadded location, unlike Prepare and Draw.
+        /// Hit testing passes the padded location, like Prepare and Draw.
         /// </summary>
         public override bool HitTest(Renderer renderer, PointF location, SizeF maxsize, PointF hittestpoint, HitTestAction action)
         {
+            location += new SizeF(Padding.TopLeft());
+            maxsize -= new SizeF(Padding.Horizontal, Padding.Vertical);
             return Child.HitTest(renderer, location, maxsize, hittestpoint, action);
         }
 
