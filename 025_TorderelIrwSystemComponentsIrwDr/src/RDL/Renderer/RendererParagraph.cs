@@ -82,9 +82,9 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Renderer
                     currentpos.Y += line.Ascent;
                     foreach (var lrp in line.RunParts)
                     {
-                        // Width is measured from each part's start Position, not its end, so the
-                        // last part's own width is not counted here.
-                        erg.Width = Math.Max(erg.Width, location.X + lrp.Position);
+                        // Width is measured to each part's end, relative to the paragraph's left edge.
+                        var pr = lrp.Run.GetRange(lrp.Range.First, lrp.Range.Length);
+                        erg.Width = Math.Max(erg.Width, lrp.Position + pr.Item2 - pr.Item1);
                     }
                     currentpos.Y += line.LineSpacing - line.Ascent;
                     
@@ -136,13 +136,13 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Renderer
         public override bool HitTest(Renderer renderer, System.Drawing.PointF location, System.Drawing.SizeF maxsize, System.Drawing.PointF hittestpoint, HitTestAction action)
         {
             bool erg = false;
-            DoLines(renderer, location, new System.Drawing.RectangleF(), (loc, line, lrp) =>
+            DoLines(renderer, StartPos(location, maxsize), new System.Drawing.RectangleF(), (loc, line, lrp) =>
             {
                 if (new System.Drawing.RectangleF(loc, lrp.Run.Size).Contains(hittestpoint))
                 {
-                    // The run-relative X subtracts the part's Position inside the line, not the
-                    // paragraph padding.
-                    var charpos = lrp.Run.GetCharPosition(lrp.Range.First, hittestpoint.X - lrp.Position); // in Run Koordinaten
+                    // The run-relative X subtracts the part's left edge, which includes the
+                    // paragraph origin and padding.
+                    var charpos = lrp.Run.GetCharPosition(lrp.Range.First, hittestpoint.X - loc.X); // in Run Koordinaten
                     var erg2 = lrp.Run.GetRange(charpos, 1); // in Run Koordinaten
                     charpos += renderer.CurrentCharPos; // jetzt in document koordinaten
                     erg |= action(lrp.Run, charpos, new System.Drawing.PointF(loc.X + erg2.Item1, loc.Y));
@@ -258,6 +258,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Renderer
                         else if( FloatEx.Nearby( position,0, 0.1f))
                         {
                             var wp = run.GetCharPosition(startpos, maxsize.Width - position);
+                            if (wp <= startpos && startpos < run.Text.Length) wp = startpos + 1;
                             erg.Range = new System.Drawing.CharacterRange(startpos, wp - startpos);
                             yield return erg;
                             position = 0;
