@@ -91,7 +91,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Renderer
             RendererObject clone = base.DeepClone();
 
             //attributes
-            ((RendererPercentSize)clone).m_Child = this.m_Child.DeepClone();
+            ((RendererPercentSize)clone).m_Child = this.m_Child == null ? null : this.m_Child.DeepClone();
 
             return clone;
         }
