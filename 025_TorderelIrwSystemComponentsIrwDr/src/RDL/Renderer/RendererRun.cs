@@ -115,12 +115,16 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Renderer
                 m_Run.Font = renderer.GetFont(FontFamily, SizeInMM, Style);
                 m_Run.Text = Text;
 
-                // With empty text, Size keeps its previous value, which is likely zero, so an
+                // With empty text, Size is set to zero, so an
                 // empty run takes no width.
                 if (Text.Length > 0)
                 {
                     m_Run.Draw(renderer.RendererDevice, new System.Drawing.RectangleF(location, maxsize), 0, -1);
                     Size = new System.Drawing.SizeF(m_Run.TextWidth, m_Run.LineHeight);
+                }
+                else
+                {
+                    Size = System.Drawing.SizeF.Empty;
                 }
             }
         }
