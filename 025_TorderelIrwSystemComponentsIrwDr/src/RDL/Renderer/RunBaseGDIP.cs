@@ -360,7 +360,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Renderer
 				if (pos < 0)
 					pos = 0;
 
-				if (!isSoftBreak(pos))
+				if (pos < startcp || !isSoftBreak(pos))
 					return null;
 			}
 
