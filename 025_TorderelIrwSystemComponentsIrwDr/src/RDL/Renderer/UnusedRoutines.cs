@@ -40,6 +40,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Renderer
             get { return m_Text; }
             set
             {
+                FreeScriptCache();
                 m_Text = value;
                 m_CharCount = m_Text.Length;
             }
@@ -194,7 +195,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Renderer
                     Tuple<float, float> range = GetRange(startcp, lencp);
                     sz = new SizeF(range.Item2 - range.Item1, (float)(LineHeight));
                 }
-                RectangleF r = new RectangleF(location - new SizeF(0, Ascent), sz);
+                RectangleF r = new RectangleF(location, sz);
                 gr.Graphics.FillRectangles(new SolidBrush(BackColor.Value), new RectangleF[] { r });
             }
             try
@@ -245,7 +246,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Renderer
                 }
                 else
                 {
-                    Torderel.Irw.SystemComponents.IrwDruck.RDL.Renderer.Win32.SetBkMode(hdc, 0);
+                    Torderel.Irw.SystemComponents.IrwDruck.RDL.Renderer.Win32.SetBkMode(hdc, 2);
                     Torderel.Irw.SystemComponents.IrwDruck.RDL.Renderer.Win32.SetBkColor(hdc, Torderel.Irw.SystemComponents.IrwDruck.RDL.Renderer.Win32.ColorEx.toCOLORREF(BackColor.Value));
                 }
                 // Alignment 0 means the coordinates passed in are the top-left corner of the text
@@ -512,7 +513,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Renderer
         {
             if (len <= 0) return 0;
             // A Fixed run always reports its full width, whatever range is asked for.
-            if (Fixed) return TextWidth * Scale;
+            if (Fixed) return TextWidth;
             var tmp = GetRange(poss, len);
             return tmp.Item2 - tmp.Item1;
 
@@ -520,7 +521,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Renderer
         public float GetWidthByEnd(int poss, int pose)
         {
             if (poss >= pose) return 0;
-            if (Fixed) return TextWidth * Scale;
+            if (Fixed) return TextWidth;
             var tmp = GetRange(poss, pose - poss);
             return tmp.Item2 - tmp.Item1;
 
@@ -551,7 +552,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Renderer
         {
             if (Fixed)
             {
-                yield return TextWidth * Scale;
+                yield return TextWidth;
                 yield break;
             }
 
@@ -570,7 +571,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Renderer
             if (Fixed)
             {
                 if (poss >= pose) return 0;
-                return TextWidth * Scale;
+                return TextWidth;
             }
 
             float r = 0;
@@ -578,9 +579,9 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Renderer
             {
                 r += CharWidth(i);
             }
-            // CharWidth already contains Scale through GetRange, and it is multiplied by Scale
-            // again here, so the result holds Scale squared.
-            return r * Scale;
+            // CharWidth already contains Scale through GetRange, so the sum is returned as it
+            // is.
+            return r;
         }
         /// <summary>
         /// Gives an IEnumerable of Tupels (i,x) with i the position after the characteter and x the coefficient of the position inside the run
@@ -616,7 +617,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Renderer
                 // A Fixed run breaks after itself only when more than half of it fits; otherwise
                 // no break point is returned.
                 if (position > TextWidth / 2)
-                    return new Tuple<int, float>(1, TextWidth * Scale);
+                    return new Tuple<int, float>(1, TextWidth);
                 return null;
             }
 
@@ -629,7 +630,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Renderer
                 {
                     // Remembers the latest break point before the width overflows. w holds the
                     // width of the characters before i, in units that have already been scaled.
-                    r = new Tuple<int, float>(i, w * Scale); //pos of next char is break
+                    r = new Tuple<int, float>(i, w); //pos of next char is break
                 }
 
                 w += CharWidth(i);
@@ -642,7 +643,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Renderer
             }
             // Reaching the end means the whole rest of the run fits, so the break point is the end
             // of the text.
-            return new Tuple<int, float>(CharCount, w * Scale);
+            return new Tuple<int, float>(CharCount, w);
         }
 
         public Tuple<int, float> GetCharBreakPosition(int startcp, float position)
@@ -650,7 +651,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Renderer
             if (Fixed)
             {
                 if (position > TextWidth / 2)
-                    return new Tuple<int, float>(1, TextWidth * Scale);
+                    return new Tuple<int, float>(1, TextWidth);
                 return new Tuple<int, float>(0, 0);
             }
 
@@ -663,13 +664,13 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Renderer
                 {
                     // At least one character is always taken even when it is too wide on its own,
                     // so that the line moves forward. For example, when the first character is 30
-                    // wide and position is 20, the result is (startcp + 1, 30 * Scale).
+                    // wide and position is 20, the result is (startcp + 1, 30).
                     if (i == startcp)
-                        return new Tuple<int, float>(i + 1, CharWidth(i) * Scale);
-                    return new Tuple<int, float>(i, (w - CharWidth(i)) * Scale);
+                        return new Tuple<int, float>(i + 1, CharWidth(i));
+                    return new Tuple<int, float>(i, w - CharWidth(i));
                 }
             }
-            return new Tuple<int, float>(CharCount, w * Scale);
+            return new Tuple<int, float>(CharCount, w);
         }
 
 
