@@ -195,6 +195,8 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL
 			m_ReportDoc = navi.CreateNavigator();
 			if (m_Report != null)
 				this.DisposeReport(true);
+			ReleaseCacheEntry(m_thisCacheEntry);
+			m_thisCacheEntry = null;
 			m_Cached = false;
 			if (withcache)
 			{
@@ -417,6 +419,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL
 		{	
 
 			m_Vars = null;
+			CacheEntry? cacheEntry = m_thisCacheEntry;
 			m_thisCacheEntry = null!;
 
 			if (m_Task != null)
@@ -447,6 +450,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL
 			}
 
 			DisposeReport(true);
+			ReleaseCacheEntry(cacheEntry);
 			if (m_Stream2Close != null)
 			{
 				CloseStream2Close(m_Stream2Close);
@@ -917,17 +921,27 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL
 				return;
 			}
 
-				CreateReportDataSourceCollection(m_Report.DataSources);
-
 				if (m_Task != null)
 				{
 					if (!m_Task.IsCompleted)
 					{
 						m_CancellationTokenSource.Cancel();
+						try
+						{
+							while (!m_Task.Wait(200))
+							{
+								System.Windows.Forms.Application.DoEvents();
+							}
+						}
+						catch
+						{
+						}
 					}
 					m_Task = null!;
 					m_CancellationTokenSource.Dispose();
 				}
+
+				CreateReportDataSourceCollection(m_Report.DataSources);
 				m_CancellationTokenSource = new CancellationTokenSource();
 				this.m_Task = System.Threading.Tasks.Task.Factory.StartNew(() => RenderProc(typ), this.m_CancellationTokenSource.Token);
 				this.m_Task.ContinueWith(t => RenderingCompleted());
@@ -1151,7 +1165,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL
 					emf.FlushHandler += stream_FlushHandler;
 					return emf;
 				}
-				m_Stream2Close = new StreamEvents(File.Create("c:\\temp\\1.rpl"));
+				m_Stream2Close = new StreamEvents(new FileStream(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + "." + fileNameExtension), FileMode.Create, FileAccess.ReadWrite, FileShare.None, 4096, FileOptions.DeleteOnClose));
 				m_Stream2Close.FlushHandler += FileFlushHandler;
 				m_Stream2Close.ClosedHandler += FileClose_ClosedHandler;
 				return m_Stream2Close;
@@ -1471,6 +1485,8 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL
 			public MarginsF? PageMargins { get; set; }
 			public SizeF PaperSize { get; set; }
 			public DateTime Used { get; set; }
+			public int Users { get; set; }
+			public bool Removed { get; set; }
 		}
 
 		public static object GetImage(object repele, object img)
@@ -1765,6 +1781,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL
 				};
 				g_ReportCache.Add(key, m_thisCacheEntry);
 			}
+			m_thisCacheEntry!.Users++;
 			if (g_ReportCache.Count > 6)
 			{
 				KeyValuePair<string, CacheEntry> kvpmin = new KeyValuePair<string, CacheEntry>("", new CacheEntry() { Report = null!, Used = DateTime.Now });
@@ -1777,8 +1794,22 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL
 				if (!string.IsNullOrWhiteSpace(kvpmin.Key))
 				{
 					g_ReportCache.Remove(kvpmin.Key);
-					DisposeReport(kvpmin.Value.Report!);
+					kvpmin.Value.Removed = true;
+					if (kvpmin.Value.Users <= 0)
+						DisposeReport(kvpmin.Value.Report!);
 				}
+			}
+		}
+
+		private static void ReleaseCacheEntry(CacheEntry? entry)
+		{
+			if (entry == null)
+				return;
+			entry.Users--;
+			if (entry.Removed && entry.Users <= 0 && entry.Report != null)
+			{
+				DisposeReport(entry.Report);
+				entry.Report = null;
 			}
 		}
 
