@@ -78,14 +78,18 @@ namespace Torderel.Irw.SystemComponents.Reports.Interface
 		public ReportBausteine(IDataObjectsContext context)
 			: this(true, context ?? SpecificDataObjectsContext)
 		{
-			SpecificDataObjectsContext = context;
+			if (context != null)
+			{
+				SpecificDataObjectsContext = context;
+			}
 		}
 
 		/// <summary>Constructs an empty <code>ReportBausteine</code></summary>
 		internal ReportBausteine(bool createFromScratch, IDataObjectsContext context)
 			: base("ReportBausteine", context ?? SpecificDataObjectsContext, createFromScratch)
 		{
-			SpecificDataObjectsContext = context;
+			if (context != null)
+				SpecificDataObjectsContext = context;
 		}
 
 		/// <summary>
@@ -117,7 +121,8 @@ namespace Torderel.Irw.SystemComponents.Reports.Interface
 		public ReportBausteine(DataRow row, string typeName, IDataObjectsContext context)
 			: base(row, typeName, context ?? SpecificDataObjectsContext)
 		{
-			SpecificDataObjectsContext = context;
+			if (context != null)
+				SpecificDataObjectsContext = context;
 		}
 
 		/// <summary>
