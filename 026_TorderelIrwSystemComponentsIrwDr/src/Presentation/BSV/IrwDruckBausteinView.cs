@@ -213,6 +213,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Presentation.BSV
 					if (textboxList.Count >= i) {
 						texteditBox = textboxList[i - 1];
 						box = groupBoxList[i - 1];
+						texteditBox.SetVariablen(variablen);
 					} else {
 						box = new Framework.Windows.Controls.ExtendedGroupBox {
 							Name = ("boxTextGruppe" + i),
