@@ -84,6 +84,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Presentation.Designer
 			settings.CloseOutput = true;
 			settings.Indent = true;
 			settings.OmitXmlDeclaration = true;
+			settings.ConformanceLevel = ConformanceLevel.Fragment;
 
 			using( XmlWriter xmlWriter = XmlWriter.Create( sb, settings ) )
 			{
@@ -163,6 +164,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Presentation.Designer
 			{
 				writer.WriteStartElement( "ControlsPropertieSettingsList", "" );
 
+				if( m_ControlsPropertieSettingsList != null )
 				foreach( KeyValuePair<string, CollapsibleControlInfo> info in m_ControlsPropertieSettingsList )
 				{
 					writer.WriteStartElement( "CollapsibleControlInfo", "" );
@@ -182,6 +184,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Presentation.Designer
 			}
 			catch( Exception )
 			{
+				throw;
 			}
 		}
 
