@@ -62,8 +62,8 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Presentation.Designer.PropertyD
             // 
             // windowSmartPartInfo1
             // 
-            this.windowSmartPartInfo1.AcceptButton = this.m_buttonAbbrechen;
-            this.windowSmartPartInfo1.CancelButton = this.m_buttonOK;
+            this.windowSmartPartInfo1.AcceptButton = this.m_buttonOK;
+            this.windowSmartPartInfo1.CancelButton = this.m_buttonAbbrechen;
             this.windowSmartPartInfo1.Description = "";
             this.windowSmartPartInfo1.MaximizeBox = false;
             this.windowSmartPartInfo1.MaximumSize = new System.Drawing.Size(362, 147);
