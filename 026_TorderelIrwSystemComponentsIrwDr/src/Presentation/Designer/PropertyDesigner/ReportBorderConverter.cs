@@ -39,7 +39,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Presentation.Designer.PropertyD
 
     public override bool CanConvertFrom(ITypeDescriptorContext context, Type sourceType)
     {
-      return false;
+      return sourceType == typeof(string) || base.CanConvertFrom(context, sourceType);
     }
 
     public override bool CanConvertTo(ITypeDescriptorContext context, Type destinationType)
