@@ -122,12 +122,12 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Presentation.Designer.PropertyD
                 Match m = r.Match(prop ?? "");
                 // The negative colour always takes this branch, even when the current colour is
                 // not yet a NegValColor expression. That is how a plain colour gets turned into
-                // one. In that case both groups are empty, so the positive colour falls back to
-                // "Black".
+                // one. In that case the existing plain colour becomes the positive colour, falling
+                // back to "Black" when there is none.
                 if (m.Success || m_NegColorprop)
                 {
                     negcol = m.Groups["negcol"].Value;
-                    poscol = m.Groups["poscol"].Value;
+                    poscol = m.Success ? m.Groups["poscol"].Value : prop;
                     if (String.IsNullOrWhiteSpace(poscol))
                         poscol = "Black";
                     if (m_NegColorprop)
