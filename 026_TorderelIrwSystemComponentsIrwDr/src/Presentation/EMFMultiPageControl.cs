@@ -310,7 +310,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Presentation
          // The loop leaves i one past the last page that fitted. Stepping back gives an inclusive
          // end, and if even the first page did not fit, only the start page is drawn.
          i--;
-         i = Math.Min(m_Liste.Count - 1, i);
+         i = Math.Max(startpage, Math.Min(m_Liste.Count - 1, i));
          ur = RectangleFEx.Center(ur, clip);
          gr.TranslateTransform(ur.Left - clip.Left, ur.Top - clip.Top);
          for (int n = startpage; n <= i; n++)
@@ -702,6 +702,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Presentation
 
       protected override void OnSizeChanged(EventArgs e)
       {
+         base.OnSizeChanged(e);
          RenewLayout();
       }
 
