@@ -102,9 +102,9 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Presentation
                 this.SkinningManager.ReleaseSkin(treeBausteine);
                 treeBausteine.AfterSelect -= TreeBausteineAfterSelect;
                 treeBausteine.BeforeSelect -= TreeBausteineBeforeSelect;
-                // Assumes the context menu was loaded; FuelleTree always calls LoadContextMenu
-                // after the tree exists, but if AddNewHost threw the field stays null here.
-                mCommandBarHost.CommandBarHostEvent -= OnToolButtonClicked;
+                // FuelleTree always calls LoadContextMenu after the tree exists, but if AddNewHost
+                // threw or returned null the field stays null here.
+                if (mCommandBarHost != null) mCommandBarHost.CommandBarHostEvent -= OnToolButtonClicked;
                 treeBausteine = null;
             }
 
