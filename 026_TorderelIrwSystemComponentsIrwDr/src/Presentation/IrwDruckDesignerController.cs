@@ -41,6 +41,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Presentation
         private const string ModalStateKey = "Torderel.Irw.SystemComponents.IrwDruck.Presentation.IrwDruckDesignerView.Modal";
         private const string PageBackgroundImageStateKey = "Torderel.Irw.SystemComponents.IrwDruck.Presentation.IrwDruckDesignerView.PageBackgroundImage";
         private const string EditBackgroundImageStateKey = "Torderel.Irw.SystemComponents.IrwDruck.Presentation.IrwDruckDesignerView.EditBackgroundImage";
+        private const string InsertReportItemStateKey = "Torderel.Irw.SystemComponents.IrwDruck.Presentation.IrwDruckDesignerView.InsertReportItem";
 
         #endregion State keys
 
@@ -343,7 +344,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Presentation
         ///  ist dann kann man mit dieser Funktion dieses Element gegen ein anderes RDL-ReportElement austauschen.
         /// </summary>
         /// <value>The m_ InsertReportItem.</value>
-        [State(SelectionStateKey)]
+        [State(InsertReportItemStateKey)]
         public object InsertReportItem
         {
             get { return m_InsertReportItem; }
