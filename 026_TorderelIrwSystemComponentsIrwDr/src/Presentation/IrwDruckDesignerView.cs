@@ -444,7 +444,6 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Presentation
     protected override void OnLoaded(EventArgs e)
     {
 
-      base.OnLoaded(e);
       
       
       // SmartParts am Workspace registrieren 
@@ -592,10 +591,11 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Presentation
         {
           m_ToolWindowPreview.InitialToolWindowZoneLocation = ToolWindowZoneLocation.Left;
           m_ToolWindowPreview.ToolWindowGroupStyle = ToolWindowGroupStyle.Document;
-          zone.Width = this.Width * 30 / 100;
+          if (zone != null)
+            zone.Width = this.Width * 30 / 100;
           m_ToolWindowPreview.ToolWindow.Height = this.Height * 65 / 100;
         }
-        else
+        else if (zone != null)
           zone.Height = this.Height * 35 / 100;
       }
 
