@@ -398,7 +398,16 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Presentation
             {
                 val = ((zoom - 100) / 4) + 100;
             }
-            this.SetTrackbar(val);
+            // The trackbar only follows the zoom here, so its ValueChanged must not set the zoom again.
+            this.m_Trackbar.ValueChanged -= Trackbar_ValueChanged;
+            try
+            {
+                this.SetTrackbar(val);
+            }
+            finally
+            {
+                this.m_Trackbar.ValueChanged += Trackbar_ValueChanged;
+            }
 
         }
         /// <summary>
