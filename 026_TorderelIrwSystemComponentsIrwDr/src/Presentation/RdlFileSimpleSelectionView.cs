@@ -360,7 +360,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Presentation
          this.EvenDataListeUpdate(this.Controller.WorkItem, new DataEventArgs<object>(oNull));
 
          // Setzen
-         mXGridComboBox.DataSource = Controller.DatenListe;
+         mXGridComboBox.DataSource = Controller.ListDokumente;
 
          // Rebinding resets columns, so widths, visibility and members must be applied again.
          SetListenLayout();
