@@ -416,7 +416,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Presentation
         EnableDisableControls();
 
         //---------------- Prüfungen ok
-        if( Name.Equals( NameAlt ) )
+        if( Name.Equals( NameAlt ) || String.IsNullOrEmpty( Name ) )
         {
           // nichts zu machen, da das Ergebnis das gleiche ist.
           return;
@@ -534,7 +534,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Presentation
 
     private IList<GridRow> GetSelectedRowsNichtStandard()
     {
-      var rows = new List<DataRow>( this.mListeDaten.Selection.Rows.Count );
+      var rows = new List<GridRow>( this.mListeDaten.Selection.Rows.Count );
       var gridRows = this.mListeDaten.Selection.Rows;
 
       if( gridRows.Count != 0 )
@@ -544,12 +544,12 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Presentation
           DataRowView drv = gridRow.BindedObject as DataRowView;
           if( ( drv != null ) && ( 'S' != GetListenItemHerkunft( gridRow ) ) )
           {
-            rows.Add( drv.Row );
+            rows.Add( gridRow );
           }
         }
       }
 
-      return gridRows;
+      return rows;
     }
 
     private String GetSelektierteTabelle()
@@ -942,7 +942,10 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Presentation
     private void m_pbOK_Click_1( object sender, System.EventArgs e )
     {
       if( !GetDateienameZuslaessig( this.mEingabefeldName.Text, true ) )
+      {
+        this.KeepHostOpen();
         return;
+      }
 
       // Vorhandenen Name abfragen, ob überschrieben werden darf
       if( this.SicherheitsabfrageUeberschreiben( this.Controller.VorschlagsHerkunft, this.mEingabefeldName.Text ) )
@@ -955,6 +958,16 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Presentation
 
         // Fenster wird durch den Aufrufer geschlossen
       }
+      else
+      {
+        this.KeepHostOpen();
+      }
+    }
+
+    private void KeepHostOpen()
+    {
+      if( null != this.ParentForm )
+        this.ParentForm.DialogResult = DialogResult.None;
     }
 
     private void m_pbCancel_Click( object sender, System.EventArgs e )
