@@ -101,7 +101,8 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Presentation
                     // A subcategory change is detected even within the same category; a category
                     // change always also resets the subcategory to null, so this branch then opens
                     // a fresh one.
-                    if (sc.Unterkategorie != current.Unterkategorie)
+                    if (sc.Unterkategorie != current.Unterkategorie ||
+                        (l_Unterkategorie == null && current.Unterkategorie != null))
                     {
                         if (l_Unterkategorie != null)
                         {
