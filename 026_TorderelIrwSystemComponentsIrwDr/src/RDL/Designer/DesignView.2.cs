@@ -150,7 +150,8 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
 		/// </summary>
 		private void DrawMouseMove()
 		{
-			var graphics = this.CreateGraphics();
+			using (var graphics = this.CreateGraphics())
+			{
 			var header = new RectangleF(new PointF(), new SizeF(this.InternalPadding.Left, this.InternalPadding.Top));
 			graphics.PageUnit = GraphicsUnit.Millimeter;
 			// Converts the padding corner from millimetres to pixels, to size the strips: the full
@@ -170,6 +171,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
 				buffer.Graphics.FillRectangle(SystemBrushes.ButtonFace, clipRectangle2);
 				this.DrawMouseMove(buffer.Graphics, false, true);
 				buffer.Render(graphics);
+			}
 			}
 		}
         /// <summary>
