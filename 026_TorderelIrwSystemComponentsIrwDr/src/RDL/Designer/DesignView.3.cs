@@ -648,7 +648,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
                             e.Effect = DragDropEffects.Copy;
                         }
                     }
-                    else
+                    else if (!formatOfDataObject.Contains(typeof(TablixRow).FullName) && !formatOfDataObject.Contains(typeof(TablixRow[]).FullName))
                     {
                         // Other formats are always accepted as a copy. The target is selected only
                         // if it can hold report items.
