@@ -196,6 +196,10 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
             // Bottom alignment works on absolute rectangles and shifts each child's relative Top
             // by the difference, so children inside different containers still end on the same
             // absolute bottom line.
+            if (!(this.HoveredReportElement is ReportItem))
+            {
+                return;
+            }
             var bottom = this.HoveredReportElement.GetAbsoluteRect().Bottom;
             foreach (var child in sameParent)
             {
@@ -255,8 +259,12 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
 
             var sameParent = this.m_SelectedReportElements.Where(repBase => !(repBase is Body) && !(repBase is PageFooter) && !(repBase is PageHeader)).Select(repBase => repBase as ReportItem).ToList();
 
-            // The width is read from the absolute rectangle of the hovered element, and no check
-            // is made that it is a ReportItem.
+            // The width is read from the absolute rectangle of the hovered element, which must be
+            // a ReportItem.
+            if (!(this.HoveredReportElement is ReportItem))
+            {
+                return;
+            }
             var width = this.HoveredReportElement.GetAbsoluteRect().Width;
 
             foreach (var child in sameParent)
