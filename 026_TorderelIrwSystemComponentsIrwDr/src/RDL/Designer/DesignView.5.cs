@@ -179,6 +179,9 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
             }
             return rele;
         }
+        [System.Runtime.InteropServices.DllImport("gdi32.dll", EntryPoint = "CopyEnhMetaFileW", CharSet = System.Runtime.InteropServices.CharSet.Unicode)]
+        private static extern IntPtr CopyClipboardEnhMetaFile(IntPtr hemfSrc, string lpszFile);
+
         private Metafile GetEnhMetafileFromClipboard(IntPtr hWnd)
         {
             Metafile metafile = null;
@@ -195,9 +198,11 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
                         IntPtr hEmf = GetClipboardData(CF_ENHMETAFILE);
                         if (hEmf != IntPtr.Zero)
                         {
-                            // The Metafile takes ownership of the handle and deletes it when it is
-                            // disposed.
-                            metafile = new Metafile(hEmf, true);
+                            // The clipboard keeps its own handle; the Metafile takes ownership of
+                            // a copy and deletes that copy when it is disposed.
+                            IntPtr hCopy = CopyClipboardEnhMetaFile(hEmf, null);
+                            if (hCopy != IntPtr.Zero)
+                                metafile = new Metafile(hCopy, true);
                         }
                     }
                 }
