@@ -336,7 +336,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
 			ReportBase first = this.m_SelectedReportElements.FirstOrDefault<ReportBase>();
 			if (first != null)
 			{
-				container = (ReportElement)first.Ancestor<Body>() ?? first.Ancestor<PageHeader>() ?? first.Ancestor<PageHeader>();
+				container = (ReportElement)first.Ancestor<Body>() ?? (ReportElement)first.Ancestor<PageHeader>() ?? first.Ancestor<PageFooter>();
 			}
 			else
 			{
