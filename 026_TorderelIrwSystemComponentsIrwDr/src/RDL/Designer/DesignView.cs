@@ -112,7 +112,8 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
                     if (m_Drawer != null)
                     {
                         m_Drawer.State_Changed -= DrawerStateChanged;
-                        m_Drawer.Report.XEle.Changing -= XEle_Changing;
+                        if (m_Drawer.Report != null)
+                            m_Drawer.Report.XEle.Changing -= XEle_Changing;
                     }
                     System.Windows.Forms.Application.Idle -= Application_IdleInval;
 
