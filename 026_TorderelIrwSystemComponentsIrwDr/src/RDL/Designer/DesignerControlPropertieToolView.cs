@@ -353,6 +353,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
             // A new model object replaces the old one, so the tree must be rebuilt from it before
             // the grid refreshes.
             m_ViewReport = Controller.ModelReport;
+            m_PropertyGrid.SelectedObject = m_ViewReport;
             FillEleCombo();
             m_PropertyGrid.Refresh();
         }
