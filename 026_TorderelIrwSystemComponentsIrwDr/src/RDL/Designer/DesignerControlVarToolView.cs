@@ -119,8 +119,8 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
             // The tree is shown at most four bands deep; nodes below that depth do not appear as
             // their own band.
             this.m_Grid.MaxBandDepth = 4;
-            // The tree is built only once, on Load. ToList copies the builder's result, so the
-            // grid is bound to a fixed list and later model changes do not rebuild it.
+            // The tree is built on Load and again when the report model changes. ToList copies the
+            // builder's result, so the grid is bound to a fixed list until it is rebuilt.
             this.m_Grid.DataSource = this.m_TreeBuilder.CreateDataSource(true, true, true).ToList();
             this.m_Grid.MultiSelect = false;
             this.m_Grid.PerformAutoSizeIncludeHeaders = false;
@@ -189,9 +189,11 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
         [EventSubscription("Torderel.Irw.SystemComponents.IrwDruck.Presentation.DesignerControl.ReportModelChanged")]
         public void OnReportModelChangedEvent(object sender, EventArgs e)
         {
-            // Only the cached report is replaced. The tree builder keeps the report it got on Load
-            // and the grid is not repopulated.
+            // The cached report and the tree builder take the new report, and the grid is
+            // repopulated.
             m_ViewReport = this.Controller.ModelReport;
+            this.m_TreeBuilder.Report = this.Controller.ModelReport;
+            this.PopulateGrid();
         }
         #endregion
 
