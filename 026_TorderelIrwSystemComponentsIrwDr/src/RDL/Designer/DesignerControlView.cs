@@ -312,8 +312,8 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
                 m_tbZoom.TextChanged -= TextboxZoom_TextChanged;
 
                 // An empty text, or one that is only "%", falls back to the slider minimum. Any
-                // other text goes through Convert.ToInt32 after trimming the percent signs.
-                float val = string.IsNullOrEmpty(m_tbZoom.Text.Trim(new[] { '%' })) ? m_Slider.Minimum : Convert.ToInt32(m_tbZoom.Text.Trim(new[] { '%' }));
+                // other text goes through Convert.ToInt32 after removing the percent signs.
+                float val = string.IsNullOrEmpty(m_tbZoom.Text.Replace("%", "")) ? m_Slider.Minimum : Convert.ToInt32(m_tbZoom.Text.Replace("%", ""));
                 // Clamped to the slider range, for example 500 becomes 200 after Init and 3
                 // becomes 10. The text box itself is left as typed until it loses focus.
                 val = val < m_Slider.Minimum ? m_Slider.Minimum : val > m_Slider.Maximum ? m_Slider.Maximum : val;
@@ -745,7 +745,14 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
                 }
                 else
                 {
-                    ImportTheResultIntoTheReport(conv);
+                    try
+                    {
+                        ImportTheResultIntoTheReport(conv);
+                    }
+                    catch (Exception ex)
+                    {
+                        ShowImportMessageError(ex);
+                    }
                 }
             }
 
