@@ -28,16 +28,16 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
             object tag;
             // The tag key is the concrete visual type name, so each model element keeps at most
             // one registered visual per visual type. A second instance of the same type is not
-            // added to Tags but still subscribes to Changed.
+            // added to Tags and does not subscribe to Changed.
             m_Ele.Tags.TryGetValue(GetType().Name, out tag);
             if (tag == null)
             {
                 // VisualElement im Model durch das logische Objekt zum Rendern speichern,
                 // um mehrere VisualElemente für ein ReportItem zu verhindern
                 m_Ele.Tags.Add(GetType().Name, this);
+                // The Changed subscription is removed only in Dispose.
+                m_Ele.XEle.Changed += XEle_Changed;
             }
-            // The Changed subscription is removed only in Dispose.
-            m_Ele.XEle.Changed += XEle_Changed;
         }
 
         protected virtual void XEle_Changed(object sender, XObjectChangeEventArgs e)
@@ -192,7 +192,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
                 return new ReportDesignVisualItem(reportItem);
             }
 
-            // Unknown element types yield no visual. GetVisuals would then recurse endlessly for
+            // Unknown element types yield no visual. GetVisuals then returns an empty sequence for
             // such an element, because Create registers nothing.
             return null;
         }
@@ -215,15 +215,15 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
                     l.Add(value as T);
                 }
                 // The lookup returns existing visuals without creating any. Otherwise Create
-                // registers a new visual in Tags through the constructor, and the recursive call
+                // registers a new visual in Tags through the constructor, and the second lookup
                 // finds it.
                 if (l.Any())
                     return l;
 
                 //die gewünschten Visuals gibt es noch nicht, daher ein Instanz ansteuern
                 ReportDesignVisualBase.Create(rb);
-                //nun wieder versuche, die Visuals zu holen: hier gibt es dann entsprechend mind 1 davon
-                return GetVisuals<T>(rb);
+                //nun wieder versuche, die Visuals zu holen
+                return rb.Tags.Values.OfType<T>().ToList();
             }
             return Enumerable.Empty<T>();
         }
