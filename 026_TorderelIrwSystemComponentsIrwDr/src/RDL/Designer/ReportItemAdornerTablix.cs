@@ -722,17 +722,19 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
 
         private void GetInvisibleColumns(ToolStripItemCollection Items)
         {
-            for (int i = 0; i < m_Tablix.TablixBody.TablixColumns.Count; i++)
+            var widths = m_Tablix.GetColumnWidths().ToArray();
+            var groupcolumns = m_Tablix.GetColumnCount() - m_Tablix.TablixBody.TablixColumns.Count;
+            for (int i = 0; i < widths.Length; i++)
             {
-                var tc = m_Tablix.TablixBody.TablixColumns[i];
-                // A body column narrower than 1 mm counts as hidden. "Spalte ausblenden" sets the
+                var name = i >= groupcolumns ? m_Tablix.TablixBody.TablixColumns[i - groupcolumns].DisplayName : string.Empty;
+                // A column narrower than 1 mm counts as hidden. "Spalte ausblenden" sets the
                 // width to exactly 0.
-                if (Math.Abs(tc.Width.ToMM()) < 1.0f)
+                if (Math.Abs(widths[i]) < 1.0f)
                 {
                     // The index is appended to the name so that hidden columns with the same
                     // display name stay apart in the menu. The Tag carries the index back to the
                     // click handler.
-                    var itemNewColumnAtRight = Items.Add(tc.DisplayName + i);
+                    var itemNewColumnAtRight = Items.Add(name + i);
                     itemNewColumnAtRight.Tag = i;
                     itemNewColumnAtRight.Click += SetColumnVisible;
                 }
