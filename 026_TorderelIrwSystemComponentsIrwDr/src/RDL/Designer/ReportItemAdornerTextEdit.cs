@@ -90,7 +90,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
             if (m_Parent.SelectedReportElements.Count() == 1 && rect.Contains(loc))
             {
                 // Caret position relative to the text box corner, in layout millimetres.
-                PointF locForCaret = loc - new SizeF(rect.Location);
+                PointF locForCaret = loc - new SizeF(GetRect().Location);
 
                 if (m_TextEditbox == null)
                     StartTexteditbox(locForCaret);
