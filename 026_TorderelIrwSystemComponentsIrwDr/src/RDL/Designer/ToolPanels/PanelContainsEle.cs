@@ -98,7 +98,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer.ToolPanels
             if (m_Grid != null && m_Grid.DataSource != null)
             {
                 var source = m_Grid.DataSource as BindingSource;
-                var binding = source == null ? null : source.DataSource as RDLReportBindingList;
+                var binding = source == null ? m_Grid.DataSource as RDLReportBindingList : source.DataSource as RDLReportBindingList;
                 if (binding != null)
                     binding.Dispose();
             }
@@ -203,8 +203,9 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer.ToolPanels
                 ((UserControlBase)ParentView).SetSettingsSavingEnabled(false, m_Grid);
                 ParentView.ApplySkin(m_Grid);
 
-                // Init runs on every report model change as well as on load, so this subscription
-                // can be added more than once.
+                // Init runs on every report model change as well as on load, so any earlier
+                // subscription is removed before it is added again.
+                ParentView.CommandBarHost.BeforeContextMenuShowing -= BeforeContextMenuShowing;
                 ParentView.CommandBarHost.BeforeContextMenuShowing += BeforeContextMenuShowing;
 
                 if (ParentView.Controller.ModelReport != null)
