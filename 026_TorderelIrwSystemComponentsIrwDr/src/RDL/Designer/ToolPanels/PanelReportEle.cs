@@ -220,7 +220,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer.ToolPanels
                 {
                     textCellValue = "Ausdruck";
                 }
-                else if (Parent.Name == Resources.ToolWndEleDatenelement && textCellValue.ToString() != "Tabelle")
+                else if (Parent.Name == Resources.ToolWndEleDatenelement && Convert.ToString(textCellValue) != "Tabelle")
                 {
                     textCellValue = "Spalte";
                 }
@@ -349,10 +349,8 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer.ToolPanels
                         {
                             var datafieldName = selRow.Value as string;
 
-                            // Takes the result of the first dataset only, whether or not the field
-                            // was found there, so fields of later datasets give null and nothing
-                            // is dragged.
-                            var field = ParentView.Controller.ModelReport.DataSets.Select(dataSet => dataSet.Fields.FindElementByName(datafieldName)).FirstOrDefault();
+                            // Takes the result of the first dataset in which the field is found.
+                            var field = ParentView.Controller.ModelReport.DataSets.Select(dataSet => dataSet.Fields.FindElementByName(datafieldName)).FirstOrDefault(f => f != null);
                             if (field != null)
                             {
                                 dragobject = field as Field;
