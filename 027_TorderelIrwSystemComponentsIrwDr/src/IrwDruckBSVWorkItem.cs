@@ -49,6 +49,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Workflow
     private BausteinNode _selectedBausteinNode;
     private IIrwDruckBSVBausteinWorkItem _standardBausteinWorkItem;
     private Timer _timer;
+    private System.Threading.SynchronizationContext _uiContext;
     private IToolWindowExplorerWorkItem _toolWindowBausteine;
     private IToolWindowExplorerWorkItem _toolWindowVariables;
     private ISmartPart _viewBsvBaustein;
@@ -340,9 +341,9 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Workflow
 
           if (node == null)
             node = _selectedBausteinNode;
-
-          node = node.Clone();
         }
+
+        node = node.Clone();
 
 
 
@@ -894,6 +895,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Workflow
 
       // The timer stops itself on its first tick, so focus is set only once, about 500 ms after
       // start-up.
+      _uiContext = System.Threading.SynchronizationContext.Current;
       _timer = new Timer(500);
       _timer.Elapsed += timer_Elapsed;
       _timer.Start();
@@ -904,9 +906,16 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Workflow
     private void timer_Elapsed(object sender, ElapsedEventArgs elapsedEventArgs)
     {
       _timer.Stop();
-      _bausteinWorkItem.SetFocus();
-      // Clearing the focus index stops later runs from moving the focus again.
-      _bausteinWorkItem.FocusOnTextBox = 0;
+      System.Threading.SendOrPostCallback setFocus = state =>
+      {
+        _bausteinWorkItem.SetFocus();
+        // Clearing the focus index stops later runs from moving the focus again.
+        _bausteinWorkItem.FocusOnTextBox = 0;
+      };
+      if (_uiContext != null)
+        _uiContext.Post(setFocus, null);
+      else
+        setFocus(null);
     }
 
     /// <summary>
