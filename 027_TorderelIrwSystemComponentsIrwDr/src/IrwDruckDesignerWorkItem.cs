@@ -415,8 +415,9 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Workflow
     {
       try
       {
-        // The return value is ignored here, so a cancelled prompt still switches the report.
-        SaveReportAsk();
+        // A cancelled prompt keeps the current report and skips the switch.
+        if (!SaveReportAsk())
+          return;
 
         RdlFileSimpleSelectionParam p = e.Data as RdlFileSimpleSelectionParam;
         Guard.ArgumentNotNull(p, "DataEventArgs is no RdlFileSimpleSelectionParam");
@@ -424,7 +425,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Workflow
         // report name equal to basis name. Any other origin is read from the database.
         if (p.SelectHerkunft == 'S')
         {
-          IXPathNavigable navigable = ReportServer.GetReportNavigable(Application, BasisName);
+          IXPathNavigable navigable = ReportServer.GetReportNavigable(p.Anwendung, p.Auswertungstyp);
           Guard.ArgumentNotNull(navigable, "GetReportNavigable returns null" + string.Format("{0} {1} {2}", p.Anwendung, p.Auswertungstyp, p.SelectName));
           ((XmlDocumentEx)navigable).ResolveMode = XmlDocumentEx.ResolveModes.Default;
           this.Application = p.Anwendung;
