@@ -611,7 +611,13 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Workflow
 
             // Subreports----------------------------
 
+            var oldreport = State[Report.State_Report] as Report;
             State[Report.State_Report] = report;
+            if (oldreport != null && !ReferenceEquals(oldreport, report))
+            {
+                oldreport.Cancel();
+                oldreport.Dispose();
+            }
         }
         #endregion
 
@@ -983,6 +989,8 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Workflow
         public void DoRefresh(object sender, EventArgs e)
         {
             LoadReport();
+            CreateBackgrounds();
+            CreateAdditionalPages();
             var report = State[Report.State_Report] as Report;
 
             if (report != null)
@@ -1105,6 +1113,8 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Workflow
                         }
 
                         LoadReport();
+                        CreateBackgrounds();
+                        CreateAdditionalPages();
                     }
                 }
             }
