@@ -837,10 +837,9 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Workflow
                         listSpache[0].Gruppe2, listSpache[0].Gruppe3);
 
                     string sSend = o.Value;
-                    // The target file is deleted before any format is chosen. A name that ends in
-                    // neither .rbin nor .rdl therefore loses the existing file and gets nothing
-                    // written in its place.
-                    if (File.Exists(sSend))
+                    // The target file is deleted only when its name ends in .rbin or .rdl, the
+                    // formats that are written below.
+                    if (File.Exists(sSend) && (sSend.ToLower().EndsWith(".rbin") || sSend.ToLower().EndsWith(".rdl")))
                         File.Delete(sSend);
                     // nach Rdl exportieren
                     string[] directoryName = new string[0];
@@ -1081,12 +1080,12 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Workflow
             xDoc.LoadXml(strXml);
             XmlNode node = xDoc.FirstChild;
 
-            // Only a declaration that is the very first node is removed. Everything after the
-            // first sibling is dropped, such as comments or processing instructions that follow
-            // the root.
+            // Only a declaration that is the very first node is removed. Then only the root
+            // element is kept, so comments, doctype or processing instructions around it are
+            // dropped.
             if (XmlNodeType.XmlDeclaration == node.NodeType)
             {
-                XmlNode nodeNext = node.NextSibling;
+                XmlNode nodeNext = xDoc.DocumentElement;
                 return nodeNext == null ? "" : nodeNext.OuterXml;
             }
             else
