@@ -1274,6 +1274,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Workflow
 				// nicht ausführen
 				if (Status == WorkItemStatus.Terminated || null == Context)
 				{
+					m_PreventDouble = false;
 					return;
 				}
 				UseCaseLockingManager.VerifyIAMLockWithException("Torderel.Irw.Common.PrintTable", this.Context);
@@ -1333,8 +1334,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Workflow
 				}
 			}
 			// This reset sits after the catch, so it runs after both a normal return and a handled
-			// exception. An early return inside the try skips it, though, and the flag then stays
-			// true.
+			// exception. The early return inside the try resets the flag itself before leaving.
 			m_PreventDouble = false;
 		}
 
