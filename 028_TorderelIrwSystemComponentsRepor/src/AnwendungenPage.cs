@@ -216,8 +216,8 @@ namespace Torderel.Irw.SystemComponents.Reports.Diagnostics
 				return;
 			}
 
-			// The sender is a child control of the grid, so the grid is its parent.
-			ExtendedGrid grid = c.Parent as ExtendedGrid;
+			// The handler is subscribed on the grid, so the sender is the grid itself.
+			ExtendedGrid grid = c as ExtendedGrid;
 			if (grid != null)
 			{
 				string href = DiagnosticsWorkItem.CurrentHRef;
