@@ -99,7 +99,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Diagnostics
             this.InitializeComponent();
 
             m_TextBoxDirectory.Text = Path.GetPathRoot(Path.GetTempPath());
-            m_FileSystemWatcher.NotifyFilter = NotifyFilters.LastWrite;
+            m_FileSystemWatcher.NotifyFilter = NotifyFilters.LastWrite | NotifyFilters.FileName;
 
             m_FileSystemWatcher.Changed += new FileSystemEventHandler(this.FileSystemWatcher_Changed);
             m_FileSystemWatcher.Deleted += new FileSystemEventHandler(this.FileSystemWatcher_Changed);
@@ -179,7 +179,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Diagnostics
                     fullPath = fullPath.Remove(index);
                 }
 
-                if (!File.Exists(fullPath))
+                if (e.ChangeType == WatcherChangeTypes.Deleted ? (fullPath != e.FullPath || File.Exists(fullPath)) : !File.Exists(fullPath))
                 {
                     return;
                 }
@@ -223,6 +223,11 @@ namespace Torderel.Irw.SystemComponents.Reports.Diagnostics
                     }
 
                     FileInfo fileInfo = new FileInfo(fullpath);
+                    if (!fileInfo.Exists && fileSystemEventArgs.ChangeType == WatcherChangeTypes.Deleted)
+                    {
+                        m_ListBoxHistorie.Items.Insert(0, fullpath + " wird aus Archiv gelöscht");
+                        this.DiagnosticsWorkItem.RemoveFromArchiv((string)null, fullpath);
+                    }
                     if (fileInfo.Exists)
                     {
                         int i;
