@@ -42,7 +42,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Diagnostics
     {
       InitializeComponent();
       this.mDataList = state as ListBinding;
-      if (this.mDataList == null)
+      if (this.mDataList == null && state != null)
       {
         // A single object that is not a ListBinding is wrapped in a one-element array of its own
         // type, so the rest of the dialog can always treat the data as a list.
