@@ -143,8 +143,9 @@ namespace Torderel.Irw.SystemComponents.Reports.Diagnostics
 			_mBerMandCombobox.SetDisplayMembers(new string[] { "BerNr", "MandNr", "WJ", "Name" }, ", ");
 			_mBerMandCombobox.Width = 300;
 			_mBerMandCombobox.DataSource = _mDataSet.Tables["MandBerBereich"].DefaultView;
-			// Indexing row 0 throws when the area query returns no rows.
-			_mBerMandCombobox.SelectedItem = _mDataSet.Tables["MandBerBereich"].DefaultView[0];
+			// Row 0 is preselected only when the area query returns rows.
+			if (_mDataSet.Tables["MandBerBereich"].DefaultView.Count > 0)
+				_mBerMandCombobox.SelectedItem = _mDataSet.Tables["MandBerBereich"].DefaultView[0];
 			_mBerMandCombobox.CreateControl();
 			_mBerMandCombobox.DropDownControl.AllowGroupBy = true;
 
@@ -187,12 +188,8 @@ namespace Torderel.Irw.SystemComponents.Reports.Diagnostics
                         {
                             iterator = 3;
                         }
-						// Each byte becomes one char, so multi-byte UTF-8 characters turn into
-						// several Latin-1 characters; only ASCII content comes through unchanged.
-						for (int i = iterator; i < byteArray.Length; i++)
-						{
-							str += (char)byteArray[i];
-						}
+						// The remaining bytes are decoded as UTF-8.
+						str = System.Text.Encoding.UTF8.GetString(byteArray, iterator, byteArray.Length - iterator);
 						try
 						{
 							// All selected rows load into the same document, so each LoadXml
