@@ -483,7 +483,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Diagnostics
         m_ReportServer.Archive.PutIntoArchiv(application, name, file);
         // The current selection is reloaded without an event, so a shown report picks up the new
         // archive content.
-        SetNewCurrent(m_CurrentSelection, false);
+        SetNewCurrent(m_CurrentHRef ?? m_CurrentSelection, false);
       }
       catch (Exception ex)
       {
