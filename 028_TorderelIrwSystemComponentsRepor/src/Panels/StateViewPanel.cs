@@ -248,8 +248,11 @@ namespace Torderel.Irw.SystemComponents.Reports.Diagnostics.Panels
 
         private void btCreatRDLDataSource_Click(object sender, EventArgs e)
         {
-            // The cast throws if nothing is selected; this relies on the button being enabled only
-            // after a selection.
+            // Nothing is done if no entry is selected, even when the button is still enabled.
+            if (!(m_ExtendedGridComboBoxState.SelectedItem is StateEntry))
+            {
+                return;
+            }
             var entry = (StateEntry)m_ExtendedGridComboBoxState.SelectedItem;
             var form = new CreateRdlDataSource(entry.Value, entry.Key);
             form.ShowDialog();
