@@ -55,11 +55,6 @@ namespace Torderel.Irw.SystemComponents.Reports.Diagnostics
 				}
 			}
 
-			// This runs on every Dispose call, including from the finalizer, and removes the
-			// shared "Preview" workspace.
-			if (DiagnosticsWorkItem!=null)
-				DiagnosticsWorkItem.RemoveWorkspace("Preview");
-
 			base.Dispose (disposing);
 		}
         protected override void OnInit()
