@@ -111,7 +111,14 @@ namespace Torderel.Irw.SystemComponents.Reports.Diagnostics
         }
         void m_GridMethods_SelectionChanged(object sender, Torderel.Framework.Windows.Controls.SelectionChangedEventArgs e)
         {
-            CreateSerialInfo(e.Selection.Rows[0].BindedObject);
+            try
+            {
+                CreateSerialInfo(e.Selection.Rows[0].BindedObject);
+            }
+            catch (Exception ex)
+            {
+                Helper.TraceError(ReportsOPCodes.Common, ex);
+            }
         }
 
         /// <summary>
