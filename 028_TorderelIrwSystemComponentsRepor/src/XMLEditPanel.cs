@@ -167,7 +167,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Diagnostics
         {
             using (System.Windows.Forms.SaveFileDialog dlg = new System.Windows.Forms.SaveFileDialog())
             {
-                dlg.CheckFileExists = true;
+                dlg.CheckFileExists = false;
                 dlg.CheckPathExists = true;
                 dlg.CreatePrompt = true;
                 dlg.DefaultExt = "xml";
