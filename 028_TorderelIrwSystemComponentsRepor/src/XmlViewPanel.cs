@@ -182,6 +182,8 @@ namespace Torderel.Irw.SystemComponents.Reports.Diagnostics
 
         private void m_ToolStripButtonSaveXML_Click(object sender, EventArgs e)
         {
+            if (!(this.DiagnosticsWorkItem.CurrentSelection is XPathNavigatorEx))
+                return;
             using (System.Windows.Forms.SaveFileDialog dlg = new System.Windows.Forms.SaveFileDialog())
             {
                 dlg.CheckPathExists = true;
