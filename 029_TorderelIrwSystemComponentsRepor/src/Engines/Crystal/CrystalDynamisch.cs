@@ -706,8 +706,8 @@ namespace Torderel.Irw.SystemComponents.Reports.Engines.Crystal
 					string funcType = cName.Substring(indPos + 1);
 					// The names go straight into the XPath expression, so a quote in a name breaks
 					// the query.
-					XPathNavigator navBinding = navFlex.SelectSingleNode("./Binding[@Name='" + bindingName + "' and @Typ='" + funcType + "' ]");
-					if (navBinding == null)
+					XPathNavigator navBinding = (navFlex != null) ? navFlex.SelectSingleNode("./Binding[@Name='" + bindingName + "' and @Typ='" + funcType + "' ]") : null;
+					if (navBinding == null && navFlex != null)
 					{ navBinding = navFlex.SelectSingleNode("./StaticBinding[@Name='" + bindingName + "' and @Typ='" + funcType + "' ]"); }
 					if (navBinding != null)
 					{
@@ -1168,8 +1168,8 @@ namespace Torderel.Irw.SystemComponents.Reports.Engines.Crystal
 				return delegate(Object to)
 				{
 					string s = GetAsString(to, colKey);
-					// An empty cell matches only the token "(leer)".
-					if (s == null) { return fVal == null || fVal == "(leer)"; }
+					// An empty cell matches only the token "(leer)", or "(nichtleer)" under NotEquals.
+					if (s == null) { return fVal == null || (comp == (Comp)NotEquals ? fVal == "(nichtleer)" : fVal == "(leer)"); }
 					if (fVal == null) { return false; }
 					// Spaces are removed and both sides are lowercased, so "12 34" equals "1234".
 					// The captured filter value stays changed after the first call.
