@@ -705,14 +705,14 @@ namespace Torderel.Irw.SystemComponents.Reports.Engines.Crystal
 						string connString = (string)this.JobDefinition.Variablen["ConnectionString"];
 
 						// Each item must have the form key=value; an item without = makes parts[1]
-						// throw, and an empty trailing item after a final ; does too.
-						string[] items = connString.Split(';');
+						// throw, while empty items are skipped.
+						string[] items = connString.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
 
 						connectionProperties.Add("Provider", "SQLOLEDB");
 
 						foreach (string si in items)
 						{
-							string[] parts = si.Split('=');
+							string[] parts = si.Split(new char[] { '=' }, 2);
 
 							// Quotes around the data source value are stripped, e.g. Data
 							// Source="srv" becomes srv.
