@@ -218,7 +218,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Interface
 
         void ICollection<IReportPackage>.CopyTo(IReportPackage[] array, int arrayIndex)
         {
-            IDataObject[] items = new IDataObject[array.Length - arrayIndex];
+            IDataObject[] items = new IDataObject[Count];
             CopyTo(items, 0);
             Array.Copy(items, 0, array, arrayIndex, items.Length);
         }
