@@ -167,7 +167,8 @@ using Torderel.Irw.Kernel;
         public ReportPackage(IDataObjectsContext context)
             : this(true, context != null ? context : SpecificDataObjectsContext)
         {
-            SpecificDataObjectsContext = context;
+            if (context != null)
+                SpecificDataObjectsContext = context;
         }
 
         /// <summary>
@@ -177,7 +178,8 @@ using Torderel.Irw.Kernel;
             : base(ReportPackageConstants.TypeName, context != null ? context : SpecificDataObjectsContext,
                 createFromScratch)
         {
-            SpecificDataObjectsContext = context;
+            if (context != null)
+                SpecificDataObjectsContext = context;
         }
 
         /// <summary>
@@ -202,7 +204,8 @@ using Torderel.Irw.Kernel;
         public ReportPackage(DataRow row, string typeName, IDataObjectsContext context)
             : base(row, typeName, context != null ? context : SpecificDataObjectsContext)
         {
-            SpecificDataObjectsContext = context;
+            if (context != null)
+                SpecificDataObjectsContext = context;
         }
 
         /// <summary>
