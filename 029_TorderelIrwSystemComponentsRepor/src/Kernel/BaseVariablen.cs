@@ -423,6 +423,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
 		{
 			private readonly BaseVariablen m_BaseVariablen;
 			IEnumerator m_Current;
+			private bool m_InParent;
 
 			public VariablenEnumerator(BaseVariablen baseVariablen)
 			{
@@ -474,8 +475,9 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
 					}
 					m_Current = null;
 				}
-				if (m_BaseVariablen.m_Parent != null)
+				if (!m_InParent && m_BaseVariablen.m_Parent != null)
 				{
+					m_InParent = true;
 					m_Current = m_BaseVariablen.m_Parent.GetEnumerator();
 					if (m_Current != null)
 					{
@@ -487,6 +489,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
 
 			public void Reset()
 			{
+				m_InParent = false;
 				m_Current = m_BaseVariablen.m_Hashtable.Keys.GetEnumerator();
 			}
 
