@@ -91,7 +91,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
             var progEinstellService = ((WorkItem)wi).Services.Get<IProgrammEinstellungenService>();
 
             XmlDocumentEx documentEx = new XmlDocumentEx((IReportServer)null, (IVariablen)null);
-            documentEx.InnerXml = string.Format("<Report Name='{0}' />", auswertungName);
+            documentEx.InnerXml = string.Format("<Report Name='{0}' />", System.Security.SecurityElement.Escape(auswertungName));
             documentEx.Variablen = new BaseVariablen(documentEx.CreateNavigator());
             documentEx.Variablen["Client"] = wi.Context.Client;
             documentEx.Variablen["ClientName"] = wi.Context.ClientName;
