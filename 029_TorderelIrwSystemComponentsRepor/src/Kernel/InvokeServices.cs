@@ -592,8 +592,8 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
 
     /// <summary>
     /// Produces a template binding for the method, with one element per non-context parameter
-    /// holding a default instance of that parameter's serialized XML. Each parameter type needs a
-    /// parameterless constructor.
+    /// holding a default instance of that parameter's serialized XML. Each parameter type other than
+    /// string needs a parameterless constructor.
     /// </summary>
     public static object SerializeMethod(MethodInfo mi)
     {
@@ -621,7 +621,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
           if (!InvokeServices.IsContextParam(parameter.ParameterType))
           {
             XmlSerializer xmlSerializer = new XmlSerializer(parameter.ParameterType);
-            object o = Activator.CreateInstance(parameter.ParameterType);
+            object o = parameter.ParameterType == typeof (string) ? (object) string.Empty : Activator.CreateInstance(parameter.ParameterType);
             XmlDocument xmlDocument = new XmlDocument();
             XPathNavigator navigator = xmlDocument.CreateNavigator();
             using (XmlWriter writer = navigator.AppendChild())
