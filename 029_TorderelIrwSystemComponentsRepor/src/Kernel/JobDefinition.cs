@@ -267,6 +267,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
       XmlDocumentEx xmlDocumentEx = new XmlDocumentEx((IReportServer) null, (IVariablen) null);
       xmlDocumentEx.Load(reader.ReadSubtree());
       this.Node = (IXPathNavigable) xmlDocumentEx.DocumentElement.CreateNavigator();
+      reader.Read();
       // The first ReadEndElement closes Node and the second closes the job element itself,
       // matching the layout written by WriteXml.
       reader.ReadEndElement();
