@@ -118,6 +118,9 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
       v.RowFilter = filterExpression;
       v.Sort = sort;
       m_Liste = v;
+      m_itypedlist = v;
+      m_ibindinglist = v;
+      m_IList = v;
     }
 
     /// <summary>
@@ -383,7 +386,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
       else if (m_SortList != null)
       {
         // we have an sorted IVirtual, cool stuff is also there
-        ie = m_SortList.GetEnumerator();
+        ie = m_Dataobjectlist != null ? m_SortList.GetEnumerator() : new enumeratervirtualobject(m_SortList, this);
       }
       else if (m_Dataobjectlist != null)
       {
@@ -448,9 +451,16 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
       // workaround: als int gespeicherte, von Hand hochgezaehlte Datumswerte in System.DateTime umwandeln
       if (proptype == typeof(int) && resulttype == typeof(DateTime))
       {
-        int v = Convert.ToInt32(o);
-        var d = new DateTime((v / 10000) % 10000, (v / 100) % 100, v % 100);
-        o = d;
+        try
+        {
+          int v = Convert.ToInt32(o);
+          var d = new DateTime((v / 10000) % 10000, (v / 100) % 100, v % 100);
+          o = d;
+        }
+        catch
+        {
+          o = null;
+        }
       }
 
       if (o != null)
@@ -584,17 +594,16 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
     }
 
     /// <summary>
-    /// The requested direction is not passed on; this overload always sorts ascending. It also
-    /// needs the column collection to be built first.
+    /// Needs the column collection to be built first.
     /// </summary>
     public void Sort(int colnr, ListSortDirection dir)
     {
-      this.Sort(m_Properties[colnr], ListSortDirection.Ascending);
+      this.Sort(m_Properties[colnr], dir);
     }
 
     public void Sort(string colname, ListSortDirection dir)
     {
-      this.Sort(m_Properties.Find(colname, true), ListSortDirection.Ascending);
+      this.Sort(m_Properties.Find(colname, true), dir);
     }
 
     /// <summary>
@@ -613,13 +622,18 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
           // DatobjectList kann nur sortieren wenn das Item IComparable ist
           if (m_Dataobjectlist != null && m_Dataobjectlist.SupportsSorting)
           {
-            m_Dataobjectlist.ApplySort(prop, ListSortDirection.Ascending);
+            m_Dataobjectlist.ApplySort(prop, dir);
             return;
           }
 
           // compare()-Methode ist schneller als IComparer:
           m_SortList = new ArrayList(m_IList);
           m_SortList.Sort();
+          if (dir == ListSortDirection.Descending)
+          {
+            m_SortList.Reverse();
+          }
+
           return;
         }
 
@@ -638,6 +652,10 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
         }
 
         m_SortList.Sort(comp);
+        if (dir == ListSortDirection.Descending)
+        {
+          m_SortList.Reverse();
+        }
       }
     }
 
@@ -700,7 +718,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
     /// Each match needs a column followed by a direction word, so a column given without one is not
     /// matched and skipped.
     /// </summary>
-    private Regex regex = new Regex(@"((^|,)\s*(((?<nr>\d{1,3})|(?<name>\w+))\s*(?<sort>\w+)))", RegexOptions.IgnoreCase | RegexOptions.Compiled | RegexOptions.Singleline | RegexOptions.IgnorePatternWhitespace);
+    private Regex regex = new Regex(@"((^|,)\s*(((?<nr>\d{1,3})|(?<name>\w+))\s+(?<sort>\w+)))", RegexOptions.IgnoreCase | RegexOptions.Compiled | RegexOptions.Singleline | RegexOptions.IgnorePatternWhitespace);
 
     #region Innere Klassen
 
@@ -1112,7 +1130,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
         }
         else
         {
-          return CultureInfo.CurrentCulture.CompareInfo.Compare(x.ToString(), y.ToString(), CompareOptions.IgnoreCase);
+          return CultureInfo.CurrentCulture.CompareInfo.Compare(Convert.ToString(x), Convert.ToString(y), CompareOptions.IgnoreCase);
         }
       }
     }
@@ -1129,7 +1147,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
       {
         x = m_SortProperty.GetValue(x);
         y = m_SortProperty.GetValue(y);
-        return CultureInfo.CurrentCulture.CompareInfo.Compare(x.ToString(), y.ToString(), CompareOptions.IgnoreCase);
+        return CultureInfo.CurrentCulture.CompareInfo.Compare(Convert.ToString(x), Convert.ToString(y), CompareOptions.IgnoreCase);
       }
     }
 
