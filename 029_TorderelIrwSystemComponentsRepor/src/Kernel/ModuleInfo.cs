@@ -103,18 +103,21 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
         {
             // The check and the event creation share the lock with LoadModule's set, so a load
             // ending in between cannot be missed.
+            ManualResetEvent loadedEvent = null;
             lock (m_SyncRoot)
             {
                 if (!m_IsLoaded)
-                    m_LoadedEvent = new ManualResetEvent(false);
+                {
+                    if (m_LoadedEvent == null)
+                        m_LoadedEvent = new ManualResetEvent(false);
+                    loadedEvent = m_LoadedEvent;
+                }
             }
 
-            // Read outside the lock; after the load it may still hold an event from an earlier
-            // waiter.
-            if (m_LoadedEvent != null)
+            // Waiters share one event, taken under the lock; it stays open for later waiters.
+            if (loadedEvent != null)
             {
-                m_LoadedEvent.WaitOne();
-                m_LoadedEvent.Close();
+                loadedEvent.WaitOne();
             }
         }
 
