@@ -208,15 +208,17 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
         private void UnloadModuleRequested(object moduleInfoObject)
         {
             ModuleInfo moduleInfo = (ModuleInfo)moduleInfoObject;
-            moduleInfo.UnloadModule();
 
             lock (((ICollection)m_ToBeUnloaded).SyncRoot)
             {
-                m_ToBeUnloaded.Remove(moduleInfo);
-                // Dispose stops the module's timer, which has just fired, and clears the
-                // reference.
-                moduleInfo.Dispose();
+                // The preloader's Dispose may already have taken the module from the list.
+                if (!m_ToBeUnloaded.Remove(moduleInfo))
+                    return;
             }
+            moduleInfo.UnloadModule();
+            // Dispose stops the module's timer, which has just fired, and clears the
+            // reference.
+            moduleInfo.Dispose();
         }
         #endregion
         #endregion
@@ -237,6 +239,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
             lock (((ICollection)m_ToBeUnloaded).SyncRoot)
             {
                 unloadModules = new List<ModuleInfo>(m_ToBeUnloaded);
+                m_ToBeUnloaded.Clear();
             }
             // Timers are stopped on a copy so their callbacks, which take the list lock, cannot
             // deadlock with this loop.
@@ -244,9 +247,9 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
             {
                 moduleInfo.StopTimer();
             }
-            // A timer that already fired may still remove entries while this loop walks the list
-            // without the lock.
-            foreach (ModuleInfo moduleInfo in m_ToBeUnloaded)
+            // A timer that fires now finds its entry gone from the list and leaves the module to
+            // this loop.
+            foreach (ModuleInfo moduleInfo in unloadModules)
             {
                 if (moduleInfo.Handle != null)
                 {
