@@ -97,6 +97,15 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
             return arr;
         }
 
+        private static int ReadFull(Stream stream, byte[] buffer, int count)
+        {
+            int total = 0;
+            int read;
+            while (total < count && (read = stream.Read(buffer, total, count - total)) > 0)
+                total += read;
+            return total;
+        }
+
         public void OpenInternal(string @file,int version)
         {
             byte[] buffer = new byte[m_HeaderSize];
@@ -116,7 +125,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
                 {
                     // The index is a gzip stream of 208-byte records; reading stops at a short
                     // read or at the all-zero terminator record.
-                    while (gzip.Read(buffer, 0, m_HeaderSize) == m_HeaderSize)
+                    while (ReadFull(gzip, buffer, m_HeaderSize) == m_HeaderSize)
                     {
                         FileHeader fh = ByteArrayToStructure<FileHeader>(buffer);
 
