@@ -2,6 +2,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
 {
   using System;
   using System.Collections.Generic;
+  using System.Threading;
   using System.Windows.Forms;
 
   /// <nodocumentation/>
@@ -30,6 +31,8 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
     private List<JobDescriptor> m_Jobs = new List<JobDescriptor>();
 
     private int m_Current = 0;
+
+    private readonly SynchronizationContext m_Context = SynchronizationContext.Current;
 
     #region Öffentlich
     /// <param name="funktion">param can be DelegateParam or DelegateParam[]</param>
@@ -81,8 +84,19 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
         }
 
         // Idle-Handler registrieren, wenn es den noch nicht gibt.
-        Application.Idle -= new EventHandler(this.Application_Idle);
-        Application.Idle += new EventHandler(this.Application_Idle);
+        if (m_Context != null && SynchronizationContext.Current != m_Context)
+        {
+          m_Context.Post(s =>
+                           {
+                             Application.Idle -= new EventHandler(this.Application_Idle);
+                             Application.Idle += new EventHandler(this.Application_Idle);
+                           }, null);
+        }
+        else
+        {
+          Application.Idle -= new EventHandler(this.Application_Idle);
+          Application.Idle += new EventHandler(this.Application_Idle);
+        }
       }
     }
 
