@@ -340,7 +340,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
                 {
                     Helper.TraceError(ReportsOPCodes.ReportServer, "no Archiv:" + filename);
                     if (Directory.Exists(m_RootPath) == false) {
-                        m_RootPath = "";
+                        Directory.CreateDirectory(m_RootPath);
                     }
                 }
 
