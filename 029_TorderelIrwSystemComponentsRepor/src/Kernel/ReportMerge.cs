@@ -41,12 +41,12 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
 
 		private static void Merge(XPathNavigator source, XPathNavigator settingsreport, XPathNavigator destparento, bool includeRZ)
 		{
-			// The settings report must have a Settings child, and both navigators must be
-			// XPathNavigatorEx, or this throws.
+			// Both navigators must be XPathNavigatorEx, or this throws; without a Settings child
+			// the definition's defaults are kept.
 			XPathNavigatorEx SourceReport = settingsreport.SelectSingleNode("./Settings") as XPathNavigatorEx;
 			XPathNavigatorEx DestParent = destparento as XPathNavigatorEx;
 
-			System.Xml.XmlNode SourceNode = SourceReport.GetNode();
+			System.Xml.XmlNode SourceNode = SourceReport != null ? SourceReport.GetNode() : null;
 			// The destination gets a copy of the full source report; saved values are then swapped
 			// into that copy, not into the source.
 			System.Xml.XmlNode DestNode = DestParent.DocEx.ReadNode(source.ReadSubtree());
@@ -64,7 +64,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
 				if (settfromnode.NodeType == System.Xml.XmlNodeType.Element)
 				{
 					// Nur noch schreiben falls nicht null
-					settingsreportdefault = SourceNode.SelectSingleNode("./" + settfromnode.Name);
+					settingsreportdefault = SourceNode != null ? SourceNode.SelectSingleNode("./" + settfromnode.Name) : null;
 
 					Save = GetSave(settfromnode, includeRZ);
 
