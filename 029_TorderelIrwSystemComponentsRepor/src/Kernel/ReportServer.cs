@@ -467,12 +467,12 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
                 fld = m_StatementService.CreateExtendedField(context.DatabaseInfo, "ReportPackage", "Application");
                 sel.Where.And.Add(fld.Compare(application, CompareType.FieldIsEqualToValue));
             }
-            // A non-empty User only demands that Username is not empty, so rows saved by any user
-            // match, not just this one. An empty User selects only rows with an empty Username.
+            // A non-empty User selects only rows saved by that user. An empty User selects only
+            // rows with an empty Username.
             if (!string.IsNullOrEmpty(User))
             {
                 fld = m_StatementService.CreateExtendedField(context.DatabaseInfo, "ReportPackage", "Username");
-                sel.Where.And.Add(fld.Compare(string.Empty, CompareType.FieldIsNotEqualToValue));
+                sel.Where.And.Add(fld.Compare(User, CompareType.FieldIsEqualToValue));
             }
             else
             {
@@ -604,7 +604,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
             // save, update, delete the context values
             context = this.CloneContext(context, bestand);
             // create data rows for modification
-            IReportPackageList packages = LoadRow(context, application, name);
+            IReportPackageList packages = LoadRow(context, application, name, (bestand & BestandsContext.Benutzer) == BestandsContext.Benutzer ? System.Environment.UserName : "");
 
             string traceinhalt = (navigable != null ? ("ReportServer.SaveReports-> Application: " + application + "/ Name: " + name + "/ Navigable: " + navigable.ToString() + "/ Context: " + bestand.ToString() + " --> FoundLists: " + packages.Count.ToString()) : ("ReportServer.SaveReports-> Application: " + application + "/ Name: " + name + "/ Navigable: Null / Context: " + bestand.ToString() + " --> FoundLists: " + packages.Count.ToString()));
             Helper.TraceInfo(ReportsOPCodes.Common, traceinhalt);
@@ -868,7 +868,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
             context = CloneContext(context, bestand);
             context.WjBegin = wj;
             // create data rows for modification
-            IReportPackageList packages = LoadRow(context, application, name);
+            IReportPackageList packages = LoadRow(context, application, name, (bestand & BestandsContext.Benutzer) == BestandsContext.Benutzer ? System.Environment.UserName : "");
 
             string traceinhalt = (navigable != null ? ("ReportServer.SaveReports-> Application: " + application + "/ Name: " + name + "/ Navigable: " + navigable.ToString() + "/ Context: " + bestand.ToString() + " --> FoundLists: " + packages.Count.ToString()) : ("ReportServer.SaveReports-> Application: " + application + "/ Name: " + name + "/ Navigable: Null / Context: " + bestand.ToString() + " --> FoundLists: " + packages.Count.ToString()));
             Helper.TraceInfo(ReportsOPCodes.Common, traceinhalt);
@@ -1010,7 +1010,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
             IReportPackageList packages = new ReportPackageList(GetDataObjectsContext(context.DatabaseInfo));
             // save, update, delete the context values
             context = CloneContext(context, bestand);
-            // Benutzer loads rows saved by any user, not only rows whose Username is empty.
+            // Benutzer loads only rows saved by the current user.
             if ((bestand & BestandsContext.Benutzer) == BestandsContext.Benutzer)
                 packages = LoadRow(context, application, name, System.Environment.UserName);
             else
@@ -1234,7 +1234,8 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
                 if (nav == null)
                 {
                     nav = m_Configdoc.SelectSingleNode("/Config");
-                    nav.AppendChildElement("", name, "", val);
+                    if (nav != null)
+                        nav.AppendChildElement("", name, "", val);
                 }
                 else
                     nav.SetValue(val);
