@@ -180,10 +180,9 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
     {
       if (string.IsNullOrEmpty(filename))
       {
-        // The default name comes from TickCount in hex, for example 1234 gives "000004D2". Two
-        // calls within the same tick get the same base name, and the existence loop below sets
-        // them apart.
-        filename = Math.Abs(Environment.TickCount).ToString("X8");
+        // The default name comes from a new GUID in hex without dashes, so two calls within the
+        // same tick still get different base names even though no file is created here.
+        filename = Guid.NewGuid().ToString("N");
       }
       if (string.IsNullOrEmpty(extention))
       {
