@@ -27,9 +27,10 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
 
 		public override XPathNodeIterator Clone()
 		{
-			// The copy is made by draining this iterator, which moves it to its end, and the copy
-			// starts before its first item.
-			return new XPathArrayIterator(this);
+			// The copy holds the same items and starts at this iterator's position.
+			XPathArrayIterator clone = new XPathArrayIterator(new ArrayList(m_List));
+			clone.m_Index = m_Index;
+			return clone;
 		}
 
 		public override IEnumerator GetEnumerator()
