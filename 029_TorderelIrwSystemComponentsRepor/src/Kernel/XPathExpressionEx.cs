@@ -621,7 +621,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
                                                 // Inserts a quarter number plus 41 as literal
                                                 // digits. Example: calendar month June (index 5)
                                                 // gives 5 / 3 + 41 = 42.
-                                                Modify(ref format, ref i, (lastw ? MonToday : month) / 3 + 41, lastw);
+                                                Modify(ref format, ref i, (lastw ? MonToday - 1 : month) / 3 + 41, lastw);
                                                 lastw = false;
                                                 break;
 
@@ -675,9 +675,9 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
                                                 else
                                                 {
                                                     // Q prints the quarter 1 to 4; after W it is the
-                                                    // fiscal quarter. Example: fiscal month 7 gives 7 /
-                                                    // 3 + 1 = 3.
-                                                    Modify(ref format, ref i, (lastw ? MonToday : month) / 3 + 1, lastw);
+                                                    // fiscal quarter. Example: fiscal month 7 gives (7 -
+                                                    // 1) / 3 + 1 = 3.
+                                                    Modify(ref format, ref i, (lastw ? MonToday - 1 : month) / 3 + 1, lastw);
                                                     lastw = false;
                                                 }
                                                 break;
