@@ -252,11 +252,12 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
 
         public override bool MoveToNext()
         {
+            var old = m_Base.Clone();
+            var oldLinks = new Dictionary<XmlNode, XmlElementExRelative>(m_Links);
             var pre = MovePre4Relative(XPathDirection.MoveToNext);
             if (pre.HasValue) { return pre.Value; }
-            var old = m_Base.Clone();
             var res = m_Base.MoveToNext();
-            if (!res) { return false; }
+            if (!res) { m_Base = old; m_Links = oldLinks; return false; }
             // Skips every sibling whose preparation fails; when the siblings run out, the
             // navigator returns to the starting node and reports false.
             while (!DoPrepare())
@@ -267,15 +268,17 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
             if (!res)
             {
                 m_Base = old;
+                m_Links = oldLinks;
             }
             return res;
         }
 
         public override bool MoveToPrevious()
         {
+            var old = m_Base.Clone();
+            var oldLinks = new Dictionary<XmlNode, XmlElementExRelative>(m_Links);
             var pre = MovePre4Relative(XPathDirection.MoveToPrevious);
             if (pre.HasValue) { return pre.Value; }
-            var old = m_Base.Clone();
             var res = m_Base.MoveToPrevious();
             // Unlike MoveToNext, a failed base move is not returned early, so DoPrepare runs on
             // the unmoved node first; res stays false and the old position is restored afterwards.
@@ -287,6 +290,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
             if (!res)
             {
                 m_Base = old;
+                m_Links = oldLinks;
             }
             return res;
         }
@@ -309,6 +313,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
             if (ex != null)
             {
                 res = m_Base.MoveTo(ex.Base);
+                if (res) { m_Links = new Dictionary<XmlNode, XmlElementExRelative>(ex.m_Links); }
             }
             else
             {
