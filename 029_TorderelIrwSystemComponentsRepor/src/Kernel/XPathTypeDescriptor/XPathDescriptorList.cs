@@ -246,7 +246,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel.XPathTypeDescriptor
             remove
             {
                 m_ListChanged -= value;
-                AddRemoveEvents(false);
+                AddRemoveEvents(m_ListChanged != null);
             }
         }
 
