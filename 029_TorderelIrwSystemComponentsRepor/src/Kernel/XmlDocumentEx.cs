@@ -147,7 +147,8 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
       // to the new document.
       var newdoc = Implementation.CreateDocument();
       if (deep)
-        newdoc.ImportNode(this, deep);
+        foreach (XmlNode child in ChildNodes)
+          newdoc.AppendChild(newdoc.ImportNode(child, true));
       return newdoc;
     }
     #endregion
@@ -451,14 +452,14 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
             if (!string.IsNullOrEmpty(basepath))
             {
               refuri = new Uri(Path.GetDirectoryName(basepath) + Path.DirectorySeparatorChar + href);
-              if (!File.Exists(refuri.AbsolutePath))
+              if (!File.Exists(refuri.LocalPath))
               {
                 refuri = new Uri(Path.GetDirectoryName(basepath) + Path.DirectorySeparatorChar + href + ".xml");
               }
             }
-            if (File.Exists(refuri.AbsolutePath))
+            if (File.Exists(refuri.LocalPath))
             {
-              XPathDocument result = LoadXPathDocument(refuri.AbsolutePath);
+              XPathDocument result = LoadXPathDocument(refuri.LocalPath);
               objResult = result.CreateNavigator().Evaluate(xpath);
             }
           }
