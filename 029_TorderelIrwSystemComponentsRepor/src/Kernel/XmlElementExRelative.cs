@@ -106,7 +106,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
 
 				// Entries that are not XmlElementEx come back as null, the same as running off the
 				// end.
-				if (m_Liste.Count > m_Listpos)
+				if (m_Listpos >= 0 && m_Liste.Count > m_Listpos)
 				{
 					result = m_Liste[m_Listpos] as XmlElementEx;
 				}
