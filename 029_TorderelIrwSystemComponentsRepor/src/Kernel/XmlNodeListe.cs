@@ -351,7 +351,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
 			{
 				// The property's current list is cleared and refilled in place, so the same
 				// instance is kept, not replaced.
-				IList result = (IList)context.PropertyDescriptor.GetValue(context.Container);
+				IList result = (IList)context.PropertyDescriptor.GetValue(context.Instance);
 				result.Clear();
 				foreach (XmlNode node in liste)
 				{
