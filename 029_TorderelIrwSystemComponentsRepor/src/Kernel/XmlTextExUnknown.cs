@@ -179,7 +179,10 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
                     // Fallback for non-xpath bindings or text without a single binding: evaluated
                     // on every read with read/write access.
                     XmlTextExXPath defaultNode = new XmlTextExXPath(text, XmlDocumentEx.VarAttribsType.ReadWrite, this.OwnerDocument);
-                    this.ParentNode.ReplaceChild(defaultNode, this);
+                    if (this.ParentNode != null)
+                    {
+                        this.ParentNode.ReplaceChild(defaultNode, this);
+                    }
                     return defaultNode;
                 }
                 finally
