@@ -1367,6 +1367,15 @@ namespace Torderel.Irw.SystemComponents.Reports.PrintManager
 
 		public void ReadXml(System.Xml.XmlReader reader)
 		{
+			reader.ReadStartElement();
+			reader.MoveToContent();
+			bool isEmptyLayout = reader.IsEmptyElement;
+			reader.ReadStartElement("PrintLayout");
+			if (isEmptyLayout)
+			{
+				reader.ReadEndElement();
+				return;
+			}
 			byte[] rawData = new byte[256];
 			int readCount;
 			// Reads base64 in 256-byte chunks into the tail of rawData, growing the buffer by 256
@@ -1391,6 +1400,8 @@ namespace Torderel.Irw.SystemComponents.Reports.PrintManager
 					Array.Resize<byte>(ref rawData, rawData.Length + 256);
 				}
 			}
+			reader.ReadEndElement();
+			reader.ReadEndElement();
 
 			FileInfo tempFile = ReportTempFiles.CreateTempFile();
 			File.WriteAllBytes(tempFile.FullName, rawData);
