@@ -374,9 +374,9 @@ namespace Torderel.Irw.SystemComponents.Reports.PrintManager
                     // is not "true". Otherwise EndPackage or EndLoop shows it.
                     if ((string.IsNullOrEmpty(xmlHappyMeldungAnzeigenBeiEndPackage)) || (!(xmlHappyMeldungAnzeigenBeiEndPackage == "true")))
                     {
-                        if (MeldungAnzeigen != "Keine" && !DokOrgCanceled && !DokOrgException)
+                        if (MeldungAnzeigen != "Keine")
                         {
-                            if (DokOrgRC)
+                            if (!DokOrgCanceled && !DokOrgException && DokOrgRC)
                             {
                                 if ((MeldungAnzeigen == "Alle" || MeldungAnzeigen == "Erfolg") && (this.jobDefinition != null && this.jobDefinition.Variablen != null && this.jobDefinition.Variablen["SilentJob"] == null || !Convert.ToBoolean(this.jobDefinition.Variablen["SilentJob"])))
                                 {
@@ -931,6 +931,7 @@ namespace Torderel.Irw.SystemComponents.Reports.PrintManager
                 if (!UserSettingsDokumentenverwaltung.CheckAlleAuswertungsgruppen)
                 {
                     //Rueckgabe der Jobeinstellungen zur Dokumentenverwaltung mit Datenzugriff auf DDMA-Reports mit Hardwaerte-Quelle (Zeigermodus)
+                    strDokorgSetting = new string[3];
                     programmEinstellungenService.GetDokorgSettings(Quelle, -1, key, strDokorgSetting);
                 }
 
@@ -1413,7 +1414,7 @@ namespace Torderel.Irw.SystemComponents.Reports.PrintManager
                             IDvDMSDokument searchDoc = new DvDMSDokumentClass();
                             searchDoc.UniqueDokID = strGUID;
                             // This looks up an existing document by the GUID from the job XML. If
-                            // the lookup returns null, docToSave stays null and the document is
+                            // the lookup returns null, a new document object is used and it is
                             // not checked out. It is then treated as new, even though the GUID was
                             // given.
                             docToSave = (DvDMSDokument)dms.GetDokument(searchDoc, null, null, null, null, 0);
@@ -1434,6 +1435,10 @@ namespace Torderel.Irw.SystemComponents.Reports.PrintManager
                                 return false;
                             }
                             isDocumentUniqueIDGiven = true;
+                        }
+                        else
+                        {
+                            docToSave = new DvDMSDokumentClass();
                         }
                     }
                 }
@@ -1632,7 +1637,7 @@ namespace Torderel.Irw.SystemComponents.Reports.PrintManager
                             docToSave.DMSFinancialAccountingParam.GeschPartnerNummer = strKundennr;
                         }
                     }
-                    else
+                    else if (context != null)
                     {
                         ObjektNummer = context.ZmsdNumber.ToString();
                     }
@@ -1905,6 +1910,7 @@ namespace Torderel.Irw.SystemComponents.Reports.PrintManager
                         }
                         else
                         {
+                            DokOrgException = false;
                             CheckInDocument(docToSave, nav, strGUID);
                         }
 
@@ -1915,6 +1921,13 @@ namespace Torderel.Irw.SystemComponents.Reports.PrintManager
                             System.IO.File.Delete(ddmaFilename);
                         }
                         catch { }
+
+                        if (isDocumentUniqueIDGiven && DokOrgException)
+                        {
+                            DokOrgCanceled = false;
+                            docToSave.Clear();
+                            return false;
+                        }
 
                         if (!isDocumentUniqueIDGiven)
                         { //Auswertung der DDMA-Rückmeldungscodes
@@ -2014,6 +2027,7 @@ namespace Torderel.Irw.SystemComponents.Reports.PrintManager
             if (documentToUpdate.ST_DlgErg != "1" && documentToUpdate.ST_DlgErg != string.Empty)
             {
                 WriteErrorToXml("Fehler beim Update der Metadaten: " + documentToUpdate.ST_DlgErg, navireport);
+                DokOrgException = true;
                 return;
             }
 
@@ -2021,6 +2035,7 @@ namespace Torderel.Irw.SystemComponents.Reports.PrintManager
             if (checkinStatus != EnumErrorCodesCheckoutCheckin.cstErrCheckoutCheckin_Empty)
             {
                 WriteErrorToXml("Fehler beim Einchecken: " + checkinStatus, navireport);
+                DokOrgException = true;
                 return;
             }
 
@@ -2118,6 +2133,7 @@ namespace Torderel.Irw.SystemComponents.Reports.PrintManager
                     }
                 }
             }
+            DateiInfos.Clear();
             ExtraLooping = false;
         }
         public IMessageCollection MessageCollectionLoop { get { return managerPC.MessageCollectionLoop; } set { managerPC.MessageCollectionLoop = value; } }
