@@ -1446,7 +1446,7 @@ namespace Torderel.Irw.SystemComponents.Reports.PrintManager
                 iFirst = (int)oFirst;
 
             // first settings (outputinformation)
-            if (jobDefinition.Job == JobTypes.PassTo_Word)
+            if (jobDefinition.Job == JobTypes.PassTo_Word && printdoc != null)
                 printdoc.SetOutputInformation(iFirst, iFirst);
 
             // Wenn der letzte Report für die erste Seitennummer im nächsten genutzt wird, anhand lok. Var.
@@ -1554,7 +1554,7 @@ namespace Torderel.Irw.SystemComponents.Reports.PrintManager
                             // A per-report PDF unit is opened only in single-file mode (0), and
                             // ungrouped printing gets one per report. EndReport closes both
                             // through m_InitOutputUnitForOneReport.
-                            if (jobDefinition.Job == JobTypes.Export_PDF && m_PrintManagerSettings.PDFExportGesamtDoku == 0)
+                            if (jobDefinition.Job == JobTypes.Export_PDF && m_PrintManagerSettings.PDFExportGesamtDoku == 0 && !(m_IsLoopModus && !m_PrintManagerSettings.SeparateLoopDocs))
                             {
                                 InitOutputUnit(16, "Rechnungswesen pro PDF");
                                 m_InitOutputUnitForOneReport = true;
