@@ -96,6 +96,8 @@ namespace Torderel.Irw.SystemComponents.Reports.Presentation
 
         public void ShowLabel()
         {
+            if (m_Label == null || this.IsDisposed)
+                return;
             m_Label.Visible = true;
             // Update repaints right away, so the message shows without waiting for the next paint.
             m_Label.Update();
