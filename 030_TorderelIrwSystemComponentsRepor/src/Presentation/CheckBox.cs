@@ -59,6 +59,10 @@ namespace Torderel.Irw.SystemComponents.Reports.Presentation
         {
             get
             {
+                if (this.CheckState == System.Windows.Forms.CheckState.Indeterminate)
+                {
+                    return null;
+                }
                 return this.Checked;
             }
             set
