@@ -1031,15 +1031,20 @@ namespace Torderel.Irw.SystemComponents.Reports.Presentation
                                 {
                                     // Only the first three views are created with a parent, so
                                     // their controls are built at once. Views from the fourth on
-                                    // are created detached and only re-parented, so their
-                                    // CreateControls is never called here.
+                                    // are created detached, re-parented, and then get their
+                                    // controls built here.
                                     if (i < 3)
                                         CreateView(found, m_GroupControl);
                                     else
                                     {
+                                        bool isNewView = (found.View == null);
                                         CreateView(found, null);
                                         if (found.View != null)
+                                        {
                                             found.View.Parent = m_GroupControl;
+                                            if (isNewView)
+                                                found.View.CreateControls();
+                                        }
                                     }
 
                                     i++;
