@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
+using System.Security;
 using System.Windows.Forms;
 using Torderel.Framework.ActionModel;
 using Torderel.Framework.ObjectBuilder;
@@ -48,6 +49,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Presentation
         private ErrorProvider errorProvider = new ErrorProvider();
         private string xmlData = string.Empty;
         private bool canClose = true;
+        private string typ = "Fibu";
 
         private IContainer components;
         private SmartPartInfo smartPartInfo1;
@@ -138,6 +140,8 @@ namespace Torderel.Irw.SystemComponents.Reports.Presentation
                 // Saved entries are therefore per report type and client.
                 this.settingsKey = "PdfOnlineSettings_" + typs + "_" + this.toplevelWorkItem.Context.Consult.ToString() +
                                    this.toplevelWorkItem.Context.Client.ToString();
+
+                this.typ = typs;
 
                 // PdfOnlineSettings einlesen.
                 this.LoadSettings();
@@ -422,20 +426,20 @@ namespace Torderel.Irw.SystemComponents.Reports.Presentation
             {
                 this.xmlData = "<PDFOnlineMail>" +
                                "<Data>" +
-                               "<Paketname>" + this.txtPaket.Text + "</Paketname>" +
-                               "<emailTo>" + eMailEmpfaenger + "</emailTo>" +
-                               "<emailReply>" + eMailAbsender + "</emailReply>" +
-                               "<Betreff>" + this.txtBetreff.Text + "</Betreff>" +
-                               "<Anschreiben>" + this.txtAnschreiben.Text + "</Anschreiben>" +
+                               "<Paketname>" + SecurityElement.Escape(this.txtPaket.Text) + "</Paketname>" +
+                               "<emailTo>" + SecurityElement.Escape(eMailEmpfaenger) + "</emailTo>" +
+                               "<emailReply>" + SecurityElement.Escape(eMailAbsender) + "</emailReply>" +
+                               "<Betreff>" + SecurityElement.Escape(this.txtBetreff.Text) + "</Betreff>" +
+                               "<Anschreiben>" + SecurityElement.Escape(this.txtAnschreiben.Text) + "</Anschreiben>" +
                                "</Data>" +
                                "<Meta>" +
                                "<Aktion>withMail</Aktion>" +
-                               "<Typ>Fibu</Typ>" +
+                               "<Typ>" + this.typ + "</Typ>" +
                                "</Meta>" +
                                "</PDFOnlineMail>";
 
                 // The result goes back to the caller through Tag, the same channel the input XML
-                // arrived on. The values are concatenated unescaped into the markup.
+                // arrived on. The text values are escaped before going into the markup.
                 this.Tag = this.xmlData;
                 this.SaveSettings();
                 this.onlineDialogForm.DialogResult = DialogResult.Yes;
@@ -457,15 +461,15 @@ namespace Torderel.Irw.SystemComponents.Reports.Presentation
 
             this.xmlData = "<PDFOnlineMail>" +
                           "<Data>" +
-                          "<Paketname>" + this.txtPaket.Text + "</Paketname>" +
-                          "<emailTo>" + eMailEmpfaenger + "</emailTo>" +
-                          "<emailReply>" + eMailAbsender + "</emailReply>" +
-                          "<Betreff>" + this.txtBetreff.Text + "</Betreff>" +
-                          "<Anschreiben>" + this.txtAnschreiben.Text + "</Anschreiben>" +
+                          "<Paketname>" + SecurityElement.Escape(this.txtPaket.Text) + "</Paketname>" +
+                          "<emailTo>" + SecurityElement.Escape(eMailEmpfaenger) + "</emailTo>" +
+                          "<emailReply>" + SecurityElement.Escape(eMailAbsender) + "</emailReply>" +
+                          "<Betreff>" + SecurityElement.Escape(this.txtBetreff.Text) + "</Betreff>" +
+                          "<Anschreiben>" + SecurityElement.Escape(this.txtAnschreiben.Text) + "</Anschreiben>" +
                           "</Data>" +
                           "<Meta>" +
                           "<Aktion>noMail</Aktion>" +
-                          "<Typ>Fibu</Typ>" +
+                          "<Typ>" + this.typ + "</Typ>" +
                           "</Meta>" +
                           "</PDFOnlineMail>";
 
