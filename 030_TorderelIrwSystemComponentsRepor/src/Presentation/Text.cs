@@ -178,7 +178,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Presentation
             {
                 // Type.GetType returns null for an unknown name, which leaves the Value getter
                 // unable to convert.
-                m_ValueType = Type.GetType(value);
+                m_ValueType = Type.GetType(value) ?? Type.GetType("System." + value);
             }
         }
 
