@@ -164,12 +164,22 @@ namespace Torderel.Irw.SystemComponents.Reports.Presentation
         m_TableCellMarker = null;
         m_ValidationManager = null;
         Disposer(m_Components);
-        base.Dispose(disposing);
 
       }
       catch (Exception x)
       {
         Helper.TraceException(ReportsOPCodes.UIPropsElements, x);
+      }
+      finally
+      {
+        try
+        {
+          base.Dispose(disposing);
+        }
+        catch (Exception x)
+        {
+          Helper.TraceException(ReportsOPCodes.UIPropsElements, x);
+        }
       }
     }
 
@@ -191,7 +201,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Presentation
         child.Tag = null;
         // Controls defined in this assembly are matched to a skin builder by their base type name.
         // Only the first builder supporting that name releases the skin.
-        if (child.GetType().Assembly==GetType().Assembly)
+        if (SkinningManager != null && child.GetType().Assembly==GetType().Assembly)
         {
           //hack because there is a error in the skininfrastructure ( switch with base.name and / or fullname )
           string name=child.GetType().BaseType.Name;
@@ -1364,6 +1374,10 @@ namespace Torderel.Irw.SystemComponents.Reports.Presentation
       if (c1 == null)
       {
         table.Controls.Add(c2, col, row);
+        if (m_ShowChangeFlags)
+        {
+          m_TableCellMarker[table.GetCellPosition(c2)] = marker;
+        }
         return;
       }
       table.Controls.Add(c1, col, row);
@@ -1381,6 +1395,10 @@ namespace Torderel.Irw.SystemComponents.Reports.Presentation
         c1.Visible = c2.Visible;
       });
       marker.LabelPos = table.GetCellPosition(c1);
+      if (m_ShowChangeFlags)
+      {
+        m_TableCellMarker[table.GetCellPosition(c2)] = marker;
+      }
     }
 
     /// <summary>
@@ -1460,7 +1478,8 @@ namespace Torderel.Irw.SystemComponents.Reports.Presentation
         }
       }
       m_lastRow = row;
-      m_lastColumn = col;
+      // A NoBreak element in the TopDown flow continues beside the value control, not its label.
+      m_lastColumn = (mitLabel && !m_LabelPositionTop && m_PropertyFlowDirection == FlowDirection.TopDown) ? col + 1 : col;
       // New rows and columns copy the style chosen for the direction: autosized along the flow,
       // 100 percent across it.
       while (table.RowCount < neededrow + 1)
