@@ -287,6 +287,10 @@ namespace Torderel.Irw.SystemComponents.Reports.Selection.Presentation
                 string rlz = ((DataRowView)combo.SelectedItem).Row["Rechnungslegungszweck"].ToString();
                 // Goes through the Value setter so ValueChanged fires only on an actual change.
                 Value = rlz;
+                if (WorkItem != null)
+                {
+                    CheckeBereich();
+                }
             }
         }
 
@@ -543,6 +547,10 @@ namespace Torderel.Irw.SystemComponents.Reports.Selection.Presentation
                         {
                             ApplySkin(combo);
                         }
+                    }
+                    if (combo != null)
+                    {
+                        CheckeBereich();
                     }
                 }
             }
