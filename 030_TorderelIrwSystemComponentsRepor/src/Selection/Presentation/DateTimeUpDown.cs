@@ -209,7 +209,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Selection.Presentation
                 DateTime newV = new DateTime();
                 // Any input whose ToString parses as a date is accepted; unparsable input is
                 // ignored silently. The stored value is the short date string, not a DateTime.
-                if (DateTime.TryParse(value.ToString(), out newV))
+                if (value != null && DateTime.TryParse(value.ToString(), out newV))
                 {
                     this.value = newV.ToShortDateString();
                     txtErgebnis.Text = this.value.ToString();
