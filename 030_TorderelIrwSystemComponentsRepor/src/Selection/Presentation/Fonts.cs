@@ -323,12 +323,12 @@ namespace Torderel.Irw.SystemComponents.Reports.Selection.Presentation
             }
             set
             {
-                // Before the grid exists, the value is discarded rather than stored.
-                if (m_DefaultFont != value && gridSchriften != null)
+                // Before the grid exists, the value is only stored and applied when the grid is built.
+                if (m_DefaultFont != value)
                 {
                     m_DefaultFont = value;
                     // An explicit FontRC takes precedence over the default.
-                    if (m_FontRC == null)
+                    if (m_FontRC == null && gridSchriften != null)
                     {
                         gridSchriften.SelectedValue = m_DefaultFont;
                     }
@@ -703,11 +703,15 @@ namespace Torderel.Irw.SystemComponents.Reports.Selection.Presentation
                 colname.Width = 30;
 
 
-                // The precedence is FontSizeRC, then "8", then the first row of the list. When min
-                // and max exclude 8, the first listed size is used.
+                // The precedence is FontSizeRC, then m_DefaultFontSize, then "8", then the first row
+                // of the list. When min and max exclude 8, the first listed size is used.
                 if (FontSizeRC != null)
                 {
                     cboGroesse.SelectedValue = FontSizeRC.ToString();
+                }
+                else if (m_DefaultFontSize != null)
+                {
+                    cboGroesse.SelectedValue = m_DefaultFontSize.ToString();
                 }
 
                 if (cboGroesse.SelectedValue == null)
@@ -878,8 +882,8 @@ namespace Torderel.Irw.SystemComponents.Reports.Selection.Presentation
         /// </summary>
         public object Default
         {
-            // This throws NullReferenceException until a string default has been assigned.
-            get { return this.m_Default.ToString(); }
+            // This returns null until a string default has been assigned.
+            get { return this.m_Default == null ? null : this.m_Default.ToString(); }
             set
             {
                 if (value != null)
