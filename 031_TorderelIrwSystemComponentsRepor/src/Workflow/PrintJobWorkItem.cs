@@ -186,10 +186,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Workflow
 
             // Referenzen nullen, damit nicht bis zum nächsten GarbageCollect im Memory rumliegen bleiben
             this.m_JobReader = null;
-            // The dictionary is static and shared by every instance. After it is set to null here,
-            // any later PrintjobCount call in this process fails, so CreateReportJobFile returns
-            // an empty string from then on.
-            m_PrintjobCount4Appl = null;
+            // The dictionary is static and shared by every instance, so it is kept here.
             this.m_PrintJobView = null;
             this.m_PrintManagerFactory = null;
             this.m_ReportServer = null;
@@ -199,7 +196,10 @@ namespace Torderel.Irw.SystemComponents.Reports.Workflow
 
             // Closing the main form ends the separate print process once this work item has
             // terminated.
-            this.CloseIRW();
+            if ((this.ActionKey != null) && this.ActionKey.Contains("PrintProcess"))
+            {
+                this.CloseIRW();
+            }
         }
 
         /// <summary>
