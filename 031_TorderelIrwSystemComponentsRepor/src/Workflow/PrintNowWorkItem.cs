@@ -262,6 +262,8 @@ namespace Torderel.Irw.SystemComponents.Reports.Workflow
 		internal void SetJobDefinition(JobDefinition jobdefinition)
 		{
 			this.CleanUp();
+			if (this.m_Jobber == null)
+				this.m_Jobber = new PostJob();
 			this.m_JobDefinition = jobdefinition;
 		}
 
@@ -609,7 +611,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Workflow
 							// The document's old root is removed before the new "Reports" element
 							// is appended, because an XML document can hold only one root element.
 							// After this step the report node is the first child of "Reports".
-							xmlDoc_lcl.RemoveChild(xmlDoc_lcl.FirstChild);
+							xmlDoc_lcl.RemoveChild(xmlDoc_lcl.DocumentElement);
 							result_lcl = xmlDoc_lcl.AppendChild(result_lcl);
 
 							var retVal_lcl = ReportServer.LoadReports(Context, m_JobDefinition.Application, m_JobDefinition.Name, BestandsContext.Editiert, false);
