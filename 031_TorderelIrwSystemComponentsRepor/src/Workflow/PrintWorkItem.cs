@@ -3006,6 +3006,11 @@ namespace Torderel.Irw.SystemComponents.Reports.Workflow
 
                         if (commonMessageCollection.Count > 0)
                         {
+                            foreach (IMessageObject commonMess in commonMessageCollection)
+                            {
+                                messageThis.Messages.Add(commonMess);
+                            }
+
                             messageSummary.Messages.Add(messageThis);
                         }
 
