@@ -976,7 +976,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Workflow
                     //Die restlichen Spalten hinzufügen
                     for (int j = 0; j < Parameter.Count; j++)
                     {
-                        if (!lstSortSpalten.Contains(j))
+                        if (!lstSortSpalten.Contains(j + 1))
                         {
                             // A remaining column takes the first free key at or after its own
                             // index, so it never overwrites a slot already taken by a listed
