@@ -32,7 +32,8 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
 
         internal static List<int> GetList()
         {
-            des = new List<int>();
+            if (des == null)
+                des = new List<int>();
 
             return des;
         }
