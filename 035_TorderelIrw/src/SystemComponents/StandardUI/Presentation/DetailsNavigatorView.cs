@@ -201,6 +201,14 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
                 }
             }
 
+            // Measured again now that the labels exist, so the column fits the longest text.
+            width = this.RecalculateListViewWidth();
+            this.tableLayoutPanel1.ColumnStyles[0].Width = width;
+            foreach (Control llCurrent in this.tableLayoutPanel1.Controls)
+            {
+                llCurrent.Width = width - this.ScaleWidth(25);
+            }
+
             // A final 1-pixel row absorbs leftover space so the auto-sized link rows stay compact.
             this.tableLayoutPanel1.RowStyles.Add(new RowStyle(SizeType.Absolute, 1F));
             // Counts every dictionary entry plus the filler row, even entries that produced no
