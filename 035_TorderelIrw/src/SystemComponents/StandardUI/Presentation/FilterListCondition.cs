@@ -396,7 +396,7 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
                     }
                     actControl = cmbVon;
                 }
-                if (actualField != null && SelectedItemChanged2 != null && !MultiChoise)
+                if (actualField != null && SelectedItemChanged != null && !MultiChoise)
                 {
                     SelectedItemChanged(this, new DataEventArgs<IFilterField>(actualField));
                 }
@@ -1026,7 +1026,7 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
             {
                 // The fallback converts with the current culture, so decimal and date separators
                 // follow the user's locale.
-                value = Convert.ChangeType(val, f.PropertyType, CultureInfo.CurrentCulture);
+                value = Convert.ChangeType(val, Nullable.GetUnderlyingType(f.PropertyType) ?? f.PropertyType, CultureInfo.CurrentCulture);
             }
 
             return value;
