@@ -240,16 +240,16 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
                             parent.AddControlTemplateAfter(noFilter, sibling);
                             ICommandBarControlTemplate newFilter = null;
                             // Even when CannotEditFilterCollection is set, the temp filter entry
-                            // below depends on newFilter being set. So when editing is not
-                            // allowed, or a "new filter" entry already exists, the host gets no
-                            // temp filter entry.
-                            if (commandBar.GetControlTemplate("Torderel.Irw.Common.StandardUI.FilterSelection.NewFilter") == null && !Controller.FilterSelectButtonParam.CannotEditFilterCollection)
+                            // below depends on a "new filter" entry being present in the host. So
+                            // when editing is not allowed and no such entry exists, the host gets
+                            // no temp filter entry.
+                            if (commandBar.GetControlTemplate("Torderel.Irw.Common.StandardUI.FilterSelection.NewFilter") == null && (Controller.FilterSelectButtonParam == null || !Controller.FilterSelectButtonParam.CannotEditFilterCollection))
                             {
                                 newFilter = commandBar.AddNewControlTemplate("Torderel.Irw.Common.StandardUI.FilterSelection.NewFilter", "Neuen Filter anlegen...", CommandBarControlTemplateStyle.ToolbarButton);
                                 parent.AddControlTemplateBefore(newFilter, sibling);
                             }
 
-                            if (commandBar.GetControlTemplate("Torderel.Irw.Common.StandardUI.FilterSelection.ManageFilter") == null && !Controller.FilterSelectButtonParam.CannotEditFilterCollection)
+                            if (commandBar.GetControlTemplate("Torderel.Irw.Common.StandardUI.FilterSelection.ManageFilter") == null && (Controller.FilterSelectButtonParam == null || !Controller.FilterSelectButtonParam.CannotEditFilterCollection))
                             {
                                 ICommandBarControlTemplate manageFilter = commandBar.AddNewControlTemplate("Torderel.Irw.Common.StandardUI.FilterSelection.ManageFilter", "Filter verwalten...", CommandBarControlTemplateStyle.ToolbarButton);
                                 IPresentation presentation = PresentationManager.GetPresentation("Edit.FilterEdit", this.WorkItem);
@@ -299,7 +299,7 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
                                     }
                                 }
                             }
-                            if (newFilter != null && controller.FilterSelectButtonParam != null && controller.FilterSelectButtonParam.TempFilter != null && commandBar.GetControlTemplate(TempFilterKey) == null)
+                            if (commandBar.GetControlTemplate("Torderel.Irw.Common.StandardUI.FilterSelection.NewFilter") != null && controller.FilterSelectButtonParam != null && controller.FilterSelectButtonParam.TempFilter != null && commandBar.GetControlTemplate(TempFilterKey) == null)
                             {
                                 string temp_filter = presentationManager.GetPresentation("Torderel.Irw.SystemComponents.StandardUI.FilterSelectButton.TempFilter", "Torderel.Irw.Basis.SystemComponents.StandardUI", this.WorkItem).Text;
                                 ICommandBarControlTemplate tempFilterButton = commandBar.AddNewControlTemplate(TempFilterKey, temp_filter, CommandBarControlTemplateStyle.ToolbarButton);
@@ -325,12 +325,12 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
                         // Creating the "new filter" and "manage filter" entries first puts them at
                         // the top of the popup. "No filter" starts a new group below them.
                         ICommandBarControlTemplate menu = commandBarHost.AddNewControlTemplate(Guid.NewGuid().ToString(), "Torderel.Irw.BusinessComponents.Common.StandardUI.PopupMenu", CommandBarControlTemplateStyle.PopupMenu);
-                        if (!Controller.FilterSelectButtonParam.CannotEditFilterCollection)
+                        if (Controller.FilterSelectButtonParam == null || !Controller.FilterSelectButtonParam.CannotEditFilterCollection)
                         {
                             ICommandBarControlTemplate newFilter = commandBarHost.AddNewControlTemplate("Torderel.Irw.Common.StandardUI.FilterSelection.NewFilter", "Neuen Filter anlegen...", CommandBarControlTemplateStyle.ToolbarButton);
                             menu.AddControlTemplate(newFilter);
                         }
-                        if (!Controller.FilterSelectButtonParam.CannotEditFilterCollection)
+                        if (Controller.FilterSelectButtonParam == null || !Controller.FilterSelectButtonParam.CannotEditFilterCollection)
                         {
                             ICommandBarControlTemplate manageFilter = commandBarHost.AddNewControlTemplate("Torderel.Irw.Common.StandardUI.FilterSelection.ManageFilter", "Filter verwalten...", CommandBarControlTemplateStyle.ToolbarButton);
                             IPresentation presentation = PresentationManager.GetPresentation("Edit.FilterEdit", this.WorkItem);
