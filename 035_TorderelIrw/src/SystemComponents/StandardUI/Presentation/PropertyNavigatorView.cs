@@ -251,6 +251,7 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
             this.propertyWorkspace.Visible = true;
 
             string selectedItemTag = string.Empty;
+            bool selectionRestored = false;
 
             // Mark the last selected item to set it selected again after remove/add
             if (this.previousSelectedItem != null)
@@ -268,13 +269,14 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
                     if ((item.Tag as string) == selectedItemTag)
                     {
                         item.Selected = true;
+                        selectionRestored = true;
                     }
                 }
             }
 
             // If the previously selected item is now hidden, or nothing was selected, the first
             // visible item is selected instead.
-            if (this.listViewPropertyChoice.SelectedItems.Count == 0 && this.listViewPropertyChoice.Items.Count > 0)
+            if (!selectionRestored && this.listViewPropertyChoice.Items.Count > 0)
             {
                 this.listViewPropertyChoice.Items[0].Selected = true;
             }
