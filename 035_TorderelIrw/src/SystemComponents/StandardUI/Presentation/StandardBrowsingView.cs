@@ -580,10 +580,9 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
                 GridSelection selection = e.Selection;
                 if (selection != null && selection.Rows.Count == 1 && selection.Rows[0].IsDataRow)
                 {
-                    // The value is read before SelectionChanging is raised, so on cancel the grid
-                    // can be set back to it. Note that it comes from ActiveRow, not from the
-                    // selected row.
-                    object selectedValue = this.ExtractSelectedValueFromRow(this.extendedGrid.ActiveRow);
+                    // The previously stored value is taken before SelectionChanging is raised, so
+                    // on cancel the grid can be set back to it.
+                    object selectedValue = this.storedSelectedValue;
                     SelectionChangingCancelEventArgs args = new SelectionChangingCancelEventArgs(selection.Rows[0].ResolvedBindedObject, selection.Rows[0].ResolvedBindedObject);
                     this.SelectionChanging(this.controller.WorkItem, args);
                     if (args.Cancel)
@@ -852,9 +851,6 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
                     this.SetUp = this.controller.StandardBrowsingSetup;
                     break;
                 case "Torderel.Irw.SystemComponents.Presentation.StandardBrowsing.ListChanged":
-                    // The data source is detached first so the grid does not react to the binding
-                    // source changing underneath it.
-                    this.listBrowser.DataSource = null;
                     // In a dialog with no list bound yet, only the binding source is filled and
                     // the grid is not rebound here.
                     if (this.Controller.StandardBrowsingSetup.RunsInDialog && this.bindingSourceList.DataSource == null)
@@ -863,6 +859,9 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
                     }
                     else
                     {
+                        // The data source is detached first so the grid does not react to the binding
+                        // source changing underneath it.
+                        this.listBrowser.DataSource = null;
                         this.bindingSourceList.DataSource = this.controller.StandardBrowsingList;
 
                         this.listBrowser.DataSource = this.bindingSourceList;
