@@ -24,6 +24,7 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
         private double faktorForFontSize = 1;
         private bool scaleControlCalled;
         private bool insideFontChanged;
+        private bool detailsSizeSet;
 
         private int difheight;
         private int difwidth;
@@ -274,15 +275,15 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
         }
 
         /// <summary>
-        /// Runs once: the handler unsubscribes itself first, so only the first control placed in
-        /// the detail workspace sets the edit size. Later controls are only enabled or disabled
-        /// against ReadOnly.
+        /// Sizing runs once: only the first control placed in the detail workspace sets the edit
+        /// size. Later controls are only enabled or disabled against ReadOnly.
         /// </summary>
         private void DeckWorkspaceDetailsControlAdded(object sender, ControlEventArgs e)
         {
-            this.deckWorkspaceDetails.ControlAdded -= this.DeckWorkspaceDetailsControlAdded;
+            bool firstControl = !this.detailsSizeSet;
+            this.detailsSizeSet = true;
 
-            if (this.deckWorkspaceDetails.Controls.Count > 0)
+            if (firstControl && this.deckWorkspaceDetails.Controls.Count > 0)
             {
                 int panelWidth = this.extendedPanel1.Width;
                 int panelHeight = this.extendedPanel1.Height;
@@ -356,7 +357,7 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
                 // fields.
                 e.Control.Enabled = !this.SetUp.ReadOnly;
 
-                if (this.SetUp.SetupEditDialogSettings.IsDynamicSize)
+                if (firstControl && this.SetUp.SetupEditDialogSettings.IsDynamicSize)
                 {
                     this.editControl = this.deckWorkspaceDetails.Controls[0];
 
