@@ -186,6 +186,8 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
                Controls.Remove(label);
             }
          }
+
+         stepCurrent = -1;
       }
 
       /// <summary>
