@@ -374,9 +374,9 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
 
         public TemplateWizardValidationResult ValidateStep(bool finishing)
         {
-            // Here, unlike CheckedItems, any checked box counts, even a disabled one. First()
+            // As with CheckedItems, only enabled checked boxes count. First()
             // throws when there are no options.
-            bool selected = items.Values.Any(cb => cb.Checked);
+            bool selected = CheckedItems.Any();
 
             errorProvider1.SetError(items.Values.First(), selected ? String.Empty : "Es wurde kein Arbeitsschritt ausgewählt.");
 
