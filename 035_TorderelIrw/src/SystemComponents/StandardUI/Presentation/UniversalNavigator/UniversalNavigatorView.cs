@@ -603,7 +603,7 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation.UniversalNavigat
         {
             var extendedGrid = sender as ExtendedGrid;
 
-            if (extendedGrid != null)
+            if (extendedGrid != null && this.Controller.ComboBoxParams != null)
             {
                 // A value of 1 leaves the grid's header lines untouched; any other value is
                 // applied to every band-0 column.
@@ -672,7 +672,16 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation.UniversalNavigat
             // its value and no navigated event is raised.
             if (eventArgs.Cancel)
             {
-                this.gridComboBox1.SelectedItem = this.selectedItem;
+                this.gridComboBox1.SelectedItemChanged -= this.XGridComboBoxSelectedItemChanged;
+                try
+                {
+                    this.gridComboBox1.SelectedItem = this.selectedItem;
+                }
+                finally
+                {
+                    this.gridComboBox1.SelectedItemChanged += this.XGridComboBoxSelectedItemChanged;
+                }
+
                 return;
             }
 
