@@ -1006,18 +1006,22 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
 			TraceScope.ExtraTrace("SynContextWaitForm captured");
 
 			// A Close() that arrived before Shown could not marshal to the dialog thread and only
-			// set closeRequested. Now that the context exists, the deferred close runs here,
-			// before waiters are released.
+			// set closeRequested. Now that the context exists, the deferred close runs here.
+			// Waiters are released just before it, since the close disposes the handle.
 			if (closeRequested)
 			{
 				TraceScope.ExtraTrace("closeRequested");
+				if (WaitFormShownWaitHandle != null)
+				{
+					WaitFormShownWaitHandle.Set();
+				}
 				Close();
 			}
 
 			TraceScope.ExtraTrace("waitFormShownWaitHandle.Set");
 
-			// The handle is released last, so a thread blocked on it sees SyncContextWaitForm
-			// already captured and any early close already done.
+			// Otherwise the handle is released last, so a thread blocked on it sees
+			// SyncContextWaitForm already captured.
 			if (WaitFormShownWaitHandle != null)
 			{
 				WaitFormShownWaitHandle.Set();
