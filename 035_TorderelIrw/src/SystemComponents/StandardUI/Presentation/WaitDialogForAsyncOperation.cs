@@ -149,7 +149,7 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
                 // Blocks the calling thread for up to ShowDelayMs; if the task completes within
                 // that time, no dialog is shown at all and the caller gets an already finished
                 // task.
-                var result = task.Wait(ShowDelayMs.Value);
+                var result = Task.WaitAny(new[] { task }, ShowDelayMs.Value) == 0;
                 if (result) // task finished until the time a user might be annoyed with the appearance of a waitform
                 {
                     return;     // it's done and finished, so do nothing, we don't need to show a wait form!
