@@ -483,10 +483,11 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
             }
 
             // With the main bar hidden, the sub text moves into the main bar's row. This uses the
-            // shifted main bar Y, which is 0 when the status text did not grow.
+            // shifted main bar Y when the status text grew, and the designer Y otherwise.
             if (this.showSubProgressText && this.progressStyle == ProgressStyle.Hidden)
             {
-                newSubStatusTextLocation = new Point(this.textBoxSubStatusText.Location.X, newProgressBarLocation.Y);
+                newSubStatusTextLocation = new Point(this.textBoxSubStatusText.Location.X,
+                    newProgressBarLocation.IsEmpty ? this.panelProgressBar.Location.Y : newProgressBarLocation.Y);
             }
             else if (statusTextDifference > 0)
             {
