@@ -114,6 +114,7 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Workflow
         protected override void OnTerminating(CancelEventArgs args)
         {
             base.OnTerminating(args);
+            if (args.Cancel) return;
 
             // Disposes every page and every smart part and nulls both tables, so no page or view
             // may be used after termination.
