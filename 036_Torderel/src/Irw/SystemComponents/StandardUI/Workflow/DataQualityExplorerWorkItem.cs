@@ -249,7 +249,7 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Workflow
             }
 
             this.dataQualitySmartPart = this.GetDataQualitySmartPart();
-            if (this.dataQualitySmartPart != null)
+            if (this.dataQualitySmartPart != null && this.MessageListener != null)
             {
                 // set private field "settingsDecidingKey" of the message listener
                 FieldInfo field = this.MessageListener.GetType().GetField("settingsDecidingKey", BindingFlags.Instance | BindingFlags.NonPublic);
