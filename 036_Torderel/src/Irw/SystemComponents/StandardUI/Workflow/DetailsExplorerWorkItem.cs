@@ -320,12 +320,10 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Workflow
             if (detailsNavigatorWorkItem != null)
             {
                 // Only for new ZoneLocations (VS2005 Dock): right side DisplayList, bottom side DisplayTabs
-                if (ToolWindowZoneLocation == ToolWindowZoneLocation.BottomContainer ||
-                    ToolWindowZoneLocation == ToolWindowZoneLocation.TopContainerRightSide)
+                if (ToolWindowZoneLocation == ToolWindowZoneLocation.BottomContainer)
                 {
-                    // Bottom container and the initial right-side zone both get tabs, and every
-                    // other zone gets a list. The existing comment says otherwise, so go by this
-                    // branch when changing the mapping.
+                    // The bottom container gets tabs, and every other zone, including the
+                    // initial right-side zone, gets a list.
                     detailsNavigatorWorkItem.SetDisplayTypeOfAllPages(DisplayType.DisplayTabs);
                 }
                 else
