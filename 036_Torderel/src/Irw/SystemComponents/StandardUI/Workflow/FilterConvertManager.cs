@@ -112,9 +112,9 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Workflow
 					// check the last one added explicitly.
 					if (fList[i].InternalSearchKey == fList[j].InternalSearchKey)
 					{
-						// An identical entry already present stops the scan for this key.
+						// An identical entry already present is skipped.
 						if (fListNoDups.Contains(fList[j]))
-							break;
+							continue;
 						fListNoDups.Add(fList[j]);
 					}
 				}
