@@ -1356,12 +1356,14 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Workflow
 
                 if (OnFilterManagerOk != null)
                 {
-                    // This throws KeyNotFoundException when the selection is the temp filter or
-                    // the no-filter entry, since neither key is in FilterList.
+                    // When the selection key is not in FilterList (the temp filter, the no-filter
+                    // entry or a display-name match), the filter just selected is passed instead.
                     OnFilterManagerOk(this,
                                       new DataEventArgs<KeyValuePair<string, IFilter>>(
                                           new KeyValuePair<string, IFilter>(filterListCtrl.Selection.Key,
-                                                                            FilterList[filterListCtrl.Selection.Key])));
+                                                                            FilterList.ContainsKey(filterListCtrl.Selection.Key)
+                                                                                ? FilterList[filterListCtrl.Selection.Key]
+                                                                                : currentFilter)));
                 }
             }
             PresentationManager.CloseShell(shellWs);
@@ -1389,7 +1391,11 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Workflow
             {
                 WriteSettings();
                 CreatePresentations(false);
-                SelectFilter(lastFilterClicked ?? string.Empty);
+                KeyValuePair<string, IFilter>? lastPair = lastFilterClicked != null ? FindInFilterList(lastFilterClicked) : null;
+                string lastKey = fsParam.TempFilter != null && lastFilterClicked != null && lastFilterClicked == fsParam.TempFilter.Name
+                                     ? "Torderel.Irw.BusinessComponents.Common.StandardUI.TempFilter"
+                                     : (lastPair != null ? lastPair.Value.Key : string.Empty);
+                SelectFilter(lastKey);
             }
 
             PresentationManager.CloseShell(shellWs);
@@ -1576,7 +1582,7 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Workflow
                 {
                     // When settings are used, the constant "Torderel" is rejected as the settings
                     // scope.
-                    Guard.ArgumentMatchesCondition(!param.SettingsConstants.Equals("Torderel"), @"SettingsConstants");
+                    Guard.ArgumentMatchesCondition(param.SettingsConstants != "Torderel", @"SettingsConstants");
                 }
 
                 // A clone is kept so that later changes to the caller's params object do not
@@ -1733,7 +1739,7 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Workflow
 
             if (!string.IsNullOrEmpty(param.SettingsKey))
             {
-                Guard.ArgumentMatchesCondition(!param.SettingsConstants.Equals("Torderel"), @"SettingsConstants");
+                Guard.ArgumentMatchesCondition(param.SettingsConstants != "Torderel", @"SettingsConstants");
             }
 
             // We have to Register our work item
