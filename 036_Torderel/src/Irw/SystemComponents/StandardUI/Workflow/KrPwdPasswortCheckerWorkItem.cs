@@ -21,8 +21,8 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Workflow
     public class KrPwdPasswortCheckerWorkItem : WorkItemBase, IKrPwdPasswortCheckerWorkItem
     {
         /// <summary>
-        /// Becomes true only after a valid password is entered and is never reset, so a later wrong
-        /// entry does not clear it.
+        /// Becomes true only after a valid password is entered and is reset to false at each start
+        /// of the checker.
         /// </summary>
         private bool passwortValid = false;
 
@@ -82,6 +82,8 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Workflow
         private void RunKrPwdPasswortChecker()
         {
             Tracer.Information( TraceCategories.Default, "KrPwdPasswortCheckerWorkItem: RunKrPwdPasswortChecker" );
+
+            this.passwortValid = false;
 
             // The workspace must exist before the smart part is registered with it, and both
             // before the smart part is shown.
