@@ -21,8 +21,8 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Workflow
     public class NotepadWorkItem : WorkItemBase, ISupportContextRefresh, ISupportBestandRefresh, INotepadWorkItem
     {
        /// <summary>
-       /// The file path is passed unquoted as the editor argument, so a path containing spaces
-       /// reaches notepad as separate words.
+       /// The file path is passed quoted as the editor argument, so a path containing spaces
+       /// reaches notepad as a single argument.
        /// </summary>
        public String FileName { get; set; }
         Process notepadProcess;
@@ -66,7 +66,7 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Workflow
             System.Diagnostics.ProcessStartInfo info = new System.Diagnostics.ProcessStartInfo();
             // Where there is no Notepad (Mono on Linux), X's plain text editor xedit opens the file.
             info.FileName = System.IO.Path.DirectorySeparatorChar == '\\' ? "notepad.exe" : "xedit";
-            info.Arguments = this.FileName;
+            info.Arguments = String.IsNullOrEmpty( this.FileName ) ? this.FileName : "\"" + this.FileName + "\"";
             // Process.Start returns the process, which is kept so NotepadHasExited can check it;
             // the work item does not wait for the editor.
             this.notepadProcess = System.Diagnostics.Process.Start( info );
