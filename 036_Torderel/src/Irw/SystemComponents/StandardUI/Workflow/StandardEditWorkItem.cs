@@ -452,9 +452,11 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Workflow
                 return;
             }
 
-            // Without a validator, changed data is neither validated nor saved before navigating.
+            // Without a validator, changed data is saved without validation before navigating.
             if (ValidateDataDelegate == null)
             {
+                if (SaveDataDelegate != null)
+                    SaveDataDelegate(this, currentItem);
                 return;
             }
 
