@@ -547,6 +547,11 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Workflow
             this.waitSymbolWorkspace = null;
             this.waitSymbolForBackgroundProcessWorkspace = null;
             this.shellWorkspace = null;
+            if (this.mainForm != null)
+            {
+                this.mainForm.Activated -= this.OnMainFormActivated;
+            }
+
             this.mainForm = null;
 
             base.OnTerminated();
@@ -761,7 +766,7 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Workflow
 
         private void SetUserInfo()
         {
-            if (this.showUserInfo)
+            if (this.showUserInfo && this.statusBarPanelNukoUser != null)
             {
                 // The text is the localized prefix followed by the user info. It is rebuilt from
                 // scratch each time, so repeated calls do not append the name twice.
