@@ -80,9 +80,12 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Workflow
             set
             {
                 finishButtonBehaviour = value;
-                // Requires wizardWorkItem to exist; setting this before CreateWizardWorkItem has
-                // run would dereference null.
-                FinishButtonBehaviourChanged();
+                // Before CreateWizardWorkItem has run, the value is applied when the wizard is
+                // created.
+                if (wizardWorkItem != null)
+                {
+                    FinishButtonBehaviourChanged();
+                }
             }
         }
 
@@ -590,7 +593,10 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Workflow
             RemoveAllSteps();
 
             // Leere Initialisierung des autoConfigTemplateStep bei Abbruch des Wizards
-            autoConfigTemplateStep.Initialize(new List<ActivityData>());
+            if (templateWizardAutoConfigSmartPart != null)
+            {
+                autoConfigTemplateStep.Initialize(new List<ActivityData>());
+            }
         }
 
         /// <summary>
