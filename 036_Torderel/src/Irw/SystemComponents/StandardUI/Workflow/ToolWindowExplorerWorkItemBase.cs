@@ -998,6 +998,10 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Workflow
 			if (!args.Cancel && toolWindow != null && showToolWindowOnNextUseCaseActivated)
 			{
 				toolWindow.Visible = true;
+			}
+
+			if (!args.Cancel && toolWindowHost != null)
+			{
 				DetachFromDockManagerEvents();
 			}
 
