@@ -141,10 +141,11 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Workflow
             if (result != null)
             {
                 // useEvents is turned off so that setting the selection here does not forward
-                // Navigating or Navigated to listeners. selectedItemIndex is left unchanged, so
-                // Next and Prev still step from the old index.
+                // Navigating or Navigated to listeners. selectedItemIndex is moved to the found
+                // item, so Next and Prev step from it.
                 this.useEvents = false;
                 this.SelectedItem = result;
+                this.selectedItemIndex = this.ItemList.IndexOf(result);
                 this.useEvents = true;
                 return true;
             }
@@ -189,7 +190,7 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Workflow
         /// <returns>true, if successful</returns>
         public bool NavigateToNext()
         {
-            // The step starts from selectedItemIndex, which only Next and Prev update. At the last
+            // The step starts from selectedItemIndex, which NavigateTo, Next and Prev update. At the last
             // item, for example index 4 of 5, the new index 5 is not below Count, so nothing
             // changes.
             int index = this.selectedItemIndex + 1;
