@@ -59,9 +59,10 @@ namespace Torderel.Irw.Windows.Forms.ViewBinding
         [SuppressMessage("Microsoft.Design", "CA1062:Validate arguments of public methods", MessageId = "0")]
         protected virtual bool Matches(string filterText, string[] columnKeys, TListObject listObject)
         {
-            // A row matches if any column value matches; an empty handler list means no row
-            // matches.
-            return GetValueHandlers(columnKeys).Select(valueHandler => SimpleSearchHelper.Compare(valueHandler(listObject), filterText, Grid.AlphaNumericComparisonMode)).Any(result => result);
+            // A row matches if any column value matches; an empty handler list (no columns) means
+            // every row matches, so the filter is cleared.
+            var valueHandlers = GetValueHandlers(columnKeys);
+            return valueHandlers.Count == 0 || valueHandlers.Select(valueHandler => SimpleSearchHelper.Compare(valueHandler(listObject), filterText, Grid.AlphaNumericComparisonMode)).Any(result => result);
         }
 
         /// <summary>
@@ -93,13 +94,13 @@ namespace Torderel.Irw.Windows.Forms.ViewBinding
         /// </summary>
         public void ResetFilter()
         {
-            // An empty filter with no columns reruns the search, and each row is then shown only
-            // if Matches returns true.
-            SimpleSearch(string.Empty, new string[0]);
             if (ultraGrid == null)
             {
                 return;
             }
+            // An empty filter with no columns reruns the search, and every row is then shown,
+            // as Matches returns true.
+            SimpleSearch(string.Empty, new string[0]);
             foreach (var band in ultraGrid.DisplayLayout.Bands)
             {
                 band.ColumnFilters.ClearAllFilters();
