@@ -483,14 +483,22 @@ namespace Torderel.Irw.Windows.Forms.ViewBinding
                 if (extendedGrid != null)
                 {
                     // Without a view, the registration is postponed and InitializeActionContext
-                    // completes it. Setting false without a view calls
-                    // RegisterToUpdateStatusbarText all the same.
+                    // completes it. Setting false detaches the status bar events and cancels a
+                    // postponed registration.
                     if ((view == null) && (value == true))
                     {
                         delayedRegisterToUpdateStatusbarText = true;
                         return;
                     }
-                    RegisterToUpdateStatusbarText();
+                    if (value)
+                    {
+                        RegisterToUpdateStatusbarText();
+                    }
+                    else
+                    {
+                        delayedRegisterToUpdateStatusbarText = false;
+                        DetachStatusbarEvents();
+                    }
                 }
             }
         }
