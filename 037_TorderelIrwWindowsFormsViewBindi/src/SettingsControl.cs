@@ -329,13 +329,13 @@ namespace Torderel.Irw.Windows.Forms.ViewBinding
                 }
 
                 var grid = settingsAware as ExtendedGrid;
-                if (grid != null && settingsAware.Key != null)
+                if (grid != null && settingsManager != null && settingsAware.Key != null)
                 {
                     // The default context of the grid is set even when no settings were read.
                     SetGridDefaultSettingsContextKey(settingsManager, grid, settingsAware.Key);
                 }
 
-                if (grid != null)
+                if (grid != null && settingsManager != null)
                     grid.UniversalLayoutGridSettings = LoadUniversalLayoutGridSettings(settingsManager);
 
                 if (settings != null)
@@ -374,7 +374,7 @@ namespace Torderel.Irw.Windows.Forms.ViewBinding
                     // Settings are asked for before the context checks, so SaveSettings runs on
                     // the control even when nothing will be written.
                     var settings = settingsAware.SaveSettings(control);
-                    var key = ControlKeyNew(Parent, control);
+                    var key = ControlKeyNew(recentParent ?? Parent, control);
 
                     if (settings != null && settingsManager != null && settingsManager.SettingsContexts != null && settingsManager.SettingsContexts.Count > 0)
                     {
