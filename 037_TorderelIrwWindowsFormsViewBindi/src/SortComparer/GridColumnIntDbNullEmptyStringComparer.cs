@@ -74,10 +74,9 @@ namespace Torderel.Irw.Windows.Forms.ViewBinding.SortComparer
                 }
                 else
                 {
-                    // Both values go to Comparer.DefaultInvariant unchanged, so they must be of
-                    // the same IComparable type. For strings this is a culture-invariant text
-                    // comparison, where "10" sorts before "9".
-                    ret = Comparer.DefaultInvariant.Compare(xValue, yValue);
+                    // Both values are parsed as Int64 from their text, so numeric strings
+                    // compare by value, where "9" sorts before "10".
+                    ret = long.Parse(xValue.ToString()).CompareTo(long.Parse(yValue.ToString()));
                 }
             }
 
