@@ -144,7 +144,7 @@ namespace Torderel.Irw.Windows.Forms.ViewBinding.SortComparer
                 }
                 else
                 {
-                    return 1;
+                    return xValue.CompareTo(yValue);
                 }
             }
             else
@@ -155,7 +155,7 @@ namespace Torderel.Irw.Windows.Forms.ViewBinding.SortComparer
                 }
                 else
                 {
-                    return -1;
+                    return yValue.CompareTo(xValue);
                 }
             }
         }
@@ -201,7 +201,7 @@ namespace Torderel.Irw.Windows.Forms.ViewBinding.SortComparer
                 }
                 else
                 {
-                    return 1;
+                    return xValue.CompareTo(yValue);
                 }
             }
             else
@@ -212,7 +212,7 @@ namespace Torderel.Irw.Windows.Forms.ViewBinding.SortComparer
                 }
                 else
                 {
-                    return -1;
+                    return yValue.CompareTo(xValue);
                 }
             }
         }
