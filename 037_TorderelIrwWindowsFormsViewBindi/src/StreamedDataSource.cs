@@ -270,9 +270,8 @@ namespace Torderel.Irw.Windows.Forms.ViewBinding
 
             if (ReferenceEquals(this.Grid.DataSource, this))
             {
-                // This assigns the same data source back rather than clearing it, so the grid
-                // stays bound to this object.
-                this.Grid.DataSource = this;
+                // This clears the data source, so the grid no longer stays bound to this object.
+                this.Grid.DataSource = null;
             }
 
             // Settings are restored only if still at the values forced in AttachToGrid, so changes
