@@ -67,7 +67,7 @@ namespace Torderel.Irw.Windows.Forms.ViewBinding
                 TaskContinuationOptions.OnlyOnRanToCompletion,
                 uiScheduler)
 
-                .ContinueWith(t => tcs.TrySetResult(dataTask));
+                .ContinueWith(t => tcs.TrySetResult(dataTask), TaskContinuationOptions.NotOnCanceled);
         }
 
         private static void AttachFailureContinuation<TDataContainer>(ExtendedGrid extendedGrid, Task<TDataContainer> dataTask, TaskScheduler uiScheduler, Func<Task, string> errorMessageHandler, TaskCompletionSource<Task<TDataContainer>> tcs)
@@ -76,7 +76,7 @@ namespace Torderel.Irw.Windows.Forms.ViewBinding
             // The empty array gives the grid an empty list rather than null, so the no-data prompt
             // that shows the error text is displayed.
             dataTask.ContinueWith(t => OnTaskFaulted(extendedGrid, t, errorMessageHandler, new TDataContainer[0]), CancellationToken.None, TaskContinuationOptions.OnlyOnFaulted, uiScheduler)
-                    .ContinueWith(t => tcs.TrySetResult(dataTask));
+                    .ContinueWith(t => tcs.TrySetResult(dataTask), TaskContinuationOptions.NotOnCanceled);
         }
 
         private static string HandleError(Task task)
