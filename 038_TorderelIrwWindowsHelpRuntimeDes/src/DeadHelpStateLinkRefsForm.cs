@@ -212,6 +212,8 @@ namespace Torderel.Irw.Windows.Help.RuntimeDesigner
             dt.Columns.Add(Properties.Resources.StateLinkRefObject, typeof(object));
             dt.Columns.Add(Properties.Resources.HelpLinkRefObject, typeof(object));
             dt.Columns.Add(Properties.Resources.HelpStateObject, typeof(object));
+            dt.Columns.Add(Properties.Resources.HelpInfoObject, typeof(object));
+            dt.Columns.Add(Properties.Resources.DataHandler);
 
             // Iterate through HelpDataHandlers
             foreach (IHelpDataHandler hdh in this.helpDataIssues.HelpManager.HelpDataHandlers)
@@ -244,7 +246,9 @@ namespace Torderel.Irw.Windows.Help.RuntimeDesigner
                                                     helpStateLinkRef.IsHelpStateActive,
                                                     helpStateLinkRef,
                                                     helpLinkRef,
-                                                    helpStateLinkRef.HelpState);
+                                                    helpStateLinkRef.HelpState,
+                                                    helpInfo.Value,
+                                                    hdh.Key);
                                     }
                                 }
                             }
@@ -262,12 +266,13 @@ namespace Torderel.Irw.Windows.Help.RuntimeDesigner
             // set GridColumn-Properties
             this.extendedGridHelpStateLinkRefs.AddSortedColumns(0, new string[] { Properties.Resources.HelpStateKey });
             this.extendedGridHelpStateLinkRefs.GetColumn(0, Properties.Resources.StateValue).Width = 300;
-            // The three hidden object columns carry the model references for each row. Deleting
+            // The hidden object columns carry the model references for each row. Deleting
             // rows reads them back from the bound DataRowView, so they must stay in the table even
             // though they are not shown.
             this.extendedGridHelpStateLinkRefs.GetColumn(0, Properties.Resources.StateLinkRefObject).Visible = false;
             this.extendedGridHelpStateLinkRefs.GetColumn(0, Properties.Resources.HelpLinkRefObject).Visible = false;
             this.extendedGridHelpStateLinkRefs.GetColumn(0, Properties.Resources.HelpStateObject).Visible = false;
+            this.extendedGridHelpStateLinkRefs.GetColumn(0, Properties.Resources.HelpInfoObject).Visible = false;
 
             // Select and activate first row
             var rows = this.extendedGridHelpStateLinkRefs.GetRows();
