@@ -266,7 +266,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Interface
 		/// <param name="arrayIndex">The zero-based index in array at which copying begins</param>
 		void System.Collections.Generic.ICollection<IReportBausteine>.CopyTo(IReportBausteine[] array, int arrayIndex)
 		{
-			IDataObject[] dataObjects = new IDataObject[array.Length - arrayIndex];
+			IDataObject[] dataObjects = new IDataObject[Count];
 			CopyTo(dataObjects, 0);
 			Array.Copy(dataObjects, 0, array, arrayIndex, dataObjects.Length);
 		}
