@@ -670,7 +670,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Interface
 
 		void ICollection<IReportObjekte>.CopyTo(IReportObjekte[] array, int arrayIndex)
 		{
-			var tmpArray = new IDataObject[array.Length - arrayIndex];
+			var tmpArray = new IDataObject[Count];
 			base.CopyTo(tmpArray, 0);
 			Array.Copy(tmpArray, 0, array, arrayIndex, tmpArray.Length); 
 		}
