@@ -175,7 +175,7 @@ namespace Torderel.Irw.BusinessComponents.Telemodul.Common.Interface
 
         void System.Collections.Generic.ICollection<ITmVerwaltung_Blob>.CopyTo(ITmVerwaltung_Blob[] array, int arrayIndex)
         {
-            IDataObject[] dest = new IDataObject[array.Length - arrayIndex];
+            IDataObject[] dest = new IDataObject[Count];
             base.CopyTo(dest, 0);
             System.Array.Copy((System.Array)dest, 0, (System.Array)array, arrayIndex, dest.Length);
         }
