@@ -187,7 +187,7 @@ namespace Torderel.Irw.BusinessComponents.Telemodul.Common.Interface
 
       void ICollection<ITmVerwaltung_PW>.CopyTo(ITmVerwaltung_PW[] array, int arrayIndex)
       {
-         TmVerwaltung_PWSmart[] items = new TmVerwaltung_PWSmart[array.Length - arrayIndex];
+         TmVerwaltung_PWSmart[] items = new TmVerwaltung_PWSmart[Count];
          CopyTo(items, 0);
          Array.Copy(items, 0, array, arrayIndex, items.Length);
       }
