@@ -204,7 +204,7 @@ namespace Torderel.Irw.BusinessComponents.Telemodul.Common.Interface
 		void ICollection<ITmVerwaltung>.CopyTo(ITmVerwaltung[] array, int arrayIndex)
 		{
             // workaround because arrayIndex as ITmVerwaltung is not castable
-            TmVerwaltungSmart[] intArray = new TmVerwaltungSmart[array.Length - arrayIndex];
+            TmVerwaltungSmart[] intArray = new TmVerwaltungSmart[Count];
             CopyTo(intArray, 0);
 			Array.Copy(intArray, 0, array, arrayIndex, intArray.Length);
 		}
