@@ -277,7 +277,7 @@ namespace Torderel.Irw.BusinessComponents.Telemodul.Common.Interface
         /// </summary>
         void ICollection<ITmVerwaltung>.CopyTo(ITmVerwaltung[] array, int arrayIndex)
         {
-            IDataObject[] newArray = new IDataObject[array.Length - arrayIndex];
+            IDataObject[] newArray = new IDataObject[Count];
             CopyTo(newArray, 0);
             Array.Copy(newArray, 0, array, arrayIndex, newArray.Length);
         }
