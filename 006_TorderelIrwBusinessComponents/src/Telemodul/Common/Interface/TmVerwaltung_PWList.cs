@@ -177,7 +177,7 @@ namespace Torderel.Irw.BusinessComponents.Telemodul.Common.Interface
 
       void ICollection<ITmVerwaltung_PW>.CopyTo(ITmVerwaltung_PW[] array, int arrayIndex)
       {
-         IDataObject[] items = new IDataObject[array.Length - arrayIndex];
+         IDataObject[] items = new IDataObject[Count];
          this.CopyTo(items, 0);
          Array.Copy(items, 0, array, arrayIndex, items.Length);
       }
