@@ -329,7 +329,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Interface
 
 		void ICollection<IEnvironmentDatapathInfo>.CopyTo(IEnvironmentDatapathInfo[] array, int arrayIndex)
 		{
-			EnvironmentDatapathInfoSmart[] array2 = new EnvironmentDatapathInfoSmart[array.Length - arrayIndex];
+			EnvironmentDatapathInfoSmart[] array2 = new EnvironmentDatapathInfoSmart[Count];
 			CopyTo(array2, 0);
 			Array.Copy(array2, 0, array, arrayIndex, array2.Length);
 		}
