@@ -234,7 +234,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Interface
 
         void ICollection<IEnvironmentIrw>.CopyTo(IEnvironmentIrw[] array, int arrayIndex)
         {
-            EnvironmentIrwSmart[] a = new EnvironmentIrwSmart[array.Length - arrayIndex];
+            EnvironmentIrwSmart[] a = new EnvironmentIrwSmart[Count];
             this.CopyTo(a, 0);
             Array.Copy(a, 0, array, arrayIndex, a.Length);
         }
