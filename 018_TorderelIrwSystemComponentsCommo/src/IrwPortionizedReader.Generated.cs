@@ -370,7 +370,7 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Interface
 
 		void System.Collections.Generic.ICollection<IPortionizedReaderPortion>.CopyTo(IPortionizedReaderPortion[] array, int arrayIndex)
 		{
-			PortionizedReaderPortionSmart[] sarray = new PortionizedReaderPortionSmart[array.Length - arrayIndex];
+			PortionizedReaderPortionSmart[] sarray = new PortionizedReaderPortionSmart[Count];
 			base.CopyTo(sarray, 0);
 			Array.Copy(sarray, 0, array, arrayIndex, sarray.Length);
 		}
