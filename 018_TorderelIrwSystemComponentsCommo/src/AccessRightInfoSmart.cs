@@ -552,7 +552,7 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Interface
 
 		void ICollection<IAccessRightInfo>.CopyTo(IAccessRightInfo[] array, int arrayIndex)
 		{
-			AccessRightInfoSmart[] typedArray = new AccessRightInfoSmart[array.Length - arrayIndex];
+			AccessRightInfoSmart[] typedArray = new AccessRightInfoSmart[Count];
 			(this as System.Collections.Generic.ICollection<AccessRightInfoSmart>).CopyTo(typedArray, 0);
 			Array.Copy(typedArray, 0, array, arrayIndex, typedArray.Length);
 		}
