@@ -166,7 +166,7 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Interface
 
 		void System.Collections.Generic.ICollection<IPortionizedReaderPortion>.CopyTo(IPortionizedReaderPortion[] array, int arrayIndex)
 		{
-			IDataObject[] arrayx = new IDataObject[array.Length - arrayIndex];
+			IDataObject[] arrayx = new IDataObject[Count];
 			base.CopyTo(arrayx, 0);
 			Array.Copy(arrayx, 0, array, arrayIndex, arrayx.Length);
 		}
