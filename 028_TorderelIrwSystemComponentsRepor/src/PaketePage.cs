@@ -166,7 +166,8 @@ namespace Torderel.Irw.SystemComponents.Reports.Diagnostics
 			m_BerMandCombobox.DataSource = m_DataSet.Tables["MandBerBereich"].DefaultView;
 			// The first client/year row is selected before SelectedItemChanged is subscribed
 			// below, so this selection raises no handler.
-			m_BerMandCombobox.SelectedItem = m_DataSet.Tables["MandBerBereich"].DefaultView[0];
+			if (m_DataSet.Tables["MandBerBereich"].DefaultView.Count > 0)
+				m_BerMandCombobox.SelectedItem = m_DataSet.Tables["MandBerBereich"].DefaultView[0];
 			m_BerMandCombobox.CreateControl();
 			m_BerMandCombobox.DropDownControl.AllowGroupBy = true;
 			m_BerMandCombobox.DropDownControl.AddGroupByColumns(0,new Torderel.Framework.Windows.Controls.ColumnSort[] { new Torderel.Framework.Windows.Controls.ColumnSort("BerNr"),
