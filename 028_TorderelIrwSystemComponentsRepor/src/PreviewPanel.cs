@@ -48,12 +48,12 @@ namespace Torderel.Irw.SystemComponents.Reports.Diagnostics
 				{
 					components.Dispose();
 				}
-			}
 
-			// This removes the workspace by the name "Preview", which PreviewStatePanel also
-			// removes on its own Dispose.
-			if (DiagnosticsWorkItem!=null)
-				DiagnosticsWorkItem.RemoveWorkspace("Preview");
+				// This removes the workspace by the name "Preview" that this panel created; the
+				// finalizer path leaves it alone.
+				if (DiagnosticsWorkItem!=null)
+					DiagnosticsWorkItem.RemoveWorkspace("Preview");
+			}
 
 			base.Dispose (disposing);
 		}
