@@ -41,13 +41,13 @@ namespace Torderel.Irw.SystemComponents.Reports.Diagnostics
         {
           components.Dispose();
         }
-      }
 
-      if (this.DiagnosticsWorkItem != null)
-      {
-        // The preview workspace is removed whether or not disposing is set, so this also runs when
-        // the object is finalized.
-        this.DiagnosticsWorkItem.RemoveWorkspace("Preview");
+        if (this.DiagnosticsWorkItem != null)
+        {
+          // The preview workspace is removed only when disposing is set, not when the object is
+          // finalized.
+          this.DiagnosticsWorkItem.RemoveWorkspace("Preview");
+        }
       }
 
       base.Dispose(disposing);
