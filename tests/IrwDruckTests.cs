@@ -213,6 +213,18 @@ namespace Irw.Tests
         }
 
         [Fact]
+        public void AnImportedLayoutWithACommentBeforeItsReportKeepsTheReport()
+        {
+            // The template dialog's import (027 RdlFileWorkItem) stores a layout file's text without its declaration.
+            Type type = typeof(Torderel.Irw.SystemComponents.IrwDruck.Workflow.RdlFileWorkItem);
+            object dialog = System.Runtime.Serialization.FormatterServices.GetUninitializedObject(type);
+            var remove = type.GetMethod("RemoveXmlDeclaration", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+
+            string stored = (string)remove.Invoke(dialog, new object[] { "<?xml version=\"1.0\" encoding=\"utf-8\"?>\r\n<!-- Vorlage Mahnung -->\r\n" + Rdl2008 });
+            Assert.Equal(Rdl2008, stored);
+        }
+
+        [Fact]
         public void PrintJobRunsEachPreprocessOfTheRdlOnceAndLeavesAnRdlWithoutOne()
         {
             var rdl = new XmlDocument();
