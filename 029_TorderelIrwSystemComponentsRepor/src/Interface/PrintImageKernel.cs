@@ -435,7 +435,7 @@ using Torderel.Irw.Kernel;
 
         void ICollection<IPrintImage>.CopyTo(IPrintImage[] array, int arrayIndex)
         {
-            IDataObject[] copy = new IDataObject[array.Length - arrayIndex];
+            IDataObject[] copy = new IDataObject[Count];
             CopyTo(copy, 0);
             Array.Copy(copy, 0, array, arrayIndex, copy.Length);
         }
