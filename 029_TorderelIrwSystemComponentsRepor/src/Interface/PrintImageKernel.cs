@@ -138,7 +138,8 @@ using Torderel.Irw.Kernel;
             : base(PrintImageConstants.TypeName, context != null ? context : SpecificDataObjectsContext,
                 createFromScratch)
         {
-            SpecificDataObjectsContext = context;
+            if (context != null)
+                SpecificDataObjectsContext = context;
         }
 
         /// <summary>
