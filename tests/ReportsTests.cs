@@ -166,6 +166,22 @@ namespace Irw.Tests
         }
 
         [Fact]
+        public void HierarchicalVariablesListTheirOwnAndTheParentsNamesOnce()
+        {
+            var parent = new BaseVariablen(null);
+            parent["Client"] = 12;
+            BaseVariablen child = parent.CloneHierarchically();
+            child["Name"] = "Journal";
+
+            var names = new System.Collections.Generic.List<string>();
+            using (var e = child.GetEnumerator())
+                while (names.Count < 10 && e.MoveNext())
+                    names.Add(e.Current);
+
+            Assert.Equal(new[] { "Name", "Client" }, names);
+        }
+
+        [Fact]
         public void ReportCheckListsDifferencesBetweenDataSetsAndTheVariableTableAndSkipsReportsWithoutTableInfo()
         {
             DirectoryInfo ordner = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "IrwReportCheck" + Guid.NewGuid().ToString("N")));
