@@ -636,7 +636,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Presentation
       return true;
     }
     // -------------------------------------------------------------------------
-    private sealed class LoadValueBinder : SerializationBinder
+    internal sealed class LoadValueBinder : SerializationBinder
     {
       private readonly Type m_Type;
 
