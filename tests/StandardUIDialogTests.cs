@@ -55,6 +55,39 @@ namespace Irw.Tests
         }
 
         [Fact]
+        public void AnAsyncWaitDialogWithAShowDelayHandsBackTheTaskOfAnOperationThatFailsAtOnce()
+        {
+            var root = new WorkItem();
+            root.InitializeRootWorkItem(new Builder());
+            Task operation = null;
+            Exception failure = null;
+
+            // The dialog takes the scheduler of the creating thread's context: made on a thread of its own.
+            var thread = new Thread(() =>
+            {
+                SynchronizationContext.SetSynchronizationContext(new SynchronizationContext());
+                try
+                {
+                    IWaitDialogForAsyncOperation dialog = new WaitDialogManager().CreateWaitDialogForAsyncOperation(
+                        root.WorkItems.AddNew<UIWorkItem>(), ProgressStyle.Progress, false);
+                    dialog.ShowDelayMs = 5000;
+                    operation = dialog.Show(() => { throw new InvalidOperationException("Fall 1 fehlt"); });
+                }
+                catch (Exception ex)
+                {
+                    failure = ex;
+                }
+            });
+            thread.Start();
+            Assert.True(thread.Join(TimeSpan.FromSeconds(30)), "the wait dialog's Show did not return");
+
+            // The operation ended before the delay: no dialog, and the caller gets the failed task, not a throw.
+            Assert.Null(failure);
+            Assert.True(operation.IsFaulted);
+            Assert.Equal("Fall 1 fehlt", operation.Exception.InnerException.Message);
+        }
+
+        [Fact]
         public void ThePasswordDialogRefusesAPasswordAndTheWorkItemReportsItInvalid()
         {
             var root = new WorkItem();
