@@ -96,7 +96,7 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Workflow
             base.OnTerminating(args);
             // Teardown only happens when a host key was supplied through the three-argument Run.
             // The host is detached from its window before it is removed from the manager.
-            if(this.commandBarHostKey != null)
+            if(!args.Cancel && this.commandBarHostKey != null)
             {
                 // The host is looked up again by key rather than through the commandbarHost field.
                 ICommandBarHost commandBarHost = this.commandBarManager.GetHost(this.commandBarHostKey, this);
