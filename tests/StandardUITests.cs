@@ -127,6 +127,23 @@ namespace Irw.Tests
         }
 
         [Fact]
+        public void AConditionStoredTwiceKeepsTheLaterOneOnItsFieldOred()
+        {
+            IFilterContext context = Context();
+
+            // A saved filter may hold a row twice: (Meier or Mai) and Umsatz > 100 all the same.
+            ReadableFilterEntry meier = Entry(context, "Name", CompareOperator.Equal, "Meier");
+            var entries = new List<ReadableFilterEntry>
+            {
+                meier,
+                meier,
+                Entry(context, "Umsatz", CompareOperator.Greater, 100),
+                Entry(context, "Name", CompareOperator.Equal, "Mai")
+            };
+            Assert.Equal(new[] { "Meier/250", "Mai/120" }, Select(new FilterConvertManager().Convert(entries, context)));
+        }
+
+        [Fact]
         public void StoredFiltersSurviveTheSettingsXml()
         {
             IFilterContext context = Context();
