@@ -67,6 +67,10 @@ namespace Irw.Tests
             // a DBNull cell never matches
             provider.SimpleSearch("mül", new[] { "Name", "Ort" });
             Assert.Equal(new[] { false, true, false }, Hidden(grid));
+
+            // resetting the filter shows every row again
+            provider.ResetFilter();
+            Assert.Equal(new[] { false, false, false }, Hidden(grid));
         }
 
         [Fact]
