@@ -155,5 +155,45 @@ namespace Irw.Tests
             Assert.Null(issuesType.GetMethod("GetHelpInfo", BindingFlags.Public | BindingFlags.Static)
                 .Invoke(null, new object[] { top, other, helpManager }));
         }
+
+        [Fact]
+        public void DeadHelpStateLinkRefIsDeletedFromTheSelectedRow()
+        {
+            Assembly program = typeof(GridListBrowserExtensions).Assembly;
+            Type issuesType = program.GetType("Torderel.Irw.Windows.Help.RuntimeDesigner.HelpDataIssues", true);
+            Type linkTypes = program.GetType("Torderel.Irw.Windows.Help.RuntimeDesigner.HelpLinkTypes", true);
+            Type formType = program.GetType("Torderel.Irw.Windows.Help.RuntimeDesigner.DeadHelpStateLinkRefsForm", true);
+
+            var workItem = new Torderel.Framework.PresentationModel.UIWorkItem();
+            var helpManager = new HelpManager();
+            workItem.RootWorkItem.Services.Add<IHelpManager>(helpManager);
+            var catalog = new Torderel.Framework.Collections.TypeCatalog();
+            catalog.RegisterAssembly(typeof(HelpManager).Assembly);
+            workItem.RootWorkItem.Services.Add<Torderel.Framework.Collections.ITypeCatalog>(catalog);
+
+            var top = new Form { Name = "Kundenstamm" };
+            var textBox = new TextBox { Name = "textBoxName" };
+            top.Controls.Add(textBox);
+
+            // a state link ref whose help link was removed from the help data: a dead one
+            object issues = Activator.CreateInstance(issuesType, workItem, top, null);
+            var info = (IHelpInfo)issuesType.GetMethod("CreateNewHelpInfo").Invoke(issues, new object[] { top, textBox });
+            IHelpDataHandler handler = helpManager.HelpDataHandlers[0];
+            var link = (IHelpLink)issuesType.GetMethod("CreateNewHelpLink").Invoke(
+                issues, new object[] { top, textBox, Enum.Parse(linkTypes, "Html"), handler.Key });
+            IHelpLinkRef linkRef = info.AppendNewHelpLinkRef(link, HelpLinkPresentation.ActiveControl, true, true);
+            linkRef.AppendNewHelpStateLinkRef(new HelpState("Modus", "Ansicht", "Liste"), "Ansicht", "Liste", link);
+            handler.RemoveHelpLink(link);
+
+            using (var form = (Form)Activator.CreateInstance(formType, issues, workItem, top, textBox))
+            {
+                form.Show();
+                // the dead row is selected when the form loads; the user clicks "delete"
+                formType.GetMethod("DeleteSelectedHelpStateLinkRefs", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, null);
+
+                Assert.DoesNotContain(linkRef, info.HelpLinkRefs);
+                Assert.True((bool)formType.GetProperty("Modified").GetValue(form, null));
+            }
+        }
     }
 }
