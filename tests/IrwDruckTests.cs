@@ -274,6 +274,22 @@ namespace Irw.Tests
         }
 
         [Fact]
+        public void SettingTheNegativeColourKeepsTheTextBoxsPlainColourAsThePositiveOne()
+        {
+            // The designer's property grid (026 ReportMakroNegValPropertyDescriptor) on a text box coloured blue.
+            Report report = Load(Rdl2008.Replace("</Value></TextRun>", "</Value><Style><Color>Blue</Color></Style></TextRun>"));
+            var textbox = (Textbox)report.Body.ReportItems.Single();
+            var negative = (System.ComponentModel.PropertyDescriptor)Activator.CreateInstance(
+                typeof(Torderel.Irw.SystemComponents.IrwDruck.Presentation.Designer.PropertyDesigner.PGRDLColorConverter).Assembly
+                    .GetType("Torderel.Irw.SystemComponents.IrwDruck.Presentation.Designer.PropertyDesigner.ReportMakroNegValPropertyDescriptor"),
+                System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic, null, new object[] { true, new Attribute[0] }, null);
+
+            negative.SetValue(textbox, "Red");
+
+            Assert.Equal("=Code.NegValColor(ME.Value,\"Red\",\"Blue\")", textbox.Descendants<TextRun>().Single().Style.GetProperty("Color"));
+        }
+
+        [Fact]
         public void PrintHostExportsTheInvoiceAsPdfThroughThePrintHelperAndIrwDrucksPrintWorkItem()
         {
             // Job 20 from examples/PrintHost's start: the report Druck/Rechnung, whose RDL engine (IrwDruckWorkItem)
