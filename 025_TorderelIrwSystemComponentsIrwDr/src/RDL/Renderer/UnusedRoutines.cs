@@ -719,7 +719,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Renderer
                     pos = 0;
                 }
                 // Null means that no soft break exists between startcp and the hit position.
-                if (!isSoftBreak(pos))
+                if (pos < startcp || !isSoftBreak(pos))
                     return null;
             }
 
