@@ -51,7 +51,10 @@ namespace Torderel.Irw.SystemComponents.Reports.Interface
 		public ReportBausteineList(IDataObjectsContext context) 
 			: base("ReportBausteine", context ?? SpecificDataObjectsContext, true)
 		{
-			SpecificDataObjectsContext = context;
+			if (context != null)
+			{
+				SpecificDataObjectsContext = context;
+			}
 		}
 		/// <summary>Constructs a <code>ReportBausteineList</code> with a <code>DataTable</code> as content</summary>
 		private ReportBausteineList(DataTable data) : base("ReportBausteine", SpecificDataObjectsContext, data)
