@@ -290,6 +290,59 @@ namespace Irw.Tests
         }
 
         [Fact]
+        public void TheTextEditorKeepsTheTextboxWhenItIsParsedAndJoinsTwoParagraphsWhenTheParagraphEndIsDeleted()
+        {
+            // The designer's text editor parses an RDL textbox on every repaint; the textbox stays as it is.
+            var report = Load(Rdl2008);
+            var textbox = report.Descendants<Textbox>().First();
+            TextRun run = textbox.Descendants<TextRun>().First();
+            run.Text = "Sehr geehrte Damen und Herren\n\n";
+            var buffer = Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls.TexteditBufferRDL.Create(textbox);
+            buffer.Parse(new Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls.Textedit2Renderer { Base = new RendererVertical() });
+            buffer.Parse(new Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls.Textedit2Renderer { Base = new RendererVertical() });
+            Assert.Equal("Sehr geehrte Damen und Herren\n\n", run.Text);
+
+            // The block editor: deleting the end of the first paragraph joins it with the next one.
+            var html = Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls.TexteditBufferHtmlTagSoup.Create("<p>Sehr</p><p>geehrte</p>");
+            int length = html.GetTextLength();
+            html.Delete(4, 1);
+            Assert.Equal(length - 1, html.GetTextLength());
+            Assert.StartsWith("Sehrgeehrte", new string(html.GetPureText().ToArray()));
+        }
+
+        [Fact]
+        public void TwoTextboxesAddedToAReportGetDifferentNames()
+        {
+            // The designer's tool panel creates each new item this way and adds it to the report.
+            var report = Load(Rdl2008);
+            ReportItem first = ReportCreator.CreateElement(report, "Textfeld");
+            report.Body.ReportItems.Add(first);
+            ReportItem second = ReportCreator.CreateElement(report, "Textfeld");
+            Assert.NotEqual(first.Name, second.Name);
+        }
+
+        [Fact]
+        public void AParagraphNarrowerThanOneCharacterIsLaidOutOneCharacterALine()
+        {
+            using (var page = new Bitmap(100, 100))
+            using (Graphics graphics = Graphics.FromImage(page))
+            {
+                var renderer = new Renderer(graphics);
+                var paragraph = new RendererParagraph();
+                paragraph.Add(new RendererRun { Text = "Mahnung", SizeInPoint = 12 });
+                var layout = System.Threading.Tasks.Task.Run(() =>
+                {
+                    using (renderer.Using("IrwDruckTests"))
+                    {
+                        paragraph.Prepare(renderer, new PointF(0, 0), new SizeF(0.5f, 100));
+                    }
+                });
+                Assert.True(layout.Wait(TimeSpan.FromSeconds(20)), "the layout of the paragraph does not end");
+                Assert.True(paragraph.Size.Height > 0);
+            }
+        }
+
+        [Fact]
         public void PrintHostExportsTheInvoiceAsPdfThroughThePrintHelperAndIrwDrucksPrintWorkItem()
         {
             // Job 20 from examples/PrintHost's start: the report Druck/Rechnung, whose RDL engine (IrwDruckWorkItem)
