@@ -72,9 +72,9 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Model
         /// </summary>
         public MapMember MapMemberNested
         {
-            // Reads the child named MapMemberNested but wraps it as a MapMember.
-            get { return (MapMember)GetProperty("MapMemberNested", typeof(MapMember)); }
-            set { this.SetProperty("MapMemberNested", value); }
+            // Reads and writes the child under the element name MapMember.
+            get { return (MapMember)GetProperty("MapMember", typeof(MapMember)); }
+            set { this.SetProperty("MapMember", value); }
         }
 
         /// <summary>
