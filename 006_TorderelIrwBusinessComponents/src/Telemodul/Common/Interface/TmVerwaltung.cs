@@ -335,12 +335,14 @@ namespace Torderel.Irw.BusinessComponents.Telemodul.Common.Interface
 		public TmVerwaltung(IDataObjectsContext context)
 			: this(true, context ?? SpecificDataObjectsContext)
 		{
-			SpecificDataObjectsContext = context;
+			if (context != null)
+				SpecificDataObjectsContext = context;
 		}
 		internal TmVerwaltung(bool createFromScratch, IDataObjectsContext context)
 			: base("TmVerwaltung", context ?? SpecificDataObjectsContext, createFromScratch)
 		{
-			SpecificDataObjectsContext = context;
+			if (context != null)
+				SpecificDataObjectsContext = context;
 		}
 
 		public TmVerwaltung(DataRow row): this(row, "TmVerwaltung", SpecificDataObjectsContext)
@@ -353,7 +355,8 @@ namespace Torderel.Irw.BusinessComponents.Telemodul.Common.Interface
 
 		public TmVerwaltung(DataRow row, string typeName, IDataObjectsContext context): base(row, typeName, context ?? SpecificDataObjectsContext)
 		{
-			SpecificDataObjectsContext = context;
+			if (context != null)
+				SpecificDataObjectsContext = context;
 		}
 		#endregion
 
