@@ -52,7 +52,8 @@ namespace Torderel.Irw.BusinessComponents.Telemodul.Common.Interface
         public TmVerwaltungList(IDataObjectsContext context)
             : base("TmVerwaltung", context ?? SpecificDataObjectsContext, true)
         {
-            SpecificDataObjectsContext = context;
+            if (context != null)
+                SpecificDataObjectsContext = context;
         }
 
         /// <summary>
