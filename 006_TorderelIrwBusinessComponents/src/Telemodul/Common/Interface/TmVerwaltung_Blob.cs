@@ -59,13 +59,14 @@ namespace Torderel.Irw.BusinessComponents.Telemodul.Common.Interface
 
 		/// <summary>Creates a new TmVerwaltung_Blob object with the specific data objects context.</summary>
 		[GeneratedCode("Cockpit", "")]
-        public TmVerwaltung_Blob(IDataObjectsContext context) : this(true, context ?? SpecificDataObjectsContext) { SpecificDataObjectsContext = context; }
+        public TmVerwaltung_Blob(IDataObjectsContext context) : this(true, context ?? SpecificDataObjectsContext) { if (context != null) SpecificDataObjectsContext = context; }
 
 		/// <summary>Creates a new TmVerwaltung_Blob object with initial values for all its properties  and with the specific data objects context.</summary>
 		[GeneratedCode("Cockpit", "")]
 		internal TmVerwaltung_Blob(bool createFromScratch, IDataObjectsContext context) : base("TmVerwaltung_Blob", context ?? SpecificDataObjectsContext, createFromScratch)
 		{
-		    SpecificDataObjectsContext = context;
+		    if (context != null)
+		    	SpecificDataObjectsContext = context;
 		}
 
         [GeneratedCode("Cockpit", "")]
@@ -77,7 +78,8 @@ namespace Torderel.Irw.BusinessComponents.Telemodul.Common.Interface
         [GeneratedCode("Cockpit", "")]
         public TmVerwaltung_Blob(System.Data.DataRow row, string typeName, IDataObjectsContext context) : base(row, typeName, context ?? SpecificDataObjectsContext)
 		{
-		    SpecificDataObjectsContext = context;
+		    if (context != null)
+		    	SpecificDataObjectsContext = context;
 		}
 
         [GeneratedCode("Cockpit", "")]
