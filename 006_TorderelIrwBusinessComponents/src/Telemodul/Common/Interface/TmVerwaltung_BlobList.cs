@@ -31,7 +31,8 @@ namespace Torderel.Irw.BusinessComponents.Telemodul.Common.Interface
 
         public TmVerwaltung_BlobList(IDataObjectsContext context) : base("TmVerwaltung_Blob", context ?? SpecificDataObjectsContext, true)
         {
-            SpecificDataObjectsContext = context;
+            if (context != null)
+                SpecificDataObjectsContext = context;
         }
 
         private TmVerwaltung_BlobList(DataTable data) : base("TmVerwaltung_Blob", SpecificDataObjectsContext, data)
