@@ -82,13 +82,15 @@ namespace Torderel.Irw.BusinessComponents.Telemodul.Common.Interface
 		/// </remarks>
 		public TmVerwaltung_PW(IDataObjectsContext context) : this(true, context ?? SpecificDataObjectsContext)
 		{
-			SpecificDataObjectsContext = context;
+			if (context != null)
+				SpecificDataObjectsContext = context;
 		}
 
 		internal TmVerwaltung_PW(bool createFromScratch, IDataObjectsContext context)
 		: base("TmVerwaltung_PW", context ?? SpecificDataObjectsContext, createFromScratch)
 		{
-			SpecificDataObjectsContext = context;
+			if (context != null)
+				SpecificDataObjectsContext = context;
 		}
 
 
@@ -113,7 +115,8 @@ namespace Torderel.Irw.BusinessComponents.Telemodul.Common.Interface
 		/// <param name="context">The context of the new Data Object.</param>
 		public TmVerwaltung_PW(DataRow row, string typeName, IDataObjectsContext context) : base(row, typeName, context ?? SpecificDataObjectsContext)
 		{
-			SpecificDataObjectsContext = context;
+			if (context != null)
+				SpecificDataObjectsContext = context;
 		}
 
 		/// <summary>
