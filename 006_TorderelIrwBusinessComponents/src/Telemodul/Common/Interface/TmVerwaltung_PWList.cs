@@ -38,7 +38,8 @@ namespace Torderel.Irw.BusinessComponents.Telemodul.Common.Interface
       public TmVerwaltung_PWList(IDataObjectsContext context)
          : base("TmVerwaltung_PW", context ?? SpecificDataObjectsContext, true)
       {
-         SpecificDataObjectsContext = context;
+         if (context != null)
+             SpecificDataObjectsContext = context;
       }
       /// <summary>
       /// Initializes a new instance of the <see cref="TmVerwaltung_PWList"/> class.
