@@ -75,7 +75,8 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Interface
 		internal PortionizedReaderPortion(bool createFromScratch, IDataObjectsContext context)
 			: base(/*Creation*/"PortionizedReaderPortion", context ?? SpecificDataObjectsContext, createFromScratch)
 		{
-			SpecificDataObjectsContext = context;
+			if (context != null)
+				SpecificDataObjectsContext = context;
 		}
 
 		/// <summary>
