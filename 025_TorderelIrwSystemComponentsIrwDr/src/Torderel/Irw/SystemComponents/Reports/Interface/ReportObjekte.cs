@@ -48,15 +48,15 @@ namespace Torderel.Irw.SystemComponents.Reports.Interface
 		// Erzeugung als leeres DataObjekt
 		public ReportObjekte() : this(true, SpecificDataObjectsContext) { }
 		//
-		public ReportObjekte(IDataObjectsContext context) : this(true, (context ?? SpecificDataObjectsContext)) { SpecificDataObjectsContext = context; }
+		public ReportObjekte(IDataObjectsContext context) : this(true, (context ?? SpecificDataObjectsContext)) { if (context != null) SpecificDataObjectsContext = context; }
 
 
-		internal ReportObjekte(bool createFromScratch, IDataObjectsContext context) : base("ReportObjekte", context ?? SpecificDataObjectsContext, createFromScratch) { SpecificDataObjectsContext = context; }
+		internal ReportObjekte(bool createFromScratch, IDataObjectsContext context) : base("ReportObjekte", context ?? SpecificDataObjectsContext, createFromScratch) { if (context != null) SpecificDataObjectsContext = context; }
 
 		// Erzeugen eines DataObjekt anhand einer Datenzeile
 		public ReportObjekte(DataRow row) : this(row, "ReportObjekte", SpecificDataObjectsContext) { }
 		public ReportObjekte(DataRow row, string typeName) : base(row, typeName, SpecificDataObjectsContext) { }
-		public ReportObjekte(DataRow row, string typeName, IDataObjectsContext context) : base(row, typeName, context ?? SpecificDataObjectsContext) { SpecificDataObjectsContext = context; }
+		public ReportObjekte(DataRow row, string typeName, IDataObjectsContext context) : base(row, typeName, context ?? SpecificDataObjectsContext) { if (context != null) SpecificDataObjectsContext = context; }
 
         // Deserial(ization)-Construktor
 		internal ReportObjekte(SerializationInfo info, StreamingContext context) : 
@@ -506,7 +506,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Interface
 		// Erzeugung als leere Datenliste
 		public ReportObjekteList() : base("ReportObjekte",  SpecificDataObjectsContext, true) {}
 		//
-		public ReportObjekteList(IDataObjectsContext context) : base("ReportObjekte", (context ?? SpecificDataObjectsContext), true) { SpecificDataObjectsContext = context; }
+		public ReportObjekteList(IDataObjectsContext context) : base("ReportObjekte", (context ?? SpecificDataObjectsContext), true) { if (context != null) SpecificDataObjectsContext = context; }
 
 		// Erzeugen einer Referenzliste anhand einer Datentabelle
 		private ReportObjekteList(DataTable data)
