@@ -128,7 +128,8 @@ using Torderel.Irw.Kernel;
         public PrintImage(IDataObjectsContext context)
             : this(true, context != null ? context : SpecificDataObjectsContext)
         {
-            SpecificDataObjectsContext = context;
+            if (context != null)
+                SpecificDataObjectsContext = context;
         }
 
         /// <summary>
@@ -164,7 +165,8 @@ using Torderel.Irw.Kernel;
         public PrintImage(DataRow row, string typeName, IDataObjectsContext context)
             : base(row, typeName, context != null ? context : SpecificDataObjectsContext)
         {
-            SpecificDataObjectsContext = context;
+            if (context != null)
+                SpecificDataObjectsContext = context;
         }
 
         /// <summary>
@@ -301,7 +303,8 @@ using Torderel.Irw.Kernel;
         public PrintImageList(IDataObjectsContext context)
             : base(PrintImageConstants.TypeName, context != null ? context : SpecificDataObjectsContext, true)
         {
-            SpecificDataObjectsContext = context;
+            if (context != null)
+                SpecificDataObjectsContext = context;
         }
 
         /// <summary>
