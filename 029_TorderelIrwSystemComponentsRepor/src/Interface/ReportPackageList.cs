@@ -49,7 +49,8 @@ namespace Torderel.Irw.SystemComponents.Reports.Interface
         public ReportPackageList(IDataObjectsContext context)
             : base("ReportPackage", context ?? SpecificDataObjectsContext, true)
         {
-            SpecificDataObjectsContext = context;
+            if (context != null)
+                SpecificDataObjectsContext = context;
         }
 
         /// <summary>
