@@ -23,16 +23,7 @@ namespace Irw.Tests
         {
             using (var host = new PrintHostRun())
             {
-                string data = host.Write("Buchungen.csv", "Artikel;Menge;Betrag", "Schrauben;10;5.50");
-                string script = host.Write("klick.sh",
-                    "mono \"" + Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../examples/PrintHost/bin/Debug/net48/PrintHost.exe")) +
-                    "\" -S report Fibu/Monatsauswertung \"" + data + "\" PassTo_PDFOnline \"" + Path.Combine(host.Directory, "out") + "\" Email=mandant@example.org &",
-                    "for i in $(seq 300); do V=$G; W=$(xdotool search --onlyvisible --name 'online bereitstellen' | head -1); G=\"$W $(xdotool getwindowgeometry $W)\"; [ -n \"$W\" ] && [ \"$G\" = \"$V\" ] && break; sleep 1; done",
-                    "xdotool windowraise $W; sleep 1; eval $(xdotool getwindowgeometry --shell $W)",
-                    "for n in 1 2 3; do xdotool mousemove --window $W $((WIDTH-186)) $((HEIGHT-27)) mousedown 1; sleep 0.15; xdotool mouseup 1; "
-                    + "for i in $(seq 10); do xdotool search --onlyvisible --name 'online bereitstellen' > /dev/null || break 2; sleep 1; done; done",
-                    "wait");
-                string output = host.RunScript(script, 300000);
+                string output = RunJob(host, "Email=mandant@example.org");
                 Assert.Contains("PassTo_PDFOnline Fibu/Monatsauswertung", output);
 
                 string paket = Path.Combine(host.Directory, "home", "Auswertungspakete_online", "0_0", "Fibu", "Monatsauswertung");
@@ -54,21 +45,30 @@ namespace Irw.Tests
         {
             using (var host = new PrintHostRun())
             {
-                string data = host.Write("Buchungen.csv", "Artikel;Menge;Betrag", "Schrauben;10;5.50");
-                string script = host.Write("klick.sh",
-                    "mono \"" + Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../examples/PrintHost/bin/Debug/net48/PrintHost.exe")) +
-                    "\" -S report Fibu/Monatsauswertung \"" + data + "\" PassTo_PDFOnline \"" + Path.Combine(host.Directory, "out") + "\" 'Email=buero&partner@example.org' &",
-                    "for i in $(seq 300); do V=$G; W=$(xdotool search --onlyvisible --name 'online bereitstellen' | head -1); G=\"$W $(xdotool getwindowgeometry $W)\"; [ -n \"$W\" ] && [ \"$G\" = \"$V\" ] && break; sleep 1; done",
-                    "xdotool windowraise $W; sleep 1; eval $(xdotool getwindowgeometry --shell $W)",
-                    "for n in 1 2 3; do xdotool mousemove --window $W $((WIDTH-186)) $((HEIGHT-27)) mousedown 1; sleep 0.15; xdotool mouseup 1; "
-                    + "for i in $(seq 10); do xdotool search --onlyvisible --name 'online bereitstellen' > /dev/null || break 2; sleep 1; done; done",
-                    "wait");
-                string output = host.RunScript(script, 300000);
+                string output = RunJob(host, "'Email=buero&partner@example.org'");
 
                 string paket = Path.Combine(host.Directory, "home", "Auswertungspakete_online", "0_0", "Fibu", "Monatsauswertung");
                 Assert.True(File.Exists(Path.Combine(paket, "PDFOnlineMail.xml")), output);
                 Assert.Contains("<emailTo>buero&amp;partner@example.org</emailTo>", File.ReadAllText(Path.Combine(paket, "PDFOnlineMail.xml")));
             }
+        }
+
+        /// <summary>
+        /// Runs the job on one booking with the address argument given (quoted for the shell where needed) and clicks "Nur
+        /// bereitstellen"; returns the example's output.
+        /// </summary>
+        private static string RunJob(PrintHostRun host, string email)
+        {
+            string data = host.Write("Buchungen.csv", "Artikel;Menge;Betrag", "Schrauben;10;5.50");
+            string script = host.Write("klick.sh",
+                "mono \"" + Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../examples/PrintHost/bin/Debug/net48/PrintHost.exe")) +
+                "\" -S report Fibu/Monatsauswertung \"" + data + "\" PassTo_PDFOnline \"" + Path.Combine(host.Directory, "out") + "\" " + email + " &",
+                "for i in $(seq 300); do V=$G; W=$(xdotool search --onlyvisible --name 'online bereitstellen' | head -1); G=\"$W $(xdotool getwindowgeometry $W)\"; [ -n \"$W\" ] && [ \"$G\" = \"$V\" ] && break; sleep 1; done",
+                "xdotool windowraise $W; sleep 1; eval $(xdotool getwindowgeometry --shell $W)",
+                "for n in 1 2 3; do xdotool mousemove --window $W $((WIDTH-186)) $((HEIGHT-27)) mousedown 1; sleep 0.15; xdotool mouseup 1; "
+                + "for i in $(seq 10); do xdotool search --onlyvisible --name 'online bereitstellen' > /dev/null || break 2; sleep 1; done; done",
+                "wait");
+            return host.RunScript(script, 300000);
         }
     }
 }

@@ -125,19 +125,9 @@ namespace Irw.Tests
             Type issuesType = program.GetType("Torderel.Irw.Windows.Help.RuntimeDesigner.HelpDataIssues", true);
             Type linkTypes = program.GetType("Torderel.Irw.Windows.Help.RuntimeDesigner.HelpLinkTypes", true);
 
-            var workItem = new Torderel.Framework.PresentationModel.UIWorkItem();
-            var helpManager = new HelpManager();
-            workItem.RootWorkItem.Services.Add<IHelpManager>(helpManager);
-            var catalog = new Torderel.Framework.Collections.TypeCatalog();
-            catalog.RegisterAssembly(typeof(HelpManager).Assembly);
-            workItem.RootWorkItem.Services.Add<Torderel.Framework.Collections.ITypeCatalog>(catalog);
-
-            var top = new Form { Name = "Kundenstamm" };
-            var textBox = new TextBox { Name = "textBoxName" };
-            top.Controls.Add(textBox);
+            object issues = NewHelpDataIssues(issuesType, out _, out HelpManager helpManager, out Form top, out TextBox textBox);
 
             // as the designer does it: a help info for the control, a new link, the link's reference
-            object issues = Activator.CreateInstance(issuesType, workItem, top, null);
             var created = (IHelpInfo)issuesType.GetMethod("CreateNewHelpInfo").Invoke(issues, new object[] { top, textBox });
             var link = (IHelpLink)issuesType.GetMethod("CreateNewHelpLink").Invoke(
                 issues, new object[] { top, textBox, Enum.Parse(linkTypes, "Html"), helpManager.HelpDataHandlers[0].Key });
@@ -164,19 +154,9 @@ namespace Irw.Tests
             Type linkTypes = program.GetType("Torderel.Irw.Windows.Help.RuntimeDesigner.HelpLinkTypes", true);
             Type formType = program.GetType("Torderel.Irw.Windows.Help.RuntimeDesigner.DeadHelpStateLinkRefsForm", true);
 
-            var workItem = new Torderel.Framework.PresentationModel.UIWorkItem();
-            var helpManager = new HelpManager();
-            workItem.RootWorkItem.Services.Add<IHelpManager>(helpManager);
-            var catalog = new Torderel.Framework.Collections.TypeCatalog();
-            catalog.RegisterAssembly(typeof(HelpManager).Assembly);
-            workItem.RootWorkItem.Services.Add<Torderel.Framework.Collections.ITypeCatalog>(catalog);
-
-            var top = new Form { Name = "Kundenstamm" };
-            var textBox = new TextBox { Name = "textBoxName" };
-            top.Controls.Add(textBox);
+            object issues = NewHelpDataIssues(issuesType, out var workItem, out HelpManager helpManager, out Form top, out TextBox textBox);
 
             // a state link ref whose help link was removed from the help data: a dead one
-            object issues = Activator.CreateInstance(issuesType, workItem, top, null);
             var info = (IHelpInfo)issuesType.GetMethod("CreateNewHelpInfo").Invoke(issues, new object[] { top, textBox });
             IHelpDataHandler handler = helpManager.HelpDataHandlers[0];
             var link = (IHelpLink)issuesType.GetMethod("CreateNewHelpLink").Invoke(
@@ -194,6 +174,27 @@ namespace Irw.Tests
                 Assert.DoesNotContain(linkRef, info.HelpLinkRefs);
                 Assert.True((bool)formType.GetProperty("Modified").GetValue(form, null));
             }
+        }
+
+        /// <summary>
+        /// The help designer's data issues (038 HelpDataIssues) on a form "Kundenstamm" with the text box "textBoxName", in a
+        /// work item whose root holds the help manager and a type catalog of the help's assembly.
+        /// </summary>
+        private static object NewHelpDataIssues(Type issuesType, out Torderel.Framework.PresentationModel.UIWorkItem workItem,
+            out HelpManager helpManager, out Form top, out TextBox textBox)
+        {
+            workItem = new Torderel.Framework.PresentationModel.UIWorkItem();
+            helpManager = new HelpManager();
+            workItem.RootWorkItem.Services.Add<IHelpManager>(helpManager);
+            var catalog = new Torderel.Framework.Collections.TypeCatalog();
+            catalog.RegisterAssembly(typeof(HelpManager).Assembly);
+            workItem.RootWorkItem.Services.Add<Torderel.Framework.Collections.ITypeCatalog>(catalog);
+
+            top = new Form { Name = "Kundenstamm" };
+            textBox = new TextBox { Name = "textBoxName" };
+            top.Controls.Add(textBox);
+
+            return Activator.CreateInstance(issuesType, workItem, top, null);
         }
     }
 }

@@ -10,7 +10,6 @@ using System;
 using System.ComponentModel;
 using System.IO;
 using System.Reflection;
-using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Windows.Forms;
 using System.Xml.XPath;
@@ -187,32 +186,12 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
           {
             var buffer = System.Convert.FromBase64String( attr.Value );
             var formatter = new BinaryFormatter();
-            formatter.Binder = new SingleTypeBinder( outtype );
+            formatter.Binder = new Torderel.Irw.SystemComponents.Reports.Presentation.UIElementCreator.ExpectedTypeBinder( outtype );
             var stream = new MemoryStream( buffer );
             value = formatter.Deserialize( stream );
           }
           
           return value != null;
-        }
-
-        private sealed class SingleTypeBinder : SerializationBinder
-        {
-          readonly Type allowed;
-
-          public SingleTypeBinder( Type allowed )
-          {
-            this.allowed = allowed;
-          }
-
-          public override Type BindToType( string assemblyName, string typeName )
-          {
-            // The property's type, a type derived from it, its element type and value types such as
-            // enums in its fields are bound; any other type in the graph is refused.
-            Type type = Type.GetType( typeName + ", " + assemblyName, false );
-            if( type != null && ( allowed.IsAssignableFrom( type ) || type == allowed.GetElementType() || type.IsValueType ) )
-              return type;
-            throw new SerializationException( typeName );
-          }
         }
 
     }

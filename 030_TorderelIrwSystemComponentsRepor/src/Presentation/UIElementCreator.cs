@@ -473,7 +473,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Presentation
             return (value != null);
         }
 
-        private sealed class ExpectedTypeBinder : System.Runtime.Serialization.SerializationBinder
+        internal sealed class ExpectedTypeBinder : System.Runtime.Serialization.SerializationBinder
         {
             private readonly Type m_ExpectedType;
 

@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Reflection;
 using System.Xml.XPath;
-using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using Torderel.Irw.SystemComponents.Reports.Kernel;
 using XPathTypeDescriptor = Torderel.Irw.SystemComponents.Reports.Kernel.XPathTypeDescriptor;
@@ -625,7 +624,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Presentation
       {
         byte[] temp = (byte[])Convert.FromBase64String(attr.Value);
         BinaryFormatter frm = new BinaryFormatter();
-        frm.Binder = new LoadValueBinder(outtype);
+        frm.Binder = new UIElementCreator.ExpectedTypeBinder(outtype);
         MemoryStream ms = new MemoryStream(temp);
         value = frm.Deserialize(ms);
       }
@@ -634,34 +633,6 @@ namespace Torderel.Irw.SystemComponents.Reports.Presentation
         return false;
 
       return true;
-    }
-    // -------------------------------------------------------------------------
-    internal sealed class LoadValueBinder : SerializationBinder
-    {
-      private readonly Type m_Type;
-
-      public LoadValueBinder(Type type)
-      {
-        this.m_Type = type;
-      }
-
-      public override Type BindToType(string assemblyName, string typeName)
-      {
-        Type t = Type.GetType(typeName + ", " + assemblyName, false);
-        if (this.IsAllowed(t))
-          return t;
-        throw new SerializationException("Type not permitted: " + typeName);
-      }
-
-      private bool IsAllowed(Type t)
-      {
-        if (t == null)
-          return false;
-        if (t.IsArray)
-          return this.IsAllowed(t.GetElementType());
-        return (t == this.m_Type) || t.IsPrimitive || t.IsEnum || (t == typeof(string))
-          || (t == typeof(decimal)) || (t == typeof(DateTime)) || (t == typeof(TimeSpan));
-      }
     }
     // -------------------------------------------------------------------------
     private void AddToTable(TableLayoutPanel table, Control c1, Control c2)

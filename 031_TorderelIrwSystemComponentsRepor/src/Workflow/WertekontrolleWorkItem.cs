@@ -553,13 +553,13 @@ namespace Torderel.Irw.SystemComponents.Reports.Workflow
 			}
 
 			// Binary deserialization runs on the attribute text for any serializable type that no
-			// converter produced; the binder admits only that type and simple ones (as XmlControl).
+			// converter produced; the binder admits only that type and simple ones (as UIElementCreator).
 			if (value == null && outtype.IsSerializable)
 			{
 				byte[] bvalue = Convert.FromBase64String(attr.Value);
 				System.Runtime.Serialization.Formatters.Binary.BinaryFormatter formatter
 					= new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
-				formatter.Binder = new Torderel.Irw.SystemComponents.Reports.Presentation.XmlControl.LoadValueBinder(outtype);
+				formatter.Binder = new Torderel.Irw.SystemComponents.Reports.Presentation.UIElementCreator.ExpectedTypeBinder(outtype);
 				MemoryStream ms = new MemoryStream(bvalue);
 				value = formatter.Deserialize(ms);
 			}
