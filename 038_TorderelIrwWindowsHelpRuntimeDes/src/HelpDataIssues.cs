@@ -246,7 +246,8 @@ namespace Torderel.Irw.Windows.Help.RuntimeDesigner
         {
             foreach (KeyValuePair<string, IHelpInfo> kvp in helpDataHandler.HelpInfos)
             {
-                if (kvp.Value.Key.StartsWith(oldHelpKey, StringComparison.Ordinal))
+                bool helpInfoKeyMatches = kvp.Value.Key.StartsWith(oldHelpKey, StringComparison.Ordinal);
+                if (helpInfoKeyMatches)
                 {
                     SetPropertyViaReflection(kvp.Value, "Key", kvp.Value.Key.Replace(oldHelpKey, newHelpKey));
                     helpKeyReplaced = true;
@@ -258,7 +259,7 @@ namespace Torderel.Irw.Windows.Help.RuntimeDesigner
                     {
                         // The test uses the entry's key, so every link reference below an entry
                         // whose key starts with the old key is re-keyed.
-                        if (kvp.Value.Key.StartsWith(oldHelpKey, StringComparison.Ordinal))
+                        if (helpInfoKeyMatches)
                         {
                             SetFieldViaReflection(helpLinkRef, "key", helpLinkRef.Key.Replace(oldHelpKey, newHelpKey));
                             helpKeyReplaced = true;
