@@ -176,6 +176,34 @@ namespace Irw.Tests
             }
         }
 
+        [Fact]
+        public void HelpLinkAssignmentsOpenOnAllForAnUnknownHandlerKey()
+        {
+            Assembly program = typeof(GridListBrowserExtensions).Assembly;
+            Type issuesType = program.GetType("Torderel.Irw.Windows.Help.RuntimeDesigner.HelpDataIssues", true);
+            Type linkTypes = program.GetType("Torderel.Irw.Windows.Help.RuntimeDesigner.HelpLinkTypes", true);
+            Type formType = program.GetType("Torderel.Irw.Windows.Help.RuntimeDesigner.HelpLinkAssignmentsForm", true);
+
+            object issues = NewHelpDataIssues(issuesType, out var workItem, out HelpManager helpManager, out Form top, out TextBox textBox);
+            issuesType.GetMethod("CreateNewHelpLink").Invoke(
+                issues, new object[] { top, textBox, Enum.Parse(linkTypes, "Html"), helpManager.HelpDataHandlers[0].Key });
+
+            using (var form = (Form)Activator.CreateInstance(formType, issues, workItem, top, textBox))
+            {
+                // the designer's default handler is one that no longer exists
+                formType.GetProperty("InitialHelpDataHandlerKey").SetValue(form, "Entfernt", null);
+                form.Show();
+
+                Assert.Equal(0, ((ComboBox)Field(form, "comboBoxHelpDataHandlers")).SelectedIndex);
+                Assert.Single(((ExtendedGrid)Field(form, "extendedGridHelpLinks")).GetRows());
+            }
+        }
+
+        private static object Field(object form, string name)
+        {
+            return form.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+        }
+
         /// <summary>
         /// The help designer's data issues (038 HelpDataIssues) on a form "Kundenstamm" with the text box "textBoxName", in a
         /// work item whose root holds the help manager and a type catalog of the help's assembly.

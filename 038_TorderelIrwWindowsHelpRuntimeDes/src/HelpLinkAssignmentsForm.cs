@@ -222,7 +222,7 @@ namespace Torderel.Irw.Windows.Help.RuntimeDesigner
             }
 
             // With no initial key, index 0 ("All") is selected. Otherwise the entry is chosen by
-            // matching its text, and with no match the selection stays unset.
+            // matching its text, and with no match index 0 ("All") is selected.
             if (string.IsNullOrEmpty(this.initialHelpDataHandlerKey))
             {
                 this.comboBoxHelpDataHandlers.SelectedIndex = 0;
@@ -237,6 +237,11 @@ namespace Torderel.Irw.Windows.Help.RuntimeDesigner
                         // that exact text.
                         this.comboBoxHelpDataHandlers.Text = this.initialHelpDataHandlerKey;
                     }
+                }
+
+                if (this.comboBoxHelpDataHandlers.SelectedIndex < 0)
+                {
+                    this.comboBoxHelpDataHandlers.SelectedIndex = 0;
                 }
             }
         }
@@ -378,7 +383,7 @@ namespace Torderel.Irw.Windows.Help.RuntimeDesigner
                 propertyName,
                 System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
 
-            return (mi != null) ? mi.GetValue(obj, null).ToString() : string.Empty;
+            return (mi != null) ? (mi.GetValue(obj, null) ?? string.Empty).ToString() : string.Empty;
         }
 
         private static string GetStringAfterLastDot(string helpKey)
