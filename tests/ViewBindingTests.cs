@@ -199,6 +199,37 @@ namespace Irw.Tests
             }
         }
 
+        [Fact]
+        public void DeleteFromTheStateGridsContextMenuDeletesTheStateLinkRef()
+        {
+            Assembly program = typeof(GridListBrowserExtensions).Assembly;
+            Type issuesType = program.GetType("Torderel.Irw.Windows.Help.RuntimeDesigner.HelpDataIssues", true);
+            Type linkTypes = program.GetType("Torderel.Irw.Windows.Help.RuntimeDesigner.HelpLinkTypes", true);
+            Type formType = program.GetType("Torderel.Irw.Windows.Help.RuntimeDesigner.HelpLinkManagementForm", true);
+
+            object issues = NewHelpDataIssues(issuesType, out var workItem, out HelpManager helpManager, out Form top, out TextBox textBox);
+            var info = (IHelpInfo)issuesType.GetMethod("CreateNewHelpInfo").Invoke(issues, new object[] { top, textBox });
+            var link = (IHelpLink)issuesType.GetMethod("CreateNewHelpLink").Invoke(
+                issues, new object[] { top, textBox, Enum.Parse(linkTypes, "Html"), helpManager.HelpDataHandlers[0].Key });
+            IHelpLinkRef linkRef = info.AppendNewHelpLinkRef(link, HelpLinkPresentation.ActiveControl, true, true);
+            linkRef.AppendNewHelpStateLinkRef(new HelpState("Modus", "Ansicht", "Liste"), "Ansicht", "Liste", link);
+
+            using (var form = (Form)Activator.CreateInstance(formType, issues, workItem, top, textBox))
+            {
+                form.Show();
+                // the link, its reference and its state reference are selected when the form loads; the user
+                // right-clicks the state references and chooses delete
+                var stateGrid = (Control)Field(form, "extendedGridHelpStateLinkRefs");
+                System.Drawing.Point point = stateGrid.PointToScreen(new System.Drawing.Point(5, 5));
+                Message rightClick = Message.Create(stateGrid.Handle, 0x7B /* WM_CONTEXTMENU */, stateGrid.Handle, (IntPtr)((point.Y << 16) | point.X));
+                typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(stateGrid, new object[] { rightClick });
+                ((ToolStripItem)Field(form, "toolStripMenuItemDeleteHelpLinkRef")).PerformClick();
+
+                Assert.Empty(linkRef.HelpStateLinkRefs);
+                Assert.Contains(linkRef, info.HelpLinkRefs);
+            }
+        }
+
         private static object Field(object form, string name)
         {
             return form.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);

@@ -288,11 +288,10 @@ namespace Torderel.Irw.Windows.Help.RuntimeDesigner
                 }
                 else
                 {
-                    // When nothing is selected, the HelpLinkRefs grid loses its data source. The
-                    // Delete link for references is therefore hidden until another HelpLink is
-                    // selected.
+                    // With a multi-selection or a group row, only the property grid is cleared. The
+                    // HelpLinkRefs grid keeps its data source, so the Delete link acts on the
+                    // whole selection.
                     propertyGridHelpLinkRef.SelectedObject = null;
-                    extendedGridHelpLinkRefs.DataSource = null;
                 }
             }
             else
@@ -387,7 +386,14 @@ namespace Torderel.Irw.Windows.Help.RuntimeDesigner
         /// </summary>
         private void ToolStripMenuItemDeleteHelpLinkRefClick(object sender, System.EventArgs e)
         {
-            DeleteSelectedHelpLinkRefs();
+            if (contextMenuStripHelpLinkRefs.SourceControl == extendedGridHelpStateLinkRefs)
+            {
+                DeleteSelectedHelpStateLinkRefs();
+            }
+            else
+            {
+                DeleteSelectedHelpLinkRefs();
+            }
         }
 
         /// <summary>
@@ -457,8 +463,8 @@ namespace Torderel.Irw.Windows.Help.RuntimeDesigner
             {
                 comboBoxHelpDataHandlers.Items.Add(helpDataHandler.Key);
             }
-            // With no initial key, index 0 ("All") is selected. With a key that matches no entry,
-            // nothing is selected here.
+            // With no initial key, or with a key that matches no entry, index 0 ("All") is
+            // selected.
             if (String.IsNullOrEmpty(initialHelpDataHandlerKey))
             {
                 comboBoxHelpDataHandlers.SelectedIndex = 0;
@@ -474,6 +480,10 @@ namespace Torderel.Irw.Windows.Help.RuntimeDesigner
                         // it a second time.
                         comboBoxHelpDataHandlers.Text = initialHelpDataHandlerKey;
                     }
+                }
+                if (comboBoxHelpDataHandlers.SelectedIndex < 0)
+                {
+                    comboBoxHelpDataHandlers.SelectedIndex = 0;
                 }
             }
         }
