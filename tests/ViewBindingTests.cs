@@ -230,6 +230,33 @@ namespace Irw.Tests
             }
         }
 
+        [Fact]
+        public void EditingAHelpLinkRefUpdatesItsRow()
+        {
+            Assembly program = typeof(GridListBrowserExtensions).Assembly;
+            Type issuesType = program.GetType("Torderel.Irw.Windows.Help.RuntimeDesigner.HelpDataIssues", true);
+            Type linkTypes = program.GetType("Torderel.Irw.Windows.Help.RuntimeDesigner.HelpLinkTypes", true);
+            Type formType = program.GetType("Torderel.Irw.Windows.Help.RuntimeDesigner.HelpLinkRefAssignmentsForm", true);
+
+            object issues = NewHelpDataIssues(issuesType, out var workItem, out HelpManager helpManager, out Form top, out TextBox textBox);
+            var info = (IHelpInfo)issuesType.GetMethod("CreateNewHelpInfo").Invoke(issues, new object[] { top, textBox });
+            var link = (IHelpLink)issuesType.GetMethod("CreateNewHelpLink").Invoke(
+                issues, new object[] { top, textBox, Enum.Parse(linkTypes, "Html"), helpManager.HelpDataHandlers[0].Key });
+            IHelpLinkRef linkRef = info.AppendNewHelpLinkRef(link, HelpLinkPresentation.ActiveControl, true, true);
+
+            using (var form = (Form)Activator.CreateInstance(formType, issues, workItem, top, textBox))
+            {
+                form.Show();
+                // the reference's row is selected when the form loads; the user changes its text in the property grid
+                linkRef.PresentationRef = "Kundenname";
+                formType.GetMethod("PropertyGridHelpLinkRefPropertyValueChanged", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, null });
+
+                var row = (DataRowView)((ExtendedGrid)Field(form, "extendedGridHelpLinkRefs")).GetRows().Single().BindedObject;
+                Assert.Equal("Kundenname", row["HelpLinkRefText"]);
+                Assert.True((bool)formType.GetProperty("Modified").GetValue(form, null));
+            }
+        }
+
         private static object Field(object form, string name)
         {
             return form.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);

@@ -153,7 +153,7 @@ namespace Torderel.Irw.Windows.Help.RuntimeDesigner
 						if (helpLinkRef != null)
 						{
 							drv[Properties.Resources.HelpLinkRefText] = helpLinkRef.PresentationRef;
-							drv[Properties.Resources.HelpLinkRefKey] = helpLinkRef.Key;
+							drv[Properties.Resources.HelpLinkRefKeyGrid] = helpLinkRef.Key;
 							Modified = true;
 						}
 
