@@ -312,13 +312,18 @@ namespace Torderel.Irw.Windows.Help.RuntimeDesigner
             {
                 foreach (var item in this.comboBoxHelpDataHandlers.Items)
                 {
-                    // Items are matched by exact string. If no item matches, nothing is selected.
+                    // Items are matched by exact string. If no item matches, "All" is selected below.
                     if (item.ToString() == this.initialHelpDataHandlerKey)
                     {
                         // Setting Text on a drop-down list selects the matching item, and that
                         // raises SelectedIndexChanged.
                         this.comboBoxHelpDataHandlers.Text = this.initialHelpDataHandlerKey;
                     }
+                }
+
+                if (this.comboBoxHelpDataHandlers.SelectedIndex < 0)
+                {
+                    this.comboBoxHelpDataHandlers.SelectedIndex = 0;
                 }
             }
         }
