@@ -312,7 +312,7 @@ namespace Torderel.Irw.Windows.Help.RuntimeDesigner
         {
             // If two keys differ only in ways the lookup ignores, or there are duplicate keys,
             // BaseGet returns the first match, so every such row shows the same value.
-            var value = getMethod.Invoke(nameObjectCollectionBaseObject, new object[] { keysEnumerator.Current.ToString() });
+            var value = getMethod.Invoke(nameObjectCollectionBaseObject, new object[] { keysEnumerator.Current as string });
             if (value != null)
             {
               dt.Rows.Add(keysEnumerator.Current, value, value.GetType().ToString());
@@ -321,7 +321,7 @@ namespace Torderel.Irw.Windows.Help.RuntimeDesigner
             {
               // For a null value the Value cell is left empty and the Type column shows the key's
               // type, not the value's.
-              dt.Rows.Add(keysEnumerator.Current, string.Empty, keysEnumerator.Current.GetType().ToString());
+              dt.Rows.Add(keysEnumerator.Current, string.Empty, keysEnumerator.Current == null ? string.Empty : keysEnumerator.Current.GetType().ToString());
             }
         }
         ds.Tables.Add(dt);
@@ -341,8 +341,8 @@ namespace Torderel.Irw.Windows.Help.RuntimeDesigner
         
         while(enumeratorObject.MoveNext())
         {
-          // A null Value makes GetType throw here.
-          dt.Rows.Add(enumeratorObject.Key.ToString(), enumeratorObject.Value,enumeratorObject.Value.GetType().ToString());
+          // A null Value leaves the Type cell empty.
+          dt.Rows.Add(enumeratorObject.Key.ToString(), enumeratorObject.Value, enumeratorObject.Value == null ? string.Empty : enumeratorObject.Value.GetType().ToString());
         }
         ds.Tables.Add(dt);
         this.extendedGrid.DataSource = ds;
@@ -361,8 +361,8 @@ namespace Torderel.Irw.Windows.Help.RuntimeDesigner
         dt.Columns.Add(Resources.Type, typeof(string));
         while(enumerator.MoveNext())
         {
-          // A null element makes GetType throw here.
-          dt.Rows.Add(enumerator.Current, enumerator.Current.GetType().ToString());
+          // A null element leaves the Type cell empty.
+          dt.Rows.Add(enumerator.Current, enumerator.Current == null ? string.Empty : enumerator.Current.GetType().ToString());
         }
         ds.Tables.Add(dt);
         this.extendedGrid.DataSource = ds;
