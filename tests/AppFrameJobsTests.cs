@@ -92,6 +92,17 @@ namespace Irw.Tests
         }
 
         /// <summary>
+        /// The help designer's switch pressed again after its handler dialog was cancelled: the designer opens (it
+        /// ended in "Cannot access a disposed object").
+        /// </summary>
+        [Fact]
+        public void TheHelpDesignerOpensAfterItsHandlerDialogWasCancelled()
+        {
+            Assert.Null(this.run.Failure);
+            Assert.True(this.run.HelpDesignerOpenedAfterCancel);
+        }
+
+        /// <summary>
         /// The overview's settings dialog ("Einstellungen Übersicht"): an entry removed with its second button leaves
         /// the dialog's own tree, and the entry after it is the one selected then.
         /// </summary>
@@ -225,6 +236,9 @@ namespace Irw.Tests
         public int SheetsAfterCloseAll = -1;
         public bool CockpitOpened;
         public bool HelpDesignerShown;
+        public bool HelpDesignerOpenedAfterCancel;
+        public int HelpOverlays;
+        public int HelpOverlaysAfterCancel = -1;
         public string[] SettingsAfterRemoval;
         public string SettingsSelectedAfterRemoval;
         public string[] SettingsAfterLastRemoval;
@@ -264,6 +278,26 @@ namespace Irw.Tests
                 this.steps.Enqueue(this.StartPage);
                 this.steps.Enqueue(() => this.Execute("Torderel.Irw.Questionmark.HilfedatenErfassen"));
                 this.steps.Enqueue(() => this.result.HelpDesignerShown = Controls(this.shell).Any(c => c.GetType().Name == "RuntimeDesignerSupportControl"));
+
+                // The designer's switch opens its handler dialog (modal: the steps after it run in its loop); cancelled,
+                // then the switch pressed again and the dialog confirmed, the designer opens; the switch closes it.
+                this.steps.Enqueue(() => this.shell.BeginInvoke((Action)(() => this.HelpSwitch().PerformClick())));
+                this.steps.Enqueue(() =>
+                {
+                    this.result.HelpOverlays = this.HelpOverlays();
+                    HelpDialogButton("Abbrechen").PerformClick();
+                });
+                this.steps.Enqueue(() => this.shell.BeginInvoke((Action)(() => this.HelpSwitch().PerformClick())));
+                this.steps.Enqueue(() => HelpDialogButton("OK").PerformClick());
+                this.steps.Enqueue(() =>
+                {
+                    this.result.HelpDesignerOpenedAfterCancel = Application.OpenForms.Cast<Form>().Any(f => f.Visible && f.GetType().Name == "RuntimeDesignerForm");
+                    this.result.HelpOverlaysAfterCancel = this.HelpOverlays();
+                    if (this.result.HelpDesignerOpenedAfterCancel)
+                    {
+                        this.HelpSwitch().PerformClick();
+                    }
+                });
                 this.steps.Enqueue(() => this.Execute("AppFrameHost.Kunden"));
                 this.steps.Enqueue(this.ListBrowser);
 
@@ -358,6 +392,22 @@ namespace Irw.Tests
                 this.timer.Stop();
                 this.shell.Close();
             }
+        }
+
+        private Button HelpSwitch()
+        {
+            return Controls(this.shell).OfType<Button>().Single(b => b.Name == "RuntimeDesignControlSwitcher");
+        }
+
+        private int HelpOverlays()
+        {
+            return Controls(this.shell).Count(c => c.GetType().Name == "TransparentControl");
+        }
+
+        private static Button HelpDialogButton(string text)
+        {
+            Form dialog = Application.OpenForms.Cast<Form>().Single(f => f.Visible && f.GetType().Name == "HelpDataHandlerSelectForm");
+            return dialog.Controls.OfType<Button>().Single(b => b.Text == text);
         }
 
         private static Form EditForm()

@@ -66,7 +66,7 @@ namespace Torderel.Irw.Windows.Help.RuntimeDesigner
                 this.runtimeDesignControl.Click += this.RuntimeDesignControlClick;
 
                 // Location and parent changes are followed for every control, including the parent
-                // itself. Reset does not detach these handlers.
+                // itself. Reset detaches these handlers.
                 control.ParentChanged += this.ControlParentChanged;
                 control.LocationChanged += this.ControlLocationChanged;
             }
@@ -77,7 +77,7 @@ namespace Torderel.Irw.Windows.Help.RuntimeDesigner
                 FrameworkException wrappedException = new FrameworkException(ex.Message, ex);
                 // The control's name is read before the try block so the wrapped exception can
                 // still be keyed by it if setup fails part way.
-                wrappedException.Data.Add(controlName, this.originalControl);
+                wrappedException.Data.Add(controlName, control.GetType().FullName);
                 throw wrappedException;
             }
         }
@@ -108,12 +108,14 @@ namespace Torderel.Irw.Windows.Help.RuntimeDesigner
                 // The overlay is removed from whatever parent it has at this point, not
                 // necessarily this.parent.
                 this.runtimeDesignControl.Parent.Controls.Remove(this.runtimeDesignControl);
-                this.runtimeDesignerForm.Dispose();
+                this.runtimeDesignControl.Dispose();
             }
 
             //unbind events
             this.originalControl.SizeChanged -= this.OriginalControlSizeChanged;
             this.originalControl.VisibleChanged -= this.OriginalControlVisibleChanged;
+            this.originalControl.ParentChanged -= this.ControlParentChanged;
+            this.originalControl.LocationChanged -= this.ControlLocationChanged;
         }
 
         private void OriginalControlVisibleChanged(object sender, EventArgs e)
