@@ -103,6 +103,17 @@ namespace Irw.Tests
         }
 
         /// <summary>
+        /// The help designer opened again after its handler dialog was cancelled puts one overlay on a control, as the
+        /// first time (it put two).
+        /// </summary>
+        [Fact]
+        public void TheHelpDesignerKeepsOneOverlayAControlAfterItsHandlerDialogWasCancelled()
+        {
+            Assert.Null(this.run.Failure);
+            Assert.Equal(this.run.HelpOverlays, this.run.HelpOverlaysAfterCancel);
+        }
+
+        /// <summary>
         /// The overview's settings dialog ("Einstellungen Übersicht"): an entry removed with its second button leaves
         /// the dialog's own tree, and the entry after it is the one selected then.
         /// </summary>

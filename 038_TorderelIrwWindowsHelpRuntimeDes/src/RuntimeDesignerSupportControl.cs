@@ -402,6 +402,7 @@ namespace Torderel.Irw.Windows.Help.RuntimeDesigner
 			}
 			else
 			{
+				controls.Clear();
 				RegisterControl(topControl);
 				Activate(true);
 			}
