@@ -158,7 +158,7 @@ namespace Torderel.Irw.Windows.Help.RuntimeDesigner
 
 					if (action.Target != null)
 					{
-						showTarget = action.Target.ActionContext.ActionContextLevel.Key;
+						showTarget = action.Target.ActionContext != null ? action.Target.ActionContext.ActionContextLevel.Key : showTarget;
 
 						if (action.Target.ActionContext != null &&
 							!ActionContextExists(action.Target.ActionContext) &&
@@ -170,7 +170,7 @@ namespace Torderel.Irw.Windows.Help.RuntimeDesigner
 
 					if (action.Status != null)
 					{
-						showStatus = action.Status.ActionContext.ActionContextLevel.Key;
+						showStatus = action.Status.ActionContext != null ? action.Status.ActionContext.ActionContextLevel.Key : showStatus;
 
 						if (action.Status.ActionContext != null &&
 							!ActionContextExists(action.Status.ActionContext) &&
