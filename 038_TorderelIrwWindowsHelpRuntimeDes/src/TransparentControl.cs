@@ -82,10 +82,10 @@ namespace Torderel.Irw.Windows.Help.RuntimeDesigner
                 var p = new Pen(Color.DarkBlue, 7);
                 try
                 {
-					Graphics.FromHwnd(Handle).DrawRectangle(p, ClientRectangle);
+					e.Graphics.DrawRectangle(p, ClientRectangle);
                     if (!string.IsNullOrEmpty(controlName))
                     {
-						Graphics.FromHwnd(Handle).DrawString(controlName, font, Brushes.DarkBlue, simpleTextLocation);
+						e.Graphics.DrawString(controlName, font, Brushes.DarkBlue, simpleTextLocation);
                     }
                 }
                 finally
@@ -99,10 +99,10 @@ namespace Torderel.Irw.Windows.Help.RuntimeDesigner
                 var p = new Pen(Color.Blue, 4);
                 try
                 {
-					Graphics.FromHwnd(Handle).DrawRectangle(p, ClientRectangle);
+					e.Graphics.DrawRectangle(p, ClientRectangle);
                     if (!string.IsNullOrEmpty(controlName))
                     {
-						Graphics.FromHwnd(Handle).DrawString(controlName, font, Brushes.Blue, simpleTextLocation);
+						e.Graphics.DrawString(controlName, font, Brushes.Blue, simpleTextLocation);
                     }
                    
                 }
@@ -117,10 +117,10 @@ namespace Torderel.Irw.Windows.Help.RuntimeDesigner
                 var p = new Pen(Color.Cyan, 4);
                 try
                 {
-					Graphics.FromHwnd(Handle).DrawRectangle(p, ClientRectangle);
+					e.Graphics.DrawRectangle(p, ClientRectangle);
                     if (!string.IsNullOrEmpty(controlName))
                     {
-						Graphics.FromHwnd(Handle).DrawString(controlName, font, Brushes.Cyan, simpleTextLocation);
+						e.Graphics.DrawString(controlName, font, Brushes.Cyan, simpleTextLocation);
                     }
                 }
                 finally
@@ -135,10 +135,10 @@ namespace Torderel.Irw.Windows.Help.RuntimeDesigner
                 var p = new Pen(Color.DarkBlue, 7);
                 try
                 {
-					Graphics.FromHwnd(Handle).DrawRectangle(p, ClientRectangle);
+					e.Graphics.DrawRectangle(p, ClientRectangle);
                     if (!string.IsNullOrEmpty(controlName))
                     {
-						Graphics.FromHwnd(Handle).DrawString(controlName, font, Brushes.DarkBlue, simpleTextLocation);
+						e.Graphics.DrawString(controlName, font, Brushes.DarkBlue, simpleTextLocation);
                     }
                 }
                 finally
