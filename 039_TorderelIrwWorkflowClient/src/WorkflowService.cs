@@ -318,7 +318,7 @@ namespace Torderel.Irw.Workflow.Client
             // Each subscription gets its own observer. It consumes topic messages and republishes
             // them as Activity updates.
             var observer = new WorkflowObserver(this);
-            observable.Subscribe(observer);
+            observer.subscribe = () => observable.Subscribe(observer);
 
             return observer;
         }
@@ -531,6 +531,10 @@ namespace Torderel.Irw.Workflow.Client
                 lock (this.observers)
                 {
                     this.observers.Add(obs);
+                    if (this.upstream == null && this.subscribe != null)
+                    {
+                        this.upstream = this.subscribe();
+                    }
                 }
 
                 // Disposing removes one occurrence of the observer. An observer subscribed twice
@@ -540,6 +544,11 @@ namespace Torderel.Irw.Workflow.Client
                     lock (this.observers)
                     {
                         this.observers.Remove(obs);
+                        if (this.observers.Count == 0 && this.upstream != null)
+                        {
+                            this.upstream.Dispose();
+                            this.upstream = null;
+                        }
                     }
                 });
             }
@@ -550,6 +559,10 @@ namespace Torderel.Irw.Workflow.Client
                     RegexOptions.Compiled);
 
             private readonly IWorkflowService parent;
+
+            internal Func<IDisposable> subscribe;
+
+            private IDisposable upstream;
 
             private readonly System.Collections.Generic.List<IObserver<Activity>> observers = new System.Collections.Generic.List<IObserver<Activity>>();
         }
