@@ -81,8 +81,7 @@ namespace Torderel.Irw.Workflow
         }
 
         /// <summary>
-        /// Returns the wrapper's shared connection, opening it only when closed or broken; callers
-        /// dispose it in a using block, so the next call must reopen it.
+        /// Returns a new connection from the wrapper, opened; callers dispose it in a using block.
         /// </summary>
         private SqlConnection GetConnectionAndOpen()
         {
@@ -364,9 +363,8 @@ namespace Torderel.Irw.Workflow
                 using (var conn = GetConnectionAndOpen())
                 using (var cmd = conn.CreateCommand())
                 {
-                    // Contains reuses the same shared connection and disposes it, so
-                    // GetConnectionAndOpen must reopen it; the command object keeps working
-                    // because ExecuteNonQuery opens nothing itself.
+                    // Contains uses its own connection and disposes only that one, so this
+                    // command's connection stays open for ExecuteNonQuery.
                     cmd.CommandText = this.Contains(token) ? UpdateXmlCommand : InsertCommand;
                     cmd.Parameters.Add(new SqlParameter("@id", System.Data.SqlDbType.UniqueIdentifier) { Value = Guid.Parse(token) });
                     StringBuilder sb = new StringBuilder();
