@@ -133,6 +133,12 @@ namespace Torderel.Irw.Workflow
         {
             lock (futureOps)
             {
+                // A step put back by Wait keeps the token it ran with; a new operation takes its
+                // workflow's, so cancelling the workflow drops it too.
+                if (!op.CancellationToken.CanBeCanceled)
+                {
+                    op.CancellationToken = cancellationTokens.GetOrAdd(op.Activity.Workflow, w => new CancellationTokenSource()).Token;
+                }
                 futureOps.Add(Tuple.Create(DateTime.UtcNow.Add(time), op));
             }
         }
