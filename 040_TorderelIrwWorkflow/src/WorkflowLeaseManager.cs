@@ -42,18 +42,24 @@ namespace Torderel.Irw.Workflow
             this.readerWriterLock.AcquireReaderLock(Timeout);
 
             // Resolvers are called while the reader lock is held. Register and Unregister block
-            // until the loop ends. An exception from a resolver leaves the reader lock unreleased.
-            foreach (var resolver in resolvers)
+            // until the loop ends. The reader lock is released even if a resolver throws.
+            try
             {
-                lease = resolver.AcquireLease(key);
-
-                if (lease.HasValue)
+                foreach (var resolver in resolvers)
                 {
-                    break;
+                    lease = resolver.AcquireLease(key);
+
+                    if (lease.HasValue)
+                    {
+                        break;
+                    }
                 }
             }
+            finally
+            {
+                this.readerWriterLock.ReleaseReaderLock();
+            }
 
-            this.readerWriterLock.ReleaseReaderLock();
             return lease;
         }
     }
