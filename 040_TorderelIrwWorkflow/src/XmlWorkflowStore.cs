@@ -101,16 +101,13 @@ namespace Torderel.Irw.Workflow
                     // The file is deleted only after its stream is closed; an open handle would
                     // block the delete.
                     bool corrupt = false;
+                    StoryboardItem item = null;
                     using (Stream stream = file.Open(FileMode.Open, FileAccess.Read))
                     {
                         try
                         {
                             var dataContractSerializer = new DataContractSerializer(typeof(StoryboardItem));
-                            var item = (StoryboardItem)dataContractSerializer.ReadObject(stream);
-                            if (compiled(item))
-                            {
-                                all.Add(item);
-                            }
+                            item = (StoryboardItem)dataContractSerializer.ReadObject(stream);
                         }
                         catch (Exception ex)
                         {
@@ -118,11 +115,15 @@ namespace Torderel.Irw.Workflow
                             corrupt = true;
                         }
                     }
-                    // A file that cannot be read or deserialized, or whose item makes the selector
-                    // throw, is deleted and skipped, so one bad file does not break the query.
+                    // A file that cannot be read or deserialized is deleted and skipped, so one bad
+                    // file does not break the query.
                     if (corrupt)
                     {
                         file.Delete();
+                    }
+                    else if (compiled(item))
+                    {
+                        all.Add(item);
                     }
                 }
                 tracing.Done();
