@@ -179,7 +179,13 @@ namespace Torderel.Irw.Workflow.ActivityModel
 
         public BusinessObject GetValue()
         {
-            var serializer = new DataContractSerializer(this.Type);
+            var type = this.Type;
+            if (type != null && !typeof(BusinessObject).IsAssignableFrom(type))
+            {
+                throw new InvalidCastException("The stored type is not a business object.");
+            }
+
+            var serializer = new DataContractSerializer(type);
             using (var sr = new StringReader(this.XmlData))
             using (var reader = new XmlTextReader(sr))
             {
