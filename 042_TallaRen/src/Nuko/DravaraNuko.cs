@@ -77,8 +77,13 @@ namespace Nuko
         public bool IsOBLocked(UInt32 berNr, UInt32 mdtNr, UInt32 wjBegin, UInt32 zmsdNr)
         {
             // Takes the year from a yyyymmdd-style number, e.g. 20230101 / 10000 = 2023. Zero
-            // stays zero. This call does not check DllExists, so it fails if the library is
-            // missing.
+            // stays zero. Without the library the period counts as locked, in line with the
+            // restrictive defaults of DoNukoCheck.
+            if (!DllExists)
+            {
+                return true;
+            }
+
             UInt16 jahr = (UInt16)((wjBegin > 0) ? (wjBegin / 10000) : 0);
 
             return OBLockNeeded(berNr, mdtNr, jahr, zmsdNr);
