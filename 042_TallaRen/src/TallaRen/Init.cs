@@ -230,9 +230,9 @@ namespace TallaRen
                 DataView childView = new DataView(DsSqlIni.DynamicView);
                 childView.RowFilter = DsSqlIni.DynamicView.FatherViewDynColumn.ColumnName + " = " + rowDynView.Id;
 
-                // The index loop runs over a live filtered view while rows are being removed from
-                // it.
-                for (int i = 0; i < childView.Count; i++)
+                // The index loop runs backwards over a live filtered view, which shrinks as rows are
+                // removed from it.
+                for (int i = childView.Count - 1; i >= 0; i--)
                 {
                     SqlIni.DynamicViewRow rowChildDynView = (SqlIni.DynamicViewRow)childView[i].Row;
                     DsSqlIni.DynamicView.RemoveDynamicViewRow(rowChildDynView);
