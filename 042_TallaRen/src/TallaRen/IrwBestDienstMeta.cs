@@ -173,7 +173,12 @@ namespace TallaRen
 			}
 
 			DataView v = TableContextTypes.DefaultView;
-			v.RowFilter = ColContextType + " = '" + type.ToString() + "'";
+			string filter = ColContextType + " = '" + type.ToString() + "'";
+			if ( contextFrom != null && contextFrom.Length > 0 )
+				filter += " AND " + ColContext + " >= '" + contextFrom + "'";
+			if ( contextTo != null && contextTo.Length > 0 )
+				filter += " AND " + ColContext + " <= '" + contextTo + "'";
+			v.RowFilter = filter;
 			v.Sort = ColContext + " ASC";
 
 			return v;
