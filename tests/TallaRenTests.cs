@@ -40,5 +40,13 @@ namespace Irw.Tests
             Assert.Equal(3, rows.TableRowsCount);
             Assert.Empty(Enumerable.Range(0, data.TraceTable.TableRowsCount).Where(i => Convert.ToInt32(data.TraceTable[i][TraceTable.ColErrNr]) != 0));
         }
+
+        [Fact]
+        public void AConsultantWithoutClientsShowsAnEmptyListEachTime()
+        {
+            var data = new DataManager(SqlStandIn.Shared.ConnectionString("Irw"), 99, -1, 20260101);
+            Assert.Equal(0, data.VerwaltI.GetMemberView().Count);
+            Assert.Equal(0, data.VerwaltI.GetMemberView().Count);
+        }
     }
 }

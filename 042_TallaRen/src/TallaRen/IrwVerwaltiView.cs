@@ -74,10 +74,11 @@ namespace TallaRen
 
 			if ( helpTable.Rows.Count == 0 )
 			{
-				helpTable.Columns.Add(new DataColumn(ColBNr, Type.GetType("System.Int64")));
-				if ( DesiredView.ClientMemberView == desiredView || DesiredView.ClientMemberYearView == desiredView )
+				if ( !helpTable.Columns.Contains(ColBNr) )
+					helpTable.Columns.Add(new DataColumn(ColBNr, Type.GetType("System.Int64")));
+				if ( ( DesiredView.ClientMemberView == desiredView || DesiredView.ClientMemberYearView == desiredView ) && !helpTable.Columns.Contains(ColMNr) )
 					helpTable.Columns.Add(new DataColumn(ColMNr, Type.GetType("System.Int64")));
-				if ( DesiredView.ClientMemberYearView == desiredView )
+				if ( DesiredView.ClientMemberYearView == desiredView && !helpTable.Columns.Contains(ColWj) )
 					helpTable.Columns.Add(new DataColumn(ColWj, Type.GetType("System.Int64")));
 
 				DataView view = DtTable.DefaultView;
