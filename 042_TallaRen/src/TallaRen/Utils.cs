@@ -170,6 +170,10 @@ namespace TallaRen
             {
                 to++;
             }
+            if (to >= countOverall)
+            {
+                to = countOverall - 1;
+            }
 
             while (to < countOverall)
             {
