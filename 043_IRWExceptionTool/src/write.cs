@@ -98,7 +98,7 @@ namespace IRWExceptionTool
                         // string.GetHashCode is not guaranteed to stay the same across runtimes or
                         // processes, so dedupe between runs relies on it being stable.
                         sw.Write(test.GetHashCode().ToString() + seperator);
-                        if (CopyExceptionLogs.Value && !exception.ExceptionLogfile.StartsWith(ExceptionLogSubDir))
+                        if (CopyExceptionLogs == true && !exception.ExceptionLogfile.StartsWith(ExceptionLogSubDir))
                         {
                             test = CopyExceptionLogToResultDir(dirname, exception.ExceptionLogfile, exception.Datum, exception.Computername, exception.Username);
                         }
