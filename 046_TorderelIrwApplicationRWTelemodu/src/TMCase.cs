@@ -174,6 +174,8 @@ namespace Torderel.Irw.Application.RWTelemodulPro.Launcher
       x.Mandant = this.Mandant;
       x.Jahr = this.Jahr;
       x.SendMessage = this.SendMessage;
+      x.SendResult = this.SendResult;
+      x.UebermittlungsZaehler = this.UebermittlungsZaehler;
       x.VersandstatusAmpel = this.VersandstatusAmpel;
       return x;
     }
