@@ -390,7 +390,11 @@ namespace Torderel.Irw.Application.RWTelemodulPro.Launcher
             {
                 strReturn = "00555" + "*" + strName.Substring(0, strNameLaenge) + "*" + strBeruf.Substring(0, strBerufLaenge) + "*" + strTel.Substring(0, strTelLaenge) + "*" + strTel2.Substring(0, strTel2Laenge) + "*" + strNameMandant.Substring(0, strNameMLaenge);
             }
-            if (xmlDocumentTorderel.SelectNodes("/ERKLAERUNGS_UEBERMITTLUNG/PRUEFSATZ/Unternehmer").Count > 0 || xmlDocumentTorderel.SelectNodes("/ERKLAERUNGS_UEBERMITTLUNG/PRUEFSATZ/Berater").Count > 0 || xmlDocumentTorderel.SelectNodes("/ERKLAERUNGS_UEBERMITTLUNG/PRUEFSATZ/Mandant").Count > 0)
+            if (xmlDocumentTorderel == null)
+            {
+                strReturn = string.Empty;
+            }
+            else if (xmlDocumentTorderel.SelectNodes("/ERKLAERUNGS_UEBERMITTLUNG/PRUEFSATZ/Unternehmer").Count > 0 || xmlDocumentTorderel.SelectNodes("/ERKLAERUNGS_UEBERMITTLUNG/PRUEFSATZ/Berater").Count > 0 || xmlDocumentTorderel.SelectNodes("/ERKLAERUNGS_UEBERMITTLUNG/PRUEFSATZ/Mandant").Count > 0)
             {
                 strReturn = "00555";
             }
@@ -867,7 +871,10 @@ namespace Torderel.Irw.Application.RWTelemodulPro.Launcher
             string nodeLocalName = string.Empty;
             bool bTT = false;
             XmlNode tmpNode = null;
-            tmpNode = xmlDocumentTorderel.SelectSingleNode("/ERKLAERUNGS_UEBERMITTLUNG/INFO_DATEN/VERSANDSTATUS");
+            if (xmlDocumentTorderel != null)
+            {
+                tmpNode = xmlDocumentTorderel.SelectSingleNode("/ERKLAERUNGS_UEBERMITTLUNG/INFO_DATEN/VERSANDSTATUS");
+            }
 
             if (tmpNode != null)
             {
