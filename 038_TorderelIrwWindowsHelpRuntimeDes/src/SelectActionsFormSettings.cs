@@ -74,6 +74,7 @@ namespace Torderel.Irw.Windows.Help.RuntimeDesigner
                     catch
                     {
                         // Settings File ist evtl. kaputt -> Löschen
+                        settingsStream.Close();
                         settingsFile.Delete();
                     }
                 }
