@@ -336,7 +336,7 @@ namespace Torderel.Irw.Workflow.Client
                                                                                         "WST:/Torderel/Irw/Workflow/{0}",
                                                                                         "*"));
             var observer = new WorkflowObserver(this);
-            observable.Subscribe(observer);
+            observer.subscribe = () => observable.Subscribe(observer);
 
             return observer;
         }
@@ -531,7 +531,7 @@ namespace Torderel.Irw.Workflow.Client
                 lock (this.observers)
                 {
                     this.observers.Add(obs);
-                    if (this.upstream == null && this.subscribe != null)
+                    if (this.upstream == null)
                     {
                         this.upstream = this.subscribe();
                     }
