@@ -80,10 +80,12 @@ namespace TallaRen
 
 			if ( TableSelectionLists.Rows.Count == 0 )
 			{
-				TableSelectionLists.Columns.Add(new 
-					DataColumn(ColContext, Type.GetType("System.String")));
-				TableSelectionLists.Columns.Add(new 
-					DataColumn(ColSelectionList, Type.GetType("System.String")));
+				if ( !TableSelectionLists.Columns.Contains(ColContext) )
+					TableSelectionLists.Columns.Add(new 
+						DataColumn(ColContext, Type.GetType("System.String")));
+				if ( !TableSelectionLists.Columns.Contains(ColSelectionList) )
+					TableSelectionLists.Columns.Add(new 
+						DataColumn(ColSelectionList, Type.GetType("System.String")));
 
 
 				DataView view = DtTable.DefaultView;
@@ -142,10 +144,12 @@ namespace TallaRen
 
 			if ( TableContextTypes.Rows.Count == 0 )
 			{
-				TableContextTypes.Columns.Add(new 
-					DataColumn(ColContext, Type.GetType("System.String")));
-				TableContextTypes.Columns.Add(new 
-					DataColumn(ColContextType, Type.GetType("System.String")));
+				if ( !TableContextTypes.Columns.Contains(ColContext) )
+					TableContextTypes.Columns.Add(new 
+						DataColumn(ColContext, Type.GetType("System.String")));
+				if ( !TableContextTypes.Columns.Contains(ColContextType) )
+					TableContextTypes.Columns.Add(new 
+						DataColumn(ColContextType, Type.GetType("System.String")));
 
 
 				DataView view = DtTable.DefaultView;
@@ -191,12 +195,15 @@ namespace TallaRen
 
 			if ( TableContextSellistSelection.Rows.Count == 0 )
 			{
-				TableContextSellistSelection.Columns.Add(new 
-					DataColumn(ColContext, Type.GetType("System.String")));
-				TableContextSellistSelection.Columns.Add(new 
-					DataColumn(ColSelectionList, Type.GetType("System.String")));
-				TableContextSellistSelection.Columns.Add(new 
-					DataColumn(ColSelection, Type.GetType("System.String")));
+				if ( !TableContextSellistSelection.Columns.Contains(ColContext) )
+					TableContextSellistSelection.Columns.Add(new 
+						DataColumn(ColContext, Type.GetType("System.String")));
+				if ( !TableContextSellistSelection.Columns.Contains(ColSelectionList) )
+					TableContextSellistSelection.Columns.Add(new 
+						DataColumn(ColSelectionList, Type.GetType("System.String")));
+				if ( !TableContextSellistSelection.Columns.Contains(ColSelection) )
+					TableContextSellistSelection.Columns.Add(new 
+						DataColumn(ColSelection, Type.GetType("System.String")));
 
 				DataView view = DtTable.DefaultView;
 				view.RowFilter = ""; 
