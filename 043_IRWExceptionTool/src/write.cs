@@ -51,9 +51,9 @@ namespace IRWExceptionTool
                             // Column 6 is the file date text. It must parse as a date in the
                             // current culture, or the write throws.
                             DateTime fileDate = DateTime.Parse(row[6].ToString());
-                            // Throws if the flag is still null after reading the arguments and the
-                            // XML.
-                            if (CopyExceptionLogs.Value && !logFileName.StartsWith(ExceptionLogSubDir))
+                            // A flag still null after reading the arguments and the XML copies
+                            // nothing.
+                            if (CopyExceptionLogs == true && !logFileName.StartsWith(ExceptionLogSubDir))
                             {
                                 logFileName = CopyExceptionLogToResultDir(dirname, logFileName, fileDate, row[0].ToString(), row[1].ToString());
                             }
