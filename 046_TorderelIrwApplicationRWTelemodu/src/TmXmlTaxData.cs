@@ -667,6 +667,10 @@ namespace Torderel.Irw.Application.RWTelemodulPro.Launcher
 
             XmlNodeList nodeList = null;
 
+            if (xmlDocumentTorderel == null)
+            {
+                return bRetVal;
+            }
             nodeList = xmlDocumentTorderel.SelectNodes("/ERKLAERUNGS_UEBERMITTLUNG/PRUEFSATZ/Berater");
             if (nodeList.Count > 0)
             {
