@@ -250,7 +250,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Diagnostics
 					new Type[] { typeof(string) }, null);
 				while (keyEnumerator.MoveNext())
 				{
-					object o = mi.Invoke(nameObjectCollection, new object[] { keyEnumerator.Current.ToString() });
+					object o = mi.Invoke(nameObjectCollection, new object[] { keyEnumerator.Current as string });
 					if (o != null)
 					{
 						dt.Rows.Add(keyEnumerator.Current, o, o.GetType().ToString());
@@ -259,7 +259,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Diagnostics
 					{
 						// A null value is stored as an empty string, and the Type column shows the
 						// key's type, because a null value has no type to report.
-						dt.Rows.Add(keyEnumerator.Current, String.Empty, keyEnumerator.Current.GetType().ToString());
+						dt.Rows.Add(keyEnumerator.Current, String.Empty, keyEnumerator.Current != null ? keyEnumerator.Current.GetType().ToString() : String.Empty);
 					}
 				}
 				ds.Tables.Add(dt);
@@ -281,7 +281,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Diagnostics
 				dt.Columns.Add("Type", typeof(string));
 				while (dictionaryEnumerator.MoveNext())
 				{
-					dt.Rows.Add(dictionaryEnumerator.Key.ToString(), dictionaryEnumerator.Value, dictionaryEnumerator.Value.GetType().ToString());
+					dt.Rows.Add(dictionaryEnumerator.Key.ToString(), dictionaryEnumerator.Value, dictionaryEnumerator.Value != null ? dictionaryEnumerator.Value.GetType().ToString() : String.Empty);
 				}
 				ds.Tables.Add(dt);
 				extendedGrid.DataSource = ds;
