@@ -694,9 +694,8 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Diagnostics
                 // Bitte diesen String so übernehmen- keine Lokalisierung, da das Grid mit der Schlüsselbezeichnung auf die Action zugreift
                 if (action.Target != null)
                 {
-                    // The level key is read before the context null check on the next lines, so a
-                    // target without a context throws here and breaks the whole grid fill.
-                    actionContextLevelTarget = action.Target.ActionContext.ActionContextLevel.Key;
+                    // A target without a context keeps "null" as its level.
+                    actionContextLevelTarget = action.Target.ActionContext != null ? action.Target.ActionContext.ActionContextLevel.Key : actionContextLevelTarget;
 
                     // ActionContexts ohne Level und ActionSource sammeln.
                     if (action.Target.ActionContext != null && !this.ActionContextExists(action.Target.ActionContext) && !actionContextList.Contains(action.Target.ActionContext))
@@ -710,9 +709,8 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Diagnostics
 
                 if (action.Status != null)
                 {
-                    // Same ordering as for the target: the level key is read before the context is
-                    // checked for null.
-                    actionContextLevelStatus = action.Status.ActionContext.ActionContextLevel.Key;
+                    // As for the target, a status without a context keeps "null" as its level.
+                    actionContextLevelStatus = action.Status.ActionContext != null ? action.Status.ActionContext.ActionContextLevel.Key : actionContextLevelStatus;
 
                     // ActionContexts ohne Level und ActionSource sammeln.
                     if (action.Status.ActionContext != null && !this.ActionContextExists(action.Status.ActionContext) && !actionContextList.Contains(action.Status.ActionContext))
