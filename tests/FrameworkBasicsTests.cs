@@ -16,11 +16,11 @@ using Xunit;
 namespace Irw.Tests
 {
     /// <summary>
-    /// Area A, the framework's basics: tracing (scopes nest and close, the tracer writes through
+    /// The framework's basics: tracing (scopes nest and close, the tracer writes through
     /// System.Diagnostics), Guard, the hierarchical collection (find, change events), the type catalog,
     /// token replacement and the managed INI reader.
     /// </summary>
-    public class AreaATests
+    public class FrameworkBasicsTests
     {
         private static readonly OPCode Code = new OPCode(OPDomain.Irw, 99, 99, 99, 1, OPCodeTags.None);
 
@@ -135,7 +135,7 @@ namespace Irw.Tests
             string m = Guid.NewGuid().ToString("N");
             var manager = new TraceManager();
             var items = new List<TraceItem>();
-            var listener = (WorkItemTraceListener)manager.AddNewTraceListener("AreaA." + m, typeof(WorkItemTraceListener), "formatter", new Dictionary<string, object>());
+            var listener = (WorkItemTraceListener)manager.AddNewTraceListener("FrameworkBasics." + m, typeof(WorkItemTraceListener), "formatter", new Dictionary<string, object>());
             listener.WorkItemTesterDefaultTraceListener.Tracing += (s, e) =>
             {
                 if (e.Message.Contains(m))
@@ -154,7 +154,7 @@ namespace Irw.Tests
                 manager.TracingEnabled = true;
             }
 
-            manager.RemoveTraceListener("AreaA." + m);
+            manager.RemoveTraceListener("FrameworkBasics." + m);
             Tracer.Warning("Cat." + m, "third " + m);
 
             // only the line written while tracing was on and the listener attached, split into its parts
@@ -250,7 +250,7 @@ namespace Irw.Tests
             Assert.Equal(ListChangedType.ItemAdded, changes.Last());
         }
 
-        [TypeCatalogEntry("AreaATests.Entry")]
+        [TypeCatalogEntry("FrameworkBasicsTests.Entry")]
         [TypeCatalogEntry(typeof(IDisposable))]
         private sealed class CatalogEntry : IDisposable
         {
@@ -263,13 +263,13 @@ namespace Irw.Tests
         public void TypeCatalogFindsTheTypesRegisteredByAttribute()
         {
             var catalog = new TypeCatalog();
-            catalog.RegisterAssembly(typeof(AreaATests).Assembly);
+            catalog.RegisterAssembly(typeof(FrameworkBasicsTests).Assembly);
 
-            Assert.Same(typeof(CatalogEntry), catalog.GetRegisteredType("AreaATests.Entry"));
+            Assert.Same(typeof(CatalogEntry), catalog.GetRegisteredType("FrameworkBasicsTests.Entry"));
             Assert.Same(typeof(CatalogEntry), catalog.GetRegisteredType(typeof(IDisposable)));
             Assert.Null(catalog.GetRegisteredType("missing"));
             Assert.Throws<KeyNotFoundException>(() => catalog.GetRegisteredType("missing", true));
-            Assert.Equal(new[] { "AreaATests.Entry" }, catalog.FindAll((key, type) => key.StartsWith("AreaATests", StringComparison.Ordinal)));
+            Assert.Equal(new[] { "FrameworkBasicsTests.Entry" }, catalog.FindAll((key, type) => key.StartsWith("FrameworkBasicsTests", StringComparison.Ordinal)));
         }
 
         private sealed class SampleTokens : TokenProviderBase<string>
