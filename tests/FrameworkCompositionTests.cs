@@ -13,12 +13,12 @@ using Xunit;
 namespace Irw.Tests
 {
     /// <summary>
-    /// Area B1, the composition core: the builder fills a work item's service dependencies (walking
+    /// The composition core: the builder fills a work item's service dependencies (walking
     /// up to the parents), creates [CreateNew] objects and calls [InjectionMethod]s; the work item
     /// manager keeps singletons; the event broker delivers by topic and publication scope; state
     /// changes reach their [StateChanged] handlers; terminating a work item tears down what it holds.
     /// </summary>
-    public class AreaB1Tests
+    public class FrameworkCompositionTests
     {
         #region Builder and services
 
@@ -84,19 +84,19 @@ namespace Irw.Tests
             WorkItem parent = root.WorkItems.AddNew<WorkItem>();
             WorkItemManager manager = new WorkItemManager();
 
-            WorkItem first = manager.GetWorkItem(parent, "AreaB1Tests.Global");
-            WorkItem plain1 = manager.GetWorkItem(parent, "AreaB1Tests.Plain");
-            WorkItem plain2 = manager.GetWorkItem(parent, "AreaB1Tests.Plain");
+            WorkItem first = manager.GetWorkItem(parent, "FrameworkCompositionTests.Global");
+            WorkItem plain1 = manager.GetWorkItem(parent, "FrameworkCompositionTests.Plain");
+            WorkItem plain2 = manager.GetWorkItem(parent, "FrameworkCompositionTests.Plain");
 
             Assert.IsType<GlobalSingletonWorkItem>(first);
             Assert.Same(root, first.Parent);
-            Assert.Same(first, manager.GetWorkItem(root.WorkItems.AddNew<WorkItem>(), "AreaB1Tests.Global"));
+            Assert.Same(first, manager.GetWorkItem(root.WorkItems.AddNew<WorkItem>(), "FrameworkCompositionTests.Global"));
             Assert.Same(parent, plain1.Parent);
             Assert.NotSame(plain1, plain2);
-            Assert.Null(manager.GetWorkItem(parent, "AreaB1Tests.Unknown"));
+            Assert.Null(manager.GetWorkItem(parent, "FrameworkCompositionTests.Unknown"));
 
             first.Terminate();
-            Assert.NotSame(first, manager.GetWorkItem(parent, "AreaB1Tests.Global"));
+            Assert.NotSame(first, manager.GetWorkItem(parent, "FrameworkCompositionTests.Global"));
         }
 
         #endregion
@@ -279,25 +279,25 @@ namespace Irw.Tests
             }
         }
 
-        [WorkItem("AreaB1Tests.Global", GlobalSingleton = true)]
+        [WorkItem("FrameworkCompositionTests.Global", GlobalSingleton = true)]
         public class GlobalSingletonWorkItem : WorkItem
         {
         }
 
-        [WorkItem("AreaB1Tests.Plain")]
+        [WorkItem("FrameworkCompositionTests.Plain")]
         public class PlainWorkItem : WorkItem
         {
         }
 
         public class Publisher
         {
-            [EventPublication("topic://AreaB1Tests/Local", PublicationScope.WorkItem)]
+            [EventPublication("topic://FrameworkCompositionTests/Local", PublicationScope.WorkItem)]
             public event EventHandler<DataEventArgs<string>> Local;
 
-            [EventPublication("topic://AreaB1Tests/Descendants", PublicationScope.Descendants)]
+            [EventPublication("topic://FrameworkCompositionTests/Descendants", PublicationScope.Descendants)]
             public event EventHandler<DataEventArgs<string>> Descendants;
 
-            [EventPublication("topic://AreaB1Tests/Global", PublicationScope.Global)]
+            [EventPublication("topic://FrameworkCompositionTests/Global", PublicationScope.Global)]
             public event EventHandler<DataEventArgs<string>> Global;
 
             public void RaiseLocal(string data)
@@ -320,19 +320,19 @@ namespace Irw.Tests
         {
             public System.Collections.Generic.List<string> Received { get; } = new System.Collections.Generic.List<string>();
 
-            [EventSubscription("topic://AreaB1Tests/Local")]
+            [EventSubscription("topic://FrameworkCompositionTests/Local")]
             public void OnLocal(object sender, DataEventArgs<string> e)
             {
                 this.Received.Add("local:" + e.Data);
             }
 
-            [EventSubscription("topic://AreaB1Tests/Descendants", ThreadOption.UserInterface)]
+            [EventSubscription("topic://FrameworkCompositionTests/Descendants", ThreadOption.UserInterface)]
             public void OnDescendants(object sender, DataEventArgs<string> e)
             {
                 this.Received.Add("desc:" + e.Data);
             }
 
-            [EventSubscription("topic://AreaB1Tests/Global", ThreadOption = ThreadOption.Publisher)]
+            [EventSubscription("topic://FrameworkCompositionTests/Global", ThreadOption = ThreadOption.Publisher)]
             public void OnGlobal(object sender, DataEventArgs<string> e)
             {
                 this.Received.Add("global:" + e.Data);
@@ -367,7 +367,7 @@ namespace Irw.Tests
 
         public class ThrowingSubscriber
         {
-            [EventSubscription("topic://AreaB1Tests/Global")]
+            [EventSubscription("topic://FrameworkCompositionTests/Global")]
             public void OnGlobal(object sender, DataEventArgs<string> e)
             {
                 throw new InvalidOperationException(e.Data);
