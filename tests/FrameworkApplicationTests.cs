@@ -3,7 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
-using Irw.Tests.AreaB2PlugIn;
+using Irw.Tests.FrameworkApplicationPlugIn;
 using Torderel.CC.RegisterAppContext;
 using Torderel.Framework.ApplicationModel;
 using Torderel.Framework.Collections;
@@ -25,14 +25,14 @@ using NotPresentBehavior = Torderel.Framework.SettingsModel.NotPresentBehavior;
 namespace Irw.Tests
 {
     /// <summary>
-    /// Area B2 (application): plug-in services registered eagerly and on demand, the order of the
+    /// The application model: plug-in services registered eagerly and on demand, the order of the
     /// shell application's hooks, settings written to their XML file and read back, configuration
     /// sections and the service bus's processes read from the configuration file, and the licence
     /// stand-in refusing.
     /// </summary>
-    public class AreaB2Tests : IDisposable
+    public class FrameworkApplicationTests : IDisposable
     {
-        private readonly string settingsDirectory = Path.Combine(Path.GetTempPath(), "AreaB2Tests-" + Guid.NewGuid().ToString("N"));
+        private readonly string settingsDirectory = Path.Combine(Path.GetTempPath(), "FrameworkApplicationTests-" + Guid.NewGuid().ToString("N"));
 
         public void Dispose()
         {
@@ -47,15 +47,15 @@ namespace Irw.Tests
         {
             var root = new WorkItem();
             root.InitializeRootWorkItem(new Builder());
-            var plugInManager = new PlugInManager(root, typeof(AreaB2Tests).Assembly);
+            var plugInManager = new PlugInManager(root, typeof(FrameworkApplicationTests).Assembly);
             root.Services.Add<IPlugInManager>(plugInManager);
             var typeCatalog = new TypeCatalog();
             root.Services.Add<ITypeCatalog>(typeCatalog);
             SampleCounters.Reset();
 
-            plugInManager.LoadPlugIn("Irw.Tests.AreaB2PlugIn");
+            plugInManager.LoadPlugIn("Irw.Tests.FrameworkApplicationPlugIn");
 
-            Assert.True(plugInManager.IsPlugInLoaded("Irw.Tests.AreaB2PlugIn"));
+            Assert.True(plugInManager.IsPlugInLoaded("Irw.Tests.FrameworkApplicationPlugIn"));
             Assert.Equal(1, SampleCounters.EagerCreated);
 
             // A service that can be built only inside a child work item does not fail the loading: its
@@ -75,7 +75,7 @@ namespace Irw.Tests
             plugInManager.ActivatePlugIns();
             plugInManager.ActivatePlugIns();
             Assert.Equal(1, SampleCounters.Connected);
-            Assert.True(plugInManager.IsPlugInActive("Irw.Tests.AreaB2PlugIn"));
+            Assert.True(plugInManager.IsPlugInActive("Irw.Tests.FrameworkApplicationPlugIn"));
 
             // A name that stands for nothing loads nothing and throws nothing.
             plugInManager.LoadPlugIn("Irw.Tests.NoSuchPlugIn");
@@ -90,26 +90,26 @@ namespace Irw.Tests
             File.WriteAllText(configurationFile,
                 "<configuration><torderel.configuration>" +
                 "<section name='" + typeof(PlugInSetup).FullName + "' key='SamplePackage'><plugInSetup><plugIns>" +
-                "<plugInRef>Irw.Tests.AreaB2SharedPlugIn</plugInRef><plugInRef>SamplePackage</plugInRef></plugIns></plugInSetup></section>" +
+                "<plugInRef>Irw.Tests.FrameworkApplicationSharedPlugIn</plugInRef><plugInRef>SamplePackage</plugInRef></plugIns></plugInSetup></section>" +
                 "</torderel.configuration></configuration>");
             var root = new WorkItem();
             root.InitializeRootWorkItem(new Builder());
             root.Services.Add<IConfigurationManager>(new ConfigurationManager(configurationFile));
-            var plugInManager = new PlugInManager(root, typeof(AreaB2Tests).Assembly);
+            var plugInManager = new PlugInManager(root, typeof(FrameworkApplicationTests).Assembly);
             root.Services.Add<IPlugInManager>(plugInManager);
-            Irw.Tests.AreaB2SharedPlugIn.SampleSharedService.Created = 0;
+            Irw.Tests.FrameworkApplicationSharedPlugIn.SampleSharedService.Created = 0;
 
             // A package stands only for its setup; a reference back to it is not followed.
             plugInManager.LoadPlugInPackage("SamplePackage");
 
             Assert.True(plugInManager.IsPlugInLoaded("SamplePackage"));
-            Assert.True(plugInManager.IsPlugInLoaded("Irw.Tests.AreaB2SharedPlugIn"));
-            var settings = root.Services.Get<Irw.Tests.AreaB2SharedPlugIn.ISampleSettingsService>();
-            var tmSettings = root.Services.Get<Irw.Tests.AreaB2SharedPlugIn.ISampleTmSettingsService>();
+            Assert.True(plugInManager.IsPlugInLoaded("Irw.Tests.FrameworkApplicationSharedPlugIn"));
+            var settings = root.Services.Get<Irw.Tests.FrameworkApplicationSharedPlugIn.ISampleSettingsService>();
+            var tmSettings = root.Services.Get<Irw.Tests.FrameworkApplicationSharedPlugIn.ISampleTmSettingsService>();
             Assert.Same(settings, tmSettings);
-            Assert.Same(tmSettings, ((Irw.Tests.AreaB2SharedPlugIn.SampleSharedService)settings).Inner);
-            Assert.Equal(1, Irw.Tests.AreaB2SharedPlugIn.SampleSharedService.Created);
-            Assert.Same(root.Services.Get<Irw.Tests.AreaB2SharedPlugIn.ISampleEnvironmentService>(), root.Services.Get<Irw.Tests.AreaB2SharedPlugIn.ISampleTmEnvironmentService>());
+            Assert.Same(tmSettings, ((Irw.Tests.FrameworkApplicationSharedPlugIn.SampleSharedService)settings).Inner);
+            Assert.Equal(1, Irw.Tests.FrameworkApplicationSharedPlugIn.SampleSharedService.Created);
+            Assert.Same(root.Services.Get<Irw.Tests.FrameworkApplicationSharedPlugIn.ISampleEnvironmentService>(), root.Services.Get<Irw.Tests.FrameworkApplicationSharedPlugIn.ISampleTmEnvironmentService>());
         }
 
         [Fact]
@@ -395,7 +395,7 @@ namespace Irw.Tests
     }
 }
 
-namespace Irw.Tests.AreaB2PlugIn
+namespace Irw.Tests.FrameworkApplicationPlugIn
 {
     public interface ISampleEagerService
     {
@@ -471,7 +471,7 @@ namespace Irw.Tests.AreaB2PlugIn
     }
 }
 
-namespace Irw.Tests.AreaB2SharedPlugIn
+namespace Irw.Tests.FrameworkApplicationSharedPlugIn
 {
     public interface ISampleSettingsService
     {
