@@ -19,9 +19,9 @@ using Xunit;
 namespace Irw.Tests
 {
     /// <summary>
-    /// Area C: actions, workspaces, command bars and messages.
+    /// Actions, workspaces, command bars and messages.
     /// </summary>
-    public class AreaCTests
+    public class FrameworkPresentationTests
     {
         private const string Open = "Torderel.Irw.RWTelemodulPro.User.Open";
 
