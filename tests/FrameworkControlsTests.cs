@@ -9,11 +9,11 @@ using Xunit;
 namespace Irw.Tests
 {
     /// <summary>
-    /// Area D, the framework's controls: the grid bound to a list (rows, selection and row-initialize events,
+    /// The framework's controls: the grid bound to a list (rows, selection and row-initialize events,
     /// saved and restored column layout, column value lists) and the grid combo box (its value list of
     /// entries: value, item and text kept together), the column conditions that format the cells, and the item explorer's ordering of its items.
     /// </summary>
-    public class AreaDTests
+    public class FrameworkControlsTests
     {
         /// <summary>A bound entry.</summary>
         public class Entry
