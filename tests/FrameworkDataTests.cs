@@ -11,10 +11,10 @@ using SortOrder = Torderel.Framework.Data.StatementManager.SortOrder;
 namespace Irw.Tests
 {
     /// <summary>
-    /// Area E (data): the SQL Server text and parameters the statement service builds, and filter
+    /// Data: the SQL Server text and parameters the statement service builds, and filter
     /// trees evaluated against rows.
     /// </summary>
-    public class AreaETests
+    public class FrameworkDataTests
     {
         private static ISelectStatement MandantVorgangSelect(ISqlStatementService service)
         {
@@ -262,12 +262,12 @@ namespace Irw.Tests
                 Torderel.Framework.Dataelements.DataelementTypes.Standard, 7, 7, "Saldo");
             element.Ranges.Add(new ValueRange("-999", "999"));
             element.AddNewExtensionNode("defaultformat/eingabeformat", "###");
-            manager.AddNewProjectInventory("AreaETests").AddDataelement(element);
+            manager.AddNewProjectInventory("FrameworkDataTests").AddDataelement(element);
 
             var row = new Torderel.Irw.SystemComponents.StandardUI.Presentation.DynamicObjectforDatasource();
             System.ComponentModel.PropertyDescriptor property = System.ComponentModel.TypeDescriptor.CreateProperty(
                 row.GetType(), System.ComponentModel.TypeDescriptor.GetProperties(row)["DynamicValue1"],
-                new Torderel.Framework.Dataelements.DataelementAttribute(7, "AreaETests"));
+                new Torderel.Framework.Dataelements.DataelementAttribute(7, "FrameworkDataTests"));
             Assert.Same(element, manager.GetAssignedDataelement(row, property));
 
             row.AddExtender(Torderel.Irw.SystemComponents.StandardUI.Presentation.TypeConvToExtender.ConvertTo(
