@@ -26,11 +26,11 @@ using Xunit;
 namespace Irw.Tests
 {
     /// <summary>
-    /// Area F, the kernel: the smart data object lists hold, find, add and remove their items and
+    /// The kernel: the smart data object lists hold, find, add and remove their items and
     /// report each change of their count; a context tells what a switch to another context changes
     /// and takes another context's values in place; activating a use case deactivates the one before.
     /// </summary>
-    public class AreaFTests
+    public class KernelTests
     {
         #region Smart data object lists
 
@@ -266,7 +266,7 @@ namespace Irw.Tests
         {
             WorkItem root = new WorkItem();
             root.InitializeRootWorkItem(new Builder());
-            var manager = new Torderel.Irw.SystemComponents.AppFrame.Workflow.ExtendedIbanManager { PlugInManager = new PlugInManager(root, typeof(AreaFTests).Assembly) };
+            var manager = new Torderel.Irw.SystemComponents.AppFrame.Workflow.ExtendedIbanManager { PlugInManager = new PlugInManager(root, typeof(KernelTests).Assembly) };
             manager.Init(root);
             Assert.Equal(IbanValidity.NoPlugIn, manager.ValidateIban("DE89370400440532013000"));
 
