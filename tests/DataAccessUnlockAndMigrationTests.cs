@@ -5,11 +5,11 @@ using Xunit;
 namespace Irw.Tests
 {
     /// <summary>
-    /// The rest of the data layer's purposes joined to the data access example (examples/DataAccessHost), on clients of
+    /// The data layer's unlock screen and database migration joined to the data access example (examples/DataAccessHost), on clients of
     /// their own (consultant 35) in the Irw database of the SQL Server stand-in (<see cref="SqlStandIn"/>).
     /// </summary>
     [Collection("DatabaseMode")]
-    public class DataAccessJoin2Tests
+    public class DataAccessUnlockAndMigrationTests
     {
         [Fact]
         public void TheLockScreensUnlockButtonOpensTheUnlockScreenOfTheSelectedConnection()
