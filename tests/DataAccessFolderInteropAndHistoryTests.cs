@@ -4,12 +4,12 @@ using Xunit;
 namespace Irw.Tests
 {
     /// <summary>
-    /// The data layer's purposes joined to the data access example (examples/DataAccessHost) last: databases of a folder,
+    /// The data layer's purposes joined to the data access example (examples/DataAccessHost): databases of a folder,
     /// access permits through the COM interop, APPLY and data elements, the history of a value, on clients of their own (consultant 36) in the Irw database of the
     /// SQL Server stand-in (<see cref="SqlStandIn"/>).
     /// </summary>
     [Collection("DatabaseMode")]
-    public class DataAccessJoin3Tests
+    public class DataAccessFolderInteropAndHistoryTests
     {
         [Fact]
         public void ADatabaseWithItsFilesInAFolderIsDetachedAttachedAgainAndDeletedWithTheFolder()
