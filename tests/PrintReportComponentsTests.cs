@@ -9,7 +9,7 @@ namespace Irw.Tests
     /// each run through the example as its user runs it.
     /// </summary>
     [Collection(PrintHostRun.Collection)]
-    public class PrintJoin2Tests
+    public class PrintReportComponentsTests
     {
         /// <summary>
         /// report Druck/Export with Export_XLS runs the reports' text export (031 TextExportWorkItem) that the report's
