@@ -10,7 +10,7 @@ namespace Irw.Tests
     /// report job of the sub-type UKU, run through the example as its user runs it.
     /// </summary>
     [Collection(PrintHostRun.Collection)]
-    public class PrintJoin3Tests
+    public class PrintReportWorkItemsTests
     {
         /// <summary>
         /// report Druck/Auswahl with the sub-type UKU builds the properties window of the report's selection beside the
