@@ -14,7 +14,7 @@ using Torderel.Irw.SystemComponents.Reports.Presentation;
 namespace PrintHost
 {
     /// <summary>
-    /// The print host's jobs on the reports' output windows and managers (issue 32 item 4): each opens the part by the
+    /// The print host's jobs on the reports' output windows and managers: each opens the part by the
     /// work item key, job type or action the reports name, as a program of the product line does.
     /// </summary>
     public partial class DruckWorkItem
