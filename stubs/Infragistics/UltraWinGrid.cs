@@ -446,8 +446,7 @@ namespace Infragistics.Win.UltraWinGrid
         /// <summary>Adds an unbound column.</summary>
         public UltraGridColumn Add(string key)
         {
-            UltraGridColumn column = this.AddColumn(key, false);
-            return column;
+            return this.AddColumn(key, false);
         }
 
         internal UltraGridColumn AddColumn(string key, bool bound)
