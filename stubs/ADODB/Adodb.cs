@@ -1,5 +1,5 @@
 // Stands in for the ADO type library interop (interop.adodb.dll): the record set and field interfaces,
-// the enums and the record set event delegates that part 029's Crystal record sets implement and name; the members
+// the enums and the record set event delegates that the reports' Crystal record sets implement and name; the members
 // are those the Crystal stand-in reads a record set's rows with.
 using System.Collections;
 using System.Runtime.InteropServices;

@@ -1,5 +1,5 @@
 // Stands in for Torderel.Ags.V2.AgsSilent.Exe, the maker's mail program (component B0002010) that the reports' e-mail
-// print manager (029 PrintManagerEmail.CallEmail) starts with the job file it wrote ("JOB.xml" ["LOG.xml"]): the
+// print manager (PrintManagerEmail.CallEmail) starts with the job file it wrote ("JOB.xml" ["LOG.xml"]): the
 // job-list of the report Common/AGS_Email with its documents (doc/@path) and its mails (jobs/EMail: @to, @subject,
 // body, attachments/file/@ref). No mail server can be had here, so each mail is written as a MIME message with its
 // attachments into the outbox folder ~/Postausgang (one .eml a mail), where a mail program would send it from. With a

@@ -1,5 +1,5 @@
 // Stands in for TORDEREL.BEDI.FileTransfer.exe, the transfer program of the maker's document management (component
-// K0000183) that the reports' print manager for it (029 PrintManagerBelegverwaltung.CallBelegVerwaltung) starts for
+// K0000183) that the reports' print manager for it (PrintManagerBelegverwaltung.CallBelegVerwaltung) starts for
 // each exported report: "CONSULT CLIENT "FILE.pdf"", with the transfer file FILE.xml beside it (each ".pdf" of the
 // name made ".xml") (the report
 // Common/bediFileTransfer: documentList/kategorie/ordner/register/document with the file and the address for the data

@@ -1,7 +1,7 @@
 // Stands in for Torderel.DocumentOutputContainer.2010.PlugIn, the maker's output basket (component B0001593) that the
-// reports' print manager for it (029 PrintManagerAusgabekorb) loads as a plug-in: its container selection view
-// (smart part "Torderel.DocumentOutputContainer.DocumentContainerSelectionView", shown in 030 AusgabekorbView) and its
-// container manager service (IDocumentContainerManager, for jobs without a window), on the interfaces that 030 declares.
+// reports' print manager for it (PrintManagerAusgabekorb) loads as a plug-in: its container selection view
+// (smart part "Torderel.DocumentOutputContainer.DocumentContainerSelectionView", shown in the reports' AusgabekorbView) and its
+// container manager service (IDocumentContainerManager, for jobs without a window), on the interfaces that src/Torderel.DocumentOutputContainer declares.
 // No output basket program can be had here, so a container is a folder of ~/Ausgabekorb: a document put into it is
 // copied there with its properties beside it (NAME.xml), and ~/Ausgabekorb/LastUsed.txt names the container used
 // last. The view offers the containers there (the user's own first) and takes a new name; without a name it asks the

@@ -1,5 +1,5 @@
 // Stands in for Excel as the program that opens a workbook handed to it: IrwDruck's "Öffnen mit" > Excel
-// (027 IrwDruckWorkItem, jobs ExcelMain/PassTo_Excel) exports the report to a workbook and has the desktop open it with
+// (IrwDruckWorkItem, jobs ExcelMain/PassTo_Excel) exports the report to a workbook and has the desktop open it with
 // the program the environment names for its type (on Windows the shell's association, elsewhere xdg-open with the
 // user's default application for application/vnd.ms-excel). No spreadsheet program can be had here, so the program
 // keeps each workbook it is handed in ~/Excel (the copy shows what Excel would show) and prints its path. Exit code 0

@@ -1,6 +1,6 @@
 /*
  * Stands in for LExplorDRAVARA.dll, the native explorer window library (header EXPLCOM.H) that
- * 044_ExplCom/src/ExplcomFu.cs wraps, which can't be had here. It keeps the workspace's tree elements
+ * src/ExplCom/ExplcomFu.cs wraps, which can't be had here. It keeps the workspace's tree elements
  * and the fixed-length lists (FLL) in memory and, as the window does when it is shown, changed or
  * closed, asks the caller's callbacks for what it shows: window, tree and list headers, each tree
  * element's text and image, the list's columns and cells. It has no screen: a shown window is written

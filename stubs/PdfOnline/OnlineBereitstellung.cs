@@ -1,6 +1,6 @@
 // Stands in for the online provision of report packages ("Auswertungspakete online", the maker's online service for
-// clients), to which the reports' print manager for it (029 PrintManagerPdfOnline, job PassTo_PDFOnline) hands the
-// exported PDFs of a package with the data of the PDF-online dialog (030 PdfOnlineDialogView: <PDFOnlineMail> with
+// clients), to which the reports' print manager for it (PrintManagerPdfOnline, job PassTo_PDFOnline) hands the
+// exported PDFs of a package with the data of the PDF-online dialog (PdfOnlineDialogView: <PDFOnlineMail> with
 // Paketname, emailTo, emailReply, Betreff, Anschreiben and the Aktion withMail or noMail). No online server can be had
 // here, so the package is kept in the client's folder ~/Auswertungspakete_online/CONSULT_CLIENT/FACHBEREICH/PAKET: the
 // PDFs, the dialog's data as given (PDFOnlineMail.xml) and, for withMail, the notification of the recipient

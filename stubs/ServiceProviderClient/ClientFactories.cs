@@ -1,7 +1,7 @@
 // Stands in for the maker's out-of-process service provider client (ProgID
 // Torderel.Irw.SystemComponents.ServiceProvider.Client.ServiceProviderClient4) and its Xcut client (ProgID
 // Torderel.Irw.SystemComponents.ServiceProvider.ClientXcut.ServiceProviderClient), programs not in the sources. The
-// loaders of part 032 (ServiceProviderFactory, ServiceProviderFactoryXcut, ServiceProviderFactoryXcutLocal) create
+// service provider loaders (ServiceProviderFactory, ServiceProviderFactoryXcut, ServiceProviderFactoryXcutLocal) create
 // their client factories from the assembly their ProgID is registered with; these plain factories serve the services
 // asked for in the calling process, from a DynamicServiceProvider with the kernel's direct-start plug-in whose
 // assemblies are searched in the client's folder.

@@ -1,5 +1,5 @@
 /* Stands in for u2lTorderel.Irw.net.dll, the user function library (UFL) through which the formulas of Crystal
-   reports reach the program: part 029 hands it its callback object for a job (InitFromNET, an IUnknown, kept with a
+   reports reach the program: the reports' Crystal engine hands it its callback object for a job (InitFromNET, an IUnknown, kept with a
    reference of its own); the formula function Variable() of the Crystal stand-in (Rendering.cs) asks it for the job's
    object (UflObject) and calls the object's Variable method. Built with gcc as libu2lTorderel.Irw.net.so, which Mono
    loads for u2lTorderel.Irw.net.dll. */

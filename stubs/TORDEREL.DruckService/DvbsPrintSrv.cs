@@ -1,5 +1,5 @@
 // Stands in for the parts of TORDEREL.DruckService.Interop.DVBSPrintSrv (the maker's print service, a COM server)
-// that part 005 does not embed. Not the maker's render engine, but a plain service that lets the callers' print jobs
+// that the program's DVBSPrintSrv.cs (src/TORDEREL.DruckService.Interop.DVBSPrintSrv) does not embed. Not the maker's render engine, but a plain service that lets the callers' print jobs
 // run: documents are kept in a list (AddDoc/GetDoc/MoveDoc/RemoveDoc), each with its layout, data sources, PDF and
 // export data; the installed tools are those of an installed machine by document class (display, PDF and RTF; the
 // Crystal tool for Crystal reports; the tool for documents of EMF pages), and the tool selected per class and action is
@@ -8,7 +8,7 @@
 // source. Executing a document shows its pages inside the caller's window (preview), writes a PDF or an RTF file at
 // the path of its PDF or export data, exports them by the export data's type, or prints them on an installed printer.
 // The printer object, the layout's structures (Printer.cs) and the PDF parameter manager (PdfParamManager.cs) are
-// handed out as dispatch objects, since part 005 embeds their interfaces itself.
+// handed out as dispatch objects, since the program's DVBSPrintSrv.cs embeds their interfaces itself.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -286,7 +286,7 @@ namespace TORDEREL.DruckService.Interop.DVBSPrintSrv
         void End();
     }
 
-    /// <summary>The layout of a print document (the parts typed object are part 005's embedded structure interfaces).</summary>
+    /// <summary>The layout of a print document (the parts typed object are the program's embedded structure interfaces, DVBSPrintSrv.cs).</summary>
     public interface IOlePrintLayout
     {
         object GetPSPrinterObject();

@@ -1,7 +1,7 @@
 // The print service's PDF parameter manager (OlePrintService.GetPDFParamManager): the PDF parameter sets a PDF output
 // of the service is made with, each with its display (name, owner), its security settings and its page settings. Its
 // callers cast it and its sets to interfaces they declare themselves (IPDFParamManager, IPDFParamset, IPDFParamDisplay
-// of part 005), so they are handed out as dispatch objects (see DispatchProxy in Printer.cs). The manager keeps its sets
+// of the program's PDFDirectorInterop.cs), so they are handed out as dispatch objects (see DispatchProxy in Printer.cs). The manager keeps its sets
 // for the process: a set asked for by its ID is made with the plain values (not protected, 300 dpi) the first time and
 // kept, SetParamSet writes a changed set back. The service writes its PDFs with its own PDF tool (DvbsPrintSrv.cs), no
 // PDF printer driver is installed: PDFTool is none, as PDFToolInfoClass finds no tool.

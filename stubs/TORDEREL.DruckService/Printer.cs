@@ -1,6 +1,6 @@
 // The print service's printer object and the structures of a document's layout (margins, paper format, duplex form,
 // head and foot, printer, general printer), as the print service stand-in (DvbsPrintSrv.cs) hands them out: COM
-// dispatch objects. Their callers cast them to interfaces they declare themselves (part 005 embeds IOlePrinter and the
+// dispatch objects. Their callers cast them to interfaces they declare themselves (the program's DVBSPrintSrv.cs embeds IOlePrinter and the
 // IPSOleStruct* interfaces as local types); Mono does not take two such embedded interfaces as the same type, so each
 // object is handed out through a proxy that answers every interface whose members the object has and calls them by
 // name, as a dispatch object's QueryInterface and Invoke do. A structure is got and set by value, as the service's

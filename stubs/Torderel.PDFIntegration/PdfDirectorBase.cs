@@ -1,5 +1,5 @@
 // Stands in for the parts of TORDEREL.PDFIntegration.Interop.PDFDirectorBase (the maker's PDF tool interop) that
-// parts 005 and 026 do not embed: the security settings of a PDF parameter set, the page settings, and the tool
+// the program's PDFDirectorInterop.cs and TORDEREL.PDFIntegration.Interop.PDFDirectorBase.cs do not embed: the security settings of a PDF parameter set, the page settings, and the tool
 // info, which on this machine finds no installed PDF tool.
 namespace TORDEREL.PDFIntegration.Interop.PDFDirectorBase
 {
