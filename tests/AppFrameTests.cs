@@ -14,7 +14,7 @@ using Xunit;
 namespace Irw.Tests
 {
     /// <summary>
-    /// AppFrame parts 012, 014, 015: the runtime object explorer's tabs as its property grid adds
+    /// The AppFrame's diagnostics, plug-in and presentation: the runtime object explorer's tabs as its property grid adds
     /// them (by type), and the start page layouts.
     /// </summary>
     public class AppFrameTests

@@ -17,7 +17,7 @@ using Xunit;
 namespace Irw.Tests
 {
     /// <summary>
-    /// Business components of RWTelemodulPro (parts 005-007): a case is stored as an encrypted
+    /// Business components of RWTelemodulPro (Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.*): a case is stored as an encrypted
     /// «.eor» file and read back (import/export, encrypt/decrypt); a case becomes the ELSTER
     /// filing that is sent through ERiC; the settings are saved per
     /// level and merged from the office and the user level, file or database mode included; the

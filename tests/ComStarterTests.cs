@@ -25,7 +25,7 @@ namespace Irw.Tests
     }
 
     /// <summary>
-    /// The COM starter (<see cref="RWTelemodulServer"/>, part 045) driven as the accounting program
+    /// The COM starter (<see cref="RWTelemodulServer"/>) driven as the accounting program
     /// drives it: the starter is created on the thread that runs the program (as the class factory
     /// does), the program is started with "-Embedding", and the calls come from another thread; each
     /// waits for the start to finish and reaches the welcome work item through <see cref="Events"/>.

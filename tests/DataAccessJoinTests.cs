@@ -6,7 +6,7 @@ using Xunit;
 namespace Irw.Tests
 {
     /// <summary>
-    /// The data layer's purposes (017-022) joined to the data access example (examples/DataAccessHost), a job per group,
+    /// The data layer's purposes (Torderel.Irw.SystemComponents.Common.*, .Data.*) joined to the data access example (examples/DataAccessHost), a job per group,
     /// on clients of their own (consultant 34) in the Irw database of the SQL Server stand-in (<see cref="SqlStandIn"/>).
     /// </summary>
     [Collection("DatabaseMode")]

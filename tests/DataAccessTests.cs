@@ -14,7 +14,7 @@ using Xunit;
 namespace Irw.Tests
 {
     /// <summary>
-    /// Job 18 (data access, parts 021/022): statements built through the extended statement
+    /// Job 18 (data access, Torderel.Irw.SystemComponents.Data.*): statements built through the extended statement
     /// service of the data layer, and the rules by which the context adder fills them in.
     /// </summary>
     public class DataAccessTests

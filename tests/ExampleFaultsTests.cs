@@ -91,7 +91,7 @@ namespace Irw.Tests
         [Fact]
         public void TheWordExportsLicenceStopIsNoUsageError()
         {
-            // rdl with WordDLL stops at the document library's licence (025 ConverterBase): the example says what happened.
+            // rdl with WordDLL stops at the document library's licence (ConverterBase): the example says what happened.
             using (var host = new PrintHostRun())
             {
                 string data = host.Write("Buchungen.csv", "Artikel;Menge;Betrag", "Schrauben;10;5.50");

@@ -8,7 +8,7 @@ using Xunit;
 namespace Irw.Tests
 {
     /// <summary>
-    /// Part 044's wrapper over the native explorer window library, run through the library's stand-in
+    /// The ExplCom wrapper over the native explorer window library, run through the library's stand-in
     /// (stubs/ExplCom, built by gcc and copied as libLExplorDRAVARA.so beside RWTelemodulPro.exe).
     /// </summary>
     public class ExplComTests

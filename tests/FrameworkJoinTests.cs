@@ -28,7 +28,7 @@ namespace Irw.Tests
     public class FrameworkJoinTests
     {
         /// <summary>
-        /// The type catalog service (016) injects through a collection made from the work item's items and then
+        /// The AppFrame's type catalog service injects through a collection made from the work item's items and then
         /// empties it: only the injected object leaves, the work item's other objects stay (the print of a list
         /// tore down the program's root objects).
         /// </summary>
@@ -51,7 +51,7 @@ namespace Irw.Tests
         }
 
         /// <summary>
-        /// A work item registered as responsible for a smart part (as 008's case list registers its view, an
+        /// A work item registered as responsible for a smart part (as the Telemodul's case list registers its view, an
         /// adapter of the control) ends when the workspace closes that smart part.
         /// </summary>
         [Fact]
@@ -103,7 +103,7 @@ namespace Irw.Tests
         }
 
         /// <summary>
-        /// The grid of a template dialog (026 RdlFileView): its handler of BeforeExitEditMode ends the editing itself
+        /// The grid of a template dialog (RdlFileView): its handler of BeforeExitEditMode ends the editing itself
         /// (StopEditMode) and makes the grid read-only again; ending the rename raises the handler once (it raised
         /// itself endlessly, a stack overflow).
         /// </summary>
@@ -154,7 +154,7 @@ namespace Irw.Tests
         }
 
         /// <summary>
-        /// The help designer's Speichern (038 HelpDataIssues calls the data handler's SaveConfiguration) keeps the
+        /// The help designer's Speichern (HelpDataIssues calls the data handler's SaveConfiguration) keeps the
         /// help data in the file of the storage provider HelpManagerStorageProvider; the help manager of the next
         /// start reads them: the control's help info with its link, and the view's adapter by the view's name.
         /// </summary>

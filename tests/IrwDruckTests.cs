@@ -14,7 +14,7 @@ using Xunit;
 namespace Irw.Tests
 {
     /// <summary>
-    /// IrwDruck (025-027): a report definition (RDL) is loaded into the model, upgraded from the 2008 format,
+    /// IrwDruck: a report definition (RDL) is loaded into the model, upgraded from the 2008 format,
     /// given the empty data set, laid out on its page and extended by a table built from a data set; a report with
     /// its rows and parameter is rendered (job 20); the converters stay behind the document library's licence; a
     /// load of something that is not a report yields null or fails; examples/PrintHost exports the invoice as PDF.
@@ -215,7 +215,7 @@ namespace Irw.Tests
         [Fact]
         public void AnImportedLayoutWithACommentBeforeItsReportKeepsTheReport()
         {
-            // The template dialog's import (027 RdlFileWorkItem) stores a layout file's text without its declaration.
+            // The template dialog's import (RdlFileWorkItem) stores a layout file's text without its declaration.
             Type type = typeof(Torderel.Irw.SystemComponents.IrwDruck.Workflow.RdlFileWorkItem);
             object dialog = System.Runtime.Serialization.FormatterServices.GetUninitializedObject(type);
             var remove = type.GetMethod("RemoveXmlDeclaration", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
@@ -265,7 +265,7 @@ namespace Irw.Tests
         [Fact]
         public void AVariableWhoseDisplayTextHoldsAnAmpersandStaysOneVariableInTheBlockText()
         {
-            // The block editor (026 IrwDruckBausteinView) loads a block's text this way.
+            // The block editor (IrwDruckBausteinView) loads a block's text this way.
             var variable = new Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls.TexteditBox.Variablen4TextboxInt { DisplayText = "Straße & Hausnummer", Name = "[Anschrift]" };
             string html = Torderel.Irw.SystemComponents.IrwDruck.RDL.Controls.TexteditBox.Variablen2HTML("Sehr geehrte [Anschrift]", new[] { variable });
 
@@ -276,7 +276,7 @@ namespace Irw.Tests
         [Fact]
         public void SettingTheNegativeColourKeepsTheTextBoxsPlainColourAsThePositiveOne()
         {
-            // The designer's property grid (026 ReportMakroNegValPropertyDescriptor) on a text box coloured blue.
+            // The designer's property grid (ReportMakroNegValPropertyDescriptor) on a text box coloured blue.
             Report report = Load(Rdl2008.Replace("</Value></TextRun>", "</Value><Style><Color>Blue</Color></Style></TextRun>"));
             var textbox = (Textbox)report.Body.ReportItems.Single();
             var negative = (System.ComponentModel.PropertyDescriptor)Activator.CreateInstance(

@@ -9,7 +9,7 @@ using Xunit;
 namespace Irw.Tests
 {
     /// <summary>
-    /// The diagnostics window's "Alle Auswertungen" (028 IRWAllPage): its grid binds the report list's root as the
+    /// The diagnostics window's "Alle Auswertungen" (IRWAllPage): its grid binds the report list's root as the
     /// page does, and shows the applications, packages and reports below it as rows of the next bands.
     /// </summary>
     public class PrintDiagnosticsPackageTests

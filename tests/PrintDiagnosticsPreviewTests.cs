@@ -5,7 +5,7 @@ using Xunit;
 namespace Irw.Tests
 {
     /// <summary>
-    /// The preview of the diagnostics window's "Auswertungen" page (028 AuswertungenPage: PreviewPanel), which
+    /// The preview of the diagnostics window's "Auswertungen" page (AuswertungenPage: PreviewPanel), which
     /// follows the report chosen on "Alle Auswertungen", run through the print example's
     /// `diagnose` (examples/PrintHost) as its user runs it.
     /// </summary>

@@ -7,8 +7,8 @@ using Xunit;
 namespace Irw.Tests
 {
     /// <summary>
-    /// The e-mail output of the reports (029 PrintManagerEmail) where it went wrong by use: the direct print's "PDF per
-    /// E-Mail" (027 TabDirektDruckWorkItem, PrintHost <c>tabelle</c>) and the end of a job after an invalid address. Each
+    /// The e-mail output of the reports (PrintManagerEmail) where it went wrong by use: the direct print's "PDF per
+    /// E-Mail" (TabDirektDruckWorkItem, PrintHost <c>tabelle</c>) and the end of a job after an invalid address. Each
     /// runs the print example with a shell script that does the user's part with xdotool on the run's own X server.
     /// </summary>
     [Collection(PrintHostRun.Collection)]

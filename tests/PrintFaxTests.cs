@@ -8,7 +8,7 @@ using Xunit;
 namespace Irw.Tests
 {
     /// <summary>
-    /// The reports' fax manager (029 PrintManagerFax) run through the print example (examples/PrintHost) as its user
+    /// The reports' fax manager (PrintManagerFax) run through the print example (examples/PrintHost) as its user
     /// runs a fax job: the user's fax settings name the fax software, whose printer is a queue of a CUPS scheduler of
     /// the test's own (the machine's stays untouched), beside a default printer the fax must not take.
     /// </summary>

@@ -7,7 +7,7 @@ using Xunit;
 namespace Irw.Tests
 {
     /// <summary>
-    /// The reports' output managers (029 PrintManagerEmail, PrintManagerDocOrg, PrintManagerAusgabekorb,
+    /// The reports' output managers (PrintManagerEmail, PrintManagerDocOrg, PrintManagerAusgabekorb,
     /// PrintManagerBelegverwaltung) run through the print example (examples/PrintHost) as its user runs a job, each
     /// handing the exported invoice to the stand-in of its outside program, which keeps it under the run's HOME.
     /// </summary>
@@ -53,7 +53,7 @@ namespace Irw.Tests
 
         /// <summary>
         /// Output basket, without its window: the PDF goes into the container used last (the user's own). With its window
-        /// (030 AusgabekorbView in the framework's window workspace), Abbrechen (Escape: the window's cancel button) closes
+        /// (AusgabekorbView in the framework's window workspace), Abbrechen (Escape: the window's cancel button) closes
         /// it and the job ends without putting the PDF into the basket.
         /// </summary>
         [Fact]

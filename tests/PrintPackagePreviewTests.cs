@@ -5,8 +5,8 @@ using Xunit;
 namespace Irw.Tests
 {
     /// <summary>
-    /// The preview of a package of more than one report (031 PrintHelperWorkItem.CreatePreviewer): the reports'
-    /// collective preview (030 ReportPreviewerView) holds the previews of all its reports, run through the print example
+    /// The preview of a package of more than one report (PrintHelperWorkItem.CreatePreviewer): the reports'
+    /// collective preview (ReportPreviewerView) holds the previews of all its reports, run through the print example
     /// (examples/PrintHost) as its user runs it.
     /// </summary>
     [Collection(PrintHostRun.Collection)]
@@ -14,8 +14,8 @@ namespace Irw.Tests
     {
         /// <summary>
         /// report Fibu/Monatsauswertung with Preview shows the collective preview ("Sammeldruckvorschau") with the
-        /// previews of both reports; the preview's Exportieren menu "Auswertungspakete online" needs the PDF tool (031
-        /// PrintWorkItem.OnActionStatus4PassTo), which the stand-in finds not installed: it opens no dialog and provides
+        /// previews of both reports; the preview's Exportieren menu "Auswertungspakete online" needs the PDF tool
+        /// (PrintWorkItem.OnActionStatus4PassTo), which the stand-in finds not installed: it opens no dialog and provides
         /// nothing.
         /// </summary>
         [Fact]

@@ -5,7 +5,7 @@ using Xunit;
 namespace Irw.Tests
 {
     /// <summary>
-    /// The job of the PDF online action (JobTypes.PassTo_PDFOnline, 029 PrintManagerPdfOnline), run through the print
+    /// The job of the PDF online action (JobTypes.PassTo_PDFOnline, PrintManagerPdfOnline), run through the print
     /// example (examples/PrintHost) as its user runs it.
     /// </summary>
     [Collection(PrintHostRun.Collection)]

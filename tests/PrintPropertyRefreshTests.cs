@@ -5,8 +5,8 @@ using Xunit;
 namespace Irw.Tests
 {
     /// <summary>
-    /// The Übernehmen of the report's properties window (030 GroupWorkspace) without UebernehmenSpezial: it runs the
-    /// action View.Refresh, which the print job (031 PrintNowWorkItem.OnActionRefreshList) takes for a job with
+    /// The Übernehmen of the report's properties window (GroupWorkspace) without UebernehmenSpezial: it runs the
+    /// action View.Refresh, which the print job (PrintNowWorkItem.OnActionRefreshList) takes for a job with
     /// BereichsRefresh, run through the print example (examples/PrintHost) as its user runs it.
     /// </summary>
     [Collection(PrintHostRun.Collection)]

@@ -12,7 +12,7 @@ namespace Irw.Tests
     public class PrintReportComponentsTests
     {
         /// <summary>
-        /// report Druck/Export with Export_XLS runs the reports' text export (031 TextExportWorkItem) that the report's
+        /// report Druck/Export with Export_XLS runs the reports' text export (TextExportWorkItem) that the report's
         /// engine names: the caption and the columns of its OutputDefintions, with the rows of the file.
         /// </summary>
         [Fact]
@@ -35,7 +35,7 @@ namespace Irw.Tests
         }
 
         /// <summary>
-        /// report Druck/Offen runs its data component (031 CalcWorkItem), which calls the host's bookings service named
+        /// report Druck/Offen runs its data component (CalcWorkItem), which calls the host's bookings service named
         /// by its binding: only the bookings of 10.00 and more reach the text export.
         /// </summary>
         [Fact]
@@ -56,7 +56,7 @@ namespace Irw.Tests
         }
 
         /// <summary>
-        /// report Druck/Lieferschein runs IrwDruck's RDL generation (025 IrwDruckGenerateRdlService), which the
+        /// report Druck/Lieferschein runs IrwDruck's RDL generation (IrwDruckGenerateRdlService), which the
         /// preprocess of its RDL names, before the PDF export of the report.
         /// </summary>
         [Fact]
@@ -75,7 +75,7 @@ namespace Irw.Tests
         }
 
         /// <summary>
-        /// report Druck/Protokoll, a package, runs its data component (031 CalcXmlWorkItem): the settings of its
+        /// report Druck/Protokoll, a package, runs its data component (CalcXmlWorkItem): the settings of its
         /// single-select descriptions reach the text export, the one suppressed from the protocol does not.
         /// </summary>
         [Fact]

@@ -6,7 +6,7 @@ using Xunit;
 namespace Irw.Tests
 {
     /// <summary>
-    /// The report's properties window (031 PropertyWorkItem) that the print example (examples/PrintHost) starts for a
+    /// The report's properties window (PropertyWorkItem) that the print example (examples/PrintHost) starts for a
     /// report job of the sub-type UKU, run through the example as its user runs it.
     /// </summary>
     [Collection(PrintHostRun.Collection)]
@@ -35,8 +35,8 @@ namespace Irw.Tests
         }
 
         /// <summary>
-        /// umschalter hands the print helper of Druck/Rechnung to the print helper switcher (031
-        /// PrintHelperSwitcherWorkItem), which alone takes the action ExportPDF and has the helper export the PDF.
+        /// umschalter hands the print helper of Druck/Rechnung to the print helper switcher
+        /// (PrintHelperSwitcherWorkItem), which alone takes the action ExportPDF and has the helper export the PDF.
         /// </summary>
         [Fact]
         public void SwitcherRunsTheHelpersExport()
@@ -55,7 +55,7 @@ namespace Irw.Tests
         }
 
         /// <summary>
-        /// pdfonline opens the dialog of the PDF online export (031 PdfOnlineDialogWorkitem, 030 PdfOnlineDialogView) on
+        /// pdfonline opens the dialog of the PDF online export (PdfOnlineDialogWorkitem, PdfOnlineDialogView) on
         /// the package and the recipient the host hands it; "Nur bereitstellen" (the second button from the right, at the
         /// bottom) keeps the recipient and the subject of the department in the client's settings.
         /// </summary>
@@ -71,7 +71,7 @@ namespace Irw.Tests
         }
 
         /// <summary>
-        /// layoutvarianten opens the layout variants window (031 LayoutVariantenWorkItem, 030 LayoutVariantenView) on the
+        /// layoutvarianten opens the layout variants window (LayoutVariantenWorkItem, LayoutVariantenView) on the
         /// reports and layouts of Common/DS_All; Schließen (bottom left) ends it and the job.
         /// </summary>
         [Fact]
@@ -87,7 +87,7 @@ namespace Irw.Tests
         }
 
         /// <summary>
-        /// report with the job Export_PDF,ExecuteZusatz hands the report to a print process of its own (031 PrintWorkItem,
+        /// report with the job Export_PDF,ExecuteZusatz hands the report to a print process of its own (PrintWorkItem,
         /// PrintJobWorkItem): the job file in OUTDIR, IRW.exe (the example's copy of itself) with the profile PrintProcess
         /// runs it and exports the PDF into the environment's export folder (Export beside the program), with the rows of
         /// the data file that the invoice's data component reads through the host's bookings service in that process.

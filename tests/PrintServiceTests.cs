@@ -14,7 +14,7 @@ using Xunit;
 namespace Irw.Tests
 {
     /// <summary>
-    /// A Telemodul print job through part 005's PrintManager and PrintDocumentPC on the print service: the case's
+    /// A Telemodul print job through the Telemodul's PrintManager and PrintDocumentPC on the print service: the case's
     /// RTF protocol goes out as a PDF at the path the caller gives, and the same protocol is previewed in the view's
     /// window, which the document resizes.
     /// </summary>

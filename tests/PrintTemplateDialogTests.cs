@@ -7,7 +7,7 @@ namespace Irw.Tests
 {
     /// <summary>
     /// The template dialog and preview as the print example's user drives them (examples/PrintHost on an X server
-    /// of its own, with xdotool): the list print of the template dialog (027 RdlFileWorkItem, "Listendruck" of the
+    /// of its own, with xdotool): the list print of the template dialog (RdlFileWorkItem, "Listendruck" of the
     /// list's context menu) on a printer of a cupsd of the test's own, and the preview's "Öffnen mit" > Excel, which
     /// has the desktop open the exported workbook with the program the user's environment names for Excel files.
     /// </summary>

@@ -6,11 +6,11 @@ using Xunit;
 namespace Irw.Tests
 {
     /// <summary>
-    /// The kernel's LaunchedAsServerWorkItem (010 DirectStart) started by the ProgramLink server program of
+    /// The kernel's LaunchedAsServerWorkItem (Torderel.Irw.Kernel.DirectStart) started by the ProgramLink server program of
     /// the service example (examples/ServiceHost) as the installer and COM start it, and the kernel's client side of a
-    /// direct start (LinkedProgramService, DirectStartClientManager, LinkedProgram) and IrwLauncher's attach (011
-    /// ConnectToApp, GetServerObject, LaunchApp by client id, ServerClosed) as its client program uses them, after it loaded the other service provider
-    /// clients (032 ServiceProviderFactory, ServiceProviderFactoryXcut, ServiceProviderFactoryXcutLocal; stand-ins).
+    /// direct start (LinkedProgramService, DirectStartClientManager, LinkedProgram) and IrwLauncher's attach
+    /// (ConnectToApp, GetServerObject, LaunchApp by client id, ServerClosed) as its client program uses them, after it loaded the other service provider
+    /// clients (ServiceProviderFactory, ServiceProviderFactoryXcut, ServiceProviderFactoryXcutLocal; stand-ins).
     /// </summary>
     public class ProgramLinkJoinTests : IDisposable
     {

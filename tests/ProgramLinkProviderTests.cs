@@ -6,7 +6,7 @@ using Xunit;
 namespace Irw.Tests
 {
     /// <summary>
-    /// The legacy data provider of a ProgramLink client (010 ProgramLink/OBDataProvider) as the service example's
+    /// The legacy data provider of a ProgramLink client (Torderel.Irw.Kernel.ProgramLink.OBDataProvider) as the service example's
     /// client program (examples/ServiceHost) hands it to a LinkedProgram: the linked program's server reads the
     /// client's data from it through ProgramLinkClient and DefaultClientHandler and hands a value back; without a client
     /// number the server broadcasts no start.

@@ -6,7 +6,7 @@ using Xunit;
 namespace Irw.Tests
 {
     /// <summary>
-    /// The ProgramLink server's controls (010 <c>ProgramLinkServer.CtrlServer</c>, <c>GetNextObject</c>) as
+    /// The ProgramLink server's controls (<c>ProgramLinkServer.CtrlServer</c>, <c>GetNextObject</c>) as
     /// the service example (examples/ServiceHost) calls them on the server it connected, answered by its server
     /// program through the ProgramLink action handler's events.
     /// </summary>

@@ -5,7 +5,7 @@ namespace Irw.Tests
 {
     /// <summary>
     /// Job 21's archive on the SQL Server stand-in, as the print example (examples/PrintHost) keeps a report of its
-    /// archive for a client's year: the report server (029) resolves the client, saves the report's package in
+    /// archive for a client's year: the report server resolves the client, saves the report's package in
     /// u_irw_ReportPackage and loads it back; saving it again closes the stored version and adds the next.
     /// </summary>
     [Collection("DatabaseMode")]

@@ -5,7 +5,7 @@ namespace Irw.Tests
 {
     /// <summary>
     /// Job 20's template management on the SQL Server stand-in, as the print example (examples/PrintHost) runs it: IrwDruck's
-    /// report object service (025 RdlReportObjektService) saves a template, copies, renames, lists and deletes templates in
+    /// report object service (RdlReportObjektService) saves a template, copies, renames, lists and deletes templates in
     /// u_irw_ReportObjekte; each change closes the stored version of the row.
     /// </summary>
     [Collection("DatabaseMode")]

@@ -9,7 +9,7 @@ using Xunit;
 namespace Irw.Tests
 {
     /// <summary>
-    /// Resources of the views: the settings views and the case selection of RWTelemodulPro (part 007) read
+    /// Resources of the views: the settings views and the case selection of RWTelemodulPro (Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Presentation) read
     /// their images and texts from their resource managers while they are built, and fail to open when the
     /// resources are not embedded under the name the resource manager asks for.
     /// </summary>

@@ -39,7 +39,7 @@ namespace Irw.Tests
         public static void RunOutEndedPrograms()
         {
             // A program that an earlier test started and ended before its third idle time leaves the AppFrame's help
-            // work item counting idle times (016 HelpWorkItem), and other idle handlers: they run out here, on work items
+            // work item counting idle times (HelpWorkItem), and other idle handlers: they run out here, on work items
             // already ended, and not in the next test's message loop; what they throw there is theirs.
             for (int i = 0; i < 3; i++)
             {
@@ -52,7 +52,7 @@ namespace Irw.Tests
                 }
             }
 
-            // A program whose message loop has ended calls Application.Exit once more (013 ApplicationLauncherBase
+            // A program whose message loop has ended calls Application.Exit once more (ApplicationLauncherBase
             // .OnShutdownApplicationExit); Mono posts that quit message to the queue of the process's first window
             // thread, where the next modal loop (a message box, a dialog) takes it and ends at once, unshown. The
             // messages left in this thread's queue are handled here, up to and with such a quit message.

@@ -263,7 +263,7 @@ namespace Irw.Tests
         }
 
         /// <summary>
-        /// The help designer's data issues (038 HelpDataIssues) on a form "Kundenstamm" with the text box "textBoxName", in a
+        /// The help designer's data issues (HelpDataIssues) on a form "Kundenstamm" with the text box "textBoxName", in a
         /// work item whose root holds the help manager and a type catalog of the help's assembly.
         /// </summary>
         private static object NewHelpDataIssues(Type issuesType, out Torderel.Framework.PresentationModel.UIWorkItem workItem,

@@ -23,7 +23,7 @@ namespace Irw.Tests
 {
     /// <summary>
     /// Job 22: the workflow client enqueues a workflow, the engine (service bus processes of
-    /// 040/Torderel.Irw.Workflow.ProcessSetup.config, work queue, single thread worker, storyboard
+    /// src/Torderel.Irw.Workflow/Torderel.Irw.Workflow.ProcessSetup.config, work queue, single thread worker, storyboard
     /// on the XML stores) runs it activity by activity, the client observes, cancels and restarts
     /// it; a failing step and an invalid workflow take their error paths.
     /// </summary>
