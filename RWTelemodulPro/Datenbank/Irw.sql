@@ -203,7 +203,7 @@ CREATE FUNCTION TORDEREL.p_p_dzs_SeqNum_Next(MdtId integer, WJ integer, Pool tex
     ON CONFLICT (MdtId, WJ, Pool, SubPool) DO UPDATE SET Top = s.Top + EXCLUDED.Top
     RETURNING Top - $5 + 1$$;
 
--- The data browser TallaRen (042) reads these views: the clients' fiscal years, the columns of the tables the
+-- The data browser TallaRen reads these views: the clients' fiscal years, the columns of the tables the
 -- metadata names (from the catalog), and the data services (Bestandsdienste) with the tables they select. The
 -- table of the data services is inferred; it holds the service of the Telemodul's transmissions.
 CREATE VIEW TORDEREL.v_irw_DzsView_VerwaltBmj AS
@@ -229,7 +229,7 @@ INSERT INTO TORDEREL.u_irw_DzsBestandsdienste (Context, SelectionList, Selection
 CREATE VIEW TORDEREL.v_irw_DzsView_Bestandsdienste_Meta AS
     SELECT Context, SelectionList, Selection, ContextType FROM TORDEREL.u_irw_DzsBestandsdienste;
 
--- The reports' packages (029 ReportServer: the edited reports of a client's year, or of all clients with MdtId and
+-- The reports' packages (ReportServer: the edited reports of a client's year, or of all clients with MdtId and
 -- WJ 0), versioned like the cases. The key and types are inferred from the report server's reads (by client, year,
 -- user, application, name, cost system and version) and from IReportPackage.
 CREATE TABLE TORDEREL.u_irw_ReportPackage (
@@ -248,7 +248,7 @@ CREATE TABLE TORDEREL.u_irw_ReportPackage (
     PRIMARY KEY (MdtId, WJ, Username, Application, Name, KostSystemNr, Version, InsVersion));
 INSERT INTO TORDEREL.u_dly_Meta_DbObjects (Name, AliasName) VALUES ('u_irw_ReportPackage', 'ReportPackage');
 
--- The text blocks of the reports (025 RdlBausteinService: the dunning texts and other blocks of an application, per
+-- The text blocks of the reports (RdlBausteinService: the dunning texts and other blocks of an application, per
 -- client and year, origin, categories, name, language and version), with the columns and types of ReportBausteine.
 CREATE TABLE TORDEREL.u_irw_ReportBausteine (
     MdtId integer NOT NULL,
@@ -273,7 +273,7 @@ CREATE TABLE TORDEREL.u_irw_ReportBausteine (
     PRIMARY KEY (MdtId, WJ, GuidBaustein, SprachID, Versionsnummer));
 INSERT INTO TORDEREL.u_dly_Meta_DbObjects (Name, AliasName) VALUES ('u_irw_ReportBausteine', 'ReportBausteine');
 
--- The stored report templates (025 RdlReportObjektService: an application's reports by evaluation type, document
+-- The stored report templates (RdlReportObjektService: an application's reports by evaluation type, document
 -- type, origin and name, one row per language and groups), with the columns of ReportObjekte, versioned like the cases.
 CREATE TABLE TORDEREL.u_irw_ReportObjekte (
     MdtId integer NOT NULL,
@@ -349,7 +349,7 @@ CREATE TABLE TORDEREL.u_krw_6050 (
     XmlDaten bytea,
     PRIMARY KEY (MdtId, WJ, nr, InsVersion));
 
--- Access permits (017 AccessManager): a program registers a connection (its database session), then takes access
+-- Access permits (AccessManager): a program registers a connection (its database session), then takes access
 -- rights on lock objects under the permit's id and key; a right conflicts with one of another connection on the same
 -- object whose rejected access meets the access taken, or whose access taken meets the access rejected. A
 -- connection's registration stays when its session ends without unregistering (an orphaned process) until the
@@ -457,7 +457,7 @@ BEGIN
     RETURN 0;
 END$$;
 
--- Posting sessions (017 BuchenSession) of a client's fiscal year: the first to enter starts the session under a new
+-- Posting sessions (BuchenSession) of a client's fiscal year: the first to enter starts the session under a new
 -- transaction number (its InsVersion), later ones join it; the last to leave ends it (DelVersion: the transaction
 -- number that ends it). A session left aborted, or one whose participant's database session ended without leaving,
 -- is crashed: it can only be entered for cleanup, and a cleaner committing as the last to leave clears it. Each area

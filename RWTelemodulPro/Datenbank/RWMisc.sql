@@ -1,6 +1,6 @@
 -- The database "RWMisc" (RWMisc.mdf in the "Einstellungen" folder of the IRW data component IRW20000) in its
--- plainest working form, for the SQL Server stand-in (stubs/SqlServer): the workflow engine's SQL stores (040
--- SqlWorkflowStore, SqlKeyValueStore). Types and keys are inferred from the statements and parameters of the
+-- plainest working form, for the SQL Server stand-in (stubs/SqlServer): the workflow engine's SQL stores
+-- (SqlWorkflowStore, SqlKeyValueStore). Types and keys are inferred from the statements and parameters of the
 -- stores (a uniqueidentifier id, the XML as nvarchar, the state as smallint; keys of at most 449 characters).
 CREATE SCHEMA TORDEREL;
 

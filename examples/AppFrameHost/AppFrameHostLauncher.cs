@@ -37,7 +37,7 @@ namespace AppFrameHost
         private const string MessagesFile = "Konfig/AppFrameHost.Messages.xml";
 
         /// <summary>
-        /// The framework's plug-ins of the user interface (as 046's launcher loads them), StandardUI
+        /// The framework's plug-ins of the user interface (as the program's launcher loads them), StandardUI
         /// (wait dialogs, context links, filters, notes) and the help runtime of the help designer.
         /// </summary>
         private static readonly string[] UserInterfacePlugIns =

@@ -33,7 +33,7 @@ namespace PrintHost
             string[] names = href.Split('/');
             IReportServer reportServer = workItem.Services.Get<IReportServer>();
             const BestandsContext Bestand = BestandsContext.Mandant | BestandsContext.Jahr;
-            // The report under a Reports node, as the reports' print work item (031 PrintNowWorkItem) saves an edited report.
+            // The report under a Reports node, as the reports' print work item (PrintNowWorkItem) saves an edited report.
             var reports = new XmlDocument();
             reports.AppendChild(reports.CreateElement("Reports")).CreateNavigator().AppendChild(reportServer.GetReportNavigable(names[0], names[1]).CreateNavigator().SelectSingleNode("Report"));
             Console.WriteLine("SaveReports({0}, {1}/{2}/{3}) = {4}", href, berater, mandant, wj,

@@ -9,7 +9,7 @@ namespace PrintHost
 {
     /// <summary>
     /// Job 20's dunning text blocks: the text blocks of an application kept for a client's year in the accounting program's
-    /// database (u_irw_ReportBausteine) through IrwDruck's block service, as the block editor (027 IrwDruckBSVWorkItem)
+    /// database (u_irw_ReportBausteine) through IrwDruck's block service, as the block editor (IrwDruckBSVWorkItem)
     /// creates, writes and reads them: each NAME=TEXT becomes an individual dunning text block (origin 'I', category
     /// "Mahnung") in German; a name that is already there is refused by the service; then the blocks are read back and
     /// the block editor opens on them.
@@ -55,7 +55,7 @@ namespace PrintHost
                 }
             }
 
-            // The block editor (027 IrwDruckBSVWorkItem) on the client's blocks of the application: it reads the client from
+            // The block editor (IrwDruckBSVWorkItem) on the client's blocks of the application: it reads the client from
             // the top-level work item of its use case; OK and Übernehmen write the changed blocks; the dialog is modal.
             ((WorkItemBase)WorkItemBase.GetTopLevelWorkItem(workItem)).Context = (Context)context;
             var editor = (IIrwDruckBSVWorkItem)workItem.Services.Get<IWorkItemManager>().GetWorkItem(workItem, "Torderel.Irw.SystemComponents.IrwDruck.IrwDruckBSVWorkItem");

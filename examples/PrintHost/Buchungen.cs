@@ -6,7 +6,7 @@ using Torderel.Framework.PlugInModel;
 namespace PrintHost
 {
     /// <summary>
-    /// The print host's bookings as a report's data component calls them (031 CalcWorkItem through the binding's
+    /// The print host's bookings as a report's data component calls them (CalcWorkItem through the binding's
     /// Source "PrintHost.IBuchungenService.METHOD(...)"): the rows of the data file of the job.
     /// </summary>
     public interface IBuchungenService

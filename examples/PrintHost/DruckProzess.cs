@@ -11,9 +11,9 @@ namespace PrintHost
 {
     /// <summary>
     /// The print process of the product line: the reports start a print job in a process of its own (JobTypes.ExecuteZusatz,
-    /// 031 PrintWorkItem) as "IRW.exe -ap:PrintProcess -a:Torderel.Irw.Common.Report.PrintProcess -file:JOBFILE" in the
+    /// PrintWorkItem) as "IRW.exe -ap:PrintProcess -a:Torderel.Irw.Common.Report.PrintProcess -file:JOBFILE" in the
     /// program folder. The print host's output holds IRW.exe, a copy of itself; its profile PrintProcess starts this work
-    /// item, whose action PrintProcess (the command line's -a:) runs the reports' print job work item (031 PrintJobWorkItem)
+    /// item, whose action PrintProcess (the command line's -a:) runs the reports' print job work item (PrintJobWorkItem)
     /// on the job file.
     /// </summary>
     [WorkItem("PrintHost.DruckProzessWorkItem")]

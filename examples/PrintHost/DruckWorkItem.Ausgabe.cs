@@ -41,7 +41,7 @@ namespace PrintHost
         }
 
         /// <summary>
-        /// Job "umschalter": the print helper switcher (031 PrintHelperSwitcherWorkItem, key WorkItemConstants:15) holds
+        /// Job "umschalter": the print helper switcher (PrintHelperSwitcherWorkItem, key WorkItemConstants:15) holds
         /// the print helper of the report and takes the output actions (print, preview, exports) for it in place of the
         /// helper's own; the action named
         /// is asked for its status and run through the action manager. The shell closes after a job that is not the
@@ -76,8 +76,8 @@ namespace PrintHost
             }
         }
         /// <summary>
-        /// Job "pdfonline": the dialog of the PDF online export (031 PdfOnlineDialogWorkitem, key WorkItemConstants:53,
-        /// view 030 PdfOnlineDialogView) for a package of the department (Fibu or Kost, the applications whose print helper
+        /// Job "pdfonline": the dialog of the PDF online export (PdfOnlineDialogWorkitem, key WorkItemConstants:53,
+        /// view PdfOnlineDialogView) for a package of the department (Fibu or Kost, the applications whose print helper
         /// offers the action ExportPDFOnline) and the client's recipient; what the user confirms (recipient, reply address,
         /// subject, letter) the dialog keeps in the client's settings of the department, which are printed once it closed.
         /// </summary>
@@ -99,8 +99,8 @@ namespace PrintHost
             this.CloseShell();
         }
         /// <summary>
-        /// Job "layoutvarianten": the layout variants window (031 LayoutVariantenWorkItem, key WorkItemConstants:19, view
-        /// 030 LayoutVariantenView) on the reports and layouts of Common/DS_All; the layouts chosen there go to the print
+        /// Job "layoutvarianten": the layout variants window (LayoutVariantenWorkItem, key WorkItemConstants:19, view
+        /// LayoutVariantenView) on the reports and layouts of Common/DS_All; the layouts chosen there go to the print
         /// service, whose properties dialog "Eigenschaften" opens for them. The window is modal: the shell closes after it.
         /// </summary>
         private void LayoutVarianten()

@@ -250,7 +250,7 @@ namespace PrintHost
             variablen["Workitem"] = workitem;
             variablen["Context"] = context;
 
-            // The fax manager's (029 PrintManagerFax) variables from the user's fax settings: the fax software (the
+            // The fax manager's (PrintManagerFax) variables from the user's fax settings: the fax software (the
             // printer whose name holds it), its driver, and whether the fax number is taken from the document (then
             // no number is handed to the fax program); the recipient (Faxnr, FaxDebitor) is the job's.
             OptionenTelefaxUserSettings telefax = this.EinstellungenService.GetUserSettings<OptionenTelefaxUserSettings>(OptionSettingConstants.OptionSettingKeyTelefax);

@@ -10,8 +10,8 @@ namespace PrintHost
     /// <summary>
     /// Job 20's template management: the report templates of an application kept for a client in the accounting program's
     /// database (u_irw_ReportObjekte) through IrwDruck's report object service, as its callers use it: the designer
-    /// (027 IrwDruckDesignerWorkItem) saves the RDL under NAME (origin 'I', German), the template dialog
-    /// (027 RdlFileWorkItem) copies it to COPY (refused where COPY is there), renames the copy to NEW, lists the
+    /// (IrwDruckDesignerWorkItem) saves the RDL under NAME (origin 'I', German), the template dialog
+    /// (RdlFileWorkItem) copies it to COPY (refused where COPY is there), renames the copy to NEW, lists the
     /// templates and deletes NEW; then the template dialog itself (RdlFileWorkItem, "Listbild verwalten") lists them. The
     /// designer keeps its templates independent of the year (WJ 0), where the dialog's steps then work.
     /// </summary>

@@ -6,7 +6,7 @@ using Torderel.Irw.SystemComponents.Reports.Interface;
 namespace PrintHost
 {
     /// <summary>
-    /// The host's part of the reports' output managers (029 PrintManagerEmail, PrintManagerBelegverwaltung,
+    /// The host's part of the reports' output managers (PrintManagerEmail, PrintManagerBelegverwaltung,
     /// PrintManagerDocOrg, PrintManagerAusgabekorb): the preview offers them, and the arguments NAME=VALUE after the
     /// job's folder are variables of the job (e.g. Email, Subject and Body of the mail, as the accounting program sets
     /// them from the client's data).
@@ -37,7 +37,7 @@ namespace PrintHost
     }
 
     /// <summary>
-    /// The print host's orders as the document archive's print manager (029 PrintManagerDocOrg) files a document under
+    /// The print host's orders as the document archive's print manager (PrintManagerDocOrg) files a document under
     /// them: the order of a job is its bookings' file (its name without the extension).
     /// </summary>
     [Service(typeof(IAuftragManager), AddOnDemand = true)]

@@ -9,7 +9,7 @@ using TallaRen;
 namespace TallaRenHost
 {
     /// <summary>
-    /// Does the part of a caller of the read-only data browser TallaRen (part 042): gives it the connection string
+    /// Does the part of a caller of the read-only data browser TallaRen: gives it the connection string
     /// of the database Irw on the server that TORDEREL_SQLSERVER names (the SQL Server stand-in; tcp:127.0.0.1,1433
     /// by default, Windows authentication), lists the database's tables and views, the clients and fiscal years,
     /// the tables of the metadata and the data services with the tables that hold rows of the client's year, shows
