@@ -7,7 +7,7 @@ using Xunit;
 namespace Irw.Tests
 {
     /// <summary>
-    /// Job 13's locks on the SQL Server stand-in: the access permits a program takes on a client's year (AccessManager
+    /// The locks on the SQL Server stand-in: the access permits a program takes on a client's year (AccessManager
     /// and the procedures it calls), their conflicts and the cleanup of orphaned connections, and the posting sessions
     /// (BuchenSession) that several users share.
     /// </summary>

@@ -18,7 +18,7 @@ using Xunit;
 namespace Irw.Tests
 {
     /// <summary>
-    /// The AppFrame's and StandardUI's jobs (JOBS.md 11, 14-17) in a program of the product line: the example
+    /// The AppFrame's and StandardUI's jobs in a program of the product line: the example
     /// examples/AppFrameHost runs from a copy of its folder, in an application domain of its own (its folder, its
     /// App.config with the example's profile, its launcher as the entry), with the unlock files of the cockpit and
     /// the help designer beside it and the test's customer rows; once its start page is up, the menu actions are
@@ -34,7 +34,7 @@ namespace Irw.Tests
         }
 
         /// <summary>
-        /// Job 11: the shell of the example's profile under the title of its texts (its start wait dialog closed
+        /// The shell of the example's profile under the title of its texts (its start wait dialog closed
         /// again), the start page's panel of the customers, the overview tree, the calculator, and the window
         /// action that closes all sheets while the main window stays.
         /// </summary>
@@ -50,7 +50,7 @@ namespace Irw.Tests
             Assert.Equal(0, this.run.SheetsAfterCloseAll);
         }
 
-        /// <summary>Job 14: with Diagnostics.unlock beside the program, the cockpit's action opens the cockpit.</summary>
+        /// <summary>With Diagnostics.unlock beside the program, the cockpit's action opens the cockpit.</summary>
         [Fact]
         public void TheCockpitOpensBehindItsUnlockFile()
         {
@@ -59,7 +59,7 @@ namespace Irw.Tests
         }
 
         /// <summary>
-        /// Job 15: the list browser of the example shows the rows handed in, with its grid's context menu; its edit
+        /// The list browser of the example shows the rows handed in, with its grid's context menu; its edit
         /// form refuses a row without a name (the form stays, with the example's message) and saves the row named.
         /// </summary>
         [Fact]
@@ -73,7 +73,7 @@ namespace Irw.Tests
             Assert.Equal("10002;Beta Bau KG;Bamberg", this.run.SavedRow);
         }
 
-        /// <summary>Job 16: the list browser's copy action puts the selected row under the columns' captions.</summary>
+        /// <summary>The list browser's copy action puts the selected row under the columns' captions.</summary>
         [Fact]
         public void CopyRowPutsTheSelectedRowOnTheClipboard()
         {
@@ -83,7 +83,7 @@ namespace Irw.Tests
             Assert.DoesNotContain("Alpha GmbH", this.run.CopiedText);
         }
 
-        /// <summary>Job 17: with EditHelp.unlock beside the program, the help designer's action adds its switch.</summary>
+        /// <summary>With EditHelp.unlock beside the program, the help designer's action adds its switch.</summary>
         [Fact]
         public void TheHelpDesignerActionAddsItsSupportControl()
         {

@@ -7,7 +7,7 @@ using Xunit;
 namespace Irw.Tests
 {
     /// <summary>
-    /// The COM starter's registration (job 2) as a setup runs it: "RWTelemodulPro.exe -RegServer" and "-UnregServer"
+    /// The COM starter's registration as a setup runs it: "RWTelemodulPro.exe -RegServer" and "-UnregServer"
     /// end by themselves (no dialog waits for a user) and write and remove the starter's class in a registry of the
     /// test's own.
     /// </summary>

@@ -14,7 +14,7 @@ using Xunit;
 namespace Irw.Tests
 {
     /// <summary>
-    /// Job 18 (data access, Torderel.Irw.SystemComponents.Data.*): statements built through the extended statement
+    /// Data access (Torderel.Irw.SystemComponents.Data.*): statements built through the extended statement
     /// service of the data layer, and the rules by which the context adder fills them in.
     /// </summary>
     public class DataAccessTests
@@ -72,7 +72,7 @@ namespace Irw.Tests
         [Fact]
         public void TallaRenViewSettingsAreFoundByTheirParentsAndSurviveSavingAndRemoval()
         {
-            // Job 25: the data browser keeps its row filter views per server, database and table.
+            // The data browser keeps its row filter views per server, database and table.
             string folder = Path.Combine(Path.GetTempPath(), "TallaRen-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             try

@@ -7,7 +7,7 @@ using Xunit;
 namespace Irw.Tests
 {
     /// <summary>
-    /// Job 20's dunning text blocks on the SQL Server stand-in, as the print example (examples/PrintHost) keeps them for a
+    /// The dunning text blocks on the SQL Server stand-in, as the print example (examples/PrintHost) keeps them for a
     /// client's year: IrwDruck's block service (RdlBausteinService) creates, writes and reads them in
     /// u_irw_ReportBausteine; a second block of the same name is refused. The block editor then opens on them (on an X
     /// server of its own, driven with xdotool): a block's text changed and Abbrechen ask whether to save (the question's

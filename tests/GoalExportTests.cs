@@ -21,7 +21,7 @@ using Xunit;
 namespace Irw.Tests
 {
     /// <summary>
-    /// Job 19 (Goal): a grid, the same rows as business objects and a chart of them go to Excel workbooks through
+    /// Goal: a grid, the same rows as business objects and a chart of them go to Excel workbooks through
     /// the export services the AppFrame's plug-in brings (as examples/PrintHost exports them); the exporter's queue
     /// ends with the work item that built the service.
     /// </summary>

@@ -16,7 +16,7 @@ namespace Irw.Tests
     /// <summary>
     /// IrwDruck: a report definition (RDL) is loaded into the model, upgraded from the 2008 format,
     /// given the empty data set, laid out on its page and extended by a table built from a data set; a report with
-    /// its rows and parameter is rendered (job 20); the converters stay behind the document library's licence; a
+    /// its rows and parameter is rendered; the converters stay behind the document library's licence; a
     /// load of something that is not a report yields null or fails; examples/PrintHost exports the invoice as PDF.
     /// </summary>
     [Collection(PrintHostRun.Collection)]
@@ -345,7 +345,7 @@ namespace Irw.Tests
         [Fact]
         public void PrintHostExportsTheInvoiceAsPdfThroughThePrintHelperAndIrwDrucksPrintWorkItem()
         {
-            // Job 20 from examples/PrintHost's start: the report Druck/Rechnung, whose RDL engine (IrwDruckWorkItem)
+            // From examples/PrintHost's start: the report Druck/Rechnung, whose RDL engine (IrwDruckWorkItem)
             // the reports' print helper runs with the rows of the file and the customer (the file's name).
             using (var host = new PrintHostRun())
             {

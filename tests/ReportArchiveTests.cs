@@ -4,7 +4,7 @@ using Xunit;
 namespace Irw.Tests
 {
     /// <summary>
-    /// Job 21's archive on the SQL Server stand-in, as the print example (examples/PrintHost) keeps a report of its
+    /// The reports' archive on the SQL Server stand-in, as the print example (examples/PrintHost) keeps a report of its
     /// archive for a client's year: the report server resolves the client, saves the report's package in
     /// u_irw_ReportPackage and loads it back; saving it again closes the stored version and adds the next.
     /// </summary>

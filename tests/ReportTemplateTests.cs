@@ -4,7 +4,7 @@ using Xunit;
 namespace Irw.Tests
 {
     /// <summary>
-    /// Job 20's template management on the SQL Server stand-in, as the print example (examples/PrintHost) runs it: IrwDruck's
+    /// The template management on the SQL Server stand-in, as the print example (examples/PrintHost) runs it: IrwDruck's
     /// report object service (RdlReportObjektService) saves a template, copies, renames, lists and deletes templates in
     /// u_irw_ReportObjekte; each change closes the stored version of the row.
     /// </summary>

@@ -11,7 +11,7 @@ using Xunit;
 namespace Irw.Tests
 {
     /// <summary>
-    /// Job 21 (reports): examples/PrintHost's text export of a Crystal list through the print helper; the report server finding a report's job in the program's configuration; the print manager's output settings as the print manager persists them
+    /// The reports: examples/PrintHost's text export of a Crystal list through the print helper; the report server finding a report's job in the program's configuration; the print manager's output settings as the print manager persists them
     /// (its own PrintManagerSettings element around the settings' values) and as the decorating
     /// managers save and restore them, and the e-mail address rule the e-mail output checks.
     /// </summary>
@@ -232,7 +232,7 @@ namespace Irw.Tests
         [Fact]
         public void ReportServerFindsTheJobOfAReportInItsApplicationsFolderAndRefusesAMissingOne()
         {
-            // Job 21 as examples/PrintHost runs it: the report server of the program's environment reads the report's
+            // As examples/PrintHost runs it: the report server of the program's environment reads the report's
             // job from the configuration folder (APPLICATION/Reports/NAME.XML) and marks it with its href.
             DirectoryInfo folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "IrwReportServer" + Guid.NewGuid().ToString("N")));
             string previous = Environment.GetEnvironmentVariable("TORDEREL_CONFIGDB");
@@ -262,7 +262,7 @@ namespace Irw.Tests
         [Fact]
         public void PrintHostExportsTheCrystalListAsTextThroughThePrintHelperAndStopsAtAMissingReport()
         {
-            // Job 21 from examples/PrintHost's start: the reports' print helper runs the Crystal engine on the report
+            // From examples/PrintHost's start: the reports' print helper runs the Crystal engine on the report
             // Druck/Buchungen with the rows of the file and exports its text; a report the configuration lacks ends
             // the job before any output.
             using (var host = new PrintHostRun())

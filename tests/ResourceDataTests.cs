@@ -24,7 +24,7 @@ using Xunit;
 namespace Irw.Tests
 {
     /// <summary>
-    /// The texts the Telemodul reads under "Common.ResourceData" (JOBS.md 8): the program's plug-ins are loaded
+    /// The texts the Telemodul reads under "Common.ResourceData": the program's plug-ins are loaded
     /// and activated as the launcher does, and the settings dialog is run until its page list is filled.
     /// </summary>
     public class ResourceDataTests : IDisposable

@@ -12,7 +12,7 @@ using Xunit;
 namespace Irw.Tests
 {
     /// <summary>
-    /// The property-grid pages of Extras > Individuelle Einstellungen (job 8) in the running program (the one the COM
+    /// The property-grid pages of Extras > Individuelle Einstellungen in the running program (the one the COM
     /// starter's tests start): they list the settings of their group, not what the settings store leaves out (the
     /// bookkeeping property IsDirty, the service TmEnvironmentService of Pfade).
     /// </summary>

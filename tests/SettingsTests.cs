@@ -14,7 +14,7 @@ using Xunit;
 namespace Irw.Tests
 {
     /// <summary>
-    /// The settings (job 8), opened from the menu of the running program (the one the COM starter's tests start).
+    /// The settings, opened from the menu of the running program (the one the COM starter's tests start).
     /// </summary>
     [Collection("ComStarter")]
     public class SettingsTests

@@ -17,7 +17,7 @@ using Xunit;
 namespace Irw.Tests
 {
     /// <summary>
-    /// Job 15 (StandardUI): dialogs. The password dialog of the password checker work item (the secret of its
+    /// StandardUI: dialogs. The password dialog of the password checker work item (the secret of its
     /// check is not in the sources, so a password typed into the dialog is refused), and the wait dialog that
     /// runs on a thread of its own while its caller sets its text and steps.
     /// </summary>

@@ -26,7 +26,7 @@ using StatusBarPanelStyle = Torderel.Framework.PresentationModel.StatusBars.Stat
 namespace Irw.Tests
 {
     /// <summary>
-    /// Job 15 (StandardUI): the filter editor's model. Conditions as the editor's rows hand them
+    /// StandardUI: the filter editor's model. Conditions as the editor's rows hand them
     /// on become a filter through the filter convert manager, the editor's controller shows the
     /// filter again as rows, and the filter selects the rows of a table.
     /// </summary>

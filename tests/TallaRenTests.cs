@@ -7,7 +7,7 @@ using Xunit;
 namespace Irw.Tests
 {
     /// <summary>
-    /// Job 25 on the SQL Server stand-in: the data browser TallaRen given the connection string of the database
+    /// On the SQL Server stand-in: the data browser TallaRen given the connection string of the database
     /// Irw, as its caller (examples/TallaRenHost) gives it, reads the tables and views, the clients' fiscal years, the
     /// tables of the metadata (with their client and year columns), the data services with the tables that hold rows of
     /// a client's year (a PIVOT over the metadata) and a table's rows by its alias.

@@ -22,7 +22,7 @@ using Xunit;
 namespace Irw.Tests
 {
     /// <summary>
-    /// The Telemodul's cases (JOBS.md 3-7, 10) as the welcome screen hands them to its work item: a case chosen in the
+    /// The Telemodul's cases as the welcome screen hands them to its work item: a case chosen in the
     /// list is loaded, the file actions run through the action manager against the ERiC stand-in, and the dialogs
     /// they open (PIN, tax number, client info) are answered in their windows.
     /// </summary>

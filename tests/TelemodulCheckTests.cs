@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Irw.Tests
 {
-    /// <summary>The Telemodul's check (JOBS.md 4) of the case chosen in the welcome list, against the ERiC stand-in.</summary>
+    /// <summary>The Telemodul's check of the case chosen in the welcome list, against the ERiC stand-in.</summary>
     public partial class TelemodulJobsTests
     {
         [Fact]

@@ -39,7 +39,7 @@ namespace Irw.Tests
     }
 
     /// <summary>
-    /// The Telemodul's jobs from their action handlers (JOBS.md 3-10): the entry point work item and the
+    /// The Telemodul's jobs from their action handlers: the entry point work item and the
     /// welcome work item are built in a root work item that holds the services the program's plug-ins
     /// register; actions are executed through the action manager; messages go to a list instead of a box.
     /// The shell work item is left out (one without the start's menus stands in, and sets the main context as the
@@ -80,7 +80,7 @@ namespace Irw.Tests
             Directory.Delete(this.directory, true);
         }
 
-        #region Job 10: actions without a function, help pages
+        #region Actions without a function, help pages
 
         [Fact]
         public void UserOrderAndEvaluationActionsAnswerWithTheNotImplementedMessage()
@@ -106,7 +106,7 @@ namespace Irw.Tests
 
         #endregion
 
-        #region Jobs 5, 8, 9: use cases started by the entry point
+        #region Use cases started by the entry point
 
         [Fact]
         public void OpenSettingsAndEricInfoActionsStartWorkItemsTheProgramHas()
@@ -127,7 +127,7 @@ namespace Irw.Tests
 
         #endregion
 
-        #region Job 8: settings
+        #region Settings
 
         [Fact]
         public void SettingsWorkItemBuildsTheTabViewsOfTheSettingsDialog()
@@ -142,7 +142,7 @@ namespace Irw.Tests
 
         #endregion
 
-        #region Job 9: update check
+        #region Update check
 
         /// <summary>
         /// The test host's configuration (tests/App.config) names the update server, an address of the reserved .test

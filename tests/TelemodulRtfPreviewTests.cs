@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Irw.Tests
 {
-    /// <summary>The RTF preview (job 4, protocol setting 2) closed by the user, as its tab's close button closes it.</summary>
+    /// <summary>The RTF preview (protocol setting 2) closed by the user, as its tab's close button closes it.</summary>
     public partial class TelemodulJobsTests
     {
         [Fact]

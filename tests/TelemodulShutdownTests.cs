@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Irw.Tests
 {
-    /// <summary>The program's end (job 3: after a wrong PIN the program closes itself) with a PDF preview open.</summary>
+    /// <summary>The program's end (after a wrong PIN the program closes itself) with a PDF preview open.</summary>
     public partial class TelemodulJobsTests
     {
         [Fact]

@@ -15,9 +15,9 @@ using Xunit;
 namespace Irw.Tests
 {
     /// <summary>
-    /// Job 16 (view binding): the simple search provider hides the rows of a bound grid that match in
+    /// View binding: the simple search provider hides the rows of a bound grid that match in
     /// none of the search columns (the current row of a shown grid too), the list browser extensions copy the rows of a bound grid as text.
-    /// Job 17 (help runtime designer): a help link assigned to a control is found again through the
+    /// Help runtime designer: a help link assigned to a control is found again through the
     /// control's help key.
     /// </summary>
     public class ViewBindingTests

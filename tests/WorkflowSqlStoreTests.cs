@@ -4,7 +4,7 @@ using Xunit;
 namespace Irw.Tests
 {
     /// <summary>
-    /// Job 22 on the SQL stores (SqlWorkflowStore, SqlKeyValueStore in the database RWMisc of the stand-in), as the
+    /// The workflows on the SQL stores (SqlWorkflowStore, SqlKeyValueStore in the database RWMisc of the stand-in), as the
     /// workflow example (examples/WorkflowHost --sql) runs the engine on them: each workflow's storyboard is kept as a
     /// row with its state, the values the activities hand on under their keys.
     /// </summary>

@@ -22,7 +22,7 @@ using Xunit;
 namespace Irw.Tests
 {
     /// <summary>
-    /// Job 22: the workflow client enqueues a workflow, the engine (service bus processes of
+    /// The workflow client enqueues a workflow, the engine (service bus processes of
     /// src/Torderel.Irw.Workflow/Torderel.Irw.Workflow.ProcessSetup.config, work queue, single thread worker, storyboard
     /// on the XML stores) runs it activity by activity, the client observes, cancels and restarts
     /// it; a failing step and an invalid workflow take their error paths.

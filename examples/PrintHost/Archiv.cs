@@ -14,7 +14,7 @@ using Torderel.Irw.SystemComponents.Reports.Interface;
 namespace PrintHost
 {
     /// <summary>
-    /// Job 21's archive: the report packages of a client kept in the accounting program's database (u_irw_ReportPackage
+    /// The reports' archive: the report packages of a client kept in the accounting program's database (u_irw_ReportPackage
     /// of Irw on the server that TorderelSqlServer or TORDEREL_SQLSERVER names) through the report server, as a program
     /// of the product line keeps its edited reports: the host registers its data components (metadata, data access,
     /// environment) under its name as every program of the product line does for its database, saves the report of its

@@ -8,7 +8,7 @@ using Torderel.Irw.SystemComponents.IrwDruck.Kernel.Business.BSV;
 namespace PrintHost
 {
     /// <summary>
-    /// Job 20's dunning text blocks: the text blocks of an application kept for a client's year in the accounting program's
+    /// The dunning text blocks: the text blocks of an application kept for a client's year in the accounting program's
     /// database (u_irw_ReportBausteine) through IrwDruck's block service, as the block editor (IrwDruckBSVWorkItem)
     /// creates, writes and reads them: each NAME=TEXT becomes an individual dunning text block (origin 'I', category
     /// "Mahnung") in German; a name that is already there is refused by the service; then the blocks are read back and

@@ -56,7 +56,7 @@ namespace PrintHost
                         this.Rdl(job[1], job[2], (JobTypes)Enum.Parse(typeof(JobTypes), job[3]), job[4]);
                         return;
                     case "diagnose":
-                        // Job 21: the reports' diagnostics window, as the diagnostics cockpit opens it.
+                        // The reports' diagnostics window, as the diagnostics cockpit opens it.
                         ((WorkItemBase)this.WorkItemManager.GetWorkItem(this, "Torderel.Irw.AppFrame.Diagnostics.DiagnosticsReportsWorkItem")).Run();
                         return;
                     case "archiv":
@@ -108,7 +108,7 @@ namespace PrintHost
         }
 
         /// <summary>
-        /// Job 19: the bookings of the file in a grid, the grid, the bookings as business objects and a
+        /// The bookings of the file in a grid, the grid, the bookings as business objects and a
         /// chart of them (ColumnChart, LineChart, PieChart or StepLineChart) exported to Excel workbooks in the folder
         /// (Goal's export services).
         /// </summary>
@@ -144,7 +144,7 @@ namespace PrintHost
         }
 
         /// <summary>
-        /// Jobs 20 and 21: a report of the host's archive (Konfig/APPLICATION/Reports) with the bookings of the
+        /// A report of the host's archive (Konfig/APPLICATION/Reports) with the bookings of the
         /// file as its rows, run through the reports' print helper (print, preview or an export) with the reports'
         /// validation: a booking without an amount is a condition of the report that stops its output. The shell
         /// closes after a job that is not a preview. A sub-type (UKU) adds the report's properties window to the preview.
@@ -193,7 +193,7 @@ namespace PrintHost
         }
 
         /// <summary>
-        /// Job 20: the RDL engine of a report of the host's archive run as the reports' print work item runs an
+        /// The RDL engine of a report of the host's archive run as the reports' print work item runs an
         /// engine component: IrwDruck's print work item with the job definition (the report's node, the job, the
         /// variables, the print manager) and the rows in its state, inside the print manager's job for the report.
         /// </summary>
@@ -242,7 +242,7 @@ namespace PrintHost
         }
 
         /// <summary>
-        /// Job 20: the direct print of a grid, as a list's "print list" starts it: the bookings of the file in a grid
+        /// The direct print of a grid, as a list's "print list" starts it: the bookings of the file in a grid
         /// of the host's view, IrwDruck's direct print work item (the report Common/TabellenDirektDruck) with the grid,
         /// run by the action PrintTable; its dialog chooses print, preview or export. The shell closes after a choice
         /// that is not the preview. Arguments NAME=VALUE after the folder are variables of the job.

@@ -8,7 +8,7 @@ using Torderel.Irw.SystemComponents.IrwDruck.Interface;
 namespace PrintHost
 {
     /// <summary>
-    /// Job 20's template management: the report templates of an application kept for a client in the accounting program's
+    /// The template management: the report templates of an application kept for a client in the accounting program's
     /// database (u_irw_ReportObjekte) through IrwDruck's report object service, as its callers use it: the designer
     /// (IrwDruckDesignerWorkItem) saves the RDL under NAME (origin 'I', German), the template dialog
     /// (RdlFileWorkItem) copies it to COPY (refused where COPY is there), renames the copy to NEW, lists the
