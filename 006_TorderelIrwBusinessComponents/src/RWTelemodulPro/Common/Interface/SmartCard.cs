@@ -15,7 +15,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface
         public static readonly List<SmartCard> static_SmartCard = new List<SmartCard>();
 
         /// <summary>
-        /// The ELSTER sticks, by the token libraries the certificate lookup knows (WelcomeWorkItem.5); entry 1
+        /// The ELSTER sticks, by the token libraries the certificate lookup knows (WelcomeWorkItem.CertificateAndMessages); entry 1
         /// is the default stick of the INI migration.
         /// </summary>
         public static readonly List<SmartCard> static_Stick = new List<SmartCard>
