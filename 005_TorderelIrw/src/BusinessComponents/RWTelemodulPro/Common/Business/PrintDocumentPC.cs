@@ -301,7 +301,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business
 			}
 			set 
 			{
-				Guard.ArgumentNotNullOrEmptyString((string) value, "Empty String DataSources.");
+				Guard.ArgumentNotNullOrEmptyString(value, "Empty String DataSources.");
                 System.Array	dataSourcesArray = null;
 
 				dataSourcesArray = System.Array.CreateInstance(typeof(object), 1);
@@ -325,7 +325,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business
 		{
 			// An empty value is rejected even when JobDefinition is null. With a null
 			// JobDefinition nothing else happens.
-			Guard.ArgumentNotNullOrEmptyString((string) value, "Empty String PdfDataSources.");
+			Guard.ArgumentNotNullOrEmptyString(value, "Empty String PdfDataSources.");
 			if (JobDefinition != null)
 			{
 				PSOleStructPDFData pdfStruct = printDoc.GetPDFDataObject() as PSOleStructPDFData;
@@ -406,7 +406,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business
 		/// <returns></returns>
 		public int GetExtAttributeVal(string AttributeName)
 		{
-			Guard.ArgumentNotNullOrEmptyString((string) AttributeName, "Empty String AttributeName.");
+			Guard.ArgumentNotNullOrEmptyString(AttributeName, "Empty String AttributeName.");
 			return PrintLayout.GetExtAttributeVal(AttributeName);
 		}
 
@@ -417,7 +417,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business
 		/// <returns></returns>
 		public string GetExtAttributeText(string AttributeName)
 		{
-			Guard.ArgumentNotNullOrEmptyString((string) AttributeName, "Empty String AttributeName.");
+			Guard.ArgumentNotNullOrEmptyString(AttributeName, "Empty String AttributeName.");
 			return PrintLayout.GetExtAttributeText(AttributeName);
 		}
 
@@ -983,7 +983,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business
 
 			PrintLayout.GetToolFile();
 
-			Guard.ArgumentNotNullOrEmptyString((string) fullReportPathName, "Empty String ReportPathName.");
+			Guard.ArgumentNotNullOrEmptyString(fullReportPathName, "Empty String ReportPathName.");
 			PrintLayout.SetToolFile(fullReportPathName);
 			// The changed flag is cleared so that setting the tool file alone does not leave the
 			// layout marked as changed.
