@@ -30,7 +30,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Presentation
 	
 
 		// Progressdialog
-    private TmProgressInfo tmProgessInfo = new TmProgressInfo();
+    private TmProgressInfo tmProgressInfo = new TmProgressInfo();
 		private string tmUpdate;
 		private int ericInitProgressDialogPos;
 		private int ericInitProgressDialogMax;
@@ -207,10 +207,10 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Presentation
 		/// </summary>
 		public TmProgressInfo TmProgressInfoValue
 		{
-			get { return this.tmProgessInfo; }
+			get { return this.tmProgressInfo; }
 			set
 			{
-				this.tmProgessInfo = value;
+				this.tmProgressInfo = value;
 			}
 		}
 
