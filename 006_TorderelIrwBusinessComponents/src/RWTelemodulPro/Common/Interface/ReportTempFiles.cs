@@ -141,8 +141,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface
             {
                 Directory.CreateDirectory(d);
             }
-            string full = Path.Combine(d, file);
-            return full;
+            return Path.Combine(d, file);
         }
 
         private FileInfo CreateTempFileInternal(string application, string file)

@@ -464,8 +464,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business
     /// <returns>string (with vaiables eplaced)</returns>
     internal string Replace(string str, Regex regex)
     {
-      string newstr = regex.Replace(str, RegExReplacer);
-      return newstr;
+      return regex.Replace(str, RegExReplacer);
     }
 
     #endregion

@@ -380,8 +380,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business
 
 		public bool IsGeneralPrinterActivated()
 		{
-            bool ret = Printer.IsGeneralPrinterActivated();
-			return ret;
+			return Printer.IsGeneralPrinterActivated();
 		}
 
 
@@ -459,8 +458,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business
 
 		private bool Execute(int lAction, object rvarWnd, object rvarSync)
 		{
-			System.Boolean ret = printDoc.Execute(lAction, rvarWnd, rvarSync);
-			return ret;
+			return printDoc.Execute(lAction, rvarWnd, rvarSync);
 		}
 
 

@@ -820,8 +820,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business
                 // of this class. Nothing here catches a failing parameter manager.
                 IPDFParamManager iParamMgr = PDFParamManager as IPDFParamManager;
                 object mObj = iParamMgr.GetParamDisplayFromID(Settings.PdfParamSetID);
-                string name = ((IPDFParamDisplay)mObj).DisplayName;
-                return name;
+                return ((IPDFParamDisplay)mObj).DisplayName;
             }
         }
 

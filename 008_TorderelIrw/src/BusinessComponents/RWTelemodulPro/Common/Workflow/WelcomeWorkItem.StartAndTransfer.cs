@@ -129,8 +129,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
 
         private string GetEricDir()
         {
-            String strEricPath = tmEnvironmentService.GetEricDir();
-            return strEricPath;
+            return tmEnvironmentService.GetEricDir();
         }
 		/// <summary>
 		/// Runs the first welcome screen.

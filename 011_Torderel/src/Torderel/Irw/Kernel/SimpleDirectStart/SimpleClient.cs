@@ -391,8 +391,7 @@ namespace Torderel.Irw.Kernel.SimpleDirectStart
 				private Int16 GetObShort(Int32 id, out Int16 val)
 				{
 						// Returns 1 on a hit and 0 on a miss; on a miss, val is 0.
-						var ret = obShortVals.TryGetValue(id, out val) ? (Int16)1 : (Int16)0;
-						return ret;
+						return obShortVals.TryGetValue(id, out val) ? (Int16)1 : (Int16)0;
 				}
 				/// <summary>
 				/// OB-Getter long
