@@ -38,7 +38,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
             string errTxt = string.Empty;
             bool pinDialogAbort = false;
             string pPin = "";
-            int num = 0;
+            int closeResult = 0;
             // -1 marks "no handle", both here and in m_ZertifikatArray, where -1 marks a free
             // slot.
             nint hToken = (nint)(-1);
@@ -52,7 +52,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                 if (optionenAlle.OptionenVerfahren.RadioAuthentifizierungsart == 0 || optionenAlle.OptionenVerfahren.RadioAuthentifizierungsart == 1)
                 {
                     nint PhToken_or_phKeyStore = (nint)(-1);
-                    bool flag1 = false;
+                    bool pinEntered = false;
                     try
                     {
                         // A thrown exception here sets eric_ret to 900000000, so the open is
@@ -88,19 +88,19 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                     }
                     else
                     {
-                        int num1 = 0;
-                        bool flag2 = true;
+                        int pinAttempts = 0;
+                        bool semaphoreTaken = true;
                         // PIN loop. It runs at most 3 times, and repeats only while eric_ret is
                         // 610201106 and the dialog was confirmed. eric_ret is not changed inside
                         // the loop, and it is 0 here, so the body runs once.
                         do
                         {
-                            ++num1;
-                            flag1 = this.OnPinEingabe(iInfo_Pin_Required, ref pPin);
+                            ++pinAttempts;
+                            pinEntered = this.OnPinEingabe(iInfo_Pin_Required, ref pPin);
                             // Waits at most 100 ms for the keep-alive semaphore. Getting it starts
                             // a new keep-alive worker that shares the same semaphore.
-                            flag2 = this.hKeepAliveSemaphore.WaitOne(100);
-                            if (flag2 == waitForFirstDone)
+                            semaphoreTaken = this.hKeepAliveSemaphore.WaitOne(100);
+                            if (semaphoreTaken == waitForFirstDone)
                             {
                                 WorkerHttpKeepAlive httpKeepAliveWorker = new WorkerHttpKeepAlive();
                                 httpKeepAliveWorker.KeepAliveSemaphore = this.hKeepAliveSemaphore;
@@ -110,7 +110,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                                 keepAliveThread.Name = "KeepAliveXml";
                                 keepAliveThread.Start();
                             }
-                            if (flag1)
+                            if (pinEntered)
                             {
                                 try
                                 {
@@ -119,8 +119,8 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                                 }
                                 catch (Exception)
                                 {
-                                    if (flag2)
-                                        flag2 = this.hKeepAliveSemaphore.Release() == 1;
+                                    if (semaphoreTaken)
+                                        semaphoreTaken = this.hKeepAliveSemaphore.Release() == 1;
                                     this.eric_ShowMsgBox(0L, Resource.WelcomeWorkItem_GetZertifikat_Fehler_in_der_Verarbeitung__vermutlich_falsche_PIN__Die_Anwendung_wird_aus_Sicherheitsgründen_geschlossen_, Resource.WelcomeWorkItem_DoUpdate_TM_DÜ_Rechnungswesen, 16);
                                     this.m_ReturnValue = "Fehler in der Verarbeitung, vermutlich falsche PIN";
                                     return 610201106;
@@ -136,15 +136,15 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                                 // result into code 101 further down.
                                 pinDialogAbort = true;
                                 this.pinDialogCancel = true;
-                                if (eric_ret == 610201106 && flag2)
+                                if (eric_ret == 610201106 && semaphoreTaken)
                                 {
                                     try
                                     {
-                                        flag2 = this.hKeepAliveSemaphore.Release() == 1;
+                                        semaphoreTaken = this.hKeepAliveSemaphore.Release() == 1;
                                     }
                                     catch (Exception ex)
                                     {
-                                        flag2 = false;
+                                        semaphoreTaken = false;
                                         Console.WriteLine(Resource.WelcomeWorkItem_GetZertifikat_Thread_A___0_, (object)ex.Message);
                                     }
                                 }
@@ -157,20 +157,20 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                                 }
                             }
                         }
-                        while (eric_ret != 0 && eric_ret == 610201106 && (num1 < 3 && flag1));
+                        while (eric_ret != 0 && eric_ret == 610201106 && (pinAttempts < 3 && pinEntered));
                     }
                     // This always passes -1, not hToken. The call's result only feeds the errTxt
                     // lookup below.
                     if (optionenAlle.OptionenVerfahren.RadioUebermittlungsVerfahrenNeu == 2)
-                        num = this.myERiCClassClass.EricCloseHandleToCertificate(PhToken_or_phKeyStore);
+                        closeResult = this.myERiCClassClass.EricCloseHandleToCertificate(PhToken_or_phKeyStore);
                     if (eric_ret != 0 && string.IsNullOrEmpty(errTxt))
                     {
                         int pTextcapacity = 1000;
                         this.myERiCClassClass.EricHoleFehlerText(eric_ret, ref errTxt, ref pTextcapacity);
                     }
                     // When the open succeeded but closing failed, the error text is still
-                    // requested for eric_ret, which is 0 here, not for num.
-                    if (eric_ret == 0 && num != 0 && string.IsNullOrEmpty(errTxt))
+                    // requested for eric_ret, which is 0 here, not for closeResult.
+                    if (eric_ret == 0 && closeResult != 0 && string.IsNullOrEmpty(errTxt))
                     {
                         int pTextcapacity = 1000;
                         this.myERiCClassClass.EricHoleFehlerText(eric_ret, ref errTxt, ref pTextcapacity);
@@ -377,15 +377,15 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
         /// </summary>
         private string GetPathToKeyStore(string strKundenInfo, string strPathToKeyStore)
         {
-            string str1 = strPathToKeyStore;
+            string pathToKeyStore = strPathToKeyStore;
             foreach (string caption in this.iniZertifikatsFile.getAllCaptions())
             {
-                string str2 = this.iniZertifikatsFile.getValue(caption, "Beraternummer", false);
-                string str3 = this.iniZertifikatsFile.getValue(caption, "PfxPfad", false);
-                if (str2 == strKundenInfo && File.Exists(str3))
-                    str1 = str3;
+                string beraternummer = this.iniZertifikatsFile.getValue(caption, "Beraternummer", false);
+                string pfxPfad = this.iniZertifikatsFile.getValue(caption, "PfxPfad", false);
+                if (beraternummer == strKundenInfo && File.Exists(pfxPfad))
+                    pathToKeyStore = pfxPfad;
             }
-            return str1;
+            return pathToKeyStore;
         }
 
         /// <summary>
