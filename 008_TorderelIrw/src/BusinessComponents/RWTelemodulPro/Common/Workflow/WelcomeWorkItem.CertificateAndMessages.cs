@@ -447,12 +447,12 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
         public string ReadRegistry(string subKey, string KeyName)
         {
             Microsoft.Win32.RegistryKey registryKey = Microsoft.Win32.Registry.CurrentUser;
-            Microsoft.Win32.RegistryKey subKey1 = registryKey.OpenSubKey(subKey);
-            if (subKey1 == null && KeyName != null)
+            Microsoft.Win32.RegistryKey openedSubKey = registryKey.OpenSubKey(subKey);
+            if (openedSubKey == null && KeyName != null)
                 return (string)null;
             try
             {
-                return KeyName != null ? (string)subKey1.GetValue(KeyName.ToUpper()) : (string)null;
+                return KeyName != null ? (string)openedSubKey.GetValue(KeyName.ToUpper()) : (string)null;
             }
             catch (Exception ex)
             {
@@ -469,13 +469,13 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
         /// </summary>
         private bool OnPinEingabe(int iInfo_Pin_Required, ref string pPin)
         {
-            bool flag = false;
+            bool pinConfirmed = false;
             switch (iInfo_Pin_Required & 7)
             {
                 case 0:
                     this.m_PIN = "";
                     pPin = "";
-                    flag = true;
+                    pinConfirmed = true;
                     break;
                 case 1:
                 case 2:
@@ -501,21 +501,21 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                         if (this.pinDialogOk)
                         {
                             pPin = this.m_PIN;
-                            flag = true;
+                            pinConfirmed = true;
                             this.m_PinSchleppen = true;
                             break;
                         }
                         this.m_PIN = "";
                         pPin = "";
-                        flag = false;
+                        pinConfirmed = false;
                         this.m_PinSchleppen = false;
                         break;
                     }
                     pPin = this.m_PIN;
-                    flag = true;
+                    pinConfirmed = true;
                     break;
             }
-            return flag;
+            return pinConfirmed;
         }
 
         /// <summary>
@@ -524,21 +524,21 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
         /// </summary>
         public static int BestimmeSendeart(ref OptionenAlle optionenAlle)
         {
-            int num = 0;
+            int sendeart = 0;
             if (optionenAlle != null && optionenAlle.OptionenVerfahren != null)
             {
                 switch (optionenAlle.OptionenVerfahren.RadioUebermittlungsVerfahrenNeu)
                 {
                     case 1:
                     case 2:
-                        num = 4;
+                        sendeart = 4;
                         break;
                 }
             }
 
             if (optionenAlle != null && optionenAlle.OptionenVerfahren != null && optionenAlle.OptionenVerfahren.RadioUebermittlungsProtokollNeu == 1)
-                num |= 32;
-            return num;
+                sendeart |= 32;
+            return sendeart;
         }
 
         private int eric_ShowMsgBox(string text, string caption, int type)
@@ -574,17 +574,17 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                 messageBoxButtons = MessageBoxButtons.YesNoCancel;
             // The first run of digits in the text is taken as the error code for the message
             // lookup. A run too long for a long makes Parse throw.
-            string str = System.Text.RegularExpressions.Regex.Match(text, "\\d+").Value;
+            string errorCode = System.Text.RegularExpressions.Regex.Match(text, "\\d+").Value;
             int num = 0;
-            bool flag = false;
-            if (!string.IsNullOrEmpty(str))
+            bool messageShown = false;
+            if (!string.IsNullOrEmpty(errorCode))
             {
-                long lReturn = long.Parse(str, (IFormatProvider)CultureInfo.InvariantCulture);
-                flag = this.GebeHuebscheMeldungAus(lReturn);
+                long lReturn = long.Parse(errorCode, (IFormatProvider)CultureInfo.InvariantCulture);
+                messageShown = this.GebeHuebscheMeldungAus(lReturn);
             }
             // Returns 0 without showing a box when messages are off or a configured message was
             // already shown.
-            return !this.MeldungenAusgeben(ref myOptionenAlle) || flag ? num : (int)MessageBox.Show(text, caption, messageBoxButtons, messageBoxIcon);
+            return !this.MeldungenAusgeben(ref myOptionenAlle) || messageShown ? num : (int)MessageBox.Show(text, caption, messageBoxButtons, messageBoxIcon);
         }
 
         private int eric_ShowMsgBox(long lReturn, string text, string caption, int type)
@@ -617,9 +617,9 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                 messageBoxButtons = MessageBoxButtons.YesNoCancel;
             // The configured message is shown first. The MessageBox follows only if none was found
             // and messages are enabled.
-            bool flag = this.GebeHuebscheMeldungAus(lReturn);
+            bool messageShown = this.GebeHuebscheMeldungAus(lReturn);
             // MB_TOPMOST
-            return !this.MeldungenAusgeben(ref myOptionenAlle) || flag ? 0 : (int)MessageBox.Show(text, caption, messageBoxButtons, messageBoxIcon, MessageBoxDefaultButton.Button1, (MessageBoxOptions)0x40000);
+            return !this.MeldungenAusgeben(ref myOptionenAlle) || messageShown ? 0 : (int)MessageBox.Show(text, caption, messageBoxButtons, messageBoxIcon, MessageBoxDefaultButton.Button1, (MessageBoxOptions)0x40000);
         }
 
         /// <summary>
@@ -629,7 +629,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
         /// </summary>
         private bool GebeHuebscheMeldungAus(long lReturn)
         {
-            bool flag = false;
+            bool messageShown = false;
             string key = string.Empty;
             switch (lReturn)
             {
@@ -689,10 +689,10 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                 if (messageObject != null)
                 {
                     this.messageManager.Show((UIWorkItem)this, messageObject);
-                    flag = true;
+                    messageShown = true;
                 }
             }
-            return flag;
+            return messageShown;
         }
 
         /// <summary>
@@ -731,9 +731,9 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                 messageBoxButtons = MessageBoxButtons.YesNo;
             if ((type & 3L) == 3L)
                 messageBoxButtons = MessageBoxButtons.YesNoCancel;
-            bool flag = this.GebeHuebscheMeldungAus(lReturn);
+            bool messageShown = this.GebeHuebscheMeldungAus(lReturn);
             // MB_TOPMOST
-            return flag ? 0 : (int)MessageBox.Show(text, caption, messageBoxButtons, messageBoxIcon, MessageBoxDefaultButton.Button1, (MessageBoxOptions)0x40000);
+            return messageShown ? 0 : (int)MessageBox.Show(text, caption, messageBoxButtons, messageBoxIcon, MessageBoxDefaultButton.Button1, (MessageBoxOptions)0x40000);
         }
 
         /// <summary>
