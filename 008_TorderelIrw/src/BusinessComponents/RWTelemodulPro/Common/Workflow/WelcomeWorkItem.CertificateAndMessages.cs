@@ -145,7 +145,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                                     catch (Exception ex)
                                     {
                                         semaphoreTaken = false;
-                                        Console.WriteLine(Resource.WelcomeWorkItem_GetZertifikat_Thread_A___0_, (object)ex.Message);
+                                        Console.WriteLine(Resource.WelcomeWorkItem_GetZertifikat_Thread_A___0_, ex.Message);
                                     }
                                 }
                                 if (eric_ret == 610201106)
@@ -185,7 +185,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                         }
                         catch (Exception ex)
                         {
-                            Console.WriteLine(Resource.WelcomeWorkItem_GetZertifikat_Thread_A___0_, (object)ex.Message);
+                            Console.WriteLine(Resource.WelcomeWorkItem_GetZertifikat_Thread_A___0_, ex.Message);
                         }
                     }
                 }
@@ -224,7 +224,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
             }
             if (eric_ret != 0)
             {
-                string str = string.Format("Fehlercode: {0:d} Meldung: {1}", (object)eric_ret, (object)errTxt);
+                string str = string.Format("Fehlercode: {0:d} Meldung: {1}", eric_ret, errTxt);
                 rMeldung = str;
             }
             return eric_ret;
@@ -427,7 +427,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                     try
                     {
                         Directory.CreateDirectory(this.tempDir);
-                        this.State["Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.InternalShares.State.TempDir"] = (object)this.tempDir;
+                        this.State["Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.InternalShares.State.TempDir"] = this.tempDir;
                     }
                     catch (IOException ex)
                     {
@@ -449,16 +449,16 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
             Microsoft.Win32.RegistryKey registryKey = Microsoft.Win32.Registry.CurrentUser;
             Microsoft.Win32.RegistryKey openedSubKey = registryKey.OpenSubKey(subKey);
             if (openedSubKey == null && KeyName != null)
-                return (string)null;
+                return null;
             try
             {
-                return KeyName != null ? (string)openedSubKey.GetValue(KeyName.ToUpper()) : (string)null;
+                return KeyName != null ? (string)openedSubKey.GetValue(KeyName.ToUpper()) : null;
             }
             catch (Exception ex)
             {
                 string text = ex.Message + Resource.WelcomeWorkItem_ReadRegistry_beim_Registry_lesen + KeyName.ToUpper();
                 this.eric_ShowMsgBox(0L, text, Resource.WelcomeWorkItem_DoUpdate_TM_DÜ_Rechnungswesen, 16);
-                return (string)null;
+                return null;
             }
         }
 
@@ -579,7 +579,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
             bool messageShown = false;
             if (!string.IsNullOrEmpty(errorCode))
             {
-                long lReturn = long.Parse(errorCode, (IFormatProvider)CultureInfo.InvariantCulture);
+                long lReturn = long.Parse(errorCode, CultureInfo.InvariantCulture);
                 messageShown = this.GebeHuebscheMeldungAus(lReturn);
             }
             // Returns 0 without showing a box when messages are off or a configured message was
@@ -755,13 +755,13 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
           short pos,
           short max)
         {
-            this.State["Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.InternalShares.State.EricTransferStatus"] = (object)labelStatus;
-            this.State["Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.InternalShares.EricInitProgressDialogPos"] = (short)pos;
-            this.State["Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.InternalShares.EricInitProgressDialogMax"] = (short)max;
+            this.State["Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.InternalShares.State.EricTransferStatus"] = labelStatus;
+            this.State["Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.InternalShares.EricInitProgressDialogPos"] = pos;
+            this.State["Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.InternalShares.EricInitProgressDialogMax"] = max;
             object obj = this.State["Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.InternalShares.State.TmRefresh"];
             if (obj == null)
-                this.State["Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.InternalShares.State.TmRefresh"] = (object)true;
-            this.State["Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.InternalShares.State.TmRefresh"] = (object)!(bool)this.State["Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.InternalShares.State.TmRefresh"];
+                this.State["Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.InternalShares.State.TmRefresh"] = true;
+            this.State["Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.InternalShares.State.TmRefresh"] = !(bool)this.State["Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.InternalShares.State.TmRefresh"];
             return 1;
         }
     }
