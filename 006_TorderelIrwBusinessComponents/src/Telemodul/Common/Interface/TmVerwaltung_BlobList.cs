@@ -117,7 +117,7 @@ namespace Torderel.Irw.BusinessComponents.Telemodul.Common.Interface
         {
             TmVerwaltung_BlobList result = new TmVerwaltung_BlobList(this.CloneContainer());
             result.CopyAllProperties((ExtendedMappedDataObjectList<TmVerwaltung_Blob>)this, false);
-            return (object)result;
+            return result;
         }
 
         public override IDataObjectList Copy()
