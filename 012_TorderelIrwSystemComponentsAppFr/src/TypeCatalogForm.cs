@@ -655,18 +655,18 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Diagnostics
 
             // Example: 3 loaded IRW, 1 loaded alien, 2 unloaded IRW and 0 unloaded alien plug-ins
             // give "4 PlugIns of 6 loaded:".
-            var str1 = this.loadedIrwPlugIns.Count + this.loadedAlienPlugIns.Count;
-            var str2 = this.loadedIrwPlugIns.Count + this.loadedAlienPlugIns.Count + this.unloadedIrwPlugIns.Count + this.unloadedAlienPlugIns.Count;
-            this.labelStatistic1.Text = string.Format(CultureInfo.InvariantCulture, "{0} PlugIns of {1} loaded:", str1, str2);
-            var str3 = this.loadedIrwPlugIns.Count;
-            var str4 = this.loadedIrwPlugIns.Count + this.unloadedIrwPlugIns.Count;
-            this.labelStatistic2.Text = string.Format(CultureInfo.InvariantCulture, "{0} IRW-PlugIns of {1} loaded:", str3, str4);
-            var str5 = this.loadedIrwTypes + this.loadedAlienTypes;
-            var str6 = this.loadedIrwTypes + this.loadedAlienTypes + this.unloadedIrwTypes + this.unloadedAlienTypes;
-            this.labelStatistic3.Text = string.Format(CultureInfo.InvariantCulture, "{0} Types of {1} loaded:", str5, str6);
-            var str7 = this.loadedIrwTypes;
-            var str8 = this.loadedIrwTypes + this.unloadedIrwTypes;
-            this.labelStatistic4.Text = string.Format(CultureInfo.InvariantCulture, "{0} IRW-Types of {1} loaded:", str7, str8);
+            var plugInsLoaded = this.loadedIrwPlugIns.Count + this.loadedAlienPlugIns.Count;
+            var plugInsTotal = this.loadedIrwPlugIns.Count + this.loadedAlienPlugIns.Count + this.unloadedIrwPlugIns.Count + this.unloadedAlienPlugIns.Count;
+            this.labelStatistic1.Text = string.Format(CultureInfo.InvariantCulture, "{0} PlugIns of {1} loaded:", plugInsLoaded, plugInsTotal);
+            var irwPlugInsLoaded = this.loadedIrwPlugIns.Count;
+            var irwPlugInsTotal = this.loadedIrwPlugIns.Count + this.unloadedIrwPlugIns.Count;
+            this.labelStatistic2.Text = string.Format(CultureInfo.InvariantCulture, "{0} IRW-PlugIns of {1} loaded:", irwPlugInsLoaded, irwPlugInsTotal);
+            var typesLoaded = this.loadedIrwTypes + this.loadedAlienTypes;
+            var typesTotal = this.loadedIrwTypes + this.loadedAlienTypes + this.unloadedIrwTypes + this.unloadedAlienTypes;
+            this.labelStatistic3.Text = string.Format(CultureInfo.InvariantCulture, "{0} Types of {1} loaded:", typesLoaded, typesTotal);
+            var irwTypesLoaded = this.loadedIrwTypes;
+            var irwTypesTotal = this.loadedIrwTypes + this.unloadedIrwTypes;
+            this.labelStatistic4.Text = string.Format(CultureInfo.InvariantCulture, "{0} IRW-Types of {1} loaded:", irwTypesLoaded, irwTypesTotal);
 
             this.progressBar1.Minimum = 0;
             // Each Value is a subset of its Maximum, so it stays in range. With no plug-ins both
