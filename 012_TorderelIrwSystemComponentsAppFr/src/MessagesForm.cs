@@ -249,15 +249,15 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Diagnostics
 
                             if (concLocalizedMessages != null)
                             {
-                                foreach (KeyValuePair<string, Hashtable> item1 in concLocalizedMessages)
+                                foreach (KeyValuePair<string, Hashtable> cultureMessages in concLocalizedMessages)
                                 {
                                     // A culture may map to a null table. It is skipped rather than
                                     // enumerated, which would throw.
-                                    if (item1.Value != null)
+                                    if (cultureMessages.Value != null)
                                     {
-                                        foreach (DictionaryEntry entry in item1.Value)
+                                        foreach (DictionaryEntry entry in cultureMessages.Value)
                                         {
-                                            AddMessageObjectToTable(entry, (string)entry.Key, item1.Key, dataTable);
+                                            AddMessageObjectToTable(entry, (string)entry.Key, cultureMessages.Key, dataTable);
                                         }
                                     }
                                 }
@@ -265,13 +265,13 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Diagnostics
                         }
                         else
                         {
-                            foreach (KeyValuePair<string, Hashtable> item1 in localizedMessages)
+                            foreach (KeyValuePair<string, Hashtable> cultureMessages in localizedMessages)
                             {
-                                if (item1.Value != null)
+                                if (cultureMessages.Value != null)
                                 {
-                                    foreach (DictionaryEntry entry in item1.Value)
+                                    foreach (DictionaryEntry entry in cultureMessages.Value)
                                     {
-                                        AddMessageObjectToTable(entry, (string)entry.Key, item1.Key, dataTable);
+                                        AddMessageObjectToTable(entry, (string)entry.Key, cultureMessages.Key, dataTable);
                                     }
                                 }
                             }
