@@ -562,14 +562,14 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
         {
             if (!String.IsNullOrEmpty(applicationProfileKey) && setup != null)
             {
-                ApplicationProfileSetup componentAppliactionProfileSetup =
+                ApplicationProfileSetup componentApplicationProfileSetup =
                     setup.ApplicationProfiles.FirstOrDefault(aps => aps.ProfileKey == applicationProfileKey);
 
-                if (componentAppliactionProfileSetup != null && !string.IsNullOrEmpty(componentAppliactionProfileSetup.ComponentPlugInRef) && !plugInManager.IsPlugInLoaded(componentAppliactionProfileSetup.ComponentPlugInRef))
+                if (componentApplicationProfileSetup != null && !string.IsNullOrEmpty(componentApplicationProfileSetup.ComponentPlugInRef) && !plugInManager.IsPlugInLoaded(componentApplicationProfileSetup.ComponentPlugInRef))
                 {
                     try
                     {
-                        plugInManager.LoadPlugIn(componentAppliactionProfileSetup.ComponentPlugInRef);
+                        plugInManager.LoadPlugIn(componentApplicationProfileSetup.ComponentPlugInRef);
                         plugInManager.ActivatePlugIns();
                     }
                     catch (Exception ex)
@@ -1284,18 +1284,18 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
         {
             if (setupToApply != null && setup != null)
             {
-                foreach (ApplicationProfileSetup componentAppliactionProfileSetup in setupToApply.ApplicationProfiles)
+                foreach (ApplicationProfileSetup componentApplicationProfileSetup in setupToApply.ApplicationProfiles)
                 {
                     ApplicationProfileSetup existingApplicationProfileSetup =
                         setup.ApplicationProfiles.FirstOrDefault(
-                            aps => aps.ProfileKey == componentAppliactionProfileSetup.ProfileKey);
+                            aps => aps.ProfileKey == componentApplicationProfileSetup.ProfileKey);
 
                     if (existingApplicationProfileSetup != null)
                     {
                         setup.ApplicationProfiles.Remove(existingApplicationProfileSetup);
                     }
 
-                    setup.ApplicationProfiles.Add(componentAppliactionProfileSetup);
+                    setup.ApplicationProfiles.Add(componentApplicationProfileSetup);
                 }
             }
         }
