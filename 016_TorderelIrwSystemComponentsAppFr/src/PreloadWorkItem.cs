@@ -390,19 +390,19 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow {
                     //In der Windows GAC wird normal directory basierend geladen
                     //Folgendes Format wird unterstuetzed:
                     //GAC:Microsoft.XMLDiffPatch, Version=1.0.2722.24307, Culture=neutral, PublicKeyToken=31bf3856ad364e35
-                    System.Reflection.Assembly resoucreAssembly;
+                    System.Reflection.Assembly resourceAssembly;
                     // The "GAC:" prefix selects Assembly.Load by display name. Substring(4) strips
                     // exactly those four characters. Any other value is treated as a file path for
                     // LoadFrom.
                     if (dll.StartsWith("GAC:", StringComparison.Ordinal)) {
-                        resoucreAssembly = System.Reflection.Assembly.Load(dll.Substring(4));
+                        resourceAssembly = System.Reflection.Assembly.Load(dll.Substring(4));
                     } else {
-                        resoucreAssembly = System.Reflection.Assembly.LoadFrom(dll);
+                        resourceAssembly = System.Reflection.Assembly.LoadFrom(dll);
                     }
                     
-                    if (loadResources && resoucreAssembly != null) {
+                    if (loadResources && resourceAssembly != null) {
                         //evaluate resources in assembly
-                        string[] resources = resoucreAssembly.GetManifestResourceNames();
+                        string[] resources = resourceAssembly.GetManifestResourceNames();
                         // The resource manager's base name is the manifest resource name minus its
                         // last 10 characters. Example: "App.Strings.resources" becomes
                         // "App.Strings".
@@ -411,7 +411,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow {
                             System.Resources.ResourceManager assemblyResourceManager =
                                 new System.Resources.ResourceManager(
                                 resource.Substring(0, (resource.Length - resSuffix)),
-                                resoucreAssembly);
+                                resourceAssembly);
                             // Force a load of the resource set
                             assemblyResourceManager.GetResourceSet(
                                 Thread.CurrentThread.CurrentCulture,
