@@ -23,7 +23,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Diagnostics
         private readonly IActionManager actionManager;
         private ISmartPart searchSmartPart;
         private IWorkspace workspace;
-        private ISmartPart diagnosticsSpartPart;
+        private ISmartPart diagnosticsSmartPart;
         private IList<MenuActionObject> actionObjList;
 
         private readonly global::Torderel.Framework.PresentationModel.CommandBars.ICommandBarManager commandBarManager;
@@ -56,12 +56,12 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Diagnostics
             {
                 if (this.SmartPartManager.SmartParts[i].Key == "Torderel.Irw.Application.DiagnosticsCockpitSmartPart")
                 {
-                    this.diagnosticsSpartPart = this.SmartPartManager.SmartParts[i];
+                    this.diagnosticsSmartPart = this.SmartPartManager.SmartParts[i];
                     break;
                 }
             }
 
-            this.workspace = ((DiagnosticsCockpitView)this.diagnosticsSpartPart.PlatformObject).SearchDeckWorkspace;
+            this.workspace = ((DiagnosticsCockpitView)this.diagnosticsSmartPart.PlatformObject).SearchDeckWorkspace;
             // A view disposed with an earlier workspace is dropped and recreated, so a dead
             // control is never shown again.
             if (this.searchSmartPart != null
