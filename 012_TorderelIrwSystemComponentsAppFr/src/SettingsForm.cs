@@ -187,7 +187,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Diagnostics
         /// </summary>
         /// <param name="sender">The sender.</param>
         /// <param name="e">The event argument.</param>
-        private void ExtendedGridSettignsSelectionChanged(object sender, Torderel.Framework.Windows.Controls.SelectionChangedEventArgs e)
+        private void ExtendedGridSettingsSelectionChanged(object sender, Torderel.Framework.Windows.Controls.SelectionChangedEventArgs e)
         {
             // An empty selection clears both property grids, so they never show an item from a
             // previous context.
@@ -1230,7 +1230,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Diagnostics
             this.extendedGridSettings.UseCalcManager = false;
             this.extendedGridSettings.UseDefaultColors = true;
             this.extendedGridSettings.ValueMember = null;
-            this.extendedGridSettings.SelectionChanged += new EventHandler<Torderel.Framework.Windows.Controls.SelectionChangedEventArgs>(this.ExtendedGridSettignsSelectionChanged);
+            this.extendedGridSettings.SelectionChanged += new EventHandler<Torderel.Framework.Windows.Controls.SelectionChangedEventArgs>(this.ExtendedGridSettingsSelectionChanged);
             // 
             // splitContainer5
             // 
