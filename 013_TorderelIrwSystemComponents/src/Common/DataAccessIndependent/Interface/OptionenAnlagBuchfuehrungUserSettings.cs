@@ -115,9 +115,9 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessIndependent.Interface
         public object Clone()
         {
             OptionenAnlagBuchfuehrungUserSettings tmpclone = new OptionenAnlagBuchfuehrungUserSettings();
-            tmpclone.versionAnlagBuchfuehrungSettings = (int)this.versionAnlagBuchfuehrungSettings;
-            tmpclone.checkAuswOpenAsGrid = (int)this.checkAuswOpenAsGrid;
-            tmpclone.checkAutoAufberAusw = (int)this.checkAutoAufberAusw;
+            tmpclone.versionAnlagBuchfuehrungSettings = this.versionAnlagBuchfuehrungSettings;
+            tmpclone.checkAuswOpenAsGrid = this.checkAuswOpenAsGrid;
+            tmpclone.checkAutoAufberAusw = this.checkAutoAufberAusw;
             return tmpclone;
 
         }

@@ -87,8 +87,8 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessIndependent.Interface
         public object Clone()
         {
             OptionenAnsichtUserSettings tmpclone = new OptionenAnsichtUserSettings();
-            tmpclone.btnSettingResetPushed = (bool)this.btnSettingResetPushed;
-            tmpclone.versionAnsichtSettings = (int)this.versionAnsichtSettings;
+            tmpclone.btnSettingResetPushed = this.btnSettingResetPushed;
+            tmpclone.versionAnsichtSettings = this.versionAnsichtSettings;
             return tmpclone;
 
         }

@@ -242,17 +242,17 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessIndependent.Interface
         public object Clone()
         {
             OptionenAusgebenUserSettings tmpclone = new OptionenAusgebenUserSettings();
-            tmpclone.checkDruckauftraegeZusammmenhalten = (bool)this.checkDruckauftraegeZusammmenhalten;
-            tmpclone.checkEinzeldokumentKostenstelle = (bool)this.checkEinzeldokumentKostenstelle;
-            tmpclone.comboBoxPdfexportGesamtDoku = (int)this.comboBoxPdfexportGesamtDoku;
-            tmpclone.comboBoxRtfexportGesamtDoku = (int)this.comboBoxRtfexportGesamtDoku;
-            tmpclone.btnPdfAuswahlId = (int)this.btnPdfAuswahlId;
-            tmpclone.versionAusgebenSettings = (int)this.versionAusgebenSettings;
-            tmpclone.checkUebergreifendesZoomlevel = (bool)this.checkUebergreifendesZoomlevel;
-            tmpclone.comboBoxSeitenbreiteAnlag = (int)this.comboBoxSeitenbreiteAnlag;
-            tmpclone.comboBoxSeitenbreiteFibu = (int)this.comboBoxSeitenbreiteFibu;
-            tmpclone.comboBoxSeitenbreiteJahresabschluss = (int)this.comboBoxSeitenbreiteJahresabschluss;
-            tmpclone.checkAusgebenImHintergrund = (bool)this.checkAusgebenImHintergrund;
+            tmpclone.checkDruckauftraegeZusammmenhalten = this.checkDruckauftraegeZusammmenhalten;
+            tmpclone.checkEinzeldokumentKostenstelle = this.checkEinzeldokumentKostenstelle;
+            tmpclone.comboBoxPdfexportGesamtDoku = this.comboBoxPdfexportGesamtDoku;
+            tmpclone.comboBoxRtfexportGesamtDoku = this.comboBoxRtfexportGesamtDoku;
+            tmpclone.btnPdfAuswahlId = this.btnPdfAuswahlId;
+            tmpclone.versionAusgebenSettings = this.versionAusgebenSettings;
+            tmpclone.checkUebergreifendesZoomlevel = this.checkUebergreifendesZoomlevel;
+            tmpclone.comboBoxSeitenbreiteAnlag = this.comboBoxSeitenbreiteAnlag;
+            tmpclone.comboBoxSeitenbreiteFibu = this.comboBoxSeitenbreiteFibu;
+            tmpclone.comboBoxSeitenbreiteJahresabschluss = this.comboBoxSeitenbreiteJahresabschluss;
+            tmpclone.checkAusgebenImHintergrund = this.checkAusgebenImHintergrund;
             return tmpclone;
 
         }

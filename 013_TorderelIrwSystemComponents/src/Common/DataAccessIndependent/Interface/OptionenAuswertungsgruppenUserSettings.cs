@@ -187,12 +187,12 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessIndependent.Interface
         public object Clone()
         {
             Ids tmpclone = new Ids();
-            tmpclone.auswertungsgruppenId = (String)this.auswertungsgruppenId;
-            tmpclone.ordnerId = (string)this.ordnerId;
-            tmpclone.registerId = (string)this.registerId;
-            tmpclone.status = (bool)this.status;
-            tmpclone.bereichsId = (String)this.bereichsId;
-            tmpclone.derivate = (String)this.derivate;
+            tmpclone.auswertungsgruppenId = this.auswertungsgruppenId;
+            tmpclone.ordnerId = this.ordnerId;
+            tmpclone.registerId = this.registerId;
+            tmpclone.status = this.status;
+            tmpclone.bereichsId = this.bereichsId;
+            tmpclone.derivate = this.derivate;
             return tmpclone;
 
         }

@@ -100,9 +100,9 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessIndependent.Interface
         public object Clone()
         {
             OptionenBuchungsErfassungUserSettings tmpclone = new OptionenBuchungsErfassungUserSettings();
-            tmpclone.checkEingabePersundSach = (bool)this.checkEingabePersundSach;
-            tmpclone.checkKontierungSkr14 = (bool)this.checkKontierungSkr14;
-            tmpclone.versionBuchungsErfassungSettings = (int)this.versionBuchungsErfassungSettings;
+            tmpclone.checkEingabePersundSach = this.checkEingabePersundSach;
+            tmpclone.checkKontierungSkr14 = this.checkKontierungSkr14;
+            tmpclone.versionBuchungsErfassungSettings = this.versionBuchungsErfassungSettings;
             return tmpclone;
 
         }

@@ -135,11 +135,11 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessIndependent.Interface
         public object Clone()
         {
             OptionenDatenHolenUserSettings tmpclone = new OptionenDatenHolenUserSettings();
-            tmpclone.checkAktualisierung = (bool)this.checkAktualisierung;
-            tmpclone.terminStandard = (decimal)this.terminStandard;
-            tmpclone.terminKanzlei = (decimal)this.terminKanzlei;
-            tmpclone.terminMandant = (decimal)this.terminMandant;
-            tmpclone.versionDatenHolenSettings = (int)this.versionDatenHolenSettings;
+            tmpclone.checkAktualisierung = this.checkAktualisierung;
+            tmpclone.terminStandard = this.terminStandard;
+            tmpclone.terminKanzlei = this.terminKanzlei;
+            tmpclone.terminMandant = this.terminMandant;
+            tmpclone.versionDatenHolenSettings = this.versionDatenHolenSettings;
             return tmpclone;
 
         }

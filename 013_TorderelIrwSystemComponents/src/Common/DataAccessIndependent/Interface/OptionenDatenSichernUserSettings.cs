@@ -84,8 +84,8 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessIndependent.Interface
         public object Clone()
         {
             OptionenDatenSichernUserSettings tmpclone = new OptionenDatenSichernUserSettings();
-            tmpclone.checkKostPrueflesen = (bool)this.checkKostPrueflesen;
-            tmpclone.versionDatenSichernSettings = (int)this.versionDatenSichernSettings;
+            tmpclone.checkKostPrueflesen = this.checkKostPrueflesen;
+            tmpclone.versionDatenSichernSettings = this.versionDatenSichernSettings;
             return tmpclone;
 
         }

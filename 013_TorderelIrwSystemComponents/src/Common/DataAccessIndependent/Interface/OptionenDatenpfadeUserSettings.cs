@@ -150,12 +150,12 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessIndependent.Interface
         public object Clone()
         {
             OptionenDatenpfadeUserSettings tmpclone = new OptionenDatenpfadeUserSettings();
-            tmpclone.changeStatus = (bool)this.changeStatus;
-            tmpclone.datenpfad = (string)this.datenpfad;
-            tmpclone.belegDatenpfad = (string)this.belegDatenpfad;
-            tmpclone.individuellerExportDatenpfad = (string)this.individuellerExportDatenpfad;
-            tmpclone.checkIndividuellerExportDatenpfad = (bool)this.checkIndividuellerExportDatenpfad;
-            tmpclone.versionDatenpfadeSettings = (int)this.versionDatenpfadeSettings;
+            tmpclone.changeStatus = this.changeStatus;
+            tmpclone.datenpfad = this.datenpfad;
+            tmpclone.belegDatenpfad = this.belegDatenpfad;
+            tmpclone.individuellerExportDatenpfad = this.individuellerExportDatenpfad;
+            tmpclone.checkIndividuellerExportDatenpfad = this.checkIndividuellerExportDatenpfad;
+            tmpclone.versionDatenpfadeSettings = this.versionDatenpfadeSettings;
             return tmpclone;
 
         }

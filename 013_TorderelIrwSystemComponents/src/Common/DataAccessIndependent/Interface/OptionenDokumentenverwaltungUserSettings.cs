@@ -185,14 +185,14 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessIndependent.Interface
         public object Clone()
         {
             OptionenDokumentenverwaltungUserSettings tmpclone = new OptionenDokumentenverwaltungUserSettings();
-            tmpclone.checkSchreibschutzAlleDoks = (bool)this.checkSchreibschutzAlleDoks;
-            tmpclone.checkDialogDokverwAnzeigen = (bool)this.checkDialogDokverwAnzeigen;
-            tmpclone.checkPaketname = (bool)this.checkPaketname;
-            tmpclone.comboDateiFormatBuchJa = (string)this.comboDateiFormatBuchJa;
-            tmpclone.comboDateiFormatKost = (string)this.comboDateiFormatKost;
-            tmpclone.comboDateiFormatAnlag = (string)this.comboDateiFormatAnlag;
-            tmpclone.checkAlleAuswertungsgruppen = (bool)this.checkAlleAuswertungsgruppen;
-            tmpclone.versionDokumentenverwaltungSettings = (int)this.versionDokumentenverwaltungSettings;
+            tmpclone.checkSchreibschutzAlleDoks = this.checkSchreibschutzAlleDoks;
+            tmpclone.checkDialogDokverwAnzeigen = this.checkDialogDokverwAnzeigen;
+            tmpclone.checkPaketname = this.checkPaketname;
+            tmpclone.comboDateiFormatBuchJa = this.comboDateiFormatBuchJa;
+            tmpclone.comboDateiFormatKost = this.comboDateiFormatKost;
+            tmpclone.comboDateiFormatAnlag = this.comboDateiFormatAnlag;
+            tmpclone.checkAlleAuswertungsgruppen = this.checkAlleAuswertungsgruppen;
+            tmpclone.versionDokumentenverwaltungSettings = this.versionDokumentenverwaltungSettings;
             return tmpclone;
 
         }

@@ -121,8 +121,8 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessIndependent.Interface
         public object Clone()
         {
             DvdPfadEntry tmpclone = new DvdPfadEntry();
-            tmpclone.dvdDrive = (string)this.dvdDrive;
-            tmpclone.isSelected = (bool)this.isSelected;
+            tmpclone.dvdDrive = this.dvdDrive;
+            tmpclone.isSelected = this.isSelected;
             return tmpclone;
 
         }

@@ -88,8 +88,8 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessIndependent.Interface
         public object Clone()
         {
             OptionenGeschaeftspartnerUserSettings tmpclone = new OptionenGeschaeftspartnerUserSettings();
-            tmpclone.geschaeftspartnerBearbeiten = (bool)this.geschaeftspartnerBearbeiten;
-            tmpclone.versionGeschaeftspartnersettings = (int)this.versionGeschaeftspartnersettings;
+            tmpclone.geschaeftspartnerBearbeiten = this.geschaeftspartnerBearbeiten;
+            tmpclone.versionGeschaeftspartnersettings = this.versionGeschaeftspartnersettings;
             return tmpclone;
 
         }

@@ -83,8 +83,8 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessIndependent.Interface
         public object Clone()
         {
             OptionenParallelArbeitenUserSettings tmpclone = new OptionenParallelArbeitenUserSettings();
-            tmpclone.actualityOnOpen = (int)this.actualityOnOpen;
-            tmpclone.versionParallelArbeitenSettings = (int)this.versionParallelArbeitenSettings;
+            tmpclone.actualityOnOpen = this.actualityOnOpen;
+            tmpclone.versionParallelArbeitenSettings = this.versionParallelArbeitenSettings;
             return tmpclone;
 
         }
