@@ -296,8 +296,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
 
         private static HierarchicalCollectionItem GetItem(IEnumerable<HierarchicalCollectionItem> explorerItems, String itemKey)
         {
-            HierarchicalCollectionItem retVal = GetItemFromHc(explorerItems, itemKey);
-            return retVal;
+            return GetItemFromHc(explorerItems, itemKey);
         }
 
         private HierarchicalCollectionItem GetItem(string applicationAreaKey, String itemKey)
@@ -307,8 +306,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
             {
                 return null;
             }
-            HierarchicalCollectionItem retVal = ApplicationAreaManager.GetItem(itemExplorerWorkItem.DataItem.DataProvider.ExplorerItems, itemKey);
-            return retVal;
+            return ApplicationAreaManager.GetItem(itemExplorerWorkItem.DataItem.DataProvider.ExplorerItems, itemKey);
         }
 
         /// <summary>

@@ -134,8 +134,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
         /// </summary>
         object IConfigurationSerializable.GetConfigurationData()
         {
-            FunctionInfoSetupXml data = new FunctionInfoSetupXml();
-            return data;
+            return new FunctionInfoSetupXml();
         }
         #endregion
     }

@@ -65,8 +65,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
 							{
 								// Only the first value is read; a value that is not a string comes
 								// back as null.
-								var value = attributeType.AttributeValue[0] as string;
-								return value;
+								return attributeType.AttributeValue[0] as string;
 							}
 						}
 					}

@@ -174,8 +174,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
         /// </summary>
         object IConfigurationSerializable.GetConfigurationData()
         {
-            ComponentInfoSetupXml data = new ComponentInfoSetupXml();
-            return data;
+            return new ComponentInfoSetupXml();
         }
         #endregion
     }

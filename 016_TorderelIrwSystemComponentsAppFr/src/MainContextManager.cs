@@ -205,8 +205,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
                     Context interimContext = new Context("(Irw){87007A7A-8811-4269-8048-2C28CF7B6C3E}");
                     interimContext.Datapath = this.MainContext.Datapath;
                     // True is returned only if no subscriber cancelled either switch.
-                    bool reopened = this.Change(interimContext, true) && this.Change(currentContext, true);
-                    return reopened;
+                    return this.Change(interimContext, true) && this.Change(currentContext, true);
                 }
             }
             catch (Exception ex)

@@ -214,8 +214,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
             {
                 if (twh.Key == "Torderel.Irw.StandardToolWindowHost")
                 {
-                    IToolWindow tw = twh.FindToolWindow(iTw => iTw.Key == "Torderel.Irw.AppFrame.InternalShares.ApplicationAreaExplorerWorkspace");
-                    return tw;
+                    return twh.FindToolWindow(iTw => iTw.Key == "Torderel.Irw.AppFrame.InternalShares.ApplicationAreaExplorerWorkspace");
                 }
             }
             return null;
