@@ -451,11 +451,11 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
                         viewMenu.AddControlTemplate(newMenuPoint);
 
                         //attach OnClick event if not otherwise attached
-                        EventInfo evt1 = newMenuPoint.GetType().GetEvent("Click");
-                        if (evt1 != null)
+                        EventInfo clickEvent = newMenuPoint.GetType().GetEvent("Click");
+                        if (clickEvent != null)
                         {
-                            Delegate del = Delegate.CreateDelegate(evt1.EventHandlerType, this, "OnShowToolbarClick");
-                            evt1.AddEventHandler(newMenuPoint, del);
+                            Delegate del = Delegate.CreateDelegate(clickEvent.EventHandlerType, this, "OnShowToolbarClick");
+                            clickEvent.AddEventHandler(newMenuPoint, del);
                         }
                     }
                 }
@@ -472,13 +472,13 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
                     shellCommandBarHost.RemoveControlTemplate(menuEntryToRemove);
 
                     //detach OnClick event
-                    EventInfo evt1 = menuEntryToRemove.GetType().GetEvent("Click");
-                    if (evt1 != null)
+                    EventInfo clickEvent = menuEntryToRemove.GetType().GetEvent("Click");
+                    if (clickEvent != null)
                     {
                         // A delegate made from the same target and method compares equal, so this
                         // removes the handler added earlier.
-                        Delegate del = Delegate.CreateDelegate(evt1.EventHandlerType, this, "OnShowToolbarClick");
-                        evt1.RemoveEventHandler(menuEntryToRemove, del);
+                        Delegate del = Delegate.CreateDelegate(clickEvent.EventHandlerType, this, "OnShowToolbarClick");
+                        clickEvent.RemoveEventHandler(menuEntryToRemove, del);
                     }
                 }
             }
