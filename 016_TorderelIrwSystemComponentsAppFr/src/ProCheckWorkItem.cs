@@ -11,6 +11,7 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
     using Torderel.Framework.WorkItemModel;
     using Torderel.Irw.Kernel;
     using Torderel.Irw.Kernel.ProgramLink;
+    using Torderel.Irw.Kernel.SimpleDirectStart;
 
     /// <summary>
     /// ProCheck workitem waits for configurable application start idle loops and initializes the workflow control accordingly.
@@ -174,28 +175,28 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
             ProgramLinkServer vgsServer = ProgramLinkServer.GetServer("K0005000");
             if (vgsServer != null)
             {
-                if (vgsServer.StartParameters.ContainsKey(76))
+                if (vgsServer.StartParameters.ContainsKey(ProgramLinkConstants.VGSInstanceId))
                 {
                     // The direct cast throws if the stored value has a different type.
-                    this.vgsInstanceId = (int)vgsServer.StartParameters[76];
+                    this.vgsInstanceId = (int)vgsServer.StartParameters[ProgramLinkConstants.VGSInstanceId];
                     paramcount++;
                 }
 
-                if (vgsServer.StartParameters.ContainsKey(77))
+                if (vgsServer.StartParameters.ContainsKey(ProgramLinkConstants.VGSActivityId))
                 {
-                    this.vgsActivityId = (int)vgsServer.StartParameters[77];
+                    this.vgsActivityId = (int)vgsServer.StartParameters[ProgramLinkConstants.VGSActivityId];
                     paramcount++;
                 }
 
-                if (vgsServer.StartParameters.ContainsKey(78))
+                if (vgsServer.StartParameters.ContainsKey(ProgramLinkConstants.VGSFunctionId))
                 {
-                    this.vgsFunctionId = (int)vgsServer.StartParameters[78];
+                    this.vgsFunctionId = (int)vgsServer.StartParameters[ProgramLinkConstants.VGSFunctionId];
                     paramcount++;
                 }
 
-                if (vgsServer.StartParameters.ContainsKey(80))
+                if (vgsServer.StartParameters.ContainsKey(ProgramLinkConstants.VGSFunctionKey))
                 {
-                    this.vgsFunctionKey = (string)vgsServer.StartParameters[80];
+                    this.vgsFunctionKey = (string)vgsServer.StartParameters[ProgramLinkConstants.VGSFunctionKey];
                     paramcount++;
                 }
             }
