@@ -473,8 +473,8 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
 
 		public event EventHandler SelectedReportElementsChanged
 		{
-			add { ha += value; }
-			remove { ha -= value; }
+			add { m_SelectedReportElementsChanged += value; }
+			remove { m_SelectedReportElementsChanged -= value; }
 		}
 
 		public ReportBase[] SelectedReportElements
@@ -495,7 +495,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
 				}
 
 				m_SelectedReportElements = value;
-				ha?.Invoke(this, EventArgs.Empty);
+				m_SelectedReportElementsChanged?.Invoke(this, EventArgs.Empty);
 				this.Invalidate();
 			}
 		}

@@ -159,12 +159,12 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
 		{
 			add
 			{
-				EventHandler current = this.hb;
+				EventHandler current = this.m_ReportChanged;
 				while (true)
 				{
 					EventHandler expected = current;
 					EventHandler combined = (EventHandler)Delegate.Combine(expected, value);
-					current = Interlocked.CompareExchange<EventHandler>(ref this.hb, combined, expected);
+					current = Interlocked.CompareExchange<EventHandler>(ref this.m_ReportChanged, combined, expected);
 					if ((object)current == (object)expected)
 					{
 						break;
@@ -173,12 +173,12 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
 			}
 			remove
 			{
-				EventHandler current = this.hb;
+				EventHandler current = this.m_ReportChanged;
 				while (true)
 				{
 					EventHandler expected = current;
 					EventHandler reduced = (EventHandler)Delegate.Remove(expected, value);
-					current = Interlocked.CompareExchange<EventHandler>(ref this.hb, reduced, expected);
+					current = Interlocked.CompareExchange<EventHandler>(ref this.m_ReportChanged, reduced, expected);
 					if ((object)current == (object)expected)
 					{
 						break;
@@ -195,9 +195,9 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
 			System.Windows.Forms.Application.Idle -= new EventHandler(this.Application_Idle);
 			// ReportChanged is held back while a mouse button is down, so a drag does not notify
 			// other views at every step. The undo snapshot is still taken.
-			if (Control.MouseButtons == MouseButtons.None && this.hb != null)
+			if (Control.MouseButtons == MouseButtons.None && this.m_ReportChanged != null)
 			{
-				this.hb(this, EventArgs.Empty);
+				this.m_ReportChanged(this, EventArgs.Empty);
 			}
 			if (this.m_UndoManager != null)
 			{
