@@ -322,7 +322,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Presentation
       // Tabellen initialisieren und anzeigen
       this.mListeDaten.DataSource = this.DataTable;
       // ValueMember is the id column, so SelectedValue reads and takes the id string;
-      // SelectEintarg relies on this.
+      // SelectEintrag relies on this.
       this.mListeDaten.ValueMember = this.DataTable.Columns[ this.IndexSpalteId ].ColumnName;
       this.mListeDaten.GetColumn( 0, this.IndexSpalteId ).Visible = false;
       this.mListeDaten.GetColumn( 0, this.IndexSpalteHerkunft ).Width = 60;
@@ -1044,7 +1044,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Presentation
       }
     }
 
-    private void SelectEintarg( Guid oGuidReport )
+    private void SelectEintrag( Guid oGuidReport )
     {
       //zuletzt importierte Report-Definition selektieren
       DataRow oListeDataRows = this.Exist( oGuidReport );
@@ -1083,7 +1083,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Presentation
         int iTableRowsCount = this.DataTable.Rows.Count;
         if( iTableRowsCount > 0 && EnumTypDialogStyle.EnumOeffnenDialog == GetDialogStyle() )
         {
-          SelectEintarg( new Guid( GetListenItemGuid( this.DataTable.Rows[ iTableRowsCount - 1 ] ) ) );
+          SelectEintrag( new Guid( GetListenItemGuid( this.DataTable.Rows[ iTableRowsCount - 1 ] ) ) );
         }
       }
       catch( Exception ex )
@@ -1151,7 +1151,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Presentation
 
       if( !String.IsNullOrEmpty( sGuidNaechstesElement ) )
       {
-        SelectEintarg( new Guid( sGuidNaechstesElement ) );
+        SelectEintrag( new Guid( sGuidNaechstesElement ) );
       }
 
       EnableDisableControls();
