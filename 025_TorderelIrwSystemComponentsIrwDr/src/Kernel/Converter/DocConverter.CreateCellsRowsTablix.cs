@@ -283,7 +283,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter
                 rect.Height = new RDLSize(Math.Min(840 - entity.Rectangle.Top, entity.Rectangle.Height), RDLSize.UnitType.point);
             }
             rect.Name = this.GetName(entity.PageIndex, Resources.nameShapeText);
-            this.AddIitem(rect.Name, rect);
+            this.AddItem(rect.Name, rect);
             rect.ZIndex = GetShapeZIndex(rect, entity);
             if (this.ReportFormat == Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter.ReportFormat.EditLayout)
             {
@@ -363,7 +363,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter
             Torderel.Irw.SystemComponents.IrwDruck.RDL.Model.Tablix tablix;
             CreateReportTablix(out tablix, entity);
             rect.Name = this.GetName(entity.PageIndex, Resources.nameRect);
-            this.AddIitem(rect.Name, rect);
+            this.AddItem(rect.Name, rect);
             rect.ZIndex = GetShapeZIndex(rect, entity);
             rect.CreateReportItems();
             // The tablix takes the entity's full size, and the enclosing rectangle then uses the
@@ -444,7 +444,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter
         {
             tablix = Report.CreateTablix();
             tablix.Name = GetName(entity.PageIndex, Resources.nameTablix);
-            AddIitem(tablix.Name, tablix);
+            AddItem(tablix.Name, tablix);
             // The tablix sits at the origin of its enclosing rectangle, which carries the page
             // position.
             tablix.Left = new RDLSize(0, RDLSize.UnitType.point);

@@ -345,7 +345,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter
             // This overload always places the image on page 1 with a fixed z-order of 600.
             AsposeExtension.CreateReportItems(pages[1]);
             pages[1].ReportItems.Add(newReportShape);
-            AddIitem(newReportShape.Name, newReportShape);
+            AddItem(newReportShape.Name, newReportShape);
         }
 
         /// <summary>
@@ -388,7 +388,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter
 
             AsposeExtension.CreateReportItems(pages[entity.PageIndex]);
             pages[entity.PageIndex].ReportItems.Add(newReportShape);
-            AddIitem(newReportShape.Name, newReportShape);
+            AddItem(newReportShape.Name, newReportShape);
         }
 
         /// <summary>
@@ -536,7 +536,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter
 
             AsposeExtension.CreateReportItems(pages[entity.PageIndex]);
             pages[entity.PageIndex].ReportItems.Add(newReportEntity);
-            AddIitem(newReportEntity.Name, newReportEntity);
+            AddItem(newReportEntity.Name, newReportEntity);
 
             done[entity.PageIndex].Add(field);
         }

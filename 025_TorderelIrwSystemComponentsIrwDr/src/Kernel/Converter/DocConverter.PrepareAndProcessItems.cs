@@ -223,7 +223,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter
                     //in der Properties bei shape ist schon die position und Breite und Hoehe da
                     AsposeExtension.CreateReportItems(pages[shape.PageIndex]);
                     pages[shape.PageIndex].ReportItems.Add(textbox);
-                    AddIitem(textbox.Name, textbox);
+                    AddItem(textbox.Name, textbox);
                 }
             }
         }

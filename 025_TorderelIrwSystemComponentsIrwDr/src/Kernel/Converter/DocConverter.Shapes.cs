@@ -319,7 +319,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter
             // The page's item collection is prepared before each add.
             this.pages[entity.PageIndex].CreateReportItems();
             this.pages[entity.PageIndex].ReportItems.Add(item);
-            this.AddIitem(item.Name, item);
+            this.AddItem(item.Name, item);
         }
 
         private void CreateReportTextBoxItem(out ReportItem item, TorderelEntity entity, Shape shape, RectangleF bound)

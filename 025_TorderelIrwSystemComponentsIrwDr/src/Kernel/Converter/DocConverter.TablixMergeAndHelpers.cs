@@ -139,7 +139,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter
       if (newtbCell != null)
       {
         newtbCell.Name = GetName(entity.PageIndex, Properties.Resources.nameTablix);
-        AddIitem(newtbCell.Name, newtbCell);
+        AddItem(newtbCell.Name, newtbCell);
         RenameControls(newtbCell, merk);
         AddTablixToCell(tablixIn, startindex, 0, newtbCell);
         SetData(tableCell, newtbCell);
@@ -149,7 +149,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter
       if (newtbCell2 != null)
       {
         newtbCell2.Name = GetName(entity.PageIndex, Properties.Resources.nameTablix);
-        AddIitem(newtbCell2.Name, newtbCell2);
+        AddItem(newtbCell2.Name, newtbCell2);
         RenameControls(newtbCell2, merk);
         AddTablixToCell(tablixIn, startindex, cellindex, newtbCell2);
         // The row index is taken before SetData, while tableCell2 still holds the full row range,
@@ -163,7 +163,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter
       if (newtbCell1 != null)
       {
         newtbCell1.Name = GetName(entity.PageIndex, Properties.Resources.nameTablix);
-        AddIitem(newtbCell1.Name, newtbCell1);
+        AddItem(newtbCell1.Name, newtbCell1);
         RenameControls(newtbCell1, merk);
         AddTablixToCell(tablixIn, startindex, cellindex + colspan, newtbCell1);
         SetData(tableCell1, newtbCell1);
@@ -478,7 +478,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter
       return res + c;
     }
 
-    private void AddIitem(string p, object rect)
+    private void AddItem(string p, object rect)
     {
       // items is a dictionary keyed by name, so a duplicate name throws; GetName's count suffix is
       // what keeps names apart.
