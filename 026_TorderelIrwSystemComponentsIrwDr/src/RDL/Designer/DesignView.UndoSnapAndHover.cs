@@ -427,8 +427,8 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
 			}
 			PointF offset = diff.ToPointF();
 			PointF snapped = new PointF()
-										{ Y = this.NewMethod(ReportItemAdornerSnapPoints.SnapPointType.Top, pnt.Y, offset.Y),
-											X = this.NewMethod(ReportItemAdornerSnapPoints.SnapPointType.Left, pnt.X, offset.X) };
+										{ Y = this.GetSnapOffset(ReportItemAdornerSnapPoints.SnapPointType.Top, pnt.Y, offset.Y),
+											X = this.GetSnapOffset(ReportItemAdornerSnapPoints.SnapPointType.Left, pnt.X, offset.X) };
 			return new SizeF(snapped);
 		}
 
@@ -440,11 +440,11 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
 			}
 			PointF offset = diff.ToPointF();
 			PointF topLeft = new PointF()
-										{ Y = this.NewMethod(ReportItemAdornerSnapPoints.SnapPointType.Top, rc.Top, diff.Height),
-											X = this.NewMethod(ReportItemAdornerSnapPoints.SnapPointType.Left, rc.Left, diff.Width) };
+										{ Y = this.GetSnapOffset(ReportItemAdornerSnapPoints.SnapPointType.Top, rc.Top, diff.Height),
+											X = this.GetSnapOffset(ReportItemAdornerSnapPoints.SnapPointType.Left, rc.Left, diff.Width) };
 			PointF bottomRight = new PointF()
-										{ Y = this.NewMethod(ReportItemAdornerSnapPoints.SnapPointType.Bottom, rc.Bottom, diff.Height),
-											X = this.NewMethod(ReportItemAdornerSnapPoints.SnapPointType.Right, rc.Right, diff.Width) };
+										{ Y = this.GetSnapOffset(ReportItemAdornerSnapPoints.SnapPointType.Bottom, rc.Bottom, diff.Height),
+											X = this.GetSnapOffset(ReportItemAdornerSnapPoints.SnapPointType.Right, rc.Right, diff.Width) };
 			// The top/left and bottom/right snap results are compared by their distance from the
 			// requested offset. The one that changes the requested move the least is used.
 			float topLeftDistance = offset.Distance(topLeft);
@@ -452,7 +452,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
 			return (topLeftDistance < bottomRightDistance ? new SizeF(topLeft) : new SizeF(bottomRight));
 		}
 
-		private float NewMethod(ReportItemAdornerSnapPoints.SnapPointType spt, float val, float diff)
+		private float GetSnapOffset(ReportItemAdornerSnapPoints.SnapPointType spt, float val, float diff)
 		{
 			float newValue = val + diff;
 			// A snap line counts when it lies within 3 units of the new value. A line that already
