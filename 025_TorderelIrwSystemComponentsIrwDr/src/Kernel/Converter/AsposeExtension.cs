@@ -58,8 +58,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter
 
             try
             {
-                var value = prop.GetValue(instance, null);
-                return value;
+                return prop.GetValue(instance, null);
             }
             catch (Exception)
             {
@@ -91,8 +90,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter
             if (prop == null)
                 return null;
 
-            var value = prop.GetValue(instance, null);
-            return value;
+            return prop.GetValue(instance, null);
         }
 
         /// <summary>
@@ -110,8 +108,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter
             if (prop == null)
                 return null;
 
-            var value = prop.GetValue(instance);
-            return value;
+            return prop.GetValue(instance);
         }
 
         /// <summary>
@@ -174,8 +171,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter
             XElement el =
                 XElement.Parse(
                     "<Tablix Name=\"tablix1\" xmlns=\"http://schemas.microsoft.com/sqlserver/reporting/2010/01/reportdefinition\" xmlns:rd=\"http://schemas.microsoft.com/SQLServer/reporting/reportdesigner\"><TablixBody><TablixColumns></TablixColumns><TablixRows></TablixRows></TablixBody><TablixColumnHierarchy><TablixMembers /></TablixColumnHierarchy><TablixRowHierarchy><TablixMembers /></TablixRowHierarchy><DataSetName>EmptyDataSet</DataSetName><Top>0.34932cm</Top><Left>1.39912cm</Left><Height>0.52062cm</Height><Width>0cm</Width><ZIndex>10</ZIndex><Style><Border><Style>None</Style></Border></Style></Tablix>");
-            var tablix = (Tablix) el;
-            return tablix;
+            return (Tablix) el;
         }
 
         public static TextRun CreateTextRun(this Report report)
@@ -185,8 +181,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter
             XElement el =
                 XElement.Parse(
                     "<TextRun xmlns=\"http://schemas.microsoft.com/sqlserver/reporting/2010/01/reportdefinition\"><Value xml:space=\"preserve\"> </Value><Style /></TextRun>");
-            var textRun = (TextRun) el;
-            return textRun;
+            return (TextRun) el;
         }
 
         public static Paragraph CreateParagraph(this Report report)
@@ -194,9 +189,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter
             XElement el =
                 XElement.Parse(
                     "<Paragraph xmlns=\"http://schemas.microsoft.com/sqlserver/reporting/2010/01/reportdefinition\"><TextRuns><TextRun><Value> </Value><Style /></TextRun></TextRuns><Style /></Paragraph>");
-            var paragraph = (Paragraph) el;
-
-            return paragraph;
+            return (Paragraph) el;
         }
 
         /// <summary>
@@ -208,9 +201,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter
             XElement el =
                 XElement.Parse(
                     "<Paragraph xmlns=\"http://schemas.microsoft.com/sqlserver/reporting/2010/01/reportdefinition\"><TextRuns><TextRun><Value /><Style /></TextRun></TextRuns><LeftIndent>0pt</LeftIndent><RightIndent>0pt</RightIndent><SpaceBefore>0pt</SpaceBefore><SpaceAfter>0pt</SpaceAfter></Paragraph>");
-            var paragraph = (Paragraph) el;
-
-            return paragraph;
+            return (Paragraph) el;
         }
 
         /// <summary>
@@ -222,8 +213,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter
             XElement el =
                 XElement.Parse(
                     "<EmbeddedImage xmlns=\"http://schemas.microsoft.com/sqlserver/reporting/2010/01/reportdefinition\" Name=\"Image1\"><MIMEType>image/jpeg</MIMEType><ImageData/></EmbeddedImage>");
-            var embeddedimage = (EmbeddedImage) el;
-            return embeddedimage;
+            return (EmbeddedImage) el;
         }
 
         /// <summary>
@@ -235,8 +225,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter
             XElement el =
                 XElement.Parse(
                     "<Image xmlns=\"http://schemas.microsoft.com/sqlserver/reporting/2010/01/reportdefinition\" Name=\"Image1\"><Source>Embedded</Source><Value>aspose</Value><Sizing>FitProportional</Sizing><Top>2.00766pt</Top><Left>9.38953pt</Left><Height>1.87042pt</Height><Width>4.25167pt</Width><ZIndex>2</ZIndex><Style><Border><Color>Black</Color><Style>None</Style><Width>0.25pt</Width></Border></Style></Image>");
-            var image = (Image) el;
-            return image;
+            return (Image) el;
         }
 
         public static Line CreateLine(this Report report)
@@ -244,8 +233,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter
             XElement el =
                 XElement.Parse(
                     "<Line xmlns=\"http://schemas.microsoft.com/sqlserver/reporting/2010/01/reportdefinition\" Name=\"Line1\"><Top>7.19349pt</Top><Left>3.48933pt</Left><Height>0pt</Height><Width>2.52646pt</Width><ZIndex>4</ZIndex><Style><Border><Color>Black</Color><Style>None</Style><Width>0.25pt</Width></Border></Style></Line>");
-            var line = (Line) el;
-            return line;
+            return (Line) el;
         }
 
         /// <summary>
@@ -256,8 +244,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter
             XElement el =
                 XElement.Parse(
                     "<Visibility xmlns=\"http://schemas.microsoft.com/sqlserver/reporting/2010/01/reportdefinition\"><Hidden>true</Hidden></Visibility>");
-            var line = (Visibility) el;
-            return line;
+            return (Visibility) el;
         }
 
         public static Rectangle CreateRectangle(this Report report)
@@ -265,8 +252,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter
             XElement el =
                 XElement.Parse(
                     "<Rectangle xmlns=\"http://schemas.microsoft.com/sqlserver/reporting/2010/01/reportdefinition\"><KeepTogether>false</KeepTogether><Style></Style></Rectangle>");
-            var line = (Rectangle) el;
-            return line;
+            return (Rectangle) el;
         }
 
         /// <summary>
@@ -288,8 +274,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter
             XElement el =
                 XElement.Parse(
                     "<TablixRow xmlns=\"http://schemas.microsoft.com/sqlserver/reporting/2010/01/reportdefinition\" xmlns:rd=\"http://schemas.microsoft.com/SQLServer/reporting/reportdesigner\"><Height>0.52062cm</Height><TablixCells></TablixCells></TablixRow>");
-            var row = (TablixRow) el;
-            return row;
+            return (TablixRow) el;
         }
 
         /// <summary>
@@ -300,8 +285,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter
             XElement el =
                 XElement.Parse(
                     "<TablixColumn xmlns=\"http://schemas.microsoft.com/sqlserver/reporting/2010/01/reportdefinition\" xmlns:rd=\"http://schemas.microsoft.com/SQLServer/reporting/reportdesigner\"><Width>0cm</Width></TablixColumn>");
-            var col = (TablixColumn) el;
-            return col;
+            return (TablixColumn) el;
         }
 
         public static TablixMember CreateTablixMember(this Tablix report)
@@ -309,8 +293,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter
             XElement el =
                 XElement.Parse(
                     "<TablixMember xmlns=\"http://schemas.microsoft.com/sqlserver/reporting/2010/01/reportdefinition\" xmlns:rd=\"http://schemas.microsoft.com/SQLServer/reporting/reportdesigner\" />");
-            var member = (TablixMember) el;
-            return member;
+            return (TablixMember) el;
         }
 
         /// <summary>
@@ -322,8 +305,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter
             XElement el =
                 XElement.Parse(
                     "<TablixCell xmlns=\"http://schemas.microsoft.com/sqlserver/reporting/2010/01/reportdefinition\" xmlns:rd=\"http://schemas.microsoft.com/SQLServer/reporting/reportdesigner\"><CellContents><Rectangle Name=\"R1\" xmlns=\"http://schemas.microsoft.com/sqlserver/reporting/2010/01/reportdefinition\"><KeepTogether>false</KeepTogether><Style></Style></Rectangle><ColSpan>1</ColSpan></CellContents></TablixCell>");
-            var cell = (TablixCell) el;
-            return cell;
+            return (TablixCell) el;
         }
 
         public static CellContents CreateCellContents(this TablixCell report)
@@ -332,10 +314,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter
                 XElement.Parse(
                     "<CellContents xmlns=\"http://schemas.microsoft.com/sqlserver/reporting/2010/01/reportdefinition\" xmlns:rd=\"http://schemas.microsoft.com/SQLServer/reporting/reportdesigner\"><Rectangle Name=\"R2\" xmlns=\"http://schemas.microsoft.com/sqlserver/reporting/2010/01/reportdefinition\"><KeepTogether>false</KeepTogether><Style></Style></Rectangle><ColSpan>1</ColSpan></CellContents>");
 
-            var cell = (CellContents) el;
-
-
-            return cell;
+            return (CellContents) el;
         }
 
         /// <summary>
@@ -351,8 +330,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter
                         "<CellContents xmlns=\"http://schemas.microsoft.com/sqlserver/reporting/2010/01/reportdefinition\" xmlns:rd=\"http://schemas.microsoft.com/SQLServer/reporting/reportdesigner\">{0}<ColSpan>{1}</ColSpan></CellContents>",
                         rectangle.XEle, colspan));
 
-            var cell = (CellContents) el;
-            return cell;
+            return (CellContents) el;
         }
 
         /// <summary>
@@ -429,8 +407,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter
                 XElement.Parse(
                     "<Border xmlns=\"http://schemas.microsoft.com/sqlserver/reporting/2010/01/reportdefinition\"><Color>Black</Color><Style>None</Style><Width>0.25pt</Width></Border>");
 
-            var border = (Border) el;
-            return border;
+            return (Border) el;
         }
 
         /// <summary>
@@ -445,8 +422,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter
                     "<Border xmlns=\"http://schemas.microsoft.com/sqlserver/reporting/2010/01/reportdefinition\"><Color>Black</Color><Style>None</Style><Width>0.25pt</Width></Border>"
                         .Replace("Border", "LeftBorder"));
 
-            var border = (LeftBorder) el;
-            return border;
+            return (LeftBorder) el;
         }
         public static RightBorder CreateRightBorder(this Report report)
         {
@@ -455,8 +431,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter
                     "<Border xmlns=\"http://schemas.microsoft.com/sqlserver/reporting/2010/01/reportdefinition\"><Color>Black</Color><Style>None</Style><Width>0.25pt</Width></Border>"
                         .Replace("Border", "RightBorder"));
 
-            var border = (RightBorder) el;
-            return border;
+            return (RightBorder) el;
         }
 
         public static BottomBorder CreateBottomBorder(this Report report)
@@ -466,8 +441,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter
                     "<Border xmlns=\"http://schemas.microsoft.com/sqlserver/reporting/2010/01/reportdefinition\"><Color>Black</Color><Style>None</Style><Width>0.25pt</Width></Border>"
                         .Replace("Border", "BottomBorder"));
 
-            var border = (BottomBorder) el;
-            return border;
+            return (BottomBorder) el;
         }
 
         public static TopBorder CreateTopBorder(this Report report)
@@ -477,8 +451,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter
                     "<Border xmlns=\"http://schemas.microsoft.com/sqlserver/reporting/2010/01/reportdefinition\"><Color>Black</Color><Style>None</Style><Width>0.25pt</Width></Border>"
                         .Replace("Border", "TopBorder"));
 
-            var border = (TopBorder) el;
-            return border;
+            return (TopBorder) el;
         }
 
         /// <summary>
@@ -490,9 +463,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter
             XElement el =
                 XElement.Parse(
                     "<Variable Name=\"Test\" xmlns=\"http://schemas.microsoft.com/sqlserver/reporting/2010/01/reportdefinition\"><Value> </Value><Writable>true</Writable></Variable>   ");
-            var variable = (Variable) el;
-
-            return variable;
+            return (Variable) el;
         }
 
         public static Variables CreateVariables(this Report report)
@@ -500,8 +471,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter
             XElement el =
                 XElement.Parse(
                     "<Variables xmlns=\"http://schemas.microsoft.com/sqlserver/reporting/2010/01/reportdefinition\"></Variables>");
-            var variables = (Variables) el;
-            return variables;
+            return (Variables) el;
         }
 
         /// <summary>
