@@ -77,11 +77,11 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Converter
 
             // This is a diagnostic only. It lists entity nodes that never got a node-keyed entry
             // and writes the count to the console. Nothing is changed.
-            var tmp = DictTorderelEntities.SelectMany(m => m.Value.Select(n => n.Value.Node)).Distinct().ToList();
-            var tmp1 = DictTorderelEntitiesNodes.SelectMany(m => m.Value.Select(n => n.Key)).ToList();
-            var tmp3 = tmp.Except(tmp1).ToList();
-            if (tmp3.Count > 0)
-                System.Console.WriteLine("Fehler" + Document.OriginalFileName + "(" + tmp3.Count + ")");
+            var entityNodes = DictTorderelEntities.SelectMany(m => m.Value.Select(n => n.Value.Node)).Distinct().ToList();
+            var keyedNodes = DictTorderelEntitiesNodes.SelectMany(m => m.Value.Select(n => n.Key)).ToList();
+            var unkeyedNodes = entityNodes.Except(keyedNodes).ToList();
+            if (unkeyedNodes.Count > 0)
+                System.Console.WriteLine("Fehler" + Document.OriginalFileName + "(" + unkeyedNodes.Count + ")");
         }
 
         /// <summary>
