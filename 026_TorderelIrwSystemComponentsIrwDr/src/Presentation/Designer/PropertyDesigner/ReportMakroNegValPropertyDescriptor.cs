@@ -112,9 +112,9 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Presentation.Designer.PropertyD
             Textbox target = component as Textbox;
             if (target != null)
             {
-                var ttt = (RDLColor)new PGRDLColorConverter().ConvertFromString(value.ToString());
-                string negcol = ttt.ToString();
-                string poscol = ttt.ToString();
+                var color = (RDLColor)new PGRDLColorConverter().ConvertFromString(value.ToString());
+                string negcol = color.ToString();
+                string poscol = color.ToString();
 
                 string prop = GetComposedValue(target.Descendants<TextRun>().Select(tr => tr.Style), "Color");
                 string pattern = @"\=Code\.NegValColor\(ME\.Value,""(?<negcol>[^""]*)"",""(?<poscol>[^""]*)""\)";
