@@ -600,7 +600,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Interface
             // Only the version 0 row is queried. Only the Rdl field is selected, and only the
             // first match's Rdl is returned. No match gives null.
             oStatementSprache.Where.And.Compare(oContextTemp.DatabaseInfo, "ReportBausteine",
-                "Versionsnummer", (int)0);
+                "Versionsnummer", 0);
 
             BuilDbStatementFelderAuswahl(oContextTemp.DatabaseInfo, ref oStatementSprache, EnumFelderUmfang.Rdl);
 
@@ -962,7 +962,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Interface
                 CreateBedingungAndGleich(oTransactionContext.DatabaseInfo, ref oFilter,
                     "ReportBausteine",
                     "Versionsnummer",
-                    (int)0);
+                    0);
                 CreateBedingungAndGleich(oTransactionContext.DatabaseInfo, ref oFilter,
                     "ReportBausteine",
                     "GuidBaustein",
