@@ -686,7 +686,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Interface
                                 if (!m_SettingsTDD.ExtraSpaceField || widthRounded < 5f)
                                 {
                                     var newWidth = lastColumnInfo.SizeMax.Width + widthRounded;
-                                    lastColumnInfo.SizeMax = new SizeF((float) newWidth, lastColumnInfo.SizeMax.Height);
+                                    lastColumnInfo.SizeMax = new SizeF(newWidth, lastColumnInfo.SizeMax.Height);
                                     lastColumnInfo.LastFieldOnPage = true;
                                     m_ColumnsFinal.SetByIndex(sizesADesc - 1, lastColumnInfo);
                                     newRepeatFixCol = lastColumnInfo.DisplayIndex;
@@ -809,7 +809,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Interface
                     lastColumnInfo = (ColumnInfo)m_ColumnsFinal.GetByIndex(m_ColumnsFinal.Count - 1);
                     var widthLastColumnI = lastColumnInfo.SizeMax.Width;
                     widthLastColumnI = RoundWidth(widthLastColumnI);
-                    lastColumnInfo.SizeMax = new SizeF((float)widthLastColumnI, lastColumnInfo.SizeMax.Height);
+                    lastColumnInfo.SizeMax = new SizeF(widthLastColumnI, lastColumnInfo.SizeMax.Height);
                     lastColumnInfo.LastFieldOnPage = true;
                     m_ColumnsFinal.SetByIndex(m_ColumnsFinal.Count - 1, lastColumnInfo);
 
