@@ -985,7 +985,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Model
             para.Remove();
 
             // Drops the empty runs the join can leave, except the first run of each paragraph.
-            this.RemoveEmtpyRuns();
+            this.RemoveEmptyRuns();
         }
 
         /// <summary>
@@ -1029,7 +1029,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Model
                 }
             }
 
-            this.RemoveEmtpyRuns();
+            this.RemoveEmptyRuns();
         }
 
 
@@ -1068,14 +1068,14 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Model
                 }
             }
 
-            this.RemoveEmtpyRuns();
+            this.RemoveEmptyRuns();
         }
 
         /// <summary>
         /// The first run of each paragraph is kept even when empty, so no paragraph loses all its
         /// runs.
         /// </summary>
-        private void RemoveEmtpyRuns()
+        private void RemoveEmptyRuns()
         {
             List<TextRun> toremove = new List<TextRun>();
             if (this.Paragraphs != null)
