@@ -305,7 +305,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter
                                   Nr = xSpalte.GetAttribute("Nr", ""),
                                   Aktion = xSpalte.GetAttribute("Aktion", "")
                               };
-                col.SetAligmnent(xSpalte.GetAttribute("Ausrichtung", ""));
+                col.SetAlignment(xSpalte.GetAttribute("Ausrichtung", ""));
                 col.SetBreite(xSpalte.GetAttribute("Breite", ""));
                 col.SetDezimalTabulator(xSpalte.GetAttribute("DezimalTabulator", ""));
                 col.SetKorrekturUnterstreichung(xSpalte.GetAttribute("KorrekturUnterstreichung", ""));
@@ -1026,7 +1026,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter
             {
             }
 
-            public void SetAligmnent(string sAlignment)
+            public void SetAlignment(string sAlignment)
             {
                 if (sAlignment == "links")
                 {
