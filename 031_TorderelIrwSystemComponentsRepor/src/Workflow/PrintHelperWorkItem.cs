@@ -752,7 +752,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Workflow
 
                     // The preview path always ends here; the code below handles only real output
                     // jobs.
-                    DestoryEvtlPWI();
+                    DestroyEvtlPWI();
                     
                     return;
                 }
@@ -1224,7 +1224,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Workflow
         /// <summary>
         /// Bereinigung Historienansicht im aktiven oder geöffneten Fenster: muss angepasst werden!!!
         /// </summary>
-        private void DestoryEvtlPWI()
+        private void DestroyEvtlPWI()
         {
             if (m_ReportPreviewerView != null)
             {
