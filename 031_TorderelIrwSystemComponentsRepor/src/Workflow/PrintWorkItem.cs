@@ -2813,10 +2813,10 @@ namespace Torderel.Irw.SystemComponents.Reports.Workflow
                     IMessageObject messageThis = this.MessageManager.CreateMessageObject(string.Empty);
                     IMessageCollection commonCollection = this.MessageManager.CreateMessageCollection();
 
-                    int countAsuw = 0, countAuswWithMess = 0, countAuswWithError = 0, countAuswWithInfo = 0;
+                    int countAusw = 0, countAuswWithMess = 0, countAuswWithError = 0, countAuswWithInfo = 0;
 
                     // die Protokolleinträge der WI's zusammensammeln  
-                    this.GetCollection(commonCollection, messageThis.Messages, ref countAsuw, ref countAuswWithMess, ref countAuswWithError, ref countAuswWithInfo, messageAfter);
+                    this.GetCollection(commonCollection, messageThis.Messages, ref countAusw, ref countAuswWithMess, ref countAuswWithError, ref countAuswWithInfo, messageAfter);
 
                     // im Schleifenmodus die Meldungen beim PrintManager sammeln
                     IPrintManager pm = this.m_JobDefinition.PrintManager;
@@ -2871,7 +2871,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Workflow
                             intres = 4;
                             messageSummary = this.MessageManager.GetMessageObject("Torderel.Irw.Basis.30005", MessageNotFoundBehaviour.DefaultValue);
                         }
-                        else if (countAuswWithError >= countAsuw)
+                        else if (countAuswWithError >= countAusw)
                         {
                             intres = 1;
                             messageSummary = this.MessageManager.GetMessageObject("Torderel.Irw.Basis.30002", MessageNotFoundBehaviour.DefaultValue);
@@ -2883,13 +2883,13 @@ namespace Torderel.Irw.SystemComponents.Reports.Workflow
                             // Message parameters are: reports with errors, all reports, reports
                             // with info only. Example: 2 of 5 reports with errors and 1 with info
                             // give (2, 5, 1).
-                            messageSummary.SetTextParams(countAuswWithError, countAsuw, countAuswWithInfo);
+                            messageSummary.SetTextParams(countAuswWithError, countAusw, countAuswWithInfo);
                         }
                         else
                         {
                             intres = 2;
                             messageSummary = this.MessageManager.GetMessageObject("Torderel.Irw.Basis.30003", MessageNotFoundBehaviour.DefaultValue);
-                            messageSummary.SetTextParams(countAuswWithError, countAsuw, countAuswWithInfo);
+                            messageSummary.SetTextParams(countAuswWithError, countAusw, countAuswWithInfo);
                         }
 
                         if (messageThis.Messages.Count > 0)
