@@ -2575,13 +2575,13 @@ namespace Torderel.Irw.SystemComponents.Reports.PrintManager
 
 
                         // 777292 FileDescription2 vor ExportFileDialog
-                        string xFileDescritometion2 = XPathExpressionEx.EvalExpressionToString(engineLayoutNav, m_PrintManagerSettings.ExportItemStringarray[4]);
+                        string xFileDescription2 = XPathExpressionEx.EvalExpressionToString(engineLayoutNav, m_PrintManagerSettings.ExportItemStringarray[4]);
 
-                        if (xFileDescritometion2 != null && xFileDescritometion2 != string.Empty)
+                        if (xFileDescription2 != null && xFileDescription2 != string.Empty)
                         {
                             // 760002 anhängen
-                            xFileDescritometion2 = xFileDescritometion2 + jobDefinition.Variablen["ExportZusatz"];
-                            strCurDatei2 = xFileDescritometion2;
+                            xFileDescription2 = xFileDescription2 + jobDefinition.Variablen["ExportZusatz"];
+                            strCurDatei2 = xFileDescription2;
                         }
                     }
                 }
