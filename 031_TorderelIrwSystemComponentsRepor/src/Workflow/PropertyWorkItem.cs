@@ -624,7 +624,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Workflow
         /// <returns>die Ergebnisse der Validierung, oder null, wenn nicht validiert werden konnte</returns>
         public IValidationResultCollection Validate(XPathNavigatorEx navi, string member, string ruleset)
         {
-            IValidationResultCollection invalidPorperties = null;
+            IValidationResultCollection invalidProperties = null;
 
             // The validation manager is resolved once and then cached. If the "Luf.Settings.All"
             // rules are missing, resolving the registered IDefaultVariablenService type through
@@ -655,11 +655,11 @@ namespace Torderel.Irw.SystemComponents.Reports.Workflow
 
                     if (string.IsNullOrEmpty(member))
                     {
-                        invalidPorperties = m_ValidationManager.Validate(navi.GetNode(), tp);
+                        invalidProperties = m_ValidationManager.Validate(navi.GetNode(), tp);
                     }
                     else
                     {
-                        invalidPorperties = m_ValidationManager.ValidateMember(navi, member, tp);
+                        invalidProperties = m_ValidationManager.ValidateMember(navi, member, tp);
                     }
                 }
                 catch (Exception e)
@@ -668,7 +668,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Workflow
                 }
             }
             // This returns null when validation threw an exception. The exception is only traced.
-            return invalidPorperties;
+            return invalidProperties;
         }
 
         /// <summary>
