@@ -1637,8 +1637,8 @@ namespace Torderel.Irw.SystemComponents.Reports.Engines.Crystal
 
 			// Width in centimetres from pixels and DPI, then 5668 units per 10 mm, so 96 px at 96
 			// DPI gives 2.54 cm and about 1439.7 units before the 1.011 factor.
-			double crystalWidwWmm10 = (imageSI.Width * 25.4/ imageSI.HorizontalResolution / 10);
-			crystalWidthImage = crystalWidwWmm10 * 5668 / 10;
+			double crystalWidthCm = (imageSI.Width * 25.4/ imageSI.HorizontalResolution / 10);
+			crystalWidthImage = crystalWidthCm * 5668 / 10;
 
 			crystalWidthImage = crystalWidthImage * 1.011; // Addition, im Juni 2010 hat das Bild nicht gestimmt.
 
