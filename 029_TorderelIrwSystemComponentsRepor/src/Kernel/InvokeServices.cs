@@ -71,10 +71,10 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
       // m_Element has already been replaced by then.
       set
       {
-        Guard.ArgumentNotNull((object) value, "binding element null");
+        Guard.ArgumentNotNull(value, "binding element null");
         this.m_Element = value;
         XPathNavigator navigator = this.m_Element.CreateNavigator();
-        Guard.ArgumentNotNull((object) navigator, "cannot create navigator");
+        Guard.ArgumentNotNull(navigator, "cannot create navigator");
         Guard.ArgumentMatchesCondition(navigator.Name == "Binding", "not a binding-node");
       }
     }
@@ -86,16 +86,16 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
     /// </summary>
     public object Invoke()
     {
-      Guard.ArgumentNotNull((object) this.m_Element, "no element available");
+      Guard.ArgumentNotNull(this.m_Element, "no element available");
       XPathNavigator navigator = this.m_Element.CreateNavigator();
       object service;
       MethodInfo method = this.GetMethod(navigator, out service);
-      object obj1 = (object) null;
+      object obj1 = null;
       string str = navigator.GetAttribute("Source", string.Empty);
       // GetMethod throws ApplicationException when the service exists but no overload fits the
       // binding's children, so this fallback runs only for a missing service or a malformed
       // Source.
-      if (method != (MethodInfo) null && service != null)
+      if (method != null && service != null)
       {
         obj1 = this.Invoke(navigator, service, method);
       }
@@ -105,12 +105,12 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
         Type type = this.LoadType(str);
         IDataObjectsContext doContext = 
           this.m_Services.Get<IMetaDataSpecificService>().DataObjectsContext;
-        if (type == (Type) null)
+        if (type == null)
         {
           // When the type is neither in the catalog nor loadable, a data object list is built and
           // then discarded, so this branch always returns null; failures are only traced.
           type = Type.GetType(str);
-          if (type == (Type) null)
+          if (type == null)
           {
             try
             {
@@ -138,7 +138,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
               if (obj1 == null)
               {
                 Type type1 = type.GetInterface(str);
-                if (type1 != (Type) null)
+                if (type1 != null)
                   obj1 = this.GetObject(xpathNodeIterator.Current, type1);
               }
             }
@@ -181,7 +181,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
           Helper.TraceError(ReportsOPCodes.CallThird, "Exception aufgetreten bei Service:  " + type.FullName);
         }
         Helper.TraceError(ReportsOPCodes.CallThird, ex);
-        return (object) null;
+        return null;
       }
     }
 
@@ -200,10 +200,10 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
     /// </summary>
     private object GetObject(XPathNavigator mappedo, Type type)
     {
-      object obj = (object) null;
+      object obj = null;
       if (InvokeServices.IsContextParam(type))
       {
-        obj = (object) this.m_Context;
+        obj = this.m_Context;
       }
       else
       {
@@ -220,7 +220,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
             {
               if (mappedo.InnerXml != string.Empty)
               {
-                using (TextReader textReader = (TextReader) new StringReader(outerXml))
+                using (TextReader textReader = new StringReader(outerXml))
                   obj = xmlSerializer.Deserialize(textReader);
               }
             }
@@ -238,7 +238,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
         {
           if (type == typeof (string))
           {
-            obj = (object) null;
+            obj = null;
           }
           else
           {
@@ -257,7 +257,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
     /// </summary>
     private static object GetDataObject(XPathNavigator mappedo, Type type, IDataObjectsContext doContext)
     {
-      object obj = (object) null;
+      object obj = null;
       try
       {
         DataObjectList dataObjectList = new DataObjectList(mappedo.Name, doContext, (DataTable) null);
@@ -275,7 +275,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
           }
           while (mappedo.MoveToNext());
         }
-        obj = (object) dataObjectList;
+        obj = dataObjectList;
       }
       catch (Exception ex)
       {
@@ -297,33 +297,33 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
     /// </summary>
     private MethodInfo GetMethod(string name, XPathNavigator bindingnav, object[] args, out object service)
     {
-      service = (object) null;
+      service = null;
       int length = name.IndexOf('(');
       if (length < 0)
-        return (MethodInfo) null;
+        return null;
       string str1 = name.Substring(0, length);
       int num = str1.LastIndexOf('.');
       if (num < 0)
-        return (MethodInfo) null;
+        return null;
       string typeName = str1.Substring(0, num);
       string function = str1.Substring(num + 1, str1.Length - num - 1);
       int startIndex = typeName.LastIndexOf('.');
       if (startIndex < 0)
-        return (MethodInfo) null;
+        return null;
       service = this.LoadService(typeName);
       if (service == null)
       {
         Helper.TraceError(ReportsOPCodes.CallThird, "Service " + name + " not found.");
-        return (MethodInfo) null;
+        return null;
       }
       Type type = service.GetType();
-      if (type == (Type) null)
+      if (type == null)
       {
         Helper.TraceError(ReportsOPCodes.CallThird, "Type " + name + " not found.");
-        return (MethodInfo) null;
+        return null;
       }
       MethodInfo method = this.FindMethod(service, function, bindingnav, args);
-      if (method == (MethodInfo) null)
+      if (method == null)
       {
         // The error text lists "'context'" first, followed by each child as "ElementName
         // NameAttribute", so the message shows the signature the binding asked for.
@@ -339,7 +339,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
             strValue = strValue + name1 + " " + attribute;
           }
         }
-        string str2 = string.Format("Method {0}({1}) not found", (object) function, (object) strValue);
+        string str2 = string.Format("Method {0}({1}) not found", function, strValue);
         Helper.TraceError(ReportsOPCodes.CallThird, str2);
         throw new ApplicationException(str2);
       }
@@ -388,7 +388,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
             {
               // XPath positions start at 1. With a leading context parameter, parameter index 1
               // maps to child [1].
-              XPathNavigator navigator = bindingnav.SelectSingleNode("./*[" + (1 + index - (flag1 ? 1 : 0)).ToString((IFormatProvider) CultureInfo.CurrentCulture) + "]");
+              XPathNavigator navigator = bindingnav.SelectSingleNode("./*[" + (1 + index - (flag1 ? 1 : 0)).ToString(CultureInfo.CurrentCulture) + "]");
               if (navigator == null)
               {
                 flag2 = true;
@@ -410,18 +410,18 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
             return methodInfo;
         }
       }
-      return (MethodInfo) null;
+      return null;
     }
 
     private Type GetType(string typ)
     {
       Type fromSoapPrimitivType = this.GetFromSOAPPrimitivType(typ);
-      if (fromSoapPrimitivType != (Type) null)
+      if (fromSoapPrimitivType != null)
         return fromSoapPrimitivType;
       // The name lookup ignores case, and a nullable type is reduced to its underlying type so
       // that "int?" and "int" match the same parameters.
       Type type = Type.GetType(typ, false, true);
-      return type == (Type) null ? (Type) null : Nullable.GetUnderlyingType(type) ?? type;
+      return type == null ? null : Nullable.GetUnderlyingType(type) ?? type;
     }
 
     private Type GetFromSOAPPrimitivType(string typ)
@@ -463,7 +463,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
         case "string":
           return typeof (string);
         default:
-          return (Type) null;
+          return null;
       }
     }
 
@@ -471,7 +471,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
     {
       Type type = typeof (T);
       // Returns the declared type for null or Nullable<T> sources, otherwise the runtime type.
-      return (object) source == null || Nullable.GetUnderlyingType(type) != (Type) null ? type : source.GetType();
+      return (object) source == null || Nullable.GetUnderlyingType(type) != null ? type : source.GetType();
     }
 
     /// <summary>
@@ -533,7 +533,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
       foreach (string key in InvokeServices.FinderListe)
       {
         Type registeredType = typeCatalog.GetRegisteredType(key);
-        if (registeredType != (Type) null && registeredType.IsDefined(typeof (ServiceAttribute), true))
+        if (registeredType != null && registeredType.IsDefined(typeof (ServiceAttribute), true))
           stringList.Add(key);
       }
       stringList.Sort();
@@ -554,17 +554,17 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
 
     private object LoadService(string name)
     {
-      object obj1 = (object) null;
+      object obj1 = null;
       // Without a service collection, the first type of this name in any loaded assembly is
       // created fresh through its parameterless constructor, and no shared instance is used.
-      if ((object) this.m_Services != null)
+      if (this.m_Services != null)
       {
         ITypeCatalog typeCatalog = this.m_Services.Get<ITypeCatalog>();
-        Guard.ArgumentNotNull((object) typeCatalog, "can't get TypeCatalog");
+        Guard.ArgumentNotNull(typeCatalog, "can't get TypeCatalog");
         Type type = typeCatalog.GetRegisteredType(name);
-        Guard.ArgumentNotNull((object) type, "did't get realtype");
+        Guard.ArgumentNotNull(type, "did't get realtype");
         Type interfaceType = type.GetInterface(name);
-        Guard.ArgumentNotNull((object) interfaceType, "did't get interfacetype");
+        Guard.ArgumentNotNull(interfaceType, "did't get interfacetype");
         obj1 = this.m_Services.Get(interfaceType);
       }
       else
@@ -572,7 +572,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
         foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
         {
           Type type = assembly.GetType(name);
-          if (type != (Type) null)
+          if (type != null)
           {
             object obj2 = Activator.CreateInstance(type);
             return obj2;
@@ -585,7 +585,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
     private Type LoadType(string name)
     {
       ITypeCatalog typeCatalog = this.m_Services.Get<ITypeCatalog>();
-      Guard.ArgumentNotNull((object) typeCatalog, "can't get TypeCatalog");
+      Guard.ArgumentNotNull(typeCatalog, "can't get TypeCatalog");
       Type registeredType = typeCatalog.GetRegisteredType(name);
       return registeredType;
     }
@@ -597,7 +597,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
     /// </summary>
     public static object SerializeMethod(MethodInfo mi)
     {
-      Guard.ArgumentNotNull((object) mi, "mi");
+      Guard.ArgumentNotNull(mi, "mi");
       StringBuilder output = new StringBuilder();
       XmlWriterSettings settings = new XmlWriterSettings()
       {
@@ -614,14 +614,14 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
         string name = declaringType.Name;
         writeTo.WriteAttributeString("Name", name);
         string fullName = declaringType.FullName;
-        string str = string.Format("{0}.{1}()", (object) fullName, (object) mi.Name);
+        string str = string.Format("{0}.{1}()", fullName, mi.Name);
         writeTo.WriteAttributeString("Source", str);
         foreach (ParameterInfo parameter in mi.GetParameters())
         {
           if (!InvokeServices.IsContextParam(parameter.ParameterType))
           {
             XmlSerializer xmlSerializer = new XmlSerializer(parameter.ParameterType);
-            object o = parameter.ParameterType == typeof (string) ? (object) string.Empty : Activator.CreateInstance(parameter.ParameterType);
+            object o = parameter.ParameterType == typeof (string) ? string.Empty : Activator.CreateInstance(parameter.ParameterType);
             XmlDocument xmlDocument = new XmlDocument();
             XPathNavigator navigator = xmlDocument.CreateNavigator();
             using (XmlWriter writer = navigator.AppendChild())
@@ -646,7 +646,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
         }
         writeTo.WriteEndElement();
       }
-      return (object) output.ToString();
+      return output.ToString();
     }
 
     /// <summary>
@@ -680,9 +680,9 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
       // "()" is appended so that GetMethod finds the "(" it needs. A method that cannot be
       // resolved yields an empty string rather than null.
       MethodInfo method = this.GetMethod(servicemethod + "()", (XPathNavigator) null, args, out service);
-      if (method != (MethodInfo) null)
+      if (method != null)
         return method.Invoke(service, args);
-      return (object) "";
+      return "";
     }
   }
 }
