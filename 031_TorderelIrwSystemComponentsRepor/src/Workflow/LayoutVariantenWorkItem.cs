@@ -380,7 +380,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Workflow
 			// in AppWindows-Workspace übergeben
 			if (this.ActivateActionContext != null)
 			{
-				this.ActivateActionContext(this, new Framework.ActionModel.ActionContextEventArgs((object)this));
+				this.ActivateActionContext(this, new Framework.ActionModel.ActionContextEventArgs(this));
 			}
 
 		}
@@ -393,7 +393,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Workflow
 			// vom AppWindows-Workspace entfernt in AppWindows-Workspace
 			if (this.DeactivateActionContext != null)
 			{
-				this.DeactivateActionContext(this, new Framework.ActionModel.ActionContextEventArgs((object)this));
+				this.DeactivateActionContext(this, new Framework.ActionModel.ActionContextEventArgs(this));
 			}
 
 		}

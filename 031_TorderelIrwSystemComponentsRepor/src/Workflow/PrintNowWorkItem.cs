@@ -280,7 +280,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Workflow
 			catch (Exception ex)
 			{
 				Helper.TraceException(ReportsOPCodes.Workflow, ex);
-				Helper.TraceError(ReportsOPCodes.Workflow, "Status:" + (object)this.Status);
+				Helper.TraceError(ReportsOPCodes.Workflow, "Status:" + this.Status);
 				Helper.TraceError(ReportsOPCodes.Workflow, "Jobdef:" + (object)(this.m_JobDefinition != null));
 				if (this.m_JobDefinition == null)
 					this.m_JobDefinition = new JobDefinition();
@@ -411,7 +411,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Workflow
 						this.m_JobDefinition.JobSub |= JobSubTypes.BestandsRefresh;
 
 					Guard.ArgumentNotNull(this.State, "State 2");
-					this.State["Torderel.Irw.SystemComponents.Reports.JobDefinition"] = (object)this.m_JobDefinition;
+					this.State["Torderel.Irw.SystemComponents.Reports.JobDefinition"] = this.m_JobDefinition;
 				}
 				else if (String.IsNullOrEmpty(this.m_JobDefinition.Application) && String.IsNullOrEmpty(this.m_JobDefinition.Name))
 				{
@@ -603,7 +603,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Workflow
 					{
 						if (this.m_Printer == null)
 						{
-							this.m_JobDefinition.Variablen["JobType"] = (object)this.m_JobDefinition.Job;
+							this.m_JobDefinition.Variablen["JobType"] = this.m_JobDefinition.Job;
 							XmlDocumentEx xmlDoc_lcl = (m_JobDefinition.Node.CreateNavigator() as XPathNavigatorEx).DocEx;
 							XmlNode result_lcl = xmlDoc_lcl.CreateElement("Reports");
 
@@ -724,7 +724,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Workflow
 
 						(this.m_Printer as PrintWorkItem).JobDefinition = this.m_JobDefinition;
 
-						this.m_JobDefinition.Variablen["JobType"] = (object)this.m_JobDefinition.Job;
+						this.m_JobDefinition.Variablen["JobType"] = this.m_JobDefinition.Job;
 						PrintWorkItem printer = PrintWorkItem.FindActivePrintworkItem(this.m_Printer);
 						if (printer == null)
 							printer = this.m_Printer as PrintWorkItem;
@@ -881,7 +881,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Workflow
 			Guard.MemberNotNull(this.JobDefinition.Node, "Node");
 			XPathNavigatorEx node = this.JobDefinition.Node.CreateNavigator().SelectSingleNode("Settings/" + name + "/text()") as XPathNavigatorEx;
 			if (node == null)
-				return (string) null;
+				return null;
 			else
 				return node.Value;
 		}
@@ -1040,7 +1040,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Workflow
 						int16_1 = Convert.ToInt16(this.m_JobDefinition.Variablen["Bereich"]);
 					this.Context.Rechnungslegungszweck = int16_1;
 					List<string> vorhandeneBereiche = (List<string>) this.m_JobDefinition.Variablen["vorhandeneBereiche"];
-					string str = string.Format(";{0}", (object) this.Context.Rechnungslegungszweck);
+					string str = string.Format(";{0}", this.Context.Rechnungslegungszweck);
 					foreach (string index in vorhandeneBereiche)
 					{
 						if (index.Contains(str))

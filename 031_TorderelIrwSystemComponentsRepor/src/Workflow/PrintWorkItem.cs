@@ -538,7 +538,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Workflow
 
                 // Package numbering restarts at 0 for every run; RunReportsAufbereitung counts it
                 // up for each nested Reports element.
-                m_JobDefinition.Variablen["PackageNumber"] = (int)0;
+                m_JobDefinition.Variablen["PackageNumber"] = 0;
                 IPrintManager pm = m_JobDefinition.PrintManager;
                 // The summary is shown before output only when modal messages are requested or the
                 // print manager is in loop mode; for KOST applications it is shown after output

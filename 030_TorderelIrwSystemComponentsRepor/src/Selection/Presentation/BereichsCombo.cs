@@ -563,7 +563,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Selection.Presentation
         {
             if (m_SkinningManager != null)
             {
-                m_SkinningManager.ReleaseSkin((object)this);
+                m_SkinningManager.ReleaseSkin(this);
                 m_SkinningManager.ReleaseSkin((object)combo);
             }
             WorkItem = null;
