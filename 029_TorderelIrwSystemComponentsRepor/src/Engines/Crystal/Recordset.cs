@@ -63,8 +63,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Engines.Crystal
 			  {
 			    Helper.ReportError();
 			    // If ReportError returns, the caller gets the default enum value.
-			    PositionEnum_Param ret0 = new PositionEnum_Param();
-			    return ret0;
+			    return new PositionEnum_Param();
 			  }
 			  set
 			  {
@@ -77,8 +76,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Engines.Crystal
 			  get
 			  {
 			    Helper.ReportError();
-			    PositionEnum_Param ret1 = new PositionEnum_Param();
-			    return ret1;
+			    return new PositionEnum_Param();
 			  }
 			  set
 			  {
@@ -127,8 +125,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Engines.Crystal
 			  get
 			  {
 			    Helper.ReportError();
-			    object ret2 = 0;
-			    return ret2;
+			    return 0;
 			  }
 			  set
 			  {
@@ -169,8 +166,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Engines.Crystal
 		    Helper.ReportError();
 		    // The returned record set is a new empty RecordsetClass, not a copy of this table or
 		    // cursor.
-		    interop.adodb.dll.Recordset ret3 = new RecordsetClass();
-		    return ret3;
+		    return new RecordsetClass();
 		}
 
 		public void Close()
@@ -182,8 +178,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Engines.Crystal
 		public CompareEnum CompareBookmarks(object Bookmark1, object Bookmark2)
 		{
 		    Helper.ReportError();
-		    CompareEnum ret4 = new CompareEnum();
-		    return ret4;
+		    return new CompareEnum();
 		}
 
         public CursorLocationEnum CursorLocation 
@@ -191,8 +186,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Engines.Crystal
 			  get
 			  {
 			    Helper.ReportError();
-			    CursorLocationEnum ret5 = new CursorLocationEnum();
-			    return ret5;
+			    return new CursorLocationEnum();
 			  }
 			  set
 			  {
@@ -205,8 +199,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Engines.Crystal
 			  get
 			  {
 			    Helper.ReportError();
-			    CursorTypeEnum ret6 = new CursorTypeEnum();
-			    return ret6;
+			    return new CursorTypeEnum();
 			  }
 			  set
 			  {
@@ -219,8 +212,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Engines.Crystal
 			  get
 			  {
 			    Helper.ReportError();
-			    string ret7 = "";
-			    return ret7;
+			    return "";
 			  }
 			  set
 			  {
@@ -233,8 +225,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Engines.Crystal
 			  get
 			  {
 			    Helper.ReportError();
-			    object ret8 = 0;
-			    return ret8;
+			    return 0;
 			  }
 			  set
 			  {
@@ -262,8 +253,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Engines.Crystal
             get
             {
 			    Helper.ReportError();
-			    EditModeEnum ret9 = new EditModeEnum();
-			    return ret9;
+			    return new EditModeEnum();
 			} 
         }
 
@@ -287,8 +277,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Engines.Crystal
 		public object GetRows(int Rows, object Start, object Fields)
 		{
 		    Helper.ReportError();
-		    object ret10 = 0;
-		    return ret10;
+		    return 0;
 		}
 
 		public string GetString(StringFormatEnum StringFormat, int NumRows, string ColumnDelimeter, string RowDelimeter, string NullExpr)
@@ -315,8 +304,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Engines.Crystal
 			  get
 			  {
 			    Helper.ReportError();
-			    LockTypeEnum ret11 = new LockTypeEnum();
-			    return ret11;
+			    return new LockTypeEnum();
 			  }
 			  set
 			  {
@@ -329,8 +317,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Engines.Crystal
 			  get
 			  {
 			    Helper.ReportError();
-			    MarshalOptionsEnum ret12 = new MarshalOptionsEnum();
-			    return ret12;
+			    return new MarshalOptionsEnum();
 			  }
 			  set
 			  {
@@ -427,8 +414,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Engines.Crystal
 			  {
 			    Helper.ReportError();
 			    // Returns null rather than an empty collection if ReportError returns.
-			    Properties ret19 = null;
-			    return ret19;
+			    return null;
 			  }
 		  }
 
@@ -481,8 +467,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Engines.Crystal
 			  get
 			  {
 			    Helper.ReportError();
-			    object ret22 = 0;
-			    return ret22;
+			    return 0;
 			  }
 			  set
 			  {
@@ -543,8 +528,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Engines.Crystal
 		    Helper.ReportError();
 		    // Like Clone, this gives a new empty RecordsetClass that has nothing to do with
 		    // m_Table.
-		    interop.adodb.dll.Recordset ret23 = new RecordsetClass();
-		    return ret23;
+		    return new RecordsetClass();
 		}
 
 		public void _xResync(AffectEnum AffectRecords)
@@ -566,8 +550,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Engines.Crystal
 		    // Reading a value by index through this member is not supported. Column values are
 		    // reached through the Fields indexer.
 		    Helper.ReportError();
-		    object ret24 = 0;
-		    return ret24;
+		    return 0;
 		  }
 
 		public void let_ActiveConnection(object pvar)
