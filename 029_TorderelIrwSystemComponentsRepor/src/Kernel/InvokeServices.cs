@@ -187,10 +187,8 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
 
     private object GetObject(XPathNavigator mappedo, ParameterInfo pi)
     {
-      object oObject;
       Type parameterType = pi.ParameterType;
-      oObject = this.GetObject(mappedo, parameterType);
-      return oObject;
+      return this.GetObject(mappedo, parameterType);
     }
 
     /// <summary>

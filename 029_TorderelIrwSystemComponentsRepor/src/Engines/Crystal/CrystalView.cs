@@ -1399,8 +1399,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Engines.Crystal
 			// Inserts the GUID string as the first argument of every Variable( call, e.g.
 			// Variable("x") becomes Variable("<guid>","x"); the pre group keeps the preceding
 			// non-word character or start so names merely ending in Variable are not matched.
-			string neuval = VariableReplace.Replace(formelvalue,"${pre}${var}\"" + guid +"\",");
-			return neuval;
+			return VariableReplace.Replace(formelvalue,"${pre}${var}\"" + guid +"\",");
 		}
 #endregion GUIDScheisse
 

@@ -880,8 +880,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Engines.Crystal
                             // both and returns null.
                             int col = System.Convert.ToInt32(tempString);
 
-                            PropertyDescriptor ppa = this.m_PropColl[col];
-                            PropertyDescriptor pp = ppa;
+                            PropertyDescriptor pp = this.m_PropColl[col];
 
                             FieldDataObject fldo = new FieldDataObject(pp, this.startIndex + netoFormatTyp, col, this);
                             return fldo;
@@ -894,8 +893,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Engines.Crystal
                         {
                             if (currentpd.Name == tempString)
                             {
-                                PropertyDescriptor pppp = currentpd;
-                                FieldDataObject fldo = new FieldDataObject(pppp, this.startIndex + netoFormatTyp, zaehler, this);
+                                FieldDataObject fldo = new FieldDataObject(currentpd, this.startIndex + netoFormatTyp, zaehler, this);
                                 return fldo;
                             }
                             zaehler = zaehler + 1;
