@@ -90,32 +90,32 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
       XPathNavigator navigator = this.m_Element.CreateNavigator();
       object service;
       MethodInfo method = this.GetMethod(navigator, out service);
-      object obj1 = null;
-      string str = navigator.GetAttribute("Source", string.Empty);
+      object result = null;
+      string source = navigator.GetAttribute("Source", string.Empty);
       // GetMethod throws ApplicationException when the service exists but no overload fits the
       // binding's children, so this fallback runs only for a missing service or a malformed
       // Source.
       if (method != null && service != null)
       {
-        obj1 = this.Invoke(navigator, service, method);
+        result = this.Invoke(navigator, service, method);
       }
       else
       {
         Helper.TraceInfo(ReportsOPCodes.Common, "No Methodinfo...");
-        Type type = this.LoadType(str);
+        Type type = this.LoadType(source);
         IDataObjectsContext doContext = 
           this.m_Services.Get<IMetaDataSpecificService>().DataObjectsContext;
         if (type == null)
         {
           // When the type is neither in the catalog nor loadable, a data object list is built and
           // then discarded, so this branch always returns null; failures are only traced.
-          type = Type.GetType(str);
+          type = Type.GetType(source);
           if (type == null)
           {
             try
             {
-              DataObjectList dataObjectList = new DataObjectList(str, doContext, (DataTable) null);
-              IDataObject dataObject = DataObject.CreateDataObject((IDataObjectList) null, str, doContext, false);
+              DataObjectList dataObjectList = new DataObjectList(source, doContext, (DataTable) null);
+              IDataObject dataObject = DataObject.CreateDataObject((IDataObjectList) null, source, doContext, false);
               dataObjectList.Add(dataObject);
             }
             catch (Exception ex)
@@ -129,23 +129,23 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
           XPathNodeIterator xpathNodeIterator = navigator.Select("./*");
           if (xpathNodeIterator.MoveNext())
           {
-            obj1 = this.GetObject(xpathNodeIterator.Current, type);
-            if (obj1 == null)
+            result = this.GetObject(xpathNodeIterator.Current, type);
+            if (result == null)
             {
               // The navigator is cloned because GetDataObject moves it through the child elements,
               // which would otherwise shift Current on the iterator.
-              obj1 = InvokeServices.GetDataObject(xpathNodeIterator.Current.Clone(), type, doContext);
-              if (obj1 == null)
+              result = InvokeServices.GetDataObject(xpathNodeIterator.Current.Clone(), type, doContext);
+              if (result == null)
               {
-                Type type1 = type.GetInterface(str);
-                if (type1 != null)
-                  obj1 = this.GetObject(xpathNodeIterator.Current, type1);
+                Type interfaceType = type.GetInterface(source);
+                if (interfaceType != null)
+                  result = this.GetObject(xpathNodeIterator.Current, interfaceType);
               }
             }
           }
         }
       }
-      return obj1;
+      return result;
     }
 
     /// <summary>
@@ -156,7 +156,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
     private object Invoke(XPathNavigator binding, object service, MethodInfo mi)
     {
       ParameterInfo[] parameters = mi.GetParameters();
-      object[] parameters1 = new object[parameters.Length];
+      object[] arguments = new object[parameters.Length];
       for (int index = 0; index < parameters.Length; ++index)
       {
         ParameterInfo pi = parameters[index];
@@ -165,13 +165,13 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
         XPathNavigator parameter = binding.SelectSingleNode("./*[@Name='" + pi.Name + "']");
         object obj = this.GetObject(parameter, pi);
         if (obj != null)
-          parameters1[index] = obj;
+          arguments[index] = obj;
       }
       // An exception from the called method is traced and swallowed, so the caller gets null and
       // cannot tell it apart from a method that returned null.
       try
       {
-        return mi.Invoke(service, parameters1);
+        return mi.Invoke(service, arguments);
       }
       catch (Exception ex)
       {
@@ -299,12 +299,12 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
       int length = name.IndexOf('(');
       if (length < 0)
         return null;
-      string str1 = name.Substring(0, length);
-      int num = str1.LastIndexOf('.');
-      if (num < 0)
+      string qualifiedName = name.Substring(0, length);
+      int lastDot = qualifiedName.LastIndexOf('.');
+      if (lastDot < 0)
         return null;
-      string typeName = str1.Substring(0, num);
-      string function = str1.Substring(num + 1, str1.Length - num - 1);
+      string typeName = qualifiedName.Substring(0, lastDot);
+      string function = qualifiedName.Substring(lastDot + 1, qualifiedName.Length - lastDot - 1);
       int startIndex = typeName.LastIndexOf('.');
       if (startIndex < 0)
         return null;
@@ -330,16 +330,16 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
         {
           foreach (XPathNavigator xpathNavigator in bindingnav.SelectChildren(XPathNodeType.Element))
           {
-            string name1 = xpathNavigator.Name;
+            string elementName = xpathNavigator.Name;
             string attribute = xpathNavigator.GetAttribute("Name", string.Empty);
             if (strValue != null)
               strValue += ", ";
-            strValue = strValue + name1 + " " + attribute;
+            strValue = strValue + elementName + " " + attribute;
           }
         }
-        string str2 = string.Format("Method {0}({1}) not found", function, strValue);
-        Helper.TraceError(ReportsOPCodes.CallThird, str2);
-        throw new ApplicationException(str2);
+        string errorMessage = string.Format("Method {0}({1}) not found", function, strValue);
+        Helper.TraceError(ReportsOPCodes.CallThird, errorMessage);
+        throw new ApplicationException(errorMessage);
       }
       return method;
     }
@@ -373,33 +373,33 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
           {
             // Only a leading context parameter is excluded from the count; a context parameter in
             // any other position must be matched by a child element.
-            bool flag1 = InvokeServices.IsContextParam(parameters[0].ParameterType);
-            if (flag1)
+            bool hasContextParam = InvokeServices.IsContextParam(parameters[0].ParameterType);
+            if (hasContextParam)
             {
               if (xpathNodeIterator.Count + 1 != parameters.Length)
                 continue;
             }
             else if (xpathNodeIterator.Count != parameters.Length)
               continue;
-            bool flag2 = false;
-            for (int index = flag1 ? 1 : 0; index < parameters.Length; ++index)
+            bool mismatch = false;
+            for (int index = hasContextParam ? 1 : 0; index < parameters.Length; ++index)
             {
               // XPath positions start at 1. With a leading context parameter, parameter index 1
               // maps to child [1].
-              XPathNavigator navigator = bindingnav.SelectSingleNode("./*[" + (1 + index - (flag1 ? 1 : 0)).ToString(CultureInfo.CurrentCulture) + "]");
+              XPathNavigator navigator = bindingnav.SelectSingleNode("./*[" + (1 + index - (hasContextParam ? 1 : 0)).ToString(CultureInfo.CurrentCulture) + "]");
               if (navigator == null)
               {
-                flag2 = true;
+                mismatch = true;
                 break;
               }
               Type type = this.GetType(navigator.Name);
               if (!parameters[index].ParameterType.IsAssignableFrom(type) && parameters[index].ParameterType.Name != navigator.Name)
               {
-                flag2 = true;
+                mismatch = true;
                 break;
               }
             }
-            if (flag2)
+            if (mismatch)
               continue;
             return methodInfo;
           }
@@ -491,10 +491,10 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
     private bool CheckParameter(MethodInfo mi, XPathNavigator parameter)
     {
       ParameterInfo[] parameters = mi.GetParameters();
-      int num1 = 0;
+      int childCount = 0;
       foreach (object _ in parameter.SelectChildren(XPathNodeType.Element))
-        ++num1;
-      if (num1 > parameters.Length - 1)
+        ++childCount;
+      if (childCount > parameters.Length - 1)
         return false;
       for (int index = 0; index < parameters.Length; ++index)
       {
@@ -552,7 +552,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
 
     private object LoadService(string name)
     {
-      object obj1 = null;
+      object service = null;
       // Without a service collection, the first type of this name in any loaded assembly is
       // created fresh through its parameterless constructor, and no shared instance is used.
       if (this.m_Services != null)
@@ -563,7 +563,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
         Guard.ArgumentNotNull(type, "did't get realtype");
         Type interfaceType = type.GetInterface(name);
         Guard.ArgumentNotNull(interfaceType, "did't get interfacetype");
-        obj1 = this.m_Services.Get(interfaceType);
+        service = this.m_Services.Get(interfaceType);
       }
       else
       {
@@ -577,7 +577,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
           }
         }
       }
-      return obj1;
+      return service;
     }
 
     private Type LoadType(string name)
