@@ -572,8 +572,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
           Type type = assembly.GetType(name);
           if (type != null)
           {
-            object obj2 = Activator.CreateInstance(type);
-            return obj2;
+            return Activator.CreateInstance(type);
           }
         }
       }
@@ -584,8 +583,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
     {
       ITypeCatalog typeCatalog = this.m_Services.Get<ITypeCatalog>();
       Guard.ArgumentNotNull(typeCatalog, "can't get TypeCatalog");
-      Type registeredType = typeCatalog.GetRegisteredType(name);
-      return registeredType;
+      return typeCatalog.GetRegisteredType(name);
     }
 
     /// <summary>
