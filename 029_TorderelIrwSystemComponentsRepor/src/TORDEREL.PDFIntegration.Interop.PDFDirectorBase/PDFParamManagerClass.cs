@@ -1,5 +1,5 @@
 // Stands in for the co-class of the PDF director's parameter manager (TORDEREL.PDFIntegration.Interop.PDFDirectorBase,
-// a COM server of the maker's PDF tool). It implements the interface that part 005 embeds, so it lives in the program
+// a COM server of the maker's PDF tool). It implements the embedded interop interface (PDFDirectorInterop.cs), so it lives in the program
 // and not in stubs/. On this machine the PDF tool is not installed: creating the manager fails as creating the
 // unregistered COM class would.
 namespace TORDEREL.PDFIntegration.Interop.PDFDirectorBase
