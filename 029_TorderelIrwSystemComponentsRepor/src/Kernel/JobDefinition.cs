@@ -173,9 +173,9 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
     {
       // A format starting with "e" or "E" selects the extended output, which adds the node XML
       // when Node is an XPathNavigatorEx.
-      bool flag = false;
+      bool extended = false;
       if (!string.IsNullOrEmpty(format))
-        flag = char.ToLower(format[0]) == 'e';
+        extended = char.ToLower(format[0]) == 'e';
       StringBuilder stringBuilder = new StringBuilder();
       stringBuilder.AppendFormat("Application = {0}; Name = {1}; Job = {2}; Datamode = {3}", new object[4]{
         jobdefinition.Application,
@@ -184,7 +184,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
         jobdefinition.DataMode
       });
       stringBuilder.AppendLine();
-      if (flag)
+      if (extended)
       {
         stringBuilder.AppendLine("Node:");
         XPathNavigatorEx navigatorEx = jobdefinition.Node as XPathNavigatorEx;

@@ -266,38 +266,38 @@ namespace Torderel.Irw.SystemComponents.Reports.PrintManager
         /// </summary>
         public bool IsCreateNecessary(JobTypes job, IPrintManager pm)
         {
-            PrintManagerType tmp = PrintManagerType.PC;
+            PrintManagerType pmType = PrintManagerType.PC;
             try
             {
                 string RegistryKeyFilter = ((TypeCatalogEntryAttribute)(((IrwTypeCatalogEntryAttribute[])pm.GetType().GetCustomAttributes(typeof(IrwTypeCatalogEntryAttribute), false)))[0]).RegistrationKey;
                 // The registration key prefix is removed and the rest parsed case-insensitively,
                 // e.g. "...PrintManagerType.Email" gives Email.
-                tmp = (PrintManagerType)Enum.Parse(typeof(PrintManagerType), RegistryKeyFilter.Replace("Torderel.Irw.SystemComponents.Reports.Interface.PrintManagerType.", ""), true);
+                pmType = (PrintManagerType)Enum.Parse(typeof(PrintManagerType), RegistryKeyFilter.Replace("Torderel.Irw.SystemComponents.Reports.Interface.PrintManagerType.", ""), true);
             }
             catch
             { }
             if (job == JobTypes.PassTo_DocOrg)
-                return tmp != PrintManagerType.DocOrg;
+                return pmType != PrintManagerType.DocOrg;
             else
                 if (job == JobTypes.PassTo_Belegverwaltung)
-                    return tmp != PrintManagerType.Belegverwaltung;
+                    return pmType != PrintManagerType.Belegverwaltung;
                 else
                     if (job == JobTypes.PassTo_PDFOnline)
                     {
-                        return tmp != PrintManagerType.PDFOnline;
+                        return pmType != PrintManagerType.PDFOnline;
                     }
                     else
                         if (job == JobTypes.PassTo_EMail)
-                            return tmp != PrintManagerType.Email;
+                            return pmType != PrintManagerType.Email;
                         else
                             if (job == JobTypes.Export_Ausgabekorb)
-                                return tmp != PrintManagerType.Ausgabekorb;
+                                return pmType != PrintManagerType.Ausgabekorb;
                             else
                                 if ((job == JobTypes.RZ) || (job == JobTypes.RZ_Daten))
-                                    return tmp != PrintManagerType.RZ;
+                                    return pmType != PrintManagerType.RZ;
                                 else
                                     if (job == JobTypes.Fax)
-                                        return tmp != PrintManagerType.Fax;
+                                        return pmType != PrintManagerType.Fax;
 
             return false;
         }

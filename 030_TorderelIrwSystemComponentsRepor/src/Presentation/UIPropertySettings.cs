@@ -54,10 +54,10 @@ namespace Torderel.Irw.SystemComponents.Reports.Presentation
             // A call only marks the settings dirty when it actually changes the state. A newly
             // created entry starts at Collapsed, so setting it to Collapsed does not count as a
             // change.
-            bool flag = info.State != state;
-            this.m_IsDirty |= flag;
+            bool changed = info.State != state;
+            this.m_IsDirty |= changed;
             info.State = state;
-            return flag;
+            return changed;
         }
 
         [XmlIgnore]

@@ -731,7 +731,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Workflow
 
 						printer.Context = this.Context;
 
-						bool flag = false;
+						bool packageNotStarted = false;
 
 						String nodeName_lcl = m_JobDefinition.Node.CreateNavigator().Name;
 
@@ -740,8 +740,8 @@ namespace Torderel.Irw.SystemComponents.Reports.Workflow
 						// StartPackage returns false, printer.Run is skipped.
 						bool notFromReports_lcl = nodeName_lcl == "Reports" ? false : nodeName_lcl == "SelectedReports" ? false : true;
 						if (notFromReports_lcl)
-							flag = !this.m_JobDefinition.PrintManager.StartPackage(this.m_JobDefinition);
-						if (!flag)
+							packageNotStarted = !this.m_JobDefinition.PrintManager.StartPackage(this.m_JobDefinition);
+						if (!packageNotStarted)
 						{
 							printer.Run();
 							if (notFromReports_lcl)
