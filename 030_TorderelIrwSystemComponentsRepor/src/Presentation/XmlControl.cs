@@ -614,7 +614,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Presentation
         // Binary Format (Base64 encoded)
         else if (converter.CanConvertFrom(typeof(Byte[])) == true)
         {
-          byte[] data = (byte[])Convert.FromBase64String(attr.Value);
+          byte[] data = Convert.FromBase64String(attr.Value);
           value = converter.ConvertFrom(data);
         }
       }
@@ -622,7 +622,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Presentation
       // Binary Format (Serialized)
       if ((value == null) && (outtype.IsSerializable == true))
       {
-        byte[] temp = (byte[])Convert.FromBase64String(attr.Value);
+        byte[] temp = Convert.FromBase64String(attr.Value);
         BinaryFormatter frm = new BinaryFormatter();
         frm.Binder = new UIElementCreator.ExpectedTypeBinder(outtype);
         MemoryStream ms = new MemoryStream(temp);
