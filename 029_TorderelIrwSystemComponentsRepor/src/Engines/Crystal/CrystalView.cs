@@ -1338,7 +1338,6 @@ namespace Torderel.Irw.SystemComponents.Reports.Engines.Crystal
                         bool for1 = true;
                         string for1s = string.Empty;
                         string line;
-                        string line2;
                         try
                         {
                             using (System.IO.StreamReader sr = new System.IO.StreamReader(dateiname))
@@ -1356,8 +1355,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Engines.Crystal
                                     for1s += line;
                                     for1s += "\"";
                                     
-									line2 = line;
-									sb_string.Append(line2);
+									sb_string.Append(line);
                                 }
 
                                 FormulaFieldDefinition pfd = oneReport.FormulaFields.GetItemByName(formel);
