@@ -166,7 +166,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
 
     public string ToString(string format)
     {
-      return JobDefinition.ToString((IJobDefinition)this, format);
+      return JobDefinition.ToString(this, format);
     }
 
     public static string ToString(IJobDefinition jobdefinition, string format)
@@ -217,8 +217,8 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
     public object Clone()
     {
       JobDefinition jobDefinition = new JobDefinition();
-      jobDefinition.Copy((IJobDefinition) this);
-      return (object) jobDefinition;
+      jobDefinition.Copy(this);
+      return jobDefinition;
     }
 
     /// <summary>
