@@ -26,28 +26,28 @@ namespace Torderel.Irw.Windows.Help.RuntimeDesigner
         /// <summary>
         ///     The handlers of <see cref="ControlSelected"/>.
         /// </summary>
-        private EventHandler<ControlSelectedEventArgs> a;
+        private EventHandler<ControlSelectedEventArgs> controlSelected;
 
         /// <summary>
         ///     Occurs when a control has been selected.
         /// </summary>
         public event EventHandler<ControlSelectedEventArgs> ControlSelected
         {
-            // Lock-free add: retry until no other thread replaced the delegate in 'a' between
+            // Lock-free add: retry until no other thread replaced the delegate in 'controlSelected' between
             // reading it and swapping in the combined list, so concurrent subscriptions are never
             // lost.
             add
             {
-                EventHandler<ControlSelectedEventArgs> observed = a;
+                EventHandler<ControlSelectedEventArgs> observed = controlSelected;
                 EventHandler<ControlSelectedEventArgs> expected;
                 do
                 {
                     expected = observed;
                     var combined = (EventHandler<ControlSelectedEventArgs>)Delegate.Combine(expected, value);
-                    // CompareExchange writes only if 'a' still equals 'expected' and returns the
+                    // CompareExchange writes only if 'controlSelected' still equals 'expected' and returns the
                     // value it found; a different result means another thread won and the loop
                     // retries with that value.
-                    observed = Interlocked.CompareExchange(ref a, combined, expected);
+                    observed = Interlocked.CompareExchange(ref controlSelected, combined, expected);
                 }
                 while (observed != expected);
             }
@@ -55,15 +55,15 @@ namespace Torderel.Irw.Windows.Help.RuntimeDesigner
             // that is not subscribed leaves the list unchanged.
             remove
             {
-                EventHandler<ControlSelectedEventArgs> observed = a;
+                EventHandler<ControlSelectedEventArgs> observed = controlSelected;
                 EventHandler<ControlSelectedEventArgs> expected;
                 do
                 {
                     expected = observed;
-                    // Removing the only handler yields null, so 'a' is null whenever nothing is
+                    // Removing the only handler yields null, so 'controlSelected' is null whenever nothing is
                     // subscribed.
                     var reduced = (EventHandler<ControlSelectedEventArgs>)Delegate.Remove(expected, value);
-                    observed = Interlocked.CompareExchange(ref a, reduced, expected);
+                    observed = Interlocked.CompareExchange(ref controlSelected, reduced, expected);
                 }
                 while (observed != expected);
             }

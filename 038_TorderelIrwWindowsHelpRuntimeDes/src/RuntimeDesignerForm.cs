@@ -377,9 +377,9 @@ namespace Torderel.Irw.Windows.Help.RuntimeDesigner
 			// still run and must accept a null control.
 			var c = e.Node.Tag as Control;
 
-			if (a != null)
+			if (controlSelected != null)
 			{
-				a(this, new ControlSelectedEventArgs(c));
+				controlSelected(this, new ControlSelectedEventArgs(c));
 			}
 
 			// set the visible help link refs for the control
