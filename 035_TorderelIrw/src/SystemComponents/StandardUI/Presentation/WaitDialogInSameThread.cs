@@ -15,7 +15,7 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
         #region Fields
 
         /// <summary>Delegate that occurs on beginning of UI work.</summary>
-        private StartWorkEventHandler go;
+        private StartWorkEventHandler startWork;
 
         /// <summary>This boolean flag disables the parent form.</summary>
         private readonly bool disableParentWorkspace;
@@ -65,13 +65,13 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
             {
                 // This is a lock-free add: it retries the CompareExchange until no other thread
                 // changed the delegate in between.
-                StartWorkEventHandler oldValue = this.go;
+                StartWorkEventHandler oldValue = this.startWork;
                 StartWorkEventHandler tempVar;
                 do
                 {
                     tempVar = oldValue;
                     StartWorkEventHandler newValue = (StartWorkEventHandler)System.Delegate.Combine(tempVar, value);
-                    oldValue = System.Threading.Interlocked.CompareExchange(ref this.go, newValue, tempVar);
+                    oldValue = System.Threading.Interlocked.CompareExchange(ref this.startWork, newValue, tempVar);
                 }
                 while (oldValue != tempVar);
             }
@@ -79,13 +79,13 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
             remove
             {
                 // This is the matching lock-free remove, with the same retry loop as add.
-                StartWorkEventHandler oldValue = this.go;
+                StartWorkEventHandler oldValue = this.startWork;
                 StartWorkEventHandler tempVar;
                 do
                 {
                     tempVar = oldValue;
                     StartWorkEventHandler newValue = (StartWorkEventHandler)System.Delegate.Remove(tempVar, value);
-                    oldValue = System.Threading.Interlocked.CompareExchange(ref this.go, newValue, tempVar);
+                    oldValue = System.Threading.Interlocked.CompareExchange(ref this.startWork, newValue, tempVar);
                 }
                 while (oldValue != tempVar);
             }
@@ -329,7 +329,7 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
             // here, so the caller must close it. The work starts from the dialog's message loop,
             // where Shown comes from on Windows (Mono raises it before the loop of ShowDialog runs,
             // which then fails on the form the work has closed).
-            if (this.go != null)
+            if (this.startWork != null)
             {
                 this.WaitForm.BeginInvoke(new Action(this.DoStartWork));
             }
@@ -345,7 +345,7 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
                     traceScope2.ExtraTrace("SameThread OnWaitFormShown: Before StartWork");
                     // The work runs synchronously on the UI thread while the modal form is
                     // showing.
-                    this.go(this, new StartWorkEventArgs(this.parameterStartWork));
+                    this.startWork(this, new StartWorkEventArgs(this.parameterStartWork));
 
                     if (this.parentForm != null)
                     {
