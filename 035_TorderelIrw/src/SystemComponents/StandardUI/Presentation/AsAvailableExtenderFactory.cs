@@ -20,8 +20,7 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
     {
         public static IDataelementsExtender ConvertTo(TypeConverter conv, ITypeDescriptorContext context)
         {
-            IDataelementsExtender de = new ExtenderFactory(conv, context);
-            return de;
+            return new ExtenderFactory(conv, context);
         }
 
     }

@@ -1987,8 +1987,7 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
             }
 
 
-            var dbind = new Binding("Text", dynDatasource, propertyName);
-            return dbind;
+            return new Binding("Text", dynDatasource, propertyName);
         }
 
         #endregion
