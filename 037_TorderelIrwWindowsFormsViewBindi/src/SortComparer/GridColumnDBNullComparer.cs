@@ -51,14 +51,14 @@ namespace Torderel.Irw.Windows.Forms.ViewBinding.SortComparer
             UltraGridColumn column1 = row1.Band.Columns[col];
             UltraGridColumn column2 = row2.Band.Columns[col];
 
-            Object str1 = row1.GetCellValue(column1);
-            Object str2 = row2.GetCellValue(column2);
+            Object value1 = row1.GetCellValue(column1);
+            Object value2 = row2.GetCellValue(column2);
 
             // Null and DBNull sort as equal and below every value, before the direction is
             // applied; descending order puts them last.
-            if (str1 == null || str1 is DBNull)
+            if (value1 == null || value1 is DBNull)
             {
-                if (str2 == null || str2 is DBNull)
+                if (value2 == null || value2 is DBNull)
                 {
                     result = 0;
                 }
@@ -67,7 +67,7 @@ namespace Torderel.Irw.Windows.Forms.ViewBinding.SortComparer
                     result = -1;
                 }
             }
-            else if (str2 == null || str2 is DBNull)
+            else if (value2 == null || value2 is DBNull)
             {
                 result = 1;
             }
@@ -75,8 +75,8 @@ namespace Torderel.Irw.Windows.Forms.ViewBinding.SortComparer
             {
                 // Unboxing requires byte values; any other non-null type throws
                 // InvalidCastException.
-                var b1 = (byte)str1;
-                var b2 = (byte)str2;
+                var b1 = (byte)value1;
+                var b2 = (byte)value2;
 
                 if (b1 > b2)
                 {
