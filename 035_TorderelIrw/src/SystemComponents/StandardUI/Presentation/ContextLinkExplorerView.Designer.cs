@@ -177,7 +177,7 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
                 return;
             }
 
-            foreach (ContextLinkLabel label in groupPanel.GetLinkLables())
+            foreach (ContextLinkLabel label in groupPanel.GetLinkLabels())
             {
                 label.BeforeLinkClicked += OnBeforeLinkClicked;
             }
@@ -219,7 +219,7 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
             groupPanel.LinkLabelRemoved -= OnLinkLabelRemoved;
             groupPanel.Dispose();
 
-            foreach (ContextLinkLabel label in groupPanel.GetLinkLables())
+            foreach (ContextLinkLabel label in groupPanel.GetLinkLabels())
             {
                 label.BeforeLinkClicked -= OnBeforeLinkClicked;
                 label.Dispose();

@@ -205,7 +205,7 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
         /// LinkParent may be null, for example before a subclass has built it; this then yields
         /// nothing.
         /// </summary>
-        public virtual IEnumerable<ContextLinkLabel> GetLinkLables()
+        public virtual IEnumerable<ContextLinkLabel> GetLinkLabels()
         {
             if (this.LinkParent == null)
                 yield break;
@@ -214,25 +214,25 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
                 yield return control;
         }
 
-        protected virtual IEnumerable<ContextLinkLabel> GetVisibleLinkLables()
+        protected virtual IEnumerable<ContextLinkLabel> GetVisibleLinkLabels()
         {
-            return this.GetLinkLables().Where(control => control.Visible);
+            return this.GetLinkLabels().Where(control => control.Visible);
         }
 
         protected int GetVisibleLinkLabelHeight()
         {
-            return this.GetVisibleLinkLables().Sum(control => control.Height);
+            return this.GetVisibleLinkLabels().Sum(control => control.Height);
         }
 
         protected int GetMaxVisibleLinkLabelWidth()
         {
-            return this.GetVisibleLinkLables().Aggregate(0, (current, control) => Math.Max(current, control.Width));
+            return this.GetVisibleLinkLabels().Aggregate(0, (current, control) => Math.Max(current, control.Width));
         }
 
         protected int GetVisibleLinkLabelCount()
         {
             // Materialised so the visible labels are counted in a single enumeration.
-            return new List<ContextLinkLabel>(this.GetVisibleLinkLables()).Count;
+            return new List<ContextLinkLabel>(this.GetVisibleLinkLabels()).Count;
         }
 
         #endregion Public Methods
@@ -299,7 +299,7 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
         protected internal virtual ContextLinkLabel GetContextLinkLabel(string key)
         {
             // Every child of LinkParent must be a ContextLinkLabel; any other control makes Cast
-            // throw here, whereas GetLinkLables skips it.
+            // throw here, whereas GetLinkLabels skips it.
             foreach (ContextLinkLabel contextLinkLabel in this.LinkParent.Controls.Cast<ContextLinkLabel>())
             {
                 if (contextLinkLabel.ContextLink != null && contextLinkLabel.ContextLink.Key == key)

@@ -47,13 +47,13 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
       TabStop = false;
       Dock = DockStyle.Fill;
       this.wi = wi;
-      ConfigureLables(columnHeaders);
+      ConfigureLabels(columnHeaders);
     }
     #endregion
 
     #region Private Methodes
 
-    private void ConfigureLables(bool columnHeaders)
+    private void ConfigureLabels(bool columnHeaders)
     {
       // This must run before the branch below, which overwrites the first label's text and the
       // link's TextContent. The link's AccessibleName set here is kept.
