@@ -125,7 +125,7 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Workflow
         private IEnumerable<ITemplateWizardAutoConfig> autoConfigSteps
         {
             // Re-evaluated on every access, so it reflects steps added later, including the
-            // autoconfig step itself once InitializeForAutoConfiguartion adds it.
+            // autoconfig step itself once InitializeForAutoConfiguration adds it.
             get { return templateSteps.Select(tmpl => tmpl.TemplateWizardStep).OfType<ITemplateWizardAutoConfig>(); }
         }
 
@@ -304,7 +304,7 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Workflow
 
             templateSteps.Add(new TemplateWizardStepInternal { TemplateWizardStep = wizardStep });
 
-            // Autoconfig steps are only recorded here; InitializeForAutoConfiguartion decides
+            // Autoconfig steps are only recorded here; InitializeForAutoConfiguration decides
             // which of them appear in the wizard.
             if (!(wizardStep is ITemplateWizardAutoConfig))
             {
@@ -411,11 +411,11 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Workflow
                 // through the shared state; startup steps are always shown.
                 State["Torderel.Irw.BusinessComponents.Common.Common.InternalShares.TemplateWizard.TemplateWizardAutoConfigSteps"] = autoConfigSteps.Where(item => !item.IsStartupStep).ToList();
 
-                // The smart part must exist before InitializeForAutoConfiguartion, which reads
+                // The smart part must exist before InitializeForAutoConfiguration, which reads
                 // autoConfigTemplateStep from it.
                 templateWizardAutoConfigSmartPart = SmartPartManager.AddNewSmartPart("Torderel.Irw.SystemComponents.StandardUI.InternalShares.TemplateWizardAutoConfigSmartPartSmartPart", "Torderel.Irw.SystemComponents.StandardUI.InternalShares.TemplateWizardAutoConfigSmartPartSmartPart", this);
 
-                UpdateWizard(() => InitializeForAutoConfiguartion());
+                UpdateWizard(() => InitializeForAutoConfiguration());
             }
         }
 
@@ -441,7 +441,7 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Workflow
         /// <summary>
         /// Initializes the selection steps
         /// </summary>
-        private void InitializeForAutoConfiguartion()
+        private void InitializeForAutoConfiguration()
         {
             // Rebuilds the wizard from scratch each time, so repeated calls do not duplicate
             // steps.
@@ -620,7 +620,7 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Workflow
         {
             UpdateWizard(() =>
             {
-                InitializeForAutoConfiguartion();
+                InitializeForAutoConfiguration();
                 foreach (var stepKey in e.Data)
                 {
                     // Each key from the event must belong to an autoconfig step; First throws for
