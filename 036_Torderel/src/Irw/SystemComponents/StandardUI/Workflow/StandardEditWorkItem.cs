@@ -481,7 +481,7 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Workflow
         #endregion OnRunStarted override
         #endregion overrides
 
-        #region Eventhanlder
+        #region Eventhandler
 
         #region OnShellWorkspaceClosed
         /// <summary>
@@ -612,7 +612,7 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Workflow
         }
         #endregion OnSaveClicked 
 
-        #endregion Eventhanlder
+        #endregion Eventhandler
 
         #region Interface IStandardEditWorkItem
 
