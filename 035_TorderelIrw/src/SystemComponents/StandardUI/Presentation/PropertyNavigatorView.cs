@@ -43,7 +43,7 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
         private int arrowImagePressedIndex = -1;
 
         private bool inSelectMode;
-        private PropertyNavigatorSelectedPropertyEventArgs initalSelection;
+        private PropertyNavigatorSelectedPropertyEventArgs initialSelection;
         private ListViewItem lastHighlightedListViewItem;
         private ListViewItem previousSelectedItem;
         private bool splitContainerResizedOnPaint;
@@ -65,7 +65,7 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
 
         public PropertyNavigatorView([ServiceDependency]IPresentationManager presentationManager)
         {
-            this.initalSelection = null;
+            this.initialSelection = null;
             Tracer.Information(TraceCategories.Default, "PropertyNavigatorView: ctor");
             this.presentationManager = presentationManager;
             this.InitializeComponent();
@@ -159,14 +159,14 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
 
                 // A SelectProperty event that came before the view loaded is used here, but only
                 // if it is meant for this page. If no item matches, nothing is selected.
-                if (this.initalSelection != null && this.initalSelection.PageKey == this.Controller.PageKey)
+                if (this.initialSelection != null && this.initialSelection.PageKey == this.Controller.PageKey)
                 {
                     foreach (ListViewItem item in this.listViewPropertyChoice.Items)
                     {
-                        if ((string)item.Tag == this.initalSelection.PropertyPresentationKey)
+                        if ((string)item.Tag == this.initialSelection.PropertyPresentationKey)
                         {
                             item.Selected = true;
-                            this.initalSelection = null;
+                            this.initialSelection = null;
                             break;
                         }
                     }
@@ -731,7 +731,7 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
                 }
                 else
                 {
-                    this.initalSelection = e;
+                    this.initialSelection = e;
                 }
             }
         }
