@@ -23,13 +23,13 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
 
       public delegate void StepSelectedDelegate(StepLabel stepLabel);
 
-      public StepContainer(PictureBox parentPicturebox, WizardController controler, IExtendedPresentationManager extendedPresentationManger, ISkinningManager skinningmanager, Kernel.WorkItemBase workItemBase, Label stepInfo, RefString refString, WizardView.SetButtonStatusDelegate setButtonStatusDelegate, Point initialInsertPos, int stepSpacing = 10)
+      public StepContainer(PictureBox parentPicturebox, WizardController controller, IExtendedPresentationManager extendedPresentationManager, ISkinningManager skinningmanager, Kernel.WorkItemBase workItemBase, Label stepInfo, RefString refString, WizardView.SetButtonStatusDelegate setButtonStatusDelegate, Point initialInsertPos, int stepSpacing = 10)
       {
           InitializeComponent();
 
          this.parentPicturebox = parentPicturebox;
-         this.parentControler = controler;
-         this.extendedPresentationManger = extendedPresentationManger;
+         this.parentController = controller;
+         this.extendedPresentationManager = extendedPresentationManager;
          this.skinningManager = skinningmanager;
 
          linkColor = Color.FromArgb(0, 128, 0);
@@ -76,8 +76,8 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
             refString = null;
             workItemBase = null;
             parentPicturebox = null;
-            parentControler = null;
-            extendedPresentationManger = null;
+            parentController = null;
+            extendedPresentationManager = null;
             stepInfo = null;
          }
 
@@ -196,7 +196,7 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
       private int stepCount, stepCurrent = -1;
       readonly int stepSpacing;
 
-      IExtendedPresentationManager extendedPresentationManger;
+      IExtendedPresentationManager extendedPresentationManager;
 
       ISkinningManager skinningManager;
 
@@ -230,7 +230,7 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
          }
       }
 
-      WizardController parentControler;
+      WizardController parentController;
       PictureBox parentPicturebox;
 
       RefString refString;
@@ -271,18 +271,18 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
         }
 
         /// Internal check if the step dictionary contains at least the actual key
-        if (!parentControler.StepDictionary.ContainsKey(selectedStepLabel.Tag as String))
+        if (!parentController.StepDictionary.ContainsKey(selectedStepLabel.Tag as String))
         {
           return;
         }
 
-        IPresentation tempPresObj = extendedPresentationManger.GetPresentation(parentControler.StepDictionary[selectedStepLabel.Tag as String].PresentationKeyInfo, parentControler.StepDictionary[selectedStepLabel.Tag as String].ResourceDataHandlerKeyInfo, (UIWorkItem)workItemBase);
+        IPresentation tempPresObj = extendedPresentationManager.GetPresentation(parentController.StepDictionary[selectedStepLabel.Tag as String].PresentationKeyInfo, parentController.StepDictionary[selectedStepLabel.Tag as String].ResourceDataHandlerKeyInfo, (UIWorkItem)workItemBase);
         if (tempPresObj != null)
         {
           // Falls back to the presentation key when the presentation has no caption.
           if (String.IsNullOrEmpty(tempPresObj.Text))
           {
-            stepInfo.Text = parentControler.StepDictionary[selectedStepLabel.Tag as String].PresentationKeyInfo;
+            stepInfo.Text = parentController.StepDictionary[selectedStepLabel.Tag as String].PresentationKeyInfo;
           }
           else
           {
@@ -295,7 +295,7 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
         }
 
         // Selects the desired Step
-        parentControler.OnStepSelected(selectedStepLabel.Tag as String);
+        parentController.OnStepSelected(selectedStepLabel.Tag as String);
 
         if (IsDisposed)
         {
@@ -365,7 +365,7 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
       private bool FireStepValidating(StepLabel currentStepLabel, StepLabel nextStepLabel, bool validateAll)
       {
          // The controller flag bypasses every listener and reports success.
-         if (currentStepLabel == null || parentControler.WizardSkipCurrentStepValidation)
+         if (currentStepLabel == null || parentController.WizardSkipCurrentStepValidation)
          {
             return true;
          }
