@@ -98,7 +98,7 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
         /// Raised with empty arguments; subscribers learn only that the validation has finished,
         /// not its result.
         /// </summary>
-        internal void NotifiyAutoConfigValidated()
+        internal void NotifyAutoConfigValidated()
         {
             EventHandler handler = AutoConfigValidated;
             if (handler != null)

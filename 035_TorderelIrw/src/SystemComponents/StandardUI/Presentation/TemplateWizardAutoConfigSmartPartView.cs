@@ -382,7 +382,7 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
 
             if (selected)
             {
-                Controller.NotifiyAutoConfigValidated();
+                Controller.NotifyAutoConfigValidated();
             }
 
             return new TemplateWizardValidationResult { Validated = selected };
