@@ -1518,10 +1518,10 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Workflow
                     "Torderel.Irw.SystemComponents.StandardUI.StandardWindowMenu.StandardToolBarWindow")
             };
 
-            ICommandBarControlTemplate countrolTemplate = this.konfigurationsManager.AddMenuItem(menuItemParam);
+            ICommandBarControlTemplate controlTemplate = this.konfigurationsManager.AddMenuItem(menuItemParam);
             // The entry starts checked because the toolbar was just made visible. After that, the
             // handler flips the bar's visibility but does not touch this check mark.
-            countrolTemplate.IsChecked = true;
+            controlTemplate.IsChecked = true;
 
             // Tool items default to icon only. TargetWorkItem routes their actions to this work
             // item.
