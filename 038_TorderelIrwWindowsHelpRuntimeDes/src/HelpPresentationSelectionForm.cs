@@ -165,23 +165,23 @@ namespace Torderel.Irw.Windows.Help.RuntimeDesigner
         private void AddHelpPresentationToTableRow(DataTable dataTable, string helpPresentation, string presentationType)
         {
             IPresentation presentation = null;
-            string pResentationKey = helpPresentation;
+            string presentationKey = helpPresentation;
             if (presentationManager != null)
             {
-                presentation = presentationManager.GetPresentation(pResentationKey, helpDataIssues.WorkItem);
+                presentation = presentationManager.GetPresentation(presentationKey, helpDataIssues.WorkItem);
             }
             if (presentation == null)
             {
                 // Fallback to a type-qualified key: for a field F the lookups are F, then
                 // HelpLinkPresentation.F. The last key tried is stored even when neither is found,
                 // with empty text and no image.
-                pResentationKey = presentationType + "." + helpPresentation;
+                presentationKey = presentationType + "." + helpPresentation;
                 if (presentationManager != null)
                 {
-                    presentation = presentationManager.GetPresentation(pResentationKey, helpDataIssues.WorkItem);
+                    presentation = presentationManager.GetPresentation(presentationKey, helpDataIssues.WorkItem);
                 }
             }
-            dataTable.Rows.Add(helpPresentation, presentation == null ? null : presentation.Image, presentation == null ? string.Empty : presentation.Text, pResentationKey);
+            dataTable.Rows.Add(helpPresentation, presentation == null ? null : presentation.Image, presentation == null ? string.Empty : presentation.Text, presentationKey);
         }
 
         /// <summary>
