@@ -232,11 +232,11 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
              * da das ContextLinkExplorerView nicht mit TableLayoutPanel arbeiten sollte
              * und das innerPanel den Inhalt sonst schraenken wuerde.
              */
-            AutoScrollMinSize = GetAutoScollSize();
+            AutoScrollMinSize = GetAutoScrollSize();
             ResizeInnerControls();
         }
 
-        private Size GetAutoScollSize()
+        private Size GetAutoScrollSize()
         {
             return new Size(GetPreferredWidth(),    // Breite = größte Breite aller Controls
                 innerPanel.Controls.Cast<Control>().Aggregate(0, (current, control) => Math.Max(current, control.Location.Y + control.Height))    // Höhe = größte Höhe aller Controls im innerPanel
