@@ -42,13 +42,13 @@ namespace Torderel.Irw.Windows.Forms.ViewBinding
 
 			// The text is uppercased once here, so each row's values are not converted on every
 			// call.
-			var fiterTextExpression = Expr.Constant(GotoStrategyHelper.SubstituteUppercaseCharacters(filterText.ToUpper(CultureInfo.CurrentCulture)));
+			var filterTextExpression = Expr.Constant(GotoStrategyHelper.SubstituteUppercaseCharacters(filterText.ToUpper(CultureInfo.CurrentCulture)));
 
 			var comparisonModeExpression = Expr.Constant(Grid.AlphaNumericComparisonMode);
 
 			List<MethodCallExpression> expressions = columnKeys.Select(key => Expr.Call(StreamingSimpleSearchProviderHelper.CompareMethod
 				, Expr.Convert(Expr.Property(ParameterExpression, key), typeof(object))
-				, fiterTextExpression
+				, filterTextExpression
 				, comparisonModeExpression)).ToList();
 
 
