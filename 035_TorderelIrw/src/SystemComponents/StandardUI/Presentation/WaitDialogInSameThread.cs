@@ -66,28 +66,28 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
                 // This is a lock-free add: it retries the CompareExchange until no other thread
                 // changed the delegate in between.
                 StartWorkEventHandler oldValue = this.startWork;
-                StartWorkEventHandler tempVar;
+                StartWorkEventHandler expected;
                 do
                 {
-                    tempVar = oldValue;
-                    StartWorkEventHandler newValue = (StartWorkEventHandler)System.Delegate.Combine(tempVar, value);
-                    oldValue = System.Threading.Interlocked.CompareExchange(ref this.startWork, newValue, tempVar);
+                    expected = oldValue;
+                    StartWorkEventHandler newValue = (StartWorkEventHandler)System.Delegate.Combine(expected, value);
+                    oldValue = System.Threading.Interlocked.CompareExchange(ref this.startWork, newValue, expected);
                 }
-                while (oldValue != tempVar);
+                while (oldValue != expected);
             }
 
             remove
             {
                 // This is the matching lock-free remove, with the same retry loop as add.
                 StartWorkEventHandler oldValue = this.startWork;
-                StartWorkEventHandler tempVar;
+                StartWorkEventHandler expected;
                 do
                 {
-                    tempVar = oldValue;
-                    StartWorkEventHandler newValue = (StartWorkEventHandler)System.Delegate.Remove(tempVar, value);
-                    oldValue = System.Threading.Interlocked.CompareExchange(ref this.startWork, newValue, tempVar);
+                    expected = oldValue;
+                    StartWorkEventHandler newValue = (StartWorkEventHandler)System.Delegate.Remove(expected, value);
+                    oldValue = System.Threading.Interlocked.CompareExchange(ref this.startWork, newValue, expected);
                 }
-                while (oldValue != tempVar);
+                while (oldValue != expected);
             }
         }
         #endregion
