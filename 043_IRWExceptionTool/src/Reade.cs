@@ -335,7 +335,7 @@ namespace IRWExceptionTool
         /// <summary>
         /// Returns null when the directory does not exist, otherwise the path unchanged.
         /// </summary>
-        public static string FolderCheckofExsit(string appdatpath)
+        public static string FolderCheckofExist(string appdatpath)
         {
             DirectoryInfo checkpath = new DirectoryInfo(appdatpath);
             if (!checkpath.Exists)

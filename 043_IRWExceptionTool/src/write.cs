@@ -20,7 +20,7 @@ namespace IRWExceptionTool
         /// The last column holds the log path. A log path that does not yet start with the
         /// sub-folder name is copied and replaced by a relative path.
         /// </summary>
-        public static void WirteDataTableinCSV(DataTable Exceptiondatei, string Datenpfad, char seperator, bool? CopyExceptionLogs)
+        public static void WriteDataTableinCSV(DataTable Exceptiondatei, string Datenpfad, char seperator, bool? CopyExceptionLogs)
         {
             string dirname = Path.GetDirectoryName(Datenpfad);
             using (StreamWriter sw = new StreamWriter(Datenpfad, false, Encoding.Default))
@@ -298,7 +298,7 @@ namespace IRWExceptionTool
                     DataTable exceptiones = CreateFromObjekt(true, exceptionList);
 
                     exceptiondatei = CompareDataSets.VergleichderDataSet(exceptiondatei, exceptiones, seperatorforcsv);
-                    WirteDataTableinCSV(exceptiondatei, oldPath, seperatorforcsv, CopyExceptionLogs);
+                    WriteDataTableinCSV(exceptiondatei, oldPath, seperatorforcsv, CopyExceptionLogs);
                 }
                 else
                 {
