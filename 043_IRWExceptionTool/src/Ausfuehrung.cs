@@ -15,14 +15,14 @@ namespace IRWExceptionTool
 		{
 			Application.EnableVisualStyles();
 			Application.SetCompatibleTextRenderingDefault(false);
-			string resultDirectory = "";
-            string writeCSV = "";
+			string startDirectory = "";
+            string resultDirectory = "";
             bool? CopyExceptionLogs = null;
 			List<Exceptiontxt> exceptionList = new List<Exceptiontxt>();
 
 			if (args.Length >= 1)
             {
-                writeCSV = args[0];
+                resultDirectory = args[0];
             }
             if (args.Length >= 2)
             {
@@ -39,11 +39,11 @@ namespace IRWExceptionTool
             }
             if (args.Length >= 3)
             {
-                resultDirectory = args[2];
+                startDirectory = args[2];
             }
             // An empty start directory makes the reader scan every user profile on this machine.
-            exceptionList = Reade.Read(resultDirectory, exceptionList);
-			Write.wrote(writeCSV, exceptionList, CopyExceptionLogs);
+            exceptionList = Reade.Read(startDirectory, exceptionList);
+			Write.wrote(resultDirectory, exceptionList, CopyExceptionLogs);
         }
     }
 }

@@ -47,8 +47,8 @@ namespace IRWExceptionTool
                         // Path.Combine only joins here because AppDatapfad has already been
                         // shortened to a relative path by GetSystemUsersDirectory. An absolute
                         // value would replace domainDir entirely.
-                        string bla = Path.Combine(domainDir, AppDatapfad, "TORDEREL");
-                        RecursiveWalkDirectories(bla, usersDirectory, exceptionList);
+                        string torderelDir = Path.Combine(domainDir, AppDatapfad, "TORDEREL");
+                        RecursiveWalkDirectories(torderelDir, usersDirectory, exceptionList);
                     }
                     else
                     {
@@ -353,7 +353,7 @@ namespace IRWExceptionTool
             /// </summary>
             public static DataTable Read(String filename, char seperator, bool firstLineIsHeader)
             {
-                DataTable a = new DataTable();
+                DataTable table = new DataTable();
                 char[] splitSeperator = new char[] { seperator };
                 bool headerGesetzt = false;
                 using (StreamReader read = new StreamReader(filename, Encoding.Default))
@@ -373,12 +373,12 @@ namespace IRWExceptionTool
                             string[] headerColumn = inhalt.Split(splitSeperator);
                             foreach (string item in headerColumn)
                             {
-                                a.Columns.Add(item, typeof(string));
+                                table.Columns.Add(item, typeof(string));
                             }
 
-                            if (a.Columns.Count < 15)
+                            if (table.Columns.Count < 15)
                             {
-                                a.Columns.Add("Exceptionlog", typeof(string));
+                                table.Columns.Add("Exceptionlog", typeof(string));
                             }
 
                             headerGesetzt = true;
@@ -388,12 +388,12 @@ namespace IRWExceptionTool
                             string[] headerColumn = inhalt.Split(splitSeperator);
                             foreach (var item in headerColumn)
                             {
-                                a.Columns.Add();
+                                table.Columns.Add();
                             }
 
-                            if (a.Columns.Count < 15)
+                            if (table.Columns.Count < 15)
                             {
-                                a.Columns.Add();
+                                table.Columns.Add();
                             }
 
                             headerGesetzt = true;
@@ -403,7 +403,7 @@ namespace IRWExceptionTool
                         {
                             var items = inhalt.Split(splitSeperator);
 
-                            DataRow dataRow = a.NewRow();
+                            DataRow dataRow = table.NewRow();
 
                             for (int i = 0; i < items.Length; i++)
                             {
@@ -416,11 +416,11 @@ namespace IRWExceptionTool
                                 }
                             }
 
-                            a.Rows.Add(dataRow);
+                            table.Rows.Add(dataRow);
                         }
                     }
                 }
-                return a;
+                return table;
             }
         }
     }
