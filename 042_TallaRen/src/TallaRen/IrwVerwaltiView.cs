@@ -173,8 +173,7 @@ namespace TallaRen
 
 		public long GetMdtIdForClient(long member, long client)
 		{
-			DataView v = DtTable.DefaultView;
-			DataView view = v;
+			DataView view = DtTable.DefaultView;
 			view.RowFilter = ColBNr + " = " + member + " AND " + ColMNr + " = " + client;
 			view.Sort = ColWjBeg + " ASC";
 
