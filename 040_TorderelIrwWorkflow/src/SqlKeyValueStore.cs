@@ -22,7 +22,7 @@ namespace Torderel.Irw.Workflow
 	{
 		private const string CheckExistsStatement = "IF EXISTS (SELECT * FROM [TORDEREL].[u_irw_ccs_workflow_store] where [key] = @key) select 1 else select 0";
 		private const string DeleteItemStatement = "DELETE FROM [TORDEREL].[u_irw_ccs_workflow_store] where [key] = @key";
-		private const string InstertItemStatement = "INSERT into [TORDEREL].[u_irw_ccs_workflow_store] ([key], [value]) VALUES (@key, @value)";
+		private const string InsertItemStatement = "INSERT into [TORDEREL].[u_irw_ccs_workflow_store] ([key], [value]) VALUES (@key, @value)";
 		/// <summary>
 		/// Longer keys are rejected before any query is sent.
 		/// </summary>
@@ -173,7 +173,7 @@ namespace Torderel.Irw.Workflow
 			{
 				// Contains opens its own connection, so the check and the write are not atomic;
 				// two writers can both choose INSERT for the same key.
-				cmd.CommandText = this.Contrains(key) ? UpdateItemStatement : InstertItemStatement;
+				cmd.CommandText = this.Contrains(key) ? UpdateItemStatement : InsertItemStatement;
 				cmd.Parameters.Add(new SqlParameter("@key", SqlDbType.NChar) { Value = key });
 
 				var sb = new StringBuilder();

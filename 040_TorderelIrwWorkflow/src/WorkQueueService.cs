@@ -11,7 +11,7 @@ namespace Torderel.Irw.Workflow
     [Torderel.Framework.PlugInModel.Service(typeof(IWorkQueueService))]
     public class WorkQueueService : IWorkQueueService, IDisposable
     {
-        private readonly WorkItem parentWorktItem;
+        private readonly WorkItem parentWorkItem;
         private readonly Timer timer;
         private readonly IWorkItemManager workItemManager;
         private readonly ConcurrentDictionary<string, CancellationTokenSource> cancellationTokens
@@ -32,7 +32,7 @@ namespace Torderel.Irw.Workflow
             [Torderel.Framework.ServiceModel.ServiceDependency]IStoryboardService storyboard)
         {
             workItemManager = manager;
-            parentWorktItem = parent;
+            parentWorkItem = parent;
             Storyboard = storyboard;
             // Pending workflows are queued before the timer exists, so restarted steps go through
             // the normal enqueue path straight away.
@@ -87,7 +87,7 @@ namespace Torderel.Irw.Workflow
                     // Create a new worker
                     using (var trace = new Torderel.Framework.Diagnostics.RealTimeTracing.TraceScope(IrwWorkflowEngineTracingOpcodes.WqCreateWorker, "EnqueueActivity"))
                     {
-                        IWorker subWorker = workItemManager.GetWorkItem<SingleThreadWorker>(parentWorktItem);
+                        IWorker subWorker = workItemManager.GetWorkItem<SingleThreadWorker>(parentWorkItem);
                         if (workersByType.TryAdd(op.GetType(), subWorker) == false)
                         {
                             // if TryAdd fails another thread won the race -> dispose already created worker
