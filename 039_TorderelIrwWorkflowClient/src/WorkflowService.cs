@@ -527,10 +527,9 @@ namespace Torderel.Irw.Workflow.Client
 
             public IDisposable Subscribe(IObserver<Activity> observer)
             {
-                var obs = observer;
                 lock (this.observers)
                 {
-                    this.observers.Add(obs);
+                    this.observers.Add(observer);
                     if (this.upstream == null)
                     {
                         this.upstream = this.subscribe();
@@ -543,7 +542,7 @@ namespace Torderel.Irw.Workflow.Client
                 {
                     lock (this.observers)
                     {
-                        this.observers.Remove(obs);
+                        this.observers.Remove(observer);
                         if (this.observers.Count == 0 && this.upstream != null)
                         {
                             this.upstream.Dispose();

@@ -207,8 +207,7 @@ namespace Torderel.Irw.Workflow
                             using (var xtr = new XmlTextReader(str) { DtdProcessing = DtdProcessing.Prohibit })
                             {
                                 var ser = new DataContractSerializer(typeof(StoryboardItem));
-                                var root = (StoryboardItem)ser.ReadObject(xtr);
-                                return root;
+                                return (StoryboardItem)ser.ReadObject(xtr);
                             }
                         }
                     }

@@ -121,10 +121,7 @@ namespace Torderel.Irw.Workflow.ActivityModel
         {
             get
             {
-                List<Activity> successorList = successors;
-
-                IEnumerable<Activity> qq = successors.SelectMany(x => x.Decendants);
-                return successorList.Concat(qq);
+                return successors.Concat(successors.SelectMany(x => x.Decendants));
             }
         }
 

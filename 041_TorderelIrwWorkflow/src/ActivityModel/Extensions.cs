@@ -46,8 +46,7 @@ namespace Torderel.Irw.Workflow.ActivityModel
       }
 
       // Appends a checkpoint activity and returns it, so further steps chain after the checkpoint.
-      var startSTep = activity.AddSuccessor(new Activity("Torderel.Irw.Workflow.Internal.Checkpoint", false));
-      return startSTep;
+      return activity.AddSuccessor(new Activity("Torderel.Irw.Workflow.Internal.Checkpoint", false));
     }
 
     /// <summary>
