@@ -25,25 +25,25 @@ namespace Torderel.Irw.Workflow.ActivityModel
       // Node ids and labels are both the activity key, so activities with the same key merge into
       // one node.
       var dgml = new XElement(
-        (XName)"DirectedGraph",
-        new XAttribute((XName)"xmlns", "http://schemas.microsoft.com/vs/2009/dgml"),
+        "DirectedGraph",
+        new XAttribute("xmlns", "http://schemas.microsoft.com/vs/2009/dgml"),
         new XElement(
-          (XName)"Nodes",
+          "Nodes",
           activity.Decendants.Concat(new[] { activity}).Select(
                 a =>
                   new XElement(
-                    (XName)"Node",
-                    new XAttribute((XName)"Id", a.Key),
-                    new XAttribute((XName)"Label", a.Key)))),
+                    "Node",
+                    new XAttribute("Id", a.Key),
+                    new XAttribute("Label", a.Key)))),
         new XElement(
-          (XName)"Links",
+          "Links",
           activity.Decendants.Concat(new[] { activity }).SelectMany(
             a =>  a.Successors.Select(
                 s =>
                   new XElement(
-                    (XName)"Link",
-                    new XAttribute((XName)"Source", a.Key),
-                    new XAttribute((XName)"Target", s.Key))))));
+                    "Link",
+                    new XAttribute("Source", a.Key),
+                    new XAttribute("Target", s.Key))))));
 
       using (var sw = new StringWriter(CultureInfo.InvariantCulture))
       using (var writer = new XmlTextWriter(sw))
