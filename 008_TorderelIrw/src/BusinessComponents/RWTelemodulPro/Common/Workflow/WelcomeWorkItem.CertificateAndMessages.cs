@@ -123,7 +123,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                                         semaphoreTaken = this.hKeepAliveSemaphore.Release() == 1;
                                     this.eric_ShowMsgBox(0L, Resource.WelcomeWorkItem_GetZertifikat_Fehler_in_der_Verarbeitung__vermutlich_falsche_PIN__Die_Anwendung_wird_aus_Sicherheitsgründen_geschlossen_, Resource.WelcomeWorkItem_DoUpdate_TM_DÜ_Rechnungswesen, 16);
                                     this.m_ReturnValue = "Fehler in der Verarbeitung, vermutlich falsche PIN";
-                                    return 610201106;
+                                    return (int)ElsterCheckReturncodes.ERIC_CRYPT_E_PIN_WRONG;
                                 }
                                 // Success: the handle and the entered PIN are now in
                                 // verschluesselung.
@@ -136,7 +136,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                                 // result into code 101 further down.
                                 pinDialogAbort = true;
                                 this.pinDialogCancel = true;
-                                if (eric_ret == 610201106 && semaphoreTaken)
+                                if (eric_ret == (int)ElsterCheckReturncodes.ERIC_CRYPT_E_PIN_WRONG && semaphoreTaken)
                                 {
                                     try
                                     {
@@ -148,7 +148,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                                         Console.WriteLine(Resource.WelcomeWorkItem_GetZertifikat_Thread_A___0_, ex.Message);
                                     }
                                 }
-                                if (eric_ret == 610201106)
+                                if (eric_ret == (int)ElsterCheckReturncodes.ERIC_CRYPT_E_PIN_WRONG)
                                 {
                                     // Clearing m_PinSchleppen makes the next OnPinEingabe call ask
                                     // again instead of reusing the cached PIN.
@@ -157,7 +157,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                                 }
                             }
                         }
-                        while (eric_ret != 0 && eric_ret == 610201106 && (pinAttempts < 3 && pinEntered));
+                        while (eric_ret != 0 && eric_ret == (int)ElsterCheckReturncodes.ERIC_CRYPT_E_PIN_WRONG && (pinAttempts < 3 && pinEntered));
                     }
                     // This always passes -1, not hToken. The call's result only feeds the errTxt
                     // lookup below.

@@ -156,7 +156,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                                                                             myERiCClassClass.EricHoleFehlerText(gfehler.kode, ref sVersionInfo, ref ipufferLaenge);
                                                                             // Both branches use the error text, so the year stop
                                                                             // code is reported like any other error.
-                                                                            if (gfehler.kode == 610001002)
+                                                                            if (gfehler.kode == (int)ElsterCheckReturncodes.ERIC_GLOBAL_PRUEF_FEHLER)
                                                                             {
                                                                                 vorgangMeldung = sVersionInfo;
                                                                             }
@@ -832,7 +832,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                         {
                             isStopp = this.JahrStop(jahr, ref fehlerText);
                             if (isStopp)
-                                ret = 610001002;
+                                ret = (int)ElsterCheckReturncodes.ERIC_GLOBAL_PRUEF_FEHLER;
                         }
 
                     return ret;

@@ -849,7 +849,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
 
                     // For this code the full validation response is more useful than the generic
                     // error text, so it is returned instead.
-                    if (ericCheck == 610001002)
+                    if (ericCheck == (int)ElsterCheckReturncodes.ERIC_GLOBAL_PRUEF_FEHLER)
                     {
                         meldung = szReturnValidationBuffer;
                     }

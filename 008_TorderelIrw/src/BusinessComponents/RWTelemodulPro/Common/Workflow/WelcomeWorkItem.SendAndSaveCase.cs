@@ -190,7 +190,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                             // reference together with the text buffer.
                             var nFehler = 100;
                             myERiCClassClass.EricHoleFehlerText(lFehlerKode, ref fehlerText, ref nFehler);
-                            if (lFehlerKode == 610001002)
+                            if (lFehlerKode == (int)ElsterCheckReturncodes.ERIC_GLOBAL_PRUEF_FEHLER)
                             {
                                 returnXml = fehlerText;
                             }
@@ -206,7 +206,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                             // For code 610201106 the user is told the PIN was probably wrong and
                             // the application shuts down after the send result has already been
                             // recorded and saved above, so no further case runs after this one.
-                            if (lFehlerKode == 610201106)
+                            if (lFehlerKode == (int)ElsterCheckReturncodes.ERIC_CRYPT_E_PIN_WRONG)
                             {
                                 eric_ShowMsgBox(0, Resource.WelcomeWorkItem_GetZertifikat_Fehler_in_der_Verarbeitung__vermutlich_falsche_PIN__Die_Anwendung_wird_aus_Sicherheitsgründen_geschlossen_, Resource.WelcomeWorkItem_DoUpdate_TM_DÜ_Rechnungswesen, 16);
                                 m_ReturnValue = "Fehler in der Verarbeitung, vermutlich falsche PIN";
