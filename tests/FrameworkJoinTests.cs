@@ -22,7 +22,7 @@ using Xunit;
 namespace Irw.Tests
 {
     /// <summary>
-    /// The framework's and kernel's joins to the first commit's callers: what a caller adds and
+    /// The framework's and kernel's joins to the program's callers: what a caller adds and
     /// removes through a collection made from a work item's items, and a work item ended by its smart part.
     /// </summary>
     public class FrameworkJoinTests

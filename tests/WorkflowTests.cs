@@ -44,7 +44,7 @@ namespace Irw.Tests
             this.root.Services.AddNew<MessagingService, IMessagingService>();
             this.root.Services.AddNew<LocalCrosscutService, ICrosscutService>();
 
-            // The store keeps its files in the machine's temp folder (the first commit's choice), which other runs
+            // The store keeps its files in the machine's temp folder (the store's own choice), which other runs
             // share: the test gives it a folder of its own.
             typeof(XmlWorkflowStore).GetField("rootDir", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(
                 this.root.Services.AddNew<XmlWorkflowStore, IWorkflowStore>(), Directory.CreateDirectory(Path.Combine(this.directory, "store")));

@@ -4,7 +4,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Diagnostics.Properties
 
     /// <summary>
     ///   A strongly-typed resource class, for looking up localized strings, etc.
-    ///   The images are blank placeholders: the first commit holds none of them.
+    ///   The images are blank placeholders: the sources hold none of them.
     /// </summary>
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "4.0.0.0")]
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]

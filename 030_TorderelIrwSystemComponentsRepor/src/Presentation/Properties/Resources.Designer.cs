@@ -4,7 +4,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Presentation.Properties
 
     /// <summary>
     ///   A strongly-typed resource class, for looking up localized strings, etc.
-    ///   Images the first commit lacks are not in Resources.resx, so they read as null.
+    ///   Images the sources lack are not in Resources.resx, so they read as null.
     /// </summary>
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "4.0.0.0")]
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
