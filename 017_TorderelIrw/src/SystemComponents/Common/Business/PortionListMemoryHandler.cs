@@ -20,15 +20,15 @@ namespace Torderel.Irw.SystemComponents.Common.Business {
 
         protected virtual PortionWithStartIndex<TData> GetPortionOfIndex<TData>(IPortionizedReaderPortionList list, int index) {
             var result = new PortionWithStartIndex<TData>();
-            var flag = false;
+            var portionAdded = false;
             var count = list.Count;
             if (count > 0) {
                 for (var i = 0; i < count; i++) {
                     var portion = list[i];
                     // A portion with null CountRows gives a null sum, so it can never be matched
                     // and adds nothing to StartIndex.
-                    var num3 = result.StartIndex + portion.CountRows;
-                    if (((num3 > index) && num3.HasValue)) {
+                    var portionEnd = result.StartIndex + portion.CountRows;
+                    if (((portionEnd > index) && portionEnd.HasValue)) {
                         result.PortionizedReaderPortion = portion;
                         // A portion that is already tracked is returned without re-adding it and
                         // without a release pass.
@@ -36,7 +36,7 @@ namespace Torderel.Irw.SystemComponents.Common.Business {
                             break;
                         }
                         this.portionIndexList.Add(i);
-                        flag = true;
+                        portionAdded = true;
                         break;
                     }
                     if (portion.CountRows.HasValue) {
@@ -44,7 +44,7 @@ namespace Torderel.Irw.SystemComponents.Common.Business {
                     }
                 }
             }
-            if (flag) {
+            if (portionAdded) {
                 this.ReleaseMemoryOfList(list);
             }
             return result;
@@ -52,18 +52,18 @@ namespace Torderel.Irw.SystemComponents.Common.Business {
 
         protected virtual void ReleaseMemoryOfList(IPortionizedReaderPortionList list) {
             var count = this.portionIndexList.Count;
-            var num2 = 2;
-            if (count >= num2) {
-                var num3 = 0;
+            var keptPortionCount = 2;
+            if (count >= keptPortionCount) {
+                var rowTotal = 0;
                 // Walking backwards keeps RemoveAt from shifting entries not yet visited.
                 for (var i = count - 1; i >= 0; i--) {
                     var portion = list[this.portionIndexList[i]];
                     if (portion.CountRows.HasValue) {
-                        num3 += portion.CountRows.Value;
+                        rowTotal += portion.CountRows.Value;
                     }
                     // The newest two entries are never released. Once the running total of rows,
                     // summed from newest to oldest, exceeds the limit, every older entry is freed.
-                    if ((num3 > this.maxRowCount) && (i < (count - num2))) {
+                    if ((rowTotal > this.maxRowCount) && (i < (count - keptPortionCount))) {
                         this.ReleaseMemoryOfPortion(portion);
                         this.portionIndexList.RemoveAt(i);
                     }
