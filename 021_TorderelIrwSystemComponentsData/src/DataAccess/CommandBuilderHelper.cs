@@ -23,20 +23,20 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
 		{
 			// The key parameters start at offset and are packed: a table without MdtId shifts WJ
 			// down to offset itself.
-			int num = offset;
+			int paramIndex = offset;
 			if (tableData.HasMdtId)
 			{
-				cmd.Parameters[num] = dataAccess.CreateParameter("@MdtId", context.MdtId);
-				num++;
+				cmd.Parameters[paramIndex] = dataAccess.CreateParameter("@MdtId", context.MdtId);
+				paramIndex++;
 			}
 			if (tableData.HasWJ)
 			{
-				cmd.Parameters[num] = IgnoreContextWj(context) ? dataAccess.CreateParameter("@WJ", tableData["WJ"]) : dataAccess.CreateParameter("@WJ", context.WjBegin);
-				num++;
+				cmd.Parameters[paramIndex] = IgnoreContextWj(context) ? dataAccess.CreateParameter("@WJ", tableData["WJ"]) : dataAccess.CreateParameter("@WJ", context.WjBegin);
+				paramIndex++;
 			}
 			if (NeedsTransNo(tableData))
 			{
-				cmd.Parameters[num] = dataAccess.CreateParameter("@TransNo", nTransNo);
+				cmd.Parameters[paramIndex] = dataAccess.CreateParameter("@TransNo", nTransNo);
 			}
 			// The version slot is the field's ordinal plus offset. With offset 3 and ordinal 5,
 			// slot 8 is replaced. Values of 0 or below (including -1 for "no field") leave it
@@ -49,22 +49,22 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
 
 		internal static void ChangeParamDel(this SqlCommand cmd, IContext context, ISqlDataAccessService dataAccess, ITableData tableData, int nTransNo, int offset)
 		{
-			int num = offset;
+			int paramIndex = offset;
 			if (tableData.HasMdtId)
 			{
-				cmd.Parameters[num] = dataAccess.CreateParameter("@_b", context.MdtId);
-				num++;
+				cmd.Parameters[paramIndex] = dataAccess.CreateParameter("@_b", context.MdtId);
+				paramIndex++;
 			}
 			if (tableData.HasWJ)
 			{
 				// When no fiscal year is fixed, the delete matches on the row's original WJ, so a
 				// WJ edited in memory still finds the stored row.
-				cmd.Parameters[num] = IgnoreContextWj(context) ? dataAccess.CreateParameter("@_w", tableData["WJ"], ParameterDirection.Input, DataRowVersion.Original) : dataAccess.CreateParameter("@_w", context.WjBegin);
-				num++;
+				cmd.Parameters[paramIndex] = IgnoreContextWj(context) ? dataAccess.CreateParameter("@_w", tableData["WJ"], ParameterDirection.Input, DataRowVersion.Original) : dataAccess.CreateParameter("@_w", context.WjBegin);
+				paramIndex++;
 			}
 			if (NeedsTransNo(tableData))
 			{
-				cmd.Parameters[num] = dataAccess.CreateParameter("@_d", nTransNo);
+				cmd.Parameters[paramIndex] = dataAccess.CreateParameter("@_d", nTransNo);
 			}
 		}
 

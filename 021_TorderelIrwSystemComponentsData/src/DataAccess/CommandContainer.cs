@@ -74,25 +74,25 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
 		{
 			SqlCommandInfo sqlCommandInfo = GetSqlCommandInfo(metaTable);
 			SqlCommand insert;
-			int num;
+			int offsetLastModifiedVersion;
 			if ((insert = sqlCommandInfo.Insert) == null)
 			{
 				CommandBuilder commandBuilder = new CommandBuilder(dataAccess, metaTable);
 				SqlCommand cmd = commandBuilder.CreateInsertCommand();
 				// -1 when the table has no LastModifiedVersion field, which makes ChangeParam skip
 				// the version slot.
-				num = metaTable["LastModifiedVersion"]?.Ordinal ?? (-1);
-				sqlCommandInfo.OffsetLastModifiedVersion = num;
+				offsetLastModifiedVersion = metaTable["LastModifiedVersion"]?.Ordinal ?? (-1);
+				sqlCommandInfo.OffsetLastModifiedVersion = offsetLastModifiedVersion;
 				insert = sqlCommandInfo.GetOrAddInsert(cmd);
 			}
 			else
 			{
-				num = sqlCommandInfo.OffsetLastModifiedVersion;
+				offsetLastModifiedVersion = sqlCommandInfo.OffsetLastModifiedVersion;
 			}
 			// Cloned before parameters are replaced, because the cached command is shared by
 			// concurrent callers.
 			SqlCommand sqlCommand = insert.Clone();
-			sqlCommand.ChangeParam(context, dataAccess, metaTable, nTransNo, 0, num);
+			sqlCommand.ChangeParam(context, dataAccess, metaTable, nTransNo, 0, offsetLastModifiedVersion);
 			return sqlCommand;
 		}
 
@@ -100,24 +100,24 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
 		{
 			SqlCommandInfo sqlCommandInfo = GetSqlCommandInfo(metaTable);
 			SqlCommand update;
-			int num;
-			int num2;
+			int offsetParamUpd;
+			int offsetLastModifiedVersion;
 			if ((update = sqlCommandInfo.Update) == null)
 			{
 				CommandBuilder commandBuilder = new CommandBuilder(dataAccess, metaTable);
 				SqlCommand cmd = commandBuilder.CreateUpdateCommand();
-				num2 = metaTable["LastModifiedVersion"]?.Ordinal ?? (-1);
+				offsetLastModifiedVersion = metaTable["LastModifiedVersion"]?.Ordinal ?? (-1);
 				// The update's key parameters follow the SET parameters, so the key fill starts at
 				// this offset, not at 0.
-				num = commandBuilder.OffsetParamUpd;
-				sqlCommandInfo.OffsetParamUpd = num;
-				sqlCommandInfo.OffsetLastModifiedVersion = num2;
+				offsetParamUpd = commandBuilder.OffsetParamUpd;
+				sqlCommandInfo.OffsetParamUpd = offsetParamUpd;
+				sqlCommandInfo.OffsetLastModifiedVersion = offsetLastModifiedVersion;
 				update = sqlCommandInfo.GetOrAddUpdate(cmd);
 			}
 			else
 			{
-				num = sqlCommandInfo.OffsetParamUpd;
-				num2 = sqlCommandInfo.OffsetLastModifiedVersion;
+				offsetParamUpd = sqlCommandInfo.OffsetParamUpd;
+				offsetLastModifiedVersion = sqlCommandInfo.OffsetLastModifiedVersion;
 			}
 			SqlCommand sqlCommand = update.Clone();
 			// Versioned tables not written via STP4 also carry the delete-style key parameters at
@@ -126,7 +126,7 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
 			{
 				sqlCommand.ChangeParamDel(context, dataAccess, metaTable, nTransNo, 0);
 			}
-			sqlCommand.ChangeParam(context, dataAccess, metaTable, nTransNo, num, num2);
+			sqlCommand.ChangeParam(context, dataAccess, metaTable, nTransNo, offsetParamUpd, offsetLastModifiedVersion);
 			return sqlCommand;
 		}
 
@@ -158,21 +158,21 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
 		{
 			SqlCommandInfo sqlCommandInfo = GetSqlCommandInfo(metaTable);
 			SqlCommand bulkUpdate;
-			int num;
+			int offsetLastModifiedVersion;
 			if ((bulkUpdate = sqlCommandInfo.BulkUpdate) == null)
 			{
 				CommandBuilder commandBuilder = new CommandBuilder(dataAccess, metaTable);
 				SqlCommand cmd = commandBuilder.CreateBulkUpdateCommand();
-				num = metaTable["LastModifiedVersion"]?.Ordinal ?? (-1);
-				sqlCommandInfo.OffsetLastModifiedVersion = num;
+				offsetLastModifiedVersion = metaTable["LastModifiedVersion"]?.Ordinal ?? (-1);
+				sqlCommandInfo.OffsetLastModifiedVersion = offsetLastModifiedVersion;
 				bulkUpdate = sqlCommandInfo.GetOrAddBulkUpdate(cmd);
 			}
 			else
 			{
-				num = sqlCommandInfo.OffsetLastModifiedVersion;
+				offsetLastModifiedVersion = sqlCommandInfo.OffsetLastModifiedVersion;
 			}
 			SqlCommand sqlCommand = bulkUpdate.Clone();
-			sqlCommand.ChangeParam(context, dataAccess, metaTable, nTransNo, 0, num);
+			sqlCommand.ChangeParam(context, dataAccess, metaTable, nTransNo, 0, offsetLastModifiedVersion);
 			return sqlCommand;
 		}
 	}
