@@ -39,15 +39,15 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
 			IExtendedSelectStatement extendedSelectStatement;
 			using (TraceScope sc = new TraceScope(DataAccessOPCodes.StatementCreator.CreateStatement, typeName))
 			{
-				IExtendedSelectStatement extendedSelectStatement2;
+				IExtendedSelectStatement statement;
 				// With no prepared statement, a complete statement is generated from the type's
 				// metadata, and the field selection is then narrowed if one was requested.
 				if (readParam.SqlInfo.Statement == null)
 				{
 					sc.SetStateBitOn(0);
-					extendedSelectStatement2 = this.statementService.CreateCompleteExtendedSelectStatement(dbInfo, typeName);
-					sc.SetIntVal0(extendedSelectStatement2.SelectFields.Count);
-					sc.SetIntVal1(extendedSelectStatement2.SortFields.Count);
+					statement = this.statementService.CreateCompleteExtendedSelectStatement(dbInfo, typeName);
+					sc.SetIntVal0(statement.SelectFields.Count);
+					sc.SetIntVal1(statement.SortFields.Count);
 					if (readParam.SqlInfo.SelectFields != null && readParam.SqlInfo.SelectFields.Count > 0)
 					{
 						switch (readParam.ListInfo.ListType)
@@ -57,13 +57,13 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
 							sc.SetStateBitOn(1);
 							// For plain object lists only the requested fields are selected, in
 							// the order of readParam.SqlInfo.SelectFields.
-							extendedSelectStatement2.SelectFields.Clear();
-							foreach (int num in readParam.SqlInfo.SelectFields)
+							statement.SelectFields.Clear();
+							foreach (int ordinal in readParam.SqlInfo.SelectFields)
 							{
-								IForSelect item = this.statementService.CreateExtendedField(dbInfo, typeName, num);
-								extendedSelectStatement2.SelectFields.Add(item);
+								IForSelect item = this.statementService.CreateExtendedField(dbInfo, typeName, ordinal);
+								statement.SelectFields.Add(item);
 							}
-							sc.SetIntVal3(extendedSelectStatement2.SelectFields.Count);
+							sc.SetIntVal3(statement.SelectFields.Count);
 							break;
 						}
 						case ListType.SmartList:
@@ -71,7 +71,7 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
 							sc.SetStateBitOn(2);
 							IMetaDataSpecificService metaDataSpecificService = this.specificImplementationManager.GetInstance(new SpecificImplementationIdentifier(dbInfo.SpecificServiceComponentName, typeof(IMetaDataSpecificService))) as IMetaDataSpecificService;
 							ITableData tableData = metaDataSpecificService.Table(typeName);
-							extendedSelectStatement2.SelectFields.Clear();
+							statement.SelectFields.Clear();
 							// Smart lists keep every column in metadata order and put a default
 							// value in place of each unrequested one. This keeps column positions
 							// stable for the generated smart objects.
@@ -79,15 +79,15 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
 							{
 								if (readParam.SqlInfo.SelectFields.Contains(field.Ordinal))
 								{
-									IForSelect item2 = this.statementService.CreateExtendedField(dbInfo, typeName, field.Ordinal);
-									extendedSelectStatement2.SelectFields.Add(item2);
+									IForSelect item = this.statementService.CreateExtendedField(dbInfo, typeName, field.Ordinal);
+									statement.SelectFields.Add(item);
 								}
 								else
 								{
-									extendedSelectStatement2.SelectFields.Add(this.statementService.CreateDefaultValueField(field));
+									statement.SelectFields.Add(this.statementService.CreateDefaultValueField(field));
 								}
 							}
-							sc.SetIntVal3(extendedSelectStatement2.SelectFields.Count);
+							sc.SetIntVal3(statement.SelectFields.Count);
 							break;
 						}
 						default:
@@ -98,35 +98,35 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
 				else
 				{
 					sc.SetStateBitOn(3);
-					if (readParam.SqlInfo.Statement is IExtendedSelectStatement extendedSelectStatement3)
+					if (readParam.SqlInfo.Statement is IExtendedSelectStatement givenStatement)
 					{
 						// Cloned so the caller's statement stays as it was when the filter is
 						// appended. Otherwise the filter is added to the caller's instance itself.
 						if (readParam.SqlInfo.OriginalStatementMustnotbeChanged)
 						{
-							extendedSelectStatement2 = extendedSelectStatement3.Clone();
+							statement = givenStatement.Clone();
 						}
 						else
 						{
-							extendedSelectStatement2 = extendedSelectStatement3;
+							statement = givenStatement;
 						}
 					}
 					else
 					{
 						sc.SetStateBitOn(4);
-						extendedSelectStatement2 = this.statementService.CreateExtendedSelectStatement(readParam.SqlInfo.Statement);
+						statement = this.statementService.CreateExtendedSelectStatement(readParam.SqlInfo.Statement);
 					}
-					sc.SetIntVal0(extendedSelectStatement2.SelectFields.Count);
-					sc.SetIntVal1(extendedSelectStatement2.SortFields.Count);
+					sc.SetIntVal0(statement.SelectFields.Count);
+					sc.SetIntVal1(statement.SortFields.Count);
 				}
 				// The filter is cloned before it is ANDed in, so the statement does not share the
 				// caller's filter object.
 				if (readParam.SqlInfo.Filter != null && readParam.SqlInfo.Filter.Count > 0)
 				{
-					extendedSelectStatement2.Where.And.Add(readParam.SqlInfo.Filter.Clone());
+					statement.Where.And.Add(readParam.SqlInfo.Filter.Clone());
 				}
 				sc.Done();
-				extendedSelectStatement = extendedSelectStatement2;
+				extendedSelectStatement = statement;
 			}
 			return extendedSelectStatement;
 		}
@@ -225,37 +225,37 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
 			string result;
 			using (TraceScope sc = new TraceScope(DataAccessOPCodes.StatementCreator.GetTypeName))
 			{
-				string text;
+				string typeName;
 				switch (readParam.ListInfo.ListType)
 				{
 				case ListType.DataObjectList:
 					sc.SetStateBitOn(0);
-					text = BaseListHelper.GetMappedObjectName<T>();
+					typeName = BaseListHelper.GetMappedObjectName<T>();
 					break;
 				case ListType.SmartList:
 				{
 					sc.SetStateBitOn(1);
-					T val = SmartDataObjectListFactory.Create<T>();
+					T list = SmartDataObjectListFactory.Create<T>();
 					// object.Equals is used because T may be a value type, so == null would not
 					// compile.
-					if (object.Equals(val, null))
+					if (object.Equals(list, null))
 					{
 						string smartListTypeCatalogKey = BaseListHelper.GetSmartListTypeCatalogKey<T>();
-						val = (T)(object)this.extendedTypeCatalogService.CreateInstance(smartListTypeCatalogKey, null);
-						if (object.Equals(val, null))
+						list = (T)(object)this.extendedTypeCatalogService.CreateInstance(smartListTypeCatalogKey, null);
+						if (object.Equals(list, null))
 						{
 							throw new SmartListNotInTypeCatalogException("The " + smartListTypeCatalogKey + " SmartList is not in the TypeCatalog. Add the generated " + smartListTypeCatalogKey + "SmartObject.cs and " + smartListTypeCatalogKey + "SmartList.cs to the interface-project and refresh the TypeCatalog!");
 						}
 					}
-					text = val.TypeName;
+					typeName = list.TypeName;
 					break;
 				}
 				default:
 					throw new InvalidOperationException("Unsupported ListType " + readParam.ListInfo.ListType);
 				}
-				sc.SetText(text);
+				sc.SetText(typeName);
 				sc.Done();
-				result = text;
+				result = typeName;
 			}
 			return result;
 		}
