@@ -29,7 +29,7 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Business
 
             if (long.TryParse(valueToConvert, out convertedBuchtext))
             {
-                returnValue = (object)value;
+                returnValue = value;
             }
             else
             {
