@@ -182,13 +182,13 @@ namespace Torderel.Irw.SystemComponents.Common.Business {
             object rowValue,
             object portionValue,
             bool isValueFrom) {
-            var t = (int)rowValue;
-            var x = (int)portionValue;
+            var rowValueInt = (int)rowValue;
+            var portionValueInt = (int)portionValue;
 
             //  Negative Zahl        wenn der erste Wert kleiner ist "value"
             //  Null                 wenn der erste Wert identisch ist mit "value"
             //  Positive Zahl        wenn der erste Wert grˆﬂer ist als "value"
-            return t.CompareTo(x);
+            return rowValueInt.CompareTo(portionValueInt);
         }
     }
 }
