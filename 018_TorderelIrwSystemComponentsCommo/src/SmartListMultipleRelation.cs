@@ -324,8 +324,7 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Interface
 			this.FillChildCache();
 			// Parent fields are read from the parent object and looked up in the cache built from
 			// the child fields.
-			IList<IBaseObject> response = GetRelatedRows(parentObject, this.parentFields, this.childList, this.ChildCache);
-			return response;
+			return GetRelatedRows(parentObject, this.parentFields, this.childList, this.ChildCache);
 		}
 
 		/// <summary>
@@ -336,8 +335,7 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Interface
 		public IList<IBaseObject> GetParentRows(IBaseObject childObject)
 		{
 			this.FillParentCache();
-			IList<IBaseObject> response = GetRelatedRows(childObject, this.childFields, this.parentList, this.ParentCache);
-			return response;
+			return GetRelatedRows(childObject, this.childFields, this.parentList, this.ParentCache);
 		}
 
 		/// <summary>

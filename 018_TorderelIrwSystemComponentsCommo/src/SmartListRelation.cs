@@ -187,8 +187,7 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Interface
 			// The child cache is built once on first use; changes to the child list after that are
 			// only seen after ClearCache.
 			this.FillChildCache();
-			IList<IBaseObject> response = GetRelatedRows(parentObject, this.parentField, this.childList, this.ChildCache);
-			return response;
+			return GetRelatedRows(parentObject, this.parentField, this.childList, this.ChildCache);
 		}
 
 		/// <summary>
@@ -199,8 +198,7 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Interface
 		public IList<IBaseObject> GetParentRows(IBaseObject childObject)
 		{
 			this.FillParentCache();
-			IList<IBaseObject> response = GetRelatedRows(childObject, this.childField, this.parentList, this.ParentCache);
-			return response;
+			return GetRelatedRows(childObject, this.childField, this.parentList, this.ParentCache);
 		}
 
 		/// <summary>

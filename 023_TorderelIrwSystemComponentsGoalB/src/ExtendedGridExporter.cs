@@ -77,8 +77,7 @@ namespace Torderel.Irw.SystemComponents.Goal.Business
             
         internal static ExtendedGridExporter CreateInstance(IEnumerable<Assembly> preloadedOfficeAssemblies, IDataelementManager dataelementManager, IResourceDataManager resourceDataManager, IMessageManager messageManager)
         {
-            ExtendedGridExporter exporter = new ExtendedGridExporter(preloadedOfficeAssemblies, dataelementManager, resourceDataManager, messageManager);
-            return exporter;
+            return new ExtendedGridExporter(preloadedOfficeAssemblies, dataelementManager, resourceDataManager, messageManager);
         }
 
         #region IExtendedGridExporter

@@ -84,8 +84,7 @@ namespace Torderel.Irw.SystemComponents.Data.StatementManager
             {
                 // Every access builds a new wrapper around the inner collection's And, so
                 // references to different results are not the same object.
-                IExtendedAndCondition result = new ExtendedAndCondition(StatementService, innerCollection.And);
-                return result; 
+                return new ExtendedAndCondition(StatementService, innerCollection.And);
             }
         }
 
@@ -98,8 +97,7 @@ namespace Torderel.Irw.SystemComponents.Data.StatementManager
             get 
             {
                 // Like And, a new wrapper is returned on each access.
-                ExtendedOrCondition result = new ExtendedOrCondition(StatementService, innerCollection.Or);
-                return result;
+                return new ExtendedOrCondition(StatementService, innerCollection.Or);
             }
         }
 

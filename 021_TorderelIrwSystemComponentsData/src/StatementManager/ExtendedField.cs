@@ -103,8 +103,7 @@ namespace Torderel.Irw.SystemComponents.Data.StatementManager
             
             // The clone shares the statement service and wraps a helper-made copy of the inner
             // field.
-            IExtendedField result = new ExtendedField(statementService, cloneHelper.Clone(innerField));
-            return result;
+            return new ExtendedField(statementService, cloneHelper.Clone(innerField));
         }
 
         /// <summary>

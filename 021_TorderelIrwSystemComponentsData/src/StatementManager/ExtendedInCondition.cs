@@ -242,8 +242,7 @@ namespace Torderel.Irw.SystemComponents.Data.StatementManager
 
         public IExtendedInCondition Clone(ICloneHelper cloneHelper)
         {
-            var cond = new ExtendedInCondition(this.statementService, cloneHelper.Clone(innerCondition));
-            return cond;
+            return new ExtendedInCondition(this.statementService, cloneHelper.Clone(innerCondition));
         }
 
         public IExtendedInCondition Clone()

@@ -246,8 +246,7 @@ namespace Torderel.Irw.SystemComponents.Data.StatementManager
         /// <returns> istance of IExtendedDataSource</returns>
         public IExtendedDataSource CreateExtendedDataSource(IDatabaseInfo dbInfo, string typeName, string alias)
         {
-            IExtendedDataSource source = CreateDataSourceFromMetaData(dbInfo, typeName, alias);
-            return source;
+            return CreateDataSourceFromMetaData(dbInfo, typeName, alias);
         }
 
         /// <summary>
@@ -257,8 +256,7 @@ namespace Torderel.Irw.SystemComponents.Data.StatementManager
         /// <returns> istance of IExtendedDataSource</returns>
         public IExtendedDataSource CreateExtendedDataSource(ITempTable tempTable)
         {
-            var source = new ExtendedTable(this, this.specificImplementationManager, tempTable);
-            return source;
+            return new ExtendedTable(this, this.specificImplementationManager, tempTable);
         }
 
         /// <summary>
@@ -692,8 +690,7 @@ namespace Torderel.Irw.SystemComponents.Data.StatementManager
             Guard.ArgumentNotNullOrEmptyString(typeName, "typeName");
             Guard.ArgumentNotNullOrEmptyString(property, "property");
 
-            ExtendedSum extendedSum = new ExtendedSum(dbInfo, this, typeName, property);
-            return extendedSum;
+            return new ExtendedSum(dbInfo, this, typeName, property);
         }
 
         /// <summary>
@@ -727,8 +724,7 @@ namespace Torderel.Irw.SystemComponents.Data.StatementManager
         /// <returns> instance of IRoundAggregat </returns>
         public IRoundAggregat CreateRoundAggregat(IForSelect numericExpression, int length, int? function)
         {
-            RoundAggregat round = new RoundAggregat(this, numericExpression, length, function);
-            return round;
+            return new RoundAggregat(this, numericExpression, length, function);
         }
 
         /// <summary>
@@ -747,8 +743,7 @@ namespace Torderel.Irw.SystemComponents.Data.StatementManager
         /// <returns>Newly created filter instance.</returns>
         public IFilter CreateFilter()
         {
-            Filter filter = new Filter(this);
-            return filter;
+            return new Filter(this);
         }
 
         /// <summary>

@@ -239,8 +239,7 @@ namespace Torderel.Irw.SystemComponents.Data.StatementManager
                     var compare = this.field as IHasInnerTables;
                     // Without an IHasInnerTables column a new empty list comes back on each call,
                     // so changes made to it are not kept.
-                    var retValue = compare != null ? compare.InnerTables : new List<ITable>();
-                    return retValue;
+                    return compare != null ? compare.InnerTables : new List<ITable>();
                 }
             }
         }

@@ -183,8 +183,7 @@ namespace Torderel.Irw.SystemComponents.Data.StatementManager
 
         private static bool IsBeautifyable(ICloneable cloneable)
         {
-            bool retValue = cloneable is string;
-            return retValue;
+            return cloneable is string;
         }
 
         #endregion ICloneHelper Elements

@@ -380,8 +380,7 @@ namespace Torderel.Irw.SystemComponents.Goal.Business.ChartExport
             // top, so the value is flipped against the chart height.
             macroPointItemY = (float)macroChartHeight - macroPointItemY - 1;
 
-            PointF dataPointPosition = new PointF(macroPointItemX, macroPointItemY);
-            return dataPointPosition;
+            return new PointF(macroPointItemX, macroPointItemY);
         }
 
 

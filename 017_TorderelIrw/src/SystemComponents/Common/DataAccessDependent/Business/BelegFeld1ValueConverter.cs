@@ -16,8 +16,7 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Business
            long convertedBuchtext;
 
            // A numeric value is returned untrimmed, while other values come back trimmed.
-           object returnValue = (long.TryParse(valueToConvert, out convertedBuchtext)) ? value : valueToConvert;
-           return returnValue;
+           return (long.TryParse(valueToConvert, out convertedBuchtext)) ? value : valueToConvert;
         }
 
         public object ConvertValueTo(Object value)

@@ -38,8 +38,7 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Business
                 belegdatumWithoutDot = this.statementService.CreateCustomFunction("REPLACE", string.Empty, belegdatumAsYYMMDD, ".", string.Empty);
             }
 
-            ICondition condition = this.standardStringComparison.CreateStringComparison(belegdatumWithoutDot, op, toCompare);
-            return condition;
+            return this.standardStringComparison.CreateStringComparison(belegdatumWithoutDot, op, toCompare);
         }    
    }
 }

@@ -35,8 +35,7 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Business
                 stringBuilder.Append('ÿ');                
             }
 
-            object returnValue = stringBuilder.ToString();
-            return returnValue;
+            return stringBuilder.ToString();
         }
     } 
 }

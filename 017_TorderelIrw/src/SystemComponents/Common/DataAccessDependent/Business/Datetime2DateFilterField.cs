@@ -33,8 +33,7 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Business
 			// reads them later; each instance must therefore serve only one field.
 			this.statementService = sqlStatementService;
 			this.fieldInfo = representedField;
-			IAggregatFilterField aggregatFilterField = filterContextService.CreateAggregatFilterField(representedField, this.BuildDatetimeToDateCondition).Value;
-			return aggregatFilterField;
+			return filterContextService.CreateAggregatFilterField(representedField, this.BuildDatetimeToDateCondition).Value;
 		}
 
 		/// <summary>

@@ -71,8 +71,7 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Business
 
             IFilter filter = FilterConverter.Convert(context, this.statementService, this.deManager, param.FilterToConvert, null);
 
-            var result = new ServiceResultValueBase<IFilter>(filter);
-            return result;
+            return new ServiceResultValueBase<IFilter>(filter);
         }
 
         internal ServiceResultValueBase<IFilter> Convert(Context context, FilterConverterParams param, IFieldCreator fieldCreator)
@@ -82,8 +81,7 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Business
 
            IFilter filter = FilterConverter.Convert(context, this.statementService, this.deManager, param.FilterToConvert, fieldCreator);
 
-            var result = new ServiceResultValueBase<IFilter>(filter);
-            return result;
+            return new ServiceResultValueBase<IFilter>(filter);
         }
 
         /// <summary>
@@ -134,8 +132,7 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Business
                 // With no column keys the filter is returned with an empty OR list.
                 filter.Or.Add(condition);
             }
-            var result = new ServiceResultValueBase<IFilter>(filter);
-            return result;
+            return new ServiceResultValueBase<IFilter>(filter);
         }
 
         /// <summary>
@@ -244,8 +241,7 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Business
                 parameters.Add(parameterInfo);
             }
 
-            var result = new ServiceResultValueBase<FilterFieldComparisonCollection>(parameters);
-            return result;
+            return new ServiceResultValueBase<FilterFieldComparisonCollection>(parameters);
         }
 
         #endregion
