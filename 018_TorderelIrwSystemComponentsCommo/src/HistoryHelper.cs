@@ -56,7 +56,7 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Interface
         {
             // 99991231 is treated as open-ended and mapped straight to DateTime.MaxValue, which
             // also keeps its time part of 23:59:59.9999999.
-            if (value == 99991231)
+            if (value == HistoryConstants.ValidToMaxValue)
                 return DateTime.MaxValue;
 
             // Zero and negative values fall back to 1999-01-01, which is the lower bound of the
