@@ -108,28 +108,28 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Interface
 
 		public object ValueFrom
 		{
-			get { return GetPropertyValue(0); }
-			set { SetPropertyValue(0, value); }
+			get { return GetPropertyValue(PortionizedReaderPortionConstants.PropertiesInt.ValueFrom); }
+			set { SetPropertyValue(PortionizedReaderPortionConstants.PropertiesInt.ValueFrom, value); }
 		}
 		public object ValueTo
 		{
-			get { return GetPropertyValue(1); }
-			set { SetPropertyValue(1, value); }
+			get { return GetPropertyValue(PortionizedReaderPortionConstants.PropertiesInt.ValueTo); }
+			set { SetPropertyValue(PortionizedReaderPortionConstants.PropertiesInt.ValueTo, value); }
 		}
 		public int? CountRows
 		{
-			get { return (int?)GetPropertyValue(2); }
-			set { SetPropertyValue(2, value); }
+			get { return (int?)GetPropertyValue(PortionizedReaderPortionConstants.PropertiesInt.CountRows); }
+			set { SetPropertyValue(PortionizedReaderPortionConstants.PropertiesInt.CountRows, value); }
 		}
 		public short? Estimated
 		{
-			get { return (short?)GetPropertyValue(3); }
-			set { SetPropertyValue(3, value); }
+			get { return (short?)GetPropertyValue(PortionizedReaderPortionConstants.PropertiesInt.Estimated); }
+			set { SetPropertyValue(PortionizedReaderPortionConstants.PropertiesInt.Estimated, value); }
 		}
 		public object Data
 		{
-			get { return GetPropertyValue(4); }
-			set { SetPropertyValue(4, value); }
+			get { return GetPropertyValue(PortionizedReaderPortionConstants.PropertiesInt.Data); }
+			set { SetPropertyValue(PortionizedReaderPortionConstants.PropertiesInt.Data, value); }
 		}
 
 		IPortionizedReaderPortion IPortionizedReaderPortion.Clone()
