@@ -51,7 +51,7 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Business
                     }
                 case "EndsWith":
                     {
-                        compareElement = CreateStringComparionNameEndsWith(left, valueRight);
+                        compareElement = CreateStringComparisonNameEndsWith(left, valueRight);
                         break;
                     }
                 case "Like":
@@ -95,7 +95,7 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Business
             return compareElement;
         }
 
-        private Torderel.Framework.Data.StatementManager.ICompareElement CreateStringComparionNameEndsWith(Framework.Data.StatementManager.IForSelect left, object valueRight)
+        private Torderel.Framework.Data.StatementManager.ICompareElement CreateStringComparisonNameEndsWith(Framework.Data.StatementManager.IForSelect left, object valueRight)
         {
             var compareString = valueRight == null ? string.Empty : valueRight.ToString();
             var valueRightEscaped = "%" + Escape(compareString.Trim());
