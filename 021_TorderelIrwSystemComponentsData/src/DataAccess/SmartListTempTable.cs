@@ -60,7 +60,7 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
 				System.Globalization.CultureInfo.InvariantCulture,
 				CREATE_TABLE,
 				this.Name,
-				GetFieldsSatatement(TableData.Fields));
+				GetFieldsStatement(TableData.Fields));
 		}
 
 		protected override string GetPrimaryKeyStatement()

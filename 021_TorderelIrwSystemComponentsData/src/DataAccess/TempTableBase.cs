@@ -348,7 +348,7 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
 		/// </summary>
 		/// <param name="fields"></param>
 		/// <returns></returns>
-		protected static string GetFieldsSatatement(IEnumerable<IFieldData> fields)
+		protected static string GetFieldsStatement(IEnumerable<IFieldData> fields)
 		{
 			// fields only
 			StringBuilder sb = new StringBuilder();
