@@ -10,7 +10,7 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Business
         /// The extended filter field created by the filter context service; null when the service
         /// created another kind of field.
         /// </summary>
-        private readonly ExtendedFilterField stapeldIdFilterField;
+        private readonly ExtendedFilterField stapelIdFilterField;
 
         /// <summary>
         /// Gets or sets the property of the financial-year month that goes with the batch id, or

@@ -49,7 +49,7 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Business
     
                 // The cast by "as" yields null when the created field is not an
                 // ExtendedFilterField; every member below then throws on access.
-                stapeldIdFilterField = filterContextService.CreateExtendedFilterField(context, filterContext, dataObject, propertyStapelId, true).Value as ExtendedFilterField;
+                stapelIdFilterField = filterContextService.CreateExtendedFilterField(context, filterContext, dataObject, propertyStapelId, true).Value as ExtendedFilterField;
     
                 // Stored before the operator reduction because its value decides whether that
                 // reduction happens.
@@ -57,13 +57,13 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Business
     
                 // Only without a financial-year month property is the field reduced to Equal and
                 // NotEqual; with one, all operators of the underlying field stay available.
-                if (stapeldIdFilterField != null && propertyWjMonat == null)
+                if (stapelIdFilterField != null && propertyWjMonat == null)
                 {
                     //remove all allowed operators except Equal and NotEqual
                     StringsCollection removeCompOpList = new StringsCollection();
                     // Keys to remove are collected first, because removing entries while
                     // enumerating the dictionary would invalidate the enumeration.
-                    foreach (KeyValuePair<string, Torderel.Framework.FilterModel.IOperator> entry in stapeldIdFilterField.AllowedCompareOperators)
+                    foreach (KeyValuePair<string, Torderel.Framework.FilterModel.IOperator> entry in stapelIdFilterField.AllowedCompareOperators)
                     {
                         // Operators are matched by name, not by key, so this works whatever key
                         // the dictionary uses for them.
@@ -77,7 +77,7 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Business
                     {
                         // Removal changes the shared dictionary of the wrapped field, so the
                         // restriction is also seen through AllowedCompareOperators.
-                        stapeldIdFilterField.AllowedCompareOperators.Remove(removeKey);
+                        stapelIdFilterField.AllowedCompareOperators.Remove(removeKey);
                     }
                 }
             }
@@ -89,49 +89,49 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Business
             /// <see cref="Torderel.Framework.Data.IPlainTextConvertable.AlphanumericStringSearch" />
             public bool AlphanumericStringSearch
             {
-                get{return stapeldIdFilterField.AlphanumericStringSearch;}
-                set{ stapeldIdFilterField.AlphanumericStringSearch =value;}
+                get{return stapelIdFilterField.AlphanumericStringSearch;}
+                set{ stapelIdFilterField.AlphanumericStringSearch =value;}
             }
             /// <see cref="Torderel.Framework.Data.IPlainTextConvertable.BusinessNullValue" />
             public object BusinessNullValue
             {
-                get{return stapeldIdFilterField.BusinessNullValue;}
-                set{ stapeldIdFilterField.BusinessNullValue =value;}
+                get{return stapelIdFilterField.BusinessNullValue;}
+                set{ stapelIdFilterField.BusinessNullValue =value;}
             }
             /// <see cref="Torderel.Framework.FilterModel.IDeIdFilterField.DeId" />
             public Nullable<int> DeId
             {
-                get{return stapeldIdFilterField.DeId;}
-                set{ stapeldIdFilterField.DeId =value;}
+                get{return stapelIdFilterField.DeId;}
+                set{ stapelIdFilterField.DeId =value;}
             }
             /// <see cref="Torderel.Framework.FilterModel.IFilterField.DefaultOperator" />
             public Torderel.Framework.FilterModel.IOperator DefaultOperator
             {
-                get{return stapeldIdFilterField.DefaultOperator;}
-                set{stapeldIdFilterField.DefaultOperator =value;}
+                get{return stapelIdFilterField.DefaultOperator;}
+                set{stapelIdFilterField.DefaultOperator =value;}
             }
             /// <see cref="Torderel.Framework.FilterModel.IFilterField.GetPropertyDescriptor" />
             public System.ComponentModel.PropertyDescriptor GetPropertyDescriptor()
             {
-                return stapeldIdFilterField.GetPropertyDescriptor();
+                return stapelIdFilterField.GetPropertyDescriptor();
             }
             /// <see cref="Torderel.Framework.Data.IPlainTextConvertable.NullValueIsValidValue" />
             public bool NullValueIsValidValue
             {
-                get{return stapeldIdFilterField.NullValueIsValidValue;}
-                set{ stapeldIdFilterField.NullValueIsValidValue =value;}
+                get{return stapelIdFilterField.NullValueIsValidValue;}
+                set{ stapelIdFilterField.NullValueIsValidValue =value;}
             }
             
             /// <see cref="Torderel.Framework.FilterModel.IFilterField.ProjectInventoryName" />
             public string ProjectInventoryName {
-                get { return stapeldIdFilterField.ProjectInventoryName; }
+                get { return stapelIdFilterField.ProjectInventoryName; }
             }
             
             /// <see cref="Torderel.Framework.Data.IPlainTextConvertable.TypeConverter" />
             public System.ComponentModel.TypeConverter TypeConverter
             {
-                get{return stapeldIdFilterField.TypeConverter;}
-                set{ stapeldIdFilterField.TypeConverter =value;}
+                get{return stapelIdFilterField.TypeConverter;}
+                set{ stapelIdFilterField.TypeConverter =value;}
             }
     
             #endregion
@@ -141,91 +141,91 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Business
             /// <see cref="Torderel.Framework.FilterModel.IExtendedFilterField.AddNewComputationInfo" />
             public Torderel.Framework.FilterModel.IComputationInfo AddNewComputationInfo(Torderel.Framework.FilterModel.ComputationType computationType)
             {
-                return stapeldIdFilterField.AddNewComputationInfo(computationType);
+                return stapelIdFilterField.AddNewComputationInfo(computationType);
             }
             /// <see cref="Torderel.Framework.FilterModel.IExtendedFilterField.AddNewFieldInfo" />
             public Torderel.Framework.FilterModel.IExtendedFieldInfo AddNewFieldInfo()
             {
-                return stapeldIdFilterField.AddNewFieldInfo();
+                return stapelIdFilterField.AddNewFieldInfo();
             }
             /// <see cref="Torderel.Framework.FilterModel.IExtendedFilterField.AllowedCompareOperators" />
             public Torderel.Framework.Collections.ListBasedDictionary<string, Torderel.Framework.FilterModel.IOperator> AllowedCompareOperators
             {
-                get{return stapeldIdFilterField.AllowedCompareOperators;}
+                get{return stapelIdFilterField.AllowedCompareOperators;}
             }
             /// <see cref="Torderel.Framework.FilterModel.IExtendedFilterField.ComputationInfo" />
             public Torderel.Framework.FilterModel.IComputationInfo ComputationInfo
             {
-                get{return stapeldIdFilterField.ComputationInfo;}
-                set{stapeldIdFilterField.ComputationInfo =value;}
+                get{return stapelIdFilterField.ComputationInfo;}
+                set{stapelIdFilterField.ComputationInfo =value;}
             }
             /// <see cref="Torderel.Framework.FilterModel.IExtendedFilterField.Context" />
             public Torderel.Framework.FilterModel.IFilterContext Context
             {
-                get{return stapeldIdFilterField.Context;}
-                set{stapeldIdFilterField.Context =value;}
+                get{return stapelIdFilterField.Context;}
+                set{stapelIdFilterField.Context =value;}
             }
             /// <see cref="Torderel.Framework.FilterModel.IExtendedFilterField.DataName" />
             public string DataName
             {
-                get{return stapeldIdFilterField.DataName;}
-                set{ stapeldIdFilterField.DataName =value;}
+                get{return stapelIdFilterField.DataName;}
+                set{ stapelIdFilterField.DataName =value;}
             }
             /// <see cref="Torderel.Framework.FilterModel.IExtendedFilterField.DisplayName" />
             public string DisplayName
             {
-                get{return stapeldIdFilterField.DisplayName;}
-                set{ stapeldIdFilterField.DisplayName =value;}
+                get{return stapelIdFilterField.DisplayName;}
+                set{ stapelIdFilterField.DisplayName =value;}
             }
             /// <see cref="Torderel.Framework.FilterModel.IExtendedFilterField.EnablePreConfigMode" />
             public Nullable<bool> EnablePreConfigMode
             {
-                get{return stapeldIdFilterField.EnablePreConfigMode;}
-                set{ stapeldIdFilterField.EnablePreConfigMode =value;}
+                get{return stapelIdFilterField.EnablePreConfigMode;}
+                set{ stapelIdFilterField.EnablePreConfigMode =value;}
             }
             /// <see cref="Torderel.Framework.FilterModel.IExtendedFilterField.FieldInfo" />
             public Torderel.Framework.FilterModel.IExtendedFieldInfo FieldInfo
             {
-                get{return stapeldIdFilterField.FieldInfo;}
-                set{ stapeldIdFilterField.FieldInfo =value;}
+                get{return stapelIdFilterField.FieldInfo;}
+                set{ stapelIdFilterField.FieldInfo =value;}
             }
             
             /// <see cref="Torderel.Framework.FilterModel.IExtendedFilterField.IsFixed" />
             public bool IsFixed
             {
-                get{return stapeldIdFilterField.IsFixed;}
-                set{stapeldIdFilterField.IsFixed =value;}
+                get{return stapelIdFilterField.IsFixed;}
+                set{stapelIdFilterField.IsFixed =value;}
             }
             /// <see cref="Torderel.Framework.FilterModel.IExtendedFilterField.IsMacro" />
             public bool IsMacro
             {
-                get{return stapeldIdFilterField.IsMacro;}
-                set{ stapeldIdFilterField.IsMacro =value;}
+                get{return stapelIdFilterField.IsMacro;}
+                set{ stapelIdFilterField.IsMacro =value;}
             }
             /// <see cref="Torderel.Framework.FilterModel.IExtendedFilterField.IsUsableOnce" />
             public bool IsUsableOnce
             {
-                get{return stapeldIdFilterField.IsUsableOnce;}
-                set{stapeldIdFilterField.IsUsableOnce =value;}
+                get{return stapelIdFilterField.IsUsableOnce;}
+                set{stapelIdFilterField.IsUsableOnce =value;}
             }
             /// <see cref="Torderel.Framework.FilterModel.IExtendedFilterField.Name" />
             public string Name
             {
-                get{return stapeldIdFilterField.Name;}
-                set{ stapeldIdFilterField.Name =value;}
+                get{return stapelIdFilterField.Name;}
+                set{ stapelIdFilterField.Name =value;}
             }
             /// <see cref="Torderel.Framework.FilterModel.IExtendedFilterField.PropertyType" />
             public Type PropertyType
             {
-                get{return stapeldIdFilterField.PropertyType;}
-                set{ stapeldIdFilterField.PropertyType =value;}
+                get{return stapelIdFilterField.PropertyType;}
+                set{ stapelIdFilterField.PropertyType =value;}
             }
             /// <see cref="Torderel.Framework.FilterModel.IExtendedFilterField.ResetAllowedCompareOperators" />
             public void ResetAllowedCompareOperators()
             {
                 // Resetting in the wrapped field may bring back the operators the constructor
                 // removed.
-                stapeldIdFilterField.ResetAllowedCompareOperators();
+                stapelIdFilterField.ResetAllowedCompareOperators();
             }
     
             #endregion
@@ -235,7 +235,7 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Business
             /// </summary>
             public string IrwProperty
             {
-                get { return stapeldIdFilterField.IrwProperty; }
+                get { return stapelIdFilterField.IrwProperty; }
             }
     
             /// <summary>
@@ -243,7 +243,7 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Business
             /// </summary>
             public string IrwTypeName
             {
-                get { return stapeldIdFilterField.IrwTypeName; }
+                get { return stapelIdFilterField.IrwTypeName; }
             }
 
         }
