@@ -32,17 +32,17 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
 		private bool disposed;
 
 		private struct ContextInfo {
-			internal readonly bool HasMtdId;
+			internal readonly bool HasMdtId;
 			internal readonly bool HasWj;
 			internal readonly bool HasVersion;
 			internal readonly bool HasLastModified;
 			internal readonly bool HasKost;
-			internal readonly int MtdId;
+			internal readonly int MdtId;
 			internal readonly int Wj;
 			internal readonly int InsVersion;
 			internal readonly int DelVersion;
 			internal readonly int KostSystem;
-			internal readonly int MtdIdIndex;
+			internal readonly int MdtIdIndex;
 			internal readonly int WjIndex;
 			internal readonly int KostIndex;
 			internal readonly int InsVersionIndex;
@@ -53,7 +53,7 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
 				IContext context,
 				int txNumber,
 				MetaData.Interface.ITableData table ) {
-				HasMtdId = table.HasMdtId;
+				HasMdtId = table.HasMdtId;
 				HasWj = table.HasWJ;
 				HasVersion = table.HasVersion;
 				HasKost = table.HasKostSystemNr;
@@ -65,14 +65,14 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
 				TraceEvent.Assert(
 					!( HasKost & HasWj ),
 					"broken assumption: WjBegin ^ KostSystemNr " );
-				MtdId = context.MdtId;
+				MdtId = context.MdtId;
 				Wj = context.WjBegin;
 				InsVersion = txNumber;
 				DelVersion = Data.Interface.DataAccessConstants.MaxDelVersionValue;
 				KostSystem = context.KostSystemId;
 				// An index of -1 marks a column the table lacks. GetValue also checks the matching
 				// Has flag, so -1 never matches a real ordinal.
-				MtdIdIndex = HasMtdId ? table[ "MdtId" ].Ordinal : -1;
+				MdtIdIndex = HasMdtId ? table[ "MdtId" ].Ordinal : -1;
 				WjIndex = HasWj ? table[ "WJ" ].Ordinal : -1;
 				KostIndex = HasKost ? table[ "KostSystemNr" ].Ordinal : -1;
 				InsVersionIndex = HasVersion ? table[ "InsVersion" ].Ordinal : -1;
@@ -407,8 +407,8 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
 			// Context columns override the record's stored values, so inserted rows always carry
 			// the current client, versions and, unless ignored, the fiscal year. This happens only
 			// through GetValue, while the typed getters and indexers return the raw record value.
-			if ( contextInfo.HasMtdId && i == contextInfo.MtdIdIndex ) {
-				return contextInfo.MtdId;
+			if ( contextInfo.HasMdtId && i == contextInfo.MdtIdIndex ) {
+				return contextInfo.MdtId;
 			}
 			if ( contextInfo.HasWj
 				&& i == contextInfo.WjIndex
