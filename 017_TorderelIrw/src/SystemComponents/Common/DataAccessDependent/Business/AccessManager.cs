@@ -1182,7 +1182,7 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Business
         /// </summary>
         private static object[] ParseAccessPermitInformation(string lockMessage, Context context)
         {
-            var machen = String.Empty;
+            var maschine = String.Empty;
             var benutzer = String.Empty;
             var nuko = String.Empty;
             var connectionId = String.Empty;
@@ -1207,7 +1207,7 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Business
             {
                 if (hilf.StartsWith(" computer=", StringComparison.Ordinal))
                 {
-                    machen = hilf.Replace(" computer=", String.Empty);
+                    maschine = hilf.Replace(" computer=", String.Empty);
                 }
                 else if (hilf.StartsWith(" user=", StringComparison.Ordinal))
                 {
@@ -1224,7 +1224,7 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Business
                 }
             }
 
-            return new object[] {beraterMandant, nuko, benutzer, machen, connectionId};
+            return new object[] {beraterMandant, nuko, benutzer, maschine, connectionId};
         }
 
         /// <summary>
