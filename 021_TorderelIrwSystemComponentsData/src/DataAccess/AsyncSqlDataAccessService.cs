@@ -623,7 +623,7 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
 
         private static string CreateParamString(SqlCommand command)
         {
-            var paramListBulder = new StringBuilder();
+            var paramListBuilder = new StringBuilder();
             // The name reads as "first" but the flag means "an item has already been written"; the
             // comma goes before every item except the first.
             var first = false;
@@ -631,13 +631,13 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
             {
                 if (first)
                 {
-                    paramListBulder.Append(",");
+                    paramListBuilder.Append(",");
                 }
 
                 // Text and binary types show their size, for example "@name varchar(50)"; other
                 // types show only the type name, for example "@id int".
                 var paramType = IsDbTextType(param.SqlDbType) ? string.Format(CultureInfo.InvariantCulture, "{0}({1})", param.SqlDbType, param.Size) : string.Format(CultureInfo.InvariantCulture, "{0}", param.SqlDbType);
-                paramListBulder.AppendFormat(
+                paramListBuilder.AppendFormat(
                     CultureInfo.InvariantCulture,
                     "{0} {1}",
                     param.ParameterName,
@@ -645,7 +645,7 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
                 first = true;
             }
 
-            return paramListBulder.ToString();
+            return paramListBuilder.ToString();
         }
 
         private static string CreateParamValueString(SqlCommand command)

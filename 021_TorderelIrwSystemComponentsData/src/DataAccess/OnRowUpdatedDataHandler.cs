@@ -43,16 +43,16 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
                 {
                     // Continue is the default, so a callback that leaves Status alone lets the
                     // adapter go on with the next row.
-                    var updfSierras = new DzsRowUpdatedParams 
+                    var rowUpdatedParams = new DzsRowUpdatedParams 
                                         { Errors = args.Errors, 
                                           StmtType = args.StatementType, 
                                           Row = args.Row,
                                           Status = DzsUpdateStatus.Continue };
-                   RowUpdateDelegate(updfSierras);
+                   RowUpdateDelegate(rowUpdatedParams);
 
                    // Maps the callback's choice back to the adapter status. A value outside these
                    // four cases leaves args.Status at ErrorsOccurred.
-                   switch (updfSierras.Status)
+                   switch (rowUpdatedParams.Status)
                    {
                        case DzsUpdateStatus.Continue:
                            args.Status = UpdateStatus.Continue;

@@ -96,10 +96,10 @@ namespace Torderel.Irw.SystemComponents.Data.StatementManager
                                     {
                                         // Comparisons are handed on so CASE expressions used as
                                         // operands also receive the context.
-                                        ICompareElement compreElement = condition as ICompareElement;
-                                        if (compreElement != null)
+                                        ICompareElement compareElement = condition as ICompareElement;
+                                        if (compareElement != null)
                                         {
-                                            CompareContextAdder.AddInternInfo(statementService, statement, compreElement, infos);
+                                            CompareContextAdder.AddInternInfo(statementService, statement, compareElement, infos);
                                         }
                                     }
                                 }

@@ -111,8 +111,8 @@ namespace Torderel.Irw.SystemComponents.Data.StatementManager
 		{
 			Guard.ArgumentNotNullOrEmptyString(typeName, "typeName");
 			Guard.ArgumentNotNullOrEmptyString(property, "property");
-			IExtendedField exetndetField = statementService.CreateExtendedField(dbInfo, typeName, property, alias);
-			innerCollection.AddField(exetndetField);
+			IExtendedField extendedField = statementService.CreateExtendedField(dbInfo, typeName, property, alias);
+			innerCollection.AddField(extendedField);
 		}
 
 		public void AddField(IField field, string alias)
@@ -132,8 +132,8 @@ namespace Torderel.Irw.SystemComponents.Data.StatementManager
 		{
 			Guard.ArgumentNotNullOrEmptyString(typeName, "typeName");
 			Guard.ArgumentNotNullOrEmptyString(property, "property");
-			IExtendedField exetndetField = statementService.CreateExtendedField(dbInfo, typeName, property);
-			innerCollection.AddField(exetndetField);
+			IExtendedField extendedField = statementService.CreateExtendedField(dbInfo, typeName, property);
+			innerCollection.AddField(extendedField);
 		}
 
         /// <summary>

@@ -302,9 +302,9 @@ namespace Torderel.Irw.SystemComponents.Goal.Business.ChartExport
                     // In a wide gap, each arrow runs from its line to the caption, which is
                     // centred. Example: distance 100 and a label 12 high give two arrows 44 points
                     // long.
-                    float lineLenght = (distance - label.Height) / 2;
+                    float lineLength = (distance - label.Height) / 2;
 
-                    Excel.Shape leftLongArrow = shapes.AddLine(arrowLeft, smallerTop, arrowLeft, smallerTop + lineLenght);
+                    Excel.Shape leftLongArrow = shapes.AddLine(arrowLeft, smallerTop, arrowLeft, smallerTop + lineLength);
                     chartShapeComReleaser.Add(leftLongArrow);
 
                     Excel.LineFormat leftLongArrowFormat = leftLongArrow.Line;
@@ -315,7 +315,7 @@ namespace Torderel.Irw.SystemComponents.Goal.Business.ChartExport
                     leftLongArrowForeColor.RGB = Utility.GetRGBValueFromColor(lineColor);
                     leftLongArrowFormat.EndArrowheadStyle = Office.MsoArrowheadStyle.msoArrowheadTriangle;
 
-                    Excel.Shape rightLongArrow = shapes.AddLine(arrowLeft, greatestTop, arrowLeft, greatestTop - lineLenght);
+                    Excel.Shape rightLongArrow = shapes.AddLine(arrowLeft, greatestTop, arrowLeft, greatestTop - lineLength);
                     chartShapeComReleaser.Add(rightLongArrow);
 
                     Excel.LineFormat rightLongArrowFormat = rightLongArrow.Line;

@@ -115,26 +115,26 @@ namespace Torderel.Irw.SystemComponents.Goal.Business.ChartExport
 			return result;
 		}
 
-		internal static void AnalyseNumberFormat (string numberFormat, out bool hasThousendsSaperator, out int decimalPointPosition, out string leadingText)
+		internal static void AnalyseNumberFormat (string numberFormat, out bool hasThousandsSeparator, out int decimalPointPosition, out string leadingText)
 		{
-			hasThousendsSaperator = false;
+			hasThousandsSeparator = false;
 			decimalPointPosition = 0;
 			leadingText = "";
 
 			// check if number has a thousands separator
 			if (numberFormat.Contains (",")) {
-				hasThousendsSaperator = true;
+				hasThousandsSeparator = true;
 			}
 			// check how many places should be displayed after the decimal point
 			if (numberFormat.Contains (".")) {
-				bool decimalPointSepatatorFound = false;
+				bool decimalPointSeparatorFound = false;
 				foreach (char curChar in numberFormat.ToCharArray ()) {
 					if (curChar == '.') {
-						if (!decimalPointSepatatorFound) {
-							decimalPointSepatatorFound = true;
+						if (!decimalPointSeparatorFound) {
+							decimalPointSeparatorFound = true;
 						}
 						continue;
-					} else if (decimalPointSepatatorFound) {
+					} else if (decimalPointSeparatorFound) {
 						if (curChar != '0') {
 							break;
 						}

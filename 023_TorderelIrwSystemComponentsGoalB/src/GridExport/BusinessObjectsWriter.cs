@@ -223,10 +223,10 @@ namespace Torderel.Irw.SystemComponents.Goal.Business.GridExport
             if (businessObjectsInfo.TemplateGrid != null)
             {
               // Assumes every descriptor has a matching column in band 0 of the template.
-              var eGridhCell = businessObjectsInfo.TemplateGrid.GetColumn(0, descriptor.Name);
+              var gridColumn = businessObjectsInfo.TemplateGrid.GetColumn(0, descriptor.Name);
               cellText = GridWriter.GetDisplayValue(
               valueForUI,
-              (UltraGridColumn)eGridhCell.PlatformObject,
+              (UltraGridColumn)gridColumn.PlatformObject,
               this.exportCultureInfo);
             }
 

@@ -94,7 +94,7 @@ namespace Torderel.Irw.SystemComponents.Goal.Business.GridExport
 
 						Excel.Sheets excelWorksheets = excelWorkbook.Worksheets;
 						//Wird für das Verschieben des nächsten Workssheets gebraucht
-						Excel._Worksheet previusExcelWorksheet = excelWorksheet;
+						Excel._Worksheet previousExcelWorksheet = excelWorksheet;
 						comObjectReleaser.Add(excelWorksheets);
 
 						bool bFileAlreadyExists = false;
@@ -120,7 +120,7 @@ namespace Torderel.Irw.SystemComponents.Goal.Business.GridExport
 								}
 								if (excelWorksheet == null)
 								{
-									excelWorksheet = (Excel._Worksheet)excelWorksheets.Add(Type.Missing,previusExcelWorksheet,1,Type.Missing);
+									excelWorksheet = (Excel._Worksheet)excelWorksheets.Add(Type.Missing,previousExcelWorksheet,1,Type.Missing);
 								}
 
 								comObjectReleaser.Add(excelWorksheet);
@@ -129,14 +129,14 @@ namespace Torderel.Irw.SystemComponents.Goal.Business.GridExport
 							{
 								if (excelWorksheet == null)
 								{
-									excelWorksheet = (Excel._Worksheet)excelWorksheets.Add(Type.Missing, previusExcelWorksheet, 1, Type.Missing);
+									excelWorksheet = (Excel._Worksheet)excelWorksheets.Add(Type.Missing, previousExcelWorksheet, 1, Type.Missing);
 									comObjectReleaser.Add(excelWorksheet);
 								}
 							}
 
 							SheetCreator sheetCreator = new SheetCreator(excelWorksheet, sheetDescription, vbaThreadCultureSwitcher.m_CurrentCulture, dataelementManager, resourceDataManager);
 							sheetCreator.Export(StartPosSpZei, sheetDescription.StartColumn, sheetDescription.StartRow, Headertext);
-							previusExcelWorksheet = excelWorksheet;
+							previousExcelWorksheet = excelWorksheet;
 							// Cleared so the next non-overwriting description adds a fresh sheet
 							// instead of reusing this one.
 							excelWorksheet = null;
@@ -222,7 +222,7 @@ namespace Torderel.Irw.SystemComponents.Goal.Business.GridExport
 
 						Excel.Sheets excelWorksheets = excelWorkbook.Worksheets;
 						//Wird für das Verschieben des nächsten Workssheets gebraucht
-                        Excel._Worksheet previusExcelWorksheet = excelWorksheet;
+                        Excel._Worksheet previousExcelWorksheet = excelWorksheet;
 						comObjectReleaser.Add(excelWorksheets);
 
 						bool bFileAlreadyExists = false;
@@ -240,7 +240,7 @@ namespace Torderel.Irw.SystemComponents.Goal.Business.GridExport
 								}
 								if (excelWorksheet == null)
 								{
-                                    excelWorksheet = (Excel._Worksheet)excelWorksheets.Add(Type.Missing,previusExcelWorksheet,1,Type.Missing);
+                                    excelWorksheet = (Excel._Worksheet)excelWorksheets.Add(Type.Missing,previousExcelWorksheet,1,Type.Missing);
 								}
 
 								comObjectReleaser.Add(excelWorksheet);
@@ -249,7 +249,7 @@ namespace Torderel.Irw.SystemComponents.Goal.Business.GridExport
 							{
 								if (excelWorksheet == null)
 								{
-                                    excelWorksheet = (Excel._Worksheet)excelWorksheets.Add(Type.Missing, previusExcelWorksheet, 1, Type.Missing);
+                                    excelWorksheet = (Excel._Worksheet)excelWorksheets.Add(Type.Missing, previousExcelWorksheet, 1, Type.Missing);
 									comObjectReleaser.Add(excelWorksheet);
 								}
 							}
@@ -262,7 +262,7 @@ namespace Torderel.Irw.SystemComponents.Goal.Business.GridExport
 							if (!allRight)
 								break;
 
-                            previusExcelWorksheet = excelWorksheet;
+                            previousExcelWorksheet = excelWorksheet;
 							excelWorksheet = null;
 						}
 						if (!string.IsNullOrEmpty(fileName))

@@ -81,7 +81,7 @@ namespace Torderel.Irw.SystemComponents.Data.MetaData.Interface
             var hasGueltigDatumVon = false;
             var hasDelVersion = false;
             var hasInsVersion = false;
-            var hasPrimaryKeyIncosistency = false;
+            var hasPrimaryKeyInconsistency = false;
 
             var unsortedPrimaryKeys = new SortedDictionary<int, IColumnMetadata>();
 
@@ -126,7 +126,7 @@ namespace Torderel.Irw.SystemComponents.Data.MetaData.Interface
 
                 // Columns with a PKOrder of zero or less are not key columns. The SortedDictionary
                 // orders the keys by PKOrder, for example orders 2,1 give [order1, order2].
-                if (!hasPrimaryKeyIncosistency && col.PKOrder.HasValue && col.PKOrder.Value > 0)
+                if (!hasPrimaryKeyInconsistency && col.PKOrder.HasValue && col.PKOrder.Value > 0)
                 {
                     try
                     {
@@ -138,7 +138,7 @@ namespace Torderel.Irw.SystemComponents.Data.MetaData.Interface
                     {
                         TraceEvent.TraceError(MetaDataOPCodes.SetDBObjectMetadata, ex);
                         TraceEvent.Trace(MetaDataOPCodes.SetDBObjectMetadata, "Error occured adding Primary Key column - IGNORING PRIMARY KEY");
-                        hasPrimaryKeyIncosistency = true;
+                        hasPrimaryKeyInconsistency = true;
                     }
                 }
             }
@@ -157,7 +157,7 @@ namespace Torderel.Irw.SystemComponents.Data.MetaData.Interface
             this.hasVersion = hasInsVersion && hasDelVersion;
             this.hasGueltigkeit = hasGueltigDatumVon && hasGueltigDatumBis;
 
-            if (!hasPrimaryKeyIncosistency)
+            if (!hasPrimaryKeyInconsistency)
             {
                 this.pkList.AddRange(unsortedPrimaryKeys.Values);
             }

@@ -164,7 +164,7 @@ namespace Torderel.Irw.SystemComponents.Common.Business
         /// An empty list has nothing to split more finely, so the fallback is another empty
         /// portionizer with the same services.
         /// </summary>
-        public IPortionizer GetAlternativePortionizer(IPortionizedReaderPortion currenPortion)
+        public IPortionizer GetAlternativePortionizer(IPortionizedReaderPortion currentPortion)
         {
             return new EmptyPortionizer<T>(services);
         }

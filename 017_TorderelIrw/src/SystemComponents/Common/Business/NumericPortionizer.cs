@@ -82,12 +82,12 @@ namespace Torderel.Irw.SystemComponents.Common.Business
 							SqlInfo = {Statement = statement, OriginalStatementMustnotbeChanged = false},
 							ListInfo = {ListType = ListType.DataObjectList}
 						};
-						var prtionizedReaderPortionList =
+						var portionizedReaderPortionList =
 							DataAccessService.Read<IPortionizedReaderPortionList>(context, readParam, CancelManager);
 
 						portionList = new PortionListHandler<TList>(
 							context,
-							TightenUpList(prtionizedReaderPortionList, SortedField.SortOrder),
+							TightenUpList(portionizedReaderPortionList, SortedField.SortOrder),
 							virtualReaderSetup.PortionInfo,
 							listParam,
 							CancelManager);

@@ -351,11 +351,11 @@ namespace Torderel.Irw.SystemComponents.Common.Business
             var countRows = 0;
             for (int i = 0, count = portionList.Count; i < count; i++)
             {
-               var portionze = portionList[i];
-               if (portionze != null)
+               var portion = portionList[i];
+               if (portion != null)
                {
-                  if (portionze.CountRows.HasValue)
-                     countRows += portionze.CountRows.Value;
+                  if (portion.CountRows.HasValue)
+                     countRows += portion.CountRows.Value;
                }
             }
             return countRows;

@@ -85,12 +85,12 @@ namespace Torderel.Irw.SystemComponents.Common.Business
 							ListInfo = {ListType = ListType.DataObjectList},
 							SqlInfo = {Statement = portionsStatement, OriginalStatementMustnotbeChanged = false}
 						};
-						var prtionizedReaderPortionList =
+						var portionizedReaderPortionList =
 							DataAccessService.Read<IPortionizedReaderPortionList>(context, readParam, CancelManager);
 
 						portionList = new PortionListHandler<T>(
 							context,
-							TightenUpList(prtionizedReaderPortionList, SortedField.SortOrder),
+							TightenUpList(portionizedReaderPortionList, SortedField.SortOrder),
 							virtualReaderSetup.PortionInfo,
 							listParam,
 							CancelManager);

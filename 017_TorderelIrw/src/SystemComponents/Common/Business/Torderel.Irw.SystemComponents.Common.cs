@@ -24,7 +24,7 @@ namespace Torderel.Irw.SystemComponents.Common.Business
         /// Lets a list switch to another portionizer for the given portion, keeping portion
         /// handling outside the reader.
         /// </summary>
-        IPortionizer GetAlternativePortionizer(DataAccessDependent.Interface.IPortionizedReaderPortion currenPortion);
+        IPortionizer GetAlternativePortionizer(DataAccessDependent.Interface.IPortionizedReaderPortion currentPortion);
         DataAccessDependent.Interface.IPortionsStatementProvider GetStatementOfPortion(DataAccessDependent.Interface.IPortionizedReaderPortion portion);
         /// <summary>
         /// Decides whether an item belongs to a portion, which is needed after adding or searching
