@@ -7,7 +7,7 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
 
 	using Torderel.Irw.Kernel;
 
-	#region DataAccesstOPCodes
+	#region DataAccessOPCodes
 
 	/// <summary>
 	/// Provides static field value access to all operation codes defined by <c>SystemComponentsApplication.Torderel.Irw.Data.DataAccess</c>.

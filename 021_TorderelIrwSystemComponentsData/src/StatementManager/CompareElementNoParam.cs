@@ -184,7 +184,7 @@ namespace Torderel.Irw.SystemComponents.Data.StatementManager
         }
         #endregion
 
-        #region ISqlStatementBuilender Members
+        #region ISqlStatementBuilder Members
 
         /// <summary>
         /// Erzeugt einen SQL-Command.

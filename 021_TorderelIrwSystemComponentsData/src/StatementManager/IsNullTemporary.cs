@@ -149,7 +149,7 @@ namespace Torderel.Irw.SystemComponents.Data.StatementManager
             }
         }
 
-        #region ISqlStatementBuilender Members
+        #region ISqlStatementBuilder Members
 
         /// <summary>
         /// Erzeugt einen SQL-FromBereich der Datenquelle
