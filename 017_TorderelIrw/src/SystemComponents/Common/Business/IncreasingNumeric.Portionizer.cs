@@ -108,7 +108,7 @@ namespace Torderel.Irw.SystemComponents.Common.Business
             var sortField = table.CreateField(SortedField.Field.OutputName, String.Empty);
 
             // calculate min and max of the sort field
-            var mycount = StatementService.CreateMinAggregat(sortField);
+            var myMin = StatementService.CreateMinAggregat(sortField);
             var myMax = StatementService.CreateMaxAggregat(sortField);
 
             IExtendedSelectStatement statementIdsSubtable = StatementService.CreateExtendedSelectStatement();
@@ -118,12 +118,12 @@ namespace Torderel.Irw.SystemComponents.Common.Business
             // of a portion in display order.
             if (SortedField.SortOrder == SortOrder.Ascending)
             {
-                statementIdsSubtable.SelectFields.Add(mycount.ForSelect("ValueFrom"));
+                statementIdsSubtable.SelectFields.Add(myMin.ForSelect("ValueFrom"));
                 statementIdsSubtable.SelectFields.Add(myMax.ForSelect("ValueTo"));
             }
             else
             {
-                statementIdsSubtable.SelectFields.Add(mycount.ForSelect("ValueTo"));
+                statementIdsSubtable.SelectFields.Add(myMin.ForSelect("ValueTo"));
                 statementIdsSubtable.SelectFields.Add(myMax.ForSelect("ValueFrom"));
             }
 
@@ -131,7 +131,7 @@ namespace Torderel.Irw.SystemComponents.Common.Business
             // taken from it.
             statementIdsSubtable.SelectFields.AddCountAllAggregat("CountRows");
 
-            statementIdsSubtable.SortFields.Add(StatementService.CreateSortField(mycount.ForSelect(String.Empty), SortedField.SortOrder));
+            statementIdsSubtable.SortFields.Add(StatementService.CreateSortField(myMin.ForSelect(String.Empty), SortedField.SortOrder));
 
             // Groups by ROUND(LOG(value - 1) / 10, 0), so each group covers a logarithmic band of
             // values. Values of 1 or less give LOG of a value that is zero or below.
