@@ -190,7 +190,7 @@ namespace Irw.Tests
                 folder = Path.GetDirectoryName(folder.TrimEnd(Path.DirectorySeparatorChar));
             }
 
-            XDocument setup = XDocument.Load(Path.Combine(folder, "040_TorderelIrwWorkflow", "src", "Torderel.Irw.Workflow.ProcessSetup.config"));
+            XDocument setup = XDocument.Load(Path.Combine(folder, "src", "Torderel.Irw.Workflow", "Torderel.Irw.Workflow.ProcessSetup.config"));
             XElement processes = setup.Root.Element("section").Element("ProcessSetup");
             foreach (var process in new[] { Tuple.Create("Beleg.Pruefen", typeof(WorkflowRecordingStep)), Tuple.Create("Test.Blockieren", typeof(WorkflowBlockingStep)), Tuple.Create("Test.Scheitern", typeof(WorkflowFailingStep)) })
             {
