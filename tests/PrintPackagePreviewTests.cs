@@ -32,6 +32,7 @@ namespace Irw.Tests
                     "for i in $(seq 300); do xdotool search --onlyvisible --name '^Sammeldruckvorschau$' > /dev/null && break; sleep 1; done",
                     "S=$(xdotool search --onlyvisible --name 'PrintHost' | head -1)",
                     "until [ \"$G\" = \"$(xdotool getwindowgeometry $S)\" ]; do G=$(xdotool getwindowgeometry $S); sleep 1; done; eval $(xdotool getwindowgeometry --shell $S)",
+                    "for i in $(seq 120); do [ $(xdotool search --name '^IrwDruckView$' | wc -l) -ge 2 ] && break; sleep 1; done",
                     "xdotool search --name '^IrwDruckView$' > \"" + views + "\"",
                     // The preview's Exportieren drop-down, then its item "Auswertungspakete online".
                     "xdotool mousemove $((X+265)) $((Y+78)) mousedown 1; sleep 0.15; xdotool mouseup 1; sleep 2",
