@@ -7,6 +7,7 @@ using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
 using System.Security.Cryptography;
 using System.Text;
+using System.Threading.Tasks;
 using System.Xml;
 using Torderel.Framework.SettingsModel;
 using Torderel.Irw.Application.RWTelemodulPro.Launcher;
@@ -21,7 +22,8 @@ namespace Irw.Tests
     /// «.eor» file and read back (import/export, encrypt/decrypt); a case becomes the ELSTER
     /// filing that is sent through ERiC; the settings are saved per
     /// level and merged from the office and the user level, file or database mode included; the
-    /// proxy password is kept encrypted; the old INI settings are read for the migration.
+    /// proxy password is kept encrypted; the old INI settings are read for the migration; jobs run
+    /// on the job manager's threads.
     /// </summary>
     public class BusinessComponentsTests : IDisposable
     {
@@ -223,6 +225,28 @@ namespace Irw.Tests
             IOException error = Assert.Throws<IOException>(() => file.Save());
 
             Assert.Equal("Fehler beim Schreiben der Datei " + ini, error.Message);
+        }
+
+        #endregion
+
+        #region Jobs
+
+        [Fact]
+        public void JobThatThrowsEndsCancelledWithoutAResultAndFreesItsThreadForTheNextJob()
+        {
+            using (AsyncJobManager manager = new AsyncJobManager(1))
+            {
+                AsyncJob failing = new AsyncJob("Fehler", job => { throw new InvalidOperationException(); }, null, false);
+                AsyncJob next = new AsyncJob("Weiter", job => job.Result = 2, null, false);
+                manager.SetJob(failing);
+                manager.SetJob(next);
+
+                Assert.True(Task.Run(() => { failing.WaitForFinish(); next.WaitForFinish(); }).Wait(TimeSpan.FromSeconds(30)));
+                Assert.True(failing.IsCanceled);
+                Assert.Null(manager.GetJobResult("Fehler"));
+                Assert.Same(next, manager.GetJobResult("Weiter"));
+                Assert.Equal(2, next.Result);
+            }
         }
 
         #endregion

@@ -136,9 +136,9 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business
                 }
                 catch (Exception)
                 {
-                    // A job that throws is flagged as cancelled before the exception propagates.
+                    // A job that throws is flagged as cancelled and still finishes, so the
+                    // scheduler frees its slot and waiters are released.
                     m_AsyncJob.IsCanceled = true;
-                    throw;
                 }
             }
 

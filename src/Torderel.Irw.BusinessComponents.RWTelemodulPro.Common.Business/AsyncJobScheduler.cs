@@ -289,19 +289,25 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business
             AsyncJobExecuter jobExecuter = (AsyncJobExecuter)sender;
             AsyncJob asyncJob = jobExecuter.AsyncJob;
             jobExecuter.Finished -= this.jobExecuter_Finished;
+            bool failed;
 
             lock (m_SyncRoot)
             {
                 // Cancelled jobs are skipped because the cancel paths have already removed them
-                // and called OnFinished.
-                if (!asyncJob.IsCanceled)
+                // and called OnFinished. A job that threw was cancelled by its executer and still
+                // holds its slot, so it is removed and finished here, but not stored.
+                lock (((ICollection)m_RunningJobExecuters).SyncRoot)
+                {
+                    failed = asyncJob.IsCanceled && m_RunningJobExecuters.ContainsValue(jobExecuter);
+                }
+                if (!asyncJob.IsCanceled || failed)
                 {
                     lock (((ICollection)m_RunningJobExecuters).SyncRoot)
                     {
                         m_RunningJobExecuters.Remove(asyncJob.Id);
                     }
            
-                    if (!asyncJob.FinishWithoutQueuing)
+                    if (!asyncJob.FinishWithoutQueuing && !failed)
                     {
                         lock (((ICollection)m_DoneJobs).SyncRoot)
                         {
@@ -314,7 +320,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business
 
             // OnFinished comes after the job is stored in m_DoneJobs, so a waiter in GetJobResult
             // always finds it there.
-            if (!asyncJob.IsCanceled)
+            if (!asyncJob.IsCanceled || failed)
             {
                 asyncJob.OnFinished();
             }
