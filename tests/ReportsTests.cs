@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading.Tasks;
 using System.Xml;
 using System.Xml.XPath;
 using Torderel.Irw.SystemComponents.Reports.Interface;
@@ -156,6 +157,24 @@ namespace Irw.Tests
             Assert.Equal(JobSubTypes.WithProperties | JobSubTypes.WithAusgabesteuerung, read.JobSub);
             Assert.Equal(DataModes.Fetch | DataModes.Refresh | DataModes.PrintNow, read.DataMode);
             Assert.Equal("GuV", ((XPathNavigator)read.Node.CreateNavigator()).GetAttribute("Name", string.Empty));
+        }
+
+        [Fact]
+        public void JobThatThrowsEndsCancelledWithoutAResultAndFreesItsThreadForTheNextJob()
+        {
+            using (AsyncJobManager manager = new AsyncJobManager(1))
+            {
+                AsyncJob failing = new AsyncJob("Fehler", job => { throw new InvalidOperationException(); }, null, false);
+                AsyncJob next = new AsyncJob("Weiter", job => job.Result = 2, null, false);
+                manager.SetJob(failing);
+                manager.SetJob(next);
+
+                Assert.True(Task.Run(() => { failing.WaitForFinish(); next.WaitForFinish(); }).Wait(TimeSpan.FromSeconds(30)));
+                Assert.True(failing.IsCanceled);
+                Assert.Null(manager.GetJobResult("Fehler"));
+                Assert.Same(next, manager.GetJobResult("Weiter"));
+                Assert.Equal(2, next.Result);
+            }
         }
 
         [Fact]

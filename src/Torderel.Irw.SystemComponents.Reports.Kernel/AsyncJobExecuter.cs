@@ -95,8 +95,9 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
             }
             catch (Exception)
             {
+               // A job that throws is flagged as canceled and still finishes, so the scheduler
+               // frees its slot and waiters are released.
                m_AsyncJob.IsCanceled = true;
-               throw;
             }
          OnFinished();
       }

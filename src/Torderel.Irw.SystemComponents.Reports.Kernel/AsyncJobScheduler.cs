@@ -404,18 +404,24 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
 
             // Detached first so the handler runs only once per executer.
             asyncJobExecuter.Finished -= jobExecuter_Finished;
+            bool failed;
 
             lock (m_SyncRoot)
             {
                 // A canceled job was already removed and given OnFinished by the cancel path, so
-                // it is neither stored nor finished a second time.
-                if (asyncJob.IsCanceled == false)
+                // it is neither stored nor finished a second time. A job that threw was canceled by
+                // its executer and still holds its slot, so it is removed and finished, not stored.
+                lock (((ICollection)m_RunningJobExecuters).SyncRoot)
+                {
+                    failed = asyncJob.IsCanceled && m_RunningJobExecuters.ContainsValue(asyncJobExecuter);
+                }
+                if (asyncJob.IsCanceled == false || failed)
                 {
                     lock (((ICollection)m_RunningJobExecuters).SyncRoot)
                     {
                         m_RunningJobExecuters.Remove(asyncJob.Id);
                     }
-                    if (asyncJob.FinishWithoutQueuing == false)
+                    if (asyncJob.FinishWithoutQueuing == false && failed == false)
                     {
                         lock (((ICollection)m_DoneJobs).SyncRoot)
                         {
@@ -429,7 +435,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
             }
             // Raised outside the lock so code reacting to OnFinished can call back into the
             // scheduler without blocking.
-            if (asyncJob.IsCanceled == false)
+            if (asyncJob.IsCanceled == false || failed)
                 asyncJob.OnFinished();
         }
 
