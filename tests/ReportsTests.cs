@@ -160,6 +160,23 @@ namespace Irw.Tests
         }
 
         [Fact]
+        public void ACopiedJobLeavesTheOriginalsNodeWithTheOriginalsVariables()
+        {
+            XmlDocumentEx report = new XmlDocumentEx((IReportServer)null, (IVariablen)null);
+            report.LoadXml("<Report Name=\"GuV\" />");
+            BaseVariablen variablen = new BaseVariablen(null);
+            XPathNavigatorEx node = (XPathNavigatorEx)report.DocumentElement.CreateNavigator();
+            node.Variablen = variablen;
+            JobDefinition job = new JobDefinition { Name = "GuV", Node = node, Variablen = variablen };
+
+            JobDefinition copy = (JobDefinition)job.Clone();
+
+            Assert.NotSame(variablen, copy.Variablen);
+            Assert.Same(copy.Variablen, ((XPathNavigatorEx)copy.Node).Variablen);
+            Assert.Same(variablen, ((XPathNavigatorEx)job.Node).Variablen);
+        }
+
+        [Fact]
         public void JobThatThrowsEndsCancelledWithoutAResultAndFreesItsThreadForTheNextJob()
         {
             using (AsyncJobManager manager = new AsyncJobManager(1))

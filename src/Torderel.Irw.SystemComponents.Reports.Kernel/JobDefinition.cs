@@ -14,7 +14,8 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
 {
   /// <summary>
   /// A report job description. Clone copies it, giving a deep copy of hierarchical variables only;
-  /// Node, Server and the managers stay shared references.
+  /// an extended Node gets its own navigator over the same document, while Server and the managers
+  /// stay shared references.
   /// </summary>
   [Serializable]
   public class JobDefinition : IJobDefinition, ICloneable, IXmlSerializable
@@ -231,15 +232,15 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
       this.m_Job = source.Job;
       this.m_JobSub = source.JobSub;
       this.m_Name = source.Name;
-      this.m_Node = source.Node;
+      this.m_Node = source.Node is XPathNavigatorEx ? ((XPathNavigatorEx) source.Node).Clone() : source.Node;
       this.m_Server = source.Server;
       BaseVariablen baseVariablen = source.Variablen as BaseVariablen;
       if (baseVariablen != null)
         this.m_Variablen = (IVariablen) baseVariablen.CloneHierarchically();
       else
         this.m_Variablen = source.Variablen;
-      // The copied node is shared with the source, and re-pointing its variables here also changes
-      // what the source's node sees.
+      // An extended node is a navigator of its own here, so re-pointing its variables leaves what
+      // the source's node sees unchanged.
       XPathNavigatorEx navigatorEx = this.m_Node as XPathNavigatorEx;
       if (navigatorEx != null)
         navigatorEx.Variablen = this.m_Variablen;
