@@ -177,6 +177,19 @@ namespace Irw.Tests
         }
 
         [Fact]
+        public void AChangedUnionSettingReachesAReportWhoseSettingHoldsOnlyText()
+        {
+            XmlDocumentEx paket = new XmlDocumentEx((IReportServer)null, (IVariablen)null);
+            paket.LoadXml("<Reports PaketID=\"7\"><Union><P7><Report><Settings><Titel Changed=\"true\">Bilanz 2024</Titel></Settings></Report></P7></Union>" +
+                "<Report><Settings><Titel>Bilanz</Titel></Settings></Report></Reports>");
+            XPathNavigator report = paket.CreateNavigator().SelectSingleNode("/Reports/Report");
+
+            ReportPropertyHelper.SetÜbergreifendEinstellungen(report);
+
+            Assert.Equal("Bilanz 2024", report.SelectSingleNode("Settings/Titel").Value);
+        }
+
+        [Fact]
         public void JobThatThrowsEndsCancelledWithoutAResultAndFreesItsThreadForTheNextJob()
         {
             using (AsyncJobManager manager = new AsyncJobManager(1))

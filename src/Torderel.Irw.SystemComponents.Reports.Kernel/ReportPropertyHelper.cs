@@ -49,9 +49,9 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
                 if (usinginnerxml == true)
                 {
                     XPathNavigatorEx tmp = nav.Clone() as XPathNavigatorEx;
-                    // Inner XML is copied only when the target already has element children; a
-                    // target without them is left unchanged.
-                    if (tmp.MoveToChild(XPathNodeType.Element))
+                    // Inner XML is copied only when the target already has element children or a
+                    // text value; a target without either is left unchanged.
+                    if (tmp.MoveToChild(XPathNodeType.Element) || tmp.MoveToChild(XPathNodeType.Text))
                     {
                         if (string.Compare(nav.InnerXml, newvaluenavi.InnerXml) != 0)
                         {
