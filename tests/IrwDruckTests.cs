@@ -322,6 +322,13 @@ namespace Irw.Tests
         }
 
         [Fact]
+        public void APageHeaderWithoutItemsAllowsAFunction()
+        {
+            Report report = Load(Rdl2008.Replace("<Page>", "<Page><PageHeader><Height>1cm</Height></PageHeader>"));
+            Assert.True(report.Page.PageHeader.IsFunctionAllowed(ReportBase.CustomPropertieNotAllowedFunctions.Delete));
+        }
+
+        [Fact]
         public void AParagraphNarrowerThanOneCharacterIsLaidOutOneCharacterALine()
         {
             using (var page = new Bitmap(100, 100))

@@ -350,9 +350,8 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Model
         public override bool IsFunctionAllowed(CustomPropertieNotAllowedFunctions function)
         {
             // A page section allows a function only if every report item it holds allows it and
-            // its own base check allows it; this dereferences ReportItems, which is null when the
-            // section holds no ReportItems element.
-            return this.ReportItems.IsFunctionAllowed(function) && base.IsFunctionAllowed(function);
+            // its own base check allows it; a section without a ReportItems element holds no items.
+            return (this.ReportItems == null || this.ReportItems.IsFunctionAllowed(function)) && base.IsFunctionAllowed(function);
         }
 	}
 	[System.ComponentModel.TypeConverterAttribute(typeof(System.ComponentModel.ExpandableObjectConverter))]
