@@ -225,6 +225,20 @@ namespace Irw.Tests
         }
 
         [Fact]
+        public void TheSimpleLayoutSelectionWithAShellViewGetsAWindowOfItsOwn()
+        {
+            var root = new Torderel.Framework.PresentationModel.UIWorkItem();
+            root.InitializeRootWorkItem(new Torderel.Framework.ObjectBuilder.Builder());
+            root.Services.Add<Torderel.Framework.ActionModel.IActionManager>(new Torderel.Framework.ActionModel.ActionManager());
+            root.Services.Add<Torderel.Framework.PresentationModel.SmartParts.ISmartPartManager>(new Torderel.Framework.PresentationModel.SmartParts.SmartPartManager());
+            root.Services.Add<Torderel.Framework.PresentationModel.Workspaces.IWorkspaceManager>(new Torderel.Framework.PresentationModel.Workspaces.WorkspaceManager());
+            root.Locator.Add(new Torderel.Framework.ObjectBuilder.DependencyResolutionLocatorKey(typeof(string), null), typeof(System.Windows.Forms.UserControl).FullName);
+
+            var selection = root.WorkItems.AddNew<Torderel.Irw.SystemComponents.IrwDruck.Workflow.RdlFileSimpleSelectionWorkItem>();
+            Assert.Single(selection.Workspaces, w => w.Value is Torderel.Framework.PresentationModel.Workspaces.IShellWorkspace);
+        }
+
+        [Fact]
         public void PrintJobRunsEachPreprocessOfTheRdlOnceAndLeavesAnRdlWithoutOne()
         {
             var rdl = new XmlDocument();

@@ -486,6 +486,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Workflow
          // missing, in which case it is null.
          if (!string.IsNullOrEmpty(m_shellViewTypeKey))
          {
+            m_shellWorkspace = m_workspaceManager.AddNewWorkspace(Guid.NewGuid().ToString(), typeof(SdiWorkspace).FullName, this) as IShellWorkspace;
             m_shellWorkspace.SmartPartActivated += m_smartPartActivated;
             m_shellView = m_smartPartManager.AddNewSmartPart(System.Guid.NewGuid().ToString(), m_shellViewTypeKey, this);
          }
