@@ -76,6 +76,33 @@ namespace Irw.Tests
             Assert.Throws<InvalidOperationException>(() => new Aspose.Words.License().SetLicense(new MemoryStream(new byte[16])));
         }
 
+        [Fact]
+        public void APartOfTheDocumentThatTheConverterCannotPairIsKeptAsAnImage()
+        {
+            // A paragraph that starts with a page number field: the field's code is laid out where the converter
+            // expects the field's separator, so that part comes into the report as an image of it.
+            var doc = new Aspose.Words.Document();
+            var page = Aspose.Words.Fields.FieldType.FieldPage;
+            var paragraph = new Aspose.Words.Paragraph(doc);
+            foreach (Aspose.Words.Node node in new Aspose.Words.Node[] { new Aspose.Words.Fields.FieldStart(doc, page), new Aspose.Words.Run(doc, "PAGE"),
+                new Aspose.Words.Fields.FieldSeparator(doc, page), new Aspose.Words.Run(doc, "1"), new Aspose.Words.Fields.FieldEnd(doc, page), new Aspose.Words.Run(doc, " Ende") })
+            {
+                paragraph.AppendChild(node);
+            }
+
+            doc.FirstSection.Body.AppendChild(paragraph);
+            string rdl = Path.GetTempFileName();
+            try
+            {
+                new DocConverter(doc).Save(rdl, ReportFormat.EditLayout);
+                Assert.Contains("<Image ", File.ReadAllText(rdl));
+            }
+            finally
+            {
+                File.Delete(rdl);
+            }
+        }
+
         private const string Rechnung =
             "<Report xmlns=\"http://schemas.microsoft.com/sqlserver/reporting/2010/01/reportdefinition\">" +
             "<DataSets><DataSet Name=\"Positionen\"><Fields><Field Name=\"Artikel\"><DataField>Artikel</DataField></Field>" +

@@ -160,11 +160,11 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Converter
             {
                 try
                 {
-                    // The second condition is true for every key that comes from the node map
-                    // itself, so this loop skips every element. Entries with no area are skipped
-                    // because they cannot be rendered or cropped.
+                    // Nodes of a text box's nested layout (ListOfShapes) belong to another document
+                    // and are skipped. Entries with no area are skipped because they cannot be
+                    // rendered or cropped.
                     if (done.Contains(element.Key) ||
-                         DictTorderelEntitiesNodes.SelectMany(v => v.Value).Select(i => i.Key).Contains(element.Key) ||
+                         ListOfShapes.Contains(element.Key) ||
                           element.Value.Rectangle.Width <= 0 || element.Value.Rectangle.Height <= 0)
                         continue;
 
