@@ -133,13 +133,13 @@ namespace Torderel.Irw.SystemComponents.Common.Business
 
             statementIdsSubtable.SortFields.Add(StatementService.CreateSortField(myMin.ForSelect(String.Empty), SortedField.SortOrder));
 
-            // Groups by ROUND(LOG(value - 1) / 10, 0), so each group covers a logarithmic band of
-            // values. Values of 1 or less give LOG of a value that is zero or below.
-            var calc = StatementService.CreateCalculateAggregat(sortField, CalculateOperator.Minus, 1); //field-1
-            var logfunctionA = StatementService.CreateCustomFunctionSingleField("LOG", calc); //LOG(field-1) 
-            var calcB = StatementService.CreateCalculateAggregat(logfunctionA, CalculateOperator.Divide, 10); //(LOG(field-1)) / 10
+            // Groups by ROUND(LOG(value + 1) / 10, 0), so each group covers a logarithmic band of
+            // values. Values from 0 up give LOG of a value of 1 or more.
+            var calc = StatementService.CreateCalculateAggregat(sortField, CalculateOperator.Plus, 1); //field+1
+            var logfunctionA = StatementService.CreateCustomFunctionSingleField("LOG", calc); //LOG(field+1) 
+            var calcB = StatementService.CreateCalculateAggregat(logfunctionA, CalculateOperator.Divide, 10); //(LOG(field+1)) / 10
 
-            var round = StatementService.CreateRoundAggregat(calcB.ForSelect(String.Empty), 0, null); //Round(LOG(field-1) / 10, 0)
+            var round = StatementService.CreateRoundAggregat(calcB.ForSelect(String.Empty), 0, null); //Round(LOG(field+1) / 10, 0)
 
             statementIdsSubtable.GroupFields.Add(round);
 
