@@ -1,6 +1,14 @@
 using System;
 using System.Globalization;
 using System.Linq;
+using Torderel.Framework.Data.StatementManager;
+using Torderel.Framework.WorkItemModel;
+using Torderel.Irw.BusinessComponents.Telemodul.Common.Interface;
+using Torderel.Irw.Kernel;
+using Torderel.Irw.SystemComponents.Common.Business;
+using Torderel.Irw.SystemComponents.Common.DataAccessDependent.Business;
+using Torderel.Irw.SystemComponents.Common.DataAccessDependent.Interface;
+using Torderel.Irw.SystemComponents.Data.StatementManager;
 using Xunit;
 
 namespace Irw.Tests
@@ -55,6 +63,23 @@ namespace Irw.Tests
             string output = SqlStandIn.Shared.Run("DataAccessHost", "-S", "virtuell", "34", "10", "20260101");
 
             Assert.Contains("Virtuell nach Betrag absteigend: 3, 1, 2", output);
+        }
+
+        /// <summary>A list's own portion size and count are its own: the configured setup keeps them for the lists after it.</summary>
+        [Fact]
+        public void AVirtualListsOwnPortionSizeLeavesTheConfiguredSetupAsItIs()
+        {
+            var special = new SpecialDataAccessService(new WorkItem()) { Setup = new VirtualReaderSetup() };
+            var parameter = new VirtualListParams
+            {
+                Statement = new ExtendedSqlStatementService(null, new SqlStatementService()).CreateExtendedSelectStatement(),
+                CustomPortionSize = 2,
+                CustomPortionCount = 3
+            };
+            special.CreateVirtualList<ITmVerwaltungList, ITmVerwaltung>(new Context("Sql"), parameter, null);
+
+            Assert.Equal(1000, special.Setup.PortionInfo.PortionSize);
+            Assert.Equal(10, special.Setup.PortionInfo.PortionCount);
         }
 
         [Fact]

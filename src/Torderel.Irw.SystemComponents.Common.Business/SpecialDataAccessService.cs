@@ -320,10 +320,14 @@ namespace Torderel.Irw.SystemComponents.Common.Business
             int? customPortionSize, short? customPortionCount)
             where TList : class, IBaseList where TMo : IBaseObject
         {
-            // When the configured Setup exists it is used directly, not copied, so the portion
-            // size and count written below stay on the shared Setup and carry over to every later
-            // call that passes no custom values.
-            Torderel.Irw.SystemComponents.Common.DataAccessDependent.Business.VirtualReaderSetup actualsetup = Setup ?? new Torderel.Irw.SystemComponents.Common.DataAccessDependent.Business.VirtualReaderSetup();
+            // The portion settings of the configured Setup are copied, so the portion size and
+            // count written below, and by the chooser, stay with this list and the shared Setup
+            // keeps its values for every later call.
+            Torderel.Irw.SystemComponents.Common.DataAccessDependent.Business.VirtualReaderSetup actualsetup = new Torderel.Irw.SystemComponents.Common.DataAccessDependent.Business.VirtualReaderSetup();
+            if (Setup != null) {
+                actualsetup.PortionInfo = new Torderel.Irw.SystemComponents.Common.DataAccessDependent.Business.VirtualReaderPortionSetup { PortionSize = Setup.PortionInfo.PortionSize, PortionCount = Setup.PortionInfo.PortionCount };
+                actualsetup.ToppedListReader = Setup.ToppedListReader;
+            }
 
             // Custom values change only the settings they set. When a value is absent, the
             // configured setting, or the default for a newly created setup, stays in force.
