@@ -314,7 +314,7 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Workflow
                     // closes the workspace before the exception leaves the handler.
                     if (showMessageOk)
                     {
-                        IMessageObject msgObject = MessageManager.GetMessageObject("Torderel.Irw.Basis.01113");
+                        IMessageObject msgObject = MessageManager.GetMessageObject("Torderel.Irw.Basis.01118");
                         System.Windows.Forms.MessageBox.Show(string.Format("{0}\n\n{1}", msgObject.Identification, msgObject.Text),
                                                             msgObject.Title, System.Windows.Forms.MessageBoxButtons.OK,
                                                             System.Windows.Forms.MessageBoxIcon.Exclamation);
