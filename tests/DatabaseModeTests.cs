@@ -197,6 +197,35 @@ namespace Irw.Tests
         }
 
         /// <summary>
+        /// Erneut drucken of a sent case (its PDF and RTF protocols printed to no copies): the protocols stored in its row
+        /// are written to the temp folder byte for byte, those the code page 1252 has no character for as well.
+        /// </summary>
+        [Fact]
+        public void ASentCaseReprintedWritesTheProtocolsOfItsRowByteForByte()
+        {
+            this.started.RunHost("UStVA-Drucken.xml", "70");
+            object[] row = this.started.Query("SELECT LfdNr, MdtId, WJ FROM TORDEREL.u_tm_Verwaltung WHERE Dateiname = 'UStVA-Drucken.eor'").Single();
+            byte[] pdf = System.Text.Encoding.ASCII.GetBytes("%PDF-1.4\n%").Concat(Enumerable.Range(0x80, 0x80).Select(b => (byte)b)).ToArray();
+            byte[] rtf = System.Text.Encoding.ASCII.GetBytes("{\\rtf1 ").Concat(new byte[] { 0x80, 0x81, 0x84, 0x93, 0xE4 }).Concat(new[] { (byte)'}' }).ToArray();
+            this.started.Query("UPDATE TORDEREL.u_tm_Verwaltung SET VersandstatusAmpel = 1 WHERE LfdNr = " + row[0] + ";"
+                + " UPDATE TORDEREL.u_tm_Verwaltung_Blob SET PdfBlob = @pdf, RtfBlob = @rtf WHERE LfdNr = " + row[0], new SqlParameter("@pdf", pdf), new SqlParameter("@rtf", rtf));
+            using (var jobs = new TelemodulJobsTests())
+            {
+                WelcomeWorkItem welcome = NewWelcomeInDatabaseMode(jobs);
+                welcome.Services.Get<ITmProgrammEinstellungenService>().PutUserSettings(new OptionenAusgabeUserSettings { RadioTorderelProtokoll = 1 }, "Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface.OptionenAusgabeUserSettings.Prg", "UserRWT");
+                var selection = welcome.WorkItems.AddNew<TmSelectionWorkitem>();
+                selection.WelcomeWorkitem = welcome;
+                typeof(TmSelectionWorkitem).GetMethod("LoadMixEinstellungen", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(selection, null);
+
+                Assert.Equal(string.Empty, TelemodulJobsTests.AnswerWhile(v => { }, () => selection.OnRePrintClicked(selection, new DataEventArgs<ICollection<TMCase>>(new[] { new TMCase { Id = (int)row[0], MdtId = (int)row[1], WjBegin = (int)row[2] } }))));
+
+                string temp = (string)welcome.State["Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.InternalShares.State.TempDir"];
+                Assert.Equal(pdf, File.ReadAllBytes(Path.Combine(temp, "UStVA-Drucken.pdf")));
+                Assert.Equal(rtf, File.ReadAllBytes(Path.Combine(temp, "UStVA-Drucken.rtf")));
+            }
+        }
+
+        /// <summary>
         /// Deleting a case in Datei > Öffnen's list deletes it through the data layer: its stored version is closed
         /// under a committed transaction, its blob goes with it, and the list is read again without it.
         /// </summary>
@@ -308,12 +337,13 @@ namespace Irw.Tests
             }
 
             /// <summary>The rows of a statement on the database Irw, as the program would read them.</summary>
-            public List<object[]> Query(string sql)
+            public List<object[]> Query(string sql, params SqlParameter[] parameters)
             {
                 var rows = new List<object[]>();
                 using (var connection = new SqlConnection(ConnectionManager.BuildConnectionString("Irw.mdf", null, null)))
                 using (var command = new SqlCommand(sql, connection))
                 {
+                    command.Parameters.AddRange(parameters);
                     connection.Open();
                     using (SqlDataReader reader = command.ExecuteReader())
                     {

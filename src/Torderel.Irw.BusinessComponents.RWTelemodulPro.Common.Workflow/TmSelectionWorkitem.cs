@@ -392,13 +392,12 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
 
                 try
                 {
-                  // The ANSI code page of the program's Windows (Mono's default, UTF-8, writes a BOM and byte pairs).
-                  System.Text.Encoding ecdFile = System.Text.Encoding.GetEncoding(1252);
+                  // Latin-1 maps each char widened from a byte back to that byte, so the file holds the stored bytes.
+                  System.Text.Encoding ecdFile = System.Text.Encoding.GetEncoding(28591);
                   using (StreamWriter file = new StreamWriter(filename, false, ecdFile))
                   {
-                    // Each byte is widened to a char and written through the ANSI encoding. Binary
-                    // content survives this only where the code page maps every byte back to
-                    // itself.
+                    // Each byte is widened to a char and written through Latin-1, which gives
+                    // every byte back unchanged.
                     char[] Buffer = new char[tmXmlTaxDocument.PdfBlob.Length];
                     for (int i = 0; i < tmXmlTaxDocument.PdfBlob.Length; i++)
                     {
@@ -455,8 +454,8 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
 
                 try
                 {
-                  // The ANSI code page of the program's Windows (Mono's default, UTF-8, writes a BOM and byte pairs).
-                  System.Text.Encoding ecdFile = System.Text.Encoding.GetEncoding(1252);
+                  // Latin-1 maps each char widened from a byte back to that byte, so the file holds the stored bytes.
+                  System.Text.Encoding ecdFile = System.Text.Encoding.GetEncoding(28591);
                   using (StreamWriter file = new StreamWriter(filename, false, ecdFile))
                   {
                     char[] Buffer = new char[tmXmlTaxDocument.RtfBlob.Length];
