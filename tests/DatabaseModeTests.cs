@@ -226,6 +226,41 @@ namespace Irw.Tests
         }
 
         /// <summary>
+        /// Vorschau of a case loaded from its row that holds its sent protocols: the RTF view (protocol 2) and the PDF view
+        /// (protocol 1) open the protocols of the row, written byte for byte.
+        /// </summary>
+        [Fact]
+        public void ASentCasePreviewedWritesTheProtocolsOfItsRowByteForByte()
+        {
+            string example = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../examples/TelemodulHost/UStVA-2026-11.xml");
+            this.started.RunHost("UStVA-Vorschau.xml", null, File.ReadAllText(example, System.Text.Encoding.GetEncoding("iso-8859-1")));
+            object[] row = this.started.Query("SELECT LfdNr, MdtId, WJ, Berater, Mandant, Jahr FROM TORDEREL.u_tm_Verwaltung WHERE Dateiname = 'UStVA-Vorschau.eor'").Single();
+            byte[] pdf = System.Text.Encoding.ASCII.GetBytes("%PDF-1.4\n%").Concat(Enumerable.Range(0x80, 0x80).Select(b => (byte)b)).ToArray();
+            byte[] rtf = System.Text.Encoding.ASCII.GetBytes("{\\rtf1 ").Concat(new byte[] { 0x80, 0x84, 0x93, 0xE4 }).Concat(new[] { (byte)'}' }).ToArray();
+            this.started.Query("UPDATE TORDEREL.u_tm_Verwaltung_Blob SET PdfBlob = @pdf, RtfBlob = @rtf WHERE LfdNr = " + row[0], new SqlParameter("@pdf", pdf), new SqlParameter("@rtf", rtf));
+            using (var jobs = new TelemodulJobsTests())
+            {
+                WelcomeWorkItem welcome = NewWelcomeInDatabaseMode(jobs);
+                var settings = welcome.Services.Get<ITmProgrammEinstellungenService>();
+                const string Key = "Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface.OptionenVerfahrenUserSettings.Prg";
+                settings.PutUserSettings(new OptionenVerfahrenUserSettings { RadioUebermittlungsVerfahrenNeu = 2, RadioUebermittlungsProtokollNeu = 2 }, Key, "UserRWT");
+                WelcomeView view = welcome.Items.Select(i => i.Value).OfType<WelcomeView>().Single();
+                welcome.State["Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.InternalShares.TmCaseList"] = new BindingList<TMCase> { new TMCase { Fall = "UStVA-Vorschau.eor", Id = (int)row[0], MdtId = (int)row[1], WjBegin = (int)row[2], Berater = (int)row[3], Mandant = (int)row[4], Jahr = (int)row[5] } };
+                typeof(DataGridView).GetMethod("OnCellDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(view.Controls.OfType<DataGridView>().Single(), new object[] { new DataGridViewCellEventArgs(0, 0) });
+                var preview = welcome.Services.Get<Torderel.Framework.ActionModel.IActionManager>().GetAction("Torderel.Irw.RWTelemodulPro.User.Preview");
+
+                Assert.Equal(string.Empty, TelemodulJobsTests.AnswerWhile(v => { }, () => preview.Execute()));
+                settings.PutUserSettings(new OptionenVerfahrenUserSettings { RadioUebermittlungsVerfahrenNeu = 2, RadioUebermittlungsProtokollNeu = 1 }, Key, "UserRWT");
+                Assert.Equal(string.Empty, TelemodulJobsTests.AnswerWhile(v => { }, () => preview.Execute()));
+
+                string temp = (string)welcome.State["Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.InternalShares.State.TempDir"];
+                Assert.Equal(pdf, File.ReadAllBytes(Path.Combine(temp, "UStVA-Vorschau_gesendet.pdf")));
+                Assert.Equal(rtf, File.ReadAllBytes("UStVA-Vorschau_gesendet.rtf"));
+                File.Delete("UStVA-Vorschau_gesendet.rtf");
+            }
+        }
+
+        /// <summary>
         /// Deleting a case in Datei > Öffnen's list deletes it through the data layer: its stored version is closed
         /// under a committed transaction, its blob goes with it, and the list is read again without it.
         /// </summary>

@@ -179,11 +179,11 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                                                                 {
                                                                     try
                                                                     {
-                                                                        Encoding Codierung = Encoding.Default;
+                                                                        Encoding Codierung = Encoding.GetEncoding(28591);
                                                                         using (StreamWriter fs = new StreamWriter(pdfname, false, Codierung))
                                                                         {
                                                                             // Each byte is widened to a char one to one, and the
-                                                                            // writer encodes it again with the system code page.
+                                                                            // writer gives it back unchanged through Latin-1.
                                                                             char[] temp = new char[xmlTaxData.PdfBlob.Length];
                                                                             for (int i = 0; i < xmlTaxData.PdfBlob.Length; i++)
                                                                                 temp[i] = (char)xmlTaxData.PdfBlob[i];
@@ -256,7 +256,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
 
                                                                         try
                                                                         {
-                                                                            Encoding Codierung = Encoding.Default;
+                                                                            Encoding Codierung = Encoding.GetEncoding(28591);
                                                                             // This path has no directory, so the file is written
                                                                             // relative to the current directory, unlike the
                                                                             // preview file.
