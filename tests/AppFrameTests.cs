@@ -215,6 +215,32 @@ namespace Irw.Tests
             }
         }
 
+        /// <summary>
+        /// A grid's standard context menu: a multi-select grid offers the selected-rows and all-rows entries and "select
+        /// all", a single-select grid the current-row entries.
+        /// </summary>
+        [Fact]
+        public void GridContextMenuOffersTheRowEntriesOfTheGridsSelectionMode()
+        {
+            var host = new Torderel.Framework.PresentationModel.CommandBars.CommandBarHost("Torderel.Irw.GridContextMenuHost");
+            using (var grid = new Torderel.Framework.Windows.Controls.ExtendedGrid())
+            {
+                var sources = new Torderel.Framework.ActionModel.ActionManager().AddNewActionSourceHost("grid", grid);
+                Func<bool, ContextMenuGridParam> param = multiSelect =>
+                {
+                    grid.MultiSelect = multiSelect;
+                    return new ContextMenuGridParam(new Torderel.Framework.PresentationModel.UIWorkItem(), sources, host, grid);
+                };
+
+                ContextMenuGridParam multi = param(true);
+                Assert.True(multi.IncludeCopySelectedRows && multi.IncludeDeleteAllRows && multi.IncludeSelectAll);
+                Assert.False(multi.IncludeCopyRow || multi.IncludeDeleteRow);
+                ContextMenuGridParam single = param(false);
+                Assert.True(single.IncludeCopyRow && single.IncludeDeleteRow);
+                Assert.False(single.IncludeCopySelectedRows || single.IncludeDeleteAllRows || single.IncludeSelectAll);
+            }
+        }
+
         [Fact]
         public void StartPageLayoutsPlaceThePanels()
         {

@@ -84,19 +84,19 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Interface
 
             // A multi-select grid offers only the selected-rows and all-rows variants; a
             // single-select grid offers only the current-row variants and no "select all". For
-            // example, MultiSelect true leaves IncludeCopyRow true and IncludeCopySelectedRows
+            // example, MultiSelect true leaves IncludeCopySelectedRows true and IncludeCopyRow
             // false.
             if (this.ExtendedGrid.MultiSelect)
+            {
+                this.IncludeCopyRow = false;
+                this.IncludeDeleteRow = false;
+            }
+            else
             {
                 this.IncludeCopyAllRows = false;
                 this.IncludeDeleteAllRows = false;
                 this.IncludeCopySelectedRows = false;
                 this.IncludeDeleteSelectedRows = false;
-            }
-            else
-            {
-                this.IncludeCopyRow = false;
-                this.IncludeDeleteRow = false;
                 this.IncludeSelectAll = false;
             }
 
