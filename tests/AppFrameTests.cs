@@ -241,6 +241,15 @@ namespace Irw.Tests
             }
         }
 
+        /// <summary>Each lock status named in a string converts to that status; a name it does not know greys out.</summary>
+        [Fact]
+        public void LockStatusConverterConvertsEachNamedStatus()
+        {
+            Assert.Equal(LockStatus.Default, LockStatusConverter.Convert("Default"));
+            Assert.Equal(LockStatus.Invisible, LockStatusConverter.Convert("Invisible"));
+            Assert.Equal(LockStatus.Disabled, LockStatusConverter.Convert("Gesperrt"));
+        }
+
         [Fact]
         public void StartPageLayoutsPlaceThePanels()
         {

@@ -25,6 +25,10 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Interface
             {
                 return LockStatus.Invisible;
             }
+            else if (lockStatus == LockStatus.Default.ToString())
+            {
+                return LockStatus.Default;
+            }
             else
             {
                 // Disabled is the fallback, so unrecognised input greys the action out instead of
