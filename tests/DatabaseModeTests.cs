@@ -162,7 +162,7 @@ namespace Irw.Tests
         /// <summary>
         /// Übertragen of a case loaded from its row, with the ELSTER protocol kept as PDF (transfer method 2, protocol 1,
         /// the certificate and its PIN): the row is stored again as a new version with the ticket, the date, the traffic
-        /// light and the PDF protocol.
+        /// light and the PDF protocol, byte for byte.
         /// </summary>
         [Fact]
         public void ACaseLoadedFromItsRowIsSentAndStoredAsANewVersionWithTicketAndPdfProtocol()
@@ -194,6 +194,7 @@ namespace Irw.Tests
             Assert.Matches("Transferticket: [0-9a-f]{20}", (string)sent[1]);
             Assert.IsType<DateTime>(sent[2]);
             Assert.StartsWith("%PDF", System.Text.Encoding.ASCII.GetString((byte[])sent[3]));
+            Assert.Contains("(Übermittlungsprotokoll", System.Text.Encoding.GetEncoding(1252).GetString((byte[])sent[3]));
         }
 
         /// <summary>

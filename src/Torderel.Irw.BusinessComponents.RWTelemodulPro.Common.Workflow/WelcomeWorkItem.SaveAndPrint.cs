@@ -134,10 +134,10 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                         // Write Pdf
                         try
                         {
-                            // The printout is read as text and converted back to bytes with the
-                            // same encoding, so PdfBlob and RtfBlob hold those re-encoded bytes,
-                            // not the file read byte for byte.
-                            Encoding encodingDisplayPdf = Encoding.Default;
+                            // The printout is read as text and converted back to bytes with
+                            // Latin-1, which maps every byte to a char and back, so PdfBlob and
+                            // RtfBlob hold the file byte for byte.
+                            Encoding encodingDisplayPdf = Encoding.GetEncoding(28591);
 
                             var filestreamPdf = new StreamReader(filenameOut, encodingDisplayPdf);
 
@@ -160,7 +160,7 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                         // Write Rtf
                         try
                         {
-                            Encoding encodingDisplayRtf = Encoding.Default;
+                            Encoding encodingDisplayRtf = Encoding.GetEncoding(28591);
 
                             var filestreamRtf = new StreamReader(filenameOut, encodingDisplayRtf);
 
