@@ -55,6 +55,25 @@ namespace Irw.Tests
         }
 
         /// <summary>
+        /// The switcher also takes the Excel export that the helper shows as enabled, and has the helper write it.
+        /// </summary>
+        [Fact]
+        public void SwitcherRunsTheHelpersExcelExport()
+        {
+            using (var host = new PrintHostRun())
+            {
+                string data = host.Write("Buchungen.csv", "Artikel;Menge;Betrag", "Schrauben;10;5.50");
+                string folder = Path.Combine(host.Directory, "out");
+
+                Tuple<int, string> run = host.Run("umschalter", "Druck/Rechnung", data, "Torderel.Irw.Common.Report.ExportExcel", folder);
+
+                Assert.True(run.Item1 == 0, run.Item2);
+                Assert.Contains("ExportExcel: aktiv (PrintHelperSwitcherWorkItem)", run.Item2);
+                Assert.Contains("Schrauben", File.ReadAllText(Path.Combine(folder, "Rechnung.xls")));
+            }
+        }
+
+        /// <summary>
         /// pdfonline opens the dialog of the PDF online export (PdfOnlineDialogWorkitem, PdfOnlineDialogView) on
         /// the package and the recipient the host hands it; "Nur bereitstellen" (the second button from the right, at the
         /// bottom) keeps the recipient and the subject of the department in the client's settings.

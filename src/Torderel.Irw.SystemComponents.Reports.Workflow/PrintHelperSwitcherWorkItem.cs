@@ -86,6 +86,16 @@ namespace Torderel.Irw.SystemComponents.Reports.Workflow {
       DoJob(JobTypes.PassToWord);
     }
 
+    [ActionTarget("Torderel.Irw.Common.Report.PassToExcel")]
+    public void DoPassToExcel() {
+      DoJob(JobTypes.PassToExcel);
+    }
+
+    [ActionTarget("Torderel.Irw.Common.Report.ExportExcel")]
+    public void DoExportExcel() {
+      DoJob(JobTypes.JobExportExcel);
+    }
+
     /// <summary>
     /// Both command ids start the same StarWriter job.
     /// </summary>
