@@ -116,6 +116,13 @@ namespace Irw.Tests
         }
 
         [Fact]
+        public void YearAndYearRangeAreNotTheMonthNamesDateType()
+        {
+            Assert.Equal("Year, YearRange", (DateTyp.Year | DateTyp.YearRange).ToString());
+            Assert.False(DateTyp.OnlyMonthNames.HasFlag(DateTyp.Year));
+        }
+
+        [Fact]
         public void AJobSetUnderAnActionsNamesIsWrittenAndReadBackAsThePrintManagersJob()
         {
             // A job file (JobDefinition.WriteXml/ReadXml) of a PDF export started by the ExportPDF

@@ -61,7 +61,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Interface
 		/// <summary>
 		/// Es können Monatsbezeichnungen eines ungewöhnlichen Geschäftsjahres ausgewählt werden
 		/// </summary>
-		OnlyMonthNames = 768,
+		OnlyMonthNames = 2048,
 		/// <summary>
 		/// Es können Monatsbezeichnungsintervalle 
 		/// </summary>
