@@ -1,7 +1,15 @@
+using System;
+using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using System.Xml.XPath;
+using Torderel.Framework.ActionModel;
+using Torderel.Framework.SettingsModel;
 using Torderel.Framework.Windows.Controls;
+using Torderel.Framework.WorkItemModel;
+using Torderel.Irw.Kernel;
+using Torderel.Irw.SystemComponents.Reports.Interface;
 using Torderel.Irw.SystemComponents.Reports.Diagnostics;
 using Torderel.Irw.SystemComponents.Reports.Kernel;
 using Xunit;
@@ -31,6 +39,59 @@ namespace Irw.Tests
 
                 var rows = grid.GetRows().Select(r => ((XPathNavigator)r.BindedObject).GetAttribute("Name", "") + "@" + r.BandIndex).ToList();
                 Assert.Equal(new[] { "IrwAll@0", "Fibu@1", "Monatsauswertung@2", "Rechnungsausgang@3", "Lieferungen@3" }, rows);
+            }
+        }
+
+        /// <summary>
+        /// The report list changed in the archive (as Edit-XML's save does) shows on the page, not the list it showed before.
+        /// </summary>
+        [Fact]
+        public void AllReportsGridShowsTheReportListAfterAnArchiveChange()
+        {
+            DirectoryInfo folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "IrwAll" + Guid.NewGuid().ToString("N")));
+            string previous = Environment.GetEnvironmentVariable("TORDEREL_CONFIGDB");
+            try
+            {
+                string configDb = Path.Combine(folder.FullName, "ConfigDB.xml");
+                File.WriteAllText(configDb, "<ConfigDB><Package Id=\"PAKTEST\" ComponentId=\"IRWTEST\" Installed=\"true\" />" +
+                    "<Component Id=\"IRWTEST\" ProgPath=\".\" ConfigPath=\"" + Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory,
+                    "../../../../examples/PrintHost/bin/Debug/net48/Konfig")) + "\" Installed=\"true\" /></ConfigDB>");
+                Environment.SetEnvironmentVariable("TORDEREL_CONFIGDB", configDb);
+                var root = new WorkItem();
+                root.Services.Add<IReportServer>(new ReportServer(new HostEnvironment(new Torderel.ConfigDB.ConfigDBManager()), null, null, null, null));
+                root.Services.Add<IDefaultVariablenService>(new NoDefaultVariablen());
+                root.Services.Add<IWorkItemManager>(new WorkItemManager());
+                root.Services.Add<ISettingsManager>(new SettingsManager(folder.FullName));
+                root.Services.AddNew<ActionManager, IActionManager>();
+                var diagnostics = root.WorkItems.AddNew<DiagnosticsWorkItem>();
+                using (var form = new Form())
+                {
+                    var page = new IRWAllPage { DiagnosticsWorkItem = diagnostics };
+                    form.Controls.Add(page);
+                    form.Show();
+                    Application.DoEvents();
+
+                    typeof(DiagnosticsWorkItem).GetMethod("PutIntoArchiv", BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(string), typeof(string) }, null)
+                        .Invoke(diagnostics, new object[] { "Common/IrwAll", "<Reports Name=\"IrwAll\"><Reports Name=\"Neu\" /></Reports>" });
+                    Application.DoEvents();
+
+                    var rows = page.Controls.OfType<ExtendedGrid>().Single().GetRows().Select(r => ((XPathNavigator)r.BindedObject).GetAttribute("Name", "")).ToList();
+                    // Taken out before the window goes, as the diagnostics window's close leaves its pages undisposed.
+                    form.Controls.Remove(page);
+                    Assert.Equal(new[] { "IrwAll", "Neu" }, rows);
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TORDEREL_CONFIGDB", previous);
+                folder.Delete(true);
+            }
+        }
+
+        private sealed class NoDefaultVariablen : IDefaultVariablenService
+        {
+            public void Get(IContext context, IVariablen variablen, object workitem)
+            {
             }
         }
     }

@@ -110,11 +110,6 @@ namespace Torderel.Irw.SystemComponents.Reports.Diagnostics
 		{
 			CreateDoc();
 
-			// For real archive changes only the document reference is refreshed; the bound list
-			// stays as it is.
-			if (sender != null)
-			{ return; }
-
 			BindingSource navi = m_Grid.DataSource as BindingSource;
 			// The root list holds the single /Reports element, and its children show in the next
 			// band.
@@ -135,8 +130,10 @@ namespace Torderel.Irw.SystemComponents.Reports.Diagnostics
 			m_Grid.PerformAutoSizeType = PerformAutoSizeType.RowsWithBoundedObject;
 			m_Grid.SetAllColumnHeadersVisible(false);
 			m_Grid.PerformAutoSize(0);
-			// Adds one more handler on every call, so each later fill would start another drag per
-			// gesture.
+			// For real archive changes the grid is bound to the new document's list; the drag
+			// handler is added on the first fill only, so a gesture starts one drag.
+			if (sender != null)
+			{ return; }
 			m_Grid.SelectionDrag += new EventHandler<CancelEventArgs>(m_Grid_SelectionDrag);
       
 		}
