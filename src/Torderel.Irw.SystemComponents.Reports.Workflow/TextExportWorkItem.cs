@@ -708,7 +708,8 @@ namespace Torderel.Irw.SystemComponents.Reports.Workflow
         private void ExportWithVorlage()
         {
             DataObjectList bva = null;
-            string OutputPath = "";
+            // A DataObjectSet in "BwaBrowse" gives its first list to the template.
+            string OutputPath = "0";
             object o = null;
 
             State state = State;
