@@ -20,6 +20,7 @@ namespace Irw.Tests
     /// The diagnostics window's "Alle Auswertungen" (IRWAllPage): its grid binds the report list's root as the
     /// page does, and shows the applications, packages and reports below it as rows of the next bands.
     /// </summary>
+    [Collection(PrintHostRun.Collection)]
     public class PrintDiagnosticsPackageTests
     {
         [Fact]
