@@ -90,7 +90,8 @@ namespace Irw.Tests
         /// <summary>
         /// Two users post in one session of the client's year (the first starts it under a new transaction number, the
         /// second joins) with one processing mark per area; a session left aborted is crashed: it is refused until a
-        /// cleanup enters and commits it, after which a new session gets the areas' next marks.
+        /// cleanup enters and commits it, after which a new session gets the areas' next marks; committed, it tells the
+        /// version that ended it.
         /// </summary>
         [Fact]
         public void PostingSessionsAreSharedMarkedPerAreaAndACrashedOneIsClearedOnlyByACleanup()
@@ -104,6 +105,7 @@ namespace Irw.Tests
             Assert.Contains("Abgebrochen: True\nNeue Sitzung: verweigert", output.Replace("\r", string.Empty));
             Assert.Contains("Abgebrochen: False", output);
             Assert.Matches(@"Neue Sitzung: Version \d+ \(neu True\), Vkz 2", output);
+            Assert.Matches(@"Übernommen: letzter True, Version \d+", output);
         }
 
         private SqlConnection Register(string computer)

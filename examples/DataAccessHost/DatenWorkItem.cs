@@ -260,6 +260,7 @@ namespace DataAccessHost
             {
                 Console.WriteLine("Neue Sitzung: Version {0} (neu {1}), Vkz {2}", neu.InsVersion, neu.IsNewSession, neu.GetVkz(bereiche.FirstOrDefault()));
                 neu.Commit();
+                Console.WriteLine("Übernommen: letzter {0}, Version {1}", neu.IsLastInSession, neu.DelVersion);
             }
         }
 

@@ -384,8 +384,7 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Business
 				connection.Close();
 			}
 			closed = true;
-			// Commit also disposes, so DelVersion, which throws once disposed, cannot be read
-			// after Commit but can be read after Close.
+			// Commit also disposes; DelVersion, filled in by the leave call, stays readable.
 			Dispose();
 		}
 
@@ -445,11 +444,11 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Business
 		{
 			get
 			{
-				// DelVersion is valid only after Close and before Dispose, because it is filled in
-				// by the leave call.
-				if (!closed || disposed)
+				// DelVersion is valid only after Close or Commit (also once disposed), because it is
+				// filled in by the leave call.
+				if (!closed)
 				{
-					throw new InvalidOperationException("This instance is not closed yet or already disposed!");
+					throw new InvalidOperationException("This instance is not closed yet!");
 				}
 
 				return delVersion;
