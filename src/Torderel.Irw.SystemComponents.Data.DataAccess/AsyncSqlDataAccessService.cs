@@ -224,9 +224,28 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
             dbConnection.Open();
             // Registered after Open so that a cancel closes a live connection. This aborts the
             // running reader, and the caller then sees an exception from ExecuteReader or from
-            // later reads. The registration is never disposed.
-            cancellationToken.Register(() => dbConnection.Close(true));
-            return cmd.ExecuteReader(behavior);
+            // later reads. The registration is never disposed; a cancel after the reader was
+            // disposed finds the connection disposed and does nothing.
+            cancellationToken.Register(() =>
+            {
+                try
+                {
+                    dbConnection.Close(true);
+                }
+                catch (ObjectDisposedException)
+                {
+                }
+            });
+            try
+            {
+                // The returned reader owns the connection: disposing it releases the connection.
+                return new DataReader(dbConnection, cmd, cmd.ExecuteReader(behavior));
+            }
+            catch
+            {
+                dbConnection.Dispose();
+                throw;
+            }
         }
 
         public int ExecuteStoredProcedure(SqlConnection connection, string spname, CancellationToken cancellationToken, params object[] arg)
