@@ -105,9 +105,9 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
             if (!tx.IsActive) throw new ArgumentException("tx");
 
             // Cancelling rolls back the whole transaction, not just this copy, so other work on tx
-            // is lost as well. The registration is never disposed, so it stays live after the copy
-            // finishes.
-            cancellationToken.Register(() => tx.Rollback("Cancelled"));
+            // is lost as well. The registration is disposed when the copy ends, so a later cancel
+            // leaves tx alone.
+            CancellationTokenRegistration cancelRegistration = cancellationToken.Register(() => tx.Rollback("Cancelled"));
             // AttachedToParent makes an enclosing parent task wait for this copy before it
             // completes.
             return Task.Factory.StartNew(BulkInsertData, cancellationToken, TaskCreationOptions.AttachedToParent, TaskScheduler.Default);
@@ -146,6 +146,10 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
                     // Mapping order: a deadlock comes first, then a timeout, and anything else
                     // becomes an UpdateIrwException that wraps the original error.
                     throw TraceEvent.TraceException(ex.AsDeadlockException(tx.TransactionNumber) ?? (IrwException)ex.AsTimeoutException() ?? new UpdateIrwException(DataAccess_Resource.ExcptMsg_ExecUpdateFailed, ex));
+                }
+                finally
+                {
+                    cancelRegistration.Dispose();
                 }
             }
         }
@@ -267,9 +271,9 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
                     }
 
                     // Cancelling closes the caller's own connection, which stays closed after this
-                    // call even if it was open on entry. The registration is not disposed and can
-                    // fire long after the method has returned.
-                    cancellationToken.Register(connection.Close);
+                    // call even if it was open on entry. The registration is disposed when the
+                    // call ends, so a later cancel leaves the connection alone.
+                    using (cancellationToken.Register(connection.Close))
                     using (TraceScope traceScope = new TraceScope(DataAccessOPCodes.LowLevel.ExecuteStoredProc, ObjectId.None, connection.GetObjectId(), sqlCommand.CommandText))
                     {
                         sqlCommand.ExecuteNonQuery();
