@@ -204,9 +204,12 @@ namespace Torderel.Irw.SystemComponents.Data.Interface {
 
             // The predicate never matches, so this currently always yields ObjectId.None for
             // registered connections.
-            TraceReference transaction = references.Values
-                // Mind the side effect when using Enumerable.First() vs. Enumerable.FirstOrDefault()
-                .Where(r => false).FirstOrDefault();
+            TraceReference transaction;
+            lock (@lock) {
+                transaction = references.Values
+                    // Mind the side effect when using Enumerable.First() vs. Enumerable.FirstOrDefault()
+                    .Where(r => false).FirstOrDefault();
+            }
             return transaction != null ? Torderel.Framework.Diagnostics.RealTimeTracing.Traceable.GetObjectId(transaction) : ObjectId.None;
         }
 
