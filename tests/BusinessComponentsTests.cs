@@ -249,6 +249,21 @@ namespace Irw.Tests
             }
         }
 
+        /// <summary>A copied job works on a child scope of the job's variables; ending the copy's scope leaves the job's own to it and its other copies.</summary>
+        [Fact]
+        public void EndingACopiedJobsVariablesLeavesTheOriginalsVariablesInUse()
+        {
+            JobDefinition job = new JobDefinition { Variablen = new BaseVariablen(null) };
+            job.Variablen["Kunde"] = "Müller";
+            JobDefinition druck = (JobDefinition)job.Clone();
+            JobDefinition vorschau = (JobDefinition)job.Clone();
+
+            ((IDisposable)druck.Variablen).Dispose();
+
+            Assert.Equal("Müller", vorschau.Variablen["Kunde"]);
+            Assert.Equal("Müller", job.Variablen["Kunde"]);
+        }
+
         #endregion
 
         #region Helpers

@@ -512,10 +512,8 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business
 
         m_Node = null;
         
-        // Disposing a scope also disposes every scope above it, including parents shared by other
+        // Only this scope is released; the parent stays with its owner and with the other
         // children from CloneHierarchically.
-        if (m_Parent != null)
-          m_Parent.Dispose();
         m_Parent = null;
       }
       catch (Exception e)
