@@ -183,6 +183,22 @@ namespace Irw.Tests
             Assert.Same(variablen, ((XPathNavigatorEx)job.Node).Variablen);
         }
 
+        /// <summary>The print helper's output runs on a copy of the job; ending the copy's variables leaves the job's own to it and its other copies.</summary>
+        [Fact]
+        public void EndingACopiedJobsVariablesLeavesTheOriginalsVariablesInUse()
+        {
+            BaseVariablen variablen = new BaseVariablen(null);
+            variablen["Kunde"] = "Müller";
+            JobDefinition job = new JobDefinition { Name = "GuV", Variablen = variablen };
+            JobDefinition ausgabe = (JobDefinition)job.Clone();
+            JobDefinition vorschau = (JobDefinition)job.Clone();
+
+            ((IDisposable)ausgabe.Variablen).Dispose();
+
+            Assert.Equal("Müller", vorschau.Variablen["Kunde"]);
+            Assert.Equal("Müller", job.Variablen["Kunde"]);
+        }
+
         [Fact]
         public void AChangedUnionSettingReachesAReportWhoseSettingHoldsOnlyText()
         {

@@ -407,10 +407,8 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
 					m_Events = null;
 				}
 				m_Node = null;
-				if (m_Parent != null)
-				{
-					m_Parent.Dispose();
-				}
+				// Only these variables are released; the parent stays with its owner and with the
+				// other children from CloneHierarchically.
 				m_Parent = null;
 			}
 			catch (Exception ex)
