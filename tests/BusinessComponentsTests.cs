@@ -9,6 +9,7 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Threading.Tasks;
 using System.Xml;
+using System.Xml.XPath;
 using Torderel.Framework.SettingsModel;
 using Torderel.Irw.Application.RWTelemodulPro.Launcher;
 using Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business;
@@ -211,6 +212,18 @@ namespace Irw.Tests
 
             Assert.Equal("1", file.GetString("Drucken", "Pdf", "2", false));
             Assert.Equal("4", file.GetString("Authentisierung", "Authentisierung", "4", false));
+        }
+
+        [Fact]
+        public void OldIniSettingsExportToXmlKeepsAValueWithAnAmpersandAndAngleBracketsAsItsText()
+        {
+            string ini = Path.Combine(this.directory, "Telemod.ini");
+            File.WriteAllLines(ini, new[] { "[Kanzlei]", "Name=Schmidt & Partner <Steuerberater>" });
+            IniFile file = new IniFile(ini);
+
+            XPathNavigator name = file.exportToXml().CreateNavigator().SelectSingleNode("/Telemod/Kanzlei/Name");
+
+            Assert.Equal(file.getValue("Kanzlei", "Name", false), name.Value);
         }
 
         [Fact]

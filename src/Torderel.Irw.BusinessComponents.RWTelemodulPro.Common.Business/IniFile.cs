@@ -396,9 +396,8 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Business
                     if (mEnt.Success)
                     {
                         XmlElement newElement = doc.CreateElement(mEnt.Groups["entry"].Value.Trim());
-                        // InnerXml parses the value as markup. A value with a bare '<' or '&'
-                        // throws XmlException.
-                        newElement.InnerXml = mEnt.Groups["value"].Value.Trim();
+                        // The value is stored as text, so '<' and '&' stay characters of it.
+                        newElement.InnerText = mEnt.Groups["value"].Value.Trim();
 
                         // Entries before the first caption go directly under the root.
                         if (CurrentCaptionElement == null) // no caption element defined yet
