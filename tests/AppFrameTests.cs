@@ -65,6 +65,15 @@ namespace Irw.Tests
             }
         }
 
+        /// <summary>A machine whose configuration database cannot be had.</summary>
+        private sealed class NoConfigDB : Torderel.ConfigDB.IConfigDBManager
+        {
+            public Torderel.ConfigDB.IConfigDB ConfigDB
+            {
+                get { return null; }
+            }
+        }
+
         /// <summary>Creates a tab the way PropertyGrid.PropertyTabs.AddTabType does.</summary>
         private static PropertyTab Tab(string name)
         {
@@ -266,6 +275,15 @@ namespace Irw.Tests
             TableLayoutPanel empty = build(StartPageLayout.LayoutEmpty);
             Assert.Equal(0, empty.ColumnCount);
             Assert.Empty(empty.Controls.Cast<Control>());
+        }
+
+        /// <summary>Without a configuration database the environment still starts, on the folder it runs in.</summary>
+        [Fact]
+        public void EnvironmentWithoutAConfigurationDatabaseStartsOnItsWorkingFolder()
+        {
+            HostEnvironment environment = new HostEnvironment(new NoConfigDB());
+
+            Assert.Equal(Path.GetFullPath("."), environment.GetProgPath());
         }
     }
 }

@@ -259,8 +259,9 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Interface
                 ts.ExtraTrace(ConfigPathDerivat);
                 
                 // Triggers and caches the data path, so a later ReadConfigDb does not refresh it
-                // while CurrentDataPath stays non-empty.
-                ts.ExtraTrace(GetCurrentDataPath());
+                // while CurrentDataPath stays non-empty. Without a configuration database no
+                // package is known, so there is no data path to trace.
+                ts.ExtraTrace(InstalledPackage != null ? GetCurrentDataPath() : null);
                 
                 ts.Done();
             }
