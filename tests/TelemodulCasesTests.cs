@@ -142,6 +142,40 @@ namespace Irw.Tests
             Assert.DoesNotContain("Transferticket", File.ReadAllText(file, Latin1));
         }
 
+        /// <summary>
+        /// Two listed cases (the messages for stored cases are off), sent files to be deleted, and the PIN dialog cancelled:
+        /// neither case is sent, so both files stay.
+        /// </summary>
+        [Fact]
+        public void TransferOfTwoCasesWithThePinDialogCancelledKeepsBothFiles()
+        {
+            string certificate = Path.Combine(this.directory, "zertifikat.pfx");
+            var holder = new tm_zertifikat_parameter_t { name = "Kanzlei" };
+            new ERiCClassClass().EricCreateKey("1234", certificate, ref holder);
+            this.SaveSettings<OptionenVerfahrenUserSettings>("OptionenVerfahrenUserSettings.Prg", "UserRWT", s =>
+            {
+                s.RadioUebermittlungsVerfahrenNeu = 2;
+                s.RadioUebermittlungsProtokollNeu = 1;
+                s.StrAuthentifizierungsartDatei = certificate;
+            });
+            this.SaveSettings<OptionenPfadeUserSettings>("OptionenPfadeUserSettings.Prg", "UserRWT", s => s.RadioQuelldateien = 2);
+            this.SaveSettings<OptionenAllgemeinEorSettings>("OptionenAllgemeinUserSettings.Eor", "KanzleiRWT", s => s.CheckBeiJederUebermittlungNachUpdatesSuchen = false);
+            WelcomeWorkItem welcome = this.NewWelcome();
+            string first = this.WriteCase("Fall1.xml", "9181");
+            string second = this.WriteCase("Fall2.xml", "9181");
+            this.Choose(welcome, first);
+            welcome.State["Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.InternalShares.TmCaseList"] = new BindingList<TMCase>
+            {
+                new TMCase { Id = -1, FilenameFull = first, Fall = Path.GetFileName(first) },
+                new TMCase { Id = -1, FilenameFull = second, Fall = Path.GetFileName(second) }
+            };
+
+            AnswerWhile(view => view.Controls.OfType<Button>().Single(b => b.Text == "Abbrechen").PerformClick(), () => this.Execute(Transfer));
+
+            Assert.True(File.Exists(first));
+            Assert.True(File.Exists(second));
+        }
+
         [Fact]
         public void ResetTakesTheTicketBackAndTheTaxNumberOfAnOfficeOfTheDirectoryAndTheClientInfoChangeTheCase()
         {

@@ -140,8 +140,8 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                             }
                             eric_ShowMsgBox(tmpRes, tmpPin, Resource.WelcomeWorkItem_DoUpdate_TM_DÜ_Rechnungswesen, 16);
                             message = tmpPin;
-                            lFehlerStruktur.kode = -2;
                         }
+                        lFehlerStruktur.kode = -2;
                     }
                     else
                     {
@@ -177,8 +177,9 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                             lFehlerKode = lFehlerStruktur.kode;
                             // A structure code of -2 is the local marker for a cancelled PIN
                             // dialog, so the reported code is taken from the certificate result
-                            // instead; the same holds when only tmpRes is nonzero.
-                            if (lFehlerStruktur.kode == -2)
+                            // instead where that gave one (else -2 stays); the same holds when
+                            // only tmpRes is nonzero.
+                            if (lFehlerStruktur.kode == -2 && tmpRes != 0)
                             {
                                 lFehlerKode = (int)tmpRes;
                             }
