@@ -292,14 +292,20 @@ namespace Torderel.Irw.Kernel.SimpleDirectStart {
 
     internal bool InvokeServerClosed(System.EventArgs e) {
       bool result = false;
+      IDvDiStrtServer closedServer = this.serverObject;
       System.EventHandler<System.EventArgs> handler = this.ServerClosed;
       if (handler != null) {
         handler(this, e);
         result = true;
       }
       // Disconnecting runs asynchronously, so the COM callback that raised the event returns
-      // before its server is released.
-      AsyncDisconnectCaller caller = new AsyncDisconnectCaller(DisconnectServer);
+      // before its server is released; a server that a handler or the caller connected in the
+      // meantime is not the one that closed and stays connected.
+      AsyncDisconnectCaller caller = new AsyncDisconnectCaller(() => {
+        if (this.serverObject == closedServer) {
+          DisconnectServer();
+        }
+      });
       caller.BeginInvoke(null, null);
       return result;
     }
