@@ -167,6 +167,32 @@ namespace Irw.Tests
         }
 
         [Fact]
+        public void AKeyRemovedFromTheReportArchiveStaysRemovedAfterSave()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "IrwArchiv" + Guid.NewGuid().ToString("N") + ".rbin");
+            try
+            {
+                var archiv = new PersistDictionary();
+                archiv.Open(file);
+                archiv.Add("Rechnung.xml", new MemoryStream(new byte[] { 1, 2, 3 }));
+                archiv.Add("Mahnung.xml", new MemoryStream(new byte[] { 4, 5 }));
+                archiv.Save();
+
+                Assert.True(archiv.Remove("Mahnung.xml"));
+                archiv.Save();
+
+                var read = new PersistDictionary();
+                read.Open(file);
+                Assert.Equal(new[] { "Rechnung.xml" }, read.Keys.ToArray());
+                Assert.Equal(new[] { "Rechnung.xml" }, archiv.Keys.ToArray());
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
         public void ACopiedJobLeavesTheOriginalsNodeWithTheOriginalsVariables()
         {
             XmlDocumentEx report = new XmlDocumentEx((IReportServer)null, (IVariablen)null);

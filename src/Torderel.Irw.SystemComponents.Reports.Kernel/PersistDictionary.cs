@@ -65,6 +65,8 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
         }
 
         Dictionary<string, Header> m_Base;
+        // Set by Remove, so the next Save rewrites the file without the removed entries.
+        private bool m_Removed;
         
         public PersistDictionary()
         {
@@ -223,9 +225,9 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
 
         public void Save()
         {
-            // The file is rewritten only when some entry was added or changed since the last Open;
-            // otherwise the dictionary is only reloaded.
-            if (LoadAllEntries())
+            // The file is rewritten only when some entry was added, changed or removed since the
+            // last Open; otherwise the dictionary is only reloaded.
+            if (LoadAllEntries() || m_Removed)
             {
                 using (FileStream filestream = new FileStream(this.m_File, FileMode.OpenOrCreate,
                     FileAccess.ReadWrite, FileShare.ReadWrite))
@@ -234,6 +236,7 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
                     filestream.SetLength(0);
                     Save(filestream);
                 }
+                m_Removed = false;
             }
             // Reloading rebuilds headers from the new file, so Version becomes 0 and SaveData is
             // cleared for all entries.
@@ -382,7 +385,9 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
 
         public bool Remove(string key)
         {
-            return m_Base.Remove(key);
+            bool removed = m_Base.Remove(key);
+            m_Removed |= removed;
+            return removed;
         }
 
         public bool TryGetValue(string key, out Header value)
@@ -442,7 +447,9 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
 
         public bool Remove(KeyValuePair<string, Header> item)
         {
-            return ((ICollection<KeyValuePair<string, Header>>)m_Base).Remove(item);
+            bool removed = ((ICollection<KeyValuePair<string, Header>>)m_Base).Remove(item);
+            m_Removed |= removed;
+            return removed;
         }
 
         public IEnumerator<KeyValuePair<string, Header>> GetEnumerator()
