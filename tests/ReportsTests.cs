@@ -193,6 +193,29 @@ namespace Irw.Tests
         }
 
         [Fact]
+        public void LabelsLayoutListsTheCategoriesAndShowsTheChosenOnesView()
+        {
+            var options = new XmlDocument();
+            options.LoadXml("<Options><Option Name=\"Titel\" Categorie=\"/Report/Layout\" /><Option Name=\"Kopien\" Categorie=\"/Report/Druck\" /></Options>");
+            using (var form = new System.Windows.Forms.Form())
+            {
+                var workspace = new Torderel.Irw.SystemComponents.Reports.Presentation.GroupWorkspace { Group = GroupType.Labels, WorkItem = new Torderel.Irw.Kernel.WorkItemBase() };
+                form.Controls.Add(workspace);
+                form.Show();
+                workspace.AddElements(options.CreateNavigator().Select("/Options/Option"), "/Report", null);
+                workspace.Show();
+
+                var split = workspace.Controls.OfType<System.Windows.Forms.SplitContainer>().Single();
+                var tree = split.Panel1.Controls.OfType<System.Windows.Forms.TreeView>().Single();
+                Assert.Equal(new[] { "Layout", "Druck" }, tree.Nodes.Cast<System.Windows.Forms.TreeNode>().Select(n => n.Text));
+
+                tree.SelectedNode = tree.Nodes[1];
+                var view = split.Panel2.Controls.OfType<Torderel.Irw.SystemComponents.Reports.Presentation.XmlPropertyView>().Single();
+                Assert.Equal("/Report/Druck", view.ParentCategory);
+            }
+        }
+
+        [Fact]
         public void ACopiedJobLeavesTheOriginalsNodeWithTheOriginalsVariables()
         {
             XmlDocumentEx report = new XmlDocumentEx((IReportServer)null, (IVariablen)null);

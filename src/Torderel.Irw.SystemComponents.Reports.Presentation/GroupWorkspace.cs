@@ -1005,8 +1005,9 @@ namespace Torderel.Irw.SystemComponents.Reports.Presentation
         }
 
         /// <summary>
-        /// Fills m_GroupControl according to m_GroupType. CollapsiblePanel and Labels first add
-        /// link labels, then switch the type to Browser and recurse once. The recursive call builds
+        /// Fills m_GroupControl according to m_GroupType. Labels lists the categories as nodes of
+        /// the tree, whose selection shows the view in Panel2. CollapsiblePanel first adds link
+        /// labels, then switches the type to Browser and recurses once. The recursive call builds
         /// the collapsible panels inside the same SuspendLayout/ResumeLayout pair.
         /// </summary>
         private void CreateControls()
@@ -1190,8 +1191,14 @@ namespace Torderel.Irw.SystemComponents.Reports.Presentation
                             m_TabControl.SelectedIndex = 0;
                         break;
 
-                    case GroupType.CollapsiblePanel:
                     case GroupType.Labels:
+                        foreach (var item in m_XmlControlDictionary)
+                        {
+                            m_TreeView.Nodes.Add(new TreeNode(item.Value.Text) { Tag = item.Value });
+                        }
+                        break;
+
+                    case GroupType.CollapsiblePanel:
                         System.Windows.Forms.Control[] parents = new System.Windows.Forms.Control[m_XmlControlDictionary.Count];
                         int j = 0;
                         foreach (var item in m_XmlControlDictionary)
