@@ -44,6 +44,33 @@ namespace Irw.Tests
         }
 
         /// <summary>
+        /// The child lists the grid reads on every binding are let go with the binding: the document does not keep them.
+        /// </summary>
+        [Fact]
+        public void ChildListsTheGridDropsAreNotKeptByTheDocument()
+        {
+            var doc = new XmlDocumentEx(null);
+            doc.LoadXml("<Reports Name=\"IrwAll\"><Reports Name=\"Fibu\"><Report Name=\"Rechnungsausgang\" GUID=\"a\"/></Reports></Reports>");
+            var root = new XMLReportsList(doc.CreateNavigator().Select("/Reports"));
+
+            WeakReference[] childLists = ReadChildLists(root, 50);
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            GC.Collect();
+
+            Assert.True(childLists.Count(r => r.IsAlive) < childLists.Length / 2, childLists.Count(r => r.IsAlive) + " of " + childLists.Length + " alive");
+            GC.KeepAlive(doc);
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static WeakReference[] ReadChildLists(XMLReportsList root, int count)
+        {
+            // As the grid reads them on each binding: the root's Childs column, per row.
+            var childs = root.GetItemProperties(null).Find("Childs", false);
+            return Enumerable.Range(0, count).Select(i => new WeakReference(childs.GetValue(root[0]))).ToArray();
+        }
+
+        /// <summary>
         /// The report list changed in the archive (as Edit-XML's save does) shows on the page, not the list it showed before.
         /// </summary>
         [Fact]

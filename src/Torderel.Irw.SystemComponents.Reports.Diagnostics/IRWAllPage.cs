@@ -468,6 +468,8 @@ namespace Torderel.Irw.SystemComponents.Reports.Diagnostics
 	{
 		private List<XPathNavigator> m_List;
 		private bool m_ReadOnly = false;
+		private XmlDocumentEx m_Doc;
+		private ListChangedEventHandler m_ListChanged;
 
 		private PropertyDescriptorCollection CreatePropertyDescriptorCollection(XPathNavigator navi)
 		{
@@ -503,10 +505,9 @@ namespace Torderel.Irw.SystemComponents.Reports.Diagnostics
 			{
 				if (i == 0)
 				{
-					// One document handler per list, taken from the first node; every node is
-					// assumed to be in that document.
-					XmlDocumentEx doc = (iter.Current as XPathNavigatorEx).DocEx;
-					doc.NodeChanged += new XmlNodeChangedEventHandler(doc_NodeChanged);
+					// One document per list, taken from the first node; every node is assumed to
+					// be in that document.
+					m_Doc = (iter.Current as XPathNavigatorEx).DocEx;
 				}
 				m_List.Add(iter.Current.Clone());
 				i++;
@@ -523,8 +524,8 @@ namespace Torderel.Irw.SystemComponents.Reports.Diagnostics
 		{
 			// Runs once per batch of changes and then unhooks itself.
 			System.Windows.Forms.Application.Idle -= new EventHandler(Application_Idle);
-			if (ListChanged != null)
-			{ ListChanged(this, new ListChangedEventArgs(ListChangedType.PropertyDescriptorChanged, 0)); }
+			if (m_ListChanged != null)
+			{ m_ListChanged(this, new ListChangedEventArgs(ListChangedType.PropertyDescriptorChanged, 0)); }
 		}
 
 		#region ITypedList Members
@@ -589,7 +590,25 @@ namespace Torderel.Irw.SystemComponents.Reports.Diagnostics
 			get { throw new NotImplementedException("The method or operation is not implemented."); }
 		}
 
-		public event ListChangedEventHandler ListChanged;
+		/// <summary>
+		/// The list listens to its document only while someone listens to the list, so the
+		/// document does not keep the child lists alive that the grid reads and drops again.
+		/// </summary>
+		public event ListChangedEventHandler ListChanged
+		{
+			add
+			{
+				if (m_ListChanged == null && m_Doc != null)
+				{ m_Doc.NodeChanged += new XmlNodeChangedEventHandler(doc_NodeChanged); }
+				m_ListChanged += value;
+			}
+			remove
+			{
+				m_ListChanged -= value;
+				if (m_ListChanged == null && m_Doc != null)
+				{ m_Doc.NodeChanged -= new XmlNodeChangedEventHandler(doc_NodeChanged); }
+			}
+		}
 
 		public void RemoveIndex(PropertyDescriptor property)
 		{
