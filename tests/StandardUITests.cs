@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Xml;
 using System.Windows.Forms;
 using System.Xml.Serialization;
@@ -301,6 +302,31 @@ namespace Irw.Tests
             manager.RemoveHost(host, workItem);
             Assert.Empty(manager.Hosts);
             Assert.Null(workItem.Workspaces.Get("Wait"));
+        }
+
+        /// <summary>
+        /// An expanded group of the context link explorer shows its presentation's text as its caption, also in a
+        /// second panel of the group, whose presentation the first panel has already made.
+        /// </summary>
+        [Fact]
+        public void ExpandedLinkGroupShowsThePresentationTextInEveryPanel()
+        {
+            var workItem = new UIWorkItem();
+            var presentations = new PresentationManager();
+            IContextLinkGroup group = new ContextLinkManager().AddLinkGroup("Kunde", ContextLinkGroupStyle.Expanded, "Kunde.Aufgaben", null);
+            Assembly program = typeof(ContextLinkManager).Assembly;
+            Type panelType = program.GetType("Torderel.Irw.SystemComponents.StandardUI.Presentation.CollapsableContextLinkGroupPanel", true);
+            Func<Control> panel = () => (Control)Activator.CreateInstance(panelType, group, workItem, null, null,
+                Activator.CreateInstance(program.GetType("Torderel.Irw.SystemComponents.StandardUI.Presentation.ActionItemsRemover", true)),
+                presentations, new Torderel.Framework.PresentationModel.Skinning.SkinningManager());
+
+            using (Control first = panel())
+            using (Control second = panel())
+            {
+                FieldInfo caption = panelType.GetField("extendedCollapsiblePanel1", BindingFlags.Instance | BindingFlags.NonPublic);
+                Assert.Equal("Kunde.Aufgaben", ((Torderel.Framework.Windows.Controls.ExtendedCollapsiblePanel)caption.GetValue(first)).Caption);
+                Assert.Equal("Kunde.Aufgaben", ((Torderel.Framework.Windows.Controls.ExtendedCollapsiblePanel)caption.GetValue(second)).Caption);
+            }
         }
 
         [Fact]

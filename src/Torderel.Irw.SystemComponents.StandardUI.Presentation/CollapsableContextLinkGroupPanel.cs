@@ -157,8 +157,8 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
             {
                 var presentation = presentationManager.GetPresentation(ContextLinkGroup.PresentationKey, WorkItem);
 
-                // The caption is bound only in the branch that creates the presentation. A
-                // presentation that already exists is not bound here.
+                // A missing presentation is created first; the caption is bound to the new one
+                // and to one that already exists alike.
                 if (presentation == null)
                 {
                     //add presentation if needed
@@ -171,11 +171,11 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
                     //ensure that the text has an start value (= the key)
                     if (string.IsNullOrEmpty(presentation.Text))
                         presentation.Text = ContextLinkGroup.PresentationKey;
-
-                    // Binds the caption to the presentation text, which the earlier steps have
-                    // given a value, so the caption never starts blank.
-                    presentation.AddNewPresentationBinding(extendedCollapsiblePanel1, "Caption", "Text");
                 }
+
+                // Binds the caption to the presentation text; a new presentation has been given
+                // a value above, so its caption never starts blank.
+                presentation.AddNewPresentationBinding(extendedCollapsiblePanel1, "Caption", "Text");
             }
             else if (!string.IsNullOrEmpty(ContextLinkGroup.ActionKey))
             {
@@ -193,9 +193,9 @@ namespace Torderel.Irw.SystemComponents.StandardUI.Presentation
                     //ensure that the text has an start value (= the actionkey)
                     if (string.IsNullOrEmpty(action.Text))
                         action.Text = ContextLinkGroup.ActionKey;
-
-                    action.AddNewPresentationBinding(extendedCollapsiblePanel1, "Caption", "Text");
                 }
+
+                action.AddNewPresentationBinding(extendedCollapsiblePanel1, "Caption", "Text");
             }
         }
 
