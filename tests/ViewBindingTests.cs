@@ -35,6 +35,11 @@ namespace Irw.Tests
             }
         }
 
+        [Torderel.Framework.PresentationModel.SmartParts.SmartPart]
+        private sealed class BookingView : UserControlBase
+        {
+        }
+
         private static ExtendedGrid BoundGrid()
         {
             var table = new DataTable("Kunden");
@@ -87,6 +92,27 @@ namespace Irw.Tests
                 new NameSearchProvider(grid).SimpleSearch("bonn", new[] { "Ort" });
                 Assert.Equal(new[] { true, false, true }, Hidden(grid));
                 Assert.Equal(1, ultraGrid.CurrentCell.RowIndex);
+            }
+        }
+
+        /// <summary>
+        /// A smart part's updates of its use case actions stay suspended through nested suspensions until their last
+        /// resume, and the next suspension holds again.
+        /// </summary>
+        [Fact]
+        public void NestedSuspensionOfUseCaseActionsEndsWithItsLastResume()
+        {
+            using (var view = new BookingView())
+            {
+                view.SuspendUpdateUseCaseActions();
+                view.SuspendUpdateUseCaseActions();
+                view.ResumeUpdateUseCaseActions(false);
+                Assert.True(view.IsSuspendUseCaseActionsActive());
+                view.ResumeUpdateUseCaseActions(false);
+                Assert.False(view.IsSuspendUseCaseActionsActive());
+
+                view.SuspendUpdateUseCaseActions();
+                Assert.True(view.IsSuspendUseCaseActionsActive());
             }
         }
 

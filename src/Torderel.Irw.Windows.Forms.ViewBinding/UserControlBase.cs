@@ -2404,12 +2404,13 @@ namespace Torderel.Irw.Windows.Forms.ViewBinding
             }
             if (Equals(topLevelSmartPartUpdateUseCaseActions))
             {
-                // Suspension is switched on only when the counter is at zero.
+                // Suspension is switched on only when the counter is at zero; every call counts, so
+                // nested calls end it only with their last resume.
                 if (refCounterSuspendCaseActions == 0)
                 {
                     isSuspendUseCaseActionsActive = true;
-                    refCounterSuspendCaseActions++;
                 }
+                refCounterSuspendCaseActions++;
             }
             else
             {
