@@ -225,6 +225,41 @@ namespace Irw.Tests
         }
 
         /// <summary>
+        /// The control explorer's highlight of a control that has no form yet shows nothing; highlighted again once the
+        /// control stands on a shown form, its overlay is shown.
+        /// </summary>
+        [Fact]
+        public void HighlightOfAControlShowsItsOverlayOnceTheControlHasAForm()
+        {
+            Type type = typeof(DiagnosticsSettings).Assembly.GetType("Torderel.Irw.SystemComponents.AppFrame.Diagnostics.ControlExplorerHighlightForm", true);
+            Func<Control, Form> highlight = control =>
+            {
+                var overlay = (Form)Activator.CreateInstance(type, control);
+                type.GetProperty("FadeAway").SetValue(overlay, false, null);
+                type.GetMethod("StartHighlighting").Invoke(overlay, null);
+                return overlay;
+            };
+
+            using (var form = new Form { Name = "Kundenstamm" })
+            using (var button = new Button { Name = "buttonSpeichern" })
+            using (Form early = highlight(button))
+            {
+                Assert.False(early.Visible);
+                form.Controls.Add(button);
+                form.Show();
+                Form overlay = highlight(button);
+                try
+                {
+                    Assert.True(overlay.Visible);
+                }
+                finally
+                {
+                    overlay.Close();
+                }
+            }
+        }
+
+        /// <summary>
         /// A grid's standard context menu: a multi-select grid offers the selected-rows and all-rows entries and "select
         /// all", a single-select grid the current-row entries.
         /// </summary>

@@ -123,11 +123,11 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Diagnostics
 						parentForm.Activate();
 						parentForm.LocationChanged += this.OnParentFormLocationChanged;
 					}
-				}
 
-				// The control is registered even when it has no form, so a later call reuses this
-				// unshown instance.
-				HighlightDictionary.Add(this.highlightControl, this);
+					// Only a shown overlay is registered, so a control without a form gets a new
+					// overlay once it has one.
+					HighlightDictionary.Add(this.highlightControl, this);
+				}
 			}
 		}
 
