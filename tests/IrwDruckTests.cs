@@ -331,6 +331,62 @@ namespace Irw.Tests
         }
 
         [Fact]
+        public void BorderWidthsShownAsOneTextAndSetBackStayOnTheirBorders()
+        {
+            // The designer's property grid shows the widths of a text box's borders as one text (Rahmenbreite) and
+            // sets them from it; the general border has none, the left and right ones have theirs.
+            Report report = Load(Rdl2008.Replace("<Top>", "<Style><LeftBorder><Width>1pt</Width></LeftBorder><RightBorder><Width>2pt</Width></RightBorder></Style><Top>"));
+            var textbox = (Textbox)report.Body.ReportItems.Single();
+            // The group's value is a clone of its template for the text box's style, as its descriptor makes it.
+            Type descriptorType = typeof(Torderel.Irw.SystemComponents.IrwDruck.Presentation.Designer.PropertyDesigner.ReportTypeDescriptor);
+            object template = descriptorType.GetField("g_ReportRahmenbreiteProp", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
+            Style style = textbox.GetProperty<Style>("Style");
+            object value = Activator.CreateInstance(descriptorType, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic, null, new object[] { template, style }, null);
+            var converter = ((System.ComponentModel.ICustomTypeDescriptor)value).GetConverter();
+
+            string text = converter.ConvertToString(value);
+            converter.ConvertFrom(new Torderel.Framework.Dataelements.DataelementValueTypeDescriptorContext(null, value, null), null, text);
+
+            Assert.Null(style.GetProperties(new[] { "Border", "Width" }));
+            Assert.Equal("1pt", ((ReportBase)style.GetProperties(new[] { "LeftBorder", "Width" })).XEle.Value);
+            Assert.Equal("2pt", ((ReportBase)style.GetProperties(new[] { "RightBorder", "Width" })).XEle.Value);
+        }
+
+        [Fact]
+        public void TheFontFromATextBoxsContextMenuIsSetOnTheWholeText()
+        {
+            // The designer's context menu of a text box (ReportItemAdornerContextMenuText), item Schriftart..., on a
+            // text of two runs, the first in 10pt Arial; the font dialog is confirmed as it opens.
+            Report report = Load(Rdl2008.Replace("</Value></TextRun>",
+                "</Value><Style><FontFamily>Arial</FontFamily><FontSize>10pt</FontSize></Style></TextRun><TextRun><Value> und Kollegen</Value></TextRun>"));
+            var textbox = (Textbox)report.Body.ReportItems.Single();
+            using (var view = new Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer.DesignView { Report = report })
+            {
+                Type menuType = view.GetType().Assembly.GetType("Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer.ReportItemAdornerContextMenuText");
+                object menu = Activator.CreateInstance(menuType, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic, null, new object[] { view, textbox }, null);
+                EventHandler confirm = (s, e) =>
+                {
+                    foreach (System.Windows.Forms.Form dialog in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().Where(f => f.Modal).ToList())
+                    {
+                        dialog.AcceptButton?.PerformClick();
+                    }
+                };
+                System.Windows.Forms.Application.Idle += confirm;
+                try
+                {
+                    menuType.GetMethod("cm_ItemClicked", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                        .Invoke(menu, new object[] { null, new System.Windows.Forms.ToolStripItemClickedEventArgs(new System.Windows.Forms.ToolStripMenuItem("Schriftart...")) });
+                }
+                finally
+                {
+                    System.Windows.Forms.Application.Idle -= confirm;
+                }
+
+                Assert.All(textbox.Descendants<TextRun>(), run => Assert.Equal("10pt", run.Style.GetProperty("FontSize")));
+            }
+        }
+
+        [Fact]
         public void TheTextEditorKeepsTheTextboxWhenItIsParsedAndJoinsTwoParagraphsWhenTheParagraphEndIsDeleted()
         {
             // The designer's text editor parses an RDL textbox on every repaint; the textbox stays as it is.

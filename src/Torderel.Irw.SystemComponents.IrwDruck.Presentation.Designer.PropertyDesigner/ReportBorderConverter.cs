@@ -64,9 +64,9 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Presentation.Designer.PropertyD
         return base.ConvertFrom(context, culture, value);
       }
 
-      // Spaces, commas and semicolons all split, and empty parts are dropped, so "1pt;;2pt" gives
-      // two values.
-      string[] lines = strValue.Split(new char[] { ' ', ',', ';' }, StringSplitOptions.RemoveEmptyEntries);
+      // Semicolons split the positions, and spaces and commas split inside them; an empty position
+      // is kept, so "1pt;;2pt" gives Border, an unchanged LeftBorder and RightBorder.
+      string[] lines = strValue.Split(';').SelectMany(p => p.Trim(' ', ',').Length == 0 ? new[] { "" } : p.Split(new char[] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries)).ToArray();
 
       ReportTypeDescriptor d = context.Instance as ReportTypeDescriptor;
       if (d != null)
@@ -82,7 +82,8 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Presentation.Designer.PropertyD
           // 2pt" sets only Border and LeftBorder.
           for (int i = 0; i < Math.Min(Names.Length, lines.Length); i++)
           {
-            newSty.SetCreateProperties(new String[] { Names[i], PropertyName }, lines[i]);
+            if (lines[i].Length > 0)
+              newSty.SetCreateProperties(new String[] { Names[i], PropertyName }, lines[i]);
           }
           return newSty;
         }
@@ -107,19 +108,18 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Presentation.Designer.PropertyD
             foreach (string border in Names)
             {
               ReportBase n = sty.GetProperties(new String[] { border, PropertyName }) as ReportBase;
-              // Borders without the attribute are skipped, so later values move forward and the
-              // text cannot be mapped back by position.
+              // A border without the attribute keeps its position empty, so the text maps back by
+              // position.
               if (n != null)
               {
                 if (bWidth)
                   sb.Append( new RDLSize(n.XEle.Value).ToString( RDLSize.UnitType.point));
                 else
                   sb.Append((new PGRDLColorConverter()).ConvertToString(n.XEle.Value));
-                
-                sb.Append(";");
               }
+              sb.Append(";");
             }
-            // The trailing separator is trimmed, giving e.g. "1pt;2pt".
+            // Trailing separators are trimmed, giving e.g. ";1pt;2pt".
             return sb.ToString().TrimEnd(new char[] { ' ', ',', ';' });
           }
         }

@@ -109,15 +109,30 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Designer
 
 
     /// <summary>
-    /// Whichever item is clicked, the style of the run found at index 1 is cloned, its font size
-    /// doubled, and the result applied from 1 to 2.
+    /// Cut, copy and paste act on the view's selection, as its keys do. For the font, the style of
+    /// the first run is cloned, set to the font chosen in the font dialog, and applied to the
+    /// whole text.
     /// </summary>
     void cm_ItemClicked(object sender, ToolStripItemClickedEventArgs e)
     {
+        switch (e.ClickedItem.Text)
+        {
+            case "Ausschneiden": if (m_View.CanDelete) { m_View.Copy(); m_View.Delete(); } return;
+            case "Kopieren": if (m_View.CanCopy) { m_View.Copy(); } return;
+            case "Einfügen": if (m_View.CanPaste) { m_View.Paste(); } return;
+        }
         int idx;
-        Style sty = (Style)m_Textbox.Find(1, out idx).Style.Clone();
-        sty.FontSize *= 2;
-        m_Textbox.SetNewStyle(1, 2, sty);
+        TextRun run = m_Textbox.Find(0, out idx);
+        if (run == null)
+            return;
+        Style sty = (Style)run.GetStyle().Clone();
+        using (FontDialog dlg = new FontDialog { Font = sty.CreateFont() })
+        {
+            if (dlg.ShowDialog(m_View) != DialogResult.OK)
+                return;
+            RDLStyleFontConverter.ModifyStyle(sty, dlg.Font);
+        }
+        m_Textbox.SetNewStyle(0, m_Textbox.CharCount, sty);
     }
 
     #endregion
