@@ -381,6 +381,49 @@ namespace Irw.Tests
         }
 
         [Fact]
+        public void ACrystalFieldWithoutAValueIsHandedOverEmpty()
+        {
+            // The Crystal engine's flex report (CrystalDynamisch) binds each column through this descriptor; here an
+            // invoice's logo (bytes, which the converter neither lists nor converts to) that has none.
+            var logo = System.ComponentModel.TypeDescriptor.GetProperties(typeof(Rechnung))["Logo"];
+            var field = new Torderel.Irw.SystemComponents.Reports.Engines.Crystal.CrystalPropertyDescriptor("Logo", "Logo_Bild", logo);
+
+            Assert.Null(field.GetValue(new Rechnung()));
+        }
+
+        /// <summary>An invoice of a list that a Crystal report shows.</summary>
+        public sealed class Rechnung
+        {
+            public byte[] Logo { get; set; }
+        }
+
+        [Fact]
+        public void LeavingAReportsTextFieldRaisesItsLeaveEvent()
+        {
+            // A report's properties window builds a field of ControlType TextEx (UIElementCreator); the focus moves on
+            // to the next field.
+            var field = new Torderel.Irw.SystemComponents.Reports.Presentation.TextEx(null);
+            var next = new System.Windows.Forms.TextBox { Top = 40 };
+            using (var form = new System.Windows.Forms.Form())
+            {
+                form.Controls.Add(field);
+                form.Controls.Add(next);
+                bool left = false;
+                field.Leave += (s, e) => left = true;
+                form.Show();
+                field.Focus();
+                next.Focus();
+
+                DateTime end = DateTime.Now.AddSeconds(20);
+                while (!left && DateTime.Now < end)
+                {
+                    System.Windows.Forms.Application.DoEvents();
+                }
+                Assert.True(left);
+            }
+        }
+
+        [Fact]
         public void PrintHostExportsTheCrystalListAsTextThroughThePrintHelperAndStopsAtAMissingReport()
         {
             // From examples/PrintHost's start: the reports' print helper runs the Crystal engine on the report

@@ -85,10 +85,10 @@ namespace Torderel.Irw.SystemComponents.Reports.Engines.Crystal
 			{
 				retValue = m_PropDesc.Converter.ConvertTo( ctx , System.Globalization.CultureInfo.InvariantCulture , retValue , type );
 			}
-			else
+			else if( retValue != null )
 			{
 				// Fallback tries converting to the runtime type of the value itself; a null value
-				// throws here.
+				// passes through unchanged.
 				type = retValue.GetType();
 				if( m_PropDesc.Converter.CanConvertTo( ctx , type ) )
 				{

@@ -217,11 +217,12 @@ namespace Torderel.Irw.SystemComponents.Reports.Presentation
 
 		#region Event-Verlinkung für IUIElement.ValueChanged
 		/// <summary>
-		/// Every focus loss reports a change, even when the text is unchanged; base.OnLeave is not
-		/// called, so the base Leave handling is skipped.
+		/// Every focus loss reports a change, even when the text is unchanged, after the base Leave
+		/// handling.
 		/// </summary>
 		protected override void OnLeave(EventArgs e)
 		{
+			base.OnLeave(e);
 			if (ValueChange!=null)
 				ValueChange(this, EventArgs.Empty);
 		}
