@@ -8,9 +8,18 @@ using Xunit;
 namespace Irw.Tests
 {
     /// <summary>
+    /// Runs alone: the window is read from the process's standard output, which the other tests' libgdiplus writes to.
+    /// </summary>
+    [CollectionDefinition("ExplCom", DisableParallelization = true)]
+    public class ExplComCollection
+    {
+    }
+
+    /// <summary>
     /// The ExplCom wrapper over the native explorer window library, run through the library's stand-in
     /// (stubs/ExplCom, built by gcc and copied as libLExplorDRAVARA.so beside RWTelemodulPro.exe).
     /// </summary>
+    [Collection("ExplCom")]
     public class ExplComTests
     {
         [DllImport("libc")]
@@ -18,6 +27,9 @@ namespace Irw.Tests
 
         [DllImport("libc")]
         private static extern int dup2(int fd, int fd2);
+
+        [DllImport("libc")]
+        private static extern int fflush(IntPtr stream);
 
         /// <summary>
         /// The workspace keeps copies of the caller's tree elements; shown, the window asks the tree
@@ -63,6 +75,7 @@ namespace Irw.Tests
             Assert.Equal(0, ExplComFu.ConnectElemsToTreeFromFLL(fixLenList, workspace, ExplComFu.GetPointerToTreeElemFromTreeElemIndexInWorkspace(workspace, 0)));
 
             string window = Path.GetTempFileName();
+            fflush(IntPtr.Zero);
             int stdout = dup(1);
             using (FileStream file = new FileStream(window, FileMode.Create))
             {
