@@ -343,10 +343,10 @@ namespace Torderel.Irw.SystemComponents.Data.DataAccess
         {
             SqlCommand cmd = CreateCommand(spname, CommandType.StoredProcedure);
             CreateParameter(cmd, arg);
-            // The continuation is not restricted to success: if the read fails the returned task
-            // still completes with the partly filled target, and the failure is lost. If
-            // cancellationToken fires first, the task is cancelled instead.
-            return this.ReadDataAsync(dbInfo, target, cmd, cancellationToken).ContinueWith(_ => target, cancellationToken);
+            // A failed read is rethrown, so the returned task faults with the read's error instead
+            // of completing with the partly filled target. If cancellationToken fires first, the
+            // task is cancelled instead.
+            return this.ReadDataAsync(dbInfo, target, cmd, cancellationToken).ContinueWith(t => { t.GetAwaiter().GetResult(); return target; }, cancellationToken);
         }
 
         public Task ReadDataAsync(IDatabaseInfo dbInfo, DataTable target, SqlCommand cmd, CancellationToken cancellationToken)
