@@ -173,6 +173,19 @@ namespace Irw.Tests
             Assert.Contains("/Daten/fehlt): False", output);
         }
 
+        /// <summary>
+        /// A value shown by the raw format apart from the null value is shown as itself, not as the null text: 0.3 with the
+        /// null value 0 and two decimals is "0.30"; a value that shows as the null value gets the null text.
+        /// </summary>
+        [Fact]
+        public void AValueTheRawFormatShowsApartFromTheNullValueIsNotShownAsTheNullText()
+        {
+            var converter = new KrwValueConverter(null, "{0:0.00}", null) { NullValue = 0, NullText = "-", Culture = CultureInfo.InvariantCulture };
+
+            Assert.Equal("0.30", converter.ConvertTo(null, CultureInfo.InvariantCulture, 0.3, typeof(string)));
+            Assert.Equal("-", converter.ConvertTo(null, CultureInfo.InvariantCulture, 0.0, typeof(string)));
+        }
+
         /// <summary>A client of the accounting program (consultant 34) with the fiscal year 2026 and three cases (80.00, 250.50, 1300.00).</summary>
         private static void Mandant(int mdtId, int mandant)
         {

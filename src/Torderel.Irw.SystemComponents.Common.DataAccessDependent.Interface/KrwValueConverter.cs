@@ -223,10 +223,12 @@ namespace Torderel.Irw.SystemComponents.Common.DataAccessDependent.Interface
 					// the same are shown as null text; with format "#0", 0.4 and 0 both give "0".
 					if (this.nullValue != null && IsNumericType(this.nullValue.GetType()) && IsNumericType(value.GetType()))
 					{
-						// When no format string is set, "#0" is used, which rounds to a whole
-						// number.
-						string v1 = string.Format(CultureInfo.InvariantCulture, "{0:" + (this.FormatString ?? "#0") + "}", value);
-						string v2 = string.Format(CultureInfo.InvariantCulture, "{0:" + (this.FormatString ?? "#0") + "}", nullValue);
+						// The format the value is shown in is used: the raw format string when one is
+						// set, else the format string. When neither is set, "#0" is used, which rounds
+						// to a whole number.
+						string format = string.IsNullOrEmpty(this.rawFormatString) ? "{0:" + (this.FormatString ?? "#0") + "}" : this.rawFormatString;
+						string v1 = string.Format(CultureInfo.InvariantCulture, format, value);
+						string v2 = string.Format(CultureInfo.InvariantCulture, format, nullValue);
 
 						if (v1 == v2)
 						{
