@@ -447,6 +447,66 @@ namespace Irw.Tests
         }
 
         [Fact]
+        public void TheSecondCellOfAVerticalMergeFindsTheCellThatStartsIt()
+        {
+            // The converter's table helpers (AsposeExtension) on a column of two cells merged vertically, laid out at one offset.
+            Type extension = typeof(DocConverter).Assembly.GetType("Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter.AsposeExtension");
+            Type entity = typeof(DocConverter).Assembly.GetType("Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter.TorderelEntity");
+            var layout = (System.Collections.IDictionary)Activator.CreateInstance(typeof(System.Collections.Generic.Dictionary<,>).MakeGenericType(typeof(Aspose.Words.Node), entity));
+            var doc = new Aspose.Words.Document();
+            var table = new Aspose.Words.Tables.Table(doc);
+            Aspose.Words.Tables.Cell[] cells = new[] { Aspose.Words.Tables.CellMerge.First, Aspose.Words.Tables.CellMerge.Previous }.Select(merge =>
+            {
+                var row = new Aspose.Words.Tables.Row(doc);
+                var cell = new Aspose.Words.Tables.Cell(doc);
+                cell.CellFormat.VerticalMerge = merge;
+                row.AppendChild(cell);
+                table.AppendChild(row);
+                layout[row] = Activator.CreateInstance(entity, true);
+                layout[cell] = Activator.CreateInstance(entity, true);
+                return cell;
+            }).ToArray();
+
+            Assert.Same(cells[0], extension.GetMethod("CellOver").Invoke(null, new object[] { cells[1], layout }));
+        }
+
+        [Fact]
+        public void AColourHeldAsAnExpressionKeepsItWhenShownAndSerialized()
+        {
+            // The designer shows an RDL colour through its type converter and serializes it through the InstanceDescriptor.
+            var color = new RDLColor("=Fields!Farbe.Value");
+            System.ComponentModel.TypeConverter converter = System.ComponentModel.TypeDescriptor.GetConverter(color);
+
+            Assert.Equal("=Fields!Farbe.Value", converter.ConvertToString(color));
+            var descriptor = (System.ComponentModel.Design.Serialization.InstanceDescriptor)converter.ConvertTo(color, typeof(System.ComponentModel.Design.Serialization.InstanceDescriptor));
+            Assert.Equal(color, descriptor.Invoke());
+        }
+
+        [Fact]
+        public void ATableRowSetLowerThanItsContentShrinks()
+        {
+            Tablix table = TablixCreator.CreateTable(Load(Rdl2008).DataSets.Single());
+            table.Prepare(true);
+
+            table.SetRowHeight(1, 3);
+
+            Assert.Equal(new[] { 6f, 3f }, table.GetRowHeights().Select(h => (float)Math.Round(h, 2)));
+        }
+
+        [Fact]
+        public void ATextBlocksLanguageIsNotSetEmpty()
+        {
+            // The block (RdlBaustein) as its service reads it: the language its master data is shown in.
+            Type type = typeof(Torderel.Irw.SystemComponents.IrwDruck.Interface.RdlBaustein);
+            var baustein = (Torderel.Irw.SystemComponents.IrwDruck.Interface.RdlBaustein)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(type);
+            type.GetField("mbIsValid", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(baustein, true);
+            baustein.AutoSprachId = "de-DE";
+
+            Assert.ThrowsAny<ArgumentException>(() => baustein.AutoSprachId = "");
+            Assert.Equal("de-DE", baustein.AutoSprachId);
+        }
+
+        [Fact]
         public void PrintHostExportsTheInvoiceAsPdfThroughThePrintHelperAndIrwDrucksPrintWorkItem()
         {
             // From examples/PrintHost's start: the report Druck/Rechnung, whose RDL engine (IrwDruckWorkItem)

@@ -985,8 +985,11 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Interface
         {
             try
             {         // wenn es das Format kann, ist es in Ordnung
-                // Only the success of the lookup matters. An unknown or empty name makes
-                // GetCultureInfo throw, and that exception is logged and rethrown unchanged.
+                // Only the success of the lookup matters. An unknown name makes GetCultureInfo
+                // throw, an empty one (the invariant culture there) is refused here, and that
+                // exception is logged and rethrown unchanged.
+                if (strSprachId == "")
+                    throw new CultureNotFoundException("strSprachId", strSprachId, "SprachId ist leer.");
                 CultureInfo olol = CultureInfo.GetCultureInfo(strSprachId);
             }
             catch (Exception oEx)

@@ -618,8 +618,8 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter
 
         /// <summary>
         /// A cell marked First starts a merge, so nothing above it belongs to the same merge. The
-        /// row above is searched for a continuation cell at the same X offset. The result is null
-        /// when there is none or when this is the first row.
+        /// row above is searched for a merged cell, the start or a continuation, at the same X
+        /// offset. The result is null when there is none or when this is the first row.
         /// </summary>
         public static Cell CellOver(this Cell cell, Dictionary<Aspose.Words.Node, TorderelEntity> enumerator)
         {
@@ -631,7 +631,7 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.Kernel.Converter
             Cell other_cell =
                 prevrow.Cells.Cast<Cell>()
                     .FirstOrDefault(c => c.X(enumerator) == cell.X(enumerator) && c.CellFormat
-                        .VerticalMerge == CellMerge.Previous);
+                        .VerticalMerge != CellMerge.None);
 
             return other_cell;
         }

@@ -69,8 +69,9 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Model
             // der Value kommt als RDLColor rein, muss aber in Color konvertiert werden
             if (rdlColor != null)
             {
-                // The base converter only knows Color, so RDLColor has to be unwrapped first.
-                value = rdlColor.ToColor();
+                // The base converter only knows Color, so RDLColor has to be unwrapped first. An
+                // expression is no colour and goes on as its text.
+                value = ReportBase.IsExpression(rdlColor.ToString()) ? (object)rdlColor.ToString() : rdlColor.ToColor();
             }
 
             object o;

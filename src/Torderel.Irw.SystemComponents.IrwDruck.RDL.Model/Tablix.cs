@@ -915,6 +915,9 @@ namespace Torderel.Irw.SystemComponents.IrwDruck.RDL.Model
                 CellType ct = GetCellType(row, col);
                 if (ct == CellType.Body)
                 {
+                    Tuple<CellContents, SizeF> cc = GetCellContentSize(row, col);
+                    if (cc.Item1 != null)
+                        cc.Item1.ClearCacheRect();
                 }
                 else
                 {
