@@ -57,12 +57,13 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
                 if (xml != null)
                 {
                     // These values are copied even when absent, so a missing attribute turns its
-                    // default into null. Visible is not read from the XML at all.
+                    // default into null.
                     this.Id = xml.Id;
                     this.IAMId = xml.IAMId;
                     this.Derivate = xml.Derivate;
                     this.License = xml.License;
                     this.NavTyp = xml.NavTyp;
+                    this.Visible = xml.Visible;
                     this.ItemName = xml.ItemName;
                     this.ItemType = xml.ItemType;
                     this.ParentItem = xml.ParentItem;
