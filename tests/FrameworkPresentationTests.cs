@@ -1,9 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
 using System.Windows.Forms;
+using System.Xml.Serialization;
 using Torderel.Framework.ActionModel;
 using Torderel.Framework.Messages;
 using Torderel.Framework.PresentationModel;
@@ -298,6 +302,70 @@ namespace Irw.Tests
             row.Visible = false;
             all.Visible = false;
             Assert.False(konfiguration.CheckCommandBarControlTemplateForVisibleItem(copy));
+        }
+
+        /// <summary>The visible attribute of a function entry in the configuration reaches its function info.</summary>
+        [Fact]
+        public void FunctionEntryKeepsTheVisibilityOfItsConfiguration()
+        {
+            // Read as the configuration manager reads a section.
+            var xml = (FunctionStructSetupXml)new XmlSerializer(typeof(FunctionStructSetupXml), new XmlAttributeOverrides()).Deserialize(new StringReader(
+                "<FunctionStructSetup><functionInfos><functionInfo id='AppFrameHost.Kunden' itemName='Kundenliste' itemType='Leaf' navtyp='tree' visible='false' /></functionInfos></FunctionStructSetup>"));
+
+            var functionInfo = new FunctionInfo(new FunctionInfoSetup(xml.FunctionInfos.Single()));
+
+            Assert.Equal("false", functionInfo.Visible);
+        }
+
+        /// <summary>
+        /// The toolbars of a use case are removed from the shell once; removing them again, or for a use case without
+        /// toolbars, changes nothing.
+        /// </summary>
+        [Fact]
+        public void ShellToolbarsOfAUseCaseAreRemovedAndRemovingThemAgainChangesNothing()
+        {
+            var root = new WorkItem();
+            root.InitializeRootWorkItem(new Torderel.Framework.ObjectBuilder.Builder());
+            root.Services.AddNew<ActionManager, IActionManager>();
+            var useCase = root.WorkItems.AddNew<Torderel.Irw.Kernel.WorkItemBase>("useCase");
+            var host = new CommandBarHost("Torderel.Irw.StandardCommandBarHost");
+            using (var form = new Form())
+            {
+                host.Attach(form);
+                var shell = (Torderel.Irw.SystemComponents.AppFrame.Interface.IShellManager)new ShellProxy(typeof(Torderel.Irw.SystemComponents.AppFrame.Interface.IShellManager), host).GetTransparentProxy();
+                var toolbars = new ShellToolbarManager(shell, null);
+                ICommandBar toolbar = toolbars.AddToolbar(useCase, "Kunden", "Kunden", false);
+                Assert.Contains(toolbar, host.CommandBars);
+
+                toolbars.RemoveAllToolbars(useCase);
+                toolbars.RemoveAllToolbars(useCase);
+
+                Assert.Empty(host.CommandBars);
+            }
+        }
+
+        /// <summary>
+        /// The shell as the toolbar manager sees it: its command bar host, and empty answers to everything else.
+        /// </summary>
+        private sealed class ShellProxy : RealProxy
+        {
+            private readonly ICommandBarHost host;
+
+            public ShellProxy(Type type, ICommandBarHost host)
+                : base(type)
+            {
+                this.host = host;
+            }
+
+            public override IMessage Invoke(IMessage msg)
+            {
+                var call = (IMethodCallMessage)msg;
+                Type returns = ((MethodInfo)call.MethodBase).ReturnType;
+                object result = call.MethodName == "GetStandartCommandBarHost" ? this.host
+                    : returns.IsInterface ? new ShellProxy(returns, this.host).GetTransparentProxy()
+                    : returns.IsValueType && returns != typeof(void) ? Activator.CreateInstance(returns) : null;
+                return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
+            }
         }
 
         [Fact]

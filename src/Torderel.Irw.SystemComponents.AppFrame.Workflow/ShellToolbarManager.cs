@@ -210,11 +210,11 @@ namespace Torderel.Irw.SystemComponents.AppFrame.Workflow
             Guard.ArgumentNotNull(parentWorkItem, "parentWorkItem");
 
             var topLevelWorkItem = WorkItemBase.GetTopLevelWorkItem(parentWorkItem) as WorkItemBase;
-            if (!(shellCommandBarHost == null) && !(topLevelWorkItem == null))
+            if (!(shellCommandBarHost == null) && !(topLevelWorkItem == null) && toolBarDictionary.ContainsKey(topLevelWorkItem))
             {
                 // Iterates over a copy because RemoveToolbarFromDictionary changes this list, and
-                // may remove the whole entry, during the loop. Throws KeyNotFoundException if the
-                // top-level work item has no toolbars.
+                // may remove the whole entry, during the loop. A top-level work item without
+                // toolbars has no entry and leaves everything as it is.
                 ICommandBar[] commandBarArray = new ICommandBar[toolBarDictionary[topLevelWorkItem].Count];
                 toolBarDictionary[topLevelWorkItem].CopyTo(commandBarArray, 0);
                 foreach (ICommandBar commandBar in commandBarArray)
