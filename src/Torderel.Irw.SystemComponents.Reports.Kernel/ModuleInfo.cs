@@ -217,10 +217,9 @@ namespace Torderel.Irw.SystemComponents.Reports.Kernel
             {
                 ManualResetEvent stopEvent = new ManualResetEvent(false);
 
-                // Dispose(WaitHandle) does not wait here; the event is closed right away, not
-                // waited on.
+                // Dispose(WaitHandle) does not wait here. The event is not closed here: stopped
+                // inside its own callback, the timer signals it only after the callback has ended.
                 m_Timer.Dispose(stopEvent);
-                stopEvent.Close();
 
                 m_Timer = null;
             }
