@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -7,6 +8,7 @@ using System.Windows.Forms;
 using System.Xml;
 using System.Xml.Linq;
 using Torderel.Framework.ConfigurationModel;
+using Torderel.Framework.EventModel;
 using Torderel.Framework.PlugInModel;
 using Torderel.Framework.SettingsModel;
 using Torderel.Irw.Application.RWTelemodulPro.Launcher;
@@ -87,6 +89,29 @@ namespace Irw.Tests
             Assert.IsType<FileNotFoundException>(failure.GetBaseException());
             Assert.True(host.Join(TimeSpan.FromMinutes(1)), "the next call waited for the one that failed");
             Assert.Equal(0, datenbankModus);
+        }
+
+        /// <summary>
+        /// A case sent by its bare name, without a folder: it is listed under that name, and the next
+        /// call, from another of the host's threads, is answered.
+        /// </summary>
+        [Fact]
+        public void ACaseSentByItsBareNameIsListedAndTheNextCallIsAnswered()
+        {
+            Assert.Null(this.starter.Failure);
+            TMCase listed = null;
+            EventHandler<DataEventArgs<BindingList<TMCase>>> onList = (sender, e) => listed = e.Data.Single();
+            Events.TmCaseListClicked += onList;
+            Exception failure = Record.Exception(() => this.starter.Telemodul.SendFile("UStVA.eor"));
+            Events.TmCaseListClicked -= onList;
+            int datenbankModus = -1;
+            Thread host = new Thread(() => datenbankModus = this.starter.Telemodul.IsDatenbankModusAktiv()) { IsBackground = true };
+            host.Start();
+
+            Assert.True(host.Join(TimeSpan.FromMinutes(1)), "the next call waited for the one that failed");
+            Assert.Equal(0, datenbankModus);
+            Assert.Null(failure);
+            Assert.Equal("UStVA.eor", listed.Fall);
         }
 
         /// <summary>

@@ -63,106 +63,128 @@ namespace Torderel.Irw.Application.RWTelemodulPro.Launcher
             // Each call waits for and then releases the mutex, so calls are serialised with one
             // another as well as held back until startup has finished.
             waitForStart.WaitOne();
-            
+            try
+            {
                 Events.RaiseCloseApp(this);
-            waitForStart.ReleaseMutex();
+            }
+            finally
+            {
+                waitForStart.ReleaseMutex();
+            }
             return 0;
         }
 
         public int WriteDom2File(string bstrFilename, string pIXMLDOMDocument2)
         {
             waitForStart.WaitOne();
-            string singXmlDocumentString = pIXMLDOMDocument2;
-            XmlDocument singnXmlDoc = new XmlDocument();
-            // On malformed XML the error is logged and shown to the user, and processing continues
-            // with an empty document that is still passed on with the event.
             try
             {
-                singnXmlDoc.LoadXml(singXmlDocumentString);
+                string singXmlDocumentString = pIXMLDOMDocument2;
+                XmlDocument singnXmlDoc = new XmlDocument();
+                // On malformed XML the error is logged and shown to the user, and processing continues
+                // with an empty document that is still passed on with the event.
+                try
+                {
+                    singnXmlDoc.LoadXml(singXmlDocumentString);
+                }
+                catch (Exception ex)
+                {
+                    Console.WriteLine(@"Bitte installieren Sie die neueste Version der DÜ Formulare/Rechnungswesen oder Toolbox");
+                    Console.WriteLine(ex.Message);
+                    MessageBox.Show(@"Bitte installieren Sie die neueste Version der DÜ Formulare/Rechnungswesen oder Toolbox", @"Telemodul DÜ Rechnungswesen", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+                }
+
+                TmXmlTaxData data = new TmXmlTaxData();
+
+                data.Filename = bstrFilename;
+                data.XmlDocumentTorderel = singnXmlDoc;
+
+                // The mutex is released only after the event handlers return, and also when one throws.
+                Events.RaiseTmWriteDom2File(this, new DataEventArgs<TmXmlTaxData>(data));
             }
-            catch (Exception ex)
+            finally
             {
-                Console.WriteLine(@"Bitte installieren Sie die neueste Version der DÜ Formulare/Rechnungswesen oder Toolbox");
-                Console.WriteLine(ex.Message);
-                MessageBox.Show(@"Bitte installieren Sie die neueste Version der DÜ Formulare/Rechnungswesen oder Toolbox", @"Telemodul DÜ Rechnungswesen", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+                waitForStart.ReleaseMutex();
             }
-
-            TmXmlTaxData data = new TmXmlTaxData();
-
-            data.Filename = bstrFilename;
-            data.XmlDocumentTorderel = singnXmlDoc;
-
-            // The mutex is released only after the event handlers return; if one throws, the mutex
-            // stays held by this thread.
-            Events.RaiseTmWriteDom2File(this, new DataEventArgs<TmXmlTaxData>(data));
-            waitForStart.ReleaseMutex();
             return 0;
         }
 
         public int WriteDom2File(string bstrFilename, string pIXMLDOMDocument2, int mdtId, int berater, int mandant, int wjBegin)
         {
             waitForStart.WaitOne();
-            string singXmlDocumentString = pIXMLDOMDocument2;
-            XmlDocument singnXmlDoc = new XmlDocument();
             try
             {
-                singnXmlDoc.LoadXml(singXmlDocumentString);
+                string singXmlDocumentString = pIXMLDOMDocument2;
+                XmlDocument singnXmlDoc = new XmlDocument();
+                try
+                {
+                    singnXmlDoc.LoadXml(singXmlDocumentString);
+                }
+                catch (Exception ex)
+                {
+                    Console.WriteLine(@"Bitte installieren Sie die neueste Version der DÜ Formulare/Rechnungswesen oder Toolbox");
+                    Console.WriteLine(ex.Message);
+                    MessageBox.Show(@"Bitte installieren Sie die neueste Version der DÜ Formulare/Rechnungswesen oder Toolbox", @"Telemodul DÜ Rechnungswesen", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+                }
+
+                TmXmlTaxData data = new TmXmlTaxData();
+
+                data.Filename = bstrFilename;
+                data.XmlDocumentTorderel = singnXmlDoc;
+                data.MdtId = mdtId;
+                data.WjBegin = wjBegin;
+                data.Berater = berater;
+                data.Mandant = mandant;
+
+                Events.RaiseTmWriteDom2File(this, new DataEventArgs<TmXmlTaxData>(data));
             }
-            catch (Exception ex)
+            finally
             {
-                Console.WriteLine(@"Bitte installieren Sie die neueste Version der DÜ Formulare/Rechnungswesen oder Toolbox");
-                Console.WriteLine(ex.Message);
-                MessageBox.Show(@"Bitte installieren Sie die neueste Version der DÜ Formulare/Rechnungswesen oder Toolbox", @"Telemodul DÜ Rechnungswesen", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+                waitForStart.ReleaseMutex();
             }
-
-            TmXmlTaxData data = new TmXmlTaxData();
-
-            data.Filename = bstrFilename;
-            data.XmlDocumentTorderel = singnXmlDoc;
-            data.MdtId = mdtId;
-            data.WjBegin = wjBegin;
-            data.Berater = berater;
-            data.Mandant = mandant;
-
-            Events.RaiseTmWriteDom2File(this, new DataEventArgs<TmXmlTaxData>(data));
-            waitForStart.ReleaseMutex();
             return 0;
         }
 
         public int WriteDom2File(string bstrFilename, string pIXMLDOMDocument2, string dataBaseInfoString, int mdtId, int berater, int mandant, int wjBegin)
         {
             waitForStart.WaitOne();
-            // The context switch is raised before the document is delivered, so handlers receive
-            // the data already in the database context that was passed in.
-            if (!string.IsNullOrEmpty(dataBaseInfoString))
-            {
-                Events.RaiseContextSwitch(this, new DataEventArgs<string>(dataBaseInfoString));
-            }
-
-            string singXmlDocumentString = pIXMLDOMDocument2;
-            XmlDocument singnXmlDoc = new XmlDocument();
             try
             {
-                singnXmlDoc.LoadXml(singXmlDocumentString);
+                // The context switch is raised before the document is delivered, so handlers receive
+                // the data already in the database context that was passed in.
+                if (!string.IsNullOrEmpty(dataBaseInfoString))
+                {
+                    Events.RaiseContextSwitch(this, new DataEventArgs<string>(dataBaseInfoString));
+                }
+
+                string singXmlDocumentString = pIXMLDOMDocument2;
+                XmlDocument singnXmlDoc = new XmlDocument();
+                try
+                {
+                    singnXmlDoc.LoadXml(singXmlDocumentString);
+                }
+                catch (Exception ex)
+                {
+                    Console.WriteLine(@"Bitte installieren Sie die neueste Version der DÜ Formulare/Rechnungswesen oder Toolbox");
+                    Console.WriteLine(ex.Message);
+                    MessageBox.Show(@"Bitte installieren Sie die neueste Version der DÜ Formulare/Rechnungswesen oder Toolbox", @"Telemodul DÜ Rechnungswesen", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+                }
+
+                TmXmlTaxData data = new TmXmlTaxData();
+
+                data.Filename = bstrFilename;
+                data.XmlDocumentTorderel = singnXmlDoc;
+                data.MdtId = mdtId;
+                data.WjBegin = wjBegin;
+                data.Berater = berater;
+                data.Mandant = mandant;
+
+                Events.RaiseTmWriteDom2File(this, new DataEventArgs<TmXmlTaxData>(data));
             }
-            catch (Exception ex)
+            finally
             {
-                Console.WriteLine(@"Bitte installieren Sie die neueste Version der DÜ Formulare/Rechnungswesen oder Toolbox");
-                Console.WriteLine(ex.Message);
-                MessageBox.Show(@"Bitte installieren Sie die neueste Version der DÜ Formulare/Rechnungswesen oder Toolbox", @"Telemodul DÜ Rechnungswesen", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+                waitForStart.ReleaseMutex();
             }
-
-            TmXmlTaxData data = new TmXmlTaxData();
-
-            data.Filename = bstrFilename;
-            data.XmlDocumentTorderel = singnXmlDoc;
-            data.MdtId = mdtId;
-            data.WjBegin = wjBegin;
-            data.Berater = berater;
-            data.Mandant = mandant;
-
-            Events.RaiseTmWriteDom2File(this, new DataEventArgs<TmXmlTaxData>(data));
-            waitForStart.ReleaseMutex();
             return 0;
         }
 
@@ -215,110 +237,124 @@ namespace Torderel.Irw.Application.RWTelemodulPro.Launcher
         public void SendFile(string bstrFilename)
         {
             waitForStart.WaitOne();
-            // A single-entry array, so the loop below always runs exactly once.
-            string[] tps = new string[1];
-            string fullPath = string.Empty;
-
-            // A null file name is treated as an empty path.
-            if (bstrFilename != null)
+            try
             {
-                fullPath = bstrFilename.ToString();
-            }
+                // A single-entry array, so the loop below always runs exactly once.
+                string[] tps = new string[1];
+                string fullPath = string.Empty;
 
-            tps[0] = fullPath; 
-            
-            BindingList<TMCase> list = new BindingList<TMCase>();
-
-            list.Clear();
-            
-            string verzeichnis = string.Empty;
-            
-            foreach (string path in tps)
-            {
-                // Splits on backslash and slash. For C:\a\b.xml, Fall is b.xml and verzeichnis is C:\a.
-                var fileParts = path.Split(@"\/".ToCharArray());
-
-                TMCase cs = new TMCase();
-                cs.Fall = fileParts[fileParts.GetLength(0) - 1];
-                cs.FilenameFull = path;
-                
-                
-                if(string.IsNullOrEmpty(verzeichnis))
+                // A null file name is treated as an empty path.
+                if (bstrFilename != null)
                 {
-                    // With a path that has no separator, Fall equals the whole path and the length
-                    // becomes -1, so Substring throws.
-                    verzeichnis = path.Substring(0, cs.FilenameFull.Length - cs.Fall.Length - 1);
+                    fullPath = bstrFilename.ToString();
                 }
 
-                list.Add(cs);
+                tps[0] = fullPath; 
+            
+                BindingList<TMCase> list = new BindingList<TMCase>();
+
+                list.Clear();
+            
+                string verzeichnis = string.Empty;
+            
+                foreach (string path in tps)
+                {
+                    // Splits on backslash and slash. For C:\a\b.xml, Fall is b.xml and verzeichnis is C:\a.
+                    var fileParts = path.Split(@"\/".ToCharArray());
+
+                    TMCase cs = new TMCase();
+                    cs.Fall = fileParts[fileParts.GetLength(0) - 1];
+                    cs.FilenameFull = path;
+                
+                
+                    if(string.IsNullOrEmpty(verzeichnis))
+                    {
+                        // A name without a separator (or the empty path of a null name) has no folder:
+                        // Fall is the whole name and verzeichnis stays empty.
+                        verzeichnis = path.Substring(0, Math.Max(0, cs.FilenameFull.Length - cs.Fall.Length - 1));
+                    }
+
+                    list.Add(cs);
+                }
+
+                // The directory event is raised before the case list.
+                Events.RaiseTmCaseVerzeichnisClicked(this, new DataEventArgs<string>(verzeichnis));
+                Events.RaiseTmCaseListClicked(this, new DataEventArgs<BindingList<TMCase>>(list));
             }
-
-            // The directory event is raised before the case list.
-            Events.RaiseTmCaseVerzeichnisClicked(this, new DataEventArgs<string>(verzeichnis));
-            Events.RaiseTmCaseListClicked(this, new DataEventArgs<BindingList<TMCase>>(list));
-
-            waitForStart.ReleaseMutex();
+            finally
+            {
+                waitForStart.ReleaseMutex();
+            }
         }
 
         public void SendFile(string bstrFilename, int mdtId, int berater, int mandant, int wjBegin)
         {
             waitForStart.WaitOne();
-            string[] tps = new string[1];
-            string fullPath = string.Empty;
-
-            if (bstrFilename != null)
+            try
             {
-                fullPath = bstrFilename.ToString();
-            }
+                string[] tps = new string[1];
+                string fullPath = string.Empty;
 
-            tps[0] = fullPath;
-
-            BindingList<TMCase> list = new BindingList<TMCase>();
-
-            list.Clear();
-
-            string verzeichnis = string.Empty;
-
-            foreach (string path in tps)
-            {
-                var fileParts = path.Split(@"\/".ToCharArray());
-
-                TMCase cs = new TMCase();
-                cs.Fall = fileParts[fileParts.GetLength(0) - 1];
-                cs.MdtId = mdtId;
-                cs.FilenameFull = path;
-                cs.WjBegin = wjBegin;
-                cs.Berater = berater;
-                cs.Mandant = mandant;
-                // wjBegin is an integer in JJJJMMTT form; for example, 20240101 gives Jahr 2024.
-                cs.Jahr = DateTimeHelper.ConvertJJJJMMTTToDateTime(wjBegin).Year;
-
-                if (string.IsNullOrEmpty(verzeichnis))
+                if (bstrFilename != null)
                 {
-                    verzeichnis = path.Substring(0, cs.FilenameFull.Length - cs.Fall.Length - 1);
+                    fullPath = bstrFilename.ToString();
                 }
 
-                list.Add(cs);
+                tps[0] = fullPath;
+
+                BindingList<TMCase> list = new BindingList<TMCase>();
+
+                list.Clear();
+
+                string verzeichnis = string.Empty;
+
+                foreach (string path in tps)
+                {
+                    var fileParts = path.Split(@"\/".ToCharArray());
+
+                    TMCase cs = new TMCase();
+                    cs.Fall = fileParts[fileParts.GetLength(0) - 1];
+                    cs.MdtId = mdtId;
+                    cs.FilenameFull = path;
+                    cs.WjBegin = wjBegin;
+                    cs.Berater = berater;
+                    cs.Mandant = mandant;
+                    // wjBegin is an integer in JJJJMMTT form; for example, 20240101 gives Jahr 2024.
+                    cs.Jahr = DateTimeHelper.ConvertJJJJMMTTToDateTime(wjBegin).Year;
+
+                    if (string.IsNullOrEmpty(verzeichnis))
+                    {
+                        verzeichnis = path.Substring(0, Math.Max(0, cs.FilenameFull.Length - cs.Fall.Length - 1));
+                    }
+
+                    list.Add(cs);
+                }
+
+                Events.RaiseTmCaseVerzeichnisClicked(this, new DataEventArgs<string>(verzeichnis));
+                Events.RaiseTmCaseListClicked(this, new DataEventArgs<BindingList<TMCase>>(list));
             }
-
-            Events.RaiseTmCaseVerzeichnisClicked(this, new DataEventArgs<string>(verzeichnis));
-            Events.RaiseTmCaseListClicked(this, new DataEventArgs<BindingList<TMCase>>(list));
-
-            waitForStart.ReleaseMutex();
+            finally
+            {
+                waitForStart.ReleaseMutex();
+            }
         }
 
         public int IsDatenbankModusAktiv()
         {
             waitForStart.WaitOne();
             int erg = 0;
-
-            bool temp = true;
-            // The request is raised as an event, and the answer is read from a static field on
-            // Events that the handler has set.
-            Events.RaiseIsDatenbankModusAktiv(this, new DataEventArgs<bool>(temp));
-            erg = Events.IsDatenbankModusAktiv;
-
-            waitForStart.ReleaseMutex();
+            try
+            {
+                bool temp = true;
+                // The request is raised as an event, and the answer is read from a static field on
+                // Events that the handler has set.
+                Events.RaiseIsDatenbankModusAktiv(this, new DataEventArgs<bool>(temp));
+                erg = Events.IsDatenbankModusAktiv;
+            }
+            finally
+            {
+                waitForStart.ReleaseMutex();
+            }
             return erg;
         }
 
@@ -327,64 +363,73 @@ namespace Torderel.Irw.Application.RWTelemodulPro.Launcher
             waitForStart.WaitOne();
             // -1 is the initial value; it is always overwritten by the value read from Events.
             IntPtr erg = new IntPtr(-1);
-
-            bool temp = true;
-            Events.RaiseGetMainWindowHandle(this, new DataEventArgs<bool>(temp));
-            erg = Events.GetMainWindowHandle;
-
-            waitForStart.ReleaseMutex();
+            try
+            {
+                bool temp = true;
+                Events.RaiseGetMainWindowHandle(this, new DataEventArgs<bool>(temp));
+                erg = Events.GetMainWindowHandle;
+            }
+            finally
+            {
+                waitForStart.ReleaseMutex();
+            }
             return erg;
         }
 
         public void SendFile(string bstrFilename, string dataBaseInfoString, int mdtId, int berater, int mandant, int wjBegin)
         {
             waitForStart.WaitOne();
-            if(!string.IsNullOrEmpty(dataBaseInfoString))
+            try
             {
-                Events.RaiseContextSwitch(this, new DataEventArgs<string>(dataBaseInfoString));
-            }
-
-            string[] tps = new string[1];
-            string fullPath = string.Empty;
-
-            if (bstrFilename != null)
-            {
-                fullPath = bstrFilename.ToString();
-            }
-
-            tps[0] = fullPath;
-
-            BindingList<TMCase> list = new BindingList<TMCase>();
-
-            list.Clear();
-
-            string verzeichnis = string.Empty;
-
-            foreach (string path in tps)
-            {
-                var fileParts = path.Split(@"\/".ToCharArray());
-
-                TMCase cs = new TMCase();
-                cs.Fall = fileParts[fileParts.GetLength(0) - 1];
-                cs.MdtId = mdtId;
-                cs.FilenameFull = path;
-                cs.WjBegin = wjBegin;
-                cs.Berater = berater;
-                cs.Mandant = mandant;
-                cs.Jahr = DateTimeHelper.ConvertJJJJMMTTToDateTime(wjBegin).Year;
-
-                if (string.IsNullOrEmpty(verzeichnis))
+                if(!string.IsNullOrEmpty(dataBaseInfoString))
                 {
-                    verzeichnis = path.Substring(0, cs.FilenameFull.Length - cs.Fall.Length - 1);
+                    Events.RaiseContextSwitch(this, new DataEventArgs<string>(dataBaseInfoString));
                 }
 
-                list.Add(cs);
+                string[] tps = new string[1];
+                string fullPath = string.Empty;
+
+                if (bstrFilename != null)
+                {
+                    fullPath = bstrFilename.ToString();
+                }
+
+                tps[0] = fullPath;
+
+                BindingList<TMCase> list = new BindingList<TMCase>();
+
+                list.Clear();
+
+                string verzeichnis = string.Empty;
+
+                foreach (string path in tps)
+                {
+                    var fileParts = path.Split(@"\/".ToCharArray());
+
+                    TMCase cs = new TMCase();
+                    cs.Fall = fileParts[fileParts.GetLength(0) - 1];
+                    cs.MdtId = mdtId;
+                    cs.FilenameFull = path;
+                    cs.WjBegin = wjBegin;
+                    cs.Berater = berater;
+                    cs.Mandant = mandant;
+                    cs.Jahr = DateTimeHelper.ConvertJJJJMMTTToDateTime(wjBegin).Year;
+
+                    if (string.IsNullOrEmpty(verzeichnis))
+                    {
+                        verzeichnis = path.Substring(0, Math.Max(0, cs.FilenameFull.Length - cs.Fall.Length - 1));
+                    }
+
+                    list.Add(cs);
+                }
+
+                Events.RaiseTmCaseVerzeichnisClicked(this, new DataEventArgs<string>(verzeichnis));
+                Events.RaiseTmCaseListClicked(this, new DataEventArgs<BindingList<TMCase>>(list));
             }
-
-            Events.RaiseTmCaseVerzeichnisClicked(this, new DataEventArgs<string>(verzeichnis));
-            Events.RaiseTmCaseListClicked(this, new DataEventArgs<BindingList<TMCase>>(list));
-
-            waitForStart.ReleaseMutex();
+            finally
+            {
+                waitForStart.ReleaseMutex();
+            }
         }
 
         /// <summary>
