@@ -198,6 +198,38 @@ namespace Irw.Tests
         }
 
         /// <summary>
+        /// Übertragen of a case loaded from its row, when writing its new version fails as the data layer fails on a
+        /// concurrency violation: the user is told that the case could not be written.
+        /// </summary>
+        [Fact]
+        public void ACaseSentWhoseNewVersionCannotBeWrittenSaysSo()
+        {
+            this.started.RunHost("UStVA-Konflikt.xml", null, File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../examples/TelemodulHost/UStVA-2026-11.xml"), System.Text.Encoding.GetEncoding("iso-8859-1")));
+            object[] row = this.started.Query("SELECT LfdNr, MdtId, WJ, Berater, Mandant, Jahr FROM TORDEREL.u_tm_Verwaltung WHERE Dateiname = 'UStVA-Konflikt.eor'").Single();
+            string certificate = Path.Combine(this.started.Directory, "zertifikat.pfx");
+            var holder = new Torderel.Interop.ERiCCom.tm_zertifikat_parameter_t { name = "Kanzlei" };
+            new Torderel.Interop.ERiCCom.ERiCClassClass().EricCreateKey("1234", certificate, ref holder);
+            using (var jobs = new TelemodulJobsTests())
+            {
+                WelcomeWorkItem welcome = NewWelcomeInDatabaseMode(jobs);
+                var settings = welcome.Services.Get<ITmProgrammEinstellungenService>();
+                const string Key = "Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Interface.";
+                settings.PutUserSettings(new OptionenAllgemeinEorSettings { CheckDatenuebergabeDatenbank = true, CheckBeiJederUebermittlungNachUpdatesSuchen = false }, Key + "OptionenAllgemeinUserSettings.Eor", "KanzleiRWT");
+                settings.PutUserSettings(new OptionenVerfahrenUserSettings { RadioUebermittlungsVerfahrenNeu = 2, RadioUebermittlungsProtokollNeu = 1, StrAuthentifizierungsartDatei = certificate }, Key + "OptionenVerfahrenUserSettings.Prg", "UserRWT");
+                settings.PutUserSettings(new OptionenAusgabeUserSettings { RadioElsterProtokoll = 1 }, Key + "OptionenAusgabeUserSettings.Prg", "UserRWT");
+                FieldInfo service = typeof(WelcomeWorkItem).GetField("tmVerwaltungService", BindingFlags.Instance | BindingFlags.NonPublic);
+                service.SetValue(welcome, new WriteFailing((ITmVerwaltungService)service.GetValue(welcome)).GetTransparentProxy());
+                WelcomeView view = welcome.Items.Select(i => i.Value).OfType<WelcomeView>().Single();
+                welcome.State["Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.InternalShares.TmCaseList"] = new BindingList<TMCase> { new TMCase { Fall = "UStVA-Konflikt.eor", Id = (int)row[0], MdtId = (int)row[1], WjBegin = (int)row[2], Berater = (int)row[3], Mandant = (int)row[4], Jahr = (int)row[5] } };
+                typeof(DataGridView).GetMethod("OnCellDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(view.Controls.OfType<DataGridView>().Single(), new object[] { new DataGridViewCellEventArgs(0, 0) });
+
+                string said = TelemodulJobsTests.AnswerWhile(v => TelemodulJobsTests.Fill(v, "1234"), () => welcome.Services.Get<Torderel.Framework.ActionModel.IActionManager>().GetAction("Torderel.Irw.RWTelemodulPro.User.Transfer").Execute());
+
+                Assert.StartsWith("Fall konnte nicht geschrieben werden. ", said);
+            }
+        }
+
+        /// <summary>
         /// Erneut drucken of a sent case (its PDF and RTF protocols printed to no copies): the protocols stored in its row
         /// are written to the temp folder byte for byte, those the code page 1252 has no character for as well.
         /// </summary>
@@ -300,6 +332,33 @@ namespace Irw.Tests
             welcome.Context.DatabaseInfo = new DatabaseInfo(root.Services.Get<ITmEnvironmentService>().GetCurrentIrwDataPath(), "(RwT){CDCEB9C6-A42D-44C5-A3EA-DE3EBA1B3340}");
             root.Services.Get<ITmMetaDataService>().InitNow(welcome.Context.DatabaseInfo, true, new[] { "TmVerwaltung", "TmVerwaltung_PW", "TmVerwaltung_Blob" });
             return welcome;
+        }
+
+        /// <summary>
+        /// The program's case service, whose Write fails as the data layer fails when the server wrote none of the rows.
+        /// </summary>
+        private sealed class WriteFailing : System.Runtime.Remoting.Proxies.RealProxy
+        {
+            private readonly ITmVerwaltungService service;
+
+            public WriteFailing(ITmVerwaltungService service)
+                : base(typeof(ITmVerwaltungService))
+            {
+                this.service = service;
+            }
+
+            public override System.Runtime.Remoting.Messaging.IMessage Invoke(System.Runtime.Remoting.Messaging.IMessage msg)
+            {
+                var call = (System.Runtime.Remoting.Messaging.IMethodCallMessage)msg;
+                if (call.MethodName == "Write")
+                {
+                    return new System.Runtime.Remoting.Messaging.ReturnMessage(new UpdateDataIrwException("Fehler beim Schreiben.", new System.Data.DBConcurrencyException("Concurrency violation: the UpdateCommand affected 0 of the expected 1 records.")), call);
+                }
+
+                object[] args = call.Args;
+                object result = call.MethodBase.Invoke(this.service, args);
+                return new System.Runtime.Remoting.Messaging.ReturnMessage(result, args, args.Length, call.LogicalCallContext, call);
+            }
         }
 
         /// <summary>

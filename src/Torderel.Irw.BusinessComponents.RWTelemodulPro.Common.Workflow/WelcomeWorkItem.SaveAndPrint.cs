@@ -188,16 +188,18 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                 try
                 {
                     // Write stores both lists together; a concurrency or update error is traced
-                    // and not rethrown, so the caller never learns that the save failed.
+                    // and shown to the user, as the import does, since the case was not saved.
                     this.tmVerwaltungService.Write(this.Context, collTmVerwaltung, collTmVerwaltungBlob);
                 }
                 catch (DBConcurrencyException e)
                 {
-                    Tracer.Information(TraceCategories.Default, "SuSaWorkItem.UpdateKontoNotizDB: " + e.Message);
+                    Tracer.Information(TraceCategories.Default, "WelcomeWorkItem.SaveTaxData: " + e.Message);
+                    eric_ShowMsgBoxForced(0L, "Fall konnte nicht geschrieben werden. " + e.Message, Resource.WelcomeWorkItem_DoUpdate_TM_DÜ_Rechnungswesen, 16416);
                 }
                 catch (UpdateDataIrwException e)
                 {
-                    Tracer.Information(TraceCategories.Default, "SuSaWorkItem.UpdateKontoNotizDB: " + e.Message);
+                    Tracer.Information(TraceCategories.Default, "WelcomeWorkItem.SaveTaxData: " + e.Message);
+                    eric_ShowMsgBoxForced(0L, "Fall konnte nicht geschrieben werden. " + e.Message, Resource.WelcomeWorkItem_DoUpdate_TM_DÜ_Rechnungswesen, 16416);
                 }
             }
         }
