@@ -413,11 +413,13 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                 }
                 catch (DBConcurrencyException ex)
                 {
-                    Tracer.Information(TraceCategories.Default, "SuSaWorkItem.UpdateKontoNotizDB: " + ex.Message);
+                    Tracer.Information(TraceCategories.Default, "WelcomeWorkItem.SaveTaxDataWithNewTaxNumber: " + ex.Message);
+                    eric_ShowMsgBoxForced(0L, "Fall konnte nicht geschrieben werden. " + ex.Message, Resource.WelcomeWorkItem_DoUpdate_TM_DÜ_Rechnungswesen, 16416);
                 }
                 catch (Torderel.Irw.Kernel.UpdateDataIrwException ex)
                 {
-                    Tracer.Information(TraceCategories.Default, "SuSaWorkItem.UpdateKontoNotizDB: " + ex.Message);
+                    Tracer.Information(TraceCategories.Default, "WelcomeWorkItem.SaveTaxDataWithNewTaxNumber: " + ex.Message);
+                    eric_ShowMsgBoxForced(0L, "Fall konnte nicht geschrieben werden. " + ex.Message, Resource.WelcomeWorkItem_DoUpdate_TM_DÜ_Rechnungswesen, 16416);
                 }
             }
         }
@@ -498,11 +500,13 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                 }
                 catch (DBConcurrencyException ex)
                 {
-                    Tracer.Information(TraceCategories.Default, "SuSaWorkItem.UpdateKontoNotizDB: " + ex.Message);
+                    Tracer.Information(TraceCategories.Default, "WelcomeWorkItem.SaveTaxDataReset: " + ex.Message);
+                    eric_ShowMsgBoxForced(0L, "Fall konnte nicht geschrieben werden. " + ex.Message, Resource.WelcomeWorkItem_DoUpdate_TM_DÜ_Rechnungswesen, 16416);
                 }
                 catch (Torderel.Irw.Kernel.UpdateDataIrwException ex)
                 {
-                    Tracer.Information(TraceCategories.Default, "SuSaWorkItem.UpdateKontoNotizDB: " + ex.Message);
+                    Tracer.Information(TraceCategories.Default, "WelcomeWorkItem.SaveTaxDataReset: " + ex.Message);
+                    eric_ShowMsgBoxForced(0L, "Fall konnte nicht geschrieben werden. " + ex.Message, Resource.WelcomeWorkItem_DoUpdate_TM_DÜ_Rechnungswesen, 16416);
                 }
             }
         }
@@ -584,11 +588,13 @@ namespace Torderel.Irw.BusinessComponents.RWTelemodulPro.Common.Workflow
                 }
                 catch (DBConcurrencyException ex)
                 {
-                    Tracer.Information(TraceCategories.Default, "SuSaWorkItem.UpdateKontoNotizDB: " + ex.Message);
+                    Tracer.Information(TraceCategories.Default, "WelcomeWorkItem.SaveTaxDataWithNewKundeninfo: " + ex.Message);
+                    eric_ShowMsgBoxForced(0L, "Fall konnte nicht geschrieben werden. " + ex.Message, Resource.WelcomeWorkItem_DoUpdate_TM_DÜ_Rechnungswesen, 16416);
                 }
                 catch (Torderel.Irw.Kernel.UpdateDataIrwException ex)
                 {
-                    Tracer.Information(TraceCategories.Default, "SuSaWorkItem.UpdateKontoNotizDB: " + ex.Message);
+                    Tracer.Information(TraceCategories.Default, "WelcomeWorkItem.SaveTaxDataWithNewKundeninfo: " + ex.Message);
+                    eric_ShowMsgBoxForced(0L, "Fall konnte nicht geschrieben werden. " + ex.Message, Resource.WelcomeWorkItem_DoUpdate_TM_DÜ_Rechnungswesen, 16416);
                 }
             }
         }
